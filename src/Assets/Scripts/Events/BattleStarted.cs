@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Events
+{
+    /// <summary>
+    /// Событие - начался бой.
+    /// </summary>
+    public class BattleStarted : IEvent
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Events
+{
+    /// <summary>
+    /// Событие - закрылась Лига
+    /// </summary>
+    public class LeagueClosed : IEvent
+    {
+
+    }
+}

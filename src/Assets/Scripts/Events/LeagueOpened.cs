@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Events
+{
+    /// <summary>
+    /// Событие - открыта Лига
+    /// </summary>
+    public class LeagueOpened : IEvent
+	{
+        
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Events
+{
+    /// <summary>
+    /// Турнир открыт
+    /// </summary>
+    public class TournamentOpened : IEvent
+	{
+
+	}
+}

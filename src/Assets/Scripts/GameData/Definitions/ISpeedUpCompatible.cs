@@ -1,0 +1,11 @@
+using System;
+
+namespace Assets.Scripts.GameData.Definitions {
+    /// <summary>
+    /// Pairs a wait time with an int cost.
+    /// </summary>
+    public interface ISpeedUpCompatible {
+        TimeSpan WaitTime { get; }
+        int Cost { get; }
+    }
+}

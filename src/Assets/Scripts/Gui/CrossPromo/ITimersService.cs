@@ -1,0 +1,15 @@
+using System;
+using DI;
+
+namespace Assets.Scripts.Gui.CrossPromo
+{
+    /// <summary>
+    /// Timers tied to view models and views, released along with them.
+    /// </summary>
+    internal interface ITimersService : IViewService, IServiceBase
+    {
+        void Subscribe(double interval, Action method, bool once);
+        void TryRelease(IViewModel viewModel, Action method = null);
+        void TryRelease(IView view);
+    }
+}

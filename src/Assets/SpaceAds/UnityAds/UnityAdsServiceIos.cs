@@ -1,0 +1,17 @@
+using UnityEngine.Advertisements;
+
+namespace Assets.SpaceAds.UnityAds
+{
+	class UnityAdsServiceIos : UnityAdsService
+	{
+		public UnityAdsServiceIos() { }
+
+		public override void Init(bool enableTestMode,
+			Advertisement.DebugLevel logLevel = Advertisement.DebugLevel.Error)
+		{
+			// Must be set before base.Init, which refuses to initialize with an empty game ID.
+			_gameID = "IOS_GAME_ID";
+			base.Init(enableTestMode, logLevel);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using SharedLogicTypes;
+
+/// <summary>
+/// Carousel data for a craftable amulet, with its price in reals.
+/// </summary>
+public class CraftAmuletData : ForgeAmuletItemData
+{
+	public int CraftPriceInReals;
+	public IPlayerModel player;
+}

@@ -1,0 +1,9 @@
+public class DLFRareBasePowerDefinition
+{
+    public DLFRareBasePowerDefinition()
+    {
+
+    }
+
+    public float modifier_damage { get; set; }
+}

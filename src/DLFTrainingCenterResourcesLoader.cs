@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Loads the training arena, the dragons, the dummy and the skill FX. It releases them again on
+/// UnloadAssets. Loads that finish after release are unloaded right away.
+/// </summary>
+public class DLFTrainingCenterResourcesLoader
+{
+    public event Action<GameObject> ArenaObjectLoaded;	// Arena object loaded callback
+	public event Action<GameObject> DragonObjectLoaded;	// Dragons objects loaded callback
+	public event Action<GameObject> DummyDragonLoaded;	// Dummy enemy object loaded callback
+	public event Action SkillFXLoaded;					// Skill FX objects loaded callback
+
+	const string ARENA_NAME = "DLFTrainingArena";
+	const string DUMMY_DRAGON_NAME = "DLF_TrainingDummyDragon";
+
+    private GameObject mLoadedArena;
+    private List<GameObject> mLoadedDragons;
+    private GameObject mLoadedDummyDragon;
+    private List<GameObject> mSkillsLoaded;
+    private int mAllSkillsToLoadCount;
+    /// <summary>
+    /// Set by UnloadAssets. Every load callback checks it so that late results are discarded
+    /// instead of stored.
+    /// </summary>
+    private bool mReleased;
+
+    private Queue<string> mFXSkillsNamesToLoad = new Queue<string>();
+
+    public void Init()
+    {
+        mReleased = false;
+    }
+
+	public void StartArenaLoading()
+	{
+        ResourceStorage.Instance.GetUnsafe<GameObject>(ARENA_NAME, OnArenaObjectLoaded);
+	}
+
+    public void StartDragonLoading(DragonObjectModel _dragonModel)
+    {
+        var _targetPrefabName = _dragonModel.Definition.DragonPrefabName;
+        GameObject dragonPrefab = null;
+        // A prefab already loaded is handed back without a new request, but only if someone is
+        // listening. Otherwise it is requested again.
+        if (mLoadedDragons != null)
+            dragonPrefab = mLoadedDragons.FirstOrDefault(prefab => prefab.name == _targetPrefabName);
+        if (dragonPrefab != null && DragonObjectLoaded != null)
+        {
+            DragonObjectLoaded(dragonPrefab);
+        }
+        else
+        {
+            ResourceStorage.Instance.GetUnsafe<GameObject>(_targetPrefabName, OnDragonObjectLoaded);
+        }
+    }
+
+	public void StartDummyDragonLoading()
+    {
+        ResourceStorage.Instance.GetUnsafe<GameObject>(DUMMY_DRAGON_NAME, OnDummyDragonLoaded);
+	}
+    
+    public void StartSkillFXLoading(DLFSkillDefiition _skill)
+    {
+        mFXSkillsNamesToLoad.Enqueue(_skill.ActionPrefab);
+        LoadSkillResources();
+    }
+
+    /// <summary>
+    /// Skill FX load one at a time. Each completion starts the next load.
+    /// </summary>
+    void LoadSkillResources()
+    {
+        // Total requested in this batch, used to detect when the batch is done.
+        mAllSkillsToLoadCount = mFXSkillsNamesToLoad.Count;
+        mSkillsLoaded = new List<GameObject>();
+        if (mFXSkillsNamesToLoad.Count == 0)
+            OnAllSkillsLoaded();
+        else
+            LoadNextSkillPrefab();
+    }
+
+    void LoadNextSkillPrefab()
+    {
+        string nextPrefabName = mFXSkillsNamesToLoad.Dequeue();
+
+        if (!string.IsNullOrEmpty(nextPrefabName))
+        {
+            ResourceStorage.Instance.GetUnsafe<GameObject>(nextPrefabName, OnSingleSkillLoaded);
+        }
+        else
+        {
+            mFXSkillsNamesToLoad.Clear();
+            OnAllSkillsLoaded();
+        }
+    }
+
+    void OnSingleSkillLoaded(GameObject _loadedObject)
+    {
+        // A null list means the assets were unloaded while a load was in flight.
+        if (mSkillsLoaded == null)
+            return;
+        mSkillsLoaded.Add(_loadedObject);
+
+        if(mFXSkillsNamesToLoad.Count == 0 && mAllSkillsToLoadCount == mSkillsLoaded.Count)
+        {
+            OnAllSkillsLoaded();
+        }
+        else
+        {
+            LoadNextSkillPrefab();
+        }
+    }
+
+    void OnAllSkillsLoaded()
+    {
+        OnSkillFXLoaded(mSkillsLoaded);
+    }
+
+    public void UnloadAssets()
+	{
+        // Clearing the listeners first means loads still in flight reach no subscriber.
+        ArenaObjectLoaded = null;
+        DragonObjectLoaded = null;
+        DummyDragonLoaded = null;
+        SkillFXLoaded = null;
+        mReleased = true;
+        mFXSkillsNamesToLoad.Clear();
+
+        if (mLoadedArena != null)
+        {
+            // Drops pending callbacks for each name before unloading, so the storage does not call
+            // back into this object.
+            ResourceStorage.Instance.RemoveCallBacks(mLoadedArena.name, null);
+            ResourceStorage.Instance.Unload(mLoadedArena.name);
+            mLoadedArena = null;
+        }
+
+        if (mLoadedDummyDragon != null)
+        {
+            ResourceStorage.Instance.RemoveCallBacks(mLoadedDummyDragon.name, null);
+            ResourceStorage.Instance.Unload(mLoadedDummyDragon.name);
+            mLoadedDummyDragon = null;
+        }
+
+        if (mLoadedDragons != null)
+        {
+            foreach (GameObject dr in mLoadedDragons)
+            {
+                if (dr != null)
+                {
+                    ResourceStorage.Instance.RemoveCallBacks(dr.name, null);
+                    ResourceStorage.Instance.Unload(dr.name);
+                }
+            }
+            mLoadedDragons = null;
+        }
+
+        if (mSkillsLoaded != null)
+        {
+            foreach (GameObject skill in mSkillsLoaded)
+            {
+                if (skill != null)
+                {
+                    ResourceStorage.Instance.RemoveCallBacks(skill.name, null);
+                    ResourceStorage.Instance.Unload(skill.name);
+                }
+            }
+            mSkillsLoaded = null;
+        }
+
+        ResourceStorage.Instance.ClearUnused();
+
+        UWP.UWPWrapper.UnloadUnusedAssets(this);
+	}
+
+	#region Callbacks
+
+    protected virtual void OnDummyDragonLoaded(GameObject obj)
+	{
+        if(mReleased)
+        {
+            if (obj != null)
+            {
+                // Without a name the object cannot be unloaded by key, so it is only logged.
+                if (string.IsNullOrEmpty(obj.name))
+                {
+                    DebugLogs.D.LogError(DebugLogs.Category.Resources, string.Format("some dragon in {0} have no name", DUMMY_DRAGON_NAME));
+                    return;
+                }
+                ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
+                ResourceStorage.Instance.Unload(obj.name);
+            }
+            return;
+        }
+        
+        if (obj != null)
+            mLoadedDummyDragon = obj;
+        if (DummyDragonLoaded != null)
+		{
+			DummyDragonLoaded(obj);
+		}
+	}	
+	
+	protected virtual void OnArenaObjectLoaded(GameObject obj)
+	{
+        if (mReleased)
+        {
+            if (obj != null)
+            {
+                ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
+                ResourceStorage.Instance.Unload(obj.name);
+            }
+            return;
+        }
+
+        if (obj != null)
+            mLoadedArena = obj;
+        if (ArenaObjectLoaded != null)
+		{
+			ArenaObjectLoaded(obj);
+		}
+	}
+	
+	protected virtual void OnDragonObjectLoaded(GameObject obj)
+	{
+        if (mReleased)
+        {
+            if (obj != null)
+            {
+                ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
+                ResourceStorage.Instance.Unload(obj.name);
+            }
+            return;
+        }
+
+        if (mLoadedDragons == null)
+            mLoadedDragons = new List<GameObject>();
+        
+        // Contains keeps the same prefab from being listed twice, so it is unloaded only once.
+        if (obj != null && mLoadedDragons != null && !mLoadedDragons.Contains(obj))
+            mLoadedDragons.Add(obj);
+        if (DragonObjectLoaded != null)
+		{
+			DragonObjectLoaded(obj);
+		}
+	}
+
+	protected virtual void OnSkillFXLoaded(List<GameObject> fxObjects)
+	{
+        if (mReleased)
+        {
+            if (fxObjects != null)
+            {
+                foreach (GameObject obj in fxObjects)
+                {
+                    if (obj != null)
+                    {
+                        ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
+                        ResourceStorage.Instance.Unload(obj.name);
+                    }
+                }
+            }
+            return;
+        }
+
+        if (mSkillsLoaded == null)
+            mSkillsLoaded = new List<GameObject>();
+        
+        // fxObjects can only be null when the assets were released, and that case returns above.
+        foreach (GameObject obj in fxObjects)
+        {
+            if (obj != null && mSkillsLoaded != null && !mSkillsLoaded.Contains(obj))
+                mSkillsLoaded.Add(obj);
+        }
+        if (SkillFXLoaded != null)
+		{
+			SkillFXLoaded();
+		}
+	}
+
+	#endregion
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+using Newtonsoft.Json;
+
+
+using GameServer.SharedTypes;
+
+
+/// <summary>
+/// How the dialog was closed.
+/// </summary>
+public enum DialogResult
+{
+    Ok,
+    Cancel,
+}
+
+public enum DialogTipStyle
+{
+    Left,
+    Right
+}
+
+public enum DialogRowState
+{
+    NonActive,
+    Active,
+    Hidden
+}
+
+/// <summary>
+/// One row of a dialog list with its quest and state.
+/// </summary>
+public struct DialogRowData
+{
+    public QuestDefinition Definition;
+    public string           Description;
+
+    public DialogRowState   State;
+}

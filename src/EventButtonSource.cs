@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+using System.Text;
+#region using
+
+using System.Linq;
+
+#endregion using
+
+public class EventButtonSource : BaseButtonSource
+{
+    #region Constructors
+    public EventButtonSource()
+    {
+        
+    }
+    #endregion Constructors
+
+    #region Properties
+
+    /// <summary>
+    /// Tells the panel to load this button's icon from the key set in Update.
+    /// </summary>
+    public override bool LoadIcon 
+    {
+        get { return true; }
+    }
+
+    public override string Title
+    {
+        get { return Locale.Instance.GetString("pack_offer_button"); }
+    }
+
+    public override string TimeLeft
+    {
+        get
+        {
+            double currentTime = TimeProvider.Instance.GetTime();
+            EventDefinition eventDefinition = Locator.Def.GetFirstActiveEvent();
+            if (eventDefinition != null)
+            {
+                return ToolHelper.StringifyTime(Convert.ToInt64(eventDefinition.ExpiresDate - currentTime), ToolHelper.SHORT_TIME_SCHEMA, 2);
+            }
+            return null;
+        }
+    }
+
+    public override void Update()
+    {
+        // Only the first active event is shown; with none, the button hides and the icon key is
+        // cleared.
+        EventDefinition eventDefinition = Locator.Def.GetFirstActiveEvent();
+        IsVisible = (eventDefinition != null);
+        if (eventDefinition != null)
+        {
+            // First throws if the event has no map item overrides, even when an explicit IconId
+            // would make the key unused.
+            var eventItemId = eventDefinition.MapItemOverrides.Keys.First();
+            if (eventDefinition.IconId != null)
+            {
+                IconKey = eventDefinition.IconId;
+            }
+            else
+            {
+                // Without an explicit IconId, the icon comes from the first overridden item's
+                // definition; other definition types leave the previous IconKey in place.
+                BaseDefinition baseDefinition = Locator.Def.GetDefinition(eventItemId);
+                if (baseDefinition is DragonDefinition)
+                {
+                    IconKey = (baseDefinition as DragonDefinition).IconNameId;
+                }
+                else if (baseDefinition is ObjectDefinition)
+                {
+                    IconKey = (baseDefinition as ObjectDefinition).IconId;
+                }
+
+            }
+        }
+        else
+        {
+            IconKey = null;
+        }
+    }
+
+    public override void OnClick()
+    {
+        Debug.Log("Locator.Def "+Locator.Def);
+        EventDefinition eventDefinition = Locator.Def.GetFirstActiveEvent();
+        Debug.Log("eventDefinition " + eventDefinition);
+        // No null check: assumes an event is still active when the button is clicked.
+        GuiManager.I.Dialog.ShowDialog<DialogNewsMediator>(null, ShowMethod.AddFront).Init(eventDefinition.TypeId);
+    }
+
+    #endregion Properties
+}

@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// A marker only; it carries no data.
+/// </summary>
+[AttributeUsageAttribute(AttributeTargets.Property)]
+public class ExposePropertyAttribute : Attribute
+{
+    public ExposePropertyAttribute()
+    {
+    }
+
+}

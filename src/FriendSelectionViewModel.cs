@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Guilds.Api.Models;
+using Guilds.Api.Social;
+
+/// <summary>
+/// Exposes the current user's friends, keyed by social link id.
+/// </summary>
+public class FriendSelectionViewModel : ViewModelBase
+{
+	public Dictionary<Guilds.Models.SocialLinkId, UserInfo> Friends
+	{
+		get
+		{
+			return this.Use<ISocialUser>().Friends;
+		}
+	}
+
+	public FriendSelectionViewModel(IServiceContainer container, IViewModelFactory factory) : base(container, factory)
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using Garsatia.ServiceLayers.Runtime;
+
+public class FriendStateViewModel : ViewModelBase
+{
+	public FriendStateViewModel(IServiceContainer container, IViewModelFactory factory)
+		: base(container, factory)
+	{		
+	}
+
+	/// <summary>
+	/// True only for the Availiable status.
+	/// </summary>
+	public bool IsSunAvailable(HelpInfo info)
+	{
+		return info.GetSunAvailable()==Client.Models.HelpSunStatus.Availiable;
+	}
+}

@@ -1,0 +1,19 @@
+public class GameScript
+{
+    protected readonly AJSValue _scriptObject;
+    protected readonly IServiceContainer _container;
+
+    public GameScript(AJSValue script, IServiceContainer container)
+    {
+        _scriptObject = script;
+        _container = container;
+    }
+
+    /// <summary>
+    /// Releases the wrapped script object through the configured factory.
+    /// </summary>
+    public void Uninit()
+    {
+        _container.Use<IConfig>().Factory.ReleaseObject(_scriptObject);
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Both is its own value, two. It is not Web|Devices, which equals 1.
+/// </summary>
+public enum HintPlatform
+{
+    Web = 0,
+    Devices = 1,
+    Both = 2
+}

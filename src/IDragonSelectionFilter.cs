@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns Available or another DragonAvailability value for each dragon checked.
+/// </summary>
+public interface IDragonSelectionFilter
+{
+    DragonAvailability CheckDragon(DragonObjectModel dragon);
+}

@@ -1,0 +1,13 @@
+public interface IFactory
+{
+	AJSValue CreateValue(object obj);
+
+	/// <summary>
+	/// Creates a value by running funcName from script with the given arguments.
+	/// </summary>
+	AJSValue CreateValue(string script, string funcName, AJSValue[] args);
+
+	void ReleaseObject(AJSValue obj);
+
+	void ProtectObject(AJSValue obj);
+}

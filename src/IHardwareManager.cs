@@ -1,0 +1,9 @@
+using System;
+
+public interface IHardwareManager : IServiceBase
+{
+	bool IsLowDevice { get; }
+	bool RunFullTest();
+
+	event Action<bool> ApplicationNeedReload;
+}

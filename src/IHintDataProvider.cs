@@ -1,0 +1,7 @@
+public interface IHintDataProvider
+{
+	/// <summary>
+	/// Despite the verb-like name, this is a property with no arguments.
+	/// </summary>
+	string GetString { get; }
+}

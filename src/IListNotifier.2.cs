@@ -1,0 +1,12 @@
+/// <summary>
+/// Receives the details of one change to an observed collection.
+/// </summary>
+public delegate void ListEventHandler(ListChangedEventArgs eventArgs);
+
+/// <summary>
+/// Notify about changes in collections.
+/// </summary>
+public interface IListNotifier
+{
+	event ListEventHandler CollectionChanged;
+}

@@ -1,0 +1,7 @@
+public interface IListNotifier
+{
+	/// <summary>
+	/// A single change event whose handler shape comes from ListEventHandler.
+	/// </summary>
+	event ListEventHandler OnListChanged;
+}

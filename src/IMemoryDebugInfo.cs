@@ -1,0 +1,7 @@
+public interface IMemoryDebugInfo : IServiceBase
+{
+	/// <summary>
+	/// Init takes no arguments.
+	/// </summary>
+	void Init();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Shares ItemToSelectId and CanTransferTo with IMapObjectModel.
+/// </summary>
+public interface IMovableObject : ITickable, IObjectModel, ISpeedUpCompatible
+{
+	int? ItemToSelectId { get; }
+
+	bool CanTransferTo(string archipelagoId);
+}

@@ -1,0 +1,13 @@
+using System;
+using WidgetScripts.Utils;
+
+/// <summary>
+/// Ну собственно сам владелец поп-апон
+/// </summary>
+public interface IPopupOwner : IDisposable, IListNotifier, IPropertyChanged, IActionInvoker, IViewModel
+{
+    /// <summary>
+    /// Popups call this so their owner learns which view model was destroyed.
+    /// </summary>
+    void NotifyPopupDestroyed(IViewModel viewModel);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// IServiceContainer.Reset accepts only services that implement this.
+/// </summary>
+public interface IResettable
+{
+    void Reset();
+}

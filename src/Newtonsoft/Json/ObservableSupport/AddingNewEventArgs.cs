@@ -1,0 +1,4 @@
+namespace Newtonsoft.Json.ObservableSupport
+{
+  public delegate void AddingNewEventHandler(object sender, AddingNewEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace Newtonsoft.Json.ObservableSupport
+{
+  /// <summary>
+  /// A distinct type from the framework interface of the same name.
+  /// </summary>
+  public interface INotifyCollectionChanged
+  {
+    event NotifyCollectionChangedEventHandler CollectionChanged;
+  }
+}

@@ -1,0 +1,12 @@
+namespace Newtonsoft.Json.Schema
+{
+  public enum UndefinedSchemaIdHandling
+  {
+    /// <summary>
+    /// None infers no id for schemas that lack one.
+    /// </summary>
+    None,
+    UseTypeName,
+    UseAssemblyQualifiedName,
+  }
+}

@@ -1,0 +1,4 @@
+namespace Newtonsoft.Json.Schema
+{
+  public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace Newtonsoft.Json.Serialization
+{
+  public interface IValueProvider
+  {
+    void SetValue(object target, object value);
+
+    object GetValue(object target);
+  }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace Newtonsoft.Json.Utilities
+{
+  internal interface IWrappedCollection : IEnumerable, IList, ICollection
+  {
+    object UnderlyingCollection { get; }
+  }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace Newtonsoft.Json.Utilities
+{
+  internal interface IWrappedDictionary : IEnumerable, IDictionary, ICollection
+  {
+    object UnderlyingDictionary { get; }
+  }
+}

@@ -1,0 +1,35 @@
+using Assets.Dragons.GameLogic.Models;
+using Assets.Dragons.GameLogic.Models.Event;
+using Assets.Dragons.GameLogic.Models.Event.ActiveEvents.Claw;
+using System.Linq;
+using Assets.Dragons.GameLogic.Models.Event.ActiveEvents;
+
+public class PackMediatorBaseViewModel : ViewModelBase
+{
+    public PackMediatorBaseViewModel(IServiceContainer container, IViewModelFactory factory) : base(container, factory)
+    {}
+
+    public ClawEventModel ActiveClawModel
+    {
+        get
+        {
+            // Only hidden active events are searched. When several claw events match, the first
+            // one wins.
+            var edms = Use<IActiveEventsHolder>().ActiveHiddenModels;
+            // Null when no claw event covers the current time.
+            return edms.OfType<ClawEventModel>().FirstOrDefault(x => x.IsActive(Use<ITimeProvider>().GetTime()));
+        }
+    }
+
+    /// <summary>
+    /// Null only when no claw event is present at all.
+    /// </summary>
+    public ClawEventModel AnyClawModel
+    {
+        get
+        {
+            var edms = Use<IActiveEventsHolder>().ActiveHiddenModels;
+            return edms.OfType<ClawEventModel>().FirstOrDefault();
+        }
+    }
+}

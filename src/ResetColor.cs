@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; adding it to an object changes no behaviour.
+/// </summary>
+public class ResetColor : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// What happens after a reward is shown.
+/// </summary>
+public enum RewardAction
+{
+    None,
+    Close,
+    Dragon,
+    BuildingReward,
+    CollectReward
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using DI;
+using Assets.Scripts.Infrastracture.Services;
+using P31RestKit;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Action picked for a selected map object.
+/// </summary>
+public enum SelecectedMapObjectResult
+{
+    None,
+    Clone,
+    Info,
+    Move,
+    Upgrade,
+    Sell,
+    Close
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Startup task that sets the hardware token through the container's IHardwareInfo.
+/// </summary>
+public class SetHardwareTokenTask : ContainerTask
+{
+  public override void Start()
+  {
+    base.Start();
+
+    this.Container.Use<IHardwareInfo>().SetToken();
+  }
+}

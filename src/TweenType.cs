@@ -1,0 +1,5 @@
+public enum TweenType
+{
+    Lerp,
+    Bounce
+}

@@ -1,0 +1,5 @@
+public enum ZeppelinRouteType
+{
+    ToAirport,
+    FromAirport
+}

@@ -1,0 +1,11 @@
+namespace com.adjust.sdk
+{
+    /// <summary>
+    /// Sandbox versus production tracking.
+    /// </summary>
+    public enum AdjustEnvironment
+    {
+        Sandbox,
+        Production,
+    }
+}

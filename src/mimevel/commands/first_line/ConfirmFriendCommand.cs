@@ -1,0 +1,121 @@
+using System;
+using haxe.lang;
+using Reflect = haxe.root.Reflect;
+using StringBuf = System.Text.StringBuilder;
+namespace mimevel.commands.first_line
+{
+	/// <summary>
+	/// Подтверждает дружбу с пользователем.
+	/// </summary>
+	public class ConfirmFriendCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand, global::mimevel.core.ICommand<object>
+	{
+		
+		public ConfirmFriendCommand(global::haxe.lang.EmptyObject empty) : base(empty)
+		{
+		}
+		
+		public ConfirmFriendCommand() : base(global::haxe.lang.EmptyObject.EMPTY)
+		{
+			global::mimevel.commands.first_line.ConfirmFriendCommand.__hx_ctor_mimevel_commands_first_line_ConfirmFriendCommand(this);
+		}
+		
+		
+		public static   void __hx_ctor_mimevel_commands_first_line_ConfirmFriendCommand(global::mimevel.commands.first_line.ConfirmFriendCommand __hx_this)
+		{
+		}
+		
+		
+		public virtual   object mimevel_core_ICommand_cast<T_c>()
+		{
+			return this;
+		}
+		
+		
+		/// <summary>
+		/// "time" is validated before user_id. If "time" is present, it must be numeric.
+		/// </summary>
+		public virtual   void execute(object args)
+		{
+			bool a = global::haxe.root.Reflect.hasField(args, "time");
+			bool b = false;
+			
+			
+			if (a)
+			{
+				bool c = false;
+				
+				object d = global::haxe.lang.Runtime.getField(args, "time", 1291635725, true);
+				c = (((d is double || d is int || d is uint)));
+				b = !(c);
+			}
+			bool e = (a && b);
+			
+			if (e)
+			{
+				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
+			}
+			
+			// This check also runs when "time" is missing, so a positive time is effectively
+			// required.
+			if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)
+			{
+				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
+			}
+			
+			if (!global::haxe.root.Reflect.hasField(args, "user_id"))
+			{
+				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.user_id: Отсутствует обязательное поле : user_id", default(string)));
+			}
+			
+			if (!(global::haxe.lang.Runtime.getField(args, "user_id", 1869947023, true) is string))
+			{
+				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.user_id: Значение должно быть строкой", default(string)));
+			}
+			
+			// user_id is only type-checked here, so an empty string reaches confirm_friend.
+			global::haxe.root.globals.context.player.friends.confirm_friend(((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "user_id", 1869947023, true))) ));
+		}
+		
+		
+		public override   object __hx_getField(string field, int hash, bool throwErrors, bool isCheck, bool handleProperties)
+		{
+			switch (hash)
+			{
+				case 1275922997:
+				{
+					return new global::haxe.lang.Closure(this, "execute", 1275922997);
+				}
+				
+				default:
+				{
+					return base.__hx_getField(field, hash, throwErrors, isCheck, handleProperties);
+				}
+				
+			}
+		}
+		
+		
+		public override   object __hx_invokeField(string field, int hash, global::haxe.root.Array dynargs)
+		{
+			switch (hash)
+			{
+				case 1275922997:
+				{
+					this.execute(dynargs[0]);
+					break;
+				}
+				
+				
+				default:
+				{
+					return base.__hx_invokeField(field, hash, dynargs);
+				}
+				
+			}
+			
+			return null;
+		}
+		
+		
+	}
+}

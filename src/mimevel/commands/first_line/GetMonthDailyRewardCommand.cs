@@ -1,0 +1,91 @@
+using mimevel.core;
+using System;
+
+
+namespace mimevel.commands.first_line {
+	/// <summary>
+	/// Command that validates time and claims the monthly daily reward for that moment.
+	/// </summary>
+	public class GetMonthDailyRewardCommand : haxe.lang.HxObject, haxe.lang.IGenericObject, haxe.lang.IHxObject, ICommand     ,ICommand<object>{
+		public    GetMonthDailyRewardCommand(haxe.lang.EmptyObject empty){
+		}
+		
+		
+		public    GetMonthDailyRewardCommand(){
+			global::mimevel.commands.first_line.GetMonthDailyRewardCommand.__hx_ctor_mimevel_commands_first_line_GetMonthDailyRewardCommand(this);
+		}
+		
+		
+		public static   void __hx_ctor_mimevel_commands_first_line_GetMonthDailyRewardCommand(global::mimevel.commands.first_line.GetMonthDailyRewardCommand __hx_this){
+		}
+		
+		
+		public virtual   object mimevel_core_ICommand_cast<T_c>(){
+			return this;
+		}
+		
+		
+		public virtual   void execute(object args){
+			// A non-numeric time is rejected before the sign check so that compare never sees a
+			// string.
+			bool _g = global::haxe.root.Reflect.hasField(args, "time");
+			bool _g1 = false;
+			if (_g) {
+				bool _g2 = false;
+				object i = global::haxe.lang.Runtime.getField(args, "time", 1291635725, true);
+				if (( ( i is double ) || ( ( ( i is int ) || ( i is uint ) ) ) )) {
+					_g2 = true;
+				}
+				else {
+					_g2 = false;
+				}
+				
+				_g1 = ! (_g2);
+			}
+			
+			bool _g3 = ( _g && _g1 );
+			if (_g3) {
+				throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", null))) );
+			}
+			
+			if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0 )) {
+				throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))) );
+			}
+			
+			// time is passed on as a double, so fractional values reach getReward unchanged.
+			global::haxe.root.globals.context.player.monthDailyRewards.getReward(global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true)));
+		}
+		
+		
+		public override   object __hx_getField(string field, int hash, bool throwErrors, bool isCheck, bool handleProperties){
+			#pragma warning disable 162
+			int _g = hash;
+			
+			if (_g == 1275922997) {
+				return new global::haxe.lang.Closure(this, "execute", 1275922997);
+			}
+			else {
+				return base.__hx_getField(field, hash, throwErrors, isCheck, handleProperties);
+			}
+			#pragma warning restore 162
+		}
+		
+		
+		public override   object __hx_invokeField(string field, int hash, global::haxe.root.Array dynargs){
+			#pragma warning disable 162
+			int _g = hash;
+			
+			if (_g == 1275922997) {
+				this.execute(dynargs[0]);
+			}
+			else {
+				return base.__hx_invokeField(field, hash, dynargs);
+			}
+			
+			return null;
+			#pragma warning restore 162
+		}
+		
+		
+	}
+}
