@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Boomlagoon.JSON;
 
 
 public abstract class AContextEventHandler

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using Scripts.Common.Interfaces;
 
 
 /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.DataRepresentation;
 using Assets.Scripts.GameData.Definitions;
 using Tools;
-using Assets.Scripts.Logic;
 using Assets.Scripts.GameData;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Game.Core;
 
 public class AllowedBreedsDefinition : BaseDefinition
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Facebook.MiniJSON;
 using UnityEngine;
 using Utils;
 

@@ -1,6 +1,5 @@
 using System;
 
-using SQ;
 
 
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ModelView;
-using NGUI.Modifiers;
 using UnityEngine;
 
 /// <summary>

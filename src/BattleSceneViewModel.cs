@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Infrastracture.Initializing;
 
 /// <summary>
 /// Builds the ordered task queues for loading the battle scene or refreshing the league; only the

@@ -1,7 +1,6 @@
 using System;
 using Garsatia.Core;
 using Garsatia.Core.Config;
-using Garsatia.Definitions.Tables;
 
 public class BuyWealth : ServiceBase, IBuyWealth
 {

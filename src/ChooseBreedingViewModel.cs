@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.Gui.CrossPromo; 
 using System.Linq;
-using MapObjects;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.Scripts.Gui.CrossPromo;
-using Assets.Scripts.Gui.Events;
 using Assets.Scripts.Infrastracture.Services;
 using Constants = Assets.Scripts.Gui.CrossPromo.Constants;
 

@@ -1,9 +1,5 @@
-using Assets.Scripts.Common.Mediators;
-using P31RestKit.Util;
 using Garsatia.Core.Config;
-using Assets.Scripts.Logic;
 using System.Linq.Expressions;
-using Assets.Scripts.Common.Unity;
 
 /// <summary>
 /// Decides whether a creature may be chosen to wear the given armour in a battle that needs at

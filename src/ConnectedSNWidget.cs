@@ -1,6 +1,5 @@
 using Garsatia.SocialManagement;
 using System.Linq.Expressions;
-using Garsatia.Content;
 
 /// <summary>
 /// Shows one small icon per connected network; visibility comes from the view model through the

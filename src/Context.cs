@@ -1,9 +1,4 @@
 using System;
-using Com.Priberen.Apps.BattlezSimCommon.Core.Definition;
-using Com.Priberen.Apps.BattlezSimCommon.Core.Shared;
-using Com.Priberen.Apps.BattlezSimCommon.Core.Time;
-using Com.Priberen.Framework.Core.Config;
-using Scripts.Extensions.Guilds.Parsing;
 
 /// <summary>
 /// Each member forwards to a same-named function on the wrapped script object, wrapping string

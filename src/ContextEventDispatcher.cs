@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DragonLocalization;
-using Assets.Scripts.Gui.Common.DialogMediators;
 using Assets.Scripts.Gui.CrossPromo;
-using Assets.Scripts.Infrastracture.Context;
 using Assets.Scripts.Infrastracture.Services;
 using Assets.Scripts.Rewards;
-using Scripts.Core.Utils;
-using Scripts.Locator;
-using Scripts.Services.Tutorial;
 
 /// <summary>
 /// Applies batches of storage changes to handlers registered by name prefix. Special "event"

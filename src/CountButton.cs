@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Garsatia.Content;
 using Garsatia.Gui;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using SharedLogicTypes;
 
 /// <summary>
 /// Carousel data for a craftable amulet, with its price in reals.

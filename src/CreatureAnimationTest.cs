@@ -1,7 +1,6 @@
 using UnityEngine;
 
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 public class CreatureAnimationTest : MonoBehaviour

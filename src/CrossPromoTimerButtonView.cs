@@ -1,5 +1,4 @@
 using Garsatia.Gui;
-using Garsatia.Gui.ViewModels;
 
 [PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof(CrossPromoTimerButtonView), "CrossPromoTimerButton")]
 class CrossPromoTimerButtonView : Assets.Scripts.Gui.Dialog.GridTimerButtonMediator<CrossPromoTimerButtonViewModel>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Gui.CrossPromo;
-using Assets.Scripts.Gui.Events;
 using Assets.Scripts.Infrastracture.Services;
 using UnityEngine;
 using Constants = Assets.Scripts.Gui.CrossPromo.Constants;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Priretro;
-using Assets.Scripts.Managers;
 using UnityEngine;
 
 public class CursorManager : ServiceBase, ICursorManager

@@ -1,5 +1,3 @@
-using Priretro;
-using Assets.Scripts.Managers;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Garsatia.Gui;
-using Garsatia.Gui.NGUI;
 
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Core.WindowCommands;
 using System;
 using System.Collections.Generic;
 using System.Linq;

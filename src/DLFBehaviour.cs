@@ -1,6 +1,4 @@
 using System;
-using Guilds.Services;
-using Guilds.Services.Impl;
 using UnityEngine;
 
 public class DLFBehaviour : ServiceBaseMonoBehaviour

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Scripts.UI;
 
 
 [PlatformSpecificView(RunPlatform.All, typeof(DLFDialogDragonNewSkillsMediator), "DLFDialogDragonNewSkills")]

@@ -6,8 +6,6 @@ using UnityEngine;
 using Garsatia.Gui;
 using Garsatia.Core.Config;
 using Scripts.Gui.Dialog.Wrappers;
-using Scripts.UI;
-using Scripts.UI.List;
 
 [PlatformSpecificView(RunPlatform.All, typeof(DLFDialogSelectDragonsTeamMediator), "DLFDialogSelectDragonsTeam")]
 public class DLFDialogSelectDragonsTeamMediator : ViewBaseForViewModel<DLFDialogSelectDragonsTeamViewModel>

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.GameData.Collections;
-using Garsatia.BS12.Tournament;
 using Garsatia.Gui;
 using UnityEngine;
 
-using Assets.Scripts.Common.Gui;
-using Garsatia.Gui.Components;
-using Garsatia.META.Tournament;
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.Rewards;
-using Garsatia.Gui.ViewModels;
-using Garsatia.Gui.Includes.Dialog;
 
 using HeroUtils = Assets.Scripts.GameData.Services.HeroUtils;
 

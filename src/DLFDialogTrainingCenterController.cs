@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Models;
 using Assets.Scripts.Rewards;
-using DialogIndexator.MobileConfigure;
 using DLFUtils;
 using UnityEngine;
 

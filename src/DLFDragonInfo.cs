@@ -1,6 +1,5 @@
 using UnityEngine;
 using Garsatia.Gui;
-using Garsatia.Core.Model.Config;
 
 /// <summary>
 /// Inspector references for one dragon's info block; holds no logic.

@@ -1,5 +1,4 @@
 using Garsatia.Gui;
-using SmartLocalization;
 using System;
 using UnityEngine;
 

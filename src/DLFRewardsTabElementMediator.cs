@@ -7,8 +7,6 @@ using Garsatia.Core.Config;
 using Garsatia.Gui;
 
 
-using Assets.Scripts.GameData.DLF;
-using Assets.Scripts.Realtime.Rooms;
 
 [PlatformSpecificView(RunPlatform.All, typeof (DLFRewardsTabElementMediator), "DLFRevardsTabElement")]
 public class DLFRewardsTabElementMediator : DLFTournamentTabBase<DLFRewardsVM>

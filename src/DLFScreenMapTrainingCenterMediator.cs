@@ -1,8 +1,6 @@
 using System.Linq;
-using Garsatia.Config;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.Models;
 using UnityEngine;
 
 [PlatformSpecificView(RunPlatform.All, typeof(DLFScreenMapTrainingCenterMediator), "DLFScreenMapTrainingCenter")]

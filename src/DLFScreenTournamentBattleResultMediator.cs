@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts.Common.Models.DefinitionModels;
 using Assets.Scripts.Rewards;
 using UnityEngine;
 

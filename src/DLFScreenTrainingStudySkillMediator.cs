@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts.Common.Models.DefinitionModels;
 using UnityEngine;
 
 [Garsatia.Gui.PlatformSpecificViewAttribute(Garsatia.Core.Config.RunPlatform.All, typeof(DLFScreenTrainingStudySkillMediator), "DLFScreenTrainingStudySkill")]

@@ -1,6 +1,4 @@
-using DLFMessagePackDefinition;
 using Guilds.Models;
-using Services.Bundles;
 using System.Collections.Generic;
 
 public static class DLFSharedLogicCommands

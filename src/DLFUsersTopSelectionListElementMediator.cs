@@ -1,10 +1,8 @@
 using UnityEngine;
 using Garsatia.Gui;
-using Guilds.Extensions;
 using Guilds.Models;
 using Guilds.Models.Services;
 using System;
-using Guilds.Core.Handlers;
 using Assets.DLF.Scripts.GUI.DLFDialogTournament;
 using Assets.Scripts.Rewards;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Guilds.Models;
 
-using Assets.Scripts.Logic.ApplicationBuilder;
-using Assets.Scripts.Logic.Market;
 
 public class DataCenter: ServiceBase, IDataCenter
 {

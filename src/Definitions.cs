@@ -3,17 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.GameData.Definitions.Armor;
-using Assets.Scripts.GameData.Definitions.GiftsDef;
 using Assets.Scripts.GameData.Definitions.GuildHelp;
-using Assets.Scripts.GameData.Definitions.MagicLab;
-using Assets.Scripts.Gameplay.MapEntities;
-using Assets.Scripts.Gameplay.Quests;
-using Assets.Scripts.Model.Components;
-using Assets.Scripts.UI.Features.AbTest.Gift;
 using Garsatia.Core.Config;
-using Garsatia.Core.Extensions;
-using DragonQuestModule.Navigation;
 
 public class Definitions : GameScript
 {

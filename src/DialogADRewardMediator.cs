@@ -1,4 +1,3 @@
-using AJSON;
 using Garsatia.Gui;
 using Assets.Scripts.Rewards;
 using Garsatia.Core.Config;

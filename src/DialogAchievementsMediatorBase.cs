@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Gui.ResourceWindow;
 using Garsatia.SocialManagement;
 using Tools;
 using UnityEngine;

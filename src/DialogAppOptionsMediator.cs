@@ -1,7 +1,6 @@
 using Assets.Scripts.GameData.ViewModels;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.Helpers;
 using UnityEngine;
 
 [PlatformSpecificView(RunPlatform.All, typeof(DialogAppOptionsMediator), "DialogAppOptions")]

@@ -1,5 +1,4 @@
 using Garsatia.Core.Config;
-using Garsatia.Game.LogActions;
 using Scripts.Gui.Dialog.Wrappers;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,3 @@
-using Assets.Scripts.GameData.Logic.Query.Definition;
-using Assets.Scripts.GameData.Logic.Query.Models;
-using Assets.Scripts.GameData.Tiles.Models.Map;
-using Garsatia.BillingModule.Services;
 using UnityEngine;
 
 /// <summary>

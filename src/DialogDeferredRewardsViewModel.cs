@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Garsatia.BillingModule.Services;
 
 public class DialogDeferredRewardsViewModel : ViewModelBase
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 
 
-using GameServer.SharedTypes;
 
 
 /// <summary>

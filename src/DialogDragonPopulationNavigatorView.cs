@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Common.Models;
 using Garsatia.Gui;
 using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;

@@ -10,7 +10,6 @@ using Scripts.Common.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using Garsatia.Core.Config;
-using Garsatia.Models.DataGame;
 
 
 

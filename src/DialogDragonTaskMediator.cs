@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.Rewards;
-using Assets.Scripts.Utils.ExtensionMethods;
 using Core;
-using Core.Local.Locale;
 using Garsatia.Core;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Scripts.Gui.Dialog.Dialogs.Market;
 using Scripts.Gui.Dialog.Wrappers;
-using Scripts.Model.Definition;
-using Scripts.Utils;
 using UnityEngine;
 
 [PlatformSpecificView(RunPlatform.All, typeof(DialogDragonTaskMediator), "DialogDragonTask")]

@@ -3,8 +3,6 @@ using Garsatia.Gui;
 using Coroutine = System.Collections.IEnumerator;
 
 using UnityEngine;
-using P31;
-using P31.Unity;
 using System;
 using Assets.Scripts.GameData.ViewModels;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Attributes.Flurry;
 using Garsatia.Gui;
 using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;

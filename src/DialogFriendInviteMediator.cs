@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using ModelView;
 using UnityEngine;
 using Garsatia.Gui;
 using Facebook.Unity;
-using Garsatia.Config;
 using Garsatia.Core.Config;
 using UnityEngine.SocialPlatforms;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Garsatia.Content;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
 using Garsatia.SocialManagement;

@@ -1,10 +1,8 @@
-using Garsatia.Content.Widgets;
 using Garsatia.Core;
 using Garsatia.SocialManagement;
 using Guilds.Models;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.Serialization;
 
 public class DialogFriendsViewModel : ViewModelBase
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.DataLayer.Model.DataCenters;
-using Garsatia.DataLayer.Model.Definitions;
 using UnityEngine;
 
 /// 

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Gui.Elements;
-using Garsatia.Common.Utils;
 using Garsatia.Core.Config;
-using Garsatia.DataLayer.Model.DataCenters;
-using Garsatia.DataLayer.Model.Definitions;
 using Garsatia.Gui;
 using UnityEngine;
 using System.Linq;
-using UnityEngine.Assertions;
 
 [PlatformSpecificView(RunPlatform.All, typeof (DialogNewsMediator), "DialogNews")]
 public class DialogNewsMediator : ViewBaseForViewModel<DialogNewsViewModel>, INotifiable

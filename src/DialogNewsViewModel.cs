@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Gui.CrossPromo;
-using Assets.Src.SharedLogicUtils.Definitions;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Gui.Dialog;
 using Garsatia.Gui;
-using Garsatia.Support.Rest;
 using UnityEngine;
 
 [PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof(DialogPacksMediator), "DialogPacks")]

@@ -1,10 +1,6 @@
 using Assets.Scripts.GameData.ViewModels;
-using Assets.Scripts.GameData.ViewModels.Base.Models;
-using Assets.Scripts.Gui.Dialog.Elements;
-using Assets.Scripts.Gui.ViewModel;
 using Garsatia;
 using Garsatia.Core.Config;
-using Garsatia.Debug;
 using Garsatia.Gui;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using DlfSharedLib;
 
 public class DialogPurchaseWaitViewModel : ViewModelBase {
     public DialogPurchaseWaitViewModel(IServiceContainer container, IViewModelFactory factory) : base(container, factory) {

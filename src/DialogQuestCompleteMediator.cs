@@ -1,16 +1,8 @@
-using Assets.Scripts.MapObjects.Objects;
 using Garsatia.Gui;
 using Assets.Scripts.Rewards;
 using Garsatia.Core.Config;
 using UnityEngine;
 using System;
-using Assets.Scripts.Dialogs;
-using Assets.Scripts.Events.App.Navigation;
-using Assets.Scripts.Services.Internal.Localisation;
-using Assets.Scripts.Events.App;
-using Assets.Scripts.EggHelpers;
-using Assets.Scripts.Providers;
-using Assets.Scripts.User.EventLog;
 using System.Collections.Generic;
 
 

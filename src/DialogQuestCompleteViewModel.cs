@@ -1,9 +1,4 @@
 using System.Runtime.InteropServices;
-using Assets.Dragons.GameLogic.Models;
-using Assets.Scripts.Dialogs;
-using Assets.Scripts.EggHelpers;
-using Assets.Scripts.MapObjects.Objects;
-using Assets.Scripts.Providers;
 
 public class DialogQuestCompleteViewModel : ViewModelBase
 {

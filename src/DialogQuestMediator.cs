@@ -2,23 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Gui.Dialog;
-using Assets.Scripts.Meta;
-using Assets.Scripts.Meta.Commands;
-using Assets.Scripts.Meta.Common;
-using Assets.Scripts.Meta.Constructor;
-using Assets.Scripts.Meta.Definitions;
-using Assets.Scripts.Meta.Definitions.Interfaces;
-using Assets.Scripts.Meta.Interfaces;
-using Assets.Scripts.Meta.Map.EntityModel;
-using Assets.Scripts.Meta.Texts;
-using Assets.Scripts.Meta.Tutorial;
-using Assets.Scripts.Meta.Tutorial.Model;
-using Garsatia.Core.ResourcesManagement;
-using Garsatia.Core.ServicesManagement;
 using Garsatia.Gui;
-using Garsatia.Gui.Elements;
-using Garsatia.Gui.Interfaces;
-using Garsatia.Gui.ViewModels;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using Assets.Scripts.Common;
-using Assets.Scripts.Garsatia.Gui;
 using Garsatia;
 using Garsatia.Core.Config;
-using Garsatia.Unity;
 using Guilds.Models;
 using System;
 using System.Collections.Generic;

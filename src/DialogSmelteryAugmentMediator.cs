@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Garsatia.Gui;
 using Garsatia.Core.Config;
-using Assets.Scripts.Logic;
-using Assets.Scripts.Common.Unity;
-using Assets.Scripts.SharedLogic;
 using Assets.Scripts;
 using UnityEngine;
 using Assets.Scripts.GameData.ViewModels;
-using Assets.Scripts.SharedLogic.SharedDefinitions;
-using P31RestKit.Util;
-using Assets.Scripts.Logic.Sound;
 
 /// <summary>
 /// Dialog where slot 0 holds the armour to upgrade and slots 1 to 4 hold the pieces sacrificed into

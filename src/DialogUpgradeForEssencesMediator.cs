@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Garsatia;
 using Garsatia.Gui;
-using Garsatia.Config;
 using Garsatia.Core.Config;
-using Garsatia.Config.Models;
 
 /// <summary>
 /// Mediator for Upgrade Dialog view

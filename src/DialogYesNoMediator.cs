@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Garsatia.Core;
-using Garsatia.Core.Extentions;
 using Garsatia.Gui;
 using UnityEngine;
 

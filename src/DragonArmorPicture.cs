@@ -1,4 +1,3 @@
-using DLFMessagePackDefinition;
 using UnityEngine;
 
 /// <summary>

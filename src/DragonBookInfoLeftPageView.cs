@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using Assets.Scripts.Common.Models;
-using Assets.Scripts.Common.Services;
 using Garsatia.Gui;
 using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Gui.Dialog.Common.DragonSelection;
 using Scripts.Gui.Dialog.Wrappers;
 
 public class DragonFilter1

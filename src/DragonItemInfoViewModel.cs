@@ -1,5 +1,4 @@
 using System;
-using Garsatia.Core.Extentions;
 
 public class DragonItemInfoViewModel : ViewModelBase
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Tabs;
 
 /// <summary>
 /// One page of the token collection.

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DragonDiffV2;
-using DragonDiffV2.Instantiator;
-using PureLogicDLF;
 
 public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, INameable, IObjectModel, ISpeedUpCompatible, IMovableObject
 {

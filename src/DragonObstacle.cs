@@ -1,4 +1,3 @@
-using Games.Balance.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Com.Game.Module.UI;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

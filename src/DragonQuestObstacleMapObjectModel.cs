@@ -1,5 +1,4 @@
 using System;
-using Belmetor.Tools;
 
 /// <summary>
 /// Quest obstacle that tracks reward ids and the reward-collection flags on top of the dragon

@@ -1,4 +1,3 @@
-using ObjectModel;
 
 /// <summary>
 /// Quest variant: in state 2 the quest-complete dialog opens instead of the obstacle screen.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using DLFMessagePackDefinition;
 using DLFUtils;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using WizardHelpers;
 
 /// <summary>
 /// View model for a drop-down of coloured buttons; the mediator reads its side, arrow alignment and

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using SmartLocalization;
 using UnityEngine;
 
 /// <summary>

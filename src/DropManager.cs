@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Common.Utils;
-using Assets.Scripts.Lanvinex.SmartLocalization;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,3 @@
-using SmartFoxClientAPI.Data;
 
 /// <summary>
 /// Editor push service; its token is always empty.

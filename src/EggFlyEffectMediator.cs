@@ -1,6 +1,5 @@
 using Assets.Scripts.GameData.ViewModels;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// An egg icon that flies from the breeding cave to the dragon's nursery in world space, or else to

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Belmetor.Tools;
 
 /// <summary>
 /// Placeholder model for an egg being moved between places: it never ticks, is never processing and

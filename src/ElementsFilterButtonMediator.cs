@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.Gui;
-using Assets.Scripts.Gui.Default;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Logger = Assets.Scripts.Utils.Logger;
 
 
-using Assets.Scripts.GameData.Characters;
 /// <summary>
 /// Essence with an element mask, rarity and global flags; a missing key defaults to 0 or false.
 /// </summary>

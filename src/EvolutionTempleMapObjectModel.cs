@@ -1,4 +1,3 @@
-using Belmetor.Tools;
 
 /// <summary>
 /// Temple model holding at most one dragon, taken from the single dragon_id field.

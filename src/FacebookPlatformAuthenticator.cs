@@ -1,8 +1,6 @@
 using System;
 using Garsatia;
 using Garsatia.Core;
-using Garsatia.Core.Services;
-using Garsatia.Network;
 using Garsatia.SocialManagement;
 using Facebook.Unity;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Garsatia.Core.Config;
-using Garsatia.Services.Logging;
 
 using Facebook.Unity;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GALVENO.WSANative.Common;
 using GALVENO.WSANative.Facebook;
 using Infrastracture.Services;
-using Infrastracture.Services.Bank;
-using Infrastracture.Services.SocialShortcuts;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SocialPlatforms;

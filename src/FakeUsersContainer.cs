@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Common.Managers;
 using Garsatia.SocialManagement;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Belmetor.Tools;
 
 /// <summary>
 /// Forge model holding the current craft, which is null when nothing is being crafted.

@@ -1,4 +1,3 @@
-using Assets.Scripts.Logic.DefinitionsModels;
 using Guilds.Parsing;
 
 public class ForgeStorageItemModel : ActiveModel

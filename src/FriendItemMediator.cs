@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Garsatia.Gui;
 using Garsatia.SocialManagement;
 using Guilds;
-using Guilds.Dialogs;
 using Garsatia.Core.Config;
 
 [PlatformSpecificView(RunPlatform.All, typeof(FriendItemMediator), "FriendItem")]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garsatia.SocialManagement;
-using Garsatia.Tracking;
 
 /// <summary>
 /// View model for one row of the friends list; it reads guild and social state for the friend last

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using Garsatia.Core.Config;
 using Garsatia.SocialManagement;
-using Garsatia.Tracking;
 
 /// <summary>
 /// Friends tab: loads friends once, builds view objects for them, and rebuilds the carousel

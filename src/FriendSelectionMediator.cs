@@ -1,6 +1,3 @@
-using Garsatia.Core.Api;
-using Guilds.Api.Models;
-using Guilds.Api.Social;
 using System;
 using System.Collections.Generic;
 using System.Linq;

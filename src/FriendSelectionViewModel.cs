@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Guilds.Api.Models;
-using Guilds.Api.Social;
 
 /// <summary>
 /// Exposes the current user's friends, keyed by social link id.

@@ -1,4 +1,3 @@
-using Garsatia.ServiceLayers.Runtime;
 
 public class FriendStateViewModel : ViewModelBase
 {

@@ -1,8 +1,4 @@
-using Assets.Scripts.Common.Contracts;
-using Assets.Scripts.Common.Managers;
-using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Events;
-using Guilds.Models.DataCenter;
 using Guilds.Models.Services;
 using Guilds.Models;
 using UnityEngine;

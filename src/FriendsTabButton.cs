@@ -1,4 +1,3 @@
-using Client.Models;
 using UnityEngine;
 
 public class FriendsTabButton : CountButton

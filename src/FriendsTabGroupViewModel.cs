@@ -1,4 +1,3 @@
-using Garsatia.ServiceLayers.Runtime;
 
 /// <summary>
 /// Empty view model that only passes the container and factory to the base.

@@ -2,22 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core;
-using Core.Json;
-using Core.Services.StaticSettings;
 using Garsatia.SocialManagement;
-using Garsatia.SocialManagement.Entities;
-using Garsatia.SocialManagement.Services;
 using Facebook.Unity;
-using Guilds.Assets;
-using Guilds.Collections;
-using Guilds.Debugging;
-using Guilds.Localization;
 using Guilds.Models;
 using Guilds.Models.Services;
-using Guilds.Network.WebRequestBridge;
 using Guilds.Parsing;
-using Guilds.Services;
-using Guilds.UI.Components;
 using Scripts.Common.Helpers;
 
 using Ionic.Zlib;
@@ -25,19 +14,9 @@ using Utils;
 
 using UnityEngine;
 
-using SmartFoxClientAPI.Data;
-using SmartFoxClientAPI.Requests;
-using SmartFoxClientAPI.Util;
 
-using Core.Enums;
-using Core.PlayerMessageResolver;
 using Core.Shared;
 
-using Garsatia.Level;
-using Garsatia.SocialManagement.Integration.ServiceCommand;
-using Garsatia.Configs;
-using Scripts.Maps;
-using Guilds.Game;
 
 using Guilds.WebRequests;
 

@@ -1,4 +1,3 @@
-using Garsatia.Tracking;
 
 public static class GiftsHelper
 {

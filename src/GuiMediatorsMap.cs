@@ -4,8 +4,6 @@ using System.Linq;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
-using Garsatia.Service;
-using Garsatia.Utils;
 
 /// <summary>
 /// map types of UI elements to their prefabs via attribs

@@ -6,7 +6,6 @@ using Guilds.Models;
 using JetBrains.Annotations;
 
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Displays the <see cref="Emblem"/> with its subparts (Background, Shield, Symbol) based on Sprites on top of each other.

@@ -1,4 +1,3 @@
-using ObjectModel;
 
 public class GuildHouseMapObjectView : MapObjectView<GuildHouseMapObjectModel>
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Guilds.Models;
 using Guilds.Parsing.Converters;
-using SmartFoxClientAPI.Model;
 using UnityEngine;
 
 public class GuildInfoVM : ViewModelBase, IEmblemHolder

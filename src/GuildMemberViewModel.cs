@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using Guilds.Gui.MessageBoxes.Windows;
 using Guilds.Models;
 using Guilds.SharedLogic;
 using Guilds.Parsing;

@@ -3,7 +3,6 @@
 using System.Linq;
 using Assets.Scripts.Gui.CrossPromo;
 using Garsatia.Core.Config;
-using Garsatia.Core.Data.Tables;
 using Garsatia.Gui;
 using Guilds.Models;
 using Guilds.Parsing.Converters;

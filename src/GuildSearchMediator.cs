@@ -5,7 +5,6 @@ using Guilds.Models;
 using UnityEngine;
 
 using Assets.Scripts.Gui.CrossPromo;
-using SmartFoxClientAPI.Model;
 
 [PlatformSpecificView(RunPlatform.All, typeof (GuildSearchMediator), "GuildSearch")]
 public class GuildSearchMediator : ViewBaseForViewModel<GuildSearchViewModel>, IDropDownButtonScenarioAcceptor

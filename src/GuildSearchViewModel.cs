@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Guilds.Controller;
 using Guilds.Models;
 using GuildSearchOptions = Guilds.Models.GuildHouse.GuildSearchOptions;
 

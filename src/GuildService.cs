@@ -1,21 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using Garsatia.Configs;
-using Garsatia.Services;
-using Guilds.Models.GuildHouse;
-using Guilds.Tasks.APIRequests;
 using Guilds.WebRequests;
 using Scripts.Common.Helpers;
 using Utils;
 
 using Guilds;
-using Guilds.Assets;
-using Guilds.Configs;
 using Guilds.Models;
 using Guilds.Models.Services;
 using Guilds.Parsing;
-using Guilds.Services;
-using Core.Enums;
 
 public class GuildService : ServiceBase, IGuildService
 {

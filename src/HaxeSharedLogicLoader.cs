@@ -1,9 +1,5 @@
 using System;
-using Battle;
-using core;
-using Facebook.Platform.Base;
 using Guilds.Parsing;
-using HaxeFactory;
 using mimevel.core;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using Guilds.Models;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Guilds.Models.GuildHouse;
 
 public interface IGuildService : IServiceBase, IModelService
 {

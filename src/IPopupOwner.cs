@@ -1,5 +1,4 @@
 using System;
-using WidgetScripts.Utils;
 
 /// <summary>
 /// Ну собственно сам владелец поп-апон

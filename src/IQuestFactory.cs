@@ -1,6 +1,4 @@
 using UnityEngine;
-using Guilds.Models.Dragons;
-using Assets.Quests;
 
 /// <summary>
 //	Фабрика создания квестов.

@@ -1,4 +1,3 @@
-using Guilds.Models.Resources;
 
 /// <summary>
 /// Intreface for some unit that has icon for some resourse that user gets as a reward

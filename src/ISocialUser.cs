@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Guilds.Models;
-using Guilds.Models.Users;
 
 /// <summary>
 /// Social account service covering friends, logins, invites and links.

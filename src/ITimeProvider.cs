@@ -1,5 +1,4 @@
 using Core.Shared;
-using Guilds.Services;
 
 /// <summary>
 /// Interface for comfortable work with resorce time

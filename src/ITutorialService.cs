@@ -1,8 +1,5 @@
-using Assets.Scripts.Gui.Tools.SceneSelection;
 using UnityEngine;
 using System;
-using DI;
-using Assets.Scripts.Models;
 
 /// <summary>
 /// Contract the tutorial flow drives: it shows screens and hints, restricts which UI, view and

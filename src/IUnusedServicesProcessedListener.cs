@@ -1,5 +1,4 @@
 using System;
-using DI;
 
 /// <summary>
 /// Raised once unused services have been processed, for listeners that must run after that point.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DI;
-using P31RestKit;
 
 /// <summary>
 /// Init must receive the session and user ids before a group id can be requested.

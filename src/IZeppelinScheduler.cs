@@ -1,4 +1,3 @@
-using DI;
 /// <summary>
 /// Told when a zeppelin trip ends, with the route that just finished.
 /// </summary>

@@ -1,4 +1,3 @@
-using DI;
 
 /// <summary>
 /// One call writes compressed text to a file, the other returns the compressed bytes.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DI;
 using UnityEngine.SocialPlatforms;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Garsatia.Core.Config;
-using Garsatia.Wrap;
 
 /// <summary>
 /// InAppPurchase android part

@@ -1,4 +1,3 @@
-using SA.Common.Models;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Guilds.Infrastructure;
 using Guilds.Models;
 using JetBrains.Annotations;
 using System;

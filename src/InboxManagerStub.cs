@@ -1,5 +1,4 @@
 using System;
-using Guilds.Infrastructure;
 
 /// <summary>
 /// No-op inbox: always empty and never initialized, so OnInitialized and OnItemsChanged are never

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.GameData.Objects;
 using Newtonsoft.Json;
 using UnityEngine;
 

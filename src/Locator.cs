@@ -1,9 +1,4 @@
 using Garsatia;
-using Garsatia.Core.Services;
-using Garsatia.GameScene.GameData;
-using Garsatia.Guilds.Models;
-using Garsatia.Manager;
-using Garsatia.UI;
 using UnityEngine;
 using UnityEngine.Advertisements;
 

@@ -1,7 +1,6 @@
 using System;
 using Garsatia.Core.Config;
 using Garsatia.SocialManagement;
-using Model;
 using Network.WebRequestBridge;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -4,7 +4,6 @@ using System.Linq;
 
 using JsonFx.Json;
 
-using eDmcAgreement.util;
 
 /// <summary>
 /// Holds the loaded map objects by item id and a per-type index of item ids, both kept in step with

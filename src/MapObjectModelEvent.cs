@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Scripts.Game.Models;
 
 
 /// <summary>

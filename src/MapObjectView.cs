@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Assets.Scripts.Client.Hints;
 
 
 public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover

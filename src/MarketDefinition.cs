@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.GameData.Characters;
-using Assets.Scripts.GameData.GenericObject;
-using Assets.Scripts.GameData.Objects;
 using Newtonsoft.Json;
 using Logger = Assets.Scripts.Utils.Logger;
 using System.Linq;

@@ -1,5 +1,3 @@
-using Assets.Scripts.GameData.GenericObject;
-using Assets.Scripts.GameData.Objects;
 using Newtonsoft.Json;
 using System;
 using System.Runtime;

@@ -1,7 +1,3 @@
-using Com.Cytavik.Garsatia.GameConfig.Game;
-using Garsatia.Config.Definitions;
-using Garsatia.DragonCamp.Grid;
-using Garsatia.Utils;
 using UnityEngine;
 
 public class MarketItemFilter : IMarketFilter

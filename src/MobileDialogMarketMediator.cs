@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garsatia.AssetManager;
 using Garsatia.Core;
 using Garsatia.Core.Config;
 using Garsatia.Core.Log;
 using Garsatia.Gui;
 using Newtonsoft.Json.Linq;
 using Tools;
-using Tools.SocialNetwork;
 using UnityEngine;
 using UnityEngine.Advertisements;
 

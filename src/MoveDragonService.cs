@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Common;
-using Assets.Scripts.Gui.Common.Dialogs;
 
 public class MoveDragonService : ServiceBase, IMoveDragonService
 {

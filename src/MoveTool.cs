@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Asgard.DragonPlus;
-using DragonPlus;
-using DragonPlus.Config.DragonHouse;
-using GameCommands;
 using Scripts.Common.Helpers;
-using Scripts.UI.Mediators;
-using SimpleJson2;
 using UnityEngine;
 
 public class MoveTool : AMapToolBase

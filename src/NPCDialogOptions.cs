@@ -1,4 +1,3 @@
-using Assets.Scripts.GameData.Objects;
 
 using UnityEngine;
 

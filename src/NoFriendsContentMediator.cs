@@ -2,9 +2,7 @@ using UnityEngine;
 
 using Facebook.Unity;
 
-using Garsatia.ServiceLayers.Runtime;
 using Garsatia.SocialManagement;
-using Garsatia.Social.FB;
 using Garsatia.Core.Config;
 
 using DebugLogs;

@@ -1,5 +1,4 @@
 using System;
-using Garsatia.ServiceLayers.Runtime;
 
 public class NoFriendsContentViewModel : ViewModelBase
 {

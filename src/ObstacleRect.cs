@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Game.Models;
 
 /// <summary>
 /// This is a map rect that also carries an obstacle type and the id of the item it belongs to.

@@ -1,4 +1,3 @@
-using Garsatia.Support.Rest;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Assets.Dragons.GameLogic.DefinitionModels;
 using System.Linq;
-using Assets.Scripts.Providers;
 
 [PlatformSpecificView(RunPlatform.All, typeof(PackArmorMediator), "PackArmor")]
 public class PackArmorMediator : PackMediatorBase

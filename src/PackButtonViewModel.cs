@@ -1,6 +1,4 @@
 using System;
-using Assets.Scripts.Common.ViewModels;
-using GarsaTia.PatternsLibrary.Utils.Api.MVVM;
 using System.Linq;
 using Assets.Scripts.Gui.CrossPromo;
 

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.GameData.Objects;
 using Logger = Assets.Scripts.Utils.Logger;
 using System.Collections.Generic;
 using UnityEngine;

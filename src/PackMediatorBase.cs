@@ -1,9 +1,4 @@
 using System;
-using Assets.Dragons.GameLogic.DefinitionModels;
-using Assets.Dragons.GameLogic.Models;
-using Assets.Dragons.GameLogic.Models.Event;
-using Assets.Dragons.GameLogic.Models.Event.ActiveEvents;
-using Assets.Dragons.GameLogic.Models.Event.ActiveEvents.Claw;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,4 @@
-using Assets.Dragons.GameLogic.Models;
-using Assets.Dragons.GameLogic.Models.Event;
-using Assets.Dragons.GameLogic.Models.Event.ActiveEvents.Claw;
 using System.Linq;
-using Assets.Dragons.GameLogic.Models.Event.ActiveEvents;
 
 public class PackMediatorBaseViewModel : ViewModelBase
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DragonPlus;
 using Scripts.Common.Helpers;
-using Scripts.UI.Mediators;
 using UnityEngine;
 
 public class PlaceTool : AToolBase

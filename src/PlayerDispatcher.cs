@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DI;
 
 public delegate void PropertyEventHandler(string propertyName);
 

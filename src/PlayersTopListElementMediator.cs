@@ -1,6 +1,5 @@
 using System;
 using Garsatia.Gui;
-using Garsatia.Platform;
 using UnityEngine;
 
 [PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof(PlayersTopListElementMediator), "PlayersTopListElement")]

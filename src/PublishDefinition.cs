@@ -1,5 +1,3 @@
-using SmartFoxClientAPI.Data;
-using DorraLin.PublishMessageLibrary;
 
 /// <summary>
 /// Abstract base for publish definitions; it only passes its arguments to BaseDefinition.

@@ -1,5 +1,4 @@
 using System;
-using BalanceData;
 using Assets.Scripts.GameData.Definitions;
 
 

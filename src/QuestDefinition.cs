@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Gui.Dialog;
-using Assets.Scripts.GameData.GenericObject;
-using Assets.Scripts.GameData.Objects;
 using Logger = Assets.Scripts.Utils.Logger;
 
 using UnityEngine;

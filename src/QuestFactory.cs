@@ -1,4 +1,3 @@
-using FormulasLib.Statistics;
 using Assets.Scripts.GameData.Definitions;
 
 

@@ -1,20 +1,9 @@
 using System;
-using Assets.Scripts.UI.Common.Forms.AviaryQuests;
 using System.Collections.Generic;
-using Assets.Scripts.UI.Common.Gc;
-using SharedDatabaseClasses;
 using System.Linq;
-using Assets.Scripts.UI.Breeding.Views;
-using Assets.Scripts.UI.Breeding.Services;
-using Assets.Scripts.UI.Breeding.Select;
-using Assets.Scripts.UI.Friends.PlayerPage;
-using SharedContent.Logic.Network;
 using DebugLogs;
 using Assets.Scripts.Common;
-using Assets.RegisterNamespace;
-using Assets.Scripts.UI.Services;
 using UnityEngine;
-using OpenMediators;
 
 [InstantiateAtRegister]
 public class QuestHintAction : ServiceBase, IQuestHintAction

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClientServices.MessageRegistry;
 
 /// <summary>
 /// Registry of named hint actions plus helpers that pick the map object nearest the camera focus

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DragonPlus;
 using Scripts.Common.Helpers;
 
 public class QuestRewardTool : AMapToolBase

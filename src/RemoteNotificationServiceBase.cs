@@ -1,5 +1,4 @@
 using System;
-using SmartFoxClientAPI.Data;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,5 @@
 using System.Linq;
 using Assets.Scripts.Gui.Dialog;
-using Assets.Scripts.GameData.Characters;
-using Assets.Scripts.GameData.GenericObject;
-using Assets.Scripts.GameData.Objects;
 using Newtonsoft.Json;
 using System;
 using System.Runtime;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ClientServices.MessageRegistry;
 
 [InstantiateAtRegister]
 public class ResourceGUIHelper: ServiceBase, IResourceGUIHelper

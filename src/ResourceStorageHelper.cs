@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClientServices.MessageRegistry;
 
 /// <summary>
 /// Helpers for the resource warehouse; indexes come from the player's storage level.

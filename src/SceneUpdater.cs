@@ -6,8 +6,6 @@ using Core;
 using Garsatia.Core;
 using Garsatia.Core.Config;
 using Garsatia.Core.Log;
-using Garsatia.Definitions.Tables;
-using Guilds.Interfaces;
 using Guilds.Models;
 using Guilds.Parsing;
 using Network.WebRequestBridge;

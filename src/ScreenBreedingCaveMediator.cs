@@ -1,7 +1,5 @@
-using Garsatia.Config;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.Gui.Dialogs;
 using UnityEngine;
 
 [PlatformSpecificView(RunPlatform.All, typeof(ScreenBreedingCaveMediator), "ScreenBreedingCave")]

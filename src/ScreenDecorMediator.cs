@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Garsatia.Core.Algorithm;
 using Garsatia.Gui;
 
 

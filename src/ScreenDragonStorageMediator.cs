@@ -5,7 +5,6 @@ using UnityEngine;
 using Garsatia;
 using Garsatia.Gui;
 
-using SmartLocalization;
 
 
 

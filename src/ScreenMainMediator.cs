@@ -1,8 +1,6 @@
 using System.Linq;
-using P31;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.TournamentProxyLib;
 using UnityEngine;
 
 /// <summary>

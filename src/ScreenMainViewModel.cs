@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Clans.Messages;
 using Assets.Scripts.Events;
-using Assets.Scripts.Game.Core.Timers;
-using Assets.Scripts.Common.Controllers;
 using Assets.Scripts.Gui.CrossPromo;
-using Assets.Scripts.Model;
-using Assets.Scripts.Model.View;
-using Assets.Scripts.Tutorials;
-using Assets.Scripts.Model.View.MapObject;
 using Guilds.Models;
 using GuildChat;
 

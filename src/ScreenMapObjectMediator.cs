@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garsatia.Core.Sound;
 using Garsatia.Gui;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Garsatia.Gui.Enums;
 
 /// <summary>
 /// Panel for a selected map object. Init binds it to one view, and ReleaseOldEvents undoes every

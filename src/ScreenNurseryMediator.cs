@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
-using Garsatia.Gui.Enums;
 using UnityEngine;
 
 [PlatformSpecificView(RunPlatform.All, typeof(ScreenNurseryMediator), "ScreenNursery")]

@@ -3,7 +3,6 @@ using UnityEngine;
 using Garsatia;
 using Garsatia.Gui;
 using Garsatia.Core.Config;
-using Garsatia.Core.Presentation.Viewmodel;
 
 /// <summary>
 /// Screen with confirm, rotate, cancel and move buttons shown while an object is being placed;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Garsatia;
 using Garsatia.Core.Config;
-using Garsatia.Core.DataAccess.DataModel;
 using Garsatia.Gui;
 
 /// <summary>

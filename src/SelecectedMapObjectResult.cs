@@ -1,7 +1,5 @@
 using UnityEngine;
-using DI;
 using Assets.Scripts.Infrastracture.Services;
-using P31RestKit;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DI;
 
 /// <summary>
 /// Codes start at 1001; Error1005 in ReloadResaon matches HANDLE_SERVER_RESPONSE_COMMAND_ERROR.

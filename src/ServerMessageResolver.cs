@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TMPro;
 
 public class ServerMessageResolver: ServiceBase, IServerMessageResolver
 {

@@ -1,5 +1,4 @@
 using System;
-using Garsatia.Services;
 
 public class ServiceData
 {

@@ -5,12 +5,9 @@ using System.Text;
 
 using UnityEngine;
 using AssemblyCSharp;
-using P31RestKit.Localization.JsonTranslationStorages;
 
 using Scripts.Common.Helpers;
 using Guilds.Models;
-using Spine;
-using Scripts.Gui.Controls;
 
 /// <summary>
 /// Static entry points that turn client actions into named commands with argument dictionaries.

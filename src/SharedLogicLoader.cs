@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 using DebugLogs;
-using GarsaTia.Core.Utilities;
 
 /// <summary>
 /// Caches the script context, environment and definitions in static fields, so they are shared by

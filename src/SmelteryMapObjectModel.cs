@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Models;
 
 /// <summary>
 /// This is a smeltery on the map. Its event handling passes straight to the base class.

@@ -8,7 +8,6 @@ using Guilds.Models;
 using Guilds.Parsing;
 using Newtonsoft.Json;
 using UnityEngine.SocialPlatforms;
-using BraveLib.MonoDi;
 using System.Linq.Expressions;
 using UnityEngine;
 using Utils;

@@ -1,7 +1,5 @@
 using System;
-using Facebook.MiniJSON;
 using UnityEngine;
-using Assets.Scripts.World.Battle;
 
 /// <summary>
 /// Runs a room switch behind a loading dialog. Ten short placeholder tasks move the progress bar,

@@ -1,5 +1,4 @@
 using System;
-using NGUI.Animations;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,6 @@
 using Garsatia;
-using Garsatia.ContentLogic;
 using Garsatia.Core;
 using Garsatia.Gui;
-using Garsatia.Gui.Common;
-using Garsatia.Gui.Friends;
 using Guilds.Models;
 
 public class TabContentViewModel : ViewModelBase

@@ -1,5 +1,3 @@
-using Garsatia.Core.ServicesManagement;
-using Garsatia.Gui.ViewModels;
 
 /// <summary>
 /// Empty view model kept for the loading indicator binding.

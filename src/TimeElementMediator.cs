@@ -1,5 +1,4 @@
 using System;
-using CyleDexUtils;
 using UnityEngine;
 
 public class TimeElementMediator : MonoBehaviour 

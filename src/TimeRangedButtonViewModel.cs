@@ -1,12 +1,6 @@
 using System;
 using System.Linq;
-using Assets.Scripts.Common.ViewModels;
 using Assets.Scripts.Gui.CrossPromo;
-using Assets.Scripts.UI.ViewModels;
-using Assets.Scripts.UI.Views;
-using GarsaTia.Api.Logs;
-using GarsaTia.PatternsLibrary.Utils.Api.MVVM;
-using GarsaTia.Api.Timers;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Carousel;
 using UnityEngine;
 
 public class TokenInfoElementMediator : MonoBehaviour, ICarouselItem<CarouselItemDataWithContext<TokenItemData>>

@@ -1,5 +1,4 @@
 using System;
-using com.galrorel.layout;
 using UnityEngine;
 
 /// <summary>

@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using System.Text;
 
 #if UNITY_METRO
-using Microsoft.UnityPlugins;
 #endif
 
 public class ToolHelper 

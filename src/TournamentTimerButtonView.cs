@@ -1,4 +1,3 @@
-using Assets.Scripts.Dlf.DispatchTable.Client;
 using Assets.Scripts.Gui.Dialog;
 using Garsatia.Core.Config;
 using Garsatia.Gui;

@@ -1,7 +1,4 @@
-using Garsatia.Core.Model;
-using Garsatia.Core.Model.Config;
 using Garsatia.Gui;
-using Garsatia.Player.Animations.Utils;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.UI.Common;
-using Assets.Scripts.Utils;
-using Assets.Tutorial.Scripts.Infrastucture.Model;
-using Assets.Scripts.UI.Common.Models.Gui;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using CyleDexUtils;
 using UnityEngine;
 
 public class UISimpleToggle : UIWidget

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Garsatia.Gui.Widgets;
 using UnityEngine;
 
 public class UITokenItem : MonoBehaviour

@@ -1,4 +1,3 @@
-using Garsatia.Services;
 using Scripts.Common.Helpers;
 
 /// <summary>

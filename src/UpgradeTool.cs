@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DragonPlus;
-using Scripts.UI.Mediators;
 
 public class UpgradeTool : AMapToolBase
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Garsatia;
 using Garsatia.Core.Config;
-using Garsatia.Core.Constants;
 using Garsatia.Gui;
 using UnityEngine;
 
@@ -12,8 +11,6 @@ using Assets.Scripts.GameData;
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
-using Assets.Scripts.Gui.Builder;
-using Assets.Scripts.Gui.Dialog.Wrappers;
 
 using WeaponItemsPanel = MyGui.WeaponItemsPanel;
 using StateAction = Assets.Scripts.GameData.ViewModels.Base.StateAction;

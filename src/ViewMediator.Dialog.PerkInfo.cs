@@ -1,6 +1,5 @@
 using System.Linq;
 
-using Assets.Scripts.Gui.Dialog.Wrappers;
 using Garsatia;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
@@ -8,14 +7,11 @@ using Garsatia.Gui;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Gui.Building;
-using Assets.Scripts.Gui.Dialog.Elements;
 
 using Assets.Scripts.GameData;
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
-using Assets.Scripts.Gui.Builder;
 
 /// <summary>
 /// Lists a dragon's perks; a subclass adds selection.

@@ -9,7 +9,6 @@ using Assets.Scripts.GameData;
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
-using Assets.Scripts.Gui.Builder;
 
 using LogManager = Global.LogManager;
 using DebugLogs = Global.DebugLogs;

@@ -7,7 +7,6 @@ using UnityEngine;
 using Assets.Scripts.GameData;
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
-using Assets.Scripts.Gui.Builder;
 
 /// <summary>
 /// Static help text explaining the leaderboard columns.

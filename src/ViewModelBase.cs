@@ -4,10 +4,8 @@ using System.Linq.Expressions;
 using System.Reflection;
 using Assets.Scripts.Gui.CrossPromo;
 using Guilds.Parsing;
-using Guilds.Parsing.ModelBindingService;
 using UnityEngine;
 using DebugLogs;
-using Monkey.Common.Utils;
 
 /// <summary>
 /// Base for view models: holds parent and child links, raises property, list and action

@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using DebugLogs;
-using Monkey.Common.Utils;
 
 /// <summary>
 /// Makes the protected Use&lt;T&gt; public, so outside code can resolve services through this view

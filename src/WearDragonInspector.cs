@@ -1,9 +1,7 @@
 using Garsatia.Gui;
 using Scripts.Gui.Dialog;
-using Scripts.Gui.Dialog.Gameplay;
 using UnityEngine;
 using Garsatia.Core;
-using Garsatia.Models.DataGame;
 using Scripts.Common.Helpers;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using DragonPlus;
 using Scripts.Common.Helpers;
-using Scripts.Infrastructure;
 using UnityEngine;
 
 public class WebBuyTool : BuyTool

@@ -1,4 +1,3 @@
-using DragonPlus;
 using UnityEngine;
 
 public class WebMapObjectDragger : MapObjectDragger

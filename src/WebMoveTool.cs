@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DragonPlus;
 using Scripts.Common.Helpers;
-using Scripts.Infrastructure;
 using UnityEngine;
 
 public class WebMoveTool : MoveTool

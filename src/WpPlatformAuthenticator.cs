@@ -1,4 +1,3 @@
-using Garsatia.Core.Services;
 using Garsatia.SocialManagement;
 
 public class WpPlatformAuthenticator : SocialPlatformAuthenticator

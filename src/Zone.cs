@@ -1,5 +1,4 @@
 using System;
-using Game.Battle;
 using Newtonsoft.Json;
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DI;
 using System;
 using UnityEngine;
 

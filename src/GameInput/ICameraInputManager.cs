@@ -1,4 +1,3 @@
-using SimpleMouse;
 
 namespace GameInput
 {

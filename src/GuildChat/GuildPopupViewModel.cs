@@ -1,8 +1,6 @@
 using Guilds;
 using Guilds.Models;
-using Guilds.Models.Parsing;
 using Guilds.Parsing;
-using IClientCore.Model.Resources;
 
 namespace GuildChat
 {

@@ -2,7 +2,6 @@ using Garsatia.Core.Config;
 using Garsatia.Gui;
 using GuildChat;
 using GuildChat.uGUI;
-using Guilds.Chat.Notifications;
 using Guilds.Models;
 using uGUI.Carousel;
 using UnityEngine;

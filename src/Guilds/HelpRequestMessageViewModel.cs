@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GuildChat;
 using Guilds.Models;
-using Guilds.Models.Definitions.GuildFights.SpecialAbilities;
 using Guilds.Models.Messages.Chat;
 using Guilds.Models.Services;
 using Guilds.SharedLogic;

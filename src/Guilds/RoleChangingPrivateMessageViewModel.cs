@@ -1,5 +1,4 @@
 using Garsatia.Core.Config;
-using Guilds.Chronicles.ViewModel.Messages;
 using Guilds.Models;
 using Guilds.Models.Messages.Incoming;
 using uGUI.Binder;

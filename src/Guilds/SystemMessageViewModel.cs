@@ -1,4 +1,3 @@
-using Guilds.Chronicles.ViewModel.Messages;
 
 namespace Guilds
 {

@@ -1,6 +1,4 @@
-using GALVENO.WSANative.GooglePlayServices;
 using Infrastracture.Services;
-using Infrastracture.Services.Bank;
 using Prime31;
 using System;
 using System.Runtime.CompilerServices;

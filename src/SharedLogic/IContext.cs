@@ -1,6 +1,4 @@
-using HaxeProxy.Runtime;
 
-using SharedLogic.CustomCommands;
 
 using Utils;
 

@@ -1,4 +1,3 @@
-using SharedLogic.CustomCommands;
 
 namespace SharedLogic
 {

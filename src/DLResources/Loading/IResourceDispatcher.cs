@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using DI;
 using DLResources.Loading;
 
 namespace DLResources.Loading

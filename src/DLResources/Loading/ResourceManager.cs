@@ -1,5 +1,3 @@
-using Common;
-using Garsatia.Auth;
 using UnityEngine;
 using BuildType = Garsatia.Core.Config.BuildType;
 using RunPlatform = Garsatia.Core.Config.RunPlatform;

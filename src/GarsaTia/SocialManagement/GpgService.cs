@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommonMessages;
 using DebugLogs;
 using GarsaTia;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using System;
-using Garsatia.SocialManagement.Gui.Dialogs;
 using Facebook.Unity;
-using IHttpConnect;
-using IHttpConnect.Implementation;
 
 namespace Garsatia.SocialManagement
 {

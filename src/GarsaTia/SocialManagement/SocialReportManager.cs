@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Garsatia.Battle.Statistic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms.GameCenter;
 using GarsaTia;
 using Prime31;
 

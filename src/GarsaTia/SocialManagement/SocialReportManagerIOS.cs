@@ -1,5 +1,4 @@
 using GarsaTia;
-using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

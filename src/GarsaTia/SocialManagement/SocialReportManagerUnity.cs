@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms.Local;
 
 namespace Garsatia.SocialManagement
 {

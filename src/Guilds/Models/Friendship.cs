@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Guilds.Parsing;
-using Guilds.Services;
 
 namespace Guilds.Models {
   public class Friendship : INotifyingEntity, IClearable {

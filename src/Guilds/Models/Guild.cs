@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Guilds.Parsing;
 using Guilds.Attributes;
-using Guilds.Services.Core;
 
 namespace Guilds.Models {
   /// <summary>

@@ -1,4 +1,3 @@
-using Guilds.Common;
 
 namespace Guilds.Models 
 {

@@ -1,5 +1,4 @@
 using Guilds.Attributes;
-using Guilds.Common;
 
 namespace Guilds.Models 
 {

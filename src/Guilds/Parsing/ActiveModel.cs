@@ -1,4 +1,3 @@
-using Guilds.ModelBindingService;
 
 namespace Guilds.Parsing
 {

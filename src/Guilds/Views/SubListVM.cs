@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using Guilds.Parsing;
-using Guilds.Parsing.ModelBindingService;
 
 namespace Guilds.Views
 {

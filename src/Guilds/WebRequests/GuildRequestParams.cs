@@ -1,5 +1,4 @@
 using Guilds.Models;
-using Guilds.Models.GuildHouse;
 
 namespace Guilds.WebRequests
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.playgenhub.unity;
 using Network.WebRequestBridge;
 
 namespace Network.WebRequestBridge

@@ -1,5 +1,3 @@
-using Assets.Scripts.Common.Agents;
-using Assets.Scripts.Common.ServicesProxy;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Assets.Scripts.MonoBehaviours.Common.MegaFollow;
 using System.Timers;
 using Assets.Scripts.GameData.ViewModels;
-using Objects;
-using Assets.Scripts.Common.Views;
 
 namespace Assets.Scripts.FX
 {

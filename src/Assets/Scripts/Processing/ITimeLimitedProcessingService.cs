@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using DI;
 
 
 namespace Assets.Scripts.Processing

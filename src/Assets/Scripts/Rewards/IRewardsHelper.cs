@@ -1,4 +1,3 @@
-using DI;
 
 
 namespace Assets.Scripts.Rewards

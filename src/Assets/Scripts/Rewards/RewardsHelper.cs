@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Quests.Definitions;
 using Scripts.Common.Helpers;
-using Scripts.DataCenter;
-using Scripts.DataCenter.Definitions.Model;
-using Scripts.DataCenter.Simple;
-using SimpleCore.Managers.Service;
-using SimpleCore.Service;
 
 namespace Assets.Scripts.Rewards
 {

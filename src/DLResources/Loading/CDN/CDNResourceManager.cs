@@ -1,6 +1,4 @@
-using CommonResourcesAPI;
 using UnityEngine;
-using Valdavio;
 
 namespace DLResources.Loading.CDN
 {

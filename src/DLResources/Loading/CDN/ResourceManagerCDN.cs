@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DLResources.Loading.Local;
 using JsonFx.Json;
 using Network.WebRequestBridge;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Garsatia.Core;
-using Garsatia.Core.Services;
 
 namespace Garsatia.Core.Log
 {

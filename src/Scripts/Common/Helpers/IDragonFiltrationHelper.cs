@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
-using Client.Model.Dragon;
 
-using Gui;
 
 using Scripts.Gui.Dialog.Wrappers;
 

@@ -1,6 +1,5 @@
 using haxe.lang;
 using mimevel.core;
-using mimevel.util;
 
 namespace mimevel.commands.first_line {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using mimevel.modules;
 using haxe.root;
 using mimevel.core;
-using mimevel.jdata.codegen.auto;
 using haxe.lang;
 namespace mimevel.commands.first_line{
 	/// <summary>

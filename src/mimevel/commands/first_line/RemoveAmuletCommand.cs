@@ -1,6 +1,5 @@
 using System;
 using mimevel.core;
-using mimevel.jdata.codegen.auto;
 using haxe.lang;
 namespace mimevel.commands.first_line{
 	/// <summary>

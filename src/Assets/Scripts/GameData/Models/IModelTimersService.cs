@@ -1,4 +1,3 @@
-using DI;
 using System;
 
 namespace Assets.Scripts.GameData.Models

@@ -1,9 +1,4 @@
-using Assets.Scripts.Game;
-using Assets.Scripts.Game.UserEvents;
-using Zenject;
 using Guilds.Models;
-using Assets.Scripts.GameData.Controllers.Services;
-using Guilds.Services;
 
 namespace Assets.Scripts.GameData.ViewModels
 {

@@ -1,9 +1,7 @@
 using System.Linq.Expressions;
-using Assets.Scripts.Game;
 using Assets.Scripts.GameData.Models;
 using Guilds.Models;
 using UnityEngine;
-using Zenject;
 using Guilds.Models.Services;
 using Guilds.Parsing;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Guilds.Models;
 using Guilds.Models.Services;
-using Zenject;
 
 namespace Assets.Scripts.GameData.ViewModels
 {

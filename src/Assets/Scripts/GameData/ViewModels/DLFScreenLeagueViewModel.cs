@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Definitions;
 using Assets.Scripts.Events;
-using Assets.Scripts.Services;
 using Guilds.Models;
-using P31RestKit.Infrastucture;
 using Tools;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Services;
 using Guilds.Models;
-using P31RestKit.Infrastucture;
 
 namespace Assets.Scripts.GameData.ViewModels
 {

@@ -1,5 +1,4 @@
 using System;
-using P31RestKit.Infrastucture;
 
 namespace Assets.Scripts.GameData.ViewModels
 {

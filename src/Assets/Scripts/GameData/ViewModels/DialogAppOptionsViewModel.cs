@@ -3,7 +3,6 @@ using Guilds.Models;
 using Guilds.Models.Services;
 using Guilds.Parsing;
 using Guilds.SharedLogic;
-using P31RestKit.Infrastucture;
 
 namespace Assets.Scripts.GameData.ViewModels
 {

@@ -1,4 +1,3 @@
-using Scripts.ClientLogic.Queries;
 
 
 namespace Assets.Scripts.GameData.ViewModels

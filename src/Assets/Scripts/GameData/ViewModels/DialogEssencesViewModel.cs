@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.GameData.Models;
-using Scripts.Analytics;
-using Scripts.ClientLogic;
 
 
 namespace Assets.Scripts.GameData.ViewModels

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Garsatia.Utils.Alg.Api;
-using GarsaTia.Api.Logs;
 using UnityEngine;
 using System.Linq;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using Tabs;
 using UnityEngine;
 using Scripts.Common.Helpers;
 

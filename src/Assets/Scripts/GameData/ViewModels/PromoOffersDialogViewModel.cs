@@ -3,9 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using Assets.Scripts.GameData.ViewModels.Base;
 using Assets.Scripts.Infrastracture.Services;
-using Assets.Scripts.UI.BottomPanel;
 using DebugLogs;
-using Monkey.Common.Utils;
 
 namespace Assets.Scripts.GameData.ViewModels
 {

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using Assets.Scripts.Ref;
 using Assets.Scripts.Rewards;
 using UnityEngine;
 

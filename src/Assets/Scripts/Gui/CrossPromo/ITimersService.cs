@@ -1,5 +1,4 @@
 using System;
-using DI;
 
 namespace Assets.Scripts.Gui.CrossPromo
 {

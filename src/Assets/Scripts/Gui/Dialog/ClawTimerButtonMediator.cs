@@ -1,4 +1,3 @@
-using Assets.Scripts.Meta.Definitions;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
 

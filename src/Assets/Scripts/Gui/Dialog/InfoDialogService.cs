@@ -1,6 +1,4 @@
 using Garsatia.Gui;
-using Garsatia.Support.Rest;
-using Story.Definitions;
 using UnityEngine;
 
 namespace Assets.Scripts.Gui.Dialog

@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using Garsatia;
-using Garsatia.Gui.Mvvm;
 using UnityAds;
 
 namespace Assets.Scripts.Gui.Dialog

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Assets.Scripts.Common.Contracts;
 using Assets.Scripts.Gui.CrossPromo;
-using Guilds.Models.DataCenter;
 using Guilds.Models.Services;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameLayer;
 
-using DI;
 using Newtonsoft.Json;
 
 

@@ -1,7 +1,5 @@
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.Definitions.GuildHelp;
-using Garsatia.Support.Rest;
-using Garsatia.Support.Web;
 using System;
 using System.Collections.Generic;
 using System.Linq;

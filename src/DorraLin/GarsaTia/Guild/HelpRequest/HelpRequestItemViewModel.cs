@@ -7,7 +7,6 @@ using Guilds.Models.Services;
 using Guilds.Parsing;
 using Guilds.SharedLogic;
 using Assets.Scripts.GameData.Definitions.GuildHelp;
-using Assets.Definitions;
 using Assets.Scripts.Gui.CrossPromo;
 
 namespace DorraLin.GarsaTia.Guild.HelpRequest

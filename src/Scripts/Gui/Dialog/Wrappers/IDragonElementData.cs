@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 
-using Bridge.PerksApi;
 
-using Client.Gui.Dialog.Wrappers;
-using Client.Model;
 
-using Dragons;
 
 namespace Scripts.Gui.Dialog.Wrappers
 {

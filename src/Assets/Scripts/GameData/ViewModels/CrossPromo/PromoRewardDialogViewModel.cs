@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using Assets.Scripts.GameData.ViewModels.Base;
-using Assets.Scripts.Ref;
 using Assets.Scripts.Rewards;
 
 namespace Assets.Scripts.GameData.ViewModels.CrossPromo
