@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameInput;
 
-public interface ICameraSphereMover
-{
-
-}
-
 [CreateMonoObject("CameraMovers", true)]
 public class CameraSphereMover : CameraMover, ICameraSphereMover 
 {

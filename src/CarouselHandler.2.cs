@@ -3,19 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum ScrollType
-{
-	Horizontal,
-	Vertical
-}
-
-public enum CarouselAlign
-{
-	START,
-	CENTER,
-	END
-}
-
 /// <summary>
 /// Lays out items of T in lines of MaxPerLine cells along ScrollType. With CreateAllElementsOnStart
 /// off, only lines near the clip region have pooled elements, and they are tracked in mShownItems

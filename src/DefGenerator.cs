@@ -2,13 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 
-public interface IDefGenerator
-{
-	T GenerateDefinition<T>(string typeId, AJSValue hash) where T : BaseDefinition;
-	Garsatia.Core.Config.BuildType BuildTypeId { get; }
-	string CdnURL { get; }
-}
-
 public class DefGenerator : ServiceBase, IDefGenerator, IServiceBase
 {
 	public DefGenerator()

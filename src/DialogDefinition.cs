@@ -8,12 +8,6 @@ using Newtonsoft.Json;
 /// <summary>
 /// How the dialog was closed.
 /// </summary>
-public enum DialogResult
-{
-    Ok,
-    Cancel,
-}
-
 public enum DialogTipStyle
 {
     Left,

@@ -1,11 +1,6 @@
 using UnityEngine;
 using Tools;
 
-public interface IDragonLocationView : IMapObjectView
-{
-	void SetDragon(DragonObjectView dragon);
-}
-
 public abstract class DragonLocationView<T> : MapObjectView<T>, IDragonLocationView where T : DragonLocationModel
 {
 	protected DragonLocationView(MapObjectModel model, IServiceContainer container)

@@ -15,8 +15,6 @@ public enum GameEviromentType
     DEV2
 }
 
-public enum MapObjectFlowDirection { None, Up, Down, Left, Right }
-
 /// <summary>
 /// The bit comments show each side as a two-bit code; Center falls outside that code.
 /// </summary>

@@ -1,13 +1,6 @@
 using System;
 using UnityEngine;
 
-public interface IHintView {
-    void Update();
-    GameObject Content { get; }
-    void SetData(HintData hintData, Component clickedObject);
-    void SetPosition(Vector2 _position);
-}
-
 public abstract class HintViewBase : MonoBehaviour, IHintView {
 
     protected Component _clickedObject;

@@ -5,3 +5,8 @@ public interface IListNotifier
 	/// </summary>
 	event ListEventHandler OnListChanged;
 }
+
+/// <summary>
+/// Receives the details of one change to an observed collection.
+/// </summary>
+public delegate void ListEventHandler(ListChangedEventArgs eventArgs);

@@ -3,13 +3,6 @@ using Guilds.Models;
 /// <summary>
 /// Row kinds within a group; the constructor fixes the kind for the lifetime of the row.
 /// </summary>
-public enum InboxDataState
-{
-    ShowUp,
-    Collapsed,
-    ShowDown
-}
-
 public class InboxData
 {
     public InboxData(InboxDataState state, InboxGroup group, string text, UserInfo sender = null)

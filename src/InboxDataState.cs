@@ -10,5 +10,6 @@ public enum InboxDataState
     NewPlayer,
     Invite,
     Gift,
-    Wish
+    Wish,
+    Count
 }

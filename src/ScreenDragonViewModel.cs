@@ -2,13 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public enum ActionType
-{
-    Training,
-    Breeding,
-    Destroying
-}
-
 public class ScreenDragonViewModel : ViewModelBaseTemp
 {
     private DragonObjectModel _dragonObjectModel;

@@ -1,0 +1,10 @@
+using Xunit;
+
+public class SmokeTests
+{
+	[Fact]
+	public void GameAssemblyLoads()
+	{
+		Assert.Equal("Assembly-CSharp", typeof(ActionType).Assembly.GetName().Name);
+	}
+}
