@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine's Android Java bridge (engine not available). No Java VM runs here: objects
+// remember their class name, calls are logged and answer the type's default value (null, false, 0).
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		protected readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+		static T Answer<T>(string cls, string method)
+		{
+			Debug.Log("Android call (no Java VM): " + cls + "." + method);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)null;
+			return default(T);
+		}
+
+		public void Call(string methodName, params object[] args) { Answer<object>(className, methodName); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(className, methodName); }
+		public void CallStatic(string methodName, params object[] args) { Answer<object>(className, methodName); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(className, methodName); }
+		public T Get<T>(string fieldName) { return Answer<T>(className, fieldName); }
+		public T GetStatic<T>(string fieldName) { return Answer<T>(className, fieldName); }
+		public IntPtr GetRawObject() { return IntPtr.Zero; }
+
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public static class AndroidJNIHelper
+	{
+		public static T ConvertFromJNIArray<T>(IntPtr array) { return default(T); }
+	}
+}

@@ -1,0 +1,350 @@
+// Stand-in for UnityEngine's Resources and asset types (engine not available). Resources.Load reads
+// <root>/Assets/Resources/<path>.* where <root> is the env var UNITY_PROJECT_ROOT, else the first folder
+// holding both Assets/ and src/ walking up from the current directory, then from AppContext.BaseDirectory.
+// A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
+// path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		static string root;
+
+		static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+		{
+			".txt", ".json", ".xml", ".bytes", ".csv", ".html", ".htm", ".yaml", ".yml", ".fnt", ".js", ".md", ".ini", ".cfg", ""
+		};
+
+		public static string ProjectRoot
+		{
+			get
+			{
+				if (root != null) return root;
+				string env = Environment.GetEnvironmentVariable("UNITY_PROJECT_ROOT");
+				if (!string.IsNullOrEmpty(env)) return root = Path.GetFullPath(env);
+				foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+					for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+						if (Directory.Exists(Path.Combine(d.FullName, "Assets")) && Directory.Exists(Path.Combine(d.FullName, "src")))
+							return root = d.FullName;
+				return root = Directory.GetCurrentDirectory();
+			}
+		}
+
+		static string FindFile(string path)
+		{
+			string dir = Path.Combine(ProjectRoot, "Assets", "Resources");
+			string full = Path.Combine(dir, path.Replace('/', Path.DirectorySeparatorChar));
+			string folder = Path.GetDirectoryName(full);
+			if (!Directory.Exists(folder)) return null;
+			string stem = Path.GetFileName(full);
+			string match = null;
+			foreach (string f in Directory.GetFiles(folder))
+			{
+				string n = Path.GetFileName(f);
+				if (n.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
+				if (Path.GetFileNameWithoutExtension(n) == stem && (match == null || textExtensions.Contains(Path.GetExtension(n)))) match = f;
+			}
+			return match;
+		}
+
+		static string LastSegment(string path)
+		{
+			int i = path.LastIndexOf('/');
+			return i < 0 ? path : path.Substring(i + 1);
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			string key = systemTypeInstance.FullName + "|" + path;
+			Object cached;
+			if (loaded.TryGetValue(key, out cached) && cached) return cached;
+			Object result = Create(path, systemTypeInstance);
+			if (result != null) loaded[key] = result;
+			return result;
+		}
+
+		static Object Create(string path, Type type)
+		{
+			string file = FindFile(path);
+			string name = LastSegment(path);
+			if (file != null)
+			{
+				string ext = Path.GetExtension(file);
+				if (textExtensions.Contains(ext) && type.IsAssignableFrom(typeof(TextAsset)))
+				{
+					byte[] bytes = File.ReadAllBytes(file);
+					return new TextAsset(bytes) { name = name };
+				}
+				if (typeof(Texture).IsAssignableFrom(type) || type == typeof(Object))
+				{
+					if (ext == ".png" || ext == ".jpg" || ext == ".jpeg")
+					{
+						Texture2D tex = new Texture2D(2, 2) { name = name };
+						tex.LoadImage(File.ReadAllBytes(file));
+						return tex;
+					}
+				}
+			}
+			if (type == typeof(TextAsset)) return null;
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = new GameObject(name, false);
+				Engine.MarkAsset(prefab);
+				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract)
+					return prefab.AddComponent(type);
+				if (type == typeof(Transform)) return prefab.transform;
+				return prefab;
+			}
+			if (type.IsAbstract) return null;
+			// Textures, sprites, audio clips, materials, fonts, shaders: blank placeholders.
+			Object placeholder = (Object)Activator.CreateInstance(type, true);
+			placeholder.name = name;
+			return placeholder;
+		}
+
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindAll(type, true).ToArray(); }
+
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.FindAll(typeof(T), true).ConvertAll(o => (T)o).ToArray(); }
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (var pair in new List<KeyValuePair<string, Object>>(loaded))
+				if (ReferenceEquals(pair.Value, assetToUnload)) loaded.Remove(pair.Key);
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] data;
+
+		public TextAsset() : this("") { }
+
+		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+
+		internal TextAsset(byte[] bytes) { data = bytes; }
+
+		public string text
+		{
+			get
+			{
+				int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(data, skip, data.Length - skip);
+			}
+		}
+
+		public byte[] bytes { get { return (byte[])data.Clone(); } }
+
+		public override string ToString() { return text; }
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		Color32[] pixels;
+		byte[] encoded;
+
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+			pixels = new Color32[width * height];
+		}
+
+		// Reads the size from a PNG or JPEG header; the pixels stay blank (no decoder here).
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24) return false;
+			int w = 0, h = 0;
+			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+			{
+				w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+				h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+			}
+			else if (data[0] == 0xFF && data[1] == 0xD8)
+			{
+				int i = 2;
+				while (i + 9 < data.Length)
+				{
+					if (data[i] != 0xFF) { i++; continue; }
+					byte marker = data[i + 1];
+					int len = (data[i + 2] << 8) | data[i + 3];
+					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+					{
+						h = (data[i + 5] << 8) | data[i + 6];
+						w = (data[i + 7] << 8) | data[i + 8];
+						break;
+					}
+					i += 2 + len;
+				}
+			}
+			if (w <= 0 || h <= 0) return false;
+			width = w;
+			height = h;
+			pixels = new Color32[w * h];
+			encoded = (byte[])data.Clone();
+			return true;
+		}
+
+		public void SetPixels32(Color32[] colors)
+		{
+			if (colors != null && colors.Length == pixels.Length) Array.Copy(colors, pixels, colors.Length);
+		}
+
+		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
+
+		public void ReadPixels(Rect source, int destX, int destY) { }
+
+		public void Apply() { encoded = null; }
+
+		public void Compress(bool highQuality) { }
+
+		// Returns the image it was loaded from; a texture built from pixels has no encoder here.
+		public byte[] EncodeToPNG() { return encoded != null ? (byte[])encoded.Clone() : new byte[0]; }
+	}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; internal set; }
+		public Rect rect { get; internal set; }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get; internal set; }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length { get; set; }
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
+
+		public static Shader Find(string name) { return new Shader { name = name }; }
+
+		public static void SetGlobalColor(string propertyName, Color color) { globals[propertyName] = color; }
+
+		public static void SetGlobalFloat(string propertyName, float value) { globals[propertyName] = value; }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+		public Material(Shader shader) { this.shader = shader; }
+
+		public Material(Material source)
+		{
+			if (source == null) return;
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			foreach (var p in source.properties) properties[p.Key] = p.Value;
+			name = source.name;
+		}
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; } = -1;
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { SetTexture("_MainTex", value); }
+		}
+
+		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
+		public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
+		public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
+		public void SetVector(string propertyName, Vector4 value) { properties[propertyName] = value; }
+		public Vector4 GetVector(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Vector4 c ? c : Vector4.zero; }
+		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
+		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f; }
+		public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
+		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
+		public bool SetPass(int pass) { return true; }
+
+		internal override Object ShallowCopy() { return new Material(this); }
+	}
+
+	public sealed class MaterialPropertyBlock
+	{
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		public void SetColor(string name, Color value) { values[name] = value; }
+		public void SetVector(string name, Vector4 value) { values[name] = value; }
+		public void SetFloat(string name, float value) { values[name] = value; }
+		public void Clear() { values.Clear(); }
+
+		internal void CopyTo(MaterialPropertyBlock other)
+		{
+			other.values.Clear();
+			foreach (var p in values) other.values[p.Key] = p.Value;
+		}
+	}
+
+	public class Font : Object
+	{
+		public Material material { get; set; }
+
+		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font { name = fontname }; }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector3[] normals { get; private set; } = new Vector3[0];
+
+		// Face normals are not known without triangles; every vertex gets the up vector.
+		public void RecalculateNormals()
+		{
+			normals = new Vector3[vertices.Length];
+			for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.up;
+		}
+	}
+
+	public class AssetBundle : Object
+	{
+		public Object Load(string name) { return Resources.Load(name); }
+
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+
+	public static class Caching
+	{
+		public static bool CleanCache() { return true; }
+	}
+}
