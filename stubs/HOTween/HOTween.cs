@@ -74,7 +74,7 @@ namespace Holoville.HOTween
                 catch (Exception e)
                 {
                     tween.Kill();
-                    Debug.LogError("HOTween: " + e);
+                    Debug.LogException(e);
                 }
             }
             tweens.RemoveAll(t => t.IsKilled);
