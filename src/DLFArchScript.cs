@@ -35,7 +35,7 @@ public class DLFArchScript : MonoBehaviour
 	private Single lastY;
 	private Int32 topAnchorOriginalValue;
 	private Int32 bottomtAnchorOriginalValue;
-	private readonly List<Tweener> tweeners = new List<Tweener>(5);
+	private readonly List<Holoville.HOTween.Tweener> tweeners = new List<Holoville.HOTween.Tweener>(5);
 	
 	public void Awake()
 	{
@@ -251,7 +251,7 @@ public class DLFArchScript : MonoBehaviour
 		
 		TweenParms parms = new TweenParms();
 		parms.Prop("localPosition", new Vector3(end_v3.x, end_v3.y, end_v3.z));
-		Tweener t = HOTween.To(transform, _stoppingTime, parms);
+		Holoville.HOTween.Tweener t = HOTween.To(transform, _stoppingTime, parms);
 		// Callback is attached after the tween is created, so it only takes effect if HOTween
 		// reads the parameters later.
 		parms.OnComplete(()=>{Stop(t);});
@@ -283,10 +283,10 @@ public class DLFArchScript : MonoBehaviour
 		parmsAnchorTop.Prop("absolute", topAnchorOriginalValue);
 		parmsAnchorBottom.Prop("absolute", bottomtAnchorOriginalValue);
 		
-		Tweener tLeft = HOTween.To(uiWidget.leftAnchor, _stoppingTime, parmsAnchorLeft);
-		Tweener tRight = HOTween.To(uiWidget.rightAnchor, _stoppingTime, parmsAnchorRight);
-		Tweener tTop = HOTween.To(uiWidget.topAnchor, _stoppingTime, parmsAnchorTop);
-		Tweener tBottom = HOTween.To(uiWidget.bottomAnchor, _stoppingTime, parmsAnchorBottom);
+		Holoville.HOTween.Tweener tLeft = HOTween.To(uiWidget.leftAnchor, _stoppingTime, parmsAnchorLeft);
+		Holoville.HOTween.Tweener tRight = HOTween.To(uiWidget.rightAnchor, _stoppingTime, parmsAnchorRight);
+		Holoville.HOTween.Tweener tTop = HOTween.To(uiWidget.topAnchor, _stoppingTime, parmsAnchorTop);
+		Holoville.HOTween.Tweener tBottom = HOTween.To(uiWidget.bottomAnchor, _stoppingTime, parmsAnchorBottom);
 
 		parmsAnchorLeft.OnComplete(()=>{Stop(tLeft);});
 		parmsAnchorRight.OnComplete(()=>{Stop(tRight);});
@@ -301,7 +301,7 @@ public class DLFArchScript : MonoBehaviour
 		HOTween.Play();
 	}
 
-	private void Stop(Tweener tweener){
+	private void Stop(Holoville.HOTween.Tweener tweener){
 		Kill(tweener);
 		tweeners.Remove(tweener);
 	}
@@ -310,7 +310,7 @@ public class DLFArchScript : MonoBehaviour
 	/// Clears the stopping flag, so a drag that cancels the tween lets the next release start a new
 	/// one.
 	/// </summary>
-	private void Kill(Tweener tweener){
+	private void Kill(Holoville.HOTween.Tweener tweener){
 		mIsStoping = false;
 		tweener.Kill();
 	}

@@ -15,7 +15,7 @@ namespace GuildChat
         [SerializeField] private UILabel lblText;
         private const float _fadeDuratation = 2.5f;
         private const float _delayToHide = 2f;
-        private Tweener _currentTween;
+        private Holoville.HOTween.Tweener _currentTween;
         private string _spriteName;
         private bool _starHide;
         public override ViewType ViewType { get { return ViewType.ChildComponent; } }
