@@ -1,0 +1,176 @@
+// Stand-in for the game's server (not available): the service results that received actions ask
+// for (league opponents, tournament opponents, gifts and wishes between players, guild changes).
+// The client's shared logic asks for them with env.createService, which never reaches the wire,
+// so they are answered from the action's name and params. No game rules are checked here.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class Services
+	{
+		private const int LeagueSize = 7;
+
+		public static void ForAction(Store store, PlayerState state, User user, string name, JsonObject args, JsonObject reply)
+		{
+			double time = args["time"] != null ? (double)args["time"] : args["Time"] != null ? (double)args["Time"] : 0;
+			switch (name)
+			{
+				case "set_player_name":
+					if (args["name"] != null)
+						user.Name = args["name"].ToString();
+					break;
+				case "DLFUpdateLeague":
+					// A new league is asked for when the player has none yet or the last one has run
+					// out (a league that the client completes early asks again after it runs out).
+					if (user.LeagueExpires < 0 || time >= user.LeagueExpires)
+					{
+						user.LeagueExpires = time + Program.LeagueHours() * 3600000;
+						store.QueueService(user, "league_stage", Opponents(state, LeagueSize));
+					}
+					break;
+				case "DLFUpdateTournamentCommand":
+					store.QueueService(user, "tournament", new JsonObject { ["users"] = Opponents(state, int.MaxValue), ["rank"] = 1 });
+					break;
+				case "send_gift":
+					Deliver(store, args["user_id"], "gift", new JsonObject
+					{
+						["type_id"] = args["gift_id"]?.DeepClone(), ["gift_id"] = args["gift_id"]?.DeepClone(), ["user_id"] = user.Uid,
+						["for_real"] = args["for_real"]?.DeepClone() ?? false, ["request"] = false, ["amount"] = 1, ["thank"] = 0, ["sender_level"] = 1
+					});
+					break;
+				case "send_wish":
+					Deliver(store, args["user_id"], "wish", new JsonObject { ["type_id"] = args["gift_id"]?.DeepClone(), ["user_id"] = user.Uid });
+					break;
+				case "Guild_CreateGuildCommand":
+					{
+						var guild = store.CreateGuild(user, args);
+						store.JoinGuild(user, guild, 4);
+						// The guild is linked first (gamedata.guild is applied before the services),
+						// then the client's receiveCreateGuild fills it from the same args.
+						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
+						reply["gamedata"]["guild"] = new JsonObject { ["GuildId"] = guild["GuildId"]?.DeepClone() };
+						store.QueueService(user, "guild_create", args.DeepClone());
+					}
+					break;
+				case "Guild_JoinOpenGuildCommand":
+				case "Guild_RespondInviteCommand":
+				case "Guild_RespondRequestEntryCommand":
+					Enter(store, user, name, args, reply);
+					break;
+				case "Guild_KickCommand":
+					{
+						var kicked = store.FindUser(args["KickedId"]?.ToString());
+						if (kicked != null)
+						{
+							store.LeaveGuild(kicked);
+							store.QueueService(kicked, "guild_kick", args.DeepClone());
+						}
+						store.QueueService(user, "guild_kick", args.DeepClone());
+					}
+					break;
+				case "Guild_LeaveGuildCommand":
+					{
+						var leaveArgs = (JsonObject)args.DeepClone();
+						leaveArgs["GuildId"] = user.GuildId;
+						store.LeaveGuild(user);
+						store.QueueService(user, "guild_leave", leaveArgs);
+					}
+					break;
+				case "Guild_RemoveGuildCommand":
+					{
+						var removeArgs = (JsonObject)args.DeepClone();
+						string guildId = args["GuildId"]?.ToString() ?? user.GuildId;
+						removeArgs["GuildId"] = guildId;
+						var members = store.AllUsers().Where(u => u.GuildId == guildId).ToList();
+						store.RemoveGuild(guildId);
+						foreach (var member in members)
+							store.QueueService(member, "guild_remove", removeArgs.DeepClone());
+						if (!members.Contains(user))
+							store.QueueService(user, "guild_remove", removeArgs);
+					}
+					break;
+				case "Guild_SendPrivateMessageCommand":
+					Deliver(store, args["RecieverId"], "guild_privateMessage", (JsonObject)args.DeepClone());
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Entering a guild (open join, accepted invite, accepted request): the incomer becomes a
+		/// member, and the guild is linked on the incomer's side when that is the sender.
+		/// </summary>
+		private static void Enter(Store store, User user, string name, JsonObject args, JsonObject reply)
+		{
+			string service = name == "Guild_JoinOpenGuildCommand" ? "guild_joinOpen"
+				: name == "Guild_RespondInviteCommand" ? "guild_respondInvite" : "guild_respondRequest";
+			var result = (JsonObject)args.DeepClone();
+			if (result["IncomerId"] == null)
+				result["IncomerId"] = user.Uid;
+			if (result["EntryWay"] == null)
+				result["EntryWay"] = name == "Guild_JoinOpenGuildCommand" ? "self" : name == "Guild_RespondInviteCommand" ? "invite" : "request";
+			string state = args["State"]?.ToString();
+			var guild = store.FindGuild(result["InvitingGuildId"]?.ToString());
+			var incomer = store.FindUser(result["IncomerId"].ToString()) ?? user;
+			if (guild != null && (state == null || state == "Accepted"))
+			{
+				store.JoinGuild(incomer, guild, 1);
+				if (incomer == user)
+				{
+					reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
+					reply["gamedata"]["guild"] = GuildState(store, guild, incomer.Uid);
+				}
+			}
+			store.QueueService(incomer, service, result.DeepClone());
+			if (incomer != user)
+				store.QueueService(user, service, result);
+		}
+
+		/// <summary>
+		/// The guild object the client keeps as "guild": the server's record with its members.
+		/// </summary>
+		private static JsonObject GuildState(Store store, JsonObject guild, string incomerId)
+		{
+			var state = new JsonObject();
+			foreach (var field in new[] { "GuildId", "GuildStatus", "Level", "Name", "Description", "Emblem", "GuildType", "MinimumEntryLevel", "TokensCount", "HelpsCount", "Creator" })
+				state[field] = guild[field]?.DeepClone();
+			var members = new JsonObject();
+			foreach (var uid in ((JsonArray)guild["Members"]).Select(m => m.ToString()))
+			{
+				var member = store.FindUser(uid);
+				// The incomer is added by the client's own entry handling.
+				if (member == null || uid == incomerId)
+					continue;
+				members[uid] = new JsonObject { ["UserId"] = uid, ["GuildId"] = guild["GuildId"]?.DeepClone(), ["GuildRole"] = RoleName(member.GuildRole), ["HelpsCount"] = 0 };
+			}
+			state["GuildMembers"] = members;
+			state["Chat"] = new JsonObject { ["Messages"] = new JsonObject() };
+			state["GuildHouse"] = new JsonObject { ["Announcements"] = new JsonObject() };
+			return state;
+		}
+
+		private static string RoleName(int role)
+		{
+			return new[] { "NotInGuild", "GuildMember", "Mentor", "Elder", "Head" }[Math.Clamp(role, 0, 4)];
+		}
+
+		private static void Deliver(Store store, JsonNode target, string service, JsonObject result)
+		{
+			var user = store.FindUser(target?.ToString());
+			if (user != null)
+				store.QueueService(user, service, result);
+		}
+
+		/// <summary>
+		/// Up to count of the shipped opponents ({"<id>":{..,"team":[..]}}).
+		/// </summary>
+		private static JsonObject Opponents(PlayerState state, int count)
+		{
+			var result = new JsonObject();
+			foreach (var pair in state.Opponents().Take(count))
+				result[pair.Key] = pair.Value?.DeepClone();
+			return result;
+		}
+	}
+}
