@@ -56,9 +56,9 @@ namespace GameServer
 			if (player["is_app_user"] == null)
 				player["is_app_user"] = true;
 			if (player["name"] == null)
-				player["name"] = user.Name;
-			else if (user.Name == null)
-				user.Name = (string)player["name"];
+				player["name"] = user.Name ?? "Player";
+			else if (user.Name == null || user.Name == "Player")
+				user.Name = player["name"].ToString();
 
 			var map = data["map"] as JsonObject;
 			if (map != null)

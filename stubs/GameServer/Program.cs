@@ -3,7 +3,9 @@
 // rules: the client's shared logic computes them. Start: dotnet run --project stubs/GameServer -- <port> [assets folder]
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
@@ -155,7 +157,11 @@ namespace GameServer
 				foreach (var pair in form)
 					fields[pair.Key] = pair.Value.ToString();
 				foreach (var file in form.Files)
-					files.Add(new JsonObject { ["name"] = file.Name, ["file_name"] = file.FileName, ["content_type"] = file.ContentType, ["size"] = file.Length });
+					files.Add(new JsonObject
+					{
+						["name"] = file.Name, ["file_name"] = file.FileName, ["content_type"] = file.ContentType, ["size"] = file.Length,
+						["text"] = FileText(file)
+					});
 			}
 			else if (request.ContentLength != 0 && (request.Method == "POST"))
 			{
@@ -181,9 +187,35 @@ namespace GameServer
 				["fields"] = new JsonObject(fields.Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value)))
 			};
 			if (files.Count > 0)
+			{
 				record["files"] = files;
+				context.Items["files"] = files;
+			}
 			_store.Record("requests", record);
 			return fields;
+		}
+
+		/// <summary>
+		/// An uploaded file as text: unzipped when it is gzip data (the client's log attachments).
+		/// </summary>
+		private static string FileText(IFormFile file)
+		{
+			var bytes = new MemoryStream();
+			file.CopyTo(bytes);
+			var data = bytes.ToArray();
+			if (data.Length > 2 && data[0] == 0x1f && data[1] == 0x8b)
+			{
+				try
+				{
+					using (var zip = new GZipStream(new MemoryStream(data), CompressionMode.Decompress))
+					using (var reader = new StreamReader(zip))
+						return reader.ReadToEnd();
+				}
+				catch (InvalidDataException)
+				{
+				}
+			}
+			return Encoding.UTF8.GetString(data);
 		}
 
 		private static string Get(Dictionary<string, string> fields, string name)
@@ -280,6 +312,9 @@ namespace GameServer
 			var reply = new JsonObject();
 			reply["options"] = Options(user);
 			reply["gamedata"] = _state.GameData(user);
+			// A shipped league keeps its end date: a new one is handed out only after it.
+			double expires;
+			user.LeagueExpires = double.TryParse(reply["gamedata"]["player"]?["league"]?["expires_date"]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out expires) ? expires : -1;
 			KeepBatch("init", user, fields, reply);
 			return reply;
 		}
@@ -300,7 +335,7 @@ namespace GameServer
 			if (user == null)
 				return new JsonObject { ["error_code"] = "auth_failed" };
 			var gamedata = ParseField(fields, "gamedata");
-			string owner = (string)gamedata?["map_social_id"] ?? user.Uid;
+			string owner = gamedata?["map_social_id"]?.ToString() ?? user.Uid;
 			if (user.SqSessionId == null)
 				user.SqSessionId = Guid.NewGuid().ToString("N");
 			var reply = new JsonObject();
@@ -312,7 +347,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Keeps a received batch and each of its actions, adds the service results its actions ask
-		/// for to the waiting ones, and puts all waiting results into the reply.
+		/// for to the waiting ones, and puts all waiting results into a batch reply.
 		/// </summary>
 		private static void KeepBatch(string route, User user, Dictionary<string, string> fields, JsonObject reply)
 		{
@@ -330,9 +365,11 @@ namespace GameServer
 					["uid"] = user.Uid, ["route"] = route, ["name"] = action["name"]?.DeepClone(), ["params"] = action["params"]?.DeepClone(),
 					["hash"] = action["hash"]?.DeepClone()
 				});
-				Services.ForAction(_store, _state, user, (string)action["name"], action["params"] as JsonObject ?? new JsonObject(), reply);
+				Services.ForAction(_store, _state, user, action["name"]?.ToString(), action["params"] as JsonObject ?? new JsonObject(), reply);
 			}
-			var services = _store.TakeServices(user);
+			// Only batch replies hand services to the client (init and switch replies are not read
+			// for them).
+			var services = route == "batch" ? _store.PendingServices(user) : null;
 			if (services != null)
 				reply["services"] = services;
 		}
@@ -432,8 +469,8 @@ namespace GameServer
 		private static JsonNode TournamentTop(Dictionary<string, string> fields)
 		{
 			var self = RequestUser(fields);
-			double points = 0;
-			double.TryParse(ParseField(fields, "params")?["battle_points"]?.ToString(), out points);
+			double points;
+			double.TryParse(ParseField(fields, "params")?["battle_points"]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out points);
 			var top = new JsonArray();
 			var selfEntries = new JsonArray();
 			foreach (var user in _store.AllUsers())
@@ -496,13 +533,18 @@ namespace GameServer
 			};
 		}
 
+		// Log and statistics collectors: each request's fields and attachments are kept.
 		private static JsonNode Collect(HttpContext context, Dictionary<string, string> fields)
 		{
-			_store.Record("logs", new JsonObject
+			var record = new JsonObject
 			{
 				["time"] = Now(), ["path"] = context.Request.Path.Value,
 				["fields"] = new JsonObject(fields.Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value)))
-			});
+			};
+			var files = context.Items["files"] as JsonArray;
+			if (files != null)
+				record["files"] = files.DeepClone();
+			_store.Record("logs", record);
 			return new JsonObject();
 		}
 

@@ -14,7 +14,9 @@ namespace GameServer
 
 		public static void ForAction(Store store, PlayerState state, User user, string name, JsonObject args, JsonObject reply)
 		{
-			double time = args["time"] != null ? (double)args["time"] : args["Time"] != null ? (double)args["Time"] : 0;
+			double time = Number(args["time"] ?? args["Time"]);
+			if (args["operation_id"] != null && args["service_id"] != null)
+				store.ServiceUsed(user, (int)Number(args["operation_id"]));
 			switch (name)
 			{
 				case "set_player_name":
@@ -26,8 +28,11 @@ namespace GameServer
 					// out (a league that the client completes early asks again after it runs out).
 					if (user.LeagueExpires < 0 || time >= user.LeagueExpires)
 					{
-						user.LeagueExpires = time + Program.LeagueHours() * 3600000;
-						store.QueueService(user, "league_stage", Opponents(state, LeagueSize));
+						var opponents = Opponents(state, LeagueSize);
+						// Without a full team the client keeps no league, so it is asked again.
+						if (opponents.Count >= LeagueSize)
+							user.LeagueExpires = time + Program.LeagueHours() * 3600000;
+						store.QueueService(user, "league_stage", opponents);
 					}
 					break;
 				case "DLFUpdateTournamentCommand":
@@ -153,6 +158,12 @@ namespace GameServer
 		private static string RoleName(int role)
 		{
 			return new[] { "NotInGuild", "GuildMember", "Mentor", "Elder", "Head" }[Math.Clamp(role, 0, 4)];
+		}
+
+		private static double Number(JsonNode node)
+		{
+			double value;
+			return node != null && double.TryParse(node.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
 		}
 
 		private static void Deliver(Store store, JsonNode target, string service, JsonObject result)

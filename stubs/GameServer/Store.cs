@@ -123,7 +123,7 @@ namespace GameServer
 				var user = new User();
 				user.Uid = "u" + (++_nextUser);
 				user.Key = Guid.NewGuid().ToString("N");
-				user.Name = name;
+				user.Name = string.IsNullOrEmpty(name) ? "Player" : name;
 				_users[user.Uid] = user;
 				if (!string.IsNullOrEmpty(id))
 					Link(user, network, id);
@@ -153,7 +153,7 @@ namespace GameServer
 				User user;
 				if (!_users.TryGetValue(uid, out user))
 				{
-					user = new User { Uid = uid, Key = key };
+					user = new User { Uid = uid, Key = key, Name = "Player" };
 					_users[uid] = user;
 				}
 				return user;
@@ -183,10 +183,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Moves the user's waiting service results into a reply's "services" object
-		/// ({"name":{"id":{"operation_id":id,"result":..}}}), or returns null when none waits.
+		/// The user's waiting service results as a batch reply's "services" object
+		/// ({"name":{"id":{"operation_id":id,"result":..}}}), or null when none waits. They are sent
+		/// again with every batch reply until an action that uses them comes back.
 		/// </summary>
-		public JsonObject TakeServices(User user)
+		public JsonObject PendingServices(User user)
 		{
 			lock (_lock)
 			{
@@ -204,9 +205,17 @@ namespace GameServer
 					item["result"] = entry["result"].DeepClone();
 					services[name][id.ToString()] = item;
 				}
-				user.PendingServices.Clear();
 				return services;
 			}
+		}
+
+		/// <summary>
+		/// Drops a waiting result once the client has used it (use_service_result and the like).
+		/// </summary>
+		public void ServiceUsed(User user, int operationId)
+		{
+			lock (_lock)
+				user.PendingServices.RemoveAll(e => (int)e["operation_id"] == operationId);
 		}
 
 		public JsonObject CreateGuild(User head, JsonObject fields)
