@@ -267,35 +267,40 @@ namespace GameServer
 			return new JsonObject { ["uid"] = user.Uid, ["key"] = user.Key };
 		}
 
-		// Sign-in. Fields: id (device guid or social id), network (DEV, GC, FB, GGS; DEV when absent),
-		// create=1 to make a world when none is bound to the id. Reply {"uid","key"}, or null when no
-		// world is bound and create is not asked.
+		// Sign-in. Fields: action (create: make a world when none is bound to the id; get: only look
+		// it up), id (device guid or social id), facebook=1 for a Facebook id (network names the
+		// network instead: DEV, GC, FB, GGS). Reply {"uid","key"}, or null when no world is bound and
+		// the action is not create.
 		private static JsonNode Auth(Dictionary<string, string> fields)
 		{
-			string network = Get(fields, "network") ?? "DEV";
+			string network = Network(fields);
 			string id = Get(fields, "id");
 			var user = string.IsNullOrEmpty(id) ? null : _store.UserById(network, id);
 			if (user == null)
 			{
 				string create = Get(fields, "create");
-				if (create != "1" && create != "true" && !string.IsNullOrEmpty(id))
+				if (Get(fields, "action") != "create" && create != "1" && create != "true" && !string.IsNullOrEmpty(id))
 					return null;
 				user = _store.CreateUser(network, id, Get(fields, "name"));
 			}
 			return Credentials(user);
 		}
 
-		// Binds a social id to an existing world. Fields: id, network, uid and key of the world
-		// (social_id and auth_key when absent). Reply {"uid","key"} or {"error_code":"auth_failed"}.
+		// Binds an id to an existing world. Fields: id, facebook or network as for auth, uid and key
+		// of the world. Reply {"uid","key"} or {"error_code":"auth_failed"}.
 		private static JsonNode Link(Dictionary<string, string> fields)
 		{
-			var user = _store.FindUser(Get(fields, "uid") ?? Get(fields, "social_id"));
-			string key = Get(fields, "key") ?? Get(fields, "auth_key");
+			var user = _store.FindUser(Get(fields, "uid"));
 			string id = Get(fields, "id");
-			if (user == null || user.Key != key || string.IsNullOrEmpty(id))
+			if (user == null || user.Key != Get(fields, "key") || string.IsNullOrEmpty(id))
 				return new JsonObject { ["error_code"] = "auth_failed" };
-			_store.Link(user, Get(fields, "network") ?? "DEV", id);
+			_store.Link(user, Network(fields), id);
 			return Credentials(user);
+		}
+
+		private static string Network(Dictionary<string, string> fields)
+		{
+			return Get(fields, "network") ?? (Get(fields, "facebook") == "1" ? "FB" : "DEV");
 		}
 
 		private static JsonObject Options(User user)
@@ -402,7 +407,8 @@ namespace GameServer
 					reply[pair.Key] = found = new JsonObject();
 				foreach (var id in (pair.Value as JsonArray ?? new JsonArray()).Select(i => i?.ToString()))
 				{
-					var user = id == null ? null : _store.UserById(pair.Key, id);
+					// Ids signed in without a network name are kept under DEV.
+					var user = id == null ? null : _store.UserById(pair.Key, id) ?? _store.UserById("DEV", id);
 					if (user != null)
 						found[id] = user.Uid;
 				}
