@@ -239,6 +239,12 @@ namespace GameServer
 			}
 		}
 
+		private static double ReadNumber(JsonNode node, double fallback)
+		{
+			double value;
+			return node != null && double.TryParse(node.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : fallback;
+		}
+
 		private static long Now()
 		{
 			return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -317,9 +323,16 @@ namespace GameServer
 			var reply = new JsonObject();
 			reply["options"] = Options(user);
 			reply["gamedata"] = _state.GameData(user);
+			// The guild chat room of the player's guild (globals.guild.token).
+			if (reply["gamedata"]["globals"] == null)
+				reply["gamedata"]["globals"] = new JsonObject();
+			if (reply["gamedata"]["globals"]["guild"] == null || user.GuildId != null)
+				reply["gamedata"]["globals"]["guild"] = new JsonObject { ["token"] = user.GuildId ?? "" };
+			var player = reply["gamedata"]["player"];
+			user.Level = ReadNumber(player?["level"], 1);
+			user.Exp = ReadNumber(player?["exp"], 0);
 			// A shipped league keeps its end date: a new one is handed out only after it.
-			double expires;
-			user.LeagueExpires = double.TryParse(reply["gamedata"]["player"]?["league"]?["expires_date"]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out expires) ? expires : -1;
+			user.LeagueExpires = ReadNumber(player?["league"]?["expires_date"], -1);
 			KeepBatch("init", user, fields, reply);
 			return reply;
 		}
@@ -420,7 +433,7 @@ namespace GameServer
 		{
 			var info = new JsonObject
 			{
-				["name"] = Base64(user.Name), ["links"] = LinksOf(user), ["level"] = 1, ["exp"] = 0, ["dragons"] = 0,
+				["name"] = Base64(user.Name), ["links"] = LinksOf(user), ["level"] = user.Level, ["exp"] = user.Exp, ["dragons"] = 0,
 				["tokens_count"] = 0, ["battle_points"] = 0, ["tournament_id"] = 0, ["tokens_time"] = 0
 			};
 			if (user.GuildId != null)
@@ -481,7 +494,7 @@ namespace GameServer
 			var selfEntries = new JsonArray();
 			foreach (var user in _store.AllUsers())
 			{
-				var entry = new JsonObject { ["battle_points"] = user == self ? points : 0, ["level"] = 1, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
+				var entry = new JsonObject { ["battle_points"] = user == self ? points : 0, ["level"] = user.Level, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
 				top.Add(entry);
 				if (user == self)
 					selfEntries.Add(entry.DeepClone());

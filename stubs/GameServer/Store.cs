@@ -18,6 +18,8 @@ namespace GameServer
 		public string Token;
 		public string GuildId;
 		public int GuildRole;
+		public double Level = 1;
+		public double Exp;
 		public double LeagueExpires = -1;
 		public readonly Dictionary<string, string> Links = new Dictionary<string, string>();
 		public readonly List<JsonObject> PendingServices = new List<JsonObject>();
