@@ -278,7 +278,7 @@ namespace haxe.root
 		}
 
 		// f(a, b) returns an Int: negative, zero or positive. The sort is stable, like Haxe's.
-		public void sort(Function f)
+		public void sort(haxe.lang.Function f)
 		{
 			T[] sorted = new T[length];
 			System.Array.Copy(__a, sorted, length);
@@ -294,7 +294,7 @@ namespace haxe.root
 				__a[i] = sorted[order[i]];
 		}
 
-		public Array<S> map<S>(Function f)
+		public Array<S> map<S>(haxe.lang.Function f)
 		{
 			S[] native = new S[length];
 			for (int i = 0; i < length; i++)
@@ -302,7 +302,7 @@ namespace haxe.root
 			return new Array<S>(native);
 		}
 
-		public Array<T> filter(Function f)
+		public Array<T> filter(haxe.lang.Function f)
 		{
 			Array<T> result = new Array<T>();
 			for (int i = 0; i < length; i++)
