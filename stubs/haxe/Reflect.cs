@@ -51,7 +51,7 @@ namespace haxe.root
 
 		public static object callMethod(object o, object func, Array args)
 		{
-			Function f = func as Function;
+			haxe.lang.Function f = func as haxe.lang.Function;
 			if (f == null)
 				throw HaxeException.wrap("Not a function: " + Std.@string(func));
 			return f.__hx_invokeDynamic(args);

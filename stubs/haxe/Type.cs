@@ -49,7 +49,7 @@ namespace haxe.root
 				return Runtime.isInt(v) ? ValueType.TInt : ValueType.TFloat;
 			if (v is bool)
 				return ValueType.TBool;
-			if (v is Function)
+			if (v is haxe.lang.Function)
 				return ValueType.TFunction;
 			if (v is DynamicObject)
 				return ValueType.TObject;
