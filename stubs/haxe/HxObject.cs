@@ -75,6 +75,8 @@ namespace haxe.lang
 				int h = FieldLookup.hashOf(field);
 				if (h != hash)
 					return __hx_invokeField(field, h, dynargs);
+				if (Runtime.HasMethod(GetType(), field, false))
+					return Runtime.InvokeMethod(GetType(), this, field, Runtime.ArgsOf(dynargs));
 			}
 			object fn = __hx_getField(field, hash, true, false, false);
 			Function f = fn as Function;
@@ -83,8 +85,14 @@ namespace haxe.lang
 			return f.__hx_invokeDynamic(dynargs);
 		}
 
+		// Generated overrides list their own fields first; public fields of other classes are added here.
 		public virtual void __hx_getFields(haxe.root.Array<object> baseArr)
 		{
+			foreach (FieldInfo fi in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (fi.DeclaringType.Assembly != typeof(HxObject).Assembly && baseArr.indexOf(fi.Name, default(Null<int>)) < 0)
+					baseArr.push(fi.Name);
+			}
 		}
 	}
 

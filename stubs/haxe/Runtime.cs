@@ -148,14 +148,19 @@ namespace haxe.lang
 				value = pi.GetValue(target);
 				return true;
 			}
-			foreach (MethodInfo mi in t.GetMethods(flags))
+			if (HasMethod(t, name, target == null))
 			{
-				if (mi.Name == name)
-				{
-					value = new Closure(obj, name, FieldLookup.hash(name));
-					return true;
-				}
+				value = new Closure(obj, name, FieldLookup.hash(name));
+				return true;
 			}
+			return false;
+		}
+
+		internal static bool HasMethod(Type t, string name, bool isStatic)
+		{
+			foreach (MethodInfo mi in t.GetMethods(isStatic ? StaticMembers : InstanceMembers))
+				if (mi.Name == name)
+					return true;
 			return false;
 		}
 
