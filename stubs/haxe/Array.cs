@@ -277,7 +277,7 @@ namespace haxe.root
 			System.Array.Reverse(__a, 0, length);
 		}
 
-		// f(a, b) returns an Int: negative, zero or positive. The sort is stable, like Haxe's.
+		// f(a, b) is negative, zero or positive. The sort is stable, like Haxe's.
 		public void sort(haxe.lang.Function f)
 		{
 			T[] sorted = new T[length];
@@ -287,7 +287,7 @@ namespace haxe.root
 				order[i] = i;
 			System.Array.Sort(order, (x, y) =>
 			{
-				int c = Runtime.toInt(f.__hx_invoke2_o(0.0, sorted[x], 0.0, sorted[y]));
+				int c = System.Math.Sign(Runtime.toDouble(f.__hx_invoke2_o(0.0, sorted[x], 0.0, sorted[y])));
 				return c != 0 ? c : x.CompareTo(y);
 			});
 			for (int i = 0; i < length; i++)
