@@ -165,7 +165,7 @@ namespace haxe.format
 					pos++;
 				else if (c == '.' || c == 'e' || c == 'E' || c == '+' || c == '-')
 				{
-					isFloat = true;
+					isFloat |= c == '.';
 					pos++;
 				}
 				else
@@ -178,8 +178,8 @@ namespace haxe.format
 				pos = start;
 				Fail();
 			}
-			// Integral values within Int range become Int, as in Haxe's parser.
-			if (!isFloat && f >= int.MinValue && f <= int.MaxValue)
+			// Without a decimal point, integral values within Int range become Int, as in Haxe's parser.
+			if (!isFloat && f >= int.MinValue && f <= int.MaxValue && f == System.Math.Floor(f))
 				return (int) f;
 			return f;
 		}
