@@ -57,9 +57,9 @@ namespace haxe.lang
 					if (names.TryGetValue(key, out name))
 						return name;
 				}
+				// Not kept in the table, so that a real name hashed later takes its place.
 				name = "#" + key;
 				madeUp[name] = key;
-				names[key] = name;
 				return name;
 			}
 		}
