@@ -82,7 +82,7 @@ public sealed class HaxeHelper
     }
     public static object CopyObject(object _object)
     {
-        return mimevel.CopyObject.copyObject(_object);
+        return global::haxe.root.CopyObject.copyObject(_object);
     }
 
     public static object ParseJSON(string _json)

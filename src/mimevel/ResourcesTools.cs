@@ -110,7 +110,7 @@ namespace mimevel
 		/// </summary>
 		public static   object add(object a, object b)
 		{
-			object c = global::mimevel.CopyObject.copyObject<object>(((object) (a) ));
+			object c = global::haxe.root.CopyObject.copyObject<object>(((object) (a) ));
 			{
 				int _g1 = 0;
 				global::haxe.root.Array<object> _g = global::haxe.root.Reflect.fields(b);

@@ -40,7 +40,7 @@ namespace mimevel
 		{
 			// The handler receives a copy of args.result, so changes the handler makes to it do
 			// not reach args.
-			object result = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.lang.Runtime.getField(args, "result", 142895325, true)) ));
+			object result = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.lang.Runtime.getField(args, "result", 142895325, true)) ));
 			if (( this.executorInstance != default(object) ))
 			{
 				// Instance handlers get three arguments: the result, client_params and time. No

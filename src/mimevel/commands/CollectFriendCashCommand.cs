@@ -198,7 +198,7 @@ namespace mimevel.commands
 			global::haxe.root.globals.context.visualEffect.showGameBalanceTakeEffect(((int) (itemId) ), ((int) (amount) ));
 			// The rare reward definition is copied before use, so changes made to the granted
 			// reward do not touch the shared defs.
-			object friendRare = CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("common_data") ), ((object) ("friend_collect_rare_reward") )}))) ));
+			object friendRare = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("common_data") ), ((object) ("friend_collect_rare_reward") )}))) ));
 			// The rare reward is granted when the random roll is strictly below the configured
 			// probability. With a probability of 0, it is never granted.
 			if (( global::haxe.lang.Runtime.compare(((object) (global::haxe.root.globals.context.random.get_random()) ), ((object) (global::haxe.lang.Runtime.getField_f(((object) (friendRare) ), "probability", 198567605, true)) )) < 0 )) {

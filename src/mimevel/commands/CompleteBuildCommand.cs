@@ -137,7 +137,7 @@ namespace mimevel.commands
 			string itemTypeID = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((int)(global::haxe.lang.Runtime.getField_f(((object)(args)), "item_id", 1602280135, true))))), ".type_id"), true));
 			// The type from map_item_type decides which subsystem is told about the new building.
 			// Types not listed here only get the rewards.
-			string columnType = global::haxe.lang.Runtime.toString(CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(itemTypeID)), ((object)("map_item_type"))})))));
+			string columnType = global::haxe.lang.Runtime.toString(global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(itemTypeID)), ((object)("map_item_type"))})))));
 			{
 				string field = global::haxe.lang.Runtime.toString(((object)(columnType)));
 				switch (field)
@@ -176,7 +176,7 @@ namespace mimevel.commands
 					
 				}
 			}
-			object build = ((object)(CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(itemTypeID)), ((object)("rewards"))})))))));
+			object build = ((object)(global::haxe.root.CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(itemTypeID)), ((object)("rewards"))})))))));
 			// Build rewards are copied from defs and added under the "build" kind, with an extra
 			// argument of 2.
 			global::haxe.root.globals.context.player.rewards.@add(((int)(global::haxe.lang.Runtime.getField_f(((object)(args)), "item_id", 1602280135, true))), ((object)(build)), "build", global::mimevel.modules._Reason.Reason_Impl_.CreateCompleteBuild(((string)(itemTypeID))), new global::haxe.lang.Null<int>(2, true));

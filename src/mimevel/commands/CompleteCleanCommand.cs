@@ -137,7 +137,7 @@ namespace mimevel.commands
             string itemTypeID = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((int)(global::haxe.lang.Runtime.getField_f(((object)(args)), "item_id", 1602280135, true))))), ".type_id"), true));
             // If the item's type has no definition, the command throws before any reward is
             // granted or the item is removed.
-            object _build = ((object)(CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[] { ((object)("map_items")), ((object)(itemTypeID)) })))))));
+            object _build = ((object)(global::haxe.root.CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[] { ((object)("map_items")), ((object)(itemTypeID)) })))))));
             if (((object)(_build)) == null)
             {
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Ссылка на несуществующий деф [", global::haxe.lang.Runtime.toString(((int)(global::haxe.lang.Runtime.getField_f(((object)(args)), "item_id", 1602280135, true))))), ":{"), itemTypeID), "}]"), default(string)));

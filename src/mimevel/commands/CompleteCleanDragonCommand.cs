@@ -152,7 +152,7 @@ namespace mimevel.commands
 				// so it is free again.
 				global::haxe.root.globals.context.map.dragons.setActivity(((int)(dragonID) ), null, ((double)(global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(((object)(args)), "time", 1291635725, true)))), default(global::haxe.lang.Null<bool>));
 			}
-			object _build = ((object)(CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object)(_item)), "type_id", 2027188096, true))))})))))));
+			object _build = ((object)(global::haxe.root.CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object)(_item)), "type_id", 2027188096, true))))})))))));
 			// An obstacle with build_result turns into a new item placed at the same coords. In
 			// that case no clean rewards are granted.
 			if (( ( ( ! (((object)(_build)) == null) ) && global::haxe.root.Reflect.hasField(((object)(_build)), "build_result") ) ))
@@ -164,7 +164,7 @@ namespace mimevel.commands
 			}
 			else
 			{
-				object _build_rewards = ((object)(CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object)(_item)), "type_id", 2027188096, true)))), ((object)("rewards"))})))))));
+				object _build_rewards = ((object)(global::haxe.root.CopyObject.copyObject<object>(((object)(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), ((object)(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object)(_item)), "type_id", 2027188096, true)))), ((object)("rewards"))})))))));
 				// The rewards use the "remove" kind with an extra argument of 6, which differs
 				// from the 2 used in CompleteBuildCommand.
 				global::haxe.root.globals.context.player.rewards.@add(((int)(global::haxe.lang.Runtime.getField_f(((object)(args)), "item_id", 1602280135, true))), ((object)(_build_rewards)), "remove", global::mimevel.modules._Reason.Reason_Impl_.CreateCompleteCleanDragonObstacle(global::haxe.lang.Runtime.toString(((object)(global::haxe.lang.Runtime.getField(((object)(_item)), "type_id", 2027188096, true))))), new global::haxe.lang.Null<int>(6, true));

@@ -544,7 +544,7 @@ namespace mimevel.commands {
                                         _g1++;
                                         // An item counts when its stored state matches all of the
                                         // condition params.
-                                        if (global::mimevel.commands.Utils.matchObject(conditionParams, global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), false), default(global::haxe.lang.Null<bool>))) {
+                                        if (global::mimevel.Utils.matchObject(conditionParams, global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), false), default(global::haxe.lang.Null<bool>))) {
                                             count++;
                                         }
                                         
@@ -573,7 +573,7 @@ namespace mimevel.commands {
                             while ((_g2 < _g3.length)) {
                                 int itemId = _g3[_g2];
                                 _g2++;
-                                if (global::mimevel.commands.Utils.matchObject(conditionParams1, global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), false), default(global::haxe.lang.Null<bool>))) {
+                                if (global::mimevel.Utils.matchObject(conditionParams1, global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), false), default(global::haxe.lang.Null<bool>))) {
                                     count1++;
                                 }
                                 

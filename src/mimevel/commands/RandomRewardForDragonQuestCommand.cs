@@ -107,7 +107,7 @@ namespace mimevel.commands
 				// drawn again.
 				bool pure = ( (global::haxe.root.Reflect.hasField(args, "pure")) && global::haxe.lang.Runtime.toBool(global::haxe.lang.Runtime.getField(args, "pure", 1247875320, true)) );
 				object map_item = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(args, "item_id", 1602280135, true)) )) ))), true);
-				object def_map_item = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(map_item, "type_id", 2027188096, true))})));
+				object def_map_item = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(map_item, "type_id", 2027188096, true))})));
 				// The item's current reward_id is passed as the exclusion so that a re-roll gives
 				// a different reward whenever another eligible one exists.
 				string reward_id = this.chooseRandomReward(global::haxe.lang.Runtime.getField(def_map_item, "reward_set", 442556306, true), (( pure ) ? (string.Empty) : (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(map_item, "reward_id", 59762155, true)))), global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true)));

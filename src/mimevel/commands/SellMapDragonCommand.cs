@@ -99,7 +99,7 @@ namespace mimevel.commands
 					return;
 				}
 				
-				object def_dragon = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
+				object def_dragon = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
 				object sellCost = default(object);
 				object rewardSet = default(object);
 				// For a dragon type listed under random_dragons_eggs, the sell cost and rewards
@@ -108,8 +108,8 @@ namespace mimevel.commands
 				if (( global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"random_dragons_eggs", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})) != default(object) ))
 				{
 					string prerandomDragonTypeID = ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "random_dragon_type_id", 985393168, true))) );
-					sellCost = ((object) (global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", prerandomDragonTypeID}))), "sell_cost", 29891930, true)) );
-					rewardSet = ((object) (global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", prerandomDragonTypeID}))), "rewards", 733865508, true)) );
+					sellCost = ((object) (global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", prerandomDragonTypeID}))), "sell_cost", 29891930, true)) );
+					rewardSet = ((object) (global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", prerandomDragonTypeID}))), "rewards", 733865508, true)) );
 				}
 				else
 				{

@@ -17,7 +17,7 @@ namespace mimevel.commands {
         public static void __hx_ctor_mimevel_commands_SwitchRuinCommand(global::mimevel.commands.SwitchRuinCommand __hx_this) {
             // The ruin definitions are copied once at construction, so later changes to defs are
             // not seen by this instance.
-            __hx_this._ruins = global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"ruin_buildings"})));
+            __hx_this._ruins = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"ruin_buildings"})));
         }
 
         virtual public object mimevel_core_ICommand_cast<T_c>() {
@@ -96,7 +96,7 @@ namespace mimevel.commands {
             object item = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(args, "item_id", (int)(1602280135), true))) )))), true);
             // The old item's definition supplies map_item_type so the replacement is of the same
             // kind.
-            object ruin = global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", (int)(2027188096), true))})));
+            object ruin = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", (int)(2027188096), true))})));
             // The new type is chosen before removal so a failure to find one leaves the old ruin
             // in place.
             string new_ruin = this.getNextRuin(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(ruin, "map_item_type", (int)(1179084291), true)), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", (int)(2027188096), true)));

@@ -26,8 +26,8 @@ namespace mimevel.core
 		public static   void __hx_ctor_mimevel_core_Context(global::mimevel.core.Context __hx_this, global::SharedLogic.IEnvironment environment)
 		{
 			__hx_this.env = environment;
-			__hx_this.storage = new global::DataStorage();
-			__hx_this.queryExecutor = new global::QueryExecutor();
+			__hx_this.storage = new global::mimevel.core.DataStorage();
+			__hx_this.queryExecutor = new global::mimevel.core.QueryExecutor();
 			__hx_this.tracker = new global::mimevel.modules.Tracker();
 			__hx_this.inviteGifts = new global::mimevel.modules.InviteGifts();
 			__hx_this.actionPointOfEntry = new global::mimevel.commands.ActionPointOfEntryCommand();
@@ -37,7 +37,7 @@ namespace mimevel.core
 			string build = global::haxe.lang.Runtime.toString(environment.getInfo("build_id"));
 			if (!global::System.String.Equals(build, ((string) (null) )))
 			{
-				__hx_this.apiAdapter = ((global::APIAdapter) (((global::haxe.ds.StringMap<object>) (((global::haxe.ds.StringMap) (global::mimevel.core.Context.apiAdapters) )) ).get(build).value ));
+				__hx_this.apiAdapter = ((global::mimevel.core.APIAdapter) (((global::haxe.ds.StringMap<object>) (((global::haxe.ds.StringMap) (global::mimevel.core.Context.apiAdapters) )) ).get(build).value ));
 			}
 			
 			global::haxe.root.globals.context = __hx_this;
@@ -45,7 +45,7 @@ namespace mimevel.core
 		}
 		
 		
-		public   global::DataStorage get_db()
+		public   global::mimevel.core.DataStorage get_db()
 		{
 			return this.storage;
 		}
@@ -53,37 +53,37 @@ namespace mimevel.core
 		
 		public virtual   bool isGuildCommand(string name)
 		{
-			return global::Executors.IsGuildCommand(name);
+			return global::mimevel.core.Executors.IsGuildCommand(name);
 		}
 		
 		
 		public virtual   bool isWorkerCommand(string name)
 		{
-			return global::Executors.IsWorkerCommand(name);
+			return global::mimevel.core.Executors.IsWorkerCommand(name);
 		}
 		
 		
 		public virtual   bool isDelayedCommand(string name)
 		{
-			return global::Executors.IsDelayedCommand(name);
+			return global::mimevel.core.Executors.IsDelayedCommand(name);
 		}
 		
 		
 		public virtual   bool isServerCommand(string name)
 		{
-			return global::Executors.IsServerCommand(name);
+			return global::mimevel.core.Executors.IsServerCommand(name);
 		}
 		
 		
 		public virtual   bool isImmediateCommand(string name)
 		{
-			return global::Executors.IsImmediateCommand(name);
+			return global::mimevel.core.Executors.IsImmediateCommand(name);
 		}
 		
 		
 		public virtual   bool isSkippableCommand(string name)
 		{
-			return global::Executors.IsSkippable(name);
+			return global::mimevel.core.Executors.IsSkippable(name);
 		}
 		
 		
@@ -161,7 +161,7 @@ namespace mimevel.core
 		/// </summary>
 		public virtual   void initDefs(object definitions, string group)
 		{
-			this.defs = new global::DefGenerator(definitions, group);
+			this.defs = new global::haxe.root.DefGenerator(definitions, group);
 			new global::mimevel.commands.init.InitModulesCommand().execute();
 			new global::mimevel.commands.init.InitCommandsCommand().execute();
 			new global::mimevel.commands.init.InitQueriesCommand().execute(this.queryExecutor);
@@ -243,7 +243,7 @@ namespace mimevel.core
 			object defs = this.defs.defs;
 			if (this.apiAdapter != null)
 			{
-				defs = this.apiAdapter.transformDefs(global::CopyObject.copyObject<object>(defs));
+				defs = this.apiAdapter.transformDefs(global::haxe.root.CopyObject.copyObject<object>(defs));
 			}
 			
 			return defs;
@@ -430,7 +430,7 @@ namespace mimevel.core
 			
 			// The command runs on a copy. Whatever it writes into its params does not reach
 			// result.params, except executor_error_code, which is copied out explicitly below.
-			object params1 = global::CopyObject.copyObject<object>(@params);
+			object params1 = global::haxe.root.CopyObject.copyObject<object>(@params);
 			this.runCommand(name, params1);
 			if (global::haxe.root.Reflect.hasField(params1, "executor_error_code"))
 			{
@@ -734,14 +734,14 @@ namespace mimevel.core
 				
 				case 1248325397:
 				{
-					this.apiAdapter = ((global::APIAdapter) (value) );
+					this.apiAdapter = ((global::mimevel.core.APIAdapter) (value) );
 					return value;
 				}
 				
 				
 				case 478575739:
 				{
-					this.queryExecutor = ((global::QueryExecutor) (value) );
+					this.queryExecutor = ((global::mimevel.core.QueryExecutor) (value) );
 					return value;
 				}
 				
@@ -853,14 +853,14 @@ namespace mimevel.core
 				
 				case 1114002190:
 				{
-					this.defs = ((global::DefGenerator) (value) );
+					this.defs = ((global::haxe.root.DefGenerator) (value) );
 					return value;
 				}
 				
 				
 				case 1151917883:
 				{
-					this.storage = ((global::DataStorage) (value) );
+					this.storage = ((global::mimevel.core.DataStorage) (value) );
 					return value;
 				}
 				
@@ -1505,11 +1505,11 @@ namespace mimevel.core
 		
 		public static global::haxe.ds.StringMap<object> apiAdapters;
 		
-		public global::DataStorage storage;
+		public global::mimevel.core.DataStorage storage;
 		
 		public global::SharedLogic.IEnvironment env;
 		
-		public global::DefGenerator defs;
+		public global::haxe.root.DefGenerator defs;
 		
 		public global::mimevel.modules.Random random;
 		
@@ -1543,9 +1543,9 @@ namespace mimevel.core
 		
 		public global::mimevel.modules.MigrationModule migration;
 
-		public global::QueryExecutor queryExecutor;
+		public global::mimevel.core.QueryExecutor queryExecutor;
 
-		public global::APIAdapter apiAdapter;
+		public global::mimevel.core.APIAdapter apiAdapter;
 		/// <summary>
 		/// The adapter map starts empty. Entries must be added before a Context is built with a
 		/// matching build id.

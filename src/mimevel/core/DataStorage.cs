@@ -94,7 +94,7 @@ namespace mimevel.core
 			
 			if (safe)
 			{
-				return global::mimevel.core.CopyObject.copyObject<object>(value);
+				return global::haxe.root.CopyObject.copyObject<object>(value);
 			}
 			else
 			{
@@ -157,7 +157,7 @@ namespace mimevel.core
 			object oldValue = ( result.exists ? global::haxe.root.Reflect.field(result.holder, result.name) : default(object) );
 			// The stored value is a copy, so later changes by the caller to the passed object do
 			// not reach the store or the old values in the log.
-			@value = global::mimevel.core.CopyObject.copyObject<object>(@value);
+			@value = global::haxe.root.CopyObject.copyObject<object>(@value);
 			// Writing an equal value records nothing. Objects compare by reference here, so a
 			// copied object never equals the old one and is always logged.
 			if (global::haxe.lang.Runtime.eq(oldValue, @value))
@@ -197,7 +197,7 @@ namespace mimevel.core
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Параметр не должен быть нулевым!", null));
 			}
 			
-			object newValue = global::mimevel.core.CopyObject.copyObject<object>(@value);
+			object newValue = global::haxe.root.CopyObject.copyObject<object>(@value);
 			this._changes.push(new global::mimevel.core.Change(name, default(object), newValue, "event", default(global::haxe.lang.Null<bool>)));
 		}
 		

@@ -65,8 +65,8 @@ namespace mimevel.modules
 			string enemy_dragon_id = haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("player.battles.", storageName), ".cur_enemy_dragon_id"), true));
 			object player_dragon = global::haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("player.battles.", storageName), ".dragons."), player_dragon_id), true);
 			object enemy_dragon = global::haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("player.battles.", storageName), ".dragons."), enemy_dragon_id), true);
-			object player_dragon_item = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(player_dragon, "dragon_definition_id", 224712667, true))})));
-			object enemy_dragon_item = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(enemy_dragon, "dragon_definition_id", 224712667, true))})));
+			object player_dragon_item = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(player_dragon, "dragon_definition_id", 224712667, true))})));
+			object enemy_dragon_item = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(enemy_dragon, "dragon_definition_id", 224712667, true))})));
 			string player_dragon_rarity = haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(player_dragon_item, "rarity", 976735275, true));
 			string enemy_dragon_rarity = haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(enemy_dragon_item, "rarity", 976735275, true));
 			// Rarity is ranked by its position in Rarity_Impl_.order. A rarity not in the list
@@ -210,7 +210,7 @@ namespace mimevel.modules
 			{
 				int skillId = skills[ii];
 				++ii;
-				object estimatedDamage = this.calculateDamage(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object) (((int) (skillId) ))) )}))), attackerDragon, enemyDragon, current_battle);
+				object estimatedDamage = this.calculateDamage(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object) (((int) (skillId) ))) )}))), attackerDragon, enemyDragon, current_battle);
 				if ((((int) (power) ) < ((int) haxe.lang.Runtime.getField_f(estimatedDamage, "damage", 501518447, true) )))
 				{
 					power = ((int) haxe.lang.Runtime.getField_f(estimatedDamage, "damage", 501518447, true) );
@@ -236,7 +236,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual double calculateElementInteractionMultiplier(int sourceElement, int targetElements, object attackElementModifiers, object defenseElementModifiers)
 		{
-			object normalElement = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "element_interactions", global::haxe.root.Std.@string(((object) (((int) (sourceElement) ))) ), "elements"})));
+			object normalElement = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "element_interactions", global::haxe.root.Std.@string(((object) (((int) (sourceElement) ))) ), "elements"})));
 			double resultModifier = 0;
 			int matchedCount = 0;
 			int i = 0;
@@ -390,8 +390,8 @@ namespace mimevel.modules
 		
 		public virtual double calculateBaseSkillDamage(string dragonTypeId, object skillDef, int level, int rank)
 		{
-			object dlf_formulae = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dlf_common", "damage_constants"})));
-			string dragonTypeRarity = haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", dragonTypeId}))), "rarity", 976735275, true));
+			object dlf_formulae = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dlf_common", "damage_constants"})));
+			string dragonTypeRarity = haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", dragonTypeId}))), "rarity", 976735275, true));
 			int basePower = haxe.lang.Runtime.toInt(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dlf_common", "base_power", dragonTypeRarity})));
 			// The formula is (1 + rank bonus) * (y0 + A*e^(r1*level)) * basePower^0.45 / 6 +
 			// Power^1.35. The skill's Power term is added outside the rank and level scaling.

@@ -67,7 +67,7 @@ namespace mimevel.modules
 					++i;
 					// Quests whose definition excludes the current client type are skipped. A
 					// quest with no exclusion list is never skipped.
-					global::haxe.root.Array<object> excludedClientTypes = (global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>((global::haxe.root.Array) CopyObject.copyObject<object>((global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>((global::haxe.root.Array) global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", questId, "excluded_client_types"})))));
+					global::haxe.root.Array<object> excludedClientTypes = (global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>((global::haxe.root.Array) global::haxe.root.CopyObject.copyObject<object>((global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>((global::haxe.root.Array) global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", questId, "excluded_client_types"})))));
 					if (( excludedClientTypes != null ))
 					{
 						if ((excludedClientTypes.indexOf(((object) (((string) (clientType) ))), default(haxe.lang.Null<int>)) != -1))

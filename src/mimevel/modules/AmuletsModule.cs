@@ -171,7 +171,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object effects = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects"})))) );
+					object effects = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects"})))) );
 					if (haxe.root.Reflect.hasField(effects, "health_modifier"))
 					{
 						// The definition is copied before its fields are read, so the shared
@@ -203,7 +203,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object modifiers = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "attack_element_modifiers"})))) );
+					object modifiers = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "attack_element_modifiers"})))) );
 					// A charm with no attack modifiers is skipped, so it contributes no keys.
 					if (modifiers == default(object))
 					{
@@ -265,7 +265,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object modifiers = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "defense_element_modifiers"})))) );
+					object modifiers = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "defense_element_modifiers"})))) );
 					if (modifiers == default(object))
 					{
 						continue;
@@ -349,7 +349,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object effect = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "attack_heal"})))) );
+					object effect = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "attack_heal"})))) );
 					if (effect == default(object))
 					{
 						continue;
@@ -385,7 +385,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object effect = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "critical_attack"})))) );
+					object effect = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "critical_attack"})))) );
 					if (effect == default(object))
 					{
 						continue;
@@ -411,7 +411,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual double calculateAmuletPoints(object amulet, int element_types_mask, double attack_points, double defense_points)
 		{
-			object scheme = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))))})))) );
+			object scheme = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))))})))) );
 			int element_types = ((int) (haxe.lang.Runtime.getField_f(scheme, "element_types", 880876406, true)) );
 			object effects = ((object) (haxe.lang.Runtime.getField(scheme, "effects", 776725698, true)) );
 			object critical_attack = ((object) (haxe.lang.Runtime.getField(((object) (effects) ), "critical_attack", 1249731240, true)) );
@@ -570,7 +570,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object effect = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "attack_heal"})))) );
+					object effect = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "attack_heal"})))) );
 					if (effect == default(object))
 					{
 						continue;
@@ -595,7 +595,7 @@ namespace mimevel.modules
 				while (index < count)
 				{
 					object amulet = list[index++];
-					object effect = ((object) (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "critical_attack"})))) );
+					object effect = ((object) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"amulets", haxe.lang.Runtime.toString(((object) (haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)))), "effects", "critical_attack"})))) );
 					if (effect == default(object))
 					{
 						continue;

@@ -28,13 +28,13 @@ namespace mimevel.modules {
 		public static string detectArchipelago(string islandId) {
 			{
 				int _g = 0;
-				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos"}))));
+				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos"}))));
 				while (_g < _g1.length) {
 					string id = global::haxe.lang.Runtime.toString(_g1[_g]);
 					_g = (_g + 1);
 					{
 						int _g2 = 0;
-						global::haxe.root.Array<object> _g11 = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos", id}))), "islands", ((int) (2031115262) ), true)) )) ));
+						global::haxe.root.Array<object> _g11 = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos", id}))), "islands", ((int) (2031115262) ), true)) )) ));
 						while (_g2 < _g11.length) {
 							object island = _g11[_g2];
 							_g2 = (_g2 + 1);
@@ -200,7 +200,7 @@ namespace mimevel.modules {
 		public virtual string getArchipelagoTypeIdByItemId(int item_id) {
 			{
 				int _g = 0;
-				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos"}))));
+				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos"}))));
 				while (_g < _g1.length) {
 					string id = global::haxe.lang.Runtime.toString(_g1[_g]);
 					_g = (_g + 1);
@@ -223,7 +223,7 @@ namespace mimevel.modules {
 		public virtual string getArchipelagoTypeIdByItemTypeId(string type_id) {
 			{
 				int _g = 0;
-				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos"}))));
+				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos"}))));
 				while (_g < _g1.length) {
 					string id = global::haxe.lang.Runtime.toString(_g1[_g]);
 					_g = (_g + 1);
@@ -262,7 +262,7 @@ namespace mimevel.modules {
 		/// </summary>
 		public virtual int getHabitatCount(string archipelagoTypeId) {
 			int res = 0;
-			object archipelago = global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos", archipelagoTypeId})));
+			object archipelago = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"archipelagos", archipelagoTypeId})));
 			// The islands field is required here, whereas getAvailableIslands does not check it.
 			if (((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(archipelago, "islands", ((int) (2031115262) ), true)) )) ) == default(object))) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("Поле islands не может быть null! Архипелаг: ", archipelagoTypeId), default(string)));

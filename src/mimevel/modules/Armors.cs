@@ -52,7 +52,7 @@ namespace mimevel.modules
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("Param \'level\' must be more than 1, current is ", global::haxe.lang.Runtime.toString(level)), default(global::haxe.lang.Null<object>)));
 			}
 			
-			object armorDef = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (armorTypeId) )}))) ));
+			object armorDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (armorTypeId) )}))) ));
 			if ((armorDef == default(object)))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Can\'t find armor definition with type_id=\'", armorTypeId), "\'"), default(global::haxe.lang.Null<object>)));
@@ -69,7 +69,7 @@ namespace mimevel.modules
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("Param \'level\' must be more than 1, current is ", global::haxe.lang.Runtime.toString(level)), default(global::haxe.lang.Null<object>)));
 			}
 			
-			object armorDef = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (armorTypeId) )}))) ));
+			object armorDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (armorTypeId) )}))) ));
 			if ((armorDef == default(object)))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Can\'t find armor definition with type_id=\'", armorTypeId), "\'"), default(global::haxe.lang.Null<object>)));
@@ -231,7 +231,7 @@ namespace mimevel.modules
 			object armor = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("forge_storage.items.", global::haxe.lang.Runtime.toString(armorId)), true);
 			this.getArmorDef(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armor, "type_id", 2027188096, true)), armorId);
 			object amulet = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("forge_storage.items.", global::haxe.lang.Runtime.toString(amuletId)), true);
-			object amuletDef = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("amulets") ), ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))) )}))) ));
+			object amuletDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("amulets") ), ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))) )}))) ));
 			if ((amuletDef == default(object)))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Предмет ", global::haxe.lang.Runtime.toString(amuletId)), " не является амулетом (нет дефа амулета "), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))), ")"), default(global::haxe.lang.Null<object>)));
@@ -319,7 +319,7 @@ namespace mimevel.modules
 			this.tryWearArmorWithoutAmulet(armorId, time);
 			// The amulet is given back as a new forge item, so it gets a new item id.
 			global::haxe.root.globals.context.forge.createForgeItem("amulet", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)), default(global::haxe.lang.Null<bool>));
-			object removeCost = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("amulets") ), ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))) ), ((string) ("remove_cost") )}))) ));
+			object removeCost = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("amulets") ), ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true))) ), ((string) ("remove_cost") )}))) ));
 			string armorType = global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("forge_storage.items.", global::haxe.lang.Runtime.toString(armorId)), true), "type_id", 2027188096, true));
 			global::haxe.root.Array<object> reason = ((global::haxe.root.Array<object>) (global::mimevel.modules._Reason.Reason_Impl_.createRemoveAmulet(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(amulet, "type_id", 2027188096, true)), armorId, armorType, removeCost)) );
 			global::haxe.root.globals.context.tracker.simpleLogEvent(1, reason);
@@ -350,7 +350,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual object getArmorDef(string typeId, int itemId)
 		{
-			object armorDef = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (typeId) )}))) ));
+			object armorDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (typeId) )}))) ));
 			if ((armorDef == default(object)))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Предмет ", global::haxe.lang.Runtime.toString(itemId)), " не является доспехом (нет дефа доспеха "), typeId), ")"), default(global::haxe.lang.Null<object>)));
@@ -362,7 +362,7 @@ namespace mimevel.modules
 		
 		public virtual int getMaxArmorLevel(string typeId)
 		{
-			object armorDef = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (typeId) )}))) ));
+			object armorDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") ), ((string) (typeId) )}))) ));
 			if (global::haxe.lang.Runtime.toBool(((object) (global::haxe.root.Reflect.hasField(armorDef, "max_level")) )))
 			{
 				return global::haxe.lang.Runtime.toInt(((object) (global::haxe.lang.Runtime.getField(armorDef, "max_level", 1765866089, true)) ));
@@ -370,7 +370,7 @@ namespace mimevel.modules
 			
 			// A per-type max_level wins. Otherwise the per-rarity value in
 			// dlf.armor_augment.max_level is used.
-			return global::haxe.lang.Runtime.toInt(((object) (global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dlf") ), ((string) ("armor_augment") )}))) )), "max_level", 1765866089, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armorDef, "rarity", 976735275, true))) )) );
+			return global::haxe.lang.Runtime.toInt(((object) (global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dlf") ), ((string) ("armor_augment") )}))) )), "max_level", 1765866089, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armorDef, "rarity", 976735275, true))) )) );
 		}
 		
 		
@@ -386,7 +386,7 @@ namespace mimevel.modules
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Отсутствует плавильня", default(global::haxe.lang.Null<object>)));
 			}
 			
-			object augmentSettings = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dlf") ), ((string) ("armor_augment") )}))) ));
+			object augmentSettings = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dlf") ), ((string) ("armor_augment") )}))) ));
 			object targetArmor = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("forge_storage.items.", global::haxe.lang.Runtime.toString(targetId)), true);
 			object targetArmorDef = this.getArmorDef(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(targetArmor, "type_id", 2027188096, true)), targetId);
 			global::haxe.lang.Null<int> targetArmorLevel = ((global::haxe.lang.Runtime.toBool(((object) (global::haxe.root.Reflect.hasField(targetArmor, "level")) ))) ? (global::haxe.lang.Null<object>.ofDynamic<int>(((object) (global::haxe.lang.Runtime.getField(targetArmor, "level", 1919096196, true)) ))) : (new global::haxe.lang.Null<int>(1, true)));
@@ -629,7 +629,7 @@ namespace mimevel.modules
 			this.removeArmor(armor2, time);
 			// The merge cost and rarity weights are looked up under the first piece's rarity. This
 			// works because the check above already required both rarities to be equal.
-			object mergeSettings = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dlf") ), ((string) ("armor_merge") ), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armorDef1, "rarity", 976735275, true))}))) ));
+			object mergeSettings = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dlf") ), ((string) ("armor_merge") ), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armorDef1, "rarity", 976735275, true))}))) ));
 			global::haxe.root.globals.context.market.buy(null, global::haxe.lang.Runtime.getField(mergeSettings, "cost", 1103412813, true), null, new global::haxe.lang.Null<bool>(buyForRealBalance, true));
 			string resultArmorTypeId = this.calculateMergeResult(armorDef1, armorDef2, this.getRandomRarity(global::haxe.lang.Runtime.getField(mergeSettings, "weights", 1878841339, true)));
 			int resultArmorId = global::haxe.lang.Runtime.toInt(((object) (global::haxe.root.globals.context.forge.createForgeItem("armor", resultArmorTypeId, new global::haxe.lang.Null<bool>(false, true))) ));
@@ -641,7 +641,7 @@ namespace mimevel.modules
 		
 		public virtual string calculateMergeResult(object armor1Def, object armor2Def, string rarity)
 		{
-			object allArmors = global::mimevel.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") )}))) ));
+			object allArmors = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("armor") )}))) ));
 			global::haxe.root.Array<object> possibleArmors = new global::haxe.root.Array<object>(new object[]{});
 			{
 				int index = 0;

@@ -104,7 +104,7 @@ namespace mimevel.modules {
 			object reward = haxe.root.globals.context.defs.searchProperty(keypath);
 			// Returns a copy so callers can change the reward without altering the shared
 			// definition.
-			return mimevel.modules.CopyObject.copyObject<object>(reward);
+			return global::haxe.root.CopyObject.copyObject<object>(reward);
 		}
 
 		

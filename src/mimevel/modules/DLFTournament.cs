@@ -541,8 +541,8 @@ namespace mimevel.modules
 			// The power formula matches calculateDragonTeamPowerOldVersion, but the input is the
 			// battle's dragons: level and rang come from the battle data and skills from
 			// selected_skill_ids.
-			object mults = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rare_power_defs"})));
-			object rangs = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rangs"})));
+			object mults = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rare_power_defs"})));
+			object rangs = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rangs"})));
 			global::haxe.root.Array<int> powers = new global::haxe.root.Array<int>(new int[]{});
 			string player = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty("player.social_id", true));
 			object storage_dragons = global::haxe.lang.Runtime.getField(battle, "dragons", 1901682432, true);
@@ -561,7 +561,7 @@ namespace mimevel.modules
 					continue;
 				}
 				
-				object dragonDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "dragon_definition_id", 224712667, true))})));
+				object dragonDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "dragon_definition_id", 224712667, true))})));
 				// The multiplier set is picked by the number of elements in the dragon's
 				// element_types, turned into a string key.
 				object unitStaticMults = global::haxe.root.Reflect.field(mults, global::haxe.root.Std.@string(((object) (Dragons.countElements(((int) (global::haxe.lang.Runtime.getField_f(dragonDef, "element_types", 880876406, true)) ))) )));
@@ -575,7 +575,7 @@ namespace mimevel.modules
 					string skill = global::haxe.lang.Runtime.toString(_g3[_g2]);
 					_g2++;
 					int skillId = ((int) (global::haxe.lang.Runtime.getField_f(global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(dragon, "selected_skill_ids", 431669542, true), skill), "id", 23515, true)) );
-					object skillDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object) (skillId) ))})));
+					object skillDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object) (skillId) ))})));
 					// Skills with no definition add nothing instead of failing.
 					if (skillDef == null) {
 						continue;
@@ -615,8 +615,8 @@ namespace mimevel.modules
 		{
 			int power = 0;
 			global::haxe.lang.Null<int> config = global::haxe.lang.Null<object>.ofDynamic<int>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dlf_common", "dragon_level_require"})));
-			object mults = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rare_power_defs"})));
-			object rangs = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rangs"})));
+			object mults = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rare_power_defs"})));
+			object rangs = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "rangs"})));
 			object dragons = global::haxe.root.globals.context.storage.getProperty("map.dragons", true);
 			global::haxe.root.Array<int> powers = new global::haxe.root.Array<int>(new int[]{});
 			
@@ -632,7 +632,7 @@ namespace mimevel.modules
 					continue;
 				}
 				
-				object dragonDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
+				object dragonDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
 				object unitStaticMults = global::haxe.root.Reflect.field(mults, global::haxe.root.Std.@string(((object) (Dragons.countElements(((int) (global::haxe.lang.Runtime.getField_f(dragonDef, "element_types", 880876406, true)) ))) )));
 				int rarityBasePower = global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dlf_common", "base_power", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragonDef, "rarity", 976735275, true))})));
 				// The rank coefficient comes from the rank that calculateDragonRank derives from
@@ -645,7 +645,7 @@ namespace mimevel.modules
 				while (_g4 < _g5.length) {
 					object skill = _g5[_g4];
 					_g4++;
-					object skillDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object) (((int) (global::haxe.lang.Runtime.getField_f(skill, "skill_id", 93121801, true)) )) ))})));
+					object skillDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object) (((int) (global::haxe.lang.Runtime.getField_f(skill, "skill_id", 93121801, true)) )) ))})));
 					if (skillDef == null) {
 						continue;
 					}
@@ -711,9 +711,9 @@ namespace mimevel.modules
 		public double calculateArmorAmuletsPoints (ArmorPowerInfo armor_info, DragonPowerInfo dragon_info, double attack_points, double defense_points)
 		{
 			object dragon = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.dragons.", global::haxe.lang.Runtime.toString(((object) (dragon_info.dragon_id) ))), true);
-			object dragonDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
+			object dragonDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
 			object armor = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("forge_storage.items.", global::haxe.lang.Runtime.toString(((object) (armor_info.armor_id) ))), true);
-			object armorDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armor, "type_id", 2027188096, true))})));
+			object armorDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armor, "type_id", 2027188096, true))})));
 			object slots = global::haxe.lang.Runtime.getField(armor, "slots", 2127323317, true);
 			global::haxe.lang.Function calculateAmuletPoints = new global::haxe.lang.Closure(global::haxe.root.globals.context.map.dragons.armors.amulets, "calculateAmuletPoints", 1421543355);
 			double points = 0.0;

@@ -84,7 +84,7 @@ namespace mimevel.modules {
       // The idle state id plus one is the training state. The training duration converts hours to
       // milliseconds: 2 hours gives 2*60*60*1000 = 7,200,000.
       global::haxe.root.globals.context.map.changeMapItemState(trainingCenterId, ((int) (global::haxe.lang.Runtime.getField_f(currentTrainingCenterState, @"state_id", ((int) 1602706569 ), true)) ) + 1, time, new global::haxe.lang.Null<double>(- 1, true), new global::haxe.lang.Null<double>(((double) ((int) (haxe.lang.Runtime.getField_f(trainingSkillData, @"time_hours", ((int) 276842973 ), true)) * 60 * 60 * 1000) ), true), default(global::haxe.lang.Null<bool>));
-      object skillData = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"skills", global::haxe.root.Std.@string(((object) (learnItemId) ))})));
+      object skillData = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"skills", global::haxe.root.Std.@string(((object) (learnItemId) ))})));
       // A positive essence cost is added to the purchase price under the essence name that matches
       // the skill's element.
       if (global::haxe.lang.Runtime.compare(((object) ((int) (haxe.lang.Runtime.getField_f(trainingSkillData, @"elemental_essences", ((int) 2098799675 ), true)) ) ), ((object) (0) )) > 0) {
@@ -92,7 +92,7 @@ namespace mimevel.modules {
         global::haxe.root.Reflect.setField(skillResource, global::haxe.root.globals.context.player.resources.getEssenceNameForElement(((int) (haxe.lang.Runtime.getField_f(skillData, @"ElementType", ((int) 1420653430 ), true)) )), ((int) (haxe.lang.Runtime.getField_f(trainingSkillData, @"elemental_essences", ((int) 2098799675 ), true)) ));
         // Modifies trainingSkillData directly. This relies on getUpgradeInfoForSkill returning a
         // copied table, so the defs stay unchanged.
-        haxe.lang.Runtime.setField(trainingSkillData, @"resources", ((int) 967890917 ), global::mimevel.modules.ResourcesTools.add(haxe.lang.Runtime.getField(trainingSkillData, @"resources", ((int) 967890917 ), true), new global::haxe.lang.DynamicObject(new int[]{967890917}, new object[]{skillResource}, new int[]{}, new double[]{})));
+        haxe.lang.Runtime.setField(trainingSkillData, @"resources", ((int) 967890917 ), global::mimevel.ResourcesTools.add(haxe.lang.Runtime.getField(trainingSkillData, @"resources", ((int) 967890917 ), true), new global::haxe.lang.DynamicObject(new int[]{967890917}, new object[]{skillResource}, new int[]{}, new double[]{})));
       }
       
       // The purchase comes after the state writes. If it throws, the center has already been
@@ -148,7 +148,7 @@ namespace mimevel.modules {
     public virtual   void unlockDragonSkillSlot(int dragonId, int lockedSlotId) {
       string dragonType = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(@"map.dragons.", global::haxe.lang.Runtime.toString(((int) (dragonId) ))), @".type_id"), true));
       object dragon = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(@"map.dragons.", global::haxe.lang.Runtime.toString(((int) (dragonId) ))), true);
-      object dragonDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"map_items", dragonType})));
+      object dragonDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"map_items", dragonType})));
       global::haxe.root.Array<object> slotsArray = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(@"map.dragons.", global::haxe.lang.Runtime.toString(((int) (dragonId) ))), @".skill_slots"), true)) ))) );
       object currentSlotInfo = slotsArray[((int) (lockedSlotId) )];
       if (currentSlotInfo == default(object)) {
@@ -163,7 +163,7 @@ namespace mimevel.modules {
       // Unlock prices are looked up by rarity and indexed by slot id, so both lists must follow
       // the same slot order.
       object slotsOpened = global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"slots_number_requirement", global::haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(dragonDef, @"rarity", ((int) 976735275 ), true))}));
-      object slotsOpenedArray = CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (slotsOpened) ))) ));
+      object slotsOpenedArray = global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (slotsOpened) ))) ));
       int costForOpening = ((int) (haxe.lang.Runtime.getField_f(((object) (((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (slotsOpenedArray) ))) )[((int) (lockedSlotId) )]) ), @"unlock_price", ((int) 1184080782 ), true)) );
       // The price is charged as a single resource field; the second argument false is passed to
       // change_resource_balance.
@@ -183,8 +183,8 @@ namespace mimevel.modules {
     /// </summary>
     public virtual   object getUpgradeInfoForSkill(int skillId) {
       // The table is copied so that callers can change the returned row without touching the defs.
-      object upgradeTable = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"skills_upgrage_cost_table"})));
-      object skillData = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"skills", global::haxe.root.Std.@string(((object) (skillId) ))})));
+      object upgradeTable = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"skills_upgrage_cost_table"})));
+      object skillData = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{@"dlf", @"skills", global::haxe.root.Std.@string(((object) (skillId) ))})));
       int i = 0;
       // Keys are walked in orderedKeys order, so the first matching row wins when rows repeat.
       global::haxe.root.Array<object> tmp = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(((object) (upgradeTable) ));

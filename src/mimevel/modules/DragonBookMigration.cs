@@ -641,7 +641,7 @@ namespace mimevel.modules {
 						
 						// Copies the definition before reading it, so later changes to the result
 						// cannot alter the shared defs.
-						global::haxe.root.Array<object> bonusesIdList = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dragon_tokens") ), ((string) ("tokens") ), ((string) ("tokens") ), tokenID}))), "bonusesID", 762491368, true)))) ));
+						global::haxe.root.Array<object> bonusesIdList = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dragon_tokens") ), ((string) ("tokens") ), ((string) ("tokens") ), tokenID}))), "bonusesID", 762491368, true)))) ));
 						{
 							int _g1 = 0;
 							while (( _g1 < bonusesIdList.length )) {
@@ -651,7 +651,7 @@ namespace mimevel.modules {
 									continue;
 								}
 								
-								object bonusDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dragon_tokens") ), ((string) ("token_bonuses") ), bonusID})));
+								object bonusDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("dragon_tokens") ), ((string) ("token_bonuses") ), bonusID})));
 								if (string.Equals(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(bonusDef, "type", 1292432058, true)), bonusType)) {
 									// force is truncated to int before it is summed, so fractional
 									// forces lose their fraction.

@@ -57,8 +57,8 @@ namespace mimevel.modules {
 		/// </summary>
 		public  virtual   int compareDragonsByWeight(string a, string b) {
 			unchecked {
-				haxe.lang.Null< int > weightA = haxe.lang.Null<object>.ofDynamic<int>(haxe.lang.Runtime.getField(((global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", a})))) ))))), "weight", 27685240, true));
-				haxe.lang.Null< int > weightB = haxe.lang.Null<object>.ofDynamic<int>(haxe.lang.Runtime.getField(((global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", b})))) ))))), "weight", 27685240, true));
+				haxe.lang.Null< int > weightA = haxe.lang.Null<object>.ofDynamic<int>(haxe.lang.Runtime.getField(((global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", a})))) ))))), "weight", 27685240, true));
+				haxe.lang.Null< int > weightB = haxe.lang.Null<object>.ofDynamic<int>(haxe.lang.Runtime.getField(((global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", b})))) ))))), "weight", 27685240, true));
 				if (( weightA.value < weightB.value )) {
 					return 1;
 				}
@@ -155,8 +155,8 @@ namespace mimevel.modules {
 		public  virtual   object getTokenProgress(string dragonTypeId, string tokenId) {
 			unchecked {
 				object nonFilteredDragons = this.getDragonsByTypeId(dragonTypeId);
-				object token = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) )));
-				object conditions = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions"})))) )));
+				object token = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) )));
+				object conditions = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions"})))) )));
 				object checkModifier = new haxe.lang.DynamicObject(new int[]{2066641920}, new object[]{string.Empty}, new int[]{1232133564}, new double[]{((double) (0) )});
 				object res = new haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{});
 				haxe.root.Array< object > tokenConditions = ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((object) (token) ), "conditionsID", 1328499795, true)) )) )).map<object>(new global::mimevel.modules.DragonTokens_getTokenProgress_133__Fun(((object) (conditions) )));
@@ -396,7 +396,7 @@ namespace mimevel.modules {
 					
 				}
 				
-				object tokens = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens"})))) )));
+				object tokens = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens"})))) )));
 				haxe.root.Array< object > tokensIds = new haxe.root.Array<object>(new object[]{});
 				int _g11 = 0;
 				haxe.root.Array< object > _g21 = default(haxe.root.Array<object>);
@@ -456,14 +456,14 @@ namespace mimevel.modules {
 					while (( _g3 < _g4.length )) {
 						string tokenId = haxe.lang.Runtime.toString(_g4[_g3]);
 						int _g5 = _g3++;
-						haxe.root.Array< object > conditionsId = ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) ))))), "conditionsID", 1328499795, true)) )) ));
+						haxe.root.Array< object > conditionsId = ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) ))))), "conditionsID", 1328499795, true)) )) ));
 						int _g6 = 0;
 						haxe.root.Array< object > _g7 = default(haxe.root.Array<object>);
 						_g7 = haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (((object) (conditionsId) )) ));
 						while (( _g6 < _g7.length )) {
 							string conditionId = haxe.lang.Runtime.toString(_g7[_g6]);
 							int _g8 = _g6++;
-							object condition = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions", conditionId})))) )));
+							object condition = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions", conditionId})))) )));
 							// A held token is at risk only when its "map_item" condition targets
 							// this item type and needs more items than will remain. For example, a
 							// condition with count 3 and 2 items left gives 3 > 2, so it is at
@@ -539,9 +539,9 @@ namespace mimevel.modules {
 		public  virtual   object getTokenChangesEx(string dragonTypeId, string conditionType, object recentChanges, object checkModifier) {
 			unchecked {
 				object changedTokensByParametrChange = new haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{});
-				object tokens = global::mimevel.modules.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens"})));
-				object dragonGroups = global::mimevel.modules.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "dragon_group"})));
-				object conditions = global::mimevel.modules.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions"})));
+				object tokens = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens"})));
+				object dragonGroups = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "dragon_group"})));
+				object conditions = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions"})));
 				// When recentChanges is given, results are merged into it in place rather than
 				// into a new object. This lets several passes add up.
 				if (( recentChanges != null )) {
@@ -1142,7 +1142,7 @@ namespace mimevel.modules {
 					
 					int _g3 = 0;
 					haxe.root.Array< object > _g4 = default(haxe.root.Array<object>);
-					_g4 = haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) ))))), "bonusesID", 762491368, true)) ));
+					_g4 = haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) ))))), "bonusesID", 762491368, true)) ));
 					while (( _g3 < _g4.length )) {
 						string bonusId = haxe.lang.Runtime.toString(_g4[_g3]);
 						int _g5 = _g3++;
@@ -1150,7 +1150,7 @@ namespace mimevel.modules {
 							continue;
 						}
 						
-						object bonus = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_bonuses", bonusId})))) )));
+						object bonus = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_bonuses", bonusId})))) )));
 						if (string.Equals(((object) (haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(((object) (bonus) ), "type", 1292432058, true))) ), ((object) (bonusType) ))) {
 							modifier += ((int) (haxe.lang.Runtime.getField_f(((object) (bonus) ), "force", 76853739, true)) );
 						}
@@ -1185,7 +1185,7 @@ namespace mimevel.modules {
 				
 				int _g3 = 0;
 				haxe.root.Array< object > _g4 = default(haxe.root.Array<object>);
-				_g4 = haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) ))))), "bonusesID", 762491368, true)) ));
+				_g4 = haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) ))))), "bonusesID", 762491368, true)) ));
 				while (( _g3 < _g4.length )) {
 					string bonusId = haxe.lang.Runtime.toString(_g4[_g3]);
 					int _g5 = _g3++;
@@ -1193,7 +1193,7 @@ namespace mimevel.modules {
 						continue;
 					}
 					
-					object bonus = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_bonuses", bonusId})))) )));
+					object bonus = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_bonuses", bonusId})))) )));
 					if (string.Equals(((object) (haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(((object) (bonus) ), "type", 1292432058, true))) ), ((object) (bonusType) ))) {
 						unchecked {
 							// The same percentage scaling as getBonusModifierForTokens, but each
@@ -2370,7 +2370,7 @@ namespace mimevel.modules {
 		public override   object __hx_invoke1_o(double __fn_float1, object __fn_dyn1) {
 			unchecked {
 				string tokenId = (( __fn_dyn1 == global::haxe.lang.Runtime.undefined ) ? (haxe.lang.Runtime.toString(__fn_float1)) : (haxe.lang.Runtime.toString(__fn_dyn1)));
-				object token = global::mimevel.modules.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) )));
+				object token = global::haxe.root.CopyObject.copyObject<object>(((object) (((object) (haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens", tokenId})))) )));
 				object conditions = haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions"}));
 				haxe.root.Array< object > tokenConditions = ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((object) (token) ), "conditionsID", 1328499795, true)) )) )).map<object>(new global::mimevel.modules.DragonTokens_getTokenProgress_133__Fun(((object) (conditions) )));
 				// Neutral modifier: no dragon ignored and no extra count.

@@ -75,7 +75,7 @@ namespace mimevel.modules
 			
 			// Works on a copy of the events definitions, so nothing done to the results touches
 			// the shared definitions.
-			object events_map = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"events"})));
+			object events_map = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"events"})));
 			{
 				int _g = 0;
 				// Ordered keys fix the iteration order, which decides which event wins when
@@ -133,7 +133,7 @@ namespace mimevel.modules
 				player_level = global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true));
 			}
 			
-			object events_map = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"events"})));
+			object events_map = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"events"})));
 			{
 				int _g = 0;
 				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(events_map);
@@ -184,7 +184,7 @@ namespace mimevel.modules
 				player_level = global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true));
 			}
 			
-			object events_map = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"events"})));
+			object events_map = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"events"})));
 			{
 				int _g = 0;
 				global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(events_map);

@@ -57,7 +57,7 @@ namespace mimevel.modules
 			// The building must be of map_item_type "forge"; other building types with a state of
 			// 2 are rejected here. The message text is sent as written, without the placeholder
 			// being filled in.
-			object forgeDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(forge, "type_id", 2027188096, true))})));
+			object forgeDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(forge, "type_id", 2027188096, true))})));
 			if (( ! (global::System.String.Equals(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(forgeDef, "map_item_type", 1179084291, true)), "forge")) )) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Нельзя крафтить доспехи в неподходящем здании (map_item_type = ${forgeDef.map_item_type})", ((string) (null) )));
 			}
@@ -68,7 +68,7 @@ namespace mimevel.modules
 			switch (( (global::haxe.lang.Runtime.eq((object) (itemType), (object) ("amulet"))) ? (0) : (( (global::haxe.lang.Runtime.eq((object) (itemType), (object) ("armor"))) ? (1) : (-1) )) )) {
 				case 0:
 				{
-					itemDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", typeId})));
+					itemDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", typeId})));
 					break;
 				}
 
@@ -77,7 +77,7 @@ namespace mimevel.modules
 				
 				case 1:
 				{
-					itemDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", typeId})));
+					itemDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", typeId})));
 					break;
 				}
 
@@ -282,7 +282,7 @@ namespace mimevel.modules
 						while (( j < slotList.length )) {
 							object slot = slotList[j];
 							++j;
-							global::haxe.root.Reflect.setField(dragonAmuletsCost, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true)), global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true))}))), "sell_cost", 29891930, true));
+							global::haxe.root.Reflect.setField(dragonAmuletsCost, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true)), global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true))}))), "sell_cost", 29891930, true));
 							global::haxe.root.Array<object> autosellAmuletLog = global::mimevel.modules._Reason.Reason_Impl_.createAutoSellAmulet(itemId, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true)), global::haxe.root.Reflect.field(dragonAmuletsCost, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true))), level);
 							global::haxe.root.globals.context.tracker.simpleLogEvent(- 1, autosellAmuletLog);
 						}
@@ -318,7 +318,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual    object sellArmor(object item, double time)
 		{
-			object cost = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)), "sell_cost"})));
+			object cost = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)), "sell_cost"})));
 			// Throws before removeArmor, so an unpriced armour stays in storage.
 			if (((cost) == null)) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Невозможно продать предмет ", global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(item, "item_id", 1602280135, true)) )) ))), ":"), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "item_type", 1826096294, true))), " - "), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))), " - не указана цена продажи"), ((string) (null) )));
@@ -347,7 +347,7 @@ namespace mimevel.modules
 			while (( j < slotList.length )) {
 				object slot = slotList[j];
 				++j;
-				total = ResourcesTools.@add(total, global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true))}))), "sell_cost", 29891930, true));
+				total = ResourcesTools.@add(total, global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(slot, "type_id", 2027188096, true))}))), "sell_cost", 29891930, true));
 			}
 			
 			return total;
@@ -359,7 +359,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual    object sellAmulet(object item)
 		{
-			object cost = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)), "sell_cost"})));
+			object cost = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)), "sell_cost"})));
 			if (((cost) == null)) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Невозможно продать предмет ", global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(item, "item_id", 1602280135, true)) )) ))), ":"), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "item_type", 1826096294, true))), " - "), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))), " - не указана цена продажи"), ((string) (null) )));
 			}
@@ -416,7 +416,7 @@ namespace mimevel.modules
 					++i;
 					// An armour with no level is rated at level 1.
 					int level = ( (global::haxe.root.Reflect.hasField(armor, "level")) ? (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(armor, "level", 1919096196, true))) : (1) );
-					object armorDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armor, "type_id", 2027188096, true))})));
+					object armorDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(armor, "type_id", 2027188096, true))})));
 					int curAttack = global::haxe.root.globals.context.map.dragons.armors.calculateArmorAttackByDef(armorDef, level);
 					int curDefense = global::haxe.root.globals.context.map.dragons.armors.calculateArmorDefenseByDef(armorDef, level);
 					ret.push(new global::mimevel.modules.ArmorPowerInfo(((int) (global::haxe.lang.Runtime.getField_f(armor, "item_id", 1602280135, true)) ), ((double) (curAttack) ), ((double) (curDefense) ), ((double) ((curAttack + curDefense)) )));

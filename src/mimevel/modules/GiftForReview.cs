@@ -56,7 +56,7 @@ public class GiftForReview : global::haxe.lang.HxObject {
 			// armour and storage checks below.
 			if (( (string.Equals(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", type_id, "category"}))), "eggs")) && global::haxe.root.globals.context.map.dragons.canCreateEgg(new global::haxe.lang.Null<bool>(false, true),  eggCellId) )) {
 				global::haxe.root.globals.context.map.dragons.createEgg(type_id, eggCellId, time, global::mimevel.modules._Reason.Reason_Impl_.createGetGiftedDragon(type_id));
-			} else if ((global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", type_id})))) != default(object)) {
+			} else if ((global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", type_id})))) != default(object)) {
 				global::haxe.root.globals.context.forge.createForgeItem("armor", type_id, new global::haxe.lang.Null<bool>(false, true));
 			} else {
 				// Anything else becomes a new storage entry under a fresh id from

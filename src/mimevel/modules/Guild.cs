@@ -204,22 +204,22 @@ namespace mimevel.modules {
 		}
 		
 		public virtual object getDef_GuildHelpRequest() {
-			return global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_help_request"})));
+			return global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_help_request"})));
 		}
 		
 		
 		public virtual object getDef_GuildMessages() {
-			return global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_messages"})));
+			return global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_messages"})));
 		}
 		
 		
 		public virtual object getDef_GuildOptions() {
-			return global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_options"})));
+			return global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_options"})));
 		}
 		
 		
 		public virtual object getDef_GuildEmblemTextures() {
-			return global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_emblem_textures"})));
+			return global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"guilds", "guild_emblem_textures"})));
 		}
 		
 		
@@ -1363,7 +1363,7 @@ namespace mimevel.modules {
 			
 			object defRecord = global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(this.getDef_GuildHelpRequest(), "request_items", 1158264784, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(requestMessage, "HelpRequest", 833599086, true), "ResourceDefTypeId", 1883627020, true)));
 			if (global::haxe.root.Reflect.hasField(defRecord, "donor_lose_per_donation") && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(defRecord, "donor_lose_per_donation", 1114758341, true), ((object) (0) )) > 0) {
-				object resource_needed = global::mimevel.modules.ResourcesTools.create(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(defRecord, "resource_id", 695437804, true)), global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(defRecord, "donor_lose_per_donation", 1114758341, true)));
+				object resource_needed = global::mimevel.ResourcesTools.create(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(defRecord, "resource_id", 695437804, true)), global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(defRecord, "donor_lose_per_donation", 1114758341, true)));
 				if ( ! (global::haxe.root.globals.context.player.have_resources(resource_needed)) ) {
 					throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(log, global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Resources is not enough: ", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(defRecord, "resource_id", 695437804, true))), " "), global::haxe.lang.Runtime.toString(global::haxe.lang.Null<object>.ofDynamic<int>(global::haxe.lang.Runtime.getField(defRecord, "donor_lose_per_donation", 1114758341, true)).toDynamic()))), "not_enough_resources"));
 				}
@@ -1436,7 +1436,7 @@ namespace mimevel.modules {
 			}
 			
 			if (global::haxe.lang.Runtime.compare(((object) (((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) )) ), ((object) (0) )) > 0) {
-				object resource_needed = global::mimevel.modules.ResourcesTools.create(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "paidby", 1737116899, true)), ((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) ));
+				object resource_needed = global::mimevel.ResourcesTools.create(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "paidby", 1737116899, true)), ((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) ));
 				if ( ! (global::haxe.root.globals.context.player.have_resources(resource_needed)) ) {
 					global::haxe.lang.Runtime.setField(result, "Error", 106380200, new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(" | Can't create helpRequest - \"paid by\" resource  is not enough:  ", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "paidby", 1737116899, true))), " "), global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) )) ))), "not_enough_resources"));
 					return result;
@@ -1577,7 +1577,7 @@ namespace mimevel.modules {
 							int amount = ((int) (global::haxe.lang.Runtime.getField_f(global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(member, "UnassignedHelp", 1471414824, true), assignedHelpKey), "ResourceCount", 1100446977, true)) );
 							global::haxe.root.Array<object> tr = global::mimevel.modules._Reason.Reason_Impl_.GuildHelp_ReceiveEnergy();
 							int new_energy = ((int) (global::System.Math.Min(((double) ((((global::haxe.root.globals.context.storage.has_property("player.energy")) ? (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) : (0))) + amount) ), ((double) (((global::haxe.root.globals.context.storage.has_property("player.max_energy")) ? (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true))) : (0))) ))) );
-							global::mimevel.modules.Utils.check_int_positive_or_0(((object) (new_energy) ), "Энергия игрока");
+							global::mimevel.Utils.check_int_positive_or_0(((object) (new_energy) ), "Энергия игрока");
 							int old_energy = global::haxe.root.globals.context.storage.has_property("player.energy") ? global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true)) : 0;
 							global::haxe.root.globals.context.storage.set_property("player.energy", ((object) (new_energy) ));
 							if (tr != default(object)) {
@@ -1653,7 +1653,7 @@ namespace mimevel.modules {
 					
 				}
 				
-				if ( ! (global::mimevel.modules.ResourcesTools.isSimpleResource(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "resource_id", 695437804, true)))) ) {
+				if ( ! (global::mimevel.ResourcesTools.isSimpleResource(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "resource_id", 695437804, true)))) ) {
 					object resDiff = default(object);
 					resDiff = new global::haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{});
 					global::haxe.root.Reflect.setField(resDiff, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "resource_id", 695437804, true)), ((object) (((int) (global::haxe.lang.Runtime.getField_f(def, "count", 1248019663, true)) )) ));
@@ -1737,7 +1737,7 @@ namespace mimevel.modules {
 			
 			object def = global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(this.getDef_GuildHelpRequest(), "request_items", 1158264784, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "ItemId", 1033774062, true)));
 			if (global::haxe.lang.Runtime.compare(((object) (((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) )) ), ((object) (0) )) > 0) {
-				object resource_needed = global::mimevel.modules.ResourcesTools.create(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "paidby", 1737116899, true)), ((int) (((((double) (((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) )) ) / ((double) (((int) (global::haxe.lang.Runtime.getField_f(def, "count", 1248019663, true)) )) )) * ((int) (global::haxe.lang.Runtime.getField_f(canrequesthelp, "Count", 1569764527, true)) ))) ));
+				object resource_needed = global::mimevel.ResourcesTools.create(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "paidby", 1737116899, true)), ((int) (((((double) (((int) (global::haxe.lang.Runtime.getField_f(def, "paidby_quantity", 1756151207, true)) )) ) / ((double) (((int) (global::haxe.lang.Runtime.getField_f(def, "count", 1248019663, true)) )) )) * ((int) (global::haxe.lang.Runtime.getField_f(canrequesthelp, "Count", 1569764527, true)) ))) ));
 				global::haxe.root.globals.context.player.change_resource_balance(resource_needed, false, global::mimevel.modules._Reason.Reason_Impl_.GuildHelp_RequestEssence(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def, "resource_id", 695437804, true))), default(global::haxe.root.Array), default(global::haxe.lang.Null<bool>));
 			}
 			

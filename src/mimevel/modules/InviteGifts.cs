@@ -101,15 +101,15 @@ namespace mimevel.modules{
 			if ((( ((bool) (globals.context.storage.has_property(  ((string) ("player.invite_gifts.has_invite") ) )) )) && global::haxe.lang.Runtime.toBool(globals.context.storage.getProperty(  ((string) ("player.invite_gifts.has_invite") ) , ((bool) (true) ))))) {
 				// The definitions are copied before they are added or multiplied, which keeps
 				// ResourcesTools from changing the shared definition objects.
-				reward = mimevel.modules.ResourcesTools.add(((object) (reward) ), global::mimevel.modules.CopyObject.copyObject<object>(globals.context.defs.searchProperty(new Array<object>(new object[]{((string) ("common_data") ), ((string) ("invite_gifts") ), ((string) ("first_gift") )}))));
+				reward = mimevel.ResourcesTools.add(((object) (reward) ), global::haxe.root.CopyObject.copyObject<object>(globals.context.defs.searchProperty(new Array<object>(new object[]{((string) ("common_data") ), ((string) ("invite_gifts") ), ((string) ("first_gift") )}))));
 				receiveGiftsCount--;
 			}
 			if ((receiveGiftsCount <= 0)) {
 				return reward;
 			}
-			object gift = ((object) (global::mimevel.modules.CopyObject.copyObject<object>(globals.context.defs.searchProperty(new Array<object>(new object[]{((string) ("common_data") ), ((string) ("invite_gifts") ), ((string) ("usual_gift") )})))) );
-			gift = mimevel.modules.ResourcesTools.multiply(((object) (gift) ), receiveGiftsCount);
-			reward = mimevel.modules.ResourcesTools.add(((object) (reward) ), gift);
+			object gift = ((object) (global::haxe.root.CopyObject.copyObject<object>(globals.context.defs.searchProperty(new Array<object>(new object[]{((string) ("common_data") ), ((string) ("invite_gifts") ), ((string) ("usual_gift") )})))) );
+			gift = mimevel.ResourcesTools.multiply(((object) (gift) ), receiveGiftsCount);
+			reward = mimevel.ResourcesTools.add(((object) (reward) ), gift);
 			return reward;
 		}
 		/// <summary>

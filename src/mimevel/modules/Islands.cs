@@ -85,7 +85,7 @@ namespace mimevel.modules
 			}
 			
 			// The definition is copied, so reading "states" below cannot alter the shared defs.
-			object mapItemDescription = global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", typeId})));
+			object mapItemDescription = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", typeId})));
 			if (( ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(mapItemDescription, "states", ((int) (100391234) ), true)) ))) ).length == 0 ))
 			{
 				throw haxe.lang.HaxeException.wrap(new global::haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("В описании объекта ", typeId), " нет состояний!"), default(string)));
@@ -134,7 +134,7 @@ namespace mimevel.modules
 			// The state is changed before the bounds and items are touched. If a later step
 			// throws, the island stays summoned without them.
 			global::haxe.root.globals.context.map.changeMapItemState(itemId, 2, time, default(global::haxe.lang.Null<double>), default(global::haxe.lang.Null<double>), default(global::haxe.lang.Null<bool>));
-			object mapItemDescription = global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(targetIsland, "type_id", ((int) (2027188096) ), true))})));
+			object mapItemDescription = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(targetIsland, "type_id", ((int) (2027188096) ), true))})));
 			object newBoundaries = global::haxe.root.globals.context.storage.getProperty("map.options.size", true);
 			int _g = 0;
 			// Only squares set to true count. A square key has the form "<x>x<z>", in tile units
@@ -249,7 +249,7 @@ namespace mimevel.modules
 		{
 			// The list is updated on the passed object as well as in storage, so callers holding
 			// isle see the removal.
-			haxe.lang.Runtime.setField(isle, "amplifier_ids", ((int) (258659370) ), global::mimevel.modules.Utils.remove_from_array<int>(((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(isle, "amplifier_ids", ((int) (258659370) ), true)) ))) ), amplifierId));
+			haxe.lang.Runtime.setField(isle, "amplifier_ids", ((int) (258659370) ), global::mimevel.Utils.remove_from_array<int>(((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(isle, "amplifier_ids", ((int) (258659370) ), true)) ))) ), amplifierId));
 			global::haxe.root.globals.context.storage.set_property(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("map.islands.", haxe.lang.Runtime.toString(((int) (haxe.lang.Runtime.getField_f(isle, "item_id", ((int) (1602280135) ), true)) ))), ".amplifier_ids"), ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(isle, "amplifier_ids", ((int) (258659370) ), true)) ))) ));
 			this.changeIsleAmplifyValues(isle, haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("map.items.", haxe.lang.Runtime.toString(amplifierId)), ".type_id"), true)), false);
 			global::haxe.root.globals.context.map.dragons.recalculateIsleAmplifiers(((int) (haxe.lang.Runtime.getField_f(isle, "item_id", ((int) (1602280135) ), true)) ), time);
@@ -293,7 +293,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual  void changeIsleAmplifyValues(object isle, string amplifierTypeId, bool add)
 		{
-			object amplifierDesc = global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", amplifierTypeId, "amplify_values"})));
+			object amplifierDesc = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", amplifierTypeId, "amplify_values"})));
 			object amplifiers = ( ( global::haxe.root.Reflect.hasField(isle, "amplifiers") ) ? (haxe.lang.Runtime.getField(isle, "amplifiers", ((int) (976069858) ), true)) : ((object) (new haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{})) ) );
 			int _g = 0;
 			global::haxe.root.Array<object> tmp = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, int>(amplifierDesc);
@@ -342,7 +342,7 @@ namespace mimevel.modules
 		
 		public virtual  void removeHabitat(object isle, int habitatId)
 		{
-			haxe.lang.Runtime.setField(isle, "habitat_ids", ((int) (379347488) ), global::mimevel.modules.Utils.remove_from_array<int>(((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(isle, "habitat_ids", ((int) (379347488) ), true)) ))) ), habitatId));
+			haxe.lang.Runtime.setField(isle, "habitat_ids", ((int) (379347488) ), global::mimevel.Utils.remove_from_array<int>(((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(isle, "habitat_ids", ((int) (379347488) ), true)) ))) ), habitatId));
 			global::haxe.root.globals.context.storage.set_property(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("map.islands.", haxe.lang.Runtime.toString(((int) (haxe.lang.Runtime.getField_f(isle, "item_id", ((int) (1602280135) ), true)) ))), ".habitat_ids"), ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.lang.Runtime.getField(isle, "habitat_ids", ((int) (379347488) ), true)) ))) ));
 		}
 		

@@ -28,7 +28,7 @@ namespace mimevel.modules {
 				throw global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error((("Невозможно добавить объект с существующим item_id=" + global::haxe.lang.Runtime.toString(((object) (itemIdToPlace) ))) + ""), ((string) (null) ))) ));
 			}
 			
-			object baseItemDef = global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", typeId}))) ));
+			object baseItemDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", typeId}))) ));
 			if ((((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(baseItemDef, "states", 100391234, true)) ))) ).length == 0)) {
 				throw global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error((("В описании объекта " + global::haxe.lang.Runtime.concat(typeId, " нет состояний!")) + ""), ((string) (null) ))) ));
 			}
@@ -112,7 +112,7 @@ namespace mimevel.modules {
 			
 			global::haxe.root.globals.context.storage.set_property((((("map.items." + global::haxe.lang.Runtime.toString(((object) (itemId) )))) + ".coords") + ""), ((object) (coords) ));
 			global::haxe.root.globals.context.map.obstacles.addItem(itemId);
-			switch (global::haxe.lang.Runtime.toString(global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)), "map_item_type"})))))) {
+			switch (global::haxe.lang.Runtime.toString(global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)), "map_item_type"})))))) {
 				case "amplifier":
 				{
 					if ((global::haxe.lang.Runtime.compare(((object) (((int) (global::haxe.lang.Runtime.getField_f(global::haxe.lang.Runtime.getField(item, "state", 67859985, true), "state_id", 1602706569, true)) )) ), ((object) (2) )) >= 0)) {
@@ -196,7 +196,7 @@ namespace mimevel.modules {
 		
 		public virtual void completeItemUpgrade(int id, double time) {
 			object item = global::haxe.root.globals.context.storage.getProperty((("map.items." + global::haxe.lang.Runtime.toString(((object) (id) )))) + "", true);
-			object baseItemDef = global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))}))) ));
+			object baseItemDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))}))) ));
 			if ( ! (((bool) (((global::haxe.lang.Null<bool>) (new global::haxe.lang.Null<bool>((global::haxe.root.Reflect.hasField(baseItemDef, "upgradable") && global::haxe.lang.Null<object>.ofDynamic<bool>(global::haxe.lang.Runtime.getField(baseItemDef, "upgradable", 1352267203, true)).value), true)) ).value) )) ) {
 				throw global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error((((((("Объект " + global::haxe.lang.Runtime.toString(((object) (id) ))) + " не может быть улучшен. В дефе ") + global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)) ))) + " отсутствует поле upgradable") + "")), ((string) (null) ))) ));
 			}
@@ -205,7 +205,7 @@ namespace mimevel.modules {
 				throw global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error((((((("Объект " + global::haxe.lang.Runtime.toString(((object) (id) ))) + " не может быть улучшен. В дефе ") + global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)) ))) + " отсутствует поле upgrade_type") + "")), ((string) (null) ))) ));
 			}
 			
-			object toDef = global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(baseItemDef, "upgrade_type", 132654205, true))}))) ));
+			object toDef = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(baseItemDef, "upgrade_type", 132654205, true))}))) ));
 			this.removeFromTypeIndex(((int) (global::haxe.lang.Runtime.getField_f(item, "item_id", 1602280135, true)) ), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true)));
 			global::haxe.root.globals.context.storage.set_property(((((("map.item_type_index." + global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(baseItemDef, "upgrade_type", 132654205, true)))) + ".") + global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(item, "item_id", 1602280135, true)) )) )))), ((object) (true) ));
 			object newState = new global::haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{348294151, 486160665, 1602706569}, new double[]{0, time, 2});
@@ -315,7 +315,7 @@ namespace mimevel.modules {
 		
 		public virtual global::haxe.root.Array<object> getItemsByMapItemType(string type) {
 			global::haxe.root.Array<object> itemTypes = new global::haxe.root.Array<global::System.Object>(new object[]{});
-			global::haxe.root.Array<object> typeDefs = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.modules.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", type})))) ))) )) ))) );
+			global::haxe.root.Array<object> typeDefs = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", type})))) ))) )) ))) );
 			{
 				int _g = 0;
 				while (( _g < typeDefs.length )) {
@@ -335,7 +335,7 @@ namespace mimevel.modules {
 		
 		
 		public virtual bool hasMapItemOfType(string type) {
-			global::haxe.root.Array<object> typeDefs = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.modules.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", type})))) ))) )) ))) );
+			global::haxe.root.Array<object> typeDefs = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", type})))) ))) )) ))) );
 			{
 				int _g = 0;
 				while (( _g < typeDefs.length )) {
@@ -360,7 +360,7 @@ namespace mimevel.modules {
 		public virtual global::haxe.lang.Null<int> getItemByTypeAndState(string itemType, global::haxe.root.Array<int> states) {
 			{
 				int _g = 0;
-				global::haxe.root.Array<object> _g1 = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.modules.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", itemType})))) ))) )) ))) );
+				global::haxe.root.Array<object> _g1 = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", itemType})))) ))) )) ))) );
 				while (( _g < _g1.length )) {
 					string typeDef = global::haxe.lang.Runtime.toString(_g1[_g]);
 					 ++ _g;

@@ -9,17 +9,17 @@ namespace mimevel.modules {
 	/// </summary>
 	public class MapObstacles : haxe.lang.HxObject {
 		public MapObstacles(haxe.lang.EmptyObject empty) {
-			this._square = default(mimevel.modules.SquareIndex);
+			this._square = default(mimevel.SquareIndex);
 		}
-		public MapObstacles(mimevel.modules.SquareIndex square_index) {
-			this._square = default(mimevel.modules.SquareIndex);
+		public MapObstacles(mimevel.SquareIndex square_index) {
+			this._square = default(mimevel.SquareIndex);
 			mimevel.modules.MapObstacles.__hx_ctor_mimevel_modules_MapObstacles(this, square_index);
 		}
-		public static void __hx_ctor_mimevel_modules_MapObstacles(mimevel.modules.MapObstacles __hx_this, mimevel.modules.SquareIndex square_index) {
+		public static void __hx_ctor_mimevel_modules_MapObstacles(mimevel.modules.MapObstacles __hx_this, mimevel.SquareIndex square_index) {
 			__hx_this._square = square_index;
 		}
-		public mimevel.modules.SquareIndex _square;
-		public virtual mimevel.modules.SquareIndex get_squareIndex() {
+		public mimevel.SquareIndex _square;
+		public virtual mimevel.SquareIndex get_squareIndex() {
 			return this._square;
 		}
 		/// <summary>
@@ -141,7 +141,7 @@ namespace mimevel.modules {
 			switch (hash) {
 				case 1198068284:
 				{
-					this._square = ((mimevel.modules.SquareIndex) (value) );
+					this._square = ((mimevel.SquareIndex) (value) );
 					return value;
 				}
 				

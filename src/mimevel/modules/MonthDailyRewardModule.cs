@@ -140,7 +140,7 @@ namespace mimevel.modules {
 			object reward = default(object);
 			object selectedDef = default(object);
 			// The definitions are deep-copied so the steps below cannot change the shared defs.
-			haxe.root.Array<object> defRewards = (( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::mimevel.modules.CopyObject.copyObject<object>((( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"daily_reward", "daily_rewards"})))))) )))))) );
+			haxe.root.Array<object> defRewards = (( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::haxe.root.CopyObject.copyObject<object>((( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"daily_reward", "daily_rewards"})))))) )))))) );
 			{
 				int _g = 0;
 				while (( _g < defRewards.length )) {
@@ -319,7 +319,7 @@ namespace mimevel.modules {
 		/// reduced weights.
 		/// </summary>
 		public virtual string selectRandomDragon(string packName) {
-			object pack = global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"daily_reward", "dragon_rewards", packName})));
+			object pack = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"daily_reward", "dragon_rewards", packName})));
 			// The pack is a copy, so the weight reduction applied while summing does not touch the
 			// defs.
 			haxe.root.Array<object> rewards = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, double>(pack);
@@ -351,7 +351,7 @@ namespace mimevel.modules {
 		/// Weighted draw over an array of entries, each with an integer "chance".
 		/// </summary>
 		public virtual object selectRandomReward(string packName) {
-			haxe.root.Array<object> pack = (( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::mimevel.modules.CopyObject.copyObject<object>((( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"daily_reward", "random_rewards", packName})))))) )))))) );
+			haxe.root.Array<object> pack = (( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::haxe.root.CopyObject.copyObject<object>((( haxe.root.Array<object>)(haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array)(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"daily_reward", "random_rewards", packName})))))) )))))) );
 			double sumChance = this.calculateSumChanceForRandomReward(pack);
 			double targetChance = global::haxe.root.globals.context.random.get_random() * sumChance;
 			sumChance = 0;

@@ -108,10 +108,10 @@ namespace mimevel.modules {
 			// balances must be 0 or above. Each check runs before its write, so a failure leaves
 			// that value and everything after it unwritten, while earlier writes stay stored.
 			int level = ((int) (global::haxe.lang.Runtime.getField_f(@params, "level", 1919096196, true)) );
-			global::mimevel.modules.Utils.check_int_positive(((object) (level) ), "Уровень игрока");
+			global::mimevel.Utils.check_int_positive(((object) (level) ), "Уровень игрока");
 			global::haxe.root.globals.context.storage.set_property("player.level", ((object) (level) ));
 			int exp = ((int) (global::haxe.lang.Runtime.getField_f(@params, "exp", 5049501, true)) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (exp) ), "Опыт игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (exp) ), "Опыт игрока");
 			global::haxe.root.globals.context.storage.set_property("player.exp", ((object) (exp) ));
 			double total_exp = global::haxe.lang.Runtime.getField_f(@params, "total_exp", 1895421794, true);
 			// total_exp is a double, so it is checked for negatives inline.
@@ -125,21 +125,21 @@ namespace mimevel.modules {
 			
 			global::haxe.root.globals.context.storage.set_property("player.total_exp", ((object) (total_exp) ));
 			double food = global::haxe.lang.Runtime.getField_f(@params, "food", 1136680606, true);
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (food) ), "Еда");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (food) ), "Еда");
 			if (global::haxe.root.globals.context.storage.has_property("player.food")) {
 				global::haxe.root.globals.context.storage.getProperty("player.food", true);
 			}
 			
 			global::haxe.root.globals.context.storage.set_property("player.food", ((object) (food) ));
 			double gameBalance = global::haxe.lang.Runtime.getField_f(@params, "game_balance", 1048915087, true);
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (gameBalance) ), "Игровые монеты");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (gameBalance) ), "Игровые монеты");
 			if (global::haxe.root.globals.context.storage.has_property("player.game_balance")) {
 				global::haxe.root.globals.context.storage.getProperty("player.game_balance", true);
 			}
 			
 			global::haxe.root.globals.context.storage.set_property("player.game_balance", ((object) (gameBalance) ));
 			double realBalance = global::haxe.lang.Runtime.getField_f(@params, "real_balance", 1448398843, true);
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (realBalance) ), "Игровые деньги");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (realBalance) ), "Игровые деньги");
 			if (global::haxe.root.globals.context.storage.has_property("player.real_balance")) {
 				global::haxe.root.globals.context.storage.getProperty("player.real_balance", true);
 			}
@@ -157,17 +157,17 @@ namespace mimevel.modules {
 			// is present. Otherwise any stored energy values are kept as they are.
 			if (global::haxe.root.Reflect.hasField(@params, "last_energy_update_time")) {
 				int energy = ((int) (global::haxe.lang.Runtime.getField_f(@params, "energy", 2067310792, true)) );
-				global::mimevel.modules.Utils.check_int_positive_or_0(((object) (energy) ), "Энергия игрока");
+				global::mimevel.Utils.check_int_positive_or_0(((object) (energy) ), "Энергия игрока");
 				if (global::haxe.root.globals.context.storage.has_property("player.energy")) {
 					global::haxe.root.globals.context.storage.getProperty("player.energy", true);
 				}
 				
 				global::haxe.root.globals.context.storage.set_property("player.energy", ((object) (energy) ));
 				int maxEnergy = ((int) (global::haxe.lang.Runtime.getField_f(@params, "max_energy", 109251651, true)) );
-				global::mimevel.modules.Utils.check_int_positive_or_0(((object) (maxEnergy) ), "Максимальная энергия игрока");
+				global::mimevel.Utils.check_int_positive_or_0(((object) (maxEnergy) ), "Максимальная энергия игрока");
 				global::haxe.root.globals.context.storage.set_property("player.max_energy", ((object) (maxEnergy) ));
 				double lastEnergyUpdateTime = global::haxe.lang.Runtime.getField_f(@params, "last_energy_update_time", 84167573, true);
-				global::mimevel.modules.Utils.check_int_positive_or_0(((object) (lastEnergyUpdateTime) ), "Последний апдейт энергии игрока");
+				global::mimevel.Utils.check_int_positive_or_0(((object) (lastEnergyUpdateTime) ), "Последний апдейт энергии игрока");
 				global::haxe.root.globals.context.storage.set_property("player.last_energy_update_time", ((object) (lastEnergyUpdateTime) ));
 			}
 			
@@ -305,11 +305,11 @@ namespace mimevel.modules {
 			int max_level = 0;
 			{
 				int habitatIndex = 0;
-				global::haxe.root.Array<object> habitats = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.modules.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", "habitat"}))) ))) ))) ))) );
+				global::haxe.root.Array<object> habitats = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", "habitat"}))) ))) ))) ))) );
 				while (( habitatIndex < habitats.length )) {
 					string item_id = global::haxe.lang.Runtime.toString(habitats[habitatIndex]);
 					 ++habitatIndex;
-					object item_data = global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_id}))) ));
+					object item_data = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_id}))) ));
 					int item_level = ((int) (global::haxe.lang.Runtime.getField_f(global::haxe.lang.Runtime.getField(item_data, "restrictions", 1109859047, true), "min_available_level", 1742916449, true)) );
 					if (( ((int) (global::haxe.lang.Runtime.getField_f(item_data, "element_type", 1294366301, true)) ) == _element_type )) {
 						// Keeps the lowest min_available_level among habitats of this element. 0
@@ -346,11 +346,11 @@ namespace mimevel.modules {
 			int max_element_id = 0;
 			{
 				int habitatIndex = 0;
-				global::haxe.root.Array<object> habitats = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.modules.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", "habitat"}))) ))) ))) ))) );
+				global::haxe.root.Array<object> habitats = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_item_types", "habitat"}))) ))) ))) ))) );
 				while (( habitatIndex < habitats.length )) {
 					string item_id = global::haxe.lang.Runtime.toString(habitats[habitatIndex]);
 					 ++habitatIndex;
-					object item_data = global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_id}))) ));
+					object item_data = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_id}))) ));
 					// Picks the highest element_type among habitats already unlocked at the
 					// player's level. A missing level counts as 0.
 					if (( ( global::haxe.lang.Runtime.compare(((object) (((int) (global::haxe.lang.Runtime.getField_f(global::haxe.lang.Runtime.getField(item_data, "restrictions", 1109859047, true), "min_available_level", 1742916449, true)) )) ), ((object) (player_level) )) <= 0 ) && ( global::haxe.lang.Runtime.compare(((object) (((int) (global::haxe.lang.Runtime.getField_f(item_data, "element_type", 1294366301, true)) )) ), ((object) (max_element_id) )) > 0 )) ) {
@@ -371,7 +371,7 @@ namespace mimevel.modules {
 		/// </summary>
 		public virtual int get_free_gifts_count() {
 			int level = (global::haxe.root.globals.context.storage.has_property("player.level") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true))) ) : 0);
-			object level_gift_packs = global::haxe.lang.Runtime.getField(global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))) )), "levelGiftPacks", 629656390, true);
+			object level_gift_packs = global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))) )), "levelGiftPacks", 629656390, true);
 			string level_pack_id = "";
 			{
 				int keyIndex = 0;
@@ -434,7 +434,7 @@ namespace mimevel.modules {
 				return ((object) (new global::haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{})) );
 			}
 			
-			double gift_regen_time = global::haxe.lang.Runtime.getField_f(global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))) )), "giftRegenTime", 1336290138, true);
+			double gift_regen_time = global::haxe.lang.Runtime.getField_f(global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))) )), "giftRegenTime", 1336290138, true);
 			double time = ((double) (global::haxe.root.globals.context.env.getTime()) );
 			// Once timer_start + giftRegenTime has passed, the sent record is treated as empty and
 			// the full allowance returns. Storage is not cleared here.
@@ -451,7 +451,7 @@ namespace mimevel.modules {
 		/// </summary>
 		public virtual int get_wish_limit() {
 			int level = (global::haxe.root.globals.context.storage.has_property("player.level") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true))) ) : 0);
-			global::haxe.root.Array<object> wish_limits = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::mimevel.modules.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))) )), "levelWishLimits", 853646339, true)) ))) );
+			global::haxe.root.Array<object> wish_limits = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))) )), "levelWishLimits", 853646339, true)) ))) );
 			{
 				int limitIndex = 0;
 				while (( limitIndex < wish_limits.length )) {
@@ -752,7 +752,7 @@ namespace mimevel.modules {
 				return;
 			}
 			
-			global::mimevel.modules.Utils.check_int_positive(((object) (value) ), null);
+			global::mimevel.Utils.check_int_positive(((object) (value) ), null);
 			// total_exp grows by every gain and is never reduced by levelling. Only the per-level
 			// counter player.exp is consumed.
 			double realExp = ( ((global::haxe.root.globals.context.storage.has_property("player.total_exp") ? (( (double) (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.total_exp", true))) )) : 0.0)) + ((double) (value) ) );
@@ -771,7 +771,7 @@ namespace mimevel.modules {
 			// Current xp is truncated to int before the level loop. total_exp, in contrast, keeps
 			// the double sum.
 			int experience = ((int) (((double) (( (global::haxe.root.globals.context.storage.has_property("player.exp") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.exp", true))) : 0.0) + value )) )) );
-			global::haxe.root.Array<object> levels_data = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.modules.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"levels"}))) ))) ))) ))) );
+			global::haxe.root.Array<object> levels_data = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"levels"}))) ))) ))) ))) );
 			// A stored level of 0 or a missing level would give index −1 here. Stored levels are
 			// validated as at least 1 wherever this class writes them.
 			int new_level = ( (global::haxe.root.globals.context.storage.has_property("player.level") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true))) ) : 0) - 1 );
@@ -790,10 +790,10 @@ namespace mimevel.modules {
 				experience = ((int) (0) );
 			}
 			
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (experience) ), "Опыт игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (experience) ), "Опыт игрока");
 			global::haxe.root.globals.context.storage.set_property("player.exp", ((object) (experience) ));
 			int realLevel = ( new_level + 1 );
-			global::mimevel.modules.Utils.check_int_positive(((object) (realLevel) ), "Уровень игрока");
+			global::mimevel.Utils.check_int_positive(((object) (realLevel) ), "Уровень игрока");
 			global::haxe.root.globals.context.storage.set_property("player.level", ((object) (realLevel) ));
 			// Runs after the new level is stored, on every non-zero gain, whether or not the level
 			// changed.
@@ -805,7 +805,7 @@ namespace mimevel.modules {
 			// Does nothing unless both energy and max energy are stored.
 			if (( global::haxe.root.globals.context.storage.has_property("player.max_energy") && global::haxe.root.globals.context.storage.has_property("player.energy") )) {
 				int value = global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true));
-				global::mimevel.modules.Utils.check_int_positive_or_0(((object) (value) ), "Энергия игрока");
+				global::mimevel.Utils.check_int_positive_or_0(((object) (value) ), "Энергия игрока");
 				int beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) );
 				// Sets energy straight to max energy. The logged delta is max minus the previous
 				// value, and it can be negative if energy was above max.
@@ -850,7 +850,7 @@ namespace mimevel.modules {
 				// the partial remainder is dropped. Regeneration has nothing to fill once the
 				// player is full.
 				if (( ( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) + energyRefilled ) >= (global::haxe.root.globals.context.storage.has_property("player.max_energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true))) ) : 0) )) {
-					global::mimevel.modules.Utils.check_int_positive_or_0(((object) (_time) ), "Последний апдейт энергии игрока");
+					global::mimevel.Utils.check_int_positive_or_0(((object) (_time) ), "Последний апдейт энергии игрока");
 					global::haxe.root.globals.context.storage.set_property("player.last_energy_update_time", ((object) (_time) ));
 				}
 				else {
@@ -858,7 +858,7 @@ namespace mimevel.modules {
 					// 720000 % 300000 = 120000, so the stored time becomes now − 120000 and the
 					// next point arrives after another 180000 ms.
 					double new_last_energy_update_time = ( _time - ((double) (( timeLeftToRegen % timeToRegen )) ) );
-					global::mimevel.modules.Utils.check_int_positive_or_0(((object) (new_last_energy_update_time) ), "Последний апдейт энергии игрока");
+					global::mimevel.Utils.check_int_positive_or_0(((object) (new_last_energy_update_time) ), "Последний апдейт энергии игрока");
 					global::haxe.root.globals.context.storage.set_property("player.last_energy_update_time", ((object) (new_last_energy_update_time) ));
 				}
 				
@@ -879,7 +879,7 @@ namespace mimevel.modules {
 				// Min caps at max energy. Example: energy 8, max 10, regen 5 gives min(13, 10) =
 				// 10.
 				int result = ((int) (global::System.Math.Min(((double) (( value + (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) )) ), ((double) ((global::haxe.root.globals.context.storage.has_property("player.max_energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true))) ) : 0)) ))) );
-				global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Энергия игрока");
+				global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Энергия игрока");
 				if (global::haxe.root.globals.context.storage.has_property("player.energy")) {
 					global::haxe.root.globals.context.storage.getProperty("player.energy", true);
 				}
@@ -896,7 +896,7 @@ namespace mimevel.modules {
 		/// </summary>
 		public void addExtraEnergy(int value) {
 			int result = ((int) (( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) + value )) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Энергия игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Энергия игрока");
 			if (global::haxe.root.globals.context.storage.has_property("player.energy")) {
 				global::haxe.root.globals.context.storage.getProperty("player.energy", true);
 			}
@@ -910,7 +910,7 @@ namespace mimevel.modules {
 			// discarded and the logged delta is the amount actually added. Example: energy 9, max
 			// 10, value 3 stores 10 and logs +1.
 			int result = ((int) (global::System.Math.Min(((double) (( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) + value )) ), ((double) ((global::haxe.root.globals.context.storage.has_property("player.max_energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true))) ) : 0)) ))) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Энергия игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Энергия игрока");
 			int beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) );
 			global::haxe.root.globals.context.storage.set_property("player.energy", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -930,7 +930,7 @@ namespace mimevel.modules {
 			}
 			
 			// Zero returns early above. Any remaining non-positive value is rejected here.
-			global::mimevel.modules.Utils.check_int_positive(((object) (value) ), null);
+			global::mimevel.Utils.check_int_positive(((object) (value) ), null);
 			int player_energy = ( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) );
 			// Spending more energy than held throws before anything is stored, so a failed spend
 			// leaves energy and the timer untouched.
@@ -939,7 +939,7 @@ namespace mimevel.modules {
 			}
 			
 			int new_energy = ( player_energy - value );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (new_energy) ), "Энергия игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (new_energy) ), "Энергия игрока");
 			if (global::haxe.root.globals.context.storage.has_property("player.energy")) {
 				global::haxe.root.globals.context.storage.getProperty("player.energy", true);
 			}
@@ -949,7 +949,7 @@ namespace mimevel.modules {
 			// timer has been idle, so it starts counting from _time. Otherwise it keeps running
 			// from its earlier point so progress already made is not lost.
 			if (( player_energy == (global::haxe.root.globals.context.storage.has_property("player.max_energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true))) ) : 0) )) {
-				global::mimevel.modules.Utils.check_int_positive_or_0(((object) (_time) ), "Последний апдейт энергии игрока");
+				global::mimevel.Utils.check_int_positive_or_0(((object) (_time) ), "Последний апдейт энергии игрока");
 				global::haxe.root.globals.context.storage.set_property("player.last_energy_update_time", ((object) (_time) ));
 			}
 			
@@ -962,7 +962,7 @@ namespace mimevel.modules {
 		/// </summary>
 		public void add_max_energy(int value) {
 			int result = ((int) (( (global::haxe.root.globals.context.storage.has_property("player.max_energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true))) ) : 0) + value )) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Максимальная энергия игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Максимальная энергия игрока");
 			global::haxe.root.globals.context.storage.set_property("player.max_energy", ((object) (result) ));
 		}
 		
@@ -974,7 +974,7 @@ namespace mimevel.modules {
 			
 			// Amounts may be negative here; only a result below 0 is rejected.
 			double result = ( ((global::haxe.root.globals.context.storage.has_property("player.food") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.food", true))) : 0.0)) + ((double) (value) ) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Еда");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Еда");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.food") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.food", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.food", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -992,7 +992,7 @@ namespace mimevel.modules {
 			// Food going below 0 is rejected by the check below, so an overdraft throws instead of
 			// clamping. Nothing is stored when that check fails.
 			double result = ( ((global::haxe.root.globals.context.storage.has_property("player.food") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.food", true))) : 0.0)) - ((double) (value) ) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Еда");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Еда");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.food") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.food", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.food", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1014,7 +1014,7 @@ namespace mimevel.modules {
 			}
 			
 			double result = ( ((global::haxe.root.globals.context.storage.has_property("player.game_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.game_balance", true))) : 0.0)) + ((double) (( (double) (value) )) ) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Игровые монеты");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Игровые монеты");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.game_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.game_balance", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.game_balance", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1041,7 +1041,7 @@ namespace mimevel.modules {
 			}
 			
 			double result = ( globalBalance - value );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Игровые монеты");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Игровые монеты");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.game_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.game_balance", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.game_balance", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1057,9 +1057,9 @@ namespace mimevel.modules {
 			}
 			
 			// Real balance accepts only positive int amounts; zero returns early above.
-			global::mimevel.modules.Utils.check_int_positive(((object) (value) ), null);
+			global::mimevel.Utils.check_int_positive(((object) (value) ), null);
 			double result = ( ((global::haxe.root.globals.context.storage.has_property("player.real_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.real_balance", true))) : 0.0)) + ((double) (value) ) );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Игровые деньги");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Игровые деньги");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.real_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.real_balance", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.real_balance", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1074,7 +1074,7 @@ namespace mimevel.modules {
 				return;
 			}
 			
-			global::mimevel.modules.Utils.check_int_positive(((object) (value) ), null);
+			global::mimevel.Utils.check_int_positive(((object) (value) ), null);
 			double realBalance = ( (global::haxe.root.globals.context.storage.has_property("player.real_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.real_balance", true))) : 0.0) );
 			// Insufficient funds throw before storage changes.
 			if (( realBalance < value )) {
@@ -1082,7 +1082,7 @@ namespace mimevel.modules {
 			}
 			
 			double result = ( realBalance - value );
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (result) ), "Игровые деньги");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (result) ), "Игровые деньги");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.real_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.real_balance", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.real_balance", ((object) (result) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1096,7 +1096,7 @@ namespace mimevel.modules {
 		/// Writes the level directly without adjusting xp, total_exp or the tournament.
 		/// </summary>
 		public void set_level(int value) {
-			global::mimevel.modules.Utils.check_int_positive(((object) (value) ), "Уровень игрока");
+			global::mimevel.Utils.check_int_positive(((object) (value) ), "Уровень игрока");
 			global::haxe.root.globals.context.storage.set_property("player.level", ((object) (value) ));
 		}
 		
@@ -1105,7 +1105,7 @@ namespace mimevel.modules {
 		/// Sets the in-level xp only. Level and total_exp are not recalculated.
 		/// </summary>
 		public void set_xp(int value) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (value) ), "Опыт игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (value) ), "Опыт игрока");
 			global::haxe.root.globals.context.storage.set_property("player.exp", ((object) (value) ));
 		}
 		
@@ -1132,7 +1132,7 @@ namespace mimevel.modules {
 		/// Sets energy as given without capping at max energy. The logged delta may be negative.
 		/// </summary>
 		public void set_energy(int value, global::haxe.root.Array<object> reasons) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (value) ), "Энергия игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (value) ), "Энергия игрока");
 			int beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.energy") ? ((int) (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true))) ) : 0) );
 			global::haxe.root.globals.context.storage.set_property("player.energy", ((object) (value) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1143,19 +1143,19 @@ namespace mimevel.modules {
 		
 		
 		public void set_max_energy(int value) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (value) ), "Максимальная энергия игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (value) ), "Максимальная энергия игрока");
 			global::haxe.root.globals.context.storage.set_property("player.max_energy", ((object) (value) ));
 		}
 		
 		
 		public void set_last_energy_update_time(double value) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (value) ), "Последний апдейт энергии игрока");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (value) ), "Последний апдейт энергии игрока");
 			global::haxe.root.globals.context.storage.set_property("player.last_energy_update_time", ((object) (value) ));
 		}
 		
 		
 		public void set_food(double value, global::haxe.root.Array<object> reasons) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (((double) (value) )) ), "Еда");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (((double) (value) )) ), "Еда");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.food") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.food", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.food", ((object) (value) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1166,7 +1166,7 @@ namespace mimevel.modules {
 		
 		
 		public void set_game_balance(double value, global::haxe.root.Array<object> reasons) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (((double) (value) )) ), "Игровые монеты");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (((double) (value) )) ), "Игровые монеты");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.game_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.game_balance", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.game_balance", ((object) (value) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {
@@ -1177,7 +1177,7 @@ namespace mimevel.modules {
 		
 		
 		public void set_real_balance(double value, global::haxe.root.Array<object> reasons) {
-			global::mimevel.modules.Utils.check_int_positive_or_0(((object) (((double) (value) )) ), "Игровые деньги");
+			global::mimevel.Utils.check_int_positive_or_0(((object) (((double) (value) )) ), "Игровые деньги");
 			double beforeValue = ( (global::haxe.root.globals.context.storage.has_property("player.real_balance") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.real_balance", true))) : 0.0) );
 			global::haxe.root.globals.context.storage.set_property("player.real_balance", ((object) (value) ));
 			if (( reasons != default(global::haxe.root.Array<object>) )) {

@@ -61,7 +61,7 @@ namespace mimevel.modules {
 				// the action: a rate field means an egg, a width field means a placed map object.
 				default:
 				{
-					object tempDyn = global::mimevel.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("map_items") ), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object) (item) ), "type_id", 2027188096, true))})));
+					object tempDyn = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("map_items") ), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object) (item) ), "type_id", 2027188096, true))})));
 					if (tempDyn == null) {
 						throw haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Для объекта хранилища [", global::haxe.lang.Runtime.toString(itemId)), ":"), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(((object) (item) ), "type_id", 2027188096, true))), "] не существует дефа"), default(string)));
 					}

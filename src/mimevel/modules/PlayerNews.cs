@@ -21,7 +21,7 @@ namespace mimevel.modules {
 		public virtual   void read(double time) {
 			double newsMaxId = 0.0;
 			int _g = 0;
-			global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::mimevel.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("news_block") )}))));
+			global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("news_block") )}))));
 			while (_g < _g1.length) {
 				string key = global::haxe.lang.Runtime.toString(_g1[_g]);
 				++_g;

@@ -146,7 +146,7 @@ namespace mimevel.modules {
                 global::haxe.lang.Null<int> iValue = global::haxe.lang.Null<object>.ofDynamic<int>(global::haxe.root.Reflect.field(value, key));
                 // Each amount to remove must be a non-negative integer, as enforced by
                 // check_int_positive_or_0.
-                global::mimevel.modules.Utils.check_int_positive_or_0(iValue.toDynamic(), key);
+                global::mimevel.Utils.check_int_positive_or_0(iValue.toDynamic(), key);
                 global::haxe.lang.Null<int> hasValue = ( global::haxe.root.Reflect.hasField(playerResources, key) ? ((global::haxe.lang.Null<int>) (global::haxe.lang.Null<object>.ofDynamic<int>(global::haxe.root.Reflect.field(playerResources, key))) ) : new global::haxe.lang.Null<int>(0, true) );
                 // Removing more than is held throws "not_enough_resources". Earlier keys may
                 // already be reduced in the local object, but nothing is stored because
@@ -172,7 +172,7 @@ namespace mimevel.modules {
                  ++ _g1;
                 // Per-resource costs are merged with ResourcesTools.add. An empty input map yields
                 // an empty cost object.
-                result = global::mimevel.modules.ResourcesTools.add(result, ( (this.calculateOneResourceSellCost(resourceId, global::haxe.lang.Runtime.toInt(global::haxe.root.Reflect.field(resources, resourceId)), new global::haxe.lang.Null<int>(level, true))) ));
+                result = global::mimevel.ResourcesTools.add(result, ( (this.calculateOneResourceSellCost(resourceId, global::haxe.lang.Runtime.toInt(global::haxe.root.Reflect.field(resources, resourceId)), new global::haxe.lang.Null<int>(level, true))) ));
             }
             return result;
         }
@@ -186,12 +186,12 @@ namespace mimevel.modules {
             _g = new global::haxe.lang.Null<int>(( ((global::haxe.lang.Null<int>) (_g) ).value - 1 ), true);
             // The definition is copied before use, so later steps cannot alter the shared
             // definitions data.
-            object resource = global::mimevel.modules.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", resourceId})));
+            object resource = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", resourceId})));
             global::haxe.root.Array<object> sellCosts = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(resource, "sell_costs", 223449561, true))))));
             // Levels past the end of the table reuse the last entry. Example: with 3 entries and
             // level 7 the index is 6, clamped to 2.
             object cost = sellCosts[( ( _g.value >= sellCosts.length ) ? new global::haxe.lang.Null<int>(( sellCosts.length - 1 ), true) : _g ).value];
-            return global::mimevel.modules.ResourcesTools.multiply(cost, amount);
+            return global::mimevel.ResourcesTools.multiply(cost, amount);
         }
         
         
@@ -229,7 +229,7 @@ namespace mimevel.modules {
                 string key = global::haxe.lang.Runtime.toString(_g[_g1]);
                  ++ _g1;
                 global::haxe.lang.Null<int> iValue = global::haxe.lang.Null<object>.ofDynamic<int>(global::haxe.root.Reflect.field(value, key));
-                global::mimevel.modules.Utils.check_int_positive_or_0(iValue.toDynamic(), key);
+                global::mimevel.Utils.check_int_positive_or_0(iValue.toDynamic(), key);
                 int oldValue = ( global::haxe.root.globals.context.storage.has_property(((string) (global::haxe.lang.Runtime.concat("player.resources.", ((string) ((key))) ))) ) ? global::haxe.lang.Runtime.toInt(((object) (global::haxe.root.globals.context.storage.getProperty(((string) (global::haxe.lang.Runtime.concat("player.resources.", ((string) ((key))) ))), true))) ) : 0 );
                 // A per-key reason in customReasons overrides the shared reasons for that key.
                 global::haxe.root.Array<object> reason = ( ((( customReasons != null ) && global::haxe.root.Reflect.hasField(customReasons, key) )) ? ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.Reflect.field(customReasons, key)) ))) ) : reasons );

@@ -291,7 +291,7 @@ namespace mimevel.modules {
 				int count = ((int) (global::haxe.lang.Runtime.getField_f(this.reward, "count", 1248019663, true)) );
 				#line 112 "src/mimevel/modules/reward/RewardDispatcher.hx"
 				// The def is copied before the null test. The copy serves only this check.
-				if (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", def_name}))) == default(object)) {
+				if (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", def_name}))) == default(object)) {
 					#line 113 "src/mimevel/modules/reward/RewardDispatcher.hx"
 					throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("DefName награды не Armor!:", def_name), default(string)));
 				}
@@ -340,7 +340,7 @@ namespace mimevel.modules {
 				#line 133 "src/mimevel/modules/reward/RewardDispatcher.hx"
 				int count = ((int) (global::haxe.lang.Runtime.getField_f(this.reward, "count", 1248019663, true)) );
 				#line 135 "src/mimevel/modules/reward/RewardDispatcher.hx"
-				if (CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", def_name}))) == default(object)) {
+				if (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", def_name}))) == default(object)) {
 					#line 136 "src/mimevel/modules/reward/RewardDispatcher.hx"
 					throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("DefName награды не amulet!:", def_name), default(string)));
 				}
@@ -395,7 +395,7 @@ namespace mimevel.modules {
 				#line 160 "src/mimevel/modules/reward/RewardDispatcher.hx"
 				// This reads the category from a copy of the def. Any category other than "decor",
 				// including a missing one, throws.
-				if (!global::System.String.Equals(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", def_name}))), "category", 762063614, true)), RewardDispatcher.CATEGORY_DECOR)) {
+				if (!global::System.String.Equals(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", def_name}))), "category", 762063614, true)), RewardDispatcher.CATEGORY_DECOR)) {
 					#line 161 "src/mimevel/modules/reward/RewardDispatcher.hx"
 					throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("DefName награды не Decor!:", def_name), default(string)));
 				}

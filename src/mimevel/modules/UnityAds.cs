@@ -31,7 +31,7 @@ namespace mimevel.modules
 		public virtual void updateStateOnCannotShowAd(string adDefId, double time)
 		{
 			object src = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("player.unity_ads.", adDefId), true);
-			if (global::System.String.Equals(global::haxe.lang.Runtime.toString(Runtime.getField(global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
+			if (global::System.String.Equals(global::haxe.lang.Runtime.toString(Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
 			{
 				"unity_ads",
 				adDefId
@@ -50,7 +50,7 @@ namespace mimevel.modules
 		public virtual bool checkAdCanShow(string adDefId, double time)
 		{
 			object src = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("player.unity_ads.", adDefId), true);
-			object src2 = global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
+			object src2 = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
 			{
 				"unity_ads",
 				adDefId
@@ -95,7 +95,7 @@ namespace mimevel.modules
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Something wrong! Can't show ad right now.", null));
 			}
 			object src = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("player.unity_ads.", adDefId), true);
-			object src2 = global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
+			object src2 = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
 			{
 				"unity_ads",
 				adDefId
@@ -113,7 +113,7 @@ namespace mimevel.modules
 				// values, so without a max_energy entry the result is 0. Example: energy 8, reward
 				// 5, max 10 gives 10.
 				int num3 = (int)global::System.Math.Min((double)(((global::haxe.root.globals.context.storage.has_property("player.energy") ? global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true)) : 0) + num2)), (double)((global::haxe.root.globals.context.storage.has_property("player.max_energy") ? global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.max_energy", true)) : 0)));
-				global::Utils.check_int_positive_or_0(num3, "Энергия игрока");
+				global::mimevel.Utils.check_int_positive_or_0(num3, "Энергия игрока");
 				// The old energy is read before the write so that the logged delta is the amount
 				// actually granted after the cap, which can be less than reward_count.
 				int num4 = (global::haxe.root.globals.context.storage.has_property("player.energy") ? global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.energy", true)) : 0);
@@ -165,7 +165,7 @@ namespace mimevel.modules
 		/// </summary>
 		public object getAdDef(string adDefId)
 		{
-			return global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
+			return global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
 			{
 				"unity_ads",
 				adDefId
@@ -179,7 +179,7 @@ namespace mimevel.modules
 		/// </summary>
 		public virtual void initializeAdModels(double time)
 		{
-			object unityAdsDef = global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
+			object unityAdsDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]
 			{
 				"unity_ads"
 			})));

@@ -63,12 +63,12 @@ namespace mimevel.commands.cheats {
                 case "amulet": {
                     // The definition is looked up only to confirm the type exists; the copy itself
                     // is not passed on.
-                    def = global::CopyObject.copyObject<object>(( global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", type})) ));
+                    def = global::haxe.root.CopyObject.copyObject<object>(( global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"amulets", type})) ));
                     break;
                 }
 
                 case "armor": {
-                    def = global::CopyObject.copyObject<object>(( global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", type})) ));
+                    def = global::haxe.root.CopyObject.copyObject<object>(( global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"armor", type})) ));
                     break;
                 }
 

@@ -115,7 +115,7 @@ namespace mimevel.commands.cheats {
 					_g_current++;
 					// The def is copied before it is read, so the shared defs object is never
 					// touched by this lookup.
-					if ( ! (string.Equals(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", def_id}))), "filter", ((int) (87367608) ), true)), "obstacles")) ) {
+					if ( ! (string.Equals(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", def_id}))), "filter", ((int) (87367608) ), true)), "obstacles")) ) {
 						continue;
 					}
 					
@@ -285,7 +285,7 @@ namespace mimevel.commands.cheats {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}
 			
-			global::haxe.root.Array<object> levels = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"levels"})))) )) ))) ))) );
+			global::haxe.root.Array<object> levels = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"levels"})))) )) ))) ))) );
 			// Levels are 1-based in args and 0-based in the defs array, so level 5 reads
 			// levels[4]. A level below 1 or past the end of the table fails at this index.
 			int xp_to_assign = ((int) (global::haxe.lang.Runtime.getField_f(levels[((int) (((int) (global::haxe.lang.Runtime.getField_f(args, "level", ((int) (1919096196) ), true) - 1) )) )], "xp", ((int) (26872) ), true)) );

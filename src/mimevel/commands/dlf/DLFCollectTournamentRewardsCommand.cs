@@ -278,7 +278,7 @@ namespace mimevel.commands.dlf {
 				while (( _g_current < dragons.length )) {
 					int id = dragons[_g_current];
 					_g_current++;
-					object data = global::haxe.root.Reflect.@field(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dragon_buffs"}))), global::haxe.root.Std.@string(((object) (id) )));
+					object data = global::haxe.root.Reflect.@field(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dlf", "dragon_buffs"}))), global::haxe.root.Std.@string(((object) (id) )));
 					int uid = global::haxe.root.globals.context.map.dragons.createDragon(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(data, "dragon_type_id", ((int) (352585236) ), true)), time, global::mimevel.modules._Reason.Reason_Impl_.createTournamentReward(reward));
 					global::haxe.root.globals.context.map.dragons.applyBuffToDragon(uid, data, time);
 					global::mimevel.modules.PlayerItemStorage _this = global::haxe.root.globals.context.player.itemsStorage;

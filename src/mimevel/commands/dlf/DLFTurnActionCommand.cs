@@ -566,7 +566,7 @@ namespace mimevel.commands.dlf
             {
                 // The skill definition is copied so damage calculation cannot modify the shared
                 // defs entry.
-                object a = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object)(skillId)))})));
+                object a = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object)(skillId)))})));
 
                 if (((object) (a) == null))
                 {
@@ -736,7 +736,7 @@ namespace mimevel.commands.dlf
         {
             unchecked
             {
-                object a = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "super_skills", global::haxe.root.Std.@string(((object)(skillId)))})));
+                object a = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "super_skills", global::haxe.root.Std.@string(((object)(skillId)))})));
 
                 if (((object) (a) == null))
                 {
@@ -824,7 +824,7 @@ namespace mimevel.commands.dlf
                         f = global::haxe.lang.Runtime.toString(e[d]);
                         d++;
                         int g = (int)(global::haxe.lang.Runtime.getField_f(haxe.root.Reflect.field(haxe.lang.Runtime.getField(a, "selected_skill_ids", 431669542, true), f), "id", 23515, true));
-                        object h = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object)(g)))})));
+                        object h = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "skills", global::haxe.root.Std.@string(((object)(g)))})));
                         double i = haxe.root.globals.context.player.battles.ai.calculateBaseSkillDamage(global::haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(a, "dragon_definition_id", 224712667, true)), h, (int)(global::haxe.lang.Runtime.getField_f(a, "level", 1919096196, true)), (int)(global::haxe.lang.Runtime.getField_f(a, "rang", 1269058984, true)));
                         if (((i) > (c)))
                         {

@@ -174,7 +174,7 @@ namespace mimevel.commands.first_line{
                 // the type's states list.
                 int next_state_id = (((int) Runtime.getField_f(Runtime.getField(item, "state", 67859985, true), "state_id", 1602706569, true) + 1));
                 object __temp_arg473824523 = Runtime.getField(item, "type_id", 2027188096, true);
-                global::haxe.root.Array<object> states = ((global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::CopyObject.copyObject<object>(((global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", Runtime.toString(__temp_arg473824523), "states"}))) )) )) )) ));
+                global::haxe.root.Array<object> states = ((global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", Runtime.toString(__temp_arg473824523), "states"}))) )) )) )) ));
                 if (next_state_id >= states.length){
                     throw HaxeException.wrap(new global::haxe.root.Error((((("Стейта " + Runtime.toString(next_state_id))) + " несуществует у типа ") + Runtime.toString(Runtime.getField(item, "type_id", 2027188096, true))), default(string)));
                 }
@@ -219,7 +219,7 @@ namespace mimevel.commands.first_line{
         /// </summary>
         public virtual global::haxe.root.Array<object> createReason(object item){
             string reason_add = default(string);
-            switch (Runtime.toString(Runtime.getField(global::CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", Runtime.toString(Runtime.getField(item, "type_id", 2027188096, true))}))), "map_item_type", 1179084291, true))){
+            switch (Runtime.toString(Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", Runtime.toString(Runtime.getField(item, "type_id", 2027188096, true))}))), "map_item_type", 1179084291, true))){
                 case "dlf_training_center":
                 {
                     // e.g. learn_item_id 7 gives "skill_id_7".

@@ -67,7 +67,7 @@ namespace mimevel.commands.first_line {
 			
 			// The cost is read from quests.<quest_id>.complete.conditions.<condition_id>.cost and
 			// copied, so the charge works on its own object.
-			object cost = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "quest_id", (int) (648609624), true)), "complete", "conditions", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "condition_id", (int) (1327512383), true)), "cost"})));
+			object cost = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "quest_id", (int) (648609624), true)), "complete", "conditions", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "condition_id", (int) (1327512383), true)), "cost"})));
 			// Payment comes before buy_condition, so a failed charge never marks the condition as
 			// bought.
 			global::haxe.root.globals.context.player.change_resource_balance(cost, false, global::mimevel.modules._Reason.Reason_Impl_.CreateBuyQuestState(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "quest_id", (int) (648609624), true)), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "condition_id", (int) (1327512383), true))), null, default(global::haxe.lang.Null<bool>));

@@ -19,7 +19,7 @@ namespace mimevel.commands.first_line {
 		/// changes are not seen by an existing instance.
 		/// </summary>
 		public static void __hx_ctor_mimevel_commands_first_line_CalculateNextDragonQuestCommand(global::mimevel.commands.first_line.CalculateNextDragonQuestCommand __hx_this) {
-			__hx_this._spawner = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"spawner"})));
+			__hx_this._spawner = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"spawner"})));
 		}
 		
 		
@@ -112,7 +112,7 @@ namespace mimevel.commands.first_line {
 		/// </summary>
 		public virtual int calcTimeBeforeIslandAppears(int obstacleItemId) {
 			string typeId = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(obstacleItemId)), ".type_id"), true));
-			object tmp = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", typeId})));
+			object tmp = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", typeId})));
 			return ( ((int) (global::haxe.lang.Runtime.getField_f(this._spawner, "min_wait_time", (int) (264535338), true)) ) + ((int) (( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(tmp, "states", (int) (100391234), true)) ))) )[4], "duration", (int) (344854356), true)) - ((int) (global::haxe.lang.Runtime.getField_f(this._spawner, "min_wait_time", (int) (264535338), true)) ) ) * global::haxe.root.globals.context.random.get_random() )) ) );
 		}
 		
@@ -176,7 +176,7 @@ namespace mimevel.commands.first_line {
 		/// </summary>
 		public virtual void createAndAddDragonQuestObstacle(string type_id, double time) {
 			object item = default(object);
-			object coords = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", type_id, "base_coords"})));
+			object coords = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", type_id, "base_coords"})));
 			int item_id = global::haxe.root.globals.context.map.items.increment_item_id();
 			item = new global::haxe.lang.DynamicObject(new int[]{((int) (67859985) ), ((int) (1216652318) ), ((int) (2027188096) )}, new object[]{new global::haxe.lang.DynamicObject(new int[]{((int) (348294151) )}, new object[]{0}, new int[]{((int) (486160665) ), ((int) (1602706569) )}, new double[]{((double) (time) ), ((double) (3) )}), coords, type_id}, new int[]{((int) (1291635725) ), ((int) (1602280135) )}, new double[]{((double) (time) ), ((double) (item_id) )});
 			global::haxe.root.globals.context.storage.set_property(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(item_id)), item);

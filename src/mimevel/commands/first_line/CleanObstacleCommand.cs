@@ -81,7 +81,7 @@ namespace mimevel.commands.first_line {
                 string type_of_item = global::haxe.lang.Runtime.toString((global::haxe.root.globals.context.storage.getProperty((global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.toInt(global::haxe.root.Reflect.field(args, "item_id"))) ))), ".type_id")), true)));
                 // The cost definition is copied before it goes to the market, so buy cannot alter
                 // the shared definition.
-                object price = global::mimevel.util.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", type_of_item, "clean_cost"})));
+                object price = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", type_of_item, "clean_cost"})));
                 global::haxe.lang.Null<bool> forReal = default(global::haxe.lang.Null<bool>);
                 // An absent flag defaults to false. Payment then goes through whatever path the
                 // market uses when forReal is false.

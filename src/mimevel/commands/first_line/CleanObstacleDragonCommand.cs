@@ -231,7 +231,7 @@ namespace mimevel.commands.first_line{
 			
 			 object item = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((object) (((int) (global::haxe.lang.Runtime.getField_f(args, "item_id", 1602280135, true)) )) ))), true);
 			
-			 object obstacle_def = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})));
+			 object obstacle_def = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})));
 			
 			// The number of ids passed (id_1 plus any of id_2 and id_3, so 1 to 3) must equal the
 			// number of slots defined for this obstacle type. Slot i is matched to requirement i
@@ -267,7 +267,7 @@ namespace mimevel.commands.first_line{
 				
 				 object school_dragon_clean_def = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(obstacle_def, "clean_dragons", 955734794, true), "dragons", 1901682432, true)) )))) [i];
 				
-				 object dragon_def = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
+				 object dragon_def = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragon, "type_id", 2027188096, true))})));
 				
 				// A creature that already has an activity cannot be sent. Since each check runs
 				// before that creature's setActivity, passing the same id twice fails on its
@@ -348,7 +348,7 @@ namespace mimevel.commands.first_line{
 			
 			 int key_index = 0;
 			
-			 global::haxe.root.Array<object> ruin_keys = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object,object>(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"ruin_buildings", "buildings"}))));
+			 global::haxe.root.Array<object> ruin_keys = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object,object>(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"ruin_buildings", "buildings"}))));
 			
 			// Any obstacle whose type_id is a key of ruin_buildings.buildings is forced into a
 			// paid clean by setting args.clean_for_real to true, whatever the caller passed.
@@ -365,7 +365,7 @@ namespace mimevel.commands.first_line{
 			// The cost is charged only when clean_for_real is present and true. This runs after
 			// the creatures are already marked busy, so a failing buy leaves them busy.
 			if ((( global::haxe.root.Reflect.hasField(args, "clean_for_real") ) && global::haxe.lang.Runtime.toBool(global::haxe.lang.Runtime.getField(args, "clean_for_real", 1206783050, true)) )){
-				 object curr_cost = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_type, "buy_cost"})));
+				 object curr_cost = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_type, "buy_cost"})));
 				
 				// Always true at this point, since the enclosing check already required it.
 				global::haxe.lang.Null<bool> for_real = new global::haxe.lang.Null<bool>(( global::haxe.root.Reflect.hasField(args, "clean_for_real") && global::haxe.lang.Runtime.toBool(global::haxe.lang.Runtime.getField(args, "clean_for_real", 1206783050, true)) ), true);

@@ -74,7 +74,7 @@ namespace mimevel.commands.first_line
 			
 			string quest_id = global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "quest_id", 648609624, true));
 			string condition_id = global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "condition_id", 1327512383, true));
-			object questInfo = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", quest_id})));
+			object questInfo = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", quest_id})));
 			if ((!(new global::haxe.lang.Null<bool>(global::haxe.root.Reflect.hasField(questInfo, "achievement") && ( (global::haxe.lang.Null<object>.ofDynamic<bool>(global::haxe.lang.Runtime.getField(questInfo, "achievement", 1589428335, true)).value) ), true).@value)))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Not an achievement", ((string) (null) )));

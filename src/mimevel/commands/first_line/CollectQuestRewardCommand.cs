@@ -98,7 +98,7 @@ namespace mimevel.commands.first_line
 			
 			// The reward definition is copied before use, so reading it here never changes the
 			// shared defs.
-			object rewards = CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", questId, "rewards"}))) ));
+			object rewards = global::haxe.root.CopyObject.copyObject<object>(((object) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"quests", questId, "rewards"}))) ));
 			
 			// No reward entry for this quest means nothing is granted and no error is raised.
 			if (((object) (rewards) == null))

@@ -103,7 +103,7 @@ namespace mimevel.commands.first_line
 			// The dragon's stored record is read from "map.items.<item_id>". Its type_id selects
 			// the definition and the reason.
 			object dragonInfo = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.items.", ((string) (global::haxe.lang.Runtime.toString(((int) (global::haxe.lang.Runtime.getField_f(args, "item_id", 1602280135, true)) ))) )), true);
-			object dragonDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragonInfo, "type_id", 2027188096, true))})));
+			object dragonDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragonInfo, "type_id", 2027188096, true))})));
 			global::haxe.root.Array<object> reason = global::mimevel.modules._Reason.Reason_Impl_.CreateCollectDragonQuestReward(((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(dragonInfo, "type_id", 2027188096, true))) ));
 			
 			

@@ -68,7 +68,7 @@ namespace mimevel.commands.first_line {
 			if (( ( ( global::haxe.lang.Runtime.eq(client_type, "default") == false ) && ( global::haxe.lang.Runtime.eq(client_type, "hd") == false ) ) )) {
 				// The definition is copied so that change_resource_balance cannot alter the shared
 				// game data.
-				object data = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"game_data", "first_time_game_center_reward"})));
+				object data = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"game_data", "first_time_game_center_reward"})));
 				global::haxe.root.globals.context.player.change_resource_balance(data, true, global::mimevel.modules._Reason.Reason_Impl_.CreateFirstTimeGameCenterReward(), null, new global::haxe.lang.Null<bool>(true, true));
 			}
 		}

@@ -89,7 +89,7 @@ namespace mimevel.commands.first_line
 			string item_type_id = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((int) (global::haxe.lang.Runtime.getField_f(args, "item_id", 1602280135, true)) ))), ".type_id"), true));
 			// The cost definition is copied before it is handed to the balance change, so the defs
 			// data itself is not passed along.
-			object cost = global::mimevel.commands.first_line.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_type_id, "refresh_cost"})));
+			object cost = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", item_type_id, "refresh_cost"})));
 			// The fee is charged before the executor runs; if a later step throws, the charge has
 			// already been applied in this method.
 			global::haxe.root.globals.context.player.change_resource_balance(cost, false, global::mimevel.modules._Reason.Reason_Impl_.CreateRerandomReward(item_type_id), null, default(global::haxe.lang.Null<bool>));

@@ -74,7 +74,7 @@ namespace mimevel.commands.first_line
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Усилитель не готов к сбору (state_id=", global::haxe.lang.Runtime.toString(((int) (global::haxe.lang.Runtime.getField_f(global::haxe.lang.Runtime.getField(item, "state", 67859985, true), "state_id", 1602706569, true)) ))), ")"), null));
 			}
 			
-			object @defItem = global::mimevel.commands.first_line.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})));
+			object @defItem = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})));
 			// The item's definition must contain rewards.collect, otherwise the command throws
 			// before any balance changes.
 			if (( (! (global::haxe.root.Reflect.hasField(@defItem, "rewards"))) || (! (global::haxe.root.Reflect.hasField(global::haxe.lang.Runtime.getField(@defItem, "rewards", 733865508, true), "collect"))) )) {

@@ -73,7 +73,7 @@ namespace mimevel.commands.first_line {
             }
             
             // Resource type is read from defs for the reason; the string is copied before use.
-            string resourceType = global::haxe.lang.Runtime.toString(CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", resourceId, "resource_type"})))));
+            string resourceType = global::haxe.lang.Runtime.toString(global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", resourceId, "resource_type"})))));
             global::haxe.root.Array<object> reason = null;
             // Only essences get a sell reason; materials and unknown types pass a null reason.
             switch (resourceType) {

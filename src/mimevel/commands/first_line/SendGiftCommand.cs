@@ -95,11 +95,11 @@ namespace mimevel.commands.first_line{
 				// Cost lookup order: the gift's own "cost", then the matching resource's
 				// real_balance_cost, then the global giftForRealCost. An unknown gift_id also
 				// falls back to giftForRealCost.
-				object gifts = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts", "giftTypes"})));
+				object gifts = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts", "giftTypes"})));
 				object giftData = global::haxe.root.Reflect.field(gifts, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "gift_id", 1047529482, true)));
 				if ((giftData != null)){
 					if ((global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "gift_id", 1047529482, true))})) != null)){
-						object currency = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "gift_id", 1047529482, true))})));
+						object currency = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "gift_id", 1047529482, true))})));
 						if (global::haxe.root.Reflect.hasField(giftData, "cost")){
 							cost = global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(giftData, "cost", 1103412813, true));
 						}
@@ -191,7 +191,7 @@ namespace mimevel.commands.first_line{
 		/// counted under its own id. The first group in key order that lists the gift wins.
 		/// </summary>
 		public virtual   void fillSentGifts(global::System.String gift_id){
-			object groups = global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "giftEssencesGroups", 1836876071, true);
+			object groups = global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "giftEssencesGroups", 1836876071, true);
 			global::System.String groupName = global::System.String.Empty;
 			int _g = 0;
 			global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(groups);
@@ -265,8 +265,8 @@ namespace mimevel.commands.first_line{
 		public virtual   bool cant_send_gift(global::System.String gift_id){
 			int level = ( (global::haxe.root.globals.context.storage.has_property("player.level")) ? (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true))) : (0) );
 			object sentGifts = global::haxe.root.globals.context.storage.getProperty("player.sent_gifts", true);
-			object levelGiftPacks = global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "levelGiftPacks", 629656390, true);
-			object groups = global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "giftEssencesGroups", 1836876071, true);
+			object levelGiftPacks = global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "levelGiftPacks", 629656390, true);
+			object groups = global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "giftEssencesGroups", 1836876071, true);
 			global::System.String groupName = global::System.String.Empty;
 			int _g = 0;
 			global::haxe.root.Array<object> _g1 = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(groups);
@@ -325,7 +325,7 @@ namespace mimevel.commands.first_line{
 		/// counters are cleared, once timer_start plus giftRegenTime has been reached.
 		/// </summary>
 		public virtual   bool can_sent_gift_by_time(global::System.String user_id, double time){
-			double giftRegenTime = global::haxe.lang.Runtime.getField_f(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "giftRegenTime", 1336290138, true);
+			double giftRegenTime = global::haxe.lang.Runtime.getField_f(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts"}))), "giftRegenTime", 1336290138, true);
 			// Sending is allowed when last time plus regen time is at or before now. Example: last
 			// 1000 and regen 3600 allow a send at 4600 but not at 4599.
 			if (( (global::haxe.root.globals.context.storage.has_property(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("player.friend_info.", user_id), ".last_free_gift_time"))) ? (!((global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("player.friend_info.", user_id), ".last_free_gift_time"), true)) + giftRegenTime) <= time)) : (false) )){

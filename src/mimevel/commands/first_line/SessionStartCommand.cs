@@ -93,7 +93,7 @@ namespace mimevel.commands.first_line{
             global::haxe.root.globals.context.storage.set_property("game_inited", ((object) (true) ));
             // The definition is copied so that the effect handler cannot change the shared defs
             // tree.
-            global::haxe.root.globals.context.actionEffects.handle(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"start_game_effect"}))), time, default(object), default(global::haxe.lang.Null<int>));
+            global::haxe.root.globals.context.actionEffects.handle(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"start_game_effect"}))), time, default(object), default(global::haxe.lang.Null<int>));
         }
         
         
@@ -117,7 +117,7 @@ namespace mimevel.commands.first_line{
         /// never received. This lets new start quests reach old saves.
         /// </summary>
         public virtual  void addNewQuests(double time){
-            global::haxe.root.Array<object> questIds = ( (global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (CopyObject.copyObject<object>(( (global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"start_game_effect", "give_access"}))) ))) ))) ))) );
+            global::haxe.root.Array<object> questIds = ( (global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(( (global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"start_game_effect", "give_access"}))) ))) ))) ))) );
             // If there is no give_access list in defs, there is nothing to add.
             if (( questIds == default(global::haxe.root.Array<object>) )){
                 return ;
@@ -199,7 +199,7 @@ namespace mimevel.commands.first_line{
             
             // A zero cost at a level equal to the feed_table length is treated as valid and is
             // left alone. The feed table has no entry past that level.
-            if (( global::haxe.lang.Runtime.eq(global::haxe.lang.Runtime.getField(dragon, "current_feed_cost", 834379592, true), 0) && ( global::haxe.root.globals.context.map.dragons.get_level(dragon) == ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (CopyObject.copyObject<object>(((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"feed_table"}))) ))) ))) ))) ).length ) )){
+            if (( global::haxe.lang.Runtime.eq(global::haxe.lang.Runtime.getField(dragon, "current_feed_cost", 834379592, true), 0) && ( global::haxe.root.globals.context.map.dragons.get_level(dragon) == ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"feed_table"}))) ))) ))) ))) ).length ) )){
                 return ;
             }
             
@@ -248,7 +248,7 @@ namespace mimevel.commands.first_line{
             global::haxe.root.Array<int> dragonQuestIds = new global::haxe.root.Array<int>(new int[]{});
             int typeIndex = 0;
             // Only the keys of spawner.items are used, as type names. Their values are ignored.
-            global::haxe.root.Array<object> questTypes = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::haxe.lang.Runtime.getField(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"spawner"}))), "items", 1108126720, true));
+            global::haxe.root.Array<object> questTypes = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, object>(global::haxe.lang.Runtime.getField(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"spawner"}))), "items", 1108126720, true));
             while (( typeIndex < questTypes.length )){
                 string quest_type = global::haxe.lang.Runtime.toString(questTypes[typeIndex]);
                  ++ typeIndex;
@@ -266,7 +266,7 @@ namespace mimevel.commands.first_line{
                 int dragonQuestId = dragonQuestIds[questIndex];
                  ++ questIndex;
                 object item = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(((object) (dragonQuestId) ))), true);
-                object def = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})));
+                object def = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})));
                 // An item without reward_id is skipped. A reward_id missing from reward_set means
                 // the reward was removed from defs.
                 if (( global::haxe.root.Reflect.hasField(item, "reward_id") && ! (global::haxe.root.Reflect.hasField(global::haxe.lang.Runtime.getField(def, "reward_set", 442556306, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "reward_id", 59762155, true)))) )){
@@ -437,8 +437,8 @@ namespace mimevel.commands.first_line{
         /// and tokens new to the player are granted.
         /// </summary>
         public virtual  void checkAndMigrateOnTokensVersion(double time){
-            object tokensDefinitions = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens"})));
-            object dragonTypeGroups = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "dragon_group"})));
+            object tokensDefinitions = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "tokens", "tokens"})));
+            object dragonTypeGroups = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "dragon_group"})));
             global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions"}));
             object tokensVersions = ( global::haxe.root.globals.context.storage.has_property("tokens.tokens_versions") ? global::haxe.root.globals.context.storage.getProperty("tokens.tokens_versions", false) : ((object) (new global::haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{})) ) );
             global::haxe.root.Array<object> playerDragons = global::haxe.root.globals.context.tokens.getPlayerDragons();

@@ -16,7 +16,7 @@ namespace mimevel.commands.first_line{
             // When the dynamic slot is undefined, the id arrived through the numeric slot and is
             // converted from it.
             string conditionId = ( (( __fn_dyn1 == ((object) (global::haxe.lang.Runtime.undefined) )) ) ? (global::haxe.lang.Runtime.toString(((object) (__fn_float1) ))) : (global::haxe.lang.Runtime.toString(__fn_dyn1)) );
-            return CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions", conditionId})));
+            return global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"dragon_tokens", "token_conditions", conditionId})));
         }
         
     }

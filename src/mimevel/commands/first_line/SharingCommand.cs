@@ -164,26 +164,26 @@ namespace mimevel.commands.first_line{
 			{
 				// Settings are copied so the rewards placed in the post are not a reference into
 				// defs.
-				settings = global::mimevel.commands.first_line.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("sharing_settings") ))), ((string) (((string) ("sharing_settings_data") ))), ((string) (stream_type))})})));
+				settings = global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("sharing_settings") ))), ((string) (((string) ("sharing_settings_data") ))), ((string) (stream_type))})})));
 			}
 			else if (global::System.String.Equals(stream_type, "up_level"))
 			{
 				global::haxe.lang.Null<int> level = global::haxe.root.Std.parseInt(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "action_id", 296086532, true)));
 				// Level settings are 1-based: action_id "5" reads levels[4]. isValid has already
 				// rejected levels that are 0 or below, or above the player level.
-				global::haxe.root.Array<object> levelInfos = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.commands.first_line.CopyObject.copyObject<object>(global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("levels") )))})})) )) ))) ))) );
+				global::haxe.root.Array<object> levelInfos = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("levels") )))})})) )) ))) ))) );
 				settings = global::haxe.lang.Runtime.getField(levelInfos[((int) ((level).value - 1) )], "sharing", 1758102492, true);
 			}
 			else if (global::System.String.Equals(stream_type, "complete_quest"))
 			{
-				settings = global::mimevel.commands.first_line.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("quests") ))), ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "action_id", 296086532, true)))), ((string) (((string) ("sharing") )))})})));
+				settings = global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("quests") ))), ((string) (global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "action_id", 296086532, true)))), ((string) (((string) ("sharing") )))})})));
 			}
 			else if (global::System.String.Equals(stream_type, "get_achievement"))
 			{
 				// For achievements, action_id is "quest_id,condition_id", and only the quest part
 				// selects the sharing settings.
 				string quest_id = global::haxe.lang.Runtime.toString(global::haxe.lang.StringExt.split(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "action_id", 296086532, true)), ",")[0]);
-				settings = global::mimevel.commands.first_line.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("quests") ))), ((string) (quest_id)), ((string) (((string) ("sharing") )))})})));
+				settings = global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 636370228, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("quests") ))), ((string) (quest_id)), ((string) (((string) ("sharing") )))})})));
 			}
 			
 			double expire_hours = global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(settings, "expire_hours", 102443823, true));

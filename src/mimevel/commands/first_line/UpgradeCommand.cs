@@ -189,7 +189,7 @@ namespace mimevel.commands.first_line
             object obj = global::haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat("map.items.", haxe.lang.Runtime.toString(((int) (haxe.lang.Runtime.getField_f(args, "item_id", 1602280135, true)) ))), true);
             string type_id = haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(obj, "type_id", 2027188096, true));
             // The definition is copied, so reading from it below never changes the shared defs.
-            object props = global::scripts.library.a12.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", type_id})));
+            object props = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", type_id})));
             // The item's definition must have upgradable set to true; a missing field counts as
             // false.
             if (!(new haxe.lang.Null<bool>(global::haxe.root.Reflect.hasField(props, "upgradable") && haxe.lang.Null<object>.ofDynamic<bool>(haxe.lang.Runtime.getField(props, "upgradable", 1352267203, true)).value, true).value))
@@ -197,7 +197,7 @@ namespace mimevel.commands.first_line
                 throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Невозможно улучшить объект ", haxe.lang.Runtime.toString(((int) (haxe.lang.Runtime.getField_f(args, "item_id", 1602280135, true)) ))), " типа "), type_id), ". Поле upgradable отсутствует или равно false"), ((string) (null)))) ));
             }
             
-            object upgradeProps = global::scripts.library.a12.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(props, "upgrade_type", 132654205, true))})));
+            object upgradeProps = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"map_items", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(props, "upgrade_type", 132654205, true))})));
             // The upgrade target needs at least one state, because states[0] supplies the duration
             // below.
             if (((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(upgradeProps, "states", 100391234, true)) )))).length == 0)

@@ -121,7 +121,7 @@ namespace mimevel.commands.first_line
 				
 				// The def is copied, so reads and any changes here work on a private copy and not
 				// on the shared defs table.
-				object itemDef = ((object)(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})))));
+				object itemDef = ((object)(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true))})))));
 				
 				// A missing upgradable flag counts the same as false. Both abort before the item
 				// is changed.
@@ -132,7 +132,7 @@ namespace mimevel.commands.first_line
 				
 				// The upgrade def is found under map_items by the item def's upgrade_type, not by
 				// the item's own type_id.
-				object upgradeDef = ((object)(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(itemDef, "upgrade_type", 132654205, true))})))));
+				object upgradeDef = ((object)(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("map_items")), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(itemDef, "upgrade_type", 132654205, true))})))));
 				
 				object upgrade = default(object);
 				

@@ -246,7 +246,7 @@ namespace mimevel.commands.first_line
 				{
 					string giftTypeId = global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "result", 142895325, true), "type_id", 2027188096, true));
 					
-					object giftDef = ((object)(CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("gifts")), ((object)("giftTypes")), ((object)(giftTypeId))})))));
+					object giftDef = ((object)(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object)("gifts")), ((object)("giftTypes")), ((object)(giftTypeId))})))));
 					
 					if ((giftDef == null))
 					{
@@ -274,7 +274,7 @@ namespace mimevel.commands.first_line
 			
 			if ((data0 == (1699451550)))
 			{
-				this.services = ((global::mimevel.commands.services.Services)(value));
+				this.services = ((global::mimevel.Services)(value));
 				
 				return value;
 			}
@@ -360,6 +360,6 @@ namespace mimevel.commands.first_line
 			base.__hx_getFields(baseArr);
 		}
 
-		public global::mimevel.commands.services.Services services;
+		public global::mimevel.Services services;
 	}
 }

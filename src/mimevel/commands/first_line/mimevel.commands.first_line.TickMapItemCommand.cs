@@ -90,7 +90,7 @@ namespace mimevel.commands.first_line {
 			string pid = global::haxe.root.globals.context.map.getItemType(((int) (((int)(global::haxe.lang.Runtime.getField_f(((object) (args) ), "item_id", 1602280135, true)) )) ));
 			string typeId = global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.storage.getProperty(((string) (((string) (((string) (((string) (("map." + ((string) (pid) ))) + "." )) + global::haxe.lang.Runtime.toString(((object) (((int)(global::haxe.lang.Runtime.getField_f(((object) (args) ), "item_id", 1602280135, true)) )) )) )) + ".type_id" ))), true));
 			// The definition is copied so later reads do not share the stored defs object.
-			object mapDef = CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("map_items") ), ((object) (typeId) )})));
+			object mapDef = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((object) ("map_items") ), ((object) (typeId) )})));
 			if (( mapDef == null )) {
 				throw global::haxe.lang.HaxeException.wrap(((object) (new global::haxe.root.Error("Не найдено определение типa", ((string) (null) ))) ));
 			}

@@ -200,7 +200,7 @@ namespace mimevel.commands.init
         {
             string slotElement = ((__fn_dyn2 == haxe.lang.Runtime.undefined) ? (global::haxe.lang.Runtime.toString(__fn_float2)) : global::haxe.lang.Runtime.toString(__fn_dyn2));
             int toLevel = ((__fn_dyn1 == haxe.lang.Runtime.undefined) ? (( ((int) (__fn_float1) ) )) : ((int) (global::haxe.lang.Runtime.toInt(__fn_dyn1)) ));
-            return haxe.root.globals.context.map.dragons.armors.calculateRequiredXP(CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "armor_augment"}))), toLevel, slotElement);
+            return haxe.root.globals.context.map.dragons.armors.calculateRequiredXP(global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{"dlf", "armor_augment"}))), toLevel, slotElement);
         }
         
     }

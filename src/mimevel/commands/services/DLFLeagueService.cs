@@ -124,7 +124,7 @@ namespace mimevel.commands.services
 							string enemy_id = haxe.lang.Runtime.toString(new_enemies_ids[( added_count - 1 )]);
 							// The entry is copied, so the storage edits below leave service_args
 							// unchanged.
-							object enemy = CopyObject.copyObject<object>(haxe.root.Reflect.field(service_args, enemy_id));
+							object enemy = global::haxe.root.CopyObject.copyObject<object>(haxe.root.Reflect.field(service_args, enemy_id));
 							haxe.lang.Runtime.setField_f(enemy, "status", 100394802, ((double) (1) ));
 							// The team array is stored as an index-keyed map named "dragons", and
 							// the original "team" field is removed.

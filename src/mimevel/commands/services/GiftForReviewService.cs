@@ -36,7 +36,7 @@ namespace mimevel.commands.services
 			if ( haxe.root.Reflect.hasField(service_args, "__give_resource") ){
 				// The payload is copied before its fields are renamed, so service_args is left as
 				// received.
-				object give_resource = CopyObject.copyObject<object>(haxe.lang.Runtime.getField(service_args, "__give_resource", 767933724, false));
+				object give_resource = global::haxe.root.CopyObject.copyObject<object>(haxe.lang.Runtime.getField(service_args, "__give_resource", 767933724, false));
 				if ( haxe.root.Reflect.hasField(give_resource, "resources") ){
 					// An "essences" entry is moved under the key "resources" inside the resources
 					// object and then removed, so the balance change sees the expected key.

@@ -50,7 +50,7 @@ namespace mimevel.commands.services
 				throw haxe.lang.HaxeException.wrap(new haxe.root.Error("service_args.user_id: Значение должно быть строкой", null));
 			}
 			
-			object giftType = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts", "giftTypes", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(service_args, "type_id", 2027188096, true))})));
+			object giftType = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"gifts", "giftTypes", haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(service_args, "type_id", 2027188096, true))})));
 			object resources = haxe.root.globals.context.player.resources.getResources();
 			int capacity = haxe.root.globals.context.player.resources.getResourceStorageCapacity();
 			// The projected total is the current stock plus the gift. For example, 95 held plus a

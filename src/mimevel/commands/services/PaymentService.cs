@@ -23,7 +23,7 @@ namespace mimevel.commands.services {
             }
             
             haxe.root.Array<object> pi = mimevel.modules._Reason.Reason_Impl_.createPayment(productCode, false);
-            object iap = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("market") ), ((string) ("wealth") ), ((string) (productCode) )})));
+            object iap = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("market") ), ((string) ("wealth") ), ((string) (productCode) )})));
             int playerLevel = (haxe.root.globals.context.storage.has_property("player.level")) ? (haxe.lang.Runtime.toInt(haxe.root.globals.context.storage.getProperty("player.level", true))) : (0);
             // An unknown or null currency falls back to the USD table, and that fallback also
             // makes the exchange-rate conversion required.
@@ -55,7 +55,7 @@ namespace mimevel.commands.services {
             reward = mimevel.commands.services.PaymentService.ModifyResource(time, reward, haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(iap, "filter", 87367608, true)), productCode);
             // Rounding runs after every multiplier, so the final credited amount sits on a
             // pricepoint step.
-            reward = mimevel.commands.services.PaymentService.roundReward(reward, CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("pricepoint_settings") )}))));
+            reward = mimevel.commands.services.PaymentService.roundReward(reward, global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("pricepoint_settings") )}))));
             object change = new haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{});
             haxe.root.Reflect.setField(change, haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(iap, "filter", 87367608, true)), ((object) (reward) ));
             // The payment reason comes from createPayment with the pack flag set to false, since
@@ -94,7 +94,7 @@ namespace mimevel.commands.services {
                 throw haxe.lang.HaxeException.wrap(new haxe.root.@Error("Такого продукта не существует", null));
             }
             
-            object iap = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("market") ), ((string) ("wealth") ), ((string) (productCode) )})));
+            object iap = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("market") ), ((string) ("wealth") ), ((string) (productCode) )})));
             int playerLevel = (haxe.root.globals.context.storage.has_property("player.level")) ? (haxe.lang.Runtime.toInt(haxe.root.globals.context.storage.getProperty("player.level", true))) : (0);
             if ((string.Equals(currency, null)) || (!haxe.root.Reflect.hasField(haxe.lang.Runtime.getField(iap, "reward", 186260335, true), currency))){
                 currency = "USD";
@@ -200,7 +200,7 @@ namespace mimevel.commands.services {
             
             object claw = haxe.root.globals.context.player.hidden_events.getCurrentClaw(time);
             if ((claw != null)){
-                object clawSettings = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("hidden_events") ), haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(claw, "type_id", 2027188096, true))})));
+                object clawSettings = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("hidden_events") ), haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(claw, "type_id", 2027188096, true))})));
                 
                 if (haxe.root.Reflect.hasField(clawSettings, "claw_factor")){
                     reward *= haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(clawSettings, "claw_factor", 1272876143, true));
@@ -222,7 +222,7 @@ namespace mimevel.commands.services {
         /// </summary>
         public static haxe.root.Array<object> getActivePacks(double time) {
             haxe.root.Array<object> activePacks = new haxe.root.Array<object>(new object[]{});
-            object packs = CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("iap_packs") )})));
+            object packs = global::haxe.root.CopyObject.copyObject<object>(haxe.root.globals.context.defs.searchProperty(new haxe.root.Array<object>(new object[]{((string) ("iap_packs") )})));
             if ((packs == null)){
                 return activePacks;
             }

@@ -315,7 +315,7 @@ namespace mimevel.modules._Reason
 						// The record is copied before "for_real" is set, so the caller's original
 						// records are left unmodified. This relies on copyObject also duplicating
 						// the nested data object.
-						copy = global::mimevel.copy.CopyObject.copyObject<object>(reason);
+						copy = global::haxe.root.CopyObject.copyObject<object>(reason);
 						global::haxe.lang.Runtime.setField(global::haxe.lang.Runtime.getField(copy, "data", 1113806378, true), "for_real", 1699708820, ((object) (true) ));
 					}
 					result.push(copy);
@@ -358,7 +358,7 @@ namespace mimevel.modules._Reason
 					{
 						case 0:
 						{
-							copy = global::mimevel.copy.CopyObject.copyObject<object>(reason);
+							copy = global::haxe.root.CopyObject.copyObject<object>(reason);
 							global::haxe.lang.Runtime.setField(global::haxe.lang.Runtime.getField(copy, "data", 1113806378, true), "extra", 1998756496, ((object) (essenceType) ));
 							break;
 						}
@@ -366,7 +366,7 @@ namespace mimevel.modules._Reason
 						
 						case 1:
 						{
-							copy = global::mimevel.copy.CopyObject.copyObject<object>(reason);
+							copy = global::haxe.root.CopyObject.copyObject<object>(reason);
 							global::haxe.lang.Runtime.setField(copy, "essenceType", 1601556714, ((object) (essenceType) ));
 							break;
 						}
@@ -414,7 +414,7 @@ namespace mimevel.modules._Reason
 				 int  __temp_level186 = ( (global::haxe.root.globals.context.storage.has_property("player.level")) ? (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true))) : (0) );
 				// Only the map_item_type string of the location definition is compared. An unknown
 				// location falls into the "hatch_dragon" branch.
-				if (global::haxe.lang.Runtime.eq(global::haxe.lang.Runtime.toString(global::mimevel.copy.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", locationTypeId, "map_item_type"}))))), "nursery"))
+				if (global::haxe.lang.Runtime.eq(global::haxe.lang.Runtime.toString(global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", locationTypeId, "map_item_type"}))))), "nursery"))
 				{
 					d = locationTypeId;
 				}
@@ -1113,7 +1113,7 @@ namespace mimevel.modules._Reason
 				bool __temp_re265 = default(bool);
 				// The definition is copied before inspection, so hasField runs on a copy and the
 				// shared definitions are not touched.
-				object obstacleObj = global::mimevel.copy.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", id})));
+				object obstacleObj = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", id})));
 				if (( obstacleObj == default(object) ))
 				{
 					__temp_re265 = false;
@@ -1138,11 +1138,11 @@ namespace mimevel.modules._Reason
 				object @object = new haxe.lang.DynamicObject(new int[]{5744752, 5744753, 5744754, 1113806378, 1224700491}, new object[]{"server_logic", "changes", default(object), new haxe.lang.DynamicObject(new int[]{}, new object[]{}, new int[]{}, new double[]{}), "buy_obstacle_dragon"}, new int[]{1919096196, 2106494775}, new double[]{__temp_level241, 0});
 				global::haxe.lang.Runtime.setField(global::haxe.lang.Runtime.getField(@object, "data", 1113806378, true), "type_id", 2027188096, ((object) (_typeId) ));
 				object hireReason = default(object);
-				global::haxe.root.Array<object> dragons = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::mimevel.copy.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", _typeId, "clean_dragons", "dragons"})))))))))))));
+				global::haxe.root.Array<object> dragons = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.CopyObject.copyObject<object>(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", _typeId, "clean_dragons", "dragons"})))))))))))));
 				// Dragon-quest items log "hire_dragon_task" with no st3. Other obstacles log
 				// "hire_dragon_build" for ruins and "hire_dragon_obstacle" otherwise, with the
 				// type id in st3.
-				if (global::haxe.lang.Runtime.eq(global::haxe.lang.Runtime.toString(global::mimevel.copy.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", _typeId, "map_item_type"}))))), "dragon_quest"))
+				if (global::haxe.lang.Runtime.eq(global::haxe.lang.Runtime.toString(global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", _typeId, "map_item_type"}))))), "dragon_quest"))
 				{
 					object taskReason = default(object);
 					 int  __temp_level242 = ( (global::haxe.root.globals.context.storage.has_property("player.level")) ? (global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.storage.getProperty("player.level", true))) : (0) );
@@ -1299,7 +1299,7 @@ namespace mimevel.modules._Reason
 			unchecked
 			{
 				object __temp_re273 = default(object);
-				string unitType = mimevel.modules.SpeedUp.SpeedUpType.getType(itemId);
+				string unitType = mimevel.modules._Reason.SpeedUpType.getType(itemId);
 				if (global::haxe.lang.Runtime.eq(unitType, default(string)))
 				{
 					__temp_re273 = default(object);

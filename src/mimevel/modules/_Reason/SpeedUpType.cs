@@ -144,7 +144,7 @@ namespace mimevel.modules._Reason
                     // definition's map_item_type chooses the branch below.
                     string typeId = global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(item, "type_id", 2027188096, true));
                     object mapItemTypeDef = global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[] { "map_items", typeId, "map_item_type" }));
-                    string mapItemType = global::haxe.lang.Runtime.toString(CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(mapItemTypeDef)));
+                    string mapItemType = global::haxe.lang.Runtime.toString(global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.toString(mapItemTypeDef)));
 
                     // A type that matches a case but has the wrong state does not return. It
                     // breaks out to the generic obstacle checks, which apply only in state 1.
