@@ -88,47 +88,47 @@ namespace mimevel.commands.first_line {
 				global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_58__Fun.__hx_current = pickCropCached;
 			}
 			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_58__Fun pickCrop = pickCropCached;
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun fun63Cached = default(global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun);
-			if (( global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current != null )) {
-				fun63Cached = global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun fun63Cached = default(global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun);
+			if (( global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current != null )) {
+				fun63Cached = global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current;
 			}
 			else {
-				fun63Cached = new global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun();
-				global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current = fun63Cached;
+				fun63Cached = new global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun();
+				global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current = fun63Cached;
 			}
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun fun63 = fun63Cached;
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun fun68Cached = default(global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun);
-			if (( global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current != null )) {
-				fun68Cached = global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current;
-			}
-			else {
-				fun68Cached = new global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun();
-				global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current = fun68Cached;
-			}
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun fun68 = fun68Cached;
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun fun74Cached = default(global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun);
-			if (( global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current != null )) {
-				fun74Cached = global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun fun63 = fun63Cached;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun fun68Cached = default(global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun);
+			if (( global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current != null )) {
+				fun68Cached = global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current;
 			}
 			else {
-				fun74Cached = new global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun();
-				global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current = fun74Cached;
+				fun68Cached = new global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun();
+				global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current = fun68Cached;
 			}
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun fun74 = fun74Cached;
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun fun79Cached = default(global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun);
-			if (( global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current != null )) {
-				fun79Cached = global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun fun68 = fun68Cached;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun fun74Cached = default(global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun);
+			if (( global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current != null )) {
+				fun74Cached = global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current;
 			}
 			else {
-				fun79Cached = new global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun();
-				global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current = fun79Cached;
+				fun74Cached = new global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun();
+				global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current = fun74Cached;
 			}
-			global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun fun79 = fun79Cached;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun fun74 = fun74Cached;
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun fun79Cached = default(global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun);
+			if (( global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current != null )) {
+				fun79Cached = global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current;
+			}
+			else {
+				fun79Cached = new global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun();
+				global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current = fun79Cached;
+			}
+			global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun fun79 = fun79Cached;
 			// The hash keys and the values are parallel arrays: each key selects the handler at
 			// the same position, so reordering one array without the other sends an on_click
 			// "method" name to the wrong action. Two keys, at positions 7 and 9, map to handlers
 			// whose bodies are not in this class, so their behaviour is set by code outside it.
-			__hx_this.methods = new global::haxe.lang.DynamicObject(new int[]{287532270, 354873302, 654141436, 1235022824, 1284315087, 1460505155, 1526844762, 1721748648, 2000613540, 2109222920, 2111645685}, new object[]{global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_58__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_48__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_38__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_53__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_43__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_33__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_28__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current}, new int[]{}, new double[]{});
+			__hx_this.methods = new global::haxe.lang.DynamicObject(new int[]{287532270, 354873302, 654141436, 1235022824, 1284315087, 1460505155, 1526844762, 1721748648, 2000613540, 2109222920, 2111645685}, new object[]{global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_58__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_48__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_38__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_53__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_43__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_33__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_74__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand.___hx_ctor_mimevel_commands_first_line_ClickCommand_28__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_79__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_63__Fun.__hx_current, global::mimevel.commands.first_line.ClickCommand___hx_ctor_mimevel_commands_first_line_ClickCommand_68__Fun.__hx_current}, new int[]{}, new double[]{});
 		}
 		
 		
