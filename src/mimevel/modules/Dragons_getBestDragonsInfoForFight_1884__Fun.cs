@@ -1,10 +1,4 @@
 using System.Runtime.CompilerServices;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using mimevel.modules;
 using haxe.ds;
 using haxe.lang;

@@ -1,11 +1,5 @@
 using System.Runtime.CompilerServices;
 using System;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using mimevel.modules;
 using haxe.ds;
 using haxe.lang;

@@ -2,11 +2,6 @@ namespace mimevel.commands.first_line
 {
     using System;
     using haxe.lang;
-    using ru.antkarlov.anl;
-    using socialnet;
-    using scripts.library.a12;
-    using mimevel.a31.view;
-    using mimevel.a31.view.common;
     using haxe.root;
 
     /// <summary>
