@@ -18,6 +18,12 @@ namespace haxe.root
 		}
 		
 		
+		public Error(string message, global::haxe.lang.Null<object> error_code)
+		{
+			global::haxe.root.Error.__hx_ctor__Error(this, message, error_code.hasValue ? global::haxe.lang.Runtime.toString(error_code.@value) : null);
+		}
+		
+		
 		public static void __hx_ctor__Error(global::haxe.root.Error __hx_this, string message, string error_code)
 		{
 			__hx_this.message = message;

@@ -37,7 +37,7 @@ namespace mimevel.modules {
 				}
 				
 				object essences = global::haxe.root.globals.context.storage.getProperty("player.essences", false);
-				global::haxe.root.globals.context.player.resources.addResources(essences, default(object), default(object), ((global::haxe.lang.Null<bool>) (new global::haxe.lang.Null<bool>(false, true)) ));
+				global::haxe.root.globals.context.player.resources.addResources(essences, default(global::haxe.root.Array<object>), default(object), ((global::haxe.lang.Null<bool>) (new global::haxe.lang.Null<bool>(false, true)) ));
 				global::haxe.root.globals.context.storage.set_property("player.essences", null);
 			}
 		}

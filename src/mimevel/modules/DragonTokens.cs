@@ -243,7 +243,7 @@ namespace mimevel.modules {
 				// A null condition type is rejected before the switch, so the error message names
 				// the null value.
 				if (string.Equals(((object) (conditionType) ), default(string))) {
-					throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Null condition type \"", ((object) (conditionType) )), "\""), default(string))) ));
+					throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Null condition type \"", conditionType), "\""), default(string))) ));
 				}
 				
 				// Only these five types are accepted. Any other value throws. The type itself does
@@ -281,7 +281,7 @@ namespace mimevel.modules {
 					
 					default:
 					{
-						throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Unknown condition type \"", ((object) (conditionType) )), "\""), default(string))) ));
+						throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Unknown condition type \"", conditionType), "\""), default(string))) ));
 					}
 					
 				}
@@ -1471,7 +1471,7 @@ namespace mimevel.modules {
 					// list, read again for each token.
 					if (( haxe.root.globals.context.storage.has_property(haxe.lang.Runtime.concat("tokens.tokens_list.", dragonTypeId)) )) {
 						if (( ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat("tokens.tokens_list.", dragonTypeId), false)) )) )).indexOf(((object) (tokenId) ), default(haxe.lang.Null<int>)) != - 1 )) {
-							throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Player already has token \"", ((object) (tokenId) )), "\" for dragon \""), ((object) (dragonTypeId) )), "\""), default(string))) ));
+							throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Player already has token \"", tokenId), "\" for dragon \""), dragonTypeId), "\""), default(string))) ));
 						}
 						
 					}
@@ -1525,7 +1525,7 @@ namespace mimevel.modules {
 				// Fails before any change if the type holds nothing. Callers must not pass a type
 				// with no stored list.
 				if (! haxe.root.globals.context.storage.has_property(haxe.lang.Runtime.concat("tokens.tokens_list.", dragonTypeId))) {
-					throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Player has no tokens for dragon \"", ((object) (dragonTypeId) )), "\""), default(string))) ));
+					throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Player has no tokens for dragon \"", dragonTypeId), "\""), default(string))) ));
 				}
 				
 				haxe.root.Array< object > playerTokens = ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.root.globals.context.storage.getProperty(haxe.lang.Runtime.concat("tokens.tokens_list.", dragonTypeId), false)) )) ));
@@ -1538,7 +1538,7 @@ namespace mimevel.modules {
 					// Every id is checked first, so a single unknown token aborts the call before
 					// storage is written.
 					if (( ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (((object) (playerTokens) )) )) )).indexOf(((object) (tokenId) ), default(haxe.lang.Null<int>)) == - 1 )) {
-						throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Player does not have \"", ((object) (tokenId) )), "\" for dragon \""), ((object) (dragonTypeId) )), "\""), default(string))) ));
+						throw haxe.lang.HaxeException.wrap(((object) (new haxe.root.Error(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(haxe.lang.Runtime.concat("Player does not have \"", tokenId), "\" for dragon \""), dragonTypeId), "\""), default(string))) ));
 					}
 					
 				}

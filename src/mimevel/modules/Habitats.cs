@@ -39,7 +39,7 @@ namespace mimevel.modules
 			}
 			
 			double total_rate = ((double) (0) );
-			global::haxe.root.Array<int> dragon_ids = ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.root.globals.context.storage.getProperty(((string) (haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), ((string) (".dragons_id") ))), ((bool) (true) )) )) )) ));
+			global::haxe.root.Array<int> dragon_ids = ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.root.globals.context.storage.getProperty(((string) (haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), ((string) (".dragons_id") )))), ((bool) (true) ) )) )) ));
 			{
 				int _g = 0;
 				while (_g < dragon_ids.length)
@@ -205,7 +205,7 @@ namespace mimevel.modules
 			
 			int bonus_per_index = ((int) (0) );
 			int total_percent = 0;
-			global::haxe.root.Array<int> dragon_ids = ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.root.globals.context.storage.getProperty(((string) (haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), ((string) (".dragons_id") ))), ((bool) (true) )) )) )) ));
+			global::haxe.root.Array<int> dragon_ids = ((global::haxe.root.Array<int>) (global::haxe.root.Array<object>.__hx_cast<int>(((global::haxe.root.Array) (haxe.root.globals.context.storage.getProperty(((string) (haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(((string) ("map.items.") ), global::haxe.lang.Runtime.toString(((object) (itemId) ))), ((string) (".dragons_id") )))), ((bool) (true) ) )) )) ));
 			{
 				int _g = 0;
 				while (_g < dragon_ids.length)
@@ -217,7 +217,7 @@ namespace mimevel.modules
 						continue;
 					}
 					
-					global::haxe.root.Array<object> perks = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (haxe.root.globals.context.storage.getProperty(((string) (haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(((string) ("map.dragons.") ), global::haxe.lang.Runtime.toString(((object) (id) ))), ((string) (".perks") ))), ((bool) (true) )) )) )) ));
+					global::haxe.root.Array<object> perks = ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (haxe.root.globals.context.storage.getProperty(((string) (haxe.lang.Runtime.concat(haxe.lang.Runtime.concat(((string) ("map.dragons.") ), global::haxe.lang.Runtime.toString(((object) (id) ))), ((string) (".perks") )))), ((bool) (true) ) )) )) ));
 					{
 						int _g1 = 0;
 						while (_g1 < perks.length)

@@ -146,11 +146,11 @@ namespace mimevel.modules
 				_g++;
 				if (( haxe.lang.Runtime.toBool(global::haxe.lang.Null<object>.ofDynamic<bool>(global::haxe.root.Reflect.field(haxe.lang.Runtime.getField(mapItemDescription, "squares", ((int) (2060355894) ), true), square)).@value) ))
 				{
-					global::haxe.root.Array<object> tmp1 = global::haxe.lang.StringExt.split(square, "x");
+					global::haxe.root.Array<object> squareParts = global::haxe.lang.StringExt.split(square, "x");
 					global::haxe.lang.Null<int> tileXStart = default(global::haxe.lang.Null<int>);
-					tileXStart = global::haxe.root.Std.parseInt(haxe.lang.Runtime.toString(tmp1[0]));
+					tileXStart = global::haxe.root.Std.parseInt(haxe.lang.Runtime.toString(squareParts[0]));
 					global::haxe.lang.Null<int> tileZStart = default(global::haxe.lang.Null<int>);
-					tileZStart = global::haxe.root.Std.parseInt(haxe.lang.Runtime.toString(tmp1[1]));
+					tileZStart = global::haxe.root.Std.parseInt(haxe.lang.Runtime.toString(squareParts[1]));
 					// The bounds only ever grow. Example: square "2x-1" covers x 64..96 and z
 					// -32..0, so left can drop to 64 and front can rise to at least 0.
 					if (( ((int) (haxe.lang.Runtime.getField_f(newBoundaries, "left", ((int) (1202718727) ), true)) ) > ( tileXStart.@value * 32 ) ))

@@ -299,7 +299,7 @@ namespace mimevel.commands.cheats {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Идем на понижение уровня ?", default(string)));
 			}
 			
-			global::haxe.root.globals.context.player.add_xp(diff, default(object));
+			global::haxe.root.globals.context.player.add_xp(diff, default(global::haxe.root.Array<object>));
 		}
 		
 		

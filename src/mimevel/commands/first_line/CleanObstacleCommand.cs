@@ -93,7 +93,7 @@ namespace mimevel.commands.first_line {
                     forReal = new global::haxe.lang.Null<bool>(false, true);
                 }
                 
-                string type = global::mimevel.modules._Reason.Reason_Impl_.CreateCleanObstacle(type_of_item);
+                global::haxe.root.Array<object> type = global::mimevel.modules._Reason.Reason_Impl_.CreateCleanObstacle(type_of_item);
                 // Payment comes before the state change. If buy throws, the obstacle stays
                 // uncleared.
                 global::haxe.root.globals.context.market.buy(type_of_item, price, type, forReal);

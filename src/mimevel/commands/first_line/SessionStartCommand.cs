@@ -93,7 +93,7 @@ namespace mimevel.commands.first_line{
             global::haxe.root.globals.context.storage.set_property("game_inited", ((object) (true) ));
             // The definition is copied so that the effect handler cannot change the shared defs
             // tree.
-            global::haxe.root.globals.context.actionEffects.handle(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"start_game_effect"}))), time, default(object), default(global::haxe.lang.Null<int>));
+            global::haxe.root.globals.context.actionEffects.handle(global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"start_game_effect"}))), time, default(global::haxe.root.Array<object>), default(global::haxe.lang.Null<int>));
         }
         
         
@@ -143,7 +143,7 @@ namespace mimevel.commands.first_line{
             
             // All missing quests are granted in one effect call. An empty list makes no call.
             if (( questsIdToGive.length > 0 )){
-                global::haxe.root.globals.context.actionEffects.handle(new global::haxe.lang.DynamicObject(new int[]{2108908946}, new object[]{questsIdToGive}, new int[]{}, new double[]{}), time, default(object), default(global::haxe.lang.Null<int>));
+                global::haxe.root.globals.context.actionEffects.handle(new global::haxe.lang.DynamicObject(new int[]{2108908946}, new object[]{questsIdToGive}, new int[]{}, new double[]{}), time, default(global::haxe.root.Array<object>), default(global::haxe.lang.Null<int>));
             }
         }
         
