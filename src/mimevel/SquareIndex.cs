@@ -68,7 +68,7 @@ namespace mimevel {
 			global::haxe.root.Array<int> values = new global::haxe.root.Array<int>(new int[]{});
 			{
 				int id_index = 0;
-				global::haxe.root.Array<object> ids = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, bool>(((global::haxe.lang.IGenericObject) (result) ));
+				global::haxe.root.Array<object> ids = global::haxe.root._DynamicMapBase.DynamicMapBase_Impl_.orderedKeys<object, bool>(result);
 				while (( id_index < ids.length )) {
 					object id_item = ids[id_index];
 					id_index++;
