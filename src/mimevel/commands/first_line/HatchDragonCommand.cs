@@ -9,7 +9,7 @@ namespace mimevel.commands.first_line
 	/// Moves an already-hatched dragon into a location, renames it, and grants the hatch rewards,
 	/// after validating item_id, location_id, name and time.
 	/// </summary>
-	public class HatchDragonCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand
+	public class HatchDragonCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand, global::mimevel.core.ICommand<object>
 	{
 		/// <summary>
 		/// Builds the object without running the constructor body, which is empty here anyway.

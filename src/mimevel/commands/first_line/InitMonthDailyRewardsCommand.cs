@@ -8,7 +8,7 @@ namespace mimevel.commands.first_line
 	/// Rebuilds the player's month daily rewards for the given time, but only when the current
 	/// month reward is obsolete.
 	/// </summary>
-	public class InitMonthDailyRewardsCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand
+	public class InitMonthDailyRewardsCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand, global::mimevel.core.ICommand<object>
 	{
 		public InitMonthDailyRewardsCommand(global::haxe.lang.EmptyObject empty)
 		{

@@ -8,7 +8,7 @@ namespace mimevel.commands.first_line
 	/// <summary>
 	/// Inserts an amulet into a slot of an armor, then recalculates the tournament team power.
 	/// </summary>
-	public class InsertAmuletCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand
+	public class InsertAmuletCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand, global::mimevel.core.ICommand<object>
 	{
 		public InsertAmuletCommand(global::haxe.lang.EmptyObject empty)
 		{

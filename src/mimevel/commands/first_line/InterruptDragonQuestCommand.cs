@@ -8,7 +8,7 @@ namespace mimevel.commands.first_line
 	/// Puts a dragon-quest map item into state 3, then passes the same args to the registered
 	/// finish_dragon_quest executor.
 	/// </summary>
-	public class InterruptDragonQuestCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand
+	public class InterruptDragonQuestCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand, global::mimevel.core.ICommand<object>
 	{
 		public InterruptDragonQuestCommand(global::haxe.lang.EmptyObject empty)
 		{

@@ -8,7 +8,7 @@ namespace mimevel.commands.first_line
 	/// Merges two armors when the armor_merge_enabled flag in the defs allows it, after validating
 	/// both ids and time.
 	/// </summary>
-	public class MergeArmorsCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand
+	public class MergeArmorsCommand : global::haxe.lang.HxObject, global::mimevel.core.ICommand, global::mimevel.core.ICommand<object>
 	{
 		public MergeArmorsCommand(global::haxe.lang.EmptyObject empty)
 		{
