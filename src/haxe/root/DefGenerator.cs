@@ -89,9 +89,7 @@ namespace haxe.root
 			{
 				switch (hash)
 				{
-					// 636370228 is the hash that SharingCommand passes for this name.
 					case 1512786909:
-					case 636370228:
 					{
 						return this.searchProperty(((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (dynargs[0]) ))) ));
 					}
