@@ -17,8 +17,21 @@ public class UIAnchor : MonoBehaviour
 		Center,
 	}
 
-	public Camera uiCamera = null;
-	public GameObject container = null;
+	Camera mUICamera;
+	GameObject mContainer;
+
+	public Camera uiCamera
+	{
+		get { return mUICamera; }
+		set { mUICamera = value; }
+	}
+
+	public GameObject container
+	{
+		get { return mContainer; }
+		set { mContainer = value; }
+	}
+
 	public Side side = Side.Center;
 	public bool runOnlyOnce = false;
 	public Vector2 relativeOffset = Vector2.zero;

@@ -12,7 +12,7 @@ public class UIButtonColor : UIWidgetContainer
 		Disabled,
 	}
 
-	public GameObject tweenTarget;
+	GameObject mTweenTarget;
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = Color.grey;
@@ -22,6 +22,12 @@ public class UIButtonColor : UIWidgetContainer
 	[System.NonSerialized] protected bool mInitDone = false;
 	[System.NonSerialized] protected State mState = State.Normal;
 	[System.NonSerialized] protected UIWidget mWidget;
+
+	public GameObject tweenTarget
+	{
+		get { return mTweenTarget; }
+		set { mTweenTarget = value; }
+	}
 
 	public State state
 	{

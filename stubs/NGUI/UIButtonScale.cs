@@ -4,13 +4,19 @@ using UnityEngine;
 
 public class UIButtonScale : MonoBehaviour
 {
-	public Transform tweenTarget;
+	Transform mTweenTarget;
 	public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
 	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
 	public float duration = 0.2f;
 
 	Vector3 mScale;
 	bool mStarted = false;
+
+	public Transform tweenTarget
+	{
+		get { return mTweenTarget; }
+		set { mTweenTarget = value; }
+	}
 
 	void Start()
 	{

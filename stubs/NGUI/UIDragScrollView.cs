@@ -4,7 +4,13 @@ using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
 {
-	public UIScrollView scrollView;
+	UIScrollView mScrollView;
+
+	public UIScrollView scrollView
+	{
+		get { return mScrollView; }
+		set { mScrollView = value; }
+	}
 
 	UIScrollView Find()
 	{

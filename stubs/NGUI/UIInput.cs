@@ -11,7 +11,7 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 	public static UIInput selection;
 
-	public UILabel label;
+	UILabel mLabel;
 	public int characterLimit = 0;
 	public OnValidate onValidate;
 
@@ -21,6 +21,16 @@ public class UIInput : MonoBehaviour
 	[SerializeField] protected string mValue;
 	[System.NonSerialized] protected string mDefaultText = "";
 	[System.NonSerialized] protected bool mStarted = false;
+
+	public UILabel label
+	{
+		get { return mLabel; }
+		set
+		{
+			mLabel = value;
+			if (mStarted) UpdateLabel();
+		}
+	}
 
 	public string defaultText
 	{

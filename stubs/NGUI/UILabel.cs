@@ -21,7 +21,7 @@ public class UILabel : UIWidget
 	}
 
 	[SerializeField] Font mTrueTypeFont;
-	[SerializeField] UIFont mFont;
+	UIFont mFont;
 	[SerializeField] string mText = "";
 	[SerializeField] int mFontSize = 16;
 	[SerializeField] Effect mEffectStyle = Effect.None;

@@ -11,13 +11,12 @@ public class UIProgressBar : UIWidgetContainer
 	public static UIProgressBar current;
 
 	public OnDragFinished onDragFinished;
-	public Transform thumb;
 	public int numberOfSteps = 0;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	[SerializeField] protected UIWidget mBG;
-	[SerializeField] protected UIWidget mFG;
+	protected UIWidget mBG;
+	protected UIWidget mFG;
 	[SerializeField] protected float mValue = 1f;
 
 	[System.NonSerialized] int mFullWidth = -1;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
+	[System.Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;

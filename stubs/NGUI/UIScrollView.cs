@@ -34,8 +34,8 @@ public class UIScrollView : MonoBehaviour
 	public float scrollWheelFactor = 0.25f;
 	public float momentumAmount = 35f;
 	public float dampenStrength = 9f;
-	public UIProgressBar horizontalScrollBar;
-	public UIProgressBar verticalScrollBar;
+	UIProgressBar mHorizontalScrollBar;
+	UIProgressBar mVerticalScrollBar;
 
 	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;
@@ -47,6 +47,18 @@ public class UIScrollView : MonoBehaviour
 	bool mPressed = false;
 	bool mDragging = false;
 	bool mMoving = false;
+
+	public UIProgressBar horizontalScrollBar
+	{
+		get { return mHorizontalScrollBar; }
+		set { mHorizontalScrollBar = value; }
+	}
+
+	public UIProgressBar verticalScrollBar
+	{
+		get { return mVerticalScrollBar; }
+		set { mVerticalScrollBar = value; }
+	}
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 

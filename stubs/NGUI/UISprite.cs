@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
-	[SerializeField] UIAtlas mAtlas;
+	UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
 
 	public UIAtlas atlas

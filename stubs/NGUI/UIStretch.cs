@@ -15,8 +15,21 @@ public class UIStretch : MonoBehaviour
 		FitInternalKeepingRatio,
 	}
 
-	public Camera uiCamera = null;
-	public GameObject container = null;
+	Camera mUICamera;
+	GameObject mContainer;
+
+	public Camera uiCamera
+	{
+		get { return mUICamera; }
+		set { mUICamera = value; }
+	}
+
+	public GameObject container
+	{
+		get { return mContainer; }
+		set { mContainer = value; }
+	}
+
 	public Style style = Style.None;
 	public bool runOnlyOnce = false;
 	public Vector2 relativeSize = Vector2.one;

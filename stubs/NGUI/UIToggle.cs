@@ -11,7 +11,7 @@ public class UIToggle : UIWidgetContainer
 	public static UIToggle current;
 
 	public int group = 0;
-	public UIWidget activeSprite;
+	UIWidget mActiveSprite;
 	public bool startsActive = false;
 	public bool optionCanBeNone = false;
 
@@ -19,6 +19,12 @@ public class UIToggle : UIWidgetContainer
 
 	[System.NonSerialized] bool mIsActive = true;
 	[System.NonSerialized] bool mStarted = false;
+
+	public UIWidget activeSprite
+	{
+		get { return mActiveSprite; }
+		set { mActiveSprite = value; }
+	}
 
 	public bool value
 	{

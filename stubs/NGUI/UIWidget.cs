@@ -23,7 +23,13 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mHeight = 100;
 	[SerializeField] protected int mDepth = 0;
 
-	public UIDrawCall drawCall;
+	UIDrawCall mDrawCall;
+
+	public UIDrawCall drawCall
+	{
+		get { return mDrawCall; }
+		set { mDrawCall = value; }
+	}
 
 	/// <summary>Set when a value that affects drawing changes.</summary>
 	public bool hasChanged;
