@@ -3,6 +3,7 @@
 // to the object, runs the static listeners and records the object as the hovered one.
 using UnityEngine;
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
@@ -32,6 +33,7 @@ public class UICamera : MonoBehaviour
 
 	void Awake()
 	{
+		if (GetComponent<Camera>() == null) gameObject.AddComponent<Camera>();
 		if (current == null) current = this;
 		if (currentCamera == null) currentCamera = cachedCamera;
 	}

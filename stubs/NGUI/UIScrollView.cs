@@ -4,6 +4,7 @@
 // and is pulled back within the clip region when restrictWithinPanel is set.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement
@@ -61,6 +62,11 @@ public class UIScrollView : MonoBehaviour
 	}
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
+
+	void Awake()
+	{
+		if (GetComponent<UIPanel>() == null) gameObject.AddComponent<UIPanel>();
+	}
 
 	public bool isDragging { get { return mPressed && mDragging; } }
 
