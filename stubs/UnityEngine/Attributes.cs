@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field, Inherited = true)]
 	public sealed class SerializeField : Attribute
 	{
 	}

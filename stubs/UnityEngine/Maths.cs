@@ -570,6 +570,12 @@ namespace UnityEngine
 			distanceValue = -Vector3.Dot(normalValue, inPoint);
 		}
 
+		public Plane(Vector3 inNormal, float d)
+		{
+			normalValue = inNormal.normalized;
+			distanceValue = d;
+		}
+
 		public Vector3 normal { get { return normalValue; } }
 		public float distance { get { return distanceValue; } }
 
