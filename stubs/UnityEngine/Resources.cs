@@ -105,9 +105,13 @@ namespace UnityEngine
 				if (type == typeof(Transform)) return prefab.transform;
 				return prefab;
 			}
-			if (type.IsAbstract) return null;
+			if (type.IsAbstract && type != typeof(Texture)) return null;
 			// Textures, sprites, audio clips, materials, fonts, shaders: blank placeholders.
-			Object placeholder = (Object)Activator.CreateInstance(type, true);
+			Object placeholder;
+			if (type == typeof(Texture) || type == typeof(Texture2D)) placeholder = new Texture2D(2, 2);
+			else if (type == typeof(Material)) placeholder = new Material(Shader.Find("Standard"));
+			else if (type == typeof(RenderTexture)) placeholder = new RenderTexture(2, 2, 0);
+			else placeholder = (Object)Activator.CreateInstance(type, true);
 			placeholder.name = name;
 			return placeholder;
 		}
