@@ -17,6 +17,7 @@ namespace UnityEngine
 				foreach (Object o in Engine.FindAll(typeof(Camera), false))
 				{
 					Camera c = (Camera)o;
+					if (!c.enabled) continue;
 					if (c.CompareTag("MainCamera")) return c;
 					if (first == null) first = c;
 				}
@@ -279,6 +280,7 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 	}
 
+	[Serializable]
 	public class AnimationState
 	{
 		internal Animation owner;
@@ -302,7 +304,7 @@ namespace UnityEngine
 	// unless it loops.
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> states = new List<AnimationState>();
+		List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;

@@ -142,7 +142,7 @@ namespace UnityEngine
 				if (go.destroyed || (!includeInactiveAndAssets && !go.activeInHierarchy)) continue;
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (Component c in go.components)
-					if (!c.destroyed && type.IsInstanceOfType(c) && (includeInactiveAndAssets || !(c is Behaviour b) || b.enabled)) list.Add(c);
+					if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
 			return list;
 		}

@@ -176,9 +176,10 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f, bool stubType)
 		{
-			if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (stubType) return true;
+			if (f.IsInitOnly) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 
@@ -195,7 +196,10 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!IsSerialized(f, stubType)) continue;
-					f.SetValue(dst, Map(f.GetValue(src), map, depth));
+					object v = f.GetValue(src);
+					// A stand-in's private reference outside the copy is a cache the engine would not keep.
+					if (v is Object && !map.ContainsKey(v) && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) && !f.Name.Contains("k__BackingField")) v = null;
+					f.SetValue(dst, Map(v, map, depth));
 				}
 			}
 		}
@@ -221,6 +225,13 @@ namespace UnityEngine
 				map[value] = nl;
 				foreach (object e in (IList)value) nl.Add(Map(e, map, depth + 1));
 				return nl;
+			}
+			if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				IDictionary nd = (IDictionary)Activator.CreateInstance(vt);
+				map[value] = nd;
+				foreach (DictionaryEntry e in (IDictionary)value) nd[Map(e.Key, map, depth + 1)] = Map(e.Value, map, depth + 1);
+				return nd;
 			}
 			if (vt.IsValueType && !vt.IsDefined(typeof(SerializableAttribute), false)) return value;
 			if (vt.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(vt) && !vt.Namespace.StartsWithOrdinal("System"))
