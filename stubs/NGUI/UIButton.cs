@@ -18,10 +18,15 @@ public class UIButton : UIButtonColor
 	[System.NonSerialized] bool mIsEnabled = true;
 	[System.NonSerialized] UISprite mSprite;
 
-	/// <summary>Whether the button reacts to clicks; a disabled button shows its disabled state.</summary>
+	/// <summary>Whether the button reacts to clicks (its collider, if any, counts); a disabled button shows its disabled state.</summary>
 	public override bool isEnabled
 	{
-		get { return enabled && mIsEnabled; }
+		get
+		{
+			if (!enabled || !mIsEnabled) return false;
+			Collider col = GetComponent<Collider>();
+			return col == null || col.enabled;
+		}
 		set
 		{
 			if (isEnabled == value && mIsEnabled == value) return;

@@ -20,6 +20,6 @@ public class UIScrollBar : UISlider
 
 	public override void ForceUpdate()
 	{
-		// The bar covers barSize of the track, placed by the value; nothing to fill.
+		// Nothing is drawn, so value and bar size are only kept.
 	}
 }
