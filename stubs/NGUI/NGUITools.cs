@@ -35,11 +35,10 @@ public static class NGUITools
 		return go;
 	}
 
-	/// <summary>A copy of the prefab (named like it) under the parent, at the parent's origin.</summary>
+	/// <summary>A copy of the prefab (its name ends in "(Clone)") under the parent, at the parent's origin.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab);
-		go.name = prefab.name;
 		Attach(parent, go);
 		return go;
 	}
