@@ -266,7 +266,7 @@ public class UIScrollView : MonoBehaviour
 		{
 			if (!mPressed) return;
 			mPressed = false;
-			if (restrictWithinPanel && dragEffect == DragEffect.MomentumAndSpring) RestrictWithinBounds(false);
+			if (restrictWithinPanel) RestrictWithinBounds(false);
 			if (mDragging)
 			{
 				mDragging = false;
