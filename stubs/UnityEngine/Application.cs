@@ -10,18 +10,12 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		OSXWebPlayer = 3,
-		OSXDashboardPlayer = 4,
 		WindowsWebPlayer = 5,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		WebGLPlayer = 17,
-		MetroPlayerX86 = 18,
-		WSAPlayerX86 = 18
+		LinuxPlayer = 13
 	}
 
 	public enum NetworkReachability
@@ -33,29 +27,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Arabic = 1,
-		Chinese = 6,
-		Czech = 7,
-		Danish = 8,
-		Dutch = 9,
-		English = 10,
-		Finnish = 13,
-		French = 14,
-		German = 15,
-		Greek = 16,
-		Hungarian = 18,
-		Italian = 21,
-		Japanese = 22,
-		Korean = 23,
-		Norwegian = 25,
-		Polish = 26,
-		Portuguese = 27,
-		Russian = 30,
-		Spanish = 34,
-		Swedish = 35,
-		Turkish = 37,
-		Ukrainian = 38,
-		Unknown = 42
+		English = 10
 	}
 
 	public enum LogType
@@ -92,7 +64,6 @@ namespace UnityEngine
 
 		public static bool isWebPlayer { get { return false; } }
 
-		public static bool isMobilePlatform { get { return true; } }
 
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
@@ -112,7 +83,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		// No browser: the request is logged.
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -144,10 +114,8 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
 		public static void LogException(Exception exception)
 		{
@@ -176,7 +144,6 @@ namespace UnityEngine
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -188,7 +155,6 @@ namespace UnityEngine
 
 		public static float dpi { get; private set; } = 160f;
 
-		public static bool fullScreen { get; set; } = true;
 
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
@@ -196,7 +162,6 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
@@ -226,9 +191,7 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName) { return 0f; }
 
-		public static int touchCount { get { return 0; } }
 
-		public static bool multiTouchEnabled { get; set; }
 	}
 
 	public static class SystemInfo
@@ -271,8 +234,6 @@ namespace UnityEngine
 
 	public enum FogMode
 	{
-		Linear = 1,
-		Exponential = 2,
 		ExponentialSquared = 3
 	}
 

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	// A perspective camera looking down its local +z axis, sized to the screen or its target texture.
 	public class Camera : Behaviour
 	{
 		public static Camera main
@@ -18,41 +19,29 @@ namespace UnityEngine
 				{
 					Camera c = (Camera)o;
 					if (!c.enabled) continue;
-					if (c.CompareTag("MainCamera")) return c;
+					if (c.tag == "MainCamera") return c;
 					if (first == null) first = c;
 				}
 				return first;
 			}
 		}
 
-		public static Camera[] allCameras { get { return Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o); } }
-
 		public float fieldOfView { get; set; } = 60f;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
-		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
-		public int pixelWidth { get { return Math.Max(1, (int)(PixelSize().x * rect.width)); } }
-		public int pixelHeight { get { return Math.Max(1, (int)(PixelSize().y * rect.height)); } }
-		public Rect pixelRect { get { Vector2 s = PixelSize(); return new Rect(rect.x * s.x, rect.y * s.y, rect.width * s.x, rect.height * s.y); } }
+		public float aspect { get { Rect r = PixelRect(); return r.height > 0f ? r.width / r.height : 1f; } }
 
-		Vector2 PixelSize()
+		Rect PixelRect()
 		{
-			if (targetTexture != null) return new Vector2(targetTexture.width, targetTexture.height);
-			return new Vector2(Screen.width, Screen.height);
+			float w = targetTexture != null ? targetTexture.width : Screen.width;
+			float h = targetTexture != null ? targetTexture.height : Screen.height;
+			return new Rect(rect.x * w, rect.y * h, Math.Max(1f, rect.width * w), Math.Max(1f, rect.height * h));
 		}
 
-		float HalfHeightAt(float distance)
-		{
-			return orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
-		}
+		float HalfHeightAt(float distance) { return (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance; }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
@@ -62,48 +51,35 @@ namespace UnityEngine
 			return new Vector3(local.x / (h * aspect) * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position)
+		Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			float h = HalfHeightAt(position.z);
-			Vector3 local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
-			return transform.TransformPoint(local);
+			return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z));
+		}
+
+		Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect r = PixelRect();
+			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 v = WorldToViewportPoint(position);
-			Rect r = pixelRect;
+			Rect r = PixelRect();
 			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
 		public Ray ViewportPointToRay(Vector3 position)
 		{
-			if (orthographic)
-			{
-				Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-				return new Ray(origin, transform.forward);
-			}
 			Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
 			return new Ray(transform.position, far - transform.position);
 		}
 
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
-		public void Render() { }
 	}
 
 	public class Renderer : Component
@@ -112,9 +88,6 @@ namespace UnityEngine
 		MaterialPropertyBlock block;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public int sortingOrder { get; set; }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
 		// Reading material gives this renderer its own copy, as the engine does.
 		public Material material
@@ -168,7 +141,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class Collider : Component
@@ -226,7 +198,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
+		const int DefaultRaycastLayers = -5;
 
 		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
 
@@ -262,14 +234,6 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
 		FreezeAll = 126
 	}
 
@@ -293,11 +257,6 @@ namespace UnityEngine
 		public bool enabled { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 	}
 
 	// Plays clips on the game clock: a state's time runs while it is enabled and stops at the clip's end
@@ -307,7 +266,6 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name]
@@ -337,8 +295,6 @@ namespace UnityEngine
 			AnimationState s = this[name];
 			return s != null ? s.clip : null;
 		}
-
-		public int GetClipCount() { return states.Count; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 
@@ -394,7 +350,7 @@ namespace UnityEngine
 				if (!s.enabled) continue;
 				s.time += Time.deltaTime * s.speed;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-				if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever)
+				if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong)
 				{
 					s.enabled = false;
 					s.time = 0f;
@@ -423,7 +379,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool isPlaying { get; private set; }
 

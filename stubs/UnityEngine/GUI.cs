@@ -103,7 +103,7 @@ namespace UnityEngine
 
 		int selectStart, selectEnd;
 
-		public static string Clipboard { get; private set; } = "";
+		internal static string Clipboard { get; private set; } = "";
 
 		public void SelectAll()
 		{

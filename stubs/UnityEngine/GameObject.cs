@@ -45,8 +45,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public bool activeSelf { get { return activeSelfValue; } }
 
 		public bool activeInHierarchy
@@ -291,8 +289,6 @@ namespace UnityEngine
 			set { gameObjectValue.tag = value; }
 		}
 
-		public bool CompareTag(string tag) { return gameObjectValue.tag == tag; }
-
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
@@ -366,6 +362,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return enabledState; } }
+		internal bool isActiveAndEnabled { get { return enabledState; } }
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 	{
 		public static void print(object message) { Debug.Log(message); }
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
 
 		Coroutine StartCoroutine(IEnumerator routine, string methodName)
@@ -85,12 +83,6 @@ namespace UnityEngine
 				if (e.target == this && e.method == methodName) e.cancelled = true;
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			foreach (Engine.InvokeEntry e in Engine.invokes)
-				if (e.target == this && e.method == methodName && !e.cancelled) return true;
-			return false;
-		}
 	}
 
 	public class YieldInstruction
@@ -128,8 +120,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; } = true;
 
 		public float progress { get { return isDone ? 1f : 0f; } }
-
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -207,13 +197,9 @@ namespace UnityEngine
 
 		public static float unscaledDeltaTime { get; private set; }
 
-		public static float unscaledTime { get; private set; }
-
 		public static float timeScale { get; set; } = 1f;
 
 		public static int frameCount { get; private set; }
-
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
@@ -221,7 +207,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = deltaSeconds;
-			unscaledTime += deltaSeconds;
 			deltaTime = deltaSeconds * timeScale;
 			time += deltaTime;
 		}
@@ -230,7 +215,6 @@ namespace UnityEngine
 		{
 			time = 0f;
 			deltaTime = 0f;
-			unscaledTime = 0f;
 			unscaledDeltaTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;

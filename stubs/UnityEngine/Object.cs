@@ -176,7 +176,7 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f, bool stubType)
 		{
-			if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (stubType) return true;
 			if (f.IsInitOnly) return false;

@@ -211,8 +211,6 @@ namespace UnityEngine
 			if (colors != null && colors.Length == pixels.Length) Array.Copy(colors, pixels, colors.Length);
 		}
 
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-
 		public void ReadPixels(Rect source, int destX, int destY) { }
 
 		public void Apply() { encoded = null; }
@@ -292,11 +290,9 @@ namespace UnityEngine
 
 		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
-		public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
+		Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
 		public void SetVector(string propertyName, Vector4 value) { properties[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Vector4 c ? c : Vector4.zero; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f; }
 		public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 		public bool SetPass(int pass) { return true; }
@@ -330,14 +326,8 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; private set; } = new Vector3[0];
-
-		// Face normals are not known without triangles; every vertex gets the up vector.
-		public void RecalculateNormals()
-		{
-			normals = new Vector3[vertices.Length];
-			for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.up;
-		}
+		// Only vertices are kept (no triangles), so there are no normals to compute.
+		public void RecalculateNormals() { }
 	}
 
 	public class AssetBundle : Object

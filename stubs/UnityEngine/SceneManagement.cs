@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement (engine not available). LoadScene takes effect at the start of
 // the next Engine.Step: it destroys the root objects not kept by DontDestroyOnLoad, calls
-// SceneManager.SceneBuilder(name) (set by the host, which builds the scene's objects), makes the scene
-// active and raises sceneLoaded.
+// SceneManager.SceneBuilder(name) (set by the host, which builds the scene's objects) and raises
+// sceneLoaded.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -10,18 +10,14 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single = 0,
-		Additive = 1
+		Single = 0
 	}
 
 	public struct Scene
 	{
 		internal string nameValue;
-		internal int index;
 
 		public string name { get { return nameValue; } }
-		public int buildIndex { get { return index; } }
-		public bool IsValid() { return nameValue != null; }
 	}
 
 	public static class SceneManager
@@ -34,41 +30,24 @@ namespace UnityEngine.SceneManagement
 		// Scene names by build index, for LoadScene(int); set by the host.
 		public static readonly List<string> BuildScenes = new List<string>();
 
-		static Scene active = new Scene { nameValue = "", index = -1 };
-		static Scene? pending;
-		static LoadSceneMode pendingMode;
+		static string pending;
 
-		public static Scene GetActiveScene() { return active; }
+		public static void LoadScene(string sceneName) { pending = sceneName; }
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		public static void LoadScene(int sceneBuildIndex)
 		{
-			pending = new Scene { nameValue = sceneName, index = BuildScenes.IndexOf(sceneName) };
-			pendingMode = mode;
-		}
-
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			string n = sceneBuildIndex >= 0 && sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : sceneBuildIndex.ToString();
-			pending = new Scene { nameValue = n, index = sceneBuildIndex };
-			pendingMode = mode;
+			pending = sceneBuildIndex >= 0 && sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : sceneBuildIndex.ToString();
 		}
 
 		internal static void ProcessPending()
 		{
 			if (pending == null) return;
-			Scene scene = pending.Value;
-			LoadSceneMode mode = pendingMode;
+			Scene scene = new Scene { nameValue = pending };
 			pending = null;
-			if (mode == LoadSceneMode.Single)
-				foreach (GameObject root in Engine.Roots())
-					if (!root.keepOnLoad) Object.DestroyImmediate(root);
+			foreach (GameObject root in Engine.Roots())
+				if (!root.keepOnLoad) Object.DestroyImmediate(root);
 			SceneBuilder?.Invoke(scene.name);
-			if (mode == LoadSceneMode.Single) active = scene;
-			sceneLoaded?.Invoke(scene, mode);
+			sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
 		}
 	}
 }
@@ -84,8 +63,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
 		public void RemoveAllListeners() { listeners.Clear(); }
 

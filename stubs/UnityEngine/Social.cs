@@ -28,14 +28,13 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		bool underage { get; }
 	}
 
 	public static class GameCenterPlatform
 	{
-		public static bool defaultAchievementCompletionBannerShown { get; private set; }
+		static bool bannerShown;
 
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { defaultAchievementCompletionBannerShown = value; }
+		public static void ShowDefaultAchievementCompletionBanner(bool value) { bannerShown = value; }
 	}
 }
 
@@ -43,11 +42,11 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class UserProfile : IUserProfile
 	{
-		protected string m_UserName;
-		protected string m_ID;
-		protected bool m_IsFriend;
-		protected UserState m_State;
-		protected Texture2D m_Image;
+		readonly string m_UserName;
+		readonly string m_ID;
+		readonly bool m_IsFriend;
+		readonly UserState m_State;
+		readonly Texture2D m_Image;
 
 		public UserProfile() : this("Uninitialized", "0", false, UserState.Offline, new Texture2D(32, 32)) { }
 
@@ -82,7 +81,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 		}
 
 		public bool authenticated { get { return authenticatedValue; } }
-		public bool underage { get { return false; } }
 	}
 }
 

@@ -16,25 +16,9 @@ namespace UnityEngine.EventSystems
 	}
 }
 
-namespace UnityEngine
-{
-	public enum TextAnchor
-	{
-		UpperLeft = 0,
-		UpperCenter = 1,
-		UpperRight = 2,
-		MiddleLeft = 3,
-		MiddleCenter = 4,
-		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
-		LowerRight = 8
-	}
-}
-
 namespace UnityEngine.UI
 {
-	public interface ILayoutElement
+	internal interface ILayoutElement
 	{
 		float minWidth { get; }
 		float preferredWidth { get; }
@@ -95,12 +79,6 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		public string text { get; set; } = "";
-
-		public bool isFocused { get; private set; }
-
-		public void ActivateInputField() { isFocused = true; }
-
-		public override void OnDeselect(BaseEventData eventData) { isFocused = false; }
 	}
 
 	public static class LayoutUtility
@@ -139,7 +117,6 @@ namespace UnityEngine.UI
 		bool dirty = true;
 
 		public RectOffset padding { get; set; } = new RectOffset();
-		public TextAnchor childAlignment { get; set; } = TextAnchor.UpperLeft;
 
 		protected RectTransform rectTransform { get { return gameObject.UseRectTransform(); } }
 
@@ -156,12 +133,12 @@ namespace UnityEngine.UI
 		public abstract void SetLayoutHorizontal();
 		public abstract void SetLayoutVertical();
 
-		public float minWidth { get { return totalMin.x; } }
-		public float preferredWidth { get { return totalPreferred.x; } }
-		public float flexibleWidth { get { return totalFlexible.x; } }
-		public float minHeight { get { return totalMin.y; } }
-		public float preferredHeight { get { return totalPreferred.y; } }
-		public float flexibleHeight { get { return totalFlexible.y; } }
+		float ILayoutElement.minWidth { get { return totalMin.x; } }
+		float ILayoutElement.preferredWidth { get { return totalPreferred.x; } }
+		float ILayoutElement.flexibleWidth { get { return totalFlexible.x; } }
+		float ILayoutElement.minHeight { get { return totalMin.y; } }
+		float ILayoutElement.preferredHeight { get { return totalPreferred.y; } }
+		float ILayoutElement.flexibleHeight { get { return totalFlexible.y; } }
 
 		protected float GetTotalMinSize(int axis) { return totalMin[axis]; }
 		protected float GetTotalPreferredSize(int axis) { return totalPreferred[axis]; }
@@ -169,10 +146,8 @@ namespace UnityEngine.UI
 
 		protected float GetStartOffset(int axis, float requiredSpaceWithoutPadding)
 		{
-			float required = requiredSpaceWithoutPadding + (axis == 0 ? padding.horizontal : padding.vertical);
-			float surplus = rectTransform.rect.size[axis] - required;
-			float alignment = axis == 0 ? ((int)childAlignment % 3) * 0.5f : ((int)childAlignment / 3) * 0.5f;
-			return (axis == 0 ? padding.left : padding.top) + surplus * alignment;
+			// Children are aligned to the upper left: the surplus space stays after them.
+			return axis == 0 ? padding.left : padding.top;
 		}
 
 		protected void SetChildAlongAxis(RectTransform rect, int axis, float pos, float size)
