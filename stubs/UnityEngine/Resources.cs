@@ -105,9 +105,13 @@ namespace UnityEngine
 				if (type == typeof(Transform)) return prefab.transform;
 				return prefab;
 			}
-			if (type.IsAbstract) return null;
+			if (type.IsAbstract && type != typeof(Texture)) return null;
 			// Textures, sprites, audio clips, materials, fonts, shaders: blank placeholders.
-			Object placeholder = (Object)Activator.CreateInstance(type, true);
+			Object placeholder;
+			if (type == typeof(Texture) || type == typeof(Texture2D)) placeholder = new Texture2D(2, 2);
+			else if (type == typeof(Material)) placeholder = new Material(Shader.Find("Standard"));
+			else if (type == typeof(RenderTexture)) placeholder = new RenderTexture(2, 2, 0);
+			else placeholder = (Object)Activator.CreateInstance(type, true);
 			placeholder.name = name;
 			return placeholder;
 		}
@@ -207,8 +211,6 @@ namespace UnityEngine
 			if (colors != null && colors.Length == pixels.Length) Array.Copy(colors, pixels, colors.Length);
 		}
 
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-
 		public void ReadPixels(Rect source, int destX, int destY) { }
 
 		public void Apply() { encoded = null; }
@@ -288,11 +290,9 @@ namespace UnityEngine
 
 		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
-		public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
+		Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
 		public void SetVector(string propertyName, Vector4 value) { properties[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Vector4 c ? c : Vector4.zero; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f; }
 		public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 		public bool SetPass(int pass) { return true; }
@@ -326,14 +326,8 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; private set; } = new Vector3[0];
-
-		// Face normals are not known without triangles; every vertex gets the up vector.
-		public void RecalculateNormals()
-		{
-			normals = new Vector3[vertices.Length];
-			for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.up;
-		}
+		// Only vertices are kept (no triangles), so there are no normals to compute.
+		public void RecalculateNormals() { }
 	}
 
 	public class AssetBundle : Object
