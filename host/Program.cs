@@ -100,9 +100,9 @@ namespace Host
 			GameObject go = GameObject.Find(path);
 			if (go == null)
 				return false;
-			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			UICamera.Notify(go, "OnPress", true);
+			UICamera.Notify(go, "OnPress", false);
+			UICamera.Notify(go, "OnClick", null);
 			return true;
 		}
 
