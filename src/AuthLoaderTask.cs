@@ -2,23 +2,25 @@ using System.Collections.Generic;
 using Network.WebRequestBridge;
 
 /// <summary>
-/// One session request for a social or device id: create a world, get the world bound to the id,
-/// or link a world to the id. Build the request with one of the *Request methods, then Start.
-/// The server answers {"uid","key"}, the literal null when no world is bound to the id, or an
-/// error_code.
+/// One session request for an id of a network (DEV for the device, GC, GGS, FB): create a world,
+/// get the world bound to the id, or link a world to the id. Build the request with one of the
+/// *Request methods, then Start. The server answers {"uid","key"}, the literal null when no world
+/// is bound to the id, or an error_code.
 /// </summary>
 public class AuthLoaderTask : AAsyncTask
 {
 	private readonly JSONLoader _loader;
 	private readonly string _id;
+	private readonly string _network;
 	private readonly IServiceContainer _container;
 	private AWebRequest _request;
 	private string _route;
 
-	public AuthLoaderTask(JSONLoader loader, string id, IServiceContainer container)
+	public AuthLoaderTask(JSONLoader loader, string id, string network, IServiceContainer container)
 	{
 		_loader = loader;
 		_id = id;
+		_network = network;
 		_container = container;
 	}
 
@@ -47,17 +49,17 @@ public class AuthLoaderTask : AAsyncTask
 
 	public void CreateWorldRequest(bool isFacebook)
 	{
-		Build(_container.Use<IConfig>().AuthRoute, "create", isFacebook, null);
+		Build(_container.Use<IConfig>().AuthRoute, isFacebook, new Dictionary<string, string> {{"create", "1"}});
 	}
 
 	public void GetHybridRequest()
 	{
-		Build(_container.Use<IConfig>().AuthRoute, "get", false, null);
+		Build(_container.Use<IConfig>().AuthRoute, false, null);
 	}
 
 	public void GetHybridFacebookRequest()
 	{
-		Build(_container.Use<IConfig>().AuthRoute, "get", true, null);
+		Build(_container.Use<IConfig>().AuthRoute, true, null);
 	}
 
 	/// <summary>
@@ -70,15 +72,14 @@ public class AuthLoaderTask : AAsyncTask
 			{"uid", sessionId},
 			{"key", authKey}
 		};
-		Build(_container.Use<IConfig>().LinkRoute, "link", isFacebook, fields);
+		Build(_container.Use<IConfig>().LinkRoute, isFacebook, fields);
 	}
 
-	private void Build(string route, string action, bool isFacebook, Dictionary<string, string> fields)
+	private void Build(string route, bool isFacebook, Dictionary<string, string> fields)
 	{
 		var args = fields ?? new Dictionary<string, string>();
-		args["action"] = action;
 		args["id"] = _id;
-		args["facebook"] = isFacebook ? "1" : "0";
+		args["network"] = isFacebook ? SocialNetwork.FB.Code : _network;
 		_route = route;
 		_request = new JsonGameRequest(_container.Use<IConfig>().GetRouteURL(route), args, _container).ToWebRequest();
 	}

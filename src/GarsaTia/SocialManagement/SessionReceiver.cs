@@ -23,7 +23,7 @@ namespace Garsatia.SocialManagement
 
 		public void CreateHybrid(IdType type, string id, bool isFacebook = false)
 		{
-			Send(id, task => task.CreateWorldRequest(isFacebook), task =>
+			Send(id, type, task => task.CreateWorldRequest(isFacebook), task =>
 			{
 				if (HasError(task))
 				{
@@ -40,7 +40,7 @@ namespace Garsatia.SocialManagement
 
 		public void GetHybrid(IdType type, string id, bool isFacebook = false)
 		{
-			Send(id, task =>
+			Send(id, type, task =>
 			{
 				if (isFacebook)
 				{
@@ -81,7 +81,7 @@ namespace Garsatia.SocialManagement
 			var config = Use<IConfig>();
 			var uid = config.UserHybridId;
 			var key = config.AuthKey;
-			Send(taskSessionId, task => task.SetHybridRequest(uid, key, type == IdType.FACEBOOK), task =>
+			Send(taskSessionId, type, task => task.SetHybridRequest(uid, key, type == IdType.FACEBOOK), task =>
 			{
 				if (HasError(task))
 				{
@@ -109,7 +109,7 @@ namespace Garsatia.SocialManagement
 		/// </summary>
 		public void CopyWorld(DLSession typeFrom, DLSession typeTo, string id)
 		{
-			Send(id, task => task.SetHybridRequest(typeFrom.SessionId, typeFrom.AuthKey, typeTo.SocialType == IdType.FACEBOOK), task =>
+			Send(id, typeTo.SocialType, task => task.SetHybridRequest(typeFrom.SessionId, typeFrom.AuthKey, typeTo.SocialType == IdType.FACEBOOK), task =>
 			{
 				if (HasError(task))
 				{
@@ -133,9 +133,9 @@ namespace Garsatia.SocialManagement
 			updater.ShowErrorDialog("criticalErrorMessage", null, ServerError.SERVER_REQUEST_FAILED, updater.ErrorDialogOkPressedHandler);
 		}
 
-		private void Send(string id, Action<AuthLoaderTask> build, Action<AuthLoaderTask> onComplete, Action<AuthLoaderTask> onCancel, int attempt = 0, float delay = 0)
+		private void Send(string id, IdType type, Action<AuthLoaderTask> build, Action<AuthLoaderTask> onComplete, Action<AuthLoaderTask> onCancel, int attempt = 0, float delay = 0)
 		{
-			var task = new AuthLoaderTask(new JSONLoader(Use<IConfig>().Factory), id, Container);
+			var task = new AuthLoaderTask(new JSONLoader(Use<IConfig>().Factory), id, NetworkCode(type), Container);
 			build(task);
 			task.OnComplete += _ =>
 			{
@@ -155,7 +155,7 @@ namespace Garsatia.SocialManagement
 				}
 				else if (attempt + 1 < MaxFailCount)
 				{
-					Send(id, build, onComplete, null, attempt + 1, RetryDelays[attempt]);
+					Send(id, type, build, onComplete, null, attempt + 1, RetryDelays[attempt]);
 				}
 				else
 				{
@@ -163,6 +163,25 @@ namespace Garsatia.SocialManagement
 				}
 			};
 			task.Start(delay);
+		}
+
+		/// <summary>
+		/// The server's code of the network an id of this type belongs to: the game-center type is the
+		/// platform's own network (Game Center, Play Games).
+		/// </summary>
+		private string NetworkCode(IdType type)
+		{
+			switch (type)
+			{
+				case IdType.FACEBOOK:
+					return SocialNetwork.FB.Code;
+				case IdType.GAME_CENTER:
+					return Use<ISocialUser>().SocialCode.Code;
+				case IdType.DRAGONS_WORLD:
+					return SocialNetwork.DW.Code;
+				default:
+					return SocialNetwork.DEV.Code;
+			}
 		}
 
 		private static bool HasError(AuthLoaderTask task)
