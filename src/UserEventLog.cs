@@ -60,9 +60,9 @@ public static class UserEventLog
         mSenders.Add(_sender);
     }
 
-    public static void LogEvent(UserEventType evtType, float? value = null, params object[] _params)
+    public static void LogEvent(UserEventType evtType, float? value = null, params object[] params_)
     {
-        LogEvent(evtType, null, value, _params);
+        LogEvent(evtType, null, value, params_);
     }
 
     public static void LogEvent(UserEventType evtType, string _data, float? _value = null, params object[] _params)
