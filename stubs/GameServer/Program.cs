@@ -3,7 +3,9 @@
 // rules: the client's shared logic computes them. Start: dotnet run --project stubs/GameServer -- <port> [assets folder]
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
@@ -155,7 +157,11 @@ namespace GameServer
 				foreach (var pair in form)
 					fields[pair.Key] = pair.Value.ToString();
 				foreach (var file in form.Files)
-					files.Add(new JsonObject { ["name"] = file.Name, ["file_name"] = file.FileName, ["content_type"] = file.ContentType, ["size"] = file.Length });
+					files.Add(new JsonObject
+					{
+						["name"] = file.Name, ["file_name"] = file.FileName, ["content_type"] = file.ContentType, ["size"] = file.Length,
+						["text"] = FileText(file)
+					});
 			}
 			else if (request.ContentLength != 0 && (request.Method == "POST"))
 			{
@@ -181,9 +187,35 @@ namespace GameServer
 				["fields"] = new JsonObject(fields.Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value)))
 			};
 			if (files.Count > 0)
+			{
 				record["files"] = files;
+				context.Items["files"] = files;
+			}
 			_store.Record("requests", record);
 			return fields;
+		}
+
+		/// <summary>
+		/// An uploaded file as text: unzipped when it is gzip data (the client's log attachments).
+		/// </summary>
+		private static string FileText(IFormFile file)
+		{
+			var bytes = new MemoryStream();
+			file.CopyTo(bytes);
+			var data = bytes.ToArray();
+			if (data.Length > 2 && data[0] == 0x1f && data[1] == 0x8b)
+			{
+				try
+				{
+					using (var zip = new GZipStream(new MemoryStream(data), CompressionMode.Decompress))
+					using (var reader = new StreamReader(zip))
+						return reader.ReadToEnd();
+				}
+				catch (InvalidDataException)
+				{
+				}
+			}
+			return Encoding.UTF8.GetString(data);
 		}
 
 		private static string Get(Dictionary<string, string> fields, string name)
@@ -205,6 +237,12 @@ namespace GameServer
 			{
 				return null;
 			}
+		}
+
+		private static double ReadNumber(JsonNode node, double fallback)
+		{
+			double value;
+			return node != null && double.TryParse(node.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : fallback;
 		}
 
 		private static long Now()
@@ -235,35 +273,40 @@ namespace GameServer
 			return new JsonObject { ["uid"] = user.Uid, ["key"] = user.Key };
 		}
 
-		// Sign-in. Fields: id (device guid or social id), network (DEV, GC, FB, GGS; DEV when absent),
-		// create=1 to make a world when none is bound to the id. Reply {"uid","key"}, or null when no
-		// world is bound and create is not asked.
+		// Sign-in. Fields: action (create: make a world when none is bound to the id; get: only look
+		// it up), id (device guid or social id), facebook=1 for a Facebook id (network names the
+		// network instead: DEV, GC, FB, GGS). Reply {"uid","key"}, or null when no world is bound and
+		// the action is not create.
 		private static JsonNode Auth(Dictionary<string, string> fields)
 		{
-			string network = Get(fields, "network") ?? "DEV";
+			string network = Network(fields);
 			string id = Get(fields, "id");
 			var user = string.IsNullOrEmpty(id) ? null : _store.UserById(network, id);
 			if (user == null)
 			{
 				string create = Get(fields, "create");
-				if (create != "1" && create != "true" && !string.IsNullOrEmpty(id))
+				if (Get(fields, "action") != "create" && create != "1" && create != "true" && !string.IsNullOrEmpty(id))
 					return null;
 				user = _store.CreateUser(network, id, Get(fields, "name"));
 			}
 			return Credentials(user);
 		}
 
-		// Binds a social id to an existing world. Fields: id, network, uid and key of the world
-		// (social_id and auth_key when absent). Reply {"uid","key"} or {"error_code":"auth_failed"}.
+		// Binds an id to an existing world. Fields: id, facebook or network as for auth, uid and key
+		// of the world. Reply {"uid","key"} or {"error_code":"auth_failed"}.
 		private static JsonNode Link(Dictionary<string, string> fields)
 		{
-			var user = _store.FindUser(Get(fields, "uid") ?? Get(fields, "social_id"));
-			string key = Get(fields, "key") ?? Get(fields, "auth_key");
+			var user = _store.FindUser(Get(fields, "uid"));
 			string id = Get(fields, "id");
-			if (user == null || user.Key != key || string.IsNullOrEmpty(id))
+			if (user == null || user.Key != Get(fields, "key") || string.IsNullOrEmpty(id))
 				return new JsonObject { ["error_code"] = "auth_failed" };
-			_store.Link(user, Get(fields, "network") ?? "DEV", id);
+			_store.Link(user, Network(fields), id);
 			return Credentials(user);
+		}
+
+		private static string Network(Dictionary<string, string> fields)
+		{
+			return Get(fields, "network") ?? (Get(fields, "facebook") == "1" ? "FB" : "DEV");
 		}
 
 		private static JsonObject Options(User user)
@@ -280,6 +323,16 @@ namespace GameServer
 			var reply = new JsonObject();
 			reply["options"] = Options(user);
 			reply["gamedata"] = _state.GameData(user);
+			// The guild chat room of the player's guild (globals.guild.token).
+			if (reply["gamedata"]["globals"] == null)
+				reply["gamedata"]["globals"] = new JsonObject();
+			if (reply["gamedata"]["globals"]["guild"] == null || user.GuildId != null)
+				reply["gamedata"]["globals"]["guild"] = new JsonObject { ["token"] = user.GuildId ?? "" };
+			var player = reply["gamedata"]["player"];
+			user.Level = ReadNumber(player?["level"], 1);
+			user.Exp = ReadNumber(player?["exp"], 0);
+			// A shipped league keeps its end date: a new one is handed out only after it.
+			user.LeagueExpires = ReadNumber(player?["league"]?["expires_date"], -1);
 			KeepBatch("init", user, fields, reply);
 			return reply;
 		}
@@ -300,7 +353,7 @@ namespace GameServer
 			if (user == null)
 				return new JsonObject { ["error_code"] = "auth_failed" };
 			var gamedata = ParseField(fields, "gamedata");
-			string owner = (string)gamedata?["map_social_id"] ?? user.Uid;
+			string owner = gamedata?["map_social_id"]?.ToString() ?? user.Uid;
 			if (user.SqSessionId == null)
 				user.SqSessionId = Guid.NewGuid().ToString("N");
 			var reply = new JsonObject();
@@ -312,7 +365,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Keeps a received batch and each of its actions, adds the service results its actions ask
-		/// for to the waiting ones, and puts all waiting results into the reply.
+		/// for to the waiting ones, and puts all waiting results into a batch reply.
 		/// </summary>
 		private static void KeepBatch(string route, User user, Dictionary<string, string> fields, JsonObject reply)
 		{
@@ -330,9 +383,11 @@ namespace GameServer
 					["uid"] = user.Uid, ["route"] = route, ["name"] = action["name"]?.DeepClone(), ["params"] = action["params"]?.DeepClone(),
 					["hash"] = action["hash"]?.DeepClone()
 				});
-				Services.ForAction(_store, _state, user, (string)action["name"], action["params"] as JsonObject ?? new JsonObject(), reply);
+				Services.ForAction(_store, _state, user, action["name"]?.ToString(), action["params"] as JsonObject ?? new JsonObject(), reply);
 			}
-			var services = _store.TakeServices(user);
+			// Only batch replies hand services to the client (init and switch replies are not read
+			// for them).
+			var services = route == "batch" ? _store.PendingServices(user) : null;
 			if (services != null)
 				reply["services"] = services;
 		}
@@ -365,7 +420,8 @@ namespace GameServer
 					reply[pair.Key] = found = new JsonObject();
 				foreach (var id in (pair.Value as JsonArray ?? new JsonArray()).Select(i => i?.ToString()))
 				{
-					var user = id == null ? null : _store.UserById(pair.Key, id);
+					// Ids signed in without a network name are kept under DEV.
+					var user = id == null ? null : _store.UserById(pair.Key, id) ?? _store.UserById("DEV", id);
 					if (user != null)
 						found[id] = user.Uid;
 				}
@@ -377,7 +433,7 @@ namespace GameServer
 		{
 			var info = new JsonObject
 			{
-				["name"] = Base64(user.Name), ["links"] = LinksOf(user), ["level"] = 1, ["exp"] = 0, ["dragons"] = 0,
+				["name"] = Base64(user.Name), ["links"] = LinksOf(user), ["level"] = user.Level, ["exp"] = user.Exp, ["dragons"] = 0,
 				["tokens_count"] = 0, ["battle_points"] = 0, ["tournament_id"] = 0, ["tokens_time"] = 0
 			};
 			if (user.GuildId != null)
@@ -432,13 +488,13 @@ namespace GameServer
 		private static JsonNode TournamentTop(Dictionary<string, string> fields)
 		{
 			var self = RequestUser(fields);
-			double points = 0;
-			double.TryParse(ParseField(fields, "params")?["battle_points"]?.ToString(), out points);
+			double points;
+			double.TryParse(ParseField(fields, "params")?["battle_points"]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out points);
 			var top = new JsonArray();
 			var selfEntries = new JsonArray();
 			foreach (var user in _store.AllUsers())
 			{
-				var entry = new JsonObject { ["battle_points"] = user == self ? points : 0, ["level"] = 1, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
+				var entry = new JsonObject { ["battle_points"] = user == self ? points : 0, ["level"] = user.Level, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
 				top.Add(entry);
 				if (user == self)
 					selfEntries.Add(entry.DeepClone());
@@ -496,13 +552,18 @@ namespace GameServer
 			};
 		}
 
+		// Log and statistics collectors: each request's fields and attachments are kept.
 		private static JsonNode Collect(HttpContext context, Dictionary<string, string> fields)
 		{
-			_store.Record("logs", new JsonObject
+			var record = new JsonObject
 			{
 				["time"] = Now(), ["path"] = context.Request.Path.Value,
 				["fields"] = new JsonObject(fields.Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value)))
-			});
+			};
+			var files = context.Items["files"] as JsonArray;
+			if (files != null)
+				record["files"] = files.DeepClone();
+			_store.Record("logs", record);
 			return new JsonObject();
 		}
 
