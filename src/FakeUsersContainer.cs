@@ -5,7 +5,7 @@ using UnityEngine;
 
 [CreateMonoObject("FakeUsersContainer", true)]
 [InstantiateAtRegister]
-	public class FakeUsersContainer : ServiceBaseMonoBehaviour, IFakeUserContainer
+	public class FakeUsersContainer : ServiceBaseMonoBehaviour, IFakeUserContainer, IGuiDrawer
 	{
 		public const string ContainerName = "FakeUsersContainer";
         public const int ShortSocialIdLength = 3;
