@@ -9,8 +9,8 @@ namespace Network.WebRequestBridge
 	public abstract class BaseRequestFactory : ServiceBase, IRequestFactory
 	{
 		/// <summary>
-		/// Set once the client is configured; requests made through a factory honour the system proxy
-		/// settings while it is on.
+		/// Switched on when the main scene is prepared. WWW goes through the system's proxy settings by
+		/// itself, so the factories keep the flag only.
 		/// </summary>
 		public static bool UseProxy { get; set; }
 
