@@ -10,7 +10,7 @@ using Utils;
 /// Receives Facebook results as strings, turns them into login data and friend profiles, and passes
 /// them to the listener actions.
 /// </summary>
-[CreateMonoObjectAttribute("FacebookReceiver", dontSafe: true)]
+[CreateMonoObjectAttribute("FacebookReceiver", dontDestroyOnLoad: true)]
 public class FacebookReceiver : ServiceBaseMonoBehaviour, IServiceBase, ISocialReceiver, IFacebookReceiver {
   private static FacebookReceiver mFacebookReceiver;
   private List<IUserProfile> mFriendsProfiles = new List<IUserProfile>();

@@ -8,7 +8,7 @@ using UnityEngine.SocialPlatforms;
 
 using Utils;
 
-[CreateMonoObjectAttribute("GameCenterReceiver", dontSafe:true)]
+[CreateMonoObjectAttribute("GameCenterReceiver", dontDestroyOnLoad:true)]
 public class GameCenterReceiver : ServiceBaseMonoBehaviour, IServiceBase, IGameCenterReceiver, ISocialReceiver
 {
     private List<IUserProfile> mFriendsProfiles = new List<IUserProfile>();
