@@ -4,6 +4,7 @@
 // and is pulled back within the clip region when restrictWithinPanel is set.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement
@@ -34,8 +35,8 @@ public class UIScrollView : MonoBehaviour
 	public float scrollWheelFactor = 0.25f;
 	public float momentumAmount = 35f;
 	public float dampenStrength = 9f;
-	public UIProgressBar horizontalScrollBar;
-	public UIProgressBar verticalScrollBar;
+	UIProgressBar mHorizontalScrollBar;
+	UIProgressBar mVerticalScrollBar;
 
 	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;
@@ -48,7 +49,24 @@ public class UIScrollView : MonoBehaviour
 	bool mDragging = false;
 	bool mMoving = false;
 
+	public UIProgressBar horizontalScrollBar
+	{
+		get { return mHorizontalScrollBar; }
+		set { mHorizontalScrollBar = value; }
+	}
+
+	public UIProgressBar verticalScrollBar
+	{
+		get { return mVerticalScrollBar; }
+		set { mVerticalScrollBar = value; }
+	}
+
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
+
+	void Awake()
+	{
+		if (GetComponent<UIPanel>() == null) gameObject.AddComponent<UIPanel>();
+	}
 
 	public bool isDragging { get { return mPressed && mDragging; } }
 
@@ -248,7 +266,7 @@ public class UIScrollView : MonoBehaviour
 		{
 			if (!mPressed) return;
 			mPressed = false;
-			if (restrictWithinPanel && dragEffect == DragEffect.MomentumAndSpring) RestrictWithinBounds(false);
+			if (restrictWithinPanel) RestrictWithinBounds(false);
 			if (mDragging)
 			{
 				mDragging = false;

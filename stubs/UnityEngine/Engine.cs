@@ -142,7 +142,7 @@ namespace UnityEngine
 				if (go.destroyed || (!includeInactiveAndAssets && !go.activeInHierarchy)) continue;
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (Component c in go.components)
-					if (!c.destroyed && type.IsInstanceOfType(c) && (includeInactiveAndAssets || !(c is Behaviour b) || b.enabled)) list.Add(c);
+					if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
 			return list;
 		}
@@ -203,7 +203,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					Type ft = f.FieldType;
 					if (f.GetValue(c) != null) continue;
