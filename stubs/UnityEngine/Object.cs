@@ -179,8 +179,19 @@ namespace UnityEngine
 			if (f.IsStatic || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (stubType) return true;
-			if (f.IsInitOnly) return false;
+			if (f.IsInitOnly || !SerializableType(f.FieldType)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
+
+		// The kinds of field values the engine serializes: simple values, engine objects and structs,
+		// [Serializable] types, and arrays or lists of those.
+		static bool SerializableType(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && SerializableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
+			return !t.IsAbstract && !t.IsInterface && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		internal static bool IsEngineBase(Type t)
