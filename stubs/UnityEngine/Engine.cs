@@ -86,6 +86,8 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			coroutines.Clear();
 			invokes.Clear();
+			assets.Clear();
+			Resources.ClearCache();
 			QuitRequested = false;
 			Time.ResetClock();
 		}

@@ -35,22 +35,41 @@ namespace UnityEngine
 			}
 		}
 
+		// Path segments match case-insensitively when no exact match exists, as on the engine's case-blind file systems.
 		static string FindFile(string path)
 		{
-			string dir = Path.Combine(ProjectRoot, "Assets", "Resources");
-			string full = Path.Combine(dir, path.Replace('/', Path.DirectorySeparatorChar));
-			string folder = Path.GetDirectoryName(full);
+			string folder = Path.Combine(ProjectRoot, "Assets", "Resources");
+			string[] parts = path.Split('/');
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				if (!Directory.Exists(folder)) return null;
+				string next = Path.Combine(folder, parts[i]);
+				if (!Directory.Exists(next))
+					foreach (string d in Directory.GetDirectories(folder))
+						if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) { next = d; break; }
+				folder = next;
+			}
 			if (!Directory.Exists(folder)) return null;
-			string stem = Path.GetFileName(full);
+			string stem = parts[parts.Length - 1];
 			string match = null;
+			bool exact = false;
 			foreach (string f in Directory.GetFiles(folder))
 			{
 				string n = Path.GetFileName(f);
 				if (n.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
-				if (Path.GetFileNameWithoutExtension(n) == stem && (match == null || textExtensions.Contains(Path.GetExtension(n)))) match = f;
+				string fs = Path.GetFileNameWithoutExtension(n);
+				bool isExact = fs == stem;
+				if (!isExact && !string.Equals(fs, stem, StringComparison.OrdinalIgnoreCase)) continue;
+				if (match == null || (isExact && !exact) || (isExact == exact && textExtensions.Contains(Path.GetExtension(n))))
+				{
+					match = f;
+					exact = isExact;
+				}
 			}
 			return match;
 		}
+
+		internal static void ClearCache() { loaded.Clear(); }
 
 		static string LastSegment(string path)
 		{
