@@ -146,6 +146,9 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
+			if (includeInactiveAndAssets)
+				foreach (Object asset in Resources.LoadedAssets())
+					if (!(asset is GameObject) && !(asset is Component) && type.IsInstanceOfType(asset) && !list.Contains(asset)) list.Add(asset);
 			return list;
 		}
 

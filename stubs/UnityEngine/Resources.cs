@@ -71,6 +71,12 @@ namespace UnityEngine
 
 		internal static void ClearCache() { loaded.Clear(); }
 
+		internal static IEnumerable<Object> LoadedAssets()
+		{
+			foreach (Object o in new List<Object>(loaded.Values))
+				if (o) yield return o;
+		}
+
 		static string LastSegment(string path)
 		{
 			int i = path.LastIndexOf('/');
