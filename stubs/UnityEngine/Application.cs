@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Application, Debug, Screen, Input, SystemInfo, StackTraceUtility, Profiler and
-// the platform enums (engine not available). The player is an Android device; logs go to the console and to
-// Application.logMessageReceived.
+// the platform enums (engine not available). The player is an Android device; logs go to the console's
+// error stream (stdout stays the host's) and to Application.logMessageReceived.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -50,10 +50,22 @@ namespace UnityEngine
 
 		public static void RegisterLogCallback(LogCallback handler) { legacyHandler = handler; }
 
+		[ThreadStatic] static bool raising;
+
+		// A handler that logs again is not called back for its own message.
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
-			logMessageReceived?.Invoke(condition, stackTrace, type);
-			legacyHandler?.Invoke(condition, stackTrace, type);
+			if (raising) return;
+			raising = true;
+			try
+			{
+				logMessageReceived?.Invoke(condition, stackTrace, type);
+				legacyHandler?.Invoke(condition, stackTrace, type);
+			}
+			finally
+			{
+				raising = false;
+			}
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
@@ -104,8 +116,7 @@ namespace UnityEngine
 		{
 			string text = message == null ? "Null" : message.ToString();
 			string trace = type == LogType.Log ? "" : new StackTrace(2, false).ToString();
-			if (type == LogType.Log) Console.WriteLine(text);
-			else Console.Error.WriteLine(type + ": " + text);
+			Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text);
 			Application.RaiseLog(text, trace, type);
 		}
 
