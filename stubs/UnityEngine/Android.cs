@@ -1,19 +1,21 @@
 // Stand-in for UnityEngine's Android Java bridge (engine not available). No Java VM runs here: objects
-// remember their class name, calls are logged and answer the type's default value (null, false, 0).
+// remember their class name, calls are logged and answer the type's default value (null, false, 0), or a
+// fresh handle when a Java object is asked for.
 using System;
 
 namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		protected readonly string className;
+		readonly string className;
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
 		static T Answer<T>(string cls, string method)
 		{
 			Debug.Log("Android call (no Java VM): " + cls + "." + method);
-			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)null;
+			// A Java object result is a handle standing for it, so chained calls reach this log too.
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(cls + "." + method);
 			return default(T);
 		}
 
