@@ -88,6 +88,7 @@ namespace UnityEngine
 			invokes.Clear();
 			assets.Clear();
 			Resources.ClearCache();
+			SceneManagement.SceneManager.ClearPending();
 			QuitRequested = false;
 			Time.ResetClock();
 		}
@@ -323,7 +324,7 @@ namespace UnityEngine
 			{
 				if (e.cancelled || e.target.destroyed) { e.cancelled = true; continue; }
 				if (e.time > Time.time) continue;
-				if (e.target.enabledState || e.repeat <= 0f) Messages.Call(e.target, e.method);
+				Messages.Call(e.target, e.method);
 				if (e.repeat > 0f) e.time += e.repeat;
 				else e.cancelled = true;
 			}

@@ -39,6 +39,8 @@ namespace UnityEngine.SceneManagement
 			pending = sceneBuildIndex >= 0 && sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : sceneBuildIndex.ToString();
 		}
 
+		internal static void ClearPending() { pending = null; }
+
 		internal static void ProcessPending()
 		{
 			if (pending == null) return;
