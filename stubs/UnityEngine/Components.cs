@@ -32,7 +32,7 @@ namespace UnityEngine
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
-		public float aspect { get { Rect r = PixelRect(); return r.height > 0f ? r.width / r.height : 1f; } }
+		float aspect { get { Rect r = PixelRect(); return r.height > 0f ? r.width / r.height : 1f; } }
 
 		Rect PixelRect()
 		{
@@ -202,8 +202,6 @@ namespace UnityEngine
 
 		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
 
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
-
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
@@ -217,10 +215,6 @@ namespace UnityEngine
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
@@ -266,8 +260,6 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
-		public WrapMode wrapMode { get; set; }
-
 		public AnimationState this[string name]
 		{
 			get
@@ -283,7 +275,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			RemoveClip(newName);
-			states.Add(new AnimationState { owner = this, clip = clip, name = newName, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
+			states.Add(new AnimationState { owner = this, clip = clip, name = newName, wrapMode = WrapMode.Default });
 		}
 
 		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
@@ -349,8 +341,7 @@ namespace UnityEngine
 			{
 				if (!s.enabled) continue;
 				s.time += Time.deltaTime * s.speed;
-				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-				if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong)
+				if (s.time >= s.length && s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong)
 				{
 					s.enabled = false;
 					s.time = 0f;
@@ -386,7 +377,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class TextMesh : Component

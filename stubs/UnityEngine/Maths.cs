@@ -416,9 +416,6 @@ namespace UnityEngine
 
 	public class RectOffset
 	{
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-
 		public int left { get; set; }
 		public int right { get; set; }
 		public int top { get; set; }
@@ -447,12 +444,6 @@ namespace UnityEngine
 		}
 
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-
-		public void Encapsulate(Bounds b)
-		{
-			Encapsulate(b.center - b.extents);
-			Encapsulate(b.center + b.extents);
-		}
 
 		public bool Contains(Vector3 p)
 		{
@@ -488,12 +479,6 @@ namespace UnityEngine
 	{
 		Vector3 normalValue;
 		float distanceValue;
-
-		public Plane(Vector3 inNormal, Vector3 inPoint)
-		{
-			normalValue = inNormal.normalized;
-			distanceValue = -Vector3.Dot(normalValue, inPoint);
-		}
 
 		public Plane(Vector3 inNormal, float d)
 		{

@@ -248,7 +248,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth)
+		internal RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
@@ -269,7 +269,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class Shader : Object
