@@ -38,7 +38,10 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static readonly bool remoteAllowed = Environment.GetEnvironmentVariable("UNITY_ALLOW_REMOTE_HTTP") == "1";
+
+		// Loopback requests go direct, never through a proxy from the environment.
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = remoteAllowed }) { Timeout = TimeSpan.FromSeconds(30) };
 
 		readonly Task task;
 		readonly System.Threading.CancellationTokenSource cancel = new System.Threading.CancellationTokenSource();
@@ -62,7 +65,7 @@ namespace UnityEngine
 			try
 			{
 				Uri uri = new Uri(address);
-				if (!uri.IsLoopback && !uri.IsFile && Environment.GetEnvironmentVariable("UNITY_ALLOW_REMOTE_HTTP") != "1")
+				if (!uri.IsLoopback && !uri.IsFile && !remoteAllowed)
 					throw new HttpRequestException("Cannot resolve destination host");
 				if (uri.IsFile)
 				{
