@@ -324,7 +324,9 @@ namespace UnityEngine
 			{
 				if (e.cancelled || e.target.destroyed) { e.cancelled = true; continue; }
 				if (e.time > Time.time) continue;
-				Messages.Call(e.target, e.method);
+				if (Messages.FindOne(e.target.GetType(), e.method) == null)
+					Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+				else Messages.Call(e.target, e.method);
 				if (e.repeat > 0f) e.time += e.repeat;
 				else e.cancelled = true;
 			}

@@ -48,8 +48,26 @@ namespace UnityEngine.SceneManagement
 			pending = null;
 			foreach (GameObject root in Engine.Roots())
 				if (!root.keepOnLoad) Object.DestroyImmediate(root);
-			SceneBuilder?.Invoke(scene.name);
-			sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
+			try
+			{
+				SceneBuilder?.Invoke(scene.name);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			if (sceneLoaded == null) return;
+			foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+			{
+				try
+				{
+					handler(scene, LoadSceneMode.Single);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 		}
 	}
 }
