@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement (engine not available). LoadScene takes effect at the start of
 // the next Engine.Step: it destroys the root objects not kept by DontDestroyOnLoad, calls
 // SceneManager.SceneBuilder(name) (set by the host, which builds the scene's objects) and raises
-// sceneLoaded.
+// sceneLoaded. Also UnityEngine.Events: UnityAction and UnityEvent with its listeners.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
