@@ -56,7 +56,14 @@ namespace UnityEngine
 				if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "LateUpdate");
 			RunCoroutines(true);
 			ProcessDestroyQueue();
+			Compact();
+		}
+
+		// Destroyed objects leave the registry here, once a frame, rather than one by one.
+		internal static void Compact()
+		{
 			behaviours.RemoveAll(c => c.destroyed);
+			objects.RemoveAll(g => g.destroyed);
 		}
 
 		public static void Run(int frames, float deltaSeconds)
@@ -286,7 +293,6 @@ namespace UnityEngine
 				if (!(c is Transform)) DestroyComponent(c);
 			go.transform.destroyed = true;
 			go.destroyed = true;
-			objects.Remove(go);
 			assets.Remove(go);
 		}
 

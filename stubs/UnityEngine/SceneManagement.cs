@@ -48,6 +48,7 @@ namespace UnityEngine.SceneManagement
 			pending = null;
 			foreach (GameObject root in Engine.Roots())
 				if (!root.keepOnLoad) Object.DestroyImmediate(root);
+			Engine.Compact();
 			try
 			{
 				SceneBuilder?.Invoke(scene.name);
