@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement (engine not available). LoadScene takes effect at the start of
 // the next Engine.Step: it destroys the root objects not kept by DontDestroyOnLoad, calls
 // SceneManager.SceneBuilder(name) (set by the host, which builds the scene's objects) and raises
-// sceneLoaded.
+// sceneLoaded. Also UnityEngine.Events: UnityAction and UnityEvent with its listeners.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -39,6 +39,8 @@ namespace UnityEngine.SceneManagement
 			pending = sceneBuildIndex >= 0 && sceneBuildIndex < BuildScenes.Count ? BuildScenes[sceneBuildIndex] : sceneBuildIndex.ToString();
 		}
 
+		internal static void ClearPending() { pending = null; }
+
 		internal static void ProcessPending()
 		{
 			if (pending == null) return;
@@ -46,8 +48,27 @@ namespace UnityEngine.SceneManagement
 			pending = null;
 			foreach (GameObject root in Engine.Roots())
 				if (!root.keepOnLoad) Object.DestroyImmediate(root);
-			SceneBuilder?.Invoke(scene.name);
-			sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
+			Engine.Compact();
+			try
+			{
+				SceneBuilder?.Invoke(scene.name);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			if (sceneLoaded == null) return;
+			foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+			{
+				try
+				{
+					handler(scene, LoadSceneMode.Single);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 		}
 	}
 }
