@@ -15,23 +15,52 @@ namespace UnityEngine
 	public class WWWForm
 	{
 		readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
+		readonly List<(string name, byte[] data, string fileName, string mime)> files = new List<(string, byte[], string, string)>();
+		readonly string boundary = "----UnityFormBoundary" + Guid.NewGuid().ToString("N");
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); }
 
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { files.Add((fieldName, contents, fileName, mimeType)); }
+
 		public Dictionary<string, string> headers
 		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
+			get
+			{
+				return new Dictionary<string, string>
+				{
+					{ "Content-Type", files.Count > 0 ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" }
+				};
+			}
 		}
 
 		public byte[] data
 		{
 			get
 			{
-				var parts = new List<string>();
-				foreach (var f in fields) parts.Add(WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(f.Value)));
-				return Encoding.UTF8.GetBytes(string.Join("&", parts));
+				if (files.Count == 0)
+				{
+					var parts = new List<string>();
+					foreach (var f in fields) parts.Add(WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(f.Value)));
+					return Encoding.UTF8.GetBytes(string.Join("&", parts));
+				}
+				var ms = new MemoryStream();
+				void Write(string s) { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
+				foreach (var f in fields)
+				{
+					Write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n");
+					ms.Write(f.Value, 0, f.Value.Length);
+					Write("\r\n");
+				}
+				foreach (var f in files)
+				{
+					Write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.name + "\"; filename=\"" + f.fileName + "\"\r\nContent-Type: " + f.mime + "\r\n\r\n");
+					ms.Write(f.data, 0, f.data.Length);
+					Write("\r\n");
+				}
+				Write("--" + boundary + "--\r\n");
+				return ms.ToArray();
 			}
 		}
 	}
@@ -109,6 +138,8 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !done; } }
 
 		public string error { get { return done ? errorText : null; } }
+
+		public AssetBundle assetBundle { get { return done && errorText == null ? new AssetBundle() : null; } }
 
 		public byte[] bytes { get { return done ? body : new byte[0]; } }
 
