@@ -6,7 +6,7 @@ using UnityEngine;
 /// Default for platforms without native support: virtual members log and return empty, false or a
 /// fixed value until a platform subclass overrides them.
 /// </summary>
-internal class DeviceBridgeBase : ServiceBase, IPluginInterface, IDeviceBridge
+internal class DeviceBridgeBase : ServiceBase, IPluginInterface, IDeviceBridge, IDeviceBridgeService
 {
     private const float MemWarningResetTime = 60f;
     private bool _receivedWarning = false;

@@ -6,7 +6,7 @@ using mimevel.core;
 /// Loads the definitions asset, exposes one shared context per loader and rebuilds the definitions
 /// when the stored resource version of the asset changes.
 /// </summary>
-public class HaxeSharedLogicLoader : ASharedLogicLoader, IASharedLogicLoader
+public class HaxeSharedLogicLoader : ASharedLogicLoader, IASharedLogicLoader, ISharedLogicLoader
 {
 	private const string DEFS_ASSET_NAME = "defs";
 

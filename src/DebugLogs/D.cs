@@ -37,7 +37,7 @@ namespace DebugLogs
 
 		public static void LogWarning(string tag, object message)
 		{
-			if (ShowLevel < LogLevel.Warnings)
+			if (ShowLevel < LogLevel.Warn)
 				return;
 
 			Debug.LogWarning(CreateMessage(tag, message));
@@ -45,7 +45,7 @@ namespace DebugLogs
 
 		public static void LogError(string tag, object message)
 		{
-			if (ShowLevel < LogLevel.Errors)
+			if (ShowLevel < LogLevel.Error)
 				return;
 
 			// Errors get the caller's current stack trace appended after the message.
@@ -93,7 +93,7 @@ namespace DebugLogs
 
 		public static void LogWarning(string tag, object message, UnityEngine.Object context)
 		{
-			if (ShowLevel < LogLevel.Warnings)
+			if (ShowLevel < LogLevel.Warn)
 				return;
 
 			Debug.LogWarning(CreateMessage(tag, message), context);
@@ -101,7 +101,7 @@ namespace DebugLogs
 
 		public static void LogError(string tag, object message, UnityEngine.Object context)
 		{
-			if (ShowLevel < LogLevel.Errors)
+			if (ShowLevel < LogLevel.Error)
 				return;
 
 			var additionalInfo = message + Environment.NewLine + GetStackTrace();

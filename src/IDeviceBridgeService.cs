@@ -1,0 +1,6 @@
+/// <summary>
+/// The device bridge as the service resolved while the scene updater is created.
+/// </summary>
+public interface IDeviceBridgeService : IDeviceBridge
+{
+}
