@@ -125,7 +125,7 @@ public class ClickTool : AToolBase
         }        
         
         // open screen or move camera
-        if(_container.Use<ISocialManager>().MapState == MapSocialState.USERS_MAP)
+        if(_container.Use<ISocialManager>().MapState == MapSocialState.LOCAL_MAP)
         {
             _targetView.ShowScreen();
 
@@ -150,7 +150,7 @@ public class ClickTool : AToolBase
         }
 
         // make click action
-        if (_container.Use<ISocialManager>().MapState == MapSocialState.USERS_MAP)
+        if (_container.Use<ISocialManager>().MapState == MapSocialState.LOCAL_MAP)
         {         
             if (model.HasOnClickAction)
             {

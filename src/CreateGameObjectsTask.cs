@@ -58,7 +58,7 @@ public class CreateGameObjectsTask : ContainerTask
 
         // A config switch that emits a test log message. ThrowNewException ends this task with an
         // exception.
-        if (Container.Use<IConfig>().GenerateLogMessage == Garsatia.Core.Config.TestLogMessageType.None)
+        if (Container.Use<IConfig>().GenerateLogMessage == Garsatia.Core.Config.TestLogMessageType.Disabled)
         {
             return;
         }
@@ -80,7 +80,7 @@ public class CreateGameObjectsTask : ContainerTask
             case Garsatia.Core.Config.TestLogMessageType.ThrowNewException:
                 throw new Exception("Test Log Throwed Exception");
 
-            case Garsatia.Core.Config.TestLogMessageType.None:
+            case Garsatia.Core.Config.TestLogMessageType.Disabled:
             default:
                 break;
         }

@@ -76,7 +76,7 @@ public class GameDataLoader : ServiceBase, IViewService, IResettable, IGameDataL
 
 		// Outside the normal map state actions are only queued; the timer or a later action sends
 		// them.
-		if (SocialManager.Instance.MapState == MapState.NORMAL)
+		if (SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
 		{
 			if (_batchStorage.savedActionsLength() >= _maxCommands || action.ImmediateCommand)
 			{
@@ -241,7 +241,7 @@ public class GameDataLoader : ServiceBase, IViewService, IResettable, IGameDataL
 		{
 			_nextUpdate = currentTime + Container.Use<IConfig>().BatchDelay;
 
-			if (SocialManager.Instance.MapState == MapState.NORMAL)
+			if (SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
 			{
 				if (_batchStorage.savedActionsLength() > 0 && Container.Use<IConfig>().SendBatchOnStart)
 				{			

@@ -34,7 +34,7 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 
 	public override void ShowScreen()
 	{
-		if (SocialManager.Instance.MapState == MapSocialState.ACTIVE_USER_MAP)
+		if (SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
 		{
 			// On the owner's map the screen also stays closed for StateId 1 and 4. On other maps
 			// only initialization is needed.
@@ -259,7 +259,7 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 	protected override void ClickHandler(GameInput.InputEvent _event)
 	{
 		HabitatMapObjectModel model = Model;
-		if (model.StateId == 3 && SocialManager.Instance.MapState == MapSocialState.ACTIVE_USER_MAP)
+		if (model.StateId == 3 && SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
 		{
 			IActiveEventsHolder activeEventsHolder = Use<IActiveEventsHolder>();
 			ClawEventModel[] source = activeEventsHolder.ActiveHiddenModels.OfType<ClawEventModel>().ToArray();

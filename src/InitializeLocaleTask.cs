@@ -26,7 +26,7 @@ public class InitializeLocaleTask : ContainerTask
         }
 
         // The key map format follows IsIntVersion.
-        var type = Container.Use<IConfig>().IsIntVersion ? Globalization.Localization.LocaleCompatibility.Type.Int : Globalization.Localization.LocaleCompatibility.Type.Local;
+        var type = Container.Use<IConfig>().IsIntVersion ? Globalization.Localization.LocaleCompatibility.Type.Int : Globalization.Localization.LocaleCompatibility.Type.Ru;
         var parser = new Globalization.Localization.LocaleCompatibilityParser(type, new Utils.JSONSerializer());
 
         var localeComatibiliy = new Globalization.Localization.LocaleCompatibility(

@@ -123,7 +123,7 @@ public class InitializeSharedControllerTask : ContainerAsyncTask
 		IGuiManager guiManager = Container.Use<IGuiManager>();
         // Rewards and dialogs apply only on the player's own map. On any other map state the
         // method does nothing more.
-        if (socialManager.MapState != MapState.MY) return;
+        if (socialManager.MapState != MapSocialState.LOCAL_MAP) return;
 
         var iad = Container.Use<IAdReward>();
 		iad.GetReward();

@@ -55,7 +55,7 @@ public class IslandButtonSource : BaseButtonSource
             _islandModel.OnStateIdChanged -= OnIslandStateIdChanged; 
         _islandModel = GetIslandModel();
         // Only shown on the player's own map and only while an island in state 0 or 1 exists.
-        IsVisible = (_islandModel != null && SocialManager.Instance.MapState == SocialManager.MapSocialState.LOCAL_MAP);
+        IsVisible = (_islandModel != null && SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP);
 
         
         if (IsVisible)

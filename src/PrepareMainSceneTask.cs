@@ -93,7 +93,7 @@ public class PrepareMainSceneTask : ContainerTask
 		switch (currentWebClient)
 		{
 			// setup unity web client
-			case Network.WebRequestBridge.WebRequests.UnityWebClient:
+			case Network.WebRequestBridge.WebRequests.Unity:
 				Container.RegisterType<Network.WebRequestBridge.IRequestFactory, Network.WebRequestBridge.Unity.UnityRequestFactory>();
 				break;
 		}

@@ -126,7 +126,7 @@ public class SocialManager : ServiceBase, IResettable, IServiceBase, IModelServi
             {
                 // The friend check depends on the loaded friend list. If friends have not loaded
                 // yet, a friend's map is treated as a guest map.
-                MapState = CheckFriendByHybridId(_mapOwnerId) ? MapSocialState.FRIEND_MAP : MapSocialState.GUEST_MAP;
+                MapState = CheckFriendByHybridId(_mapOwnerId) ? MapSocialState.FRIEND_MAP : MapSocialState.STRANGER_MAP;
             }
             
         }

@@ -161,7 +161,7 @@ public class UserGroup : ServiceBase, IUserGroup
 
 			var priv = _container.Use<IConfig>().GetRouteURL(_container.Use<IConfig>().GroupRoute);
 
-			Network.HTTPRequest newReq = new JsonGameRequest(priv, formData, _container);
+			HTTPRequest newReq = new JsonGameRequest(priv, formData, _container);
 
 			_request = newReq.ToWebRequest();
 		}

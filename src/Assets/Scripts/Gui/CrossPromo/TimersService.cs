@@ -8,7 +8,7 @@ namespace Assets.Scripts.Gui.CrossPromo {
     /// Single persistent timer service that runs callbacks repeatedly or once, checked every frame
     /// against TimeProvider time.
     /// </summary>
-    [CreateMonoObject("TimersService", persistent:true)]
+    [CreateMonoObject("TimersService", dontDestroyOnLoad: true)]
     internal class TimersService : ServiceBaseMonoBehaviour, IModelTimersService, ITimersService
     {
         internal class TimerTask {
