@@ -75,8 +75,8 @@ public class Bundle
     }
     public bool LoadOnStart(GameScene scene)
     {
-        // Menu uses LoadOnMenu; every other scene uses LoadOnGame.
-        return BundleOptions != null && BundleOptions.Contains(scene == GameScene.Menu ? BundleOption.LoadOnMenu : BundleOption.LoadOnGame);
+        // Battle uses LoadOnStartBattleScene; every other scene uses LoadOnStartMainScene.
+        return BundleOptions != null && BundleOptions.Contains(scene == GameScene.Battle ? BundleOption.LoadOnStartBattleScene : BundleOption.LoadOnStartMainScene);
     }
 
     public bool IsInternal
