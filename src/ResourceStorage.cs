@@ -163,7 +163,8 @@ public class ResourceStorage : ServiceBase, IResourceStorage
 		}
 		var instance = (GameObject)Object.Instantiate(prefab);
 		instance.name = prefab.name;
-		return instance.GetComponent<T>() ?? instance.AddComponent<T>();
+		var component = instance.GetComponent<T>();
+		return component != null ? component : instance.AddComponent<T>();
 	}
 
 	protected override void OnDispose()
