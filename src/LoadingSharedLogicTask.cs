@@ -14,7 +14,7 @@ public class LoadingSharedLogicTask : ContainerAsyncTask
 		base.Start();
 
 		// The loader never reports a missing asset, so that case ends the loading here.
-		if (!Container.Use<IResourceStorage>().AssetExists(DefsAssetName))
+		if (Container.Use<IResourceStorage>().Get<UnityEngine.TextAsset>(DefsAssetName) == null)
 		{
 			DebugLogs.D.LogError("Loading", "Shared logic definitions not found: " + DefsAssetName);
 			OnLoadFailed();
