@@ -196,7 +196,7 @@ public class ResourceStorage : ServiceBase, IResourceStorage
 	private T LoadFromBundle<T>(string name) where T : Object
 	{
 		var bundle = Use<ResourceLoader>().GetBundleOfResource(name);
-		return bundle == null ? null : bundle.Load(name, typeof(T)) as T;
+		return bundle == null ? null : bundle.Load(name) as T;
 	}
 
 	/// <summary>
