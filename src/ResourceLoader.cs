@@ -21,6 +21,12 @@ public class ResourceLoader : ServiceBase
 	private readonly Dictionary<string, List<Action>> _loading = new Dictionary<string, List<Action>>();
 	private readonly Dictionary<string, BundleLoader> _loaders = new Dictionary<string, BundleLoader>();
 
+	public override void OnContainerSet()
+	{
+		base.OnContainerSet();
+		Locator.ResLoader = this;
+	}
+
 	private ResourceManagerBase Manager
 	{
 		get { return Use<ResourceManagerBase>(); }
