@@ -72,6 +72,8 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IPlayGameServices, GpgService>();
 			container.RegisterType<ISocialReportManager, SocialReportManagerAndroid>();
 			container.RegisterType<ISocialUser, LocalUserAndroid>();
+			container.RegisterType<ISocialNetworkAuthenticateManager, SocialNetworkAuthenticateManager>();
+			container.RegisterType<ISessionReceiver, SessionReceiver>();
 			container.RegisterType<IUserGroup, UserGroup>();
 			container.RegisterType<IFakeUserContainer, FakeUsersContainer>();
 
@@ -156,8 +158,6 @@ namespace Assets.Scripts.Infrastracture
 			// Still to be registered by the lead, once the classes exist in src:
 			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance); the web
 			// request factory is registered by PrepareMainSceneTask.
-			// container.RegisterType<ISocialNetworkAuthenticateManager, SocialNetworkAuthenticateManager>();
-			// container.RegisterType<ISessionReceiver, SessionReceiver>();
 			// container.RegisterType<Guilds.Parsing.IModelParser, ModelParser>();
 			// container.RegisterType<Guilds.Parsing.IModelBindingService, ModelBindingService>();
 			// container.RegisterType<IMusicManager, MusicManager>();
