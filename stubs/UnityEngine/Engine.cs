@@ -86,6 +86,8 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			coroutines.Clear();
 			invokes.Clear();
+			assets.Clear();
+			Resources.ClearCache();
 			QuitRequested = false;
 			Time.ResetClock();
 		}
@@ -144,6 +146,9 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
+			if (includeInactiveAndAssets)
+				foreach (Object asset in Resources.LoadedAssets())
+					if (!(asset is GameObject) && !(asset is Component) && type.IsInstanceOfType(asset) && !list.Contains(asset)) list.Add(asset);
 			return list;
 		}
 
