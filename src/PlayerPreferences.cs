@@ -561,7 +561,7 @@ public static class PlayerPreferences
 	/// </summary>
 	public static ClawPreference GetClawPreference(ISocialUser user)
 	{
-		string key = ClawPreferenceKey + (user != null && user.SocialLinkId != null ? user.SocialLinkId.Id : string.Empty);
+		string key = ClawPreferenceKey + (user != null ? user.SocialLinkId.Id : string.Empty);
 		string text = GetString(key, null);
 		ClawPreference preference = null;
 		if (!string.IsNullOrEmpty(text))
