@@ -19,10 +19,6 @@ public interface IServiceBase
 
 public interface IModelService : IServiceBase
 {
-	/// <summary>
-	/// Applies server JSON to the service's model.
-	/// </summary>
-	void ApplyModel(AJSValue data);
 }
 
 public interface IViewService : IServiceBase
