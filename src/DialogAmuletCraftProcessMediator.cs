@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Garsatia.Core.Config;
 using Garsatia.Gui;

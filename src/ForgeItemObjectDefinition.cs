@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 /*!
 @file ForgeItemObjectDefinition.cs
 */

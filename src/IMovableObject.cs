@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 /// <summary>
 /// Shares ItemToSelectId and CanTransferTo with IMapObjectModel.
 /// </summary>

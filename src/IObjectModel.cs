@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using System;
 
 public interface IObjectModel : ITickable, ISpeedUpCompatible

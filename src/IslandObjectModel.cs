@@ -4,6 +4,8 @@ using System.Linq;
 
 public class IslandObjectModel : ObjectModel<IslandDefinition>, ITimeLimited
 {
+    public enum States { Building = 0, Built = 1 }
+
     public IslandObjectModel(IslandDefinition definition, IServiceContainer container, AJSValue _hash) : base(definition, container, _hash)
     {
     }

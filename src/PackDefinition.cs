@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using System;
 using Logger = Assets.Scripts.Utils.Logger;
 using System.Collections.Generic;

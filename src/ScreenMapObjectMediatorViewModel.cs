@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The dragon preview scene object, registered as a service once instantiated.
+/// </summary>
+public interface IDragonPreview : IViewService, IServiceBase
+{
+}

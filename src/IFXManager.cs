@@ -1,0 +1,6 @@
+/// <summary>
+/// Sound effects player (FxManager).
+/// </summary>
+public interface IFXManager : ISoundManager, IViewService
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Music player (MusicManager).
+/// </summary>
+public interface IMusicManager : ISoundManager, IViewService
+{
+}
