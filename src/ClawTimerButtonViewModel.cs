@@ -1,7 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Gui.CrossPromo;
 using Assets.Scripts.Infrastracture.Services;
-using Constants = Assets.Scripts.Gui.CrossPromo.Constants;
 
 /// <summary>
 /// Timer button for the hidden claw event; sprite and countdown come from the first ClawEventModel

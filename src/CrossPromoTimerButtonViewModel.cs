@@ -1,7 +1,6 @@
 using Assets.Scripts.Gui.CrossPromo;
 using Assets.Scripts.Infrastracture.Services;
 using UnityEngine;
-using Constants = Assets.Scripts.Gui.CrossPromo.Constants;
 using ICrossPromo = Assets.Scripts.Infrastracture.Services.ICrossPromo;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Assets.Scripts.Gui.CrossPromo;
-using Constants = Assets.Scripts.Gui.CrossPromo.Constants;
 
 /// <summary>
 /// Icon key plus loading mode, compared by value so an unchanged pair can be recognised between
