@@ -296,7 +296,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 			MarketTabData[] orderedTabs = tabs;
 			foreach (MarketTabData marketTabData in orderedTabs)
 			{
-				List<BaseDefinition>.Enumerator enumerator = marketTabData.Items.GetEnumerator();
+				IEnumerator<BaseDefinition> enumerator = ((IEnumerable<BaseDefinition>)marketTabData.Items).GetEnumerator();
 				while (enumerator.MoveNext())
 				{
 					BaseDefinition current = enumerator.Current;
@@ -503,7 +503,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 
 	private void MarkTabElementsKnown(MarketTabData _tabData)
 	{
-		List<BaseDefinition>.Enumerator enumerator = _tabData.Items.GetEnumerator();
+		IEnumerator<BaseDefinition> enumerator = ((IEnumerable<BaseDefinition>)_tabData.Items).GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			BaseDefinition current = enumerator.Current;
@@ -677,7 +677,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		MarketTabData[] tabs = _category.Tabs;
 		foreach (MarketTabData marketTabData in tabs)
 		{
-			List<BaseDefinition>.Enumerator enumerator = marketTabData.Items.GetEnumerator();
+			IEnumerator<BaseDefinition> enumerator = ((IEnumerable<BaseDefinition>)marketTabData.Items).GetEnumerator();
 			while (enumerator.MoveNext())
 			{
 				BaseDefinition current = enumerator.Current;
