@@ -59,6 +59,10 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IAdReward, Assets.Scripts.Common.AdRewardMobile>();
 			container.RegisterType<global::UnityAds.IUnityAdsService, global::UnityAds.UnityAdsService>();
 			container.RegisterType<IInputDetection, UniversalInputDetection>();
+			container.RegisterType<IInputManager, InputManager>();
+			container.RegisterType<IInputAdapter, InputAdapter>();
+			container.RegisterType<ICameraInputManager, CameraInputManager>();
+			container.RegisterType<IViewInput, ViewInput>();
 			container.RegisterType<ILogSenderService, LogSenderService>();
 
 			// Social networks and sign-in.
@@ -142,6 +146,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IInboxManager, InboxManager>();
 
 			// Sound and GUI helpers.
+			container.RegisterType<IFXManager, FxManager>();
 			container.RegisterType<IFxSoundManager, FxSoundManager>();
 			container.RegisterType<IGuiMap, GuiMediatorsMap>();
 			container.RegisterType<IGuiDropDownManager, GuiDropDownManager>();
@@ -154,23 +159,18 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IInfoDialogService, InfoDialogService>();
 			container.RegisterType<IQuestHintAction, QuestHintAction>();
 			container.RegisterType<ILocale, Locale>();
+			container.RegisterType<IMusicManager, MusicManager>();
 
-			// Still to be registered by the lead, once the classes exist in src:
-			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance); the web
-			// request factory is registered by PrepareMainSceneTask.
-			// container.RegisterType<Guilds.Parsing.IModelParser, ModelParser>();
-			// container.RegisterType<Guilds.Parsing.IModelBindingService, ModelBindingService>();
-			// container.RegisterType<IMusicManager, MusicManager>();
-			// container.RegisterType<IFXManager, FxManager>();
+			// Still to be registered by the lead, once the classes are merged into src:
+			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance) and the web
+			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
+			// container.RegisterType<Guilds.Parsing.IModelBindingService, Guilds.Parsing.ModelBindingService>();  (wt-gui)
+			// container.RegisterType<Guilds.Parsing.IModelParser, ...>();
 			// container.RegisterType<IScenarioService, ...>();
 			// container.RegisterType<IObjectTransferService, ...>();
 			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
 			// container.RegisterType<GuildChat.IGuildChatService, ...>();
 			// container.RegisterType<GuildChat.IChatCounterService, ...>();
-			// container.RegisterType<IInputAdapter, ...>();
-			// container.RegisterType<ICameraInputManager, ...>();
-			// container.RegisterType<IInputManager, ...>();
-			// container.RegisterType<IViewInput, ...>();
 			// container.RegisterType<IHeadTrackingService, ...>();
 			// container.RegisterType<IiFrameFacebookProvider, ...>();
 		}
