@@ -34,7 +34,7 @@ public class GiftsForReviewHelper : ServiceBase
 
   public void ShowGiftDialog()
   {
-    GuiManager.I.ShowDialog<DialogRateUsMediator>((IViewMediatorMediatorContext) null, (ShowLockSettings) null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitDialogForGift));
+    GuiManager.I.ShowDialog<DialogRateUsMediator>((ViewBase) null, null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitDialogForGift));
   }
 
   public bool ShouldShowRateUsDialog()
@@ -44,7 +44,7 @@ public class GiftsForReviewHelper : ServiceBase
 
   public void ShowRateUsDialog()
   {
-    this.Use<IGuiManager>().ShowDialog<DialogRateUsMediator>((IViewMediatorMediatorContext) null, (ShowLockSettings) null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitRateUsDialog));
+    this.Use<IGuiManager>().ShowDialog<DialogRateUsMediator>((ViewBase) null, null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitRateUsDialog));
   }
 
   /// <summary>
@@ -81,7 +81,7 @@ public class GiftsForReviewHelper : ServiceBase
     }
     else
     {
-      DialogYesNoMediator infoDialog = this.Use<IGuiManager>().ShowDialog<DialogYesNoMediator>((IViewMediatorMediatorContext) null, (ShowLockSettings) null, ShowMethod.AddFront, (System.Action<DialogYesNoMediator>) null);
+      DialogYesNoMediator infoDialog = this.Use<IGuiManager>().ShowDialog<DialogYesNoMediator>((ViewBase) null, null, ShowMethod.AddFront, (System.Action<DialogYesNoMediator>) null);
       Action<IGuiMediatorManager, ViewBase> closeAction = (Action<IGuiMediatorManager, ViewBase>) null;
       // The lambda refers to itself through closeAction so it can unsubscribe once it has run.
       closeAction = (Action<IGuiMediatorManager, ViewBase>) ((arg1, arg2) =>

@@ -126,7 +126,7 @@ public class ScreensManager : IGuiMediatorManager
 		{
 			container = this.uguiCanvas;
 		}
-		viewBase = this._mViewFactory.Create(type, container, viewModel, null, CreationOptions.CreateGameObject | CreationOptions.GuiCreation);
+		viewBase = this._mViewFactory.Create(type, container, viewModel, null, CreationOptions.CreateGameObject | CreationOptions.AddRootViewComponent | CreationOptions.GuiCreation);
 		if (type == typeof(WebScreenMainMediator))
 		{
 			this.mainScreen = (viewBase as WebScreenMainMediator);
