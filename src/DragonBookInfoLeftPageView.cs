@@ -121,7 +121,7 @@ public class DragonBookInfoLeftPageView : ViewBaseForViewModel<DragonTokensScrol
     public void OnClickDragonList()
     {
         var vm = ViewModel.CreateDragonListNavigatorVm();
-        Use<IGuiManager>().CreateView<DialogDragonPopulationNavigatorView>(dialogVm: vm);
+        Use<IGuiManager>().CreateView<DialogDragonPopulationNavigatorView>(viewModel: vm);
     }
 
     private bool TokenBlockVisible
