@@ -66,11 +66,11 @@ public class GuildsListViewModel : ViewModelBase
         // refresh callback.
         if (_sourceBindingEntity != null)
         {
-            EntityBinding.Release(_sourceBindingEntity);
+            Binder.Release(_sourceBindingEntity);
         }
         _source = source;
         _sourceBindingEntity = bindingEntity;
-        EntityBinding.BindProperty(bindingEntity, enityIsReadyFlag, OnInitialFlagChanged<TEntity>);
+        Binder.BindProperty(bindingEntity, enityIsReadyFlag, OnInitialFlagChanged<TEntity>);
     }
 
     private void OnInitialFlagChanged<TEntity>(bool o, bool n) where TEntity : INotifyingEntity 

@@ -110,6 +110,14 @@ namespace Guilds.Parsing
 			{
 				mService.Release(this, entity);
 			}
+
+			public void Release<TEntity, TValue>(TEntity entity, Expression<Func<TEntity, TValue>> propertyExpression)
+				where TEntity : INotifyingEntity
+			{
+				string name;
+				INotifyingEntity target = Target(entity, propertyExpression, out name);
+				mService.Release(this, target, name);
+			}
 		}
 
 		private class Record
@@ -139,6 +147,7 @@ namespace Guilds.Parsing
 		/// is m.A and "B".
 		/// </summary>
 		private static INotifyingEntity Target<TEntity>(TEntity entity, LambdaExpression expression, out string name)
+			where TEntity : INotifyingEntity
 		{
 			Expression body = expression.Body;
 			if (body.NodeType == ExpressionType.Convert)
