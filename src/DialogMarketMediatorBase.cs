@@ -363,7 +363,7 @@ public class DialogMarketMediatorBase : ViewBaseForViewModel<DialogMarketViewMod
 		GotoElement(item, strength);
 	}
 
-	private void OnCategoryClick(MarketCategoryMediator category)
+	protected void OnCategoryClick(MarketCategoryMediator category)
 	{
 		SelectCategory(category.CategoryId);
 		SelectTab();
