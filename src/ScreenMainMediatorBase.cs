@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The HUD of the island: home, market, dragon book, achievements and news buttons with their
-/// counters, and the guild chat button. Platform screens derive from it; it stays suspended
+/// The HUD of the island: home, market, dragon book and news buttons, counters (the achievements
+/// one too), and the guild chat button. Platform screens derive from it; it stays suspended
 /// (hidden, not destroyed) while another screen is shown over it.
 /// </summary>
 public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>, ISuspendableScreenMediator
@@ -15,9 +15,6 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 
 	[SerializeField]
 	protected UIButton mDragonBookButton;
-
-	[SerializeField]
-	protected UIButton mAchievementsButton;
 
 	[SerializeField]
 	protected UIButton mNewsButton;
@@ -123,7 +120,6 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 		Events.Map(mGoHomeButton.onClick, ViewModel.GoHome);
 		Events.Map(mMarketButton.onClick, OnMarketButtonClick);
 		Events.Map(mDragonBookButton.onClick, OnDragonBookButtonClick);
-		Events.Map(mAchievementsButton.onClick, OnAchievementsButtonClick);
 		Events.Map(mNewsButton.onClick, OnNewsButtonClick);
 		RegisterTutorialObject("GoHome", mGoHomeButton.gameObject);
 		RegisterTutorialObject("Market", mMarketButton.gameObject);
@@ -143,19 +139,15 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	{
 	}
 
+	// The book and the news are looked up by prefab name, so the HUD does not depend on them.
 	protected virtual void OnDragonBookButtonClick()
 	{
-		Use<IGuiManager>().CreateView<DialogDragonBookView>(null, null, ViewModel.CreatDragonBookVM());
-	}
-
-	protected virtual void OnAchievementsButtonClick()
-	{
-		Use<IGuiManager>().ShowDialog<DialogAchievementsMediatorBase>().Init(DialogAchievementsMediatorBase.InitTab.Achievements);
+		Use<IGuiManager>().CreateView(_container.Use<IGuiMap>().GetMediatorType("DialogDragonBook"), null, null, ViewModel.CreatDragonBookVM());
 	}
 
 	protected virtual void OnNewsButtonClick()
 	{
-		Use<IGuiManager>().CreateView<DialogNewsMediator>();
+		Use<IGuiManager>().CreateView(_container.Use<IGuiMap>().GetMediatorType("DialogNews"));
 	}
 
 	public virtual void OnSuspend()
