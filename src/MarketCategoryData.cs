@@ -1,10 +1,13 @@
 /// <summary>
-/// One market category (treasures, dragons, habitats...) with its tabs.
+/// One market category: its id, name, icon and tabs, as MarketInitializer builds them.
 /// </summary>
 public class MarketCategoryData
 {
-    public string Name;
-    public string CategoryId;
-    public string IconId;
-    public MarketTabData[] Tabs;
+	public string CategoryId { get; set; }
+
+	public string Name { get; set; }
+
+	public string IconId { get; set; }
+
+	public MarketTabData[] Tabs { get; set; }
 }
