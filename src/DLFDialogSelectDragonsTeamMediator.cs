@@ -6,6 +6,7 @@ using UnityEngine;
 using Garsatia.Gui;
 using Garsatia.Core.Config;
 using Scripts.Gui.Dialog.Wrappers;
+using Assets.Scripts.GameData.ViewModels;
 
 [PlatformSpecificView(RunPlatform.All, typeof(DLFDialogSelectDragonsTeamMediator), "DLFDialogSelectDragonsTeam")]
 public class DLFDialogSelectDragonsTeamMediator : ViewBaseForViewModel<DLFDialogSelectDragonsTeamViewModel>
