@@ -1,13 +1,12 @@
 using System;
-using Garsatia.Gui;
-using Garsatia.Core.Config;
 using UnityEngine;
 
 /// <summary>
 /// Loading screen between the map or league and a battle: both players' names and avatars, and
 /// the begin, waiting and final animations, each reporting its end through the given callback.
+/// Created as the loading dialog, from the prefab beside the main loading dialog's.
 /// </summary>
-[PlatformSpecificView(RunPlatform.All, typeof(DLFScreenBattleLoadingMediator), "DLFScreenBattleLoading")]
+[ResourcePath("Content/Prefabs/GUI/Loading/DLFScreenBattleLoading", true)]
 public class DLFScreenBattleLoadingMediator : ViewBase, ILoadingDialog, IBackButtonHandler
 {
     public enum ScreenState
