@@ -16,6 +16,10 @@ public class DLFTournamentReward
 	/// </summary>
 	public string Name { get; private set; }
 	public string Icon { get; private set; }
+	/// <summary>
+	/// The place a delayed rating reward was won at; 0 for config rewards.
+	/// </summary>
+	public int TournamentPlace { get; private set; }
 
 	public static DLFTournamentReward Parse(AJSValue hash)
 	{
@@ -25,6 +29,7 @@ public class DLFTournamentReward
 		reward.RequiredCount = hash.HasProperty("required_count") ? hash["required_count"].AsInt : 0;
 		reward.Name = hash.HasProperty("name") ? hash["name"].AsString : string.Empty;
 		reward.Icon = hash.HasProperty("icon") ? hash["icon"].AsString : string.Empty;
+		reward.TournamentPlace = hash.HasProperty("tournament_place") ? hash["tournament_place"].AsInt : 0;
 		// Without a rewards part the value is read from the reward itself, which holds none of its
 		// keys, so it comes out empty rather than null.
 		reward.RewardValue = new DLFTournamentRewardValue();
