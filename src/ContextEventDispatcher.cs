@@ -402,7 +402,7 @@ public class ContextEventDispatcher : ServiceBase, IContextEventDispatcher
         var screenBattleHUDLogic = this.Use<DLFBattleManagerViewController>().mDLFScreenBattleHUDMediator;
         screenBattleHUDLogic.ShowBlocker(false, false);
         this.Use<IGuiManager>().CreateView<DLFScreenTournamentBattleResultMediator>().Show(new DLFScreenTournamentBattleResultMediator.TournamentBattleResultParams {
-            Type = (Locator.Player.Battles.CurrentBattle.BattleStatus == BattleStatus.Victory ? DLFScreenTournamentBattleResultMediator.TournamentResultDialogType.WIN : DLFScreenTournamentBattleResultMediator.TournamentResultDialogType.LOSE),
+            Type = (Locator.Player.Battles.CurrentBattle.BattleStatus == BattleStatus.Victory ? DLFScreenTournamentBattleResultMediator.TournamentResultDialogType.WinType : DLFScreenTournamentBattleResultMediator.TournamentResultDialogType.LoseType),
             WinStreakBonus = winStreakBonus,
             BattleFuryBonus = battleFuryBonus,
             TournamentBonus = tournamentBonus,

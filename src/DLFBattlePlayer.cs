@@ -103,7 +103,7 @@ public class DLFBattlePlayer : DLFBehaviour
 
 	public void StartPlayCommands()
 	{
-		if (Locator.Updater.CurrentScene == GameScene.Intro || Locator.Player == null)
+		if (Locator.Player == null)
 		{
 			return;
 		}

@@ -47,14 +47,14 @@ public class StartBattleProxy : ServiceBase, IStartBattleProxy
 		PlayerAvatar = playerAvatar;
 		EnemyAvatar = enemyAvatar;
 		_leagueZoomMode = leagueZoomMode;
-		// In Battle the battle starts at once; from None a scene switch is requested and the start
+		// In Battle the battle starts at once; from Main a scene switch is requested and the start
 		// waits for BattleSceneLoaded. In any other scene the request is stored but nothing
 		// starts.
 		if (Locator.Updater.CurrentScene == GameScene.Battle)
 		{
 			EnterBattle();
 		}
-		else if (Locator.Updater.CurrentScene == GameScene.None)
+		else if (Locator.Updater.CurrentScene == GameScene.Main)
 		{
 			Locator.Updater.SwitchGameMode(GameScene.Battle, null);
 			// Set after requesting the switch so BattleSceneLoaded knows a battle is waiting.

@@ -58,7 +58,7 @@ namespace Assets.Scripts.GameData.ViewModels
 	    /// </summary>
 	    public void Visit()
 	    {
-	        if (Updater.CurrentScene == GameScene.Map)
+	        if (Updater.CurrentScene == GameScene.Main)
 	        {
 	            CloseMap();
 	        }
@@ -66,13 +66,13 @@ namespace Assets.Scripts.GameData.ViewModels
 
 	    public void GoHome()
 	    {
-	        if (Updater.CurrentScene == GameScene.Map)
+	        if (Updater.CurrentScene == GameScene.Main)
 	        {
 	            CloseMap();
 	        }
 	        else if (Updater.CurrentScene == GameScene.Battle)
 	        {
-	            UserEventLog.LogEvent(Game.UserEvents.UserEventType.return_from_battle, "home");
+	            UserEventLog.LogEvent(UserEventType.return_from_battle, "home");
 	            // Authentication is skipped when leaving the battle scene for home.
 	            Updater.SkipAuthentication = true;
 	            Updater.SwitchGameMode(GameScene.Main);
