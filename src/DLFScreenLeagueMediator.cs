@@ -385,12 +385,12 @@ public class DLFScreenLeagueMediator : ViewBaseForViewModel<DLFScreenLeagueViewM
 		mArchipelagos.Enabled = !ViewModel.LeagueMode;
 
 		mIsZooming = true;
-		mLeagueIslandsPanel.Zoom(isEnabled: !ViewModel.LeagueMode, isImmediate: _immediateZoom, offset:new Vector3(0f, 150f, 0f), zoomFrom:new Vector3(2f, 2f, 1f));
+		mLeagueIslandsPanel.Zoom(_zoomOut: !ViewModel.LeagueMode, immediate: _immediateZoom, _positionChange:new Vector3(0f, 150f, 0f), _scaleChange:new Vector3(2f, 2f, 1f));
 		// mIsZooming is cleared only by the lobby panel's onComplete, and OnDrag is blocked until
 		// then.
-		mLobbyPanel.Zoom(!ViewModel.LeagueMode, _immediateZoom, new Vector3(0f, 150f, 0f), zoomFrom: new Vector3(2f, 2f, 1f), onComplete: () => mIsZooming = false);
+		mLobbyPanel.Zoom(!ViewModel.LeagueMode, _immediateZoom, new Vector3(0f, 150f, 0f), _scaleChange: new Vector3(2f, 2f, 1f), onCompleteZoom: () => mIsZooming = false);
 		_leagueBackground.ZoomParticles(!ViewModel.LeagueMode, _immediateZoom, new Vector3(0f, 3.5f, 0f), new Vector3(-15f, 0f, 0f), new Vector3(2f, 2f, 2f));
-		_leagueBackground.ZoomBackground(!ViewModel.LeagueMode, _immediateZoom, zoomFrom:new Vector3(2f, 2f, 2f));
+		_leagueBackground.ZoomBackground(!ViewModel.LeagueMode, _immediateZoom, scaleChange:new Vector3(2f, 2f, 2f));
         Refresh();
 	}
 

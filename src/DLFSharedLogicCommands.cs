@@ -129,7 +129,7 @@ public static class DLFSharedLogicCommands
 		Locator.SharedController.OnAction("DLFUpdateTournamentCommand", data);
 		// The save is requested right after the action. It is skipped whenever the guard blocks
 		// the action.
-		Locator.Transport.SaveGameDataImmidiately(_allInSync: false);
+		Locator.Transport.SaveGameDataImmidiately(force: false);
 	}
 
 	public static void CollectTournamentRewards(int _rewardId)
@@ -331,7 +331,7 @@ public static class DLFSharedLogicCommands
 				}
 			};
 			Locator.SharedController.OnAction("DLFUpdateLeague", data);
-			Locator.Transport.SaveGameDataImmidiately(_allInSync: false);
+			Locator.Transport.SaveGameDataImmidiately(force: false);
 		}
 	}
 

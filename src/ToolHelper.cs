@@ -44,6 +44,14 @@ public class ToolHelper
     private static readonly DateTime ZeroDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
     public static readonly TimeSchema SHORT_TIME_SCHEMA = new TimeSchema("second_time", "min_time", "hour_time", "day_time");
     public static readonly TimeSchema DIALOG_TIME_SCHEMA = new TimeSchema("second_time_dialog", "min_time_dialog", "hour_time_dialog", "day_time_dialog");
+
+    /// <summary>
+    /// How many time blocks StringifyTime shows: down to the seconds, all four (days to seconds).
+    /// </summary>
+    public enum SHORT_TIME_ACCURANCE
+    {
+        SECONDS = 4
+    }
     
     public static Vector3 ScreenToPlanePoint (Vector3 _point)
     {
