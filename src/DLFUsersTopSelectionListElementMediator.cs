@@ -293,7 +293,7 @@ public class DLFUsersTopSelectionListElementMediator : ViewBaseForViewModel<DLFU
 			return;
 		}
 		
-		if (result.Id == (int)DropDownGuildScenarioViewModel.StandartButton.OpenOtherSitySlider)
+		if (result.Id == (int)DropDownGuildScenarioViewModel.StandartButton.Visit)
 		{
 			transform.root.GetComponentInChildren<DLFDialogTournamentMediator>(true).Close();
 			this.Use<IScreenMapServices>().CloseMap();
