@@ -88,6 +88,7 @@ namespace UnityEngine
 			invokes.Clear();
 			assets.Clear();
 			Resources.ClearCache();
+			SceneManagement.SceneManager.ClearPending();
 			QuitRequested = false;
 			Time.ResetClock();
 		}
@@ -146,6 +147,9 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
+			if (includeInactiveAndAssets)
+				foreach (Object asset in Resources.LoadedAssets())
+					if (!(asset is GameObject) && !(asset is Component) && type.IsInstanceOfType(asset) && !list.Contains(asset)) list.Add(asset);
 			return list;
 		}
 
@@ -320,7 +324,9 @@ namespace UnityEngine
 			{
 				if (e.cancelled || e.target.destroyed) { e.cancelled = true; continue; }
 				if (e.time > Time.time) continue;
-				if (e.target.enabledState || e.repeat <= 0f) Messages.Call(e.target, e.method);
+				if (Messages.FindOne(e.target.GetType(), e.method) == null)
+					Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+				else Messages.Call(e.target, e.method);
 				if (e.repeat > 0f) e.time += e.repeat;
 				else e.cancelled = true;
 			}

@@ -71,6 +71,12 @@ namespace UnityEngine
 
 		internal static void ClearCache() { loaded.Clear(); }
 
+		internal static IEnumerable<Object> LoadedAssets()
+		{
+			foreach (Object o in new List<Object>(loaded.Values))
+				if (o) yield return o;
+		}
+
 		static string LastSegment(string path)
 		{
 			int i = path.LastIndexOf('/');
@@ -242,7 +248,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth)
+		internal RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
@@ -263,7 +269,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class Shader : Object
