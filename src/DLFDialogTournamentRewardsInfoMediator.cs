@@ -11,7 +11,6 @@ using DLFUtils;
 using Facebook.Unity;
 using UnityEngine;
 using Action = System.Action;
-using DLFGameSocial = DLFSocial.DLFGame;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 

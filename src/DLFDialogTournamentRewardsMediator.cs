@@ -8,7 +8,7 @@ using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.Rewards;
 
-using HeroUtils = Assets.Scripts.GameData.Services.HeroUtils;
+using Garsatia.Core.Config;
 
 [PlatformSpecificView(RunPlatform.All, typeof(DLFDialogTournamentRewardsMediator), "DLFDialogTournamentRewards")]
 public class DLFDialogTournamentRewardsMediator : ViewBase, IBackButtonHandler

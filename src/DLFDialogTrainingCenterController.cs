@@ -350,7 +350,7 @@ public class DLFDialogTCConfirmationState : DLFDialogTCState
         if (mCurrentCurrencies.Count > 0)
         {
             DialogBuyForEssencesMediator dialogBuy = GuiManager.I.ShowDialog<DialogBuyForEssencesMediator>();
-            dialogBuy.InitForCustomPrice(mCurrentCurrencies, Locale.Instance.GetString(mSkillToLearn.SkillName), false);
+            dialogBuy.InitForCustomPrice(mCurrentCurrencies, Locale.Instance.GetString(mSkillToLearn.SkillName), false, true);
             dialogBuy.OnBuySuccess += (_needRealBalance) =>
             {
                 if (_needRealBalance)

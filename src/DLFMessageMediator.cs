@@ -1,5 +1,3 @@
-using global::Garsatia.Social;
-using global::Garsatia.Utils;
 using UnityEngine;
 
 /// <summary>

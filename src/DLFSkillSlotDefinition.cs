@@ -3,8 +3,8 @@ public class DLFSkillSlotDefinition
     public DLFSkillSlotDefinition(int _id, int _state, int _skillId)
     {
         this.Id = _id;
-        // Only state 1 means unlocked; every other value maps to Unused.
-        this.State = _state == 1 ?  DLFSkillSlotState.Unlocked : DLFSkillSlotState.Unused;
+        // Only state 1 means unlocked (OPENED); every other value maps to CLOSED.
+        this.State = _state == 1 ?  DLFSkillSlotState.OPENED : DLFSkillSlotState.CLOSED;
         this.SkillId = _skillId;
     }
 

@@ -166,7 +166,7 @@ public class DLFTournamentVM : DLFTournamentTabBaseViewModel
 			{
 				// Both values are compared in the same time base as TimeProvider; a missing player
 				// model or tournament yields 0, which the tab shows as "0".
-				timeLeft = this.Use<IDataCenter> ().PlayerModel.Tournament.MainTimeExpiresDate - Garsatia.Core.TimeProvider.Instance.GetTime ();
+				timeLeft = this.Use<IDataCenter> ().PlayerModel.Tournament.MainTimeExpiresDate - TimeProvider.Instance.GetTime ();
 			}
 
 			return timeLeft;

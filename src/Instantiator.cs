@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Garsatia.Core.Config;
 
 [InstantiateAtRegister]
-public class Instantiator : ServiceBase, IResettable
+public class Instantiator : ServiceBase, IResettable, IViewService
 {
     /// <summary>
     /// Object names from local resources carry this platform prefix with a trailing '#', stripped
