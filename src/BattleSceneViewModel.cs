@@ -47,7 +47,7 @@ public class BattleSceneViewModel : IDisposable, ISceneViewModel
         _queue.AddTask(new ContinueInitializeBattleSceneTask(), typeof(LoadResourcesBattleSceneTask), typeof(LoadingResourceSubTask));
 
         _queue.AddTask(new WakeUnlockTask(), typeof(ContinueInitializeBattleSceneTask));
-        _queue.AddTask(new UnityAdsTask(), typeof(WakeUnlockTask));
+        _queue.AddTask(new Assets.Scripts.Infrastracture.Initializing.UnityAdsTask(), typeof(WakeUnlockTask));
 
         _queue.Start();
     }
