@@ -28,7 +28,7 @@ public class DialogsManager : IGuiMediatorManager
 
 	private readonly Dictionary<ViewBase, ViewBase> mOwners = new Dictionary<ViewBase, ViewBase>();
 
-	private readonly Queue<Action> mQueued = new Queue<Action>();
+	private readonly LinkedList<Action> mQueued = new LinkedList<Action>();
 
 	private readonly GameObject mBlocker;
 
@@ -68,14 +68,14 @@ public class DialogsManager : IGuiMediatorManager
 	}
 
 	/// <summary>
-	/// AddFront opens over the open dialogs, CloseOthers closes them first, Queued waits until no
-	/// dialog is open (null is returned then and onCreated gets the dialog later).
+	/// AddFront (Immediately) opens over the open dialogs, CloseOthers closes them first, Queued
+	/// waits until no dialog is open (null is returned then and onCreated gets the dialog later).
 	/// </summary>
 	public T ShowDialog<T>(ViewBase owner = null, ShowMethod showMethod = ShowMethod.AddFront, Action<T> onCreated = null) where T : ViewBase
 	{
-		if (showMethod == ShowMethod.Queued && (Current != null || mQueueSuspended))
+		if (IsQueued(showMethod) && (Current != null || mQueueSuspended))
 		{
-			mQueued.Enqueue(() => ShowDialog<T>(owner, ShowMethod.AddFront, onCreated));
+			Enqueue(showMethod, () => ShowDialog<T>(owner, ShowMethod.AddFront, onCreated));
 			return null;
 		}
 		T dialog = (T)ShowDialog(typeof(T), owner, showMethod, null, null);
@@ -88,9 +88,9 @@ public class DialogsManager : IGuiMediatorManager
 
 	public ViewBase ShowDialog(Type type, ViewBase owner, ShowMethod showMethod, IViewModel viewModel, GameObject prefab)
 	{
-		if (showMethod == ShowMethod.Queued && (Current != null || mQueueSuspended))
+		if (IsQueued(showMethod) && (Current != null || mQueueSuspended))
 		{
-			mQueued.Enqueue(() => ShowDialog(type, owner, ShowMethod.AddFront, viewModel, prefab));
+			Enqueue(showMethod, () => ShowDialog(type, owner, ShowMethod.AddFront, viewModel, prefab));
 			return null;
 		}
 		if (showMethod == ShowMethod.CloseOthers)
@@ -184,11 +184,30 @@ public class DialogsManager : IGuiMediatorManager
 		ShowQueued();
 	}
 
+	private static bool IsQueued(ShowMethod showMethod)
+	{
+		return showMethod == ShowMethod.Queued || showMethod == ShowMethod.QueuedWithPriority;
+	}
+
+	private void Enqueue(ShowMethod showMethod, Action show)
+	{
+		if (showMethod == ShowMethod.QueuedWithPriority)
+		{
+			mQueued.AddFirst(show);
+		}
+		else
+		{
+			mQueued.AddLast(show);
+		}
+	}
+
 	private void ShowQueued()
 	{
 		if (!mQueueSuspended && Current == null && mQueued.Count > 0)
 		{
-			mQueued.Dequeue()();
+			Action show = mQueued.First.Value;
+			mQueued.RemoveFirst();
+			show();
 		}
 	}
 

@@ -17,11 +17,14 @@ public enum ViewType
 }
 
 /// <summary>
-/// AddFront stacks on top, CloseOthers replaces what is open, Queued waits its turn.
+/// AddFront (or Immediately) stacks on top, CloseOthers replaces what is open, Queued waits its
+/// turn, QueuedWithPriority waits ahead of the other waiting dialogs.
 /// </summary>
 public enum ShowMethod
 {
     AddFront,
     CloseOthers,
-    Queued
+    Queued,
+    QueuedWithPriority,
+    Immediately
 }
