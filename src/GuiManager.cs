@@ -101,6 +101,8 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 	{
 		I = this;
 		CloseViewOnMisclick = true;
+		// Views added under the layers take this layer, which the tutorial input switch works on.
+		gameObject.layer = LayerMask.NameToLayer("GUI");
 		mRoot = NGUITools.FindInParents<UIRoot>(gameObject);
 		if (mRoot == null)
 		{
