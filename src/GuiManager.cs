@@ -171,9 +171,9 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		return Dialog.ShowDialog<T>(owner, ShowMethod, onCreated);
 	}
 
-	public T ShowDialog<T>(ViewBase owner, ShowMethod ShowMethod, Action<T> onCreated = null) where T : ViewBase
+	public T ShowDialog<T>(ViewBase owner, ShowMethod showMethod, Action<T> onCreated = null) where T : ViewBase
 	{
-		return Dialog.ShowDialog<T>(owner, ShowMethod, onCreated);
+		return Dialog.ShowDialog<T>(owner, showMethod, onCreated);
 	}
 
 	/// <summary>A screen shown without hiding the others stays beside them, as a permanent one does.</summary>

@@ -30,7 +30,7 @@ namespace ClientGame.GameServices
 
 		T ShowDialog<T>(ViewBase owner = null, object lockSettings = null, ShowMethod ShowMethod = ShowMethod.AddFront, Action<T> onCreated = null) where T : ViewBase;
 
-		T ShowDialog<T>(ViewBase owner, ShowMethod ShowMethod, Action<T> onCreated = null) where T : ViewBase;
+		T ShowDialog<T>(ViewBase owner, ShowMethod showMethod, Action<T> onCreated = null) where T : ViewBase;
 
 		T ShowScreen<T>(bool permanent = false, bool hideOthers = true) where T : ViewBase;
 
