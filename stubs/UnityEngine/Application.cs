@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Application, Debug, Screen, Input, SystemInfo, StackTraceUtility, Profiler and
-// the platform enums (engine not available). The player is an Android device; logs go to the console and to
-// Application.logMessageReceived.
+// the platform enums (engine not available). The player is an Android device; logs go to the console's
+// error stream (stdout stays the host's) and to Application.logMessageReceived.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -10,18 +10,12 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		OSXWebPlayer = 3,
-		OSXDashboardPlayer = 4,
 		WindowsWebPlayer = 5,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		WebGLPlayer = 17,
-		MetroPlayerX86 = 18,
-		WSAPlayerX86 = 18
+		LinuxPlayer = 13
 	}
 
 	public enum NetworkReachability
@@ -33,29 +27,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Arabic = 1,
-		Chinese = 6,
-		Czech = 7,
-		Danish = 8,
-		Dutch = 9,
-		English = 10,
-		Finnish = 13,
-		French = 14,
-		German = 15,
-		Greek = 16,
-		Hungarian = 18,
-		Italian = 21,
-		Japanese = 22,
-		Korean = 23,
-		Norwegian = 25,
-		Polish = 26,
-		Portuguese = 27,
-		Russian = 30,
-		Spanish = 34,
-		Swedish = 35,
-		Turkish = 37,
-		Ukrainian = 38,
-		Unknown = 42
+		English = 10
 	}
 
 	public enum LogType
@@ -78,10 +50,22 @@ namespace UnityEngine
 
 		public static void RegisterLogCallback(LogCallback handler) { legacyHandler = handler; }
 
+		[ThreadStatic] static bool raising;
+
+		// A handler that logs again is not called back for its own message.
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
-			logMessageReceived?.Invoke(condition, stackTrace, type);
-			legacyHandler?.Invoke(condition, stackTrace, type);
+			if (raising) return;
+			raising = true;
+			try
+			{
+				logMessageReceived?.Invoke(condition, stackTrace, type);
+				legacyHandler?.Invoke(condition, stackTrace, type);
+			}
+			finally
+			{
+				raising = false;
+			}
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
@@ -92,7 +76,6 @@ namespace UnityEngine
 
 		public static bool isWebPlayer { get { return false; } }
 
-		public static bool isMobilePlatform { get { return true; } }
 
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
@@ -112,7 +95,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		// No browser: the request is logged.
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -134,8 +116,7 @@ namespace UnityEngine
 		{
 			string text = message == null ? "Null" : message.ToString();
 			string trace = type == LogType.Log ? "" : new StackTrace(2, false).ToString();
-			if (type == LogType.Log) Console.WriteLine(text);
-			else Console.Error.WriteLine(type + ": " + text);
+			Console.Error.WriteLine(type == LogType.Log ? text : type + ": " + text);
 			Application.RaiseLog(text, trace, type);
 		}
 
@@ -144,10 +125,8 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
 		public static void LogException(Exception exception)
 		{
@@ -176,7 +155,6 @@ namespace UnityEngine
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -188,7 +166,6 @@ namespace UnityEngine
 
 		public static float dpi { get; private set; } = 160f;
 
-		public static bool fullScreen { get; set; } = true;
 
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
@@ -196,7 +173,6 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
@@ -226,9 +202,7 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName) { return 0f; }
 
-		public static int touchCount { get { return 0; } }
 
-		public static bool multiTouchEnabled { get; set; }
 	}
 
 	public static class SystemInfo
@@ -271,8 +245,6 @@ namespace UnityEngine
 
 	public enum FogMode
 	{
-		Linear = 1,
-		Exponential = 2,
 		ExponentialSquared = 3
 	}
 

@@ -56,7 +56,14 @@ namespace UnityEngine
 				if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "LateUpdate");
 			RunCoroutines(true);
 			ProcessDestroyQueue();
+			Compact();
+		}
+
+		// Destroyed objects leave the registry here, once a frame, rather than one by one.
+		internal static void Compact()
+		{
 			behaviours.RemoveAll(c => c.destroyed);
+			objects.RemoveAll(g => g.destroyed);
 		}
 
 		public static void Run(int frames, float deltaSeconds)
@@ -86,6 +93,9 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			coroutines.Clear();
 			invokes.Clear();
+			assets.Clear();
+			Resources.ClearCache();
+			SceneManagement.SceneManager.ClearPending();
 			QuitRequested = false;
 			Time.ResetClock();
 		}
@@ -142,8 +152,11 @@ namespace UnityEngine
 				if (go.destroyed || (!includeInactiveAndAssets && !go.activeInHierarchy)) continue;
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (Component c in go.components)
-					if (!c.destroyed && type.IsInstanceOfType(c) && (includeInactiveAndAssets || !(c is Behaviour b) || b.enabled)) list.Add(c);
+					if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
+			if (includeInactiveAndAssets)
+				foreach (Object asset in Resources.LoadedAssets())
+					if (!(asset is GameObject) && !(asset is Component) && type.IsInstanceOfType(asset) && !list.Contains(asset)) list.Add(asset);
 			return list;
 		}
 
@@ -203,7 +216,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					Type ft = f.FieldType;
 					if (f.GetValue(c) != null) continue;
@@ -280,7 +293,6 @@ namespace UnityEngine
 				if (!(c is Transform)) DestroyComponent(c);
 			go.transform.destroyed = true;
 			go.destroyed = true;
-			objects.Remove(go);
 			assets.Remove(go);
 		}
 
@@ -318,7 +330,9 @@ namespace UnityEngine
 			{
 				if (e.cancelled || e.target.destroyed) { e.cancelled = true; continue; }
 				if (e.time > Time.time) continue;
-				if (e.target.enabledState || e.repeat <= 0f) Messages.Call(e.target, e.method);
+				if (Messages.FindOne(e.target.GetType(), e.method) == null)
+					Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+				else Messages.Call(e.target, e.method);
 				if (e.repeat > 0f) e.time += e.repeat;
 				else e.cancelled = true;
 			}

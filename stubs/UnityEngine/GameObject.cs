@@ -45,8 +45,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public bool activeSelf { get { return activeSelfValue; } }
 
 		public bool activeInHierarchy
@@ -239,9 +237,10 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed)
-					received |= Messages.Send(c, methodName, value);
+			if (activeInHierarchy)
+				foreach (Component c in components.ToArray())
+					if (c is MonoBehaviour && !c.destroyed)
+						received |= Messages.Send(c, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -290,8 +289,6 @@ namespace UnityEngine
 			get { return gameObjectValue.tag; }
 			set { gameObjectValue.tag = value; }
 		}
-
-		public bool CompareTag(string tag) { return gameObjectValue.tag == tag; }
 
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 
@@ -366,6 +363,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return enabledState; } }
+		internal bool isActiveAndEnabled { get { return enabledState; } }
 	}
 }
