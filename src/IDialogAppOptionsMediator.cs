@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the application options dialog.
+/// </summary>
+public interface IDialogAppOptionsMediator
+{
+}
