@@ -921,7 +921,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
         var selectedSkills = new List<DLFSkillDefiition>();
         foreach (int skillId in _dragon.SelectedSkills)
         {
-            DLFSkillDefiition def = DLFSkillsDefinition.Skills[skillId.ToString()];
+            DLFSkillDefiition def = Locator.Def.DLFSkillsDefinition.Skills[skillId.ToString()];
             selectedSkills.Add(def);
         }
 
