@@ -1,4 +1,5 @@
 using System;
+using Core.Shared;
 
 /// <summary>
 /// Each member forwards to a same-named function on the wrapped script object, wrapping string

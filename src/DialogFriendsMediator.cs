@@ -392,10 +392,10 @@ public class DialogFriendsMediator : ViewBaseForViewModel<DialogFriendsViewModel
 	/// </summary>
 	private void UpdateRequestsCount()
 	{
-		UpdateRequestsCount(UserId.Empty);
+		UpdateRequestsCount(Guilds.Models.UserId.Empty);
 	}
 
-	private void UpdateRequestsCount(UserId temp)
+	private void UpdateRequestsCount(Guilds.Models.UserId temp)
 	{
 		// update requests count
 		var incomingRequests = new List<FriendInfo>(Locator.Player.FriendInfos.Values.Where(_info => _info.IncomingWishActive()));

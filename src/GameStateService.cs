@@ -15,5 +15,17 @@ public class GameStateService : ServiceBase, IGameStateService
 
 	public string LastBattleType { get; set; }
 
-	public bool ShowScreenPlayer { get; set; }
+	private bool _showScreenPlayer;
+
+	public bool ShowScreenPlayer
+	{
+		get { return _showScreenPlayer; }
+		set
+		{
+			_showScreenPlayer = value;
+			// The constructor's first value is set before the container exists.
+			if (Container != null)
+				Use<IEventDispatcher>().Publish(new Assets.Scripts.Events.ScreenPlayerVisibilityChanged());
+		}
+	}
 }

@@ -34,7 +34,7 @@ public static class Locator
 	/// <summary>
 	/// Id of the user whose world is being visited.
 	/// </summary>
-	public static UserId VisitUserHybridId;
+	public static Guilds.Models.UserId VisitUserHybridId;
 	public static bool FirstSessionStartPassed;
 	public static bool HasError { get; set; }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Shows an amulet's elements, rarity and effects on top of the base pack element.
 /// </summary>
-[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof(PackAmuletMediator), "PackAmulet")]
+[Garsatia.Gui.PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof(PackAmuletMediator), "PackAmulet")]
 public class PackAmuletMediator : PackMediatorBase
 {
     #region Serialized Fields

@@ -5,14 +5,12 @@ using Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
 
-using MonoBehaviourExtension = Global.MonoBehaviourExtension;
 
 using Assets.Scripts.GameData;
 using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
 
-using WeaponItemsPanel = MyGui.WeaponItemsPanel;
 using StateAction = Assets.Scripts.GameData.ViewModels.Base.StateAction;
 
 /// <summary>

@@ -10,8 +10,6 @@ using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
 
-using LogManager = Global.LogManager;
-using DebugLogs = Global.DebugLogs;
 
 /// <summary>
 /// Perk info dialog that also lets the player pick one of the dragon's available perks.

@@ -3,8 +3,6 @@ namespace DLResources.Loading
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using GarsaTia.Configs;
-    using GarsaTia.Auth;
     using UnityEngine;
 
     /// <summary>
