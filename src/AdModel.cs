@@ -17,6 +17,16 @@ public class AdModel : AContextEventHandler, IDisposable, ITimeLimited, ITimeRan
         NotificationCenter.DefaultCenter.AddObserver(this, typeof (ITimeRangedEventListener));
     }
 
+    /// <summary>
+    /// The ad's zone, which is its definition id (the id the ad service is asked with).
+    /// </summary>
+    public string ZoneId { get { return _adDefinitionId; } }
+
+    /// <summary>
+    /// Time left until the ad can be shown again, as text; nothing once it can.
+    /// </summary>
+    public string StringTime { get { return TimeToWait > 0 ? ToolHelper.StringifyTime(TimeToWait) : string.Empty; } }
+
     public int Streak           { get; private set; }
     public double LastUpdateTime  { get; private set; }
     /// <summary>

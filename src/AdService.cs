@@ -44,7 +44,7 @@ public abstract class AdService : ServiceBase, IAdService
 
     public bool CheckAdCanShow(string zoneId)
     {
-        return SharedLogicQuery.Ads.CheckAdCanShow(zoneId);
+        return SharedLogicQuery.Instance.Ads.CheckAdCanShow(zoneId);
     }
     
     public void TryToShowAd(string zoneId)

@@ -32,7 +32,7 @@ public class AndroidBasedNotificationService : RemoteNotificationServiceBase
     {
         // Creates the alarm bridge once if the scene lacks it, so NotificationManagerAndroid has
         // an Instance.
-        var obj = FindObjectOfType(typeof(AndroidAlarmNotificationService)) as AndroidAlarmNotificationService;
+        var obj = UnityEngine.Object.FindObjectOfType(typeof(AndroidAlarmNotificationService)) as AndroidAlarmNotificationService;
         if (obj == null)
         {
             var go = new GameObject("AndroidAlarmNotification");

@@ -1,5 +1,6 @@
 using System;
 using Core.Shared;
+using Guilds.Parsing;
 
 /// <summary>
 /// Each member forwards to a same-named function on the wrapped script object, wrapping string

@@ -14,12 +14,12 @@ public class CpuLogSender : UserEventRequest
 
     protected override void SendUserEvent(UserEventType evtType, string data, float? value = null, params string[] @params)
     {
-        // Only cpu_data_garsatia is sent, and only after the social map state is Success.
+        // Only cpu_data_garsatia is sent, and only while the player is on the home map.
         if (evtType != UserEventType.cpu_data_garsatia)
             return;
 
         var state = _container.Use<ISocialManager>().MapState;
-        if (state != MapSocialState.Success)
+        if (state != MapSocialState.LOCAL_MAP)
             return;
 
         var userId = GetUserId();

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Base for purchase providers. Awake registers the component as the single Instance.
 /// </summary>
 [CreateMonoObject("InAppPurchase", true)]
-public abstract class InAppPurchase : ServiceBaseMonoBehaviour, IInAppPurchase
+public abstract class InAppPurchase : ServiceBaseMonoBehaviour, IInAppPurchase, IDisposable
 {
     public const string USD_CURRENCY = "USD";
     public const string RUSSIAN_CURRENCY = "RUB";

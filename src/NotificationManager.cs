@@ -72,8 +72,8 @@ public abstract class NotificationManager : ServiceBaseMonoBehaviour, IGuiDrawer
     /// </summary>
     public int MakeNotification(NotificationType type, int objectId, string objTitle, double time)
     {
-        // Reminders are only taken while the map state is HOME.
-        if ((SocialManagerMapState)Use<ISocialManager>().MapState != SocialManagerMapState.HOME || type == NotificationType.NONE)
+        // Reminders are only taken while the player is on the home map.
+        if (Use<ISocialManager>().MapState != MapSocialState.LOCAL_MAP || type == NotificationType.NONE)
         {
             return -1;
         }

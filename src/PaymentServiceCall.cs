@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Network.WebRequestBridge;
+using Garsatia.Core.Config;
 
 public class PaymentServiceCall : AServiceCall
 {

@@ -7,6 +7,6 @@ public class SetHardwareTokenTask : ContainerTask
   {
     base.Start();
 
-    this.Container.Use<IHardwareInfo>().SetToken();
+    this.Container.Use<IHardwareInfo>().WriteDeviceToken(this.Container.Use<IRemoteNotificationService>().GetToken());
   }
 }

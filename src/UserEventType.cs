@@ -81,5 +81,9 @@ public enum UserEventType
     first_interaction_required,
     first_interaction_completed,
     tutorial_ended,
-    Funnel
+    Funnel,
+    /// <summary>
+    /// App start for TrackAppSender; added last so no other number moves.
+    /// </summary>
+    app_load
 }

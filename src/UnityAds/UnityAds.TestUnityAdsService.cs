@@ -1,5 +1,7 @@
 using Assets.Scripts.GameData.Definitions.CommonDefinition;
 using Assets.Scripts.GameData.Models;
+using UnityEngine;
+using UnityEngine.Advertisements;
 
 
 namespace UnityAds
@@ -38,6 +40,26 @@ namespace UnityAds
             _adDefinition = adDefinition;
             _isShowing = true;
             return CantShowReason.None;
+        }
+
+        /// <summary>
+        /// While an ad is showing, the tester ends it with one of the SDK's results.
+        /// </summary>
+        public void OnGui()
+        {
+            if (!_isShowing)
+                return;
+
+            foreach (var result in new[] { ShowResult.Finished, ShowResult.Skipped, ShowResult.Failed })
+            {
+                if (GUILayout.Button("Ad " + result))
+                {
+                    _isShowing = false;
+                    HandleShowResult(result);
+                    _adDefinition = null;
+                    return;
+                }
+            }
         }
 
         protected override void OnDispose()
