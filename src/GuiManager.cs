@@ -101,6 +101,8 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 	{
 		I = this;
 		CloseViewOnMisclick = true;
+		// Views added under the layers take this layer, which the tutorial input switch works on.
+		gameObject.layer = LayerMask.NameToLayer("GUI");
 		mRoot = NGUITools.FindInParents<UIRoot>(gameObject);
 		if (mRoot == null)
 		{
@@ -169,9 +171,9 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		return Dialog.ShowDialog<T>(owner, ShowMethod, onCreated);
 	}
 
-	public T ShowDialog<T>(ViewBase owner, ShowMethod ShowMethod, Action<T> onCreated = null) where T : ViewBase
+	public T ShowDialog<T>(ViewBase owner, ShowMethod showMethod, Action<T> onCreated = null) where T : ViewBase
 	{
-		return Dialog.ShowDialog<T>(owner, ShowMethod, onCreated);
+		return Dialog.ShowDialog<T>(owner, showMethod, onCreated);
 	}
 
 	/// <summary>A screen shown without hiding the others stays beside them, as a permanent one does.</summary>
