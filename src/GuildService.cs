@@ -8,6 +8,7 @@ using Guilds;
 using Guilds.Models;
 using Guilds.Models.Services;
 using Guilds.Parsing;
+using GuildSearchOptions = Guilds.Models.GuildHouse.GuildSearchOptions;
 
 public class GuildService : ServiceBase, IGuildService
 {

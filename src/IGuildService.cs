@@ -1,3 +1,4 @@
+using GuildSearchOptions = Guilds.Models.GuildHouse.GuildSearchOptions;
 
 public interface IGuildService : IServiceBase, IModelService
 {

@@ -1,4 +1,5 @@
 using Guilds.Models;
+using GuildSearchOptions = Guilds.Models.GuildHouse.GuildSearchOptions;
 
 namespace Guilds.WebRequests
 {
