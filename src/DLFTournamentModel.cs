@@ -45,10 +45,22 @@ public class DLFTournamentModel
 		get { return DelayedRewards.Count > 0; }
 	}
 
+	/// <summary>
+	/// A whole new model: fields it lacks start over rather than keep the old tournament's.
+	/// </summary>
 	public void Parse(AJSValue hash)
 	{
 		if (hash == null || hash.IsNull)
 			return;
+		Status = DLFTournament.Status.INACTIVE;
+		BattlePoints = WinningStreakCount = Rank = 0;
+		LastVictoryTimeStamp = 0;
+		HasRankReward = false;
+		collectedWinStreakRewards = new List<int>();
+		collectedBattlePointsRewards = new List<int>();
+		DeferredRewards = new List<int>();
+		DelayedRewards = new List<DLFTournamentReward>();
+		Enemies = new List<DLFTournamentEnemyModel>();
 		foreach (string field in hash.GetPropertyNames())
 			SetField(field, hash[field]);
 	}
