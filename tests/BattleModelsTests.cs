@@ -84,6 +84,26 @@ public class BattleModelsTests
 	}
 
 	[Fact]
+	public void EnergyBelowItsMaximumStartsTicking()
+	{
+		var energy = new DLFEnergyModel(NewContainer());
+		var values = new List<int>();
+		var started = 0;
+		energy.EnergyValueUpdated += values.Add;
+		energy.OnTickableStateStarted += t => started++;
+
+		energy.HandleContext(Json("10"), "max_energy");
+		energy.HandleContext(Json("10"), "energy");
+		Assert.False(energy.IsTicking);
+		energy.HandleContext(Json("7"), "energy");
+
+		Assert.True(energy.IsTicking);
+		Assert.Equal(1, started);
+		Assert.Equal(3, energy.EnergyLeftToRecover);
+		Assert.Equal(new[] { 0, 10, 7 }, values);
+	}
+
+	[Fact]
 	public void LeagueStageChangeAndUpdateAreReported()
 	{
 		var league = new DLFLeagueModel(NewContainer());
