@@ -92,15 +92,15 @@ public class BattleModelsTests
 		energy.EnergyValueUpdated += values.Add;
 		energy.OnTickableStateStarted += t => started++;
 
-		energy.HandleContext(Json("10"), "max_energy");
 		energy.HandleContext(Json("10"), "energy");
+		energy.HandleContext(Json("10"), "max_energy");
 		Assert.False(energy.IsTicking);
 		energy.HandleContext(Json("7"), "energy");
 
 		Assert.True(energy.IsTicking);
 		Assert.Equal(1, started);
 		Assert.Equal(3, energy.EnergyLeftToRecover);
-		Assert.Equal(new[] { 0, 10, 7 }, values);
+		Assert.Equal(new[] { 10, 10, 7 }, values);
 	}
 
 	[Fact]
