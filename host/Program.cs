@@ -133,7 +133,7 @@ namespace Host
 			text.Append(' ', depth * 2).Append(t.name);
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled)
-				text.Append(": \"").Append(label.text).Append('"');
+				text.Append(": \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
 			text.AppendLine();
 			foreach (Transform child in t)
 				Print(child, depth + 1, text);
