@@ -216,7 +216,8 @@ public class ResourceStorage : ServiceBase, IResourceStorage
 			}
 		}
 		string folder = Path.Combine(root, LocalBundlesFolder);
-		if (!Directory.Exists(folder))
+		// Only plain asset names are looked for there; a path names a Resources asset.
+		if (!Directory.Exists(folder) || name.IndexOfAny(new[] { '/', '\\', '*', '?' }) >= 0)
 		{
 			return null;
 		}
