@@ -6,7 +6,7 @@ using GameInput;
 using UnityEngine;
 using IEnumerable = System.Collections.IEnumerable;
 
-[CreateMonoObject("CameraMovers", isSingleton: true)]
+[CreateMonoObject("CameraMovers", true)]
 public class CameraPlaneMover : CameraMover, ICameraPlaneMover
 {
     protected const float ERROR = 0.001f;

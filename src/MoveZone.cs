@@ -49,9 +49,10 @@ public class MoveZone
             return point;
         }
         Vector2 offset = new Vector2(point.x, point.z) - _center;
-        if (offset.magnitude > radius)
+        float distance = offset.magnitude;
+        if (distance > radius)
         {
-            offset = offset.normalized * radius;
+            offset = offset * (radius / distance);
         }
         return new Vector3(_center.x + offset.x, _groundLevel, _center.y + offset.y);
     }

@@ -35,12 +35,8 @@ public class ZeppelinMover : ServiceBaseMonoBehaviour, IZeppelinMover
     {
         mCurrentZeppelinRouteType = routeType;
         Vector3 airport = new Vector3(mCenter.x, mHeight, mCenter.y);
-        Vector2 direction = Random.insideUnitCircle;
-        if (direction == Vector2.zero)
-        {
-            direction = Vector2.right;
-        }
-        direction = direction.normalized * (mRadius + mEdgeMargin);
+        float angle = Random.Range(0f, 2f * Mathf.PI);
+        Vector2 direction = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * (mRadius + mEdgeMargin);
         Vector3 edge = new Vector3(mCenter.x + direction.x, mHeight, mCenter.y + direction.y);
 
         transform.position = routeType == ZeppelinRouteType.ToAirport ? edge : airport;
