@@ -35,21 +35,46 @@ namespace UnityEngine
 			}
 		}
 
+		// Path segments match case-insensitively when no exact match exists, as on the engine's case-blind file systems.
 		static string FindFile(string path)
 		{
-			string dir = Path.Combine(ProjectRoot, "Assets", "Resources");
-			string full = Path.Combine(dir, path.Replace('/', Path.DirectorySeparatorChar));
-			string folder = Path.GetDirectoryName(full);
+			string folder = Path.Combine(ProjectRoot, "Assets", "Resources");
+			string[] parts = path.Split('/');
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				if (!Directory.Exists(folder)) return null;
+				string next = Path.Combine(folder, parts[i]);
+				if (!Directory.Exists(next))
+					foreach (string d in Directory.GetDirectories(folder))
+						if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) { next = d; break; }
+				folder = next;
+			}
 			if (!Directory.Exists(folder)) return null;
-			string stem = Path.GetFileName(full);
+			string stem = parts[parts.Length - 1];
 			string match = null;
+			bool exact = false;
 			foreach (string f in Directory.GetFiles(folder))
 			{
 				string n = Path.GetFileName(f);
 				if (n.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
-				if (Path.GetFileNameWithoutExtension(n) == stem && (match == null || textExtensions.Contains(Path.GetExtension(n)))) match = f;
+				string fs = Path.GetFileNameWithoutExtension(n);
+				bool isExact = fs == stem;
+				if (!isExact && !string.Equals(fs, stem, StringComparison.OrdinalIgnoreCase)) continue;
+				if (match == null || (isExact && !exact) || (isExact == exact && textExtensions.Contains(Path.GetExtension(n))))
+				{
+					match = f;
+					exact = isExact;
+				}
 			}
 			return match;
+		}
+
+		internal static void ClearCache() { loaded.Clear(); }
+
+		internal static IEnumerable<Object> LoadedAssets()
+		{
+			foreach (Object o in new List<Object>(loaded.Values))
+				if (o) yield return o;
 		}
 
 		static string LastSegment(string path)
@@ -211,8 +236,6 @@ namespace UnityEngine
 			if (colors != null && colors.Length == pixels.Length) Array.Copy(colors, pixels, colors.Length);
 		}
 
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-
 		public void ReadPixels(Rect source, int destX, int destY) { }
 
 		public void Apply() { encoded = null; }
@@ -225,7 +248,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth)
+		internal RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
@@ -246,7 +269,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class Shader : Object
@@ -292,11 +314,9 @@ namespace UnityEngine
 
 		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
-		public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
+		Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
 		public void SetVector(string propertyName, Vector4 value) { properties[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Vector4 c ? c : Vector4.zero; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f; }
 		public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 		public bool SetPass(int pass) { return true; }
@@ -330,14 +350,8 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; private set; } = new Vector3[0];
-
-		// Face normals are not known without triangles; every vertex gets the up vector.
-		public void RecalculateNormals()
-		{
-			normals = new Vector3[vertices.Length];
-			for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.up;
-		}
+		// Only vertices are kept (no triangles), so there are no normals to compute.
+		public void RecalculateNormals() { }
 	}
 
 	public class AssetBundle : Object
