@@ -36,7 +36,7 @@ public class ZeppelinMover : ServiceBaseMonoBehaviour, IZeppelinMover
         mCurrentZeppelinRouteType = routeType;
         Vector3 airport = new Vector3(mCenter.x, mHeight, mCenter.y);
         float angle = Random.Range(0f, 2f * Mathf.PI);
-        Vector2 direction = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * (mRadius + mEdgeMargin);
+        Vector2 direction = new Vector2((float)System.Math.Cos(angle), (float)System.Math.Sin(angle)) * (mRadius + mEdgeMargin);
         Vector3 edge = new Vector3(mCenter.x + direction.x, mHeight, mCenter.y + direction.y);
 
         transform.position = routeType == ZeppelinRouteType.ToAirport ? edge : airport;
