@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.GameData.Definitions;
+using CommonDefinition = Assets.Scripts.GameData.Definitions.CommonDefinition;
 using Tools;
 using Assets.Scripts.GameData;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Garsatia.Gui;
 using UnityEngine;
 using Assets.Scripts.GameData.Definitions;
+using CommonDefinition = Assets.Scripts.GameData.Definitions.CommonDefinition;
 
 public class FreeRealPanelViewModel : FreeResourcePanelViewModel
 {
