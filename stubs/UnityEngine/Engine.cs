@@ -56,7 +56,14 @@ namespace UnityEngine
 				if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "LateUpdate");
 			RunCoroutines(true);
 			ProcessDestroyQueue();
+			Compact();
+		}
+
+		// Destroyed objects leave the registry here, once a frame, rather than one by one.
+		internal static void Compact()
+		{
 			behaviours.RemoveAll(c => c.destroyed);
+			objects.RemoveAll(g => g.destroyed);
 		}
 
 		public static void Run(int frames, float deltaSeconds)
@@ -88,6 +95,7 @@ namespace UnityEngine
 			invokes.Clear();
 			assets.Clear();
 			Resources.ClearCache();
+			SceneManagement.SceneManager.ClearPending();
 			QuitRequested = false;
 			Time.ResetClock();
 		}
@@ -285,7 +293,6 @@ namespace UnityEngine
 				if (!(c is Transform)) DestroyComponent(c);
 			go.transform.destroyed = true;
 			go.destroyed = true;
-			objects.Remove(go);
 			assets.Remove(go);
 		}
 
@@ -323,7 +330,9 @@ namespace UnityEngine
 			{
 				if (e.cancelled || e.target.destroyed) { e.cancelled = true; continue; }
 				if (e.time > Time.time) continue;
-				if (e.target.enabledState || e.repeat <= 0f) Messages.Call(e.target, e.method);
+				if (Messages.FindOne(e.target.GetType(), e.method) == null)
+					Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+				else Messages.Call(e.target, e.method);
 				if (e.repeat > 0f) e.time += e.repeat;
 				else e.cancelled = true;
 			}
