@@ -97,9 +97,19 @@ public class ResourceStorage : ServiceBase, IResourceStorage
 			DebugLogs.D.Log("Resources", "Get resource: " + name);
 		}
 		T result = Get<T>(name);
-		if (callback != null)
+		if (callback == null)
+		{
+			return;
+		}
+		// As with a load finished in a later frame, a failing callback is logged and does not
+		// reach the caller.
+		try
 		{
 			callback(result);
+		}
+		catch (Exception e)
+		{
+			DebugLogs.D.LogException("Resources", e);
 		}
 	}
 
