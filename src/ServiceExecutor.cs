@@ -34,6 +34,12 @@ public class ServiceExecutor : ServiceBase, IServiceExecutor
 	private readonly List<int> _usedOperationIds = new List<int>();
 	private readonly List<CustomService> _blockedService = new List<CustomService>();
 
+	public override void OnContainerSet()
+	{
+		base.OnContainerSet();
+		Locator.Services = this;
+	}
+
 	public CacheStorage1<Guilds.Models.GuildInfo> GuildInfosCache
 	{
 		get { return _guildInfos; }
