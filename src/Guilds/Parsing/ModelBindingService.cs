@@ -133,10 +133,6 @@ namespace Guilds.Parsing
 
 		private List<Record> mRecords = new List<Record>();
 
-		public void ApplyModel(AJSValue data)
-		{
-		}
-
 		public void Reset()
 		{
 			mRecords = new List<Record>();
