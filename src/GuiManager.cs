@@ -111,8 +111,6 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		GameObject cameraObject = NGUITools.AddChild(gameObject);
 		cameraObject.name = "Camera";
 		mCamera = cameraObject.AddComponent<Camera>();
-		mCamera.orthographic = true;
-		mCamera.orthographicSize = 1f;
 		mUICamera = cameraObject.AddComponent<UICamera>();
 		mUICamera.eventReceiverMask = 1 << LayerMask.NameToLayer("GUI") | 1 << LayerMask.NameToLayer("BlockerPanel");
 
@@ -125,7 +123,7 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		PrerenderLayer.transform.localPosition = new Vector3(0f, 100000f, 0f);
 		Camera3d = NGUITools.AddChild(gameObject);
 		Camera3d.name = "Camera3d";
-		Camera3d.AddComponent<Camera>().depth = 1f;
+		Camera3d.AddComponent<Camera>();
 		mUguiCanvas = new GameObject("UguiCanvas");
 		mUguiCanvas.transform.SetParent(transform, false);
 		mUguiCanvas.AddComponent<CanvasGroup>();
