@@ -209,9 +209,9 @@ public class DialogQuestViewModel : ViewModelBase
 		}
 		if (_currentQuest.Quest.Definition.BuildingsReward.Count > 0)
 		{
-			return RewardAction.Building;
+			return RewardAction.BuildingReward;
 		}
-		return RewardAction.Collect;
+		return RewardAction.CollectReward;
 	}
 
 	/// <summary>
@@ -436,5 +436,153 @@ public class RareDragonMediator : ViewBase
 	public override ViewType ViewType
 	{
 		get { return ViewType.Unknown; }
+	}
+}
+
+/// <summary>
+/// The quest dialog: the selected quest's title, description and conditions with their progress,
+/// and one button whose action follows the quest state (go to the goal, collect, place the egg).
+/// </summary>
+[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof(DialogQuestMediator), "DialogQuest")]
+public class DialogQuestMediator : ViewBaseForViewModel<DialogQuestViewModel>
+{
+	[SerializeField]
+	private UILabel mTitleLabel;
+
+	[SerializeField]
+	private UILabel mDescriptionLabel;
+
+	[SerializeField]
+	private UILabel mConditionsLabel;
+
+	[SerializeField]
+	private UILabel mActionLabel;
+
+	[SerializeField]
+	private UIButton mActionButton;
+
+	[SerializeField]
+	private UIButton mCloseButton;
+
+	public override ViewType ViewType
+	{
+		get { return ViewType.Dialog; }
+	}
+
+	public QuestWrapper CurrentQuest
+	{
+		get { return ViewModel.CurrentQuest; }
+		set { ShowQuest(value); }
+	}
+
+	protected override void PrepareBindings()
+	{
+		base.PrepareBindings();
+		Bind(() => CurrentQuest, model => model.CurrentQuest);
+	}
+
+	public void Init()
+	{
+		Events.Map(mCloseButton.onClick, Close);
+		Events.Map(mActionButton.onClick, OnActionClick);
+		RegisterTutorialObject("ActionButton", mActionButton.gameObject);
+		if (ViewModel.CurrentQuest != null)
+		{
+			ViewModel.SetQuestKnown(ViewModel.CurrentQuest.Quest.Id);
+		}
+		ShowQuest(ViewModel.CurrentQuest);
+	}
+
+	private IEnumerable<QuestConditionWrapper> Conditions(QuestWrapper quest)
+	{
+		QuestDefinition definition = quest.Quest.Definition;
+		return definition.Conditions.Select(id => new QuestConditionWrapper
+		{
+			QuestId = quest.Quest.Id,
+			ConditionId = id,
+			Def = definition.GetCondition(id),
+			Completed = quest.Quest.GetConditionCompleted(id),
+			CompleteProgress = quest.Quest.GetConditionCount(id)
+		});
+	}
+
+	private void ShowQuest(QuestWrapper quest)
+	{
+		if (quest == null)
+		{
+			mTitleLabel.text = string.Empty;
+			mDescriptionLabel.text = string.Empty;
+			mConditionsLabel.text = string.Empty;
+			mActionLabel.text = Locale.Instance.GetString("ok_button");
+			return;
+		}
+		QuestDefinition definition = quest.Quest.Definition;
+		mTitleLabel.text = Locale.Instance.GetString(definition.Title);
+		mDescriptionLabel.text = Locale.Instance.GetString(definition.Description);
+		mConditionsLabel.text = string.Join("\n", Conditions(quest).Select(c => string.Format("{0} {1}/{2}{3}",
+			Locale.Instance.GetString(c.Def.Name), c.CompleteProgress, c.Def.Count ?? 1, c.Completed ? " +" : string.Empty)).ToArray());
+		RewardAction action = ViewModel.GetRewardAction();
+		mActionLabel.text = Locale.Instance.GetString(action == RewardAction.GoTo ? "go_to" : action == RewardAction.Close ? "ok_button" : "collect");
+	}
+
+	private void OnActionClick()
+	{
+		switch (ViewModel.GetRewardAction())
+		{
+			case RewardAction.GoTo:
+				QuestConditionWrapper condition = Conditions(ViewModel.CurrentQuest).FirstOrDefault(c => !c.Completed);
+				Close();
+				if (condition != null)
+				{
+					GoTo(condition);
+				}
+				break;
+			case RewardAction.Dragon:
+				ViewModel.PlaceEgg();
+				Close();
+				break;
+			case RewardAction.BuildingReward:
+			case RewardAction.CollectReward:
+				ViewModel.CollectQuestReward();
+				Close();
+				break;
+			default:
+				Close();
+				break;
+		}
+	}
+
+	/// <summary>Leads to where the condition is met: the market, the farm or cave on the map, or the hint's own action.</summary>
+	private void GoTo(QuestConditionWrapper condition)
+	{
+		switch (ViewModel.GoToCondition(condition))
+		{
+			case ConditionAction.HintAction:
+				ViewModel.ExecuteQuestHintAction(condition);
+				break;
+			case ConditionAction.Market:
+				MarketPosition position = ViewModel.GetMarketPosition(condition);
+				GuiManager.I.ShowDialog<DialogMarketMediatorBase>().Init(position.Category, position.Tab, position.Item, true, true, null);
+				break;
+			case ConditionAction.Crop:
+				FarmMapObjectModel farm = ViewModel.GetCropFarmId(condition);
+				if (farm != null)
+				{
+					MoveCameraTo(farm.ItemId);
+				}
+				break;
+			case ConditionAction.Breed:
+				MoveCameraTo(ViewModel.BreedingCaveId);
+				break;
+		}
+	}
+
+	private void MoveCameraTo(int itemId)
+	{
+		IMapObjectView view = MapView.GetView(itemId) as IMapObjectView;
+		if (view != null)
+		{
+			view.MoveCamera(GameCamera);
+		}
 	}
 }

@@ -5,6 +5,7 @@ public enum RewardAction
 {
     None,
     Close,
+    GoTo,
     Dragon,
     BuildingReward,
     CollectReward
