@@ -141,7 +141,7 @@ public class QuestBarMediator : ViewBaseForViewModel<QuestBarViewModel>, ICarous
         }
 
         // One quest per page; the bar goes to the first element only when there is at least one.
-        _pagenator.Init(_questsScroller, elementsPerPage: 1, items: _questItems.ToArray());
+        _pagenator.Init(_questsScroller, _pageSize: 1, _items: _questItems.ToArray());
         if(_questItems.Count > 0)
             _pagenator.GotoElement(0);
     }

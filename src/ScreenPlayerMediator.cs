@@ -160,8 +160,8 @@ public class ScreenPlayerMediator : ViewBaseForViewModel<ScreenPlayerViewModel>
 
 	public override void SwitchRoomCompleted()
 	{
-		// The currency buttons respond only while the map state is NonInteractable.
-		if (SocialManager.Instance.MapState == SocialMapView.NonInteractable)
+		// The currency buttons respond only on the player's own map.
+		if (SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
 		{
 			mGameBalanceButton.enabled = true;
 			mRealBalanceButton.enabled = true;

@@ -55,7 +55,7 @@ public class ScreenPlayerViewModel : ViewModelBase, IDisposable, IPopupOwner
 	{
 		get
 		{
-			return Use<ISceneUpdater>().CurrentScene == Scenes.Game && !Use<IScreenMapServices>().ScreenMapOpened;
+			return Use<ISceneUpdater>().CurrentScene == GameScene.Main && !Use<IScreenMapServices>().ScreenMapOpened;
 		}
 	}
 

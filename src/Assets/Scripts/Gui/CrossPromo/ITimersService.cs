@@ -7,7 +7,7 @@ namespace Assets.Scripts.Gui.CrossPromo
     /// </summary>
     internal interface ITimersService : IViewService, IServiceBase
     {
-        void Subscribe(double interval, Action method, bool once);
+        void Subscribe(double interval, Action method, bool once = false);
         void TryRelease(IViewModel viewModel, Action method = null);
         void TryRelease(IView view);
     }
