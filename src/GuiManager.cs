@@ -247,6 +247,10 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		GameObject prefab = path != null ? Resources.Load(path) as GameObject : null;
 		ViewBase view = Use<IViewFactory>().Create(typeof(T), mLoadingLayer, null, prefab,
 			CreationOptions.CreateGameObject | CreationOptions.AddRootViewComponent | CreationOptions.GuiCreation);
+		if (view.GetComponent<UIPanel>() == null)
+		{
+			view.gameObject.AddComponent<UIPanel>();
+		}
 		view.CloseHandler = CloseLoadingDialog;
 		mLoadingDialog = view;
 		return (T)view;
