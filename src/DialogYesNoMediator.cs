@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Garsatia.Core;
+using Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
 
