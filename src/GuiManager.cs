@@ -101,6 +101,8 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 	{
 		I = this;
 		CloseViewOnMisclick = true;
+		// Views added under the layers take this layer, which the tutorial input switch works on.
+		gameObject.layer = LayerMask.NameToLayer("GUI");
 		mRoot = NGUITools.FindInParents<UIRoot>(gameObject);
 		if (mRoot == null)
 		{
@@ -109,8 +111,6 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		GameObject cameraObject = NGUITools.AddChild(gameObject);
 		cameraObject.name = "Camera";
 		mCamera = cameraObject.AddComponent<Camera>();
-		mCamera.orthographic = true;
-		mCamera.orthographicSize = 1f;
 		mUICamera = cameraObject.AddComponent<UICamera>();
 		mUICamera.eventReceiverMask = 1 << LayerMask.NameToLayer("GUI") | 1 << LayerMask.NameToLayer("BlockerPanel");
 
@@ -123,7 +123,7 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		PrerenderLayer.transform.localPosition = new Vector3(0f, 100000f, 0f);
 		Camera3d = NGUITools.AddChild(gameObject);
 		Camera3d.name = "Camera3d";
-		Camera3d.AddComponent<Camera>().depth = 1f;
+		Camera3d.AddComponent<Camera>();
 		mUguiCanvas = new GameObject("UguiCanvas");
 		mUguiCanvas.transform.SetParent(transform, false);
 		mUguiCanvas.AddComponent<CanvasGroup>();
@@ -169,9 +169,9 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		return Dialog.ShowDialog<T>(owner, ShowMethod, onCreated);
 	}
 
-	public T ShowDialog<T>(ViewBase owner, ShowMethod ShowMethod, Action<T> onCreated = null) where T : ViewBase
+	public T ShowDialog<T>(ViewBase owner, ShowMethod showMethod, Action<T> onCreated = null) where T : ViewBase
 	{
-		return Dialog.ShowDialog<T>(owner, ShowMethod, onCreated);
+		return Dialog.ShowDialog<T>(owner, showMethod, onCreated);
 	}
 
 	/// <summary>A screen shown without hiding the others stays beside them, as a permanent one does.</summary>
@@ -247,6 +247,10 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		GameObject prefab = path != null ? Resources.Load(path) as GameObject : null;
 		ViewBase view = Use<IViewFactory>().Create(typeof(T), mLoadingLayer, null, prefab,
 			CreationOptions.CreateGameObject | CreationOptions.AddRootViewComponent | CreationOptions.GuiCreation);
+		if (view.GetComponent<UIPanel>() == null)
+		{
+			view.gameObject.AddComponent<UIPanel>();
+		}
 		view.CloseHandler = CloseLoadingDialog;
 		mLoadingDialog = view;
 		return (T)view;
