@@ -371,6 +371,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
 
 		// No audio device: playing only records the state.

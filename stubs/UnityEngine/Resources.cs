@@ -248,7 +248,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		internal RenderTexture(int width, int height, int depth)
+		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
