@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Garsatia.Core;
 using Garsatia.Gui;
 using UnityEngine;
 using Object = UnityEngine.Object;

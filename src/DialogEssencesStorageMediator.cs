@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Garsatia.Core;
 using Garsatia.Gui;
 using Coroutine = System.Collections.IEnumerator;
 

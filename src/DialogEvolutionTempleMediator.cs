@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Garsatia.Core;
 using Garsatia.Gui;
 using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Garsatia.Core;
+using Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Logger = Assets.Scripts.Utils.Logger;
 
 
 public class MarketCategories

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Logger = Assets.Scripts.Utils.Logger;
 using System.Linq;
 
 /// <summary>

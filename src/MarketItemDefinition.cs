@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Runtime;
-using Logger = Assets.Scripts.Utils.Logger;
 using Object = System.Object;
 using Assets.Scripts.GameData.Definitions.CommonDefinition;
 

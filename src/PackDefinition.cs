@@ -1,6 +1,5 @@
 using Assets.Scripts.GameData.Definitions;
 using System;
-using Logger = Assets.Scripts.Utils.Logger;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Logger = Assets.Scripts.Utils.Logger;
 
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Gui.Dialog;
-using Logger = Assets.Scripts.Utils.Logger;
 
 using UnityEngine;
 

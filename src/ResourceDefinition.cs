@@ -3,7 +3,6 @@ using Assets.Scripts.Gui.Dialog;
 using Newtonsoft.Json;
 using System;
 using System.Runtime;
-using Logger = Assets.Scripts.Utils.Logger;
 using Object = System.Object;
 
 /// <summary>
