@@ -1,13 +1,10 @@
 /// <summary>
-/// One market category: its id, name, icon and tabs, as MarketInitializer builds them.
+/// One market category (treasures, dragons, habitats...) with its tabs.
 /// </summary>
 public class MarketCategoryData
 {
-	public string CategoryId { get; set; }
-
-	public string Name { get; set; }
-
-	public string IconId { get; set; }
-
-	public MarketTabData[] Tabs { get; set; }
+    public string Name;
+    public string CategoryId;
+    public string IconId;
+    public MarketTabData[] Tabs;
 }
