@@ -59,11 +59,11 @@ internal class CheatCommands
 
 
 
-    public static void CleanObstacles(CheatObstacleTypes _types = CheatObstacleTypes.All)
+    public static void CleanObstacles(CheatObstacleTypes _types = CheatObstacleTypes.all)
 
     {
 
-        // The enum goes out as its member name, for example "All", so renaming a member changes
+        // The enum goes out as its member name, for example "all", so renaming a member changes
         // the string the game logic receives.
         DispatchGameAction("cheat_remove_obstacles", new Dictionary<string, object>() { { "items_type", _types.ToString() } });
 
