@@ -6,8 +6,8 @@ namespace DLResources.Loading.Remote
         {
             // Removes the base URL and extension wherever they occur, e.g. BaseURL+"Maps.unity3d"
             // gives "Maps".
-            var name = _bundleName.Replace(Config.Instance.BaseURL, string.Empty).Replace(".unity3d", string.Empty);
-            DebugLogs.D.Log("from: " + _bundleName + " to: " + name);
+            var name = _bundleName.Replace(Use<IConfig>().BaseURL, string.Empty).Replace(".unity3d", string.Empty);
+            DebugLogs.D.Log("Resources", "from: " + _bundleName + " to: " + name);
             return name;
         }
     }
