@@ -65,7 +65,7 @@ public class EssenceItemMediator : MonoBehaviour, ICarouselItem<EssenceItemMedia
 		mAmountLabel.text = item.Amount.ToString();
 		if (mSellCostLabel != null)
 		{
-			mSellCostLabel.text = ToolHelper.StringifyValue(item.SellCost.GameBalance);
+			mSellCostLabel.text = ToolHelper.StringifyValue(item.SellCost.Get("game_balance"));
 		}
 		if (!isOptimizationCall)
 		{
