@@ -76,7 +76,7 @@ public class IslandButtonSource : BaseButtonSource
         // State 0 opens the market on this island type; state 1 buys it directly.
         if (_islandModel.StateId == 0)
         {
-            var view = GuiManager.I.Dialog.ShowDialog<DialogMarketMediator>(null, ShowMethod.AddFront);
+            var view = GuiManager.I.Dialog.ShowDialog<DialogMarketMediatorBase>(null, ShowMethod.AddFront);
             view.Init(null, null, _islandModel.TypeId, true, true, null);
         }
         else if (_islandModel.StateId == 1)

@@ -68,7 +68,7 @@ public class PackButtonSource : BaseButtonSource
             GuiManager.I.Dialog.ShowDialog<DialogPacksMediator>(null, ShowMethod.AddFront).Init();
         else
         {
-            DialogMarketMediator dialog = GuiManager.I.Dialog.ShowDialog<DialogMarketMediator>(null, ShowMethod.AddFront);
+            DialogMarketMediatorBase dialog = GuiManager.I.Dialog.ShowDialog<DialogMarketMediatorBase>(null, ShowMethod.AddFront);
             // First throws if the pack lists no discount type ids.
             string packTypeId = packDefinition.GetDiscountTypeIds().First();
             dialog.Init(null, null, packTypeId, true, true, null);
