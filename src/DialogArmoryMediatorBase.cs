@@ -8,6 +8,7 @@ using UnityEngine;
 /// called picks the strategy that supplies the list items, and InitCommon wires everything shared
 /// by all modes.
 /// </summary>
+[Garsatia.Gui.PlatformSpecificView(Garsatia.Core.Config.RunPlatform.Develop | Garsatia.Core.Config.RunPlatform.Android | Garsatia.Core.Config.RunPlatform.iOS | Garsatia.Core.Config.RunPlatform.Amazon | Garsatia.Core.Config.RunPlatform.Wp, typeof(DialogArmoryMediatorBase), "DialogArmory")]
 public class DialogArmoryMediatorBase : ViewBase
 {
 	/// <summary>
