@@ -159,7 +159,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 
 	private void OnCancel()
 	{
-		GuiManager.I.Screen.CloseScreen (this as ScreenMediator);
+		GuiManager.I.Screen.CloseScreen (this);
 	}
 
 	/// <summary>
