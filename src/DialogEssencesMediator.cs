@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Garsatia.Core;
+using Config = Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
 using Object = UnityEngine.Object;

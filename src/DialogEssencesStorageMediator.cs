@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Garsatia.Core;
+using Config = Garsatia.Core.Config;
 using Garsatia.Gui;
 using Coroutine = System.Collections.IEnumerator;
 

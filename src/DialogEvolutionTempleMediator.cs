@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Garsatia.Core;
+using Config = Garsatia.Core.Config;
 using Garsatia.Gui;
 using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;
