@@ -58,7 +58,7 @@ public class DialogGoldenClawTraiderMediator : ViewBase
 	/// </summary>
 	public void Init()
 	{
-		var holder = Use<IActiveEnentHolder>();
+		var holder = _container.Use<IActiveEnentHolder>();
 		mClaw = holder.ActiveHiddenModels == null ? null : holder.ActiveHiddenModels.OfType<ClawEventModel>().FirstOrDefault();
 		Show(false);
 	}

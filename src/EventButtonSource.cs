@@ -88,7 +88,9 @@ public class EventButtonSource : BaseButtonSource
         EventDefinition eventDefinition = Locator.Def.GetFirstActiveEvent();
         Debug.Log("eventDefinition " + eventDefinition);
         // No null check: assumes an event is still active when the button is clicked.
-        GuiManager.I.Dialog.ShowDialog<DialogNewsMediator>(null, ShowMethod.AddFront).Init(eventDefinition.TypeId);
+        var newsVm = GuiManager.I.Container.Use<IViewModelFactory>().CreateViewModel<DialogNewsViewModel>();
+        newsVm.ActiveEventId = eventDefinition;
+        GuiManager.I.CreateView<DialogNewsMediator>(null, null, newsVm);
     }
 
     #endregion Properties

@@ -75,6 +75,8 @@ public class EventButtonViewModel : TimeRangedButtonViewModel
   {
     EventDefinition firstActiveEventDefinition = Use<IDataCenter>().Definitions.GetFirstActiveEvent();
 	Debug.Log ("eventDefinition "+firstActiveEventDefinition);
-    GuiManager.I.ShowDialog<DialogNewsMediator>().Init(firstActiveEventDefinition.TypeId);
+    var newsVm = CreateChildViewModel<DialogNewsViewModel>();
+    newsVm.ActiveEventId = firstActiveEventDefinition;
+    GuiManager.I.CreateView<DialogNewsMediator>(null, null, newsVm);
   }
 }

@@ -22,7 +22,7 @@ public class IslandButtonSource : BaseButtonSource
     /// </summary>
     public IslandButtonSource()
     {
-        IGameObjectsModel gameObjectsModel = Locator.GlobalModel.GameObjectsProxy;
+        IGameObjectsPool gameObjectsModel = Locator.GlobalModel.ModelsPool;
         gameObjectsModel.OnObjectCreated += OnObjectCreated;
 
     }
@@ -87,7 +87,7 @@ public class IslandButtonSource : BaseButtonSource
 
     public override void Unsubscribe()
     {
-        var gameObjectsModel = Locator.GlobalModel.GameObjectsProxy;
+        var gameObjectsModel = Locator.GlobalModel.ModelsPool;
         gameObjectsModel.OnObjectCreated -= OnObjectCreated;
         if (_islandModel != null)
         {
@@ -106,7 +106,7 @@ public class IslandButtonSource : BaseButtonSource
     /// </summary>
     private IslandObjectModel GetIslandModel()
     {
-        var gameObjectsModel = Locator.GlobalModel.GameObjectsProxy;
+        var gameObjectsModel = Locator.GlobalModel.ModelsPool;
         foreach (var islandDefinition in Locator.Def.Islands)
         {
             if (gameObjectsModel.HasItemOfType(islandDefinition.TypeId))
@@ -145,8 +145,8 @@ public class IslandButtonSource : BaseButtonSource
 
     private void OnObjectCreated(GameModelEvent obj)
     {
-        var gameObjectsModel = Locator.GlobalModel.GameObjectsProxy;
-        if (gameObjectsModel.GetObjectModel(obj.Id) is IslandObjectModel)
+        var gameObjectsModel = Locator.GlobalModel.ModelsPool;
+        if (obj.Model is IslandObjectModel)
             Update();
     }
     #endregion Listeners
