@@ -309,7 +309,7 @@ public class InfoLoadingService : ServiceBase, IInfoLoadingService
 				user = new UserInfo();
 				user.UserId = new UserId(userId);
 			}
-			this.Use<IModelParser>().ParseModel(user, null, usersData[userId]);
+			this.Use<IModelParser>().ParseModel(user, null, usersData[userId], null, null);
 
 			TryParseUserAvatarLink(usersData[userId], user);
 			TryDecodeUsersName(user);
@@ -331,7 +331,7 @@ public class InfoLoadingService : ServiceBase, IInfoLoadingService
 				guild = new GuildInfo(Container);
 				guild.GuildId = new SId<Guild>(guildId);
 			}
-			this.Use<IModelParser>().ParseModel(guild, null, guildsData[guildId]);
+			this.Use<IModelParser>().ParseModel(guild, null, guildsData[guildId], null, null);
 
 			_caching.GuildsCache.AddItem(guild.GuildId, guild, CachedDataLifeTime);
 			result.Add(guildId, guild);
@@ -346,7 +346,7 @@ public class InfoLoadingService : ServiceBase, IInfoLoadingService
 		foreach (var member in guildMembersData.GetPropertyNames())
 		{
 			var gMemberInfo = new GuildMemberInfo();
-			this.Use<IModelParser>().ParseModel(gMemberInfo, null, guildMembersData[member]);
+			this.Use<IModelParser>().ParseModel(gMemberInfo, null, guildMembersData[member], null, null);
 			gMemberInfo.UserId = new UserId(member);
 			result.Add(gMemberInfo);
 		}

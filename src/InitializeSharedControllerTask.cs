@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using System.Collections.Generic;
 using UnityEngine;
 using Garsatia.SocialManagement;
@@ -144,8 +145,8 @@ public class InitializeSharedControllerTask : ContainerAsyncTask
         {
             if (giftCheckResult.GiftTimerWarning) {
                 DialogYesNoMediator dlg = GuiManager.I.ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront);
-                dlg.InitOK(Garsatia.Core.Locale.Locale.Instance.GetString("gift_dialog_title"),
-                           Garsatia.Core.Locale.Locale.Instance.GetString("gift_sender_error_text"),
+                dlg.InitOK(Locale.Instance.GetString("gift_dialog_title"),
+                           Locale.Instance.GetString("gift_sender_error_text"),
                            "close");
                 dlg.OnConfirm += (obj) =>
                 {
@@ -154,8 +155,8 @@ public class InitializeSharedControllerTask : ContainerAsyncTask
              }
              if (giftCheckResult.GiftCounterWarning) {
                  DialogYesNoMediator dlg = GuiManager.I.ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront);
-                 dlg.InitOK(Garsatia.Core.Locale.Locale.Instance.GetString("gift_dialog_title"),
-                            Garsatia.Core.Locale.Locale.Instance.GetString("gift_counter_error_text"),
+                 dlg.InitOK(Locale.Instance.GetString("gift_dialog_title"),
+                            Locale.Instance.GetString("gift_counter_error_text"),
                             "close");
                  dlg.OnConfirm += (obj) =>
                  {

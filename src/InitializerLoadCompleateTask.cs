@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;

@@ -53,7 +53,7 @@ public sealed class LoggerEx : LoggerExBase
         mCurrentLogFileIndex = 0;
         mLogWriter = GetLogWriter();
         var sessionstartTag = string.Format("\r\n######### Log Initialized at {0} #########", DateTime.Now);
-        if (Use<IConfig>().FileLogLevel != FileLogLevel.None)
+        if ((FileLogLevel)Use<IConfig>().FileLogLevel != FileLogLevel.None)
         {
             mLogWriter.WriteLine(sessionstartTag);
             mLogWriter.WriteLine(GetDeviceInfo());
@@ -199,7 +199,7 @@ public sealed class LoggerEx : LoggerExBase
 
         PlayerPreferences.SetPreference(LogPath + "idx", mCurrentLogFileIndex);
         mLogWriter = GetLogWriter();
-        if (Use<IConfig>().FileLogLevel != FileLogLevel.None)
+        if ((FileLogLevel)Use<IConfig>().FileLogLevel != FileLogLevel.None)
         {
             if (dataloss)
                 mLogWriter.WriteLine("######### MAX INDEX REACHED! Files were swapped #########");
@@ -250,7 +250,7 @@ public sealed class LoggerEx : LoggerExBase
                 return;
             }
 
-            if (Use<IConfig>().FileLogLevel != FileLogLevel.None)
+            if ((FileLogLevel)Use<IConfig>().FileLogLevel != FileLogLevel.None)
             {
                 mLogWriter.WriteLine(mLastLogEntry);
             }

@@ -939,7 +939,7 @@ public class PlayerModel : AContextEventHandler, ITickableParametersSource, IDat
                 SetValue(name, value, PlayerEventType.LEVEL);
                 // Quest recalculation is scheduled only on the player's own map. A short timer of
                 // 0.1 defers it past the current update.
-                if (SocialManager.Instance.MapState == MapState.Owner)
+                if (SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
                 {
                     _dragonQuestTimer = Timer.Create<DummyTimer>();
                     _dragonQuestTimer.OnTimeIsUp += TimeIsUpHandler;
@@ -1050,7 +1050,7 @@ public class PlayerModel : AContextEventHandler, ITickableParametersSource, IDat
         {
             // Friend info applies only when visiting another map. On the player's own map this
             // throws.
-            if (SocialManager.Instance.MapState == MapState.Owner)
+            if (SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
             {
                 throw new Exception("Trying to get current friend info on player's map");
             }

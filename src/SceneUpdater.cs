@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -236,7 +237,7 @@ public class SceneUpdater : ServiceBaseMonoBehaviour, ISceneUpdater
 				DebugLogs.D.LogWarning("Common", e.Message);
 			}
 
-			if(errorCode != ServerError.IGNORE)
+			if(errorCode != ServerError.NONE)
 				text = (int) errorCode + "\n" + text;
 
 		Locator.HasError = true;

@@ -1,3 +1,4 @@
+using Assets.Scripts.GameData.Definitions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -471,7 +471,7 @@ public class ServiceExecutor : ServiceBase, IServiceExecutor
 				guildInfo = new Guilds.Models.GuildInfo(Container);
 				_guildInfos.TryAddToCache(guildId, guildInfo);
 			}
-			Use<Guilds.Parsing.IModelParser>().ParseModel(guildInfo, null, guildsJS[guildId]);
+			Use<Guilds.Parsing.IModelParser>().ParseModel(guildInfo, null, guildsJS[guildId], null, null);
 			// GuildId is set through an expression built on BaseGuild's getter, after parsing, so
 			// the key overrides any parsed id.
 			Use<Guilds.Parsing.IModelParser>().SetProperty(guildInfo, Expression.Lambda<Func<Guilds.Models.GuildInfo, SId<Guilds.Models.Guild>>>(Expression.Property(p, typeof(BaseGuild).GetMethod("get_GuildId")), p), new Guilds.Models.SId<Guilds.Models.Guild>(guildId));

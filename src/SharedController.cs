@@ -13,7 +13,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Tools;
 using UnityEngine;
-using JSONLoader = Scripts.Common.JSONLoader;
 
 public class SharedController : ServiceBase, ISharedController, IUnusedServicesProcessedListener, IResettable, IServiceBase, IModelService
 {
@@ -434,7 +433,7 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
             errorMessage.AppendLine("  at serverContext.js: " + error.Line);
         }
 
-        errorMessage.AppendLine("  user params:" + Environment.NewLine + _params.Serialize());
+        errorMessage.AppendLine("  user params:" + Environment.NewLine + Utils.JsonUtils.Serialize(_params));
 
         if (isSharedCommand && !isCritical)
         {
@@ -455,8 +454,8 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
 
     void LogError(string name, Dictionary<string, object> args, Error error)
     {
-        DebugLogs.D.Log(Tags.SharedLogic, "request: " + name + " " + args.Serialize());
-        DebugLogs.D.Log(Tags.SharedLogic, "error: " + error.Serialize());
+        DebugLogs.D.Log(Tags.SharedLogic, "request: " + name + " " + Utils.JsonUtils.Serialize(args));
+        DebugLogs.D.Log(Tags.SharedLogic, "error: " + Utils.JsonUtils.Serialize(error));
     }
 
     public bool IsDelayedCommand(string name)
@@ -719,7 +718,7 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
     {
 
         var habitatModels = dataCenter.ModelsPool.GetObjects<HabitatMapObjectModel>()
-                .Where(x => x.StateId >= ObjectState.Complete)
+                .Where(x => x.StateId >= (int)HabitatMapObjectModel.States.BUILDING_COMPLETE)
                 .ToList();
 
         var selectedRandomHabitats = habitatModels

@@ -113,7 +113,7 @@ public class TickController : ServiceBase, ITickController
     {
         // Subscriptions and tasks are set up only on the player's own map. Callers still add the
         // model to _taskList.
-        if (SocialManager.Instance.MapState != MapStates.VisitingMyMap)
+        if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
         {
             return;
         }

@@ -164,7 +164,7 @@ namespace Assets.Scripts.Infrastracture
 			// Still to be registered by the lead, once the classes are merged into src:
 			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance) and the web
 			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
-			container.RegisterType<Guilds.Parsing.IModelBindingService, Guilds.Parsing.ModelBindingService>();
+			container.RegisterType<global::Guilds.Parsing.IModelBindingService, global::Guilds.Parsing.ModelBindingService>();
 			// container.RegisterType<Guilds.Parsing.IModelParser, ...>();
 			// container.RegisterType<IScenarioService, ...>();
 			// container.RegisterType<IObjectTransferService, ...>();
