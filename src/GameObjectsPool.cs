@@ -46,7 +46,7 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
         {
             // Keeps dragons whose state is past Habitatized and leaves out reward dragons.
             return GetObjects<DragonObjectModel>(x =>
-            x.StateId > (int)DragonLocationModel.States.Habitatized && !x.IsRewardDragon).ToArray();
+            x.StateId > DragonObjectModel.DRAGON_EGG_COMPLETE_STATE && !x.IsRewardDragon).ToArray();
         }
     }
 
@@ -60,7 +60,7 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
                 .Where(islandDef => HasItemOfType(islandDef.TypeId))
                 .Select(islandDef => GetObjectModel(GetItemsIdByType(islandDef.TypeId)[0]))
                 .Select(objectModel => objectModel as IslandObjectModel)
-                .Where(model => model.StateId == (int)IslandObjectModel.States.Completed).ToArray();
+                .Where(model => model.StateId == (int)IslandObjectModel.States.Built).ToArray();
         }
     }
 
@@ -71,7 +71,7 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
             // Unlike Dragons, the state here is compared against Idle and the definition must
             // allow fighting.
             return _items.Values.OfType<DragonObjectModel>().Where(
-                dragon => dragon.StateId > (int)DragonLocationModel.States.Idle && dragon.Definition.CanFight).ToArray();
+                dragon => dragon.StateId > DragonObjectModel.DRAGON_EGG_COMPLETE_STATE && dragon.Definition.CanFight).ToArray();
         }
     }
 
@@ -211,8 +211,8 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
     public List<DragonObjectModel> AllOwnedDragonsOfElements(int elements)
     {
         List<DragonObjectModel> result = new List<DragonObjectModel>();
-        var dragons = _items.Values.OfType<DragonObjectModel>().ToList().
-            Reduce((acc, d) =>
+        var dragons = ToolHelper.Reduce(_items.Values.OfType<DragonObjectModel>().ToList(),
+            (acc, d) =>
                 {
                     // Zero or a negative mask means all dragons are returned.
                     if (elements <= 0)

@@ -123,7 +123,7 @@ public class HabitatMapObjectModel : DragonLocationModel
 
     public bool CanCollectReward
     {
-        get { return SocialManager.Instance.MapState == SocialMapState.SelfMyTown && (StateId == (int)States.NORMAL || StateId == (int)States.NORMAL_WITH_MONEY); }
+        get { return SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP && (StateId == (int)States.NORMAL || StateId == (int)States.NORMAL_WITH_MONEY); }
     }
 
     protected override void SetStateId(int value)

@@ -1,6 +1,7 @@
 using System;
 using Guilds.Parsing;
 using mimevel.core;
+using HaxeValue = HaxeFactory.HaxeValue;
 
 /// <summary>
 /// Loads the definitions asset, exposes one shared context per loader and rebuilds the definitions

@@ -130,7 +130,7 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 	{
 		base.CreateGameViewEffects();
 
-		if (SocialManager.Instance.MapState != SocialMapState.Normal)
+		if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
 		{
 			return;
 		}
@@ -592,7 +592,7 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 
         HintManager.Instance.BindHint(this);
 
-        if (this.Use<ISocialManager>().MapState == SocialMapState.Normal)
+        if (this.Use<ISocialManager>().MapState == MapSocialState.LOCAL_MAP)
         {
             this.Use<ICursorManager>().BindObject(this);
         }

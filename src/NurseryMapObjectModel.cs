@@ -37,7 +37,7 @@ public class NurseryMapObjectModel : DragonLocationModel
 
       var rarity = dragonTypeDef.Rarity;
       // Only eggs of Rare rarity or higher are logged.
-      if (rarity >= DragonDefinition.Rarities.Rare) {
+      if (rarity >= Rarity.Rare) {
         UserEventLog.LogEvent(UserEventType.get_rare_egg, null, new object[] { dragonTypeDef.TypeId });
       }
     }

@@ -19,7 +19,7 @@ public class NurseryMapObjectView : DragonLocationView<NurseryMapObjectModel>
     {
         // The screen does not open while the nursery is under construction or in the AwaitPatcking
         // state.
-        if (!Initialized || Model.StateId == (int)NurseryState.Construction || Model.StateId == (int)NurseryState.AwaitPatcking)
+        if (!Initialized || Model.StateId == 0 || Model.StateId == 1)
         {
             return;
         }
@@ -74,8 +74,8 @@ public class NurseryMapObjectView : DragonLocationView<NurseryMapObjectModel>
             {
                 // "Shelter" is set by dragons in Incubation and "incubator" by dragons in
                 // Hatching; these drive the egg and growth effects.
-                anyInShelter |= dragonModel.StateId == (int)DragonState.Incubation;
-                anyInIncubator |= dragonModel.StateId == (int)DragonState.Hatching;
+                anyInShelter |= dragonModel.StateId == DragonObjectModel.DRAGON_EGG_STATE;
+                anyInIncubator |= dragonModel.StateId == DragonObjectModel.DRAGON_EGG_COMPLETE_STATE;
             }
         }
 
@@ -85,7 +85,7 @@ public class NurseryMapObjectView : DragonLocationView<NurseryMapObjectModel>
 
     public void SetEggEffect(bool enable)
     {
-        if (SocialManager.Instance.MapState != SocialManager.MapStateType.Built)
+        if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
         {
             return;
         }
@@ -149,7 +149,7 @@ public class NurseryMapObjectView : DragonLocationView<NurseryMapObjectModel>
 
     public void SetGrowthEffect(bool enable)
     {
-        if (SocialManager.Instance.MapState != SocialManager.MapStateType.Built)
+        if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
         {
             return;
         }

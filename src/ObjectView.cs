@@ -411,7 +411,7 @@ public class ObjectView<T> : IObjectView where T : IObjectModel
 	// Эффекты текущего состояния модели
     protected virtual void CreateGameViewEffects()
     {
-        if (SocialManager.Instance.MapState != SocialManager.MapStateType.Built)
+        if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
         {
             return;
         }
