@@ -4,20 +4,6 @@
 /// </summary>
 public class ForgeMapObjectModel : MapObjectModel
 {
-    /// <summary>
-    /// Building states first, as for habitats; the shared logic starts a craft in NORMAL, keeps the
-    /// forge in ON_GUARD while crafting and completes the craft from SMELTED.
-    /// </summary>
-    public enum States
-    {
-        BUILDING = 0,
-        BUILDING_COMPLETE = 1,
-        NORMAL = 2,
-        ON_GUARD = 3,
-        SMELTED = 4,
-        REWORKED = 5
-    }
-
     public CraftInfo Craft { get; private set; }
 
     public ForgeMapObjectModel(MapObjectDefinition definition, IServiceContainer container, AJSValue hash)

@@ -152,10 +152,10 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
         return Use<ISharedLogicQuery>().Map.GetItemByTypeAndState(
             "forge", new[]
             {
-                (int)ForgeMapObjectModel.States.NORMAL,
-                (int)ForgeMapObjectModel.States.ON_GUARD,
-                (int)ForgeMapObjectModel.States.SMELTED,
-                (int)ForgeMapObjectModel.States.REWORKED
+                (int)ItemState.Idle,
+                (int)ItemState.Crafting,
+                (int)ItemState.CraftingFinishedAndAwaitingClick,
+                (int)ItemState.UpgradeFinishedAndAwaitingClick
             });
     }
 
@@ -164,10 +164,10 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
         return Use<ISharedLogicQuery>().Map.GetItemByTypeAndState(
                 "smeltery", new[]
                 {
-                    (int) ForgeMapObjectModel.States.NORMAL,
-                    (int) ForgeMapObjectModel.States.ON_GUARD,
-                    (int) ForgeMapObjectModel.States.SMELTED,
-                    (int) ForgeMapObjectModel.States.REWORKED
+                    (int) ItemState.Idle,
+                    (int) ItemState.Crafting,
+                    (int) ItemState.CraftingFinishedAndAwaitingClick,
+                    (int) ItemState.UpgradeFinishedAndAwaitingClick
                 });
     }
 

@@ -81,7 +81,8 @@ public enum ItemState
 public enum TokenInfoElementState
 {
     SimpleToken,
-    MapItemToken
+    MapItemToken,
+    ImageSource
 }
 public enum ListChangedEvent
 {

@@ -38,13 +38,13 @@ public class HelperInfoElementMediator : MonoBehaviour, ICarouselItem<CarouselIt
         SetBreakerVisibility(mItemData.BreakerVisibility);
         switch (item.Data.ItemState) 
         {
-            case HelperInfoItemState.Simple:
+            case 0:
                 mItemWithTextContainer.gameObject.SetActive(false);
                 Disabler.SetActive(mItemMainLabel.gameObject, true);
                 mItemMainLabel.text = mItemData.ItemText;
                 break;
             
-            case HelperInfoItemState.SubFrame:
+            case 1:
                 Disabler.SetActive(mItemMainLabel.gameObject, false);
                 mItemWithTextContainer.gameObject.SetActive(true);
                 // ItemText must hold "icon#value-description": split on '-' gives the icon part

@@ -85,7 +85,7 @@ public class QuestHintPool: ServiceBase, IQuestHintPool
     /// </summary>
     private bool CanShowScreen(IMapObjectView mapObjectView)
     {
-        return (Use<ISocialManager>().IsAtHome && (mapObjectView.Model.StateId != BuildingState.Broken)) ||
+        return (Use<ISocialManager>().IsAtHome && (mapObjectView.Model.StateId != (int)ItemState.BeingBuilt)) ||
                mapObjectView is HabitatMapObjectView;
     }
 

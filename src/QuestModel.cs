@@ -221,7 +221,7 @@ public class QuestModel : AContextEventHandler, IDataCenterModel, IClearable
 			if (questDef == null)
 				return;
 
-			if (questDef.Type == QuestTypes.Quest)
+			if (questDef.Type == QuestDefinition.QuestType.QUEST)
 				HandleQuestData(splitPropertyName, propertyValue);
 		}
 	}

@@ -142,7 +142,7 @@ public class ResourceGUIHelper: ServiceBase, IResourceGUIHelper
 
         // Prefers labs that are neither active nor broken; when none qualify, the camera goes to
         // any lab and no dragon selection opens.
-        var validViews = foundViews.Where(view => view.Model.StateId != BuildingState.Active && view.Model.StateId != BuildingState.Broken).ToList();
+        var validViews = foundViews.Where(view => view.Model.StateId != (int)ItemState.Crafting && view.Model.StateId != (int)ItemState.BeingBuilt).ToList();
         GuiManager.I.Dialog.CloseAll(true);
 
         if (_questHintPool == null)

@@ -51,7 +51,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 	{
 		// Removal can only be started while the obstacle is available; once cleaning has begun,
 		// the speed-up button takes its place.
-		NGUITools.SetActive (mRemoveButton.gameObject, mMapObjectModel.StateId == (int)ObstacleState.AVAILABLE);
+		NGUITools.SetActive (mRemoveButton.gameObject, mMapObjectModel.StateId == (int)ObstacleItemState.Idle);
 
 		bool questVisible = mMapObjectModel is DragonQuestObstacleMapObjectModel;
 		NGUITools.SetActive (mIconRemove.gameObject, !questVisible);
@@ -61,7 +61,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 	protected override void CheckSpeedUpButton ()
 	{
 		// Speed-up is the opposite state of the remove button, so at most one of the two is shown.
-		NGUITools.SetActive (mSpeedUpButton.gameObject, mMapObjectModel.StateId != (int)ObstacleState.AVAILABLE && mMapObjectModel.CanSpeedUpState());
+		NGUITools.SetActive (mSpeedUpButton.gameObject, mMapObjectModel.StateId != (int)ObstacleItemState.Idle && mMapObjectModel.CanSpeedUpState());
 	}
 
 	private void OnRemoveQuestObstacleClick ()
@@ -169,7 +169,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 	{
 		// Any state at or past READY means cleaning is finished, so this screen is replaced by the
 		// main screen and the tapped target is dropped.
-		if (mMapObjectModel.StateId >= (int)ObstacleState.READY)
+		if (mMapObjectModel.StateId >= (int)ObstacleItemState.AwaitingAwardClick)
 		{
 			GuiManager.I.Screen.ShowMainScreen();
 			ToolManager.ResetTarget();

@@ -29,7 +29,7 @@ public class TokenInfoElementMediator : MonoBehaviour, ICarouselItem<CarouselIte
         mItemData = _item.Data;
         switch (mItemData.TokenState)
         {
-            case TokenInfoElementState.Description:
+            case TokenInfoElementState.SimpleToken:
                 mItemTargetLabel.text = mItemData.TokenTargetText;
                 break;
             case TokenInfoElementState.ImageSource:
