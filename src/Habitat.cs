@@ -172,7 +172,7 @@ public class Habitat : MonoBehaviour
 		if (!(mSavedCreature.gameObject.transform.parent != DragonsParentObject))
 		{
 			mSavedCreature.Zone = mZones.Find((Zone _zone) => _zone.Type == Creature.MoveState.IDLE && mSavedCreature.IsZoneValid(_zone));
-			mSavedCreature.SetAnimation(Creature.MoveState.WALK, _repeat: true);
+			mSavedCreature.SetAnimation(Creature.MoveState.WALK, true);
 		}
 	}
 

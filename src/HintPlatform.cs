@@ -5,5 +5,6 @@ public enum HintPlatform
 {
     Web = 0,
     Devices = 1,
-    Both = 2
+    Both = 2,
+    System = 3 // HintManager never binds these
 }

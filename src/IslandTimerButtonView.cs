@@ -17,7 +17,7 @@ internal class IslandTimerButtonView : GridTimerButtonMediator<IslandTimerButton
         if (ViewModel.IslandBeingBuilt)
             Use<IGuiManager>()
                 .ShowDialog<DialogMarketMediatorBase>()
-                .Init(isTutorialDiscount: true, firstDiscountLocale: loc);
+                .Init(null, null, loc);
         else
             MarketController.I.BuyItem(loc);
     }

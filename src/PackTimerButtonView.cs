@@ -17,8 +17,7 @@ internal class PackTimerButtonView : GridTimerButtonMediator<PackTimerButtonView
         else
             Use<IGuiManager>()
                 .ShowDialog<DialogMarketMediatorBase>()
-                .Init(firstDiscountLocale: ViewModel.FirstDiscont,
-                    isTutorialDiscount: true);
+                .Init(null, null, ViewModel.FirstDiscont);
     }
 
     #endregion

@@ -175,7 +175,7 @@ public class ScreenHabitatMediator : ScreenMapObjectMediatorViewModel<ScreenHabi
 
     private void ShowDialogAboutHurricane()
     {
-        GuiManager.I.ShowDialog<DialogYesNoMediator>().InitOK( Locale.Instance.GetString( "loading_0" ), Locale.Instance.GetString( "loading_in_progress" ), closeButtonKey: "close", closeDialogAfterClick: false );
+        GuiManager.I.ShowDialog<DialogYesNoMediator>().InitOK( Locale.Instance.GetString( "loading_0" ), Locale.Instance.GetString( "loading_in_progress" ), "close" );
     }
 
     private void ShowScreenDragon( DragonObjectModel dragonOm )

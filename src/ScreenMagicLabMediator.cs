@@ -132,7 +132,7 @@ public class ScreenMagicLabMediator : ScreenMapObjectMediator
                             Elements = elementEssences 
         };
 
-        dialog.Init( name, Locale.Get(MAGIC_LAB_SPLIT_INFO), filter, true, "split" , sortPredicate: DragonElementSortingHelper.MagicLabDragonSort );
+        dialog.Init( name, Locale.Get(MAGIC_LAB_SPLIT_INFO), filter, true, "split" , sort: DragonElementSortingHelper.MagicLabDragonSort );
         
     }
 }

@@ -174,7 +174,7 @@ public class StorageArmoryStrategy : BaseArmoryStrategy
 			// to the cloak room.
 			var res = Locator.GlobalModel.ModelsPool.DoWeOwnDragonsOfElements(element);
 			if (res)
-				GuiManager.I.ShowDialog<DialogCloakRoomMediator>().Init(item.Model.ItemId, element: ToolHelper.GetFirstBit(element));
+				GuiManager.I.ShowDialog<DialogCloakRoomMediator>().Init(item.Model.ItemId, _defaultElement: ToolHelper.GetFirstBit(element));
 			else
 				DialogYesNoBuyAbsentItem.Init(MarketCategories.Dragons, element, new DragonCanWearArmoMarketFilter());
 		}
