@@ -202,7 +202,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
 
         if (farmWithNecessaryCrop != null)
         {
-            Pool.GoToMarket(artId: farmWithNecessaryCrop.TypeId);
+            Pool.GoToMarket(_typeId: farmWithNecessaryCrop.TypeId);
         }
     }
 
@@ -325,7 +325,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             // Falls back to the current building, but only the first result is checked with
             // CanUpgrade. When that fails, the market is opened at the upgraded type.
             obj.GetMapObjects().WithTypeId(typeId);
-            if (obj.Result.Count > 0 && ModelHelper.CanUpgrade(obj.Result[0].Model))
+            if (obj.Result.Count > 0 && ModelHelper.CanUpgrade(obj.Result[0].Model as MapObjectModel))
             {
                 Pool.ShowMapObjectView(obj.Result, true, UPGRADE_BUTTON_NAME);
             }
@@ -480,7 +480,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
     {
         // A hungry dragon is always preferred; its habitat is opened with the dragonId hint
         // parameter.
-        IEnumerable<DragonObjectModel> hungryDragons = allDragons.Where(x => x.StateId == (int)DragonObjectModel.State.Hungry);
+        IEnumerable<DragonObjectModel> hungryDragons = allDragons.Where(x => x.Level < x.MaxLevel);
 
         if (hungryDragons.Any())
         {
@@ -627,7 +627,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
         }
 
         // The filter is optional and is passed as null when absent.
-        Pool.GoToMarket(artCat: category, filter: filter);
+        Pool.GoToMarket(category, filter);
     }
 
     private void BreedCaveDragonElementHintAction(Dictionary<string, string> _params)
