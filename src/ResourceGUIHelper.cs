@@ -75,7 +75,7 @@ public class ResourceGUIHelper: ServiceBase, IResourceGUIHelper
 
         var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
         dialog.InitYesNo(buttonTitle, confirmationText, buyForText, realBalanceValue,
-                         DialogYesNoMediator.CostType.RealBalance, enableCheckBox ? confirmationAsk : null);
+                         DialogYesNoMediator.CostType.RealBalance, enableCheckBox ? confirmationAsk : null, true);
         // The checkbox value is saved as the new BuyConfirmation preference before the purchase
         // callback runs.
         dialog.OnConfirm += _dontAsk =>

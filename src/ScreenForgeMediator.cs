@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
+using Object = System.Object;
 
 
 [ PlatformSpecificView( RunPlatform.All, typeof( ScreenForgeMediator ), "ScreenForge" ) ]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Garsatia.Gui;
 using UnityEngine;
+using Object = System.Object;
 
 
 /// <summary>

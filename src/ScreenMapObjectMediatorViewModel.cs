@@ -470,7 +470,7 @@ public class ScreenMapObjectMediatorViewModel<T> :
         // The dialog's yes and cancel callbacks end the sell tool, through ConfirmTool or
         // CancelTool, so it is never left active.
         DialogYesNoMediator dialog = MarketController.CreateYesNoDialog(OnSellConfirm, CancelTool, false);
-        dialog.InitYesNo(title, message1, message2, sellCurrency);
+        dialog.InitYesNo(title, message1, message2, sellCurrency, null, false);
 
         bool losingTokensOnSell =
             SharedLogicQuery.Instance.Tokens.GetTokensLostOnSellMapItem(def.TypeId) > 0;
@@ -525,7 +525,7 @@ public class ScreenMapObjectMediatorViewModel<T> :
         if (mMapObjectModel.IsUpgrading())
         {
             // Times come from TimeProvider.GetTime in the same unit as UpgradeExpiresDate.
-            long timeLeft = mMapObjectModel.UpgradeExpiresDate - TimeProvider.Instance.GetTime();
+            long timeLeft = (long)(mMapObjectModel.UpgradeExpiresDate - TimeProvider.Instance.GetTime());
 
             // A missing duration falls back to int.MaxValue, which keeps the bar near empty
             // instead of dividing by null.
@@ -534,7 +534,7 @@ public class ScreenMapObjectMediatorViewModel<T> :
 
         else if (HaveActiveProcess)
         {
-            long timeLeft = mProcessingModel.StateExpiresDate - TimeProvider.Instance.GetTime();
+            long timeLeft = (long)(mProcessingModel.StateExpiresDate - TimeProvider.Instance.GetTime());
 
             // The total duration is the length of the current state. For example, a state from
             // 1000 to 4000 with 1000 left shows about 0.67 progress.
@@ -600,7 +600,7 @@ public class ScreenMapObjectMediatorViewModel<T> :
         // Only the first matching component is highlighted.
         foreach(TComp comp in comps.Where(predicate))
         {
-            comp.gameObject.Highlight();
+            NGUIHelper.Highlight(comp.gameObject);
             break;
         }
     }

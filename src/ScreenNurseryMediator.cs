@@ -180,7 +180,7 @@ public class ScreenNurseryMediator : ScreenMapObjectMediator
                 // The cost is captured when the dialog opens, while the text refreshes from the
                 // dragon's live remaining time.
                 DialogYesNoMediator mediator = MarketController.CreateYesNoDialog(() => OnSpeedUpConfirm(dragon, speedUpCost), null, true);
-                mediator.InitYesNo(itemTitle, itemDescription, itemDescription2, speedUpCost, DialogYesNoMediator.CostType.RealBalance, Locale.Instance.GetString("confirmation_ask_description"));
+                mediator.InitYesNo(itemTitle, itemDescription, itemDescription2, speedUpCost, DialogYesNoMediator.CostType.RealBalance, Locale.Instance.GetString("confirmation_ask_description"), true);
                 mediator.InitDynamicMessage(itemTitle, itemDescription, () =>
                     {
                         return Locale.Instance.GetString("speed_up_hatch", ToolHelper.StringifyTime(eggButton.Dragon.TimeToNextState.TotalMilliseconds, ToolHelper.DIALOG_TIME_SCHEMA));

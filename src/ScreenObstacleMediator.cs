@@ -148,7 +148,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 		string text2 = Locale.Instance.GetString(text2Key);
 
 		var dialog = MarketController.CreateYesNoDialog(confirmHandler, OnCancel);
-		dialog.InitYesNo(title, text, text2, currency);
+		dialog.InitYesNo(title, text, text2, currency, null, false);
 	}
 
 	private void OnConfirmBuyResources(string costType)
@@ -159,7 +159,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 
 	private void OnCancel()
 	{
-		GuiManager.I.Screen.CloseScreen (this as ScreenMediator);
+		GuiManager.I.Screen.CloseScreen (this);
 	}
 
 	/// <summary>

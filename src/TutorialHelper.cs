@@ -149,7 +149,7 @@ public class TutorialHelper : ServiceBase, ITutorialService
         {
             if (_tutorDialog == null)
             {
-                _tutorDialog = (DialogTutorialInfoMediator) FindObjectOfType(typeof(DialogTutorialInfoMediator));
+                _tutorDialog = (DialogTutorialInfoMediator) UnityEngine.Object.FindObjectOfType(typeof(DialogTutorialInfoMediator));
                 if (_tutorDialog == null)
                     _tutorDialog = GuiManager.I.TutorGUI.ShowHint();
             }
@@ -397,7 +397,7 @@ public class TutorialHelper : ServiceBase, ITutorialService
         var go = GuiManager.Camera.gameObject;
         _missClickCounter = go.GetComponent<TutorialMissClickCounter>();
         if (_missClickCounter != null)
-            Destroy(_missClickCounter);
+            UnityEngine.Object.Destroy(_missClickCounter);
 
         _missClickCounter = null;
     }
@@ -536,10 +536,10 @@ public class TutorialHelper : ServiceBase, ITutorialService
     public void ClearAllTutorialElements()
     {
         foreach (var go in _tutorialObjects)
-            Destroy(go);
+            UnityEngine.Object.Destroy(go);
 
         foreach (var blinker in _tutorialBlinkers)
-            DestroyImmediate(blinker);
+            UnityEngine.Object.DestroyImmediate(blinker);
     }
 
     /// <summary>
