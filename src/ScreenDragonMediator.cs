@@ -172,7 +172,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
 
         // When visiting, the back button moves to the centre and the rate label shifts up 15
         // pixels to fill the space left by the hidden buttons.
-        if (SocialManager.Instance.MapState != SocialManager.MapStateName.MyMap)
+        if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
         {
             NGUITools.SetActive(mMoveButton.gameObject, false);
             NGUITools.SetActive(mSellButton.gameObject, false);
@@ -271,7 +271,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
         // Perks that are already pending open the selection dialog at once, but only on the
         // player's own map.
         if (_dragon.PerksAvailable.Count > 0
-            && SocialManager.Instance.MapState == SocialManager.MapStateName.MyMap)
+            && SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
         {
             OnPerksSelectionAvailable();
         }
@@ -375,7 +375,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
     {
         bool dragonCanBeArmored = _dragon.Level >= DataCenter.Definitions.DLFCommonDefinition.DragonLevelForBattleRequire;
         var hasArmor = _dragon.ArmorId != null;
-        if (SocialManager.Instance.MapState != SocialManager.MapStateName.MyMap && !hasArmor)
+        if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP && !hasArmor)
         {
             dragonCanBeArmored = false;
         }
@@ -573,7 +573,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
 
         bool visible =
             // My map
-            SocialManager.Instance.MapState == SocialManager.MapStateName.MyMap
+            SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP
             // Есть свободная лаборатория
             && GetLabToSprayIn() != null
             // Явовляется виверной с собоими слотами или доступен выбор
@@ -633,10 +633,10 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
             Elements = 0
         };
         var selectionFilter = new DialogDragonSelectionMediator.Filter(filter,
-            Locator.Def.CommonDef.EvolutionSprayEssences);
+            Locator.Def.CommonDef.EvolutionSprayEssences, null);
 
         var dragonResult = selectionFilter.CheckDragon(_dragon);
-        if (dragonResult != DialogDragonSelectionMediator.CheckResult.Ok)
+        if (dragonResult != DragonAvailability.Available)
         {
             return null; // вивера не подходит для обливки
         }
@@ -921,7 +921,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
         var selectedSkills = new List<DLFSkillDefiition>();
         foreach (int skillId in _dragon.SelectedSkills)
         {
-            DLFSkillDefiition def = DLFSkillsDefinition.Skills[skillId.ToString()];
+            DLFSkillDefiition def = Locator.Def.DLFSkillsDefinition.Skills[skillId.ToString()];
             selectedSkills.Add(def);
         }
 
@@ -1184,7 +1184,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
             var dialogTitle =  Locale.Instance.GetString("sell_map_object_title");
             var dialogBtnOk = Locale.Instance.GetString("sell_map_object_2");
 
-            dialog.InitYesNo(dialogTitle, dialogMessage, dialogBtnOk, _dragon.Definition.SellCost.Cost.Get("game_balance"), DialogYesNoMediator.CostType.GameBalance);
+            dialog.InitYesNo(dialogTitle, dialogMessage, dialogBtnOk, _dragon.Definition.SellCost.Cost.Get("game_balance"), DialogYesNoMediator.CostType.GameBalance, null, false);
             dialog.OnConfirm += OnSellConfirm;
 
             //check tokens

@@ -252,9 +252,7 @@ public class ScreenNurseryMediator : ScreenMapObjectMediator
     public void OnBuyEggClick()
     {
         Use<IGuiManager>().ShowDialog<DialogMarketMediatorBase>()
-                        .Init(MarketCategories.Dragons,
-                            buyNext: true,
-                            temporaryMarket: true);
+                        .Init(MarketCategories.Dragons);
     }
 
     protected override void ReleaseOldEvents()
