@@ -33,7 +33,7 @@ public class GuildEventInputViewModel : ViewModelBase
 
 		Binder.BindProperty(
 			Use<IDataCenter>().Guild,
-			Expression.Lambda<System.Func<GuildModel, Guild>>(Expression.Property(member, ReflectionHelper.GetPropertyInfo((GuildModel gm) => gm.CurrentGuild)), member),
+			Expression.Lambda<System.Func<GuildModel, Guild>>(Expression.Property(member, typeof(GuildModel).GetProperty(nameof(GuildModel.CurrentGuild))), member),
 			(Guild value, Guild newValue) =>
 				{
 					BindMembers(newValue);

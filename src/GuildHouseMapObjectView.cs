@@ -5,7 +5,7 @@ public class GuildHouseMapObjectView : MapObjectView<GuildHouseMapObjectModel>
 
     public GuildHouseMapObjectView(GuildHouseMapObjectModel model, IServiceContainer container) : base(model, container)
     {
-        DebugConsole.LogError("Called GuildHouseMapObjectView()");
+        UnityEngine.Debug.LogError("Called GuildHouseMapObjectView()");
         // This handler is never removed.
         model.OnStateIdChanged += TryExecuteGuildTutorial;
     }

@@ -350,7 +350,7 @@ public class GuildInfoMediator : ViewBaseForViewModel<GuildInfoViewModel>
             case Guilds.Models.Services.ErrorCode.Ok:
                 // Open guilds are joined at once; request-only guilds ask first; any other type
                 // does nothing.
-                if (ViewModel.GuildInfo.GuildType == Guilds.Models.GuildType.Opened)
+                if (ViewModel.GuildInfo.GuildType == Guilds.Models.GuildType.Open)
                 {
                     ViewModel.ProcceedEditOrJoin();
                 }

@@ -16,7 +16,7 @@ public class GuildInfoVM : ViewModelBase, IEmblemHolder
     /// </summary>
     private Guilds.Models.Services.ScreenName Screen
     {
-        get { return TopPositionAvailable ? Guilds.Models.Services.ScreenName.MyGuildDetailsMini : Guilds.Models.Services.ScreenName.OtherGuild; }
+        get { return TopPositionAvailable ? Guilds.Models.Services.ScreenName.Guild : Guilds.Models.Services.ScreenName.Top; }
     }
 
     public GuildInfoVM(IServiceContainer container, IViewModelFactory factory)
@@ -64,7 +64,7 @@ public class GuildInfoVM : ViewModelBase, IEmblemHolder
 
     public string GuildType
     {
-        get { return Locale.Get(GuildInfo.GuildType.GetMessageByEnum()); }
+        get { return Locale.Get(MessageAttribute.GetMessageByEnum(GuildInfo.GuildType)); }
     }
 
     public string LevelLowText

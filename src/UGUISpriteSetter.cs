@@ -4,12 +4,13 @@ using UnityEngine.UI;
 public class UGUISpriteSetter : MonoBehaviour {
 	[SerializeField]private string spritename;
 	/// <summary>
-	/// Write-only: setting it looks the sprite up in the atlas and assigns it to target straight
-	/// away.
+	/// Setting it looks the sprite up in the atlas and assigns it to target straight away.
 	/// </summary>
 	public string Spritename {
+		get { return spritename; }
 		set
 		{
+			spritename = value;
 			target.sprite2D = atlas.GetSpriteByName (value);
 		}
 	}
