@@ -180,7 +180,7 @@ public class GuildSearchViewModel : ViewModelBase
         Use<IGuildService>().SearchGuild(input, options);
         // The binding is added on every search and is not released here, so repeated searches
         // register further bindings.
-        Use<IDataCenter>().Guild.GuildHouse.Bind(gh => gh.GuildSearchFinished, (o, n) => this.PropertyChanged(() => ShowEmptyResult));
+        Binder.BindProperty(Use<IDataCenter>().Guild.GuildHouse, gh => gh.GuildSearchFinished, (o, n) => this.PropertyChanged(() => ShowEmptyResult));
     }
 
     public void Search(string input)

@@ -107,7 +107,7 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 			Use<IScenarioService>().OnViewCreated(guildDialog);
 		};
 		LogStepStart();
-		yield return new SimpleScenarioStep<DialogGuildsMediator>();
+		yield return new SimpleScenarioStep<DialogGuildsMediator>(StepCondition.ViewCreated);
 		LogStepFinish();
 		CommonTutorStep(guildDialog.CloseButton.gameObject, Orientation.Right, "guild_tutor_step_2", new Vector2(-50f, 375f));
 		LogStepStart();
@@ -116,7 +116,7 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 		Use<IGuiManager>().Screen.ShowMainScreen();
 		(Use<IGuiManager>().Screen.Current as ScreenMainMediatorBase).DragBlocked = true;
 		CommonTutorStep((Use<IGuiManager>().Screen.Current as ScreenMainMediatorBase).GuildChatButton.gameObject, Orientation.Right, "guild_tutor_step_3", Vector2.zero);
-		SimpleScenarioStep<ScreenGuildChatUguiView> chat = new SimpleScenarioStep<ScreenGuildChatUguiView>();
+		SimpleScenarioStep<ScreenGuildChatUguiView> chat = new SimpleScenarioStep<ScreenGuildChatUguiView>(StepCondition.ViewCreated);
 		LogStepStart();
 		// The step object is kept so its View can be reached in the chat steps that follow.
 		yield return chat;
@@ -131,7 +131,7 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 			}
 		});
 		LogStepStart();
-		yield return new SimpleScenarioStep<ScreenGuildChatUguiView>();
+		yield return new SimpleScenarioStep<ScreenGuildChatUguiView>(StepCondition.ViewCreated);
 		LogStepFinish();
 		CommonUguiTutorStep(chat.View.btnClose.gameObject, Orientation.Right, "guild_tutor_step_5", new Vector2(0f, 50f));
 		LogStepStart();

@@ -100,7 +100,7 @@ namespace Garsatia.SocialManagement
 			{
 			{"user_hybrid_id", Use<IConfig>().UserHybridId},
 			{"target_id", Use<IConfig>().UserHybridId},
-			{"network_id", (int) SocialNetworksIds.FACEBOOK},
+			{"network_id", (int) IdType.FACEBOOK},
 			{"stream_type", streamReason.ToString().ToLower()},
 			{"action_id", actionId}
 		};
