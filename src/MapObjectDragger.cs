@@ -47,7 +47,7 @@ internal static class MapObjectFlowDirectionExtensions
         // is; the first free one wins.
         foreach (MapObjectFlowDirection dir in vals)
         {
-            MapRect newMapRect = new MapRect(objectRectBounds.MoveRectInFlowDirection(dir));
+            MapRect newMapRect = new MapRect(dir.MoveRectInFlowDirection(objectRectBounds));
             // An item id of 0 is passed, so every object on the map counts as an obstacle.
             if (mapObstacleModel.PlacementAllowed(newMapRect, 0))
             {

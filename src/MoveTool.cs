@@ -74,7 +74,7 @@ public class MoveTool : AMapToolBase
                 : _dragger.GetValidPosition(model.Definition);
 
 
-            AJSValue data = _container.Use<IConfig>().Factory.JSValueUtil().ConvertToJsValue(new Dictionary<string, object>
+            AJSValue data = JsHelper.JSValueUtil(_container.Use<IConfig>().Factory).ConvertToJsValue(new Dictionary<string, object>
             {
                 {"type_id", model.TypeId},
                 {"item_id", model.ItemId},

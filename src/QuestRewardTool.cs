@@ -75,7 +75,7 @@ public class QuestRewardTool : AMapToolBase
 
         var itemId = _currentReward.ItemId;
 
-        var data = _container.Use<IConfig>().Factory.JSValueUtil().ConvertToJsValue(new Dictionary<string, object>
+        var data = JsHelper.JSValueUtil(_container.Use<IConfig>().Factory).ConvertToJsValue(new Dictionary<string, object>
         {
             {"type_id", _targetDefinition.TypeId},
             {"item_id", itemId},

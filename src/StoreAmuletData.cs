@@ -30,4 +30,10 @@ public class StoreAmuletData : ForgeAmuletItemData, IStackable
     {
         return mIdsList.Contains(id);
     }
+
+    public void RemoveIds(IEnumerable<int> ids)
+    {
+        foreach (int id in ids)
+            mIdsList.Remove(id);
+    }
 }

@@ -35,6 +35,12 @@ public class StoreArmorData : ForgeArmorItemData, IStackable
         return mIdsList.Contains(id);
     }
 
+    public void RemoveIds(IEnumerable<int> ids)
+    {
+        foreach (int id in ids)
+            mIdsList.Remove(id);
+    }
+
     public ArmorModel ArmorModelForIdx(int idx)
     {
         // Looks the id up in forge storage; a missing key throws and a non-armor item yields null.

@@ -49,7 +49,7 @@ namespace Scripts.Common.Helpers
 
             foreach (var dragonDefinition in dragonDefinitions)
             {
-                var dragonDataItem = new DragonElementFromDefinition(dragonDefinition);
+                var dragonDataItem = new DragonElementFromDefinition(dragonDefinition, null, null);
                 dragonDataList.Add(dragonDataItem);
             }
 
@@ -68,7 +68,7 @@ namespace Scripts.Common.Helpers
 
             var dragonDataList = models
                     .Where(p => p.Definition.BelongsToElementTypes(filterMask))
-                    .Select(p => new DragonElementFromModel(p, availabilityFilter))
+                    .Select(p => new DragonElementFromModel(p, availabilityFilter, null))
                     .Cast<IDragonElementData>()
                     .ToList();
 

@@ -32,7 +32,7 @@ namespace Scripts.Gui.Dialog.Wrappers {
         /// shows it as available.
         /// </summary>
         public override DragonAvailability Availability {
-            get { return Filter == null ? DragonAvailability.Available : DragonAvailability.Unselectable; }
+            get { return Filter == null ? DragonAvailability.Available : DragonAvailability.Unavailable; }
         }
 
         public override int Id {
