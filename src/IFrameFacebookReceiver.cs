@@ -393,7 +393,7 @@ public class IFrameFacebookReceiver : ServiceBaseMonoBehaviour, IiFrameFacebookR
     }
 
     private bool IsOtherMapOrBattleMode() {
-        return SocialManager.Instance.MapState != MapState.SelfWorld || Locator.Updater.CurrentScene != GameScene.Main;
+        return SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP || Locator.Updater.CurrentScene != GameScene.Main;
     }
 
     public void PrepareOnFriendsInviteCallback(string[] friendIds, Action<string[]> callback) {

@@ -11,7 +11,6 @@ using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
 
-using StateAction = Assets.Scripts.GameData.ViewModels.Base.StateAction;
 
 /// <summary>
 /// Dialog where the player fills every dragon slot an obstacle or ruin needs before starting. Each
