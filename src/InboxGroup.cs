@@ -1,3 +1,4 @@
+using Guilds.Models;
 using System.Collections.Generic;
 using System.Linq;
 
