@@ -38,13 +38,13 @@ public class HelperInfoElementMediator : MonoBehaviour, ICarouselItem<CarouselIt
         SetBreakerVisibility(mItemData.BreakerVisibility);
         switch (item.Data.ItemState) 
         {
-            case 0:
+            case HelperInfoItemState.Simple:
                 mItemWithTextContainer.gameObject.SetActive(false);
                 Disabler.SetActive(mItemMainLabel.gameObject, true);
                 mItemMainLabel.text = mItemData.ItemText;
                 break;
             
-            case 1:
+            case HelperInfoItemState.SubFrame:
                 Disabler.SetActive(mItemMainLabel.gameObject, false);
                 mItemWithTextContainer.gameObject.SetActive(true);
                 // ItemText must hold "icon#value-description": split on '-' gives the icon part
