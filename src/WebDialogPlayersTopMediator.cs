@@ -53,7 +53,7 @@ class WebDialogPlayersTopMediator : DialogPlayersTopMediatorBase
         base.ShowLeaders(searchText);
         if (mPlayerNotFoundLabel != null)
         {
-            mPlayerNotFoundLabel.text = Locale.Instance.GetString((_currentUserSet == UserFilter.Player) ? "leaderboards_player_not_found" : "friend_not_found");
+            mPlayerNotFoundLabel.text = Locale.Instance.GetString((_currentUserSet == UserSet.GLOBAL) ? "leaderboards_player_not_found" : "friend_not_found");
             // Shown only when a non-empty search matched nobody and the invite-friends block is
             // hidden, so the two messages never overlap.
             NGUITools.SetActive(mPlayerNotFoundLabel.gameObject, _leadersCount <= 0
