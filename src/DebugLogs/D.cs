@@ -61,6 +61,21 @@ namespace DebugLogs
 			Debug.Log(CreateMessage(tag, message));
 		}
 
+		public static void LogWarning(object message)
+		{
+			LogWarning(UNKNOWN_TAG, message);
+		}
+
+		public static void LogError(object message)
+		{
+			LogError(UNKNOWN_TAG, message);
+		}
+
+		public static void Log(object message)
+		{
+			Log(UNKNOWN_TAG, message);
+		}
+
 		public static void Log<T>(object message)
 		{
 			if (ShowLevel < LogLevel.Debug)
