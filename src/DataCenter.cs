@@ -125,7 +125,7 @@ public class DataCenter: ServiceBase, IDataCenter
         // executor and reloads definitions.
         if (switchRoom)
         {
-            ModelsPool.Clear();
+            ((IDataCenterModel)ModelsPool).Clear();
         }
         else
         {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.Definitions.GuildHelp;
 using Garsatia.Core.Config;
 

@@ -102,7 +102,7 @@ public class DropManager : ServiceBaseMonoBehaviour, System.IDisposable
                     return;
                 }
 
-                ResourceStorage.Instance.Get<Object>(effectId, resource =>
+                ResourceStorage.Instance.Get<Object>(effectId, this, resource =>
                     {
                         if (resource == null) throw new Exception("No prefab \"" + effectId + "\" in storage");
                         if(isDisposed || !this)
@@ -165,7 +165,7 @@ public class DropManager : ServiceBaseMonoBehaviour, System.IDisposable
                         }
                         else
                         {
-                            ResourceStorage.Instance.Get<Texture>(iconId, onDone);
+                            ResourceStorage.Instance.Get<Texture>(iconId, this, onDone);
                         }
                     });
             });
@@ -176,7 +176,7 @@ public class DropManager : ServiceBaseMonoBehaviour, System.IDisposable
     /// </summary>
     private void GetEffectPoint(int _itemId, Action<Vector3?> _done)
     {
-        ObjectView objView = mMapView.GetView(_itemId);
+        ObjectView objView = mMapView.GetView(_itemId) as ObjectView;
 
         if (objView == null)
         {

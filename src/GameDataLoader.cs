@@ -572,7 +572,7 @@ public class GameDataLoader : ServiceBase, IViewService, IResettable, IGameDataL
 			
 			foreach (var id in servicesIdList)
 			{
-				unusedServiceData.Add(new UnusedServiceData(name.GetEnumByMessage<CustomService>(), serviceData[id], Container));	
+				unusedServiceData.Add(new UnusedServiceData(MessageAttribute.GetEnumByMessage<CustomService>(name), serviceData[id], Container));	
 			}
 		}
 		
