@@ -142,7 +142,7 @@ public class CraftArmoryStrategy : BaseArmoryStrategy
 		var cad = item as CraftArmorData;
 		// A forge ready to finish first tries to make space; if it cannot, the upgrade path runs
 		// instead of crafting.
-		if (mForge.StateId == (int) MapObjectState.ReadyToFinish)
+		if (mForge.StateId == 4)
 			mForge.WithMaybeFreeSpace(() => TryCrafting(cad), TryUpgrade);
 		else
 			TryCrafting(cad);

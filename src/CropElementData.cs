@@ -7,7 +7,7 @@ class CropElementData : ICropElementData
         CropDef = _cropDef;
         Name = _cropDef.Name;
         // Only the first state's duration counts as grow time; a missing duration gives 0.
-        GrowTime = CropDef.States[0].Duration.GetValueOrDefault();
+        GrowTime = (int)CropDef.States[0].Duration.GetValueOrDefault();
         Icon = _cropDef.IconId;
         TypeId = _cropDef.TypeId;
         // Both lookups throw if the farm definition has no entry for this crop type.

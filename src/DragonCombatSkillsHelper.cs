@@ -165,7 +165,7 @@ public class DragonCombatSkillsHelper
     /// </summary>
     public static int CalculateSpeedUpCost(DLFSkillDefiition skill, IObjectModel trainingCenterModel)
     {
-        long secondsLeft = (trainingCenterModel.StateExpiresDate - TimeProvider.Instance.GetTime()) / 1000L;
+        long secondsLeft = (long)(trainingCenterModel.StateExpiresDate - TimeProvider.Instance.GetTime()) / 1000L;
         TimeSpan time = TimeSpan.FromSeconds(secondsLeft);
 
         int cost = (int)Mathf.Ceil((float)time.TotalHours);

@@ -248,7 +248,7 @@ public class DragonElementSortingHelper
 	/// </summary>
 	private static int GetDefaultEssence(IDragonElementData data)
 	{
-		return ElementsHelper.Elements.IndexOf(ElementsHelper.Elements.Find((ElementsDefinition _elem) => _elem.BitMask == data.Elements.GetFirstBit()));
+		return ElementsHelper.Elements.IndexOf(ElementsHelper.Elements.Find((ElementsDefinition _elem) => _elem.BitMask == ToolHelper.GetFirstBit(data.Elements)));
 	}
 
 	/// <summary>

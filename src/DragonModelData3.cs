@@ -158,11 +158,11 @@ public class DragonModelData3
     {
         get
         {
-            if (mDef.Rarity >= DragonRarity.Unique)
+            if (mDef.Rarity >= global::Rarity.Unique)
             {
                 return DragonRarity.Unique;
             }
-            if (mDef.Rarity >= DragonRarity.Rare)
+            if (mDef.Rarity >= global::Rarity.Rare)
             {
                 return DragonRarity.Rare;
             }

@@ -76,7 +76,7 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
     public int? ArmorId { get {
             // Armor is only reported on the home map; elsewhere this returns null even when the
             // server sent an armor id, and HasArmor is false.
-            if (SocialManager.Instance.MapState != MapState.HOME) return null;
+            if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP) return null;
             return _armorId;
         } }
     
