@@ -33,7 +33,7 @@ public class Armor
     {
         if (mGameView == null)
         {
-            DebugLogs.D.LogError(TAG.Common, "SetMaterialParams with null mGameView");
+            DebugLogs.D.LogError(DebugLogs.LoggingTags.Common, "SetMaterialParams with null mGameView");
             return;
         }
 

@@ -59,7 +59,7 @@ public class CreatureAnimation : MonoBehaviour
 		get
 		{
 			// Reports Idle when nothing is playing.
-			return mCurAnimation == null ? AnimationType.Idle : mCurAnimation.mType;
+			return mCurAnimation == null ? AnimationType.IDLE : mCurAnimation.mType;
 		}
 	}
 
@@ -218,7 +218,7 @@ public class CreatureAnimation : MonoBehaviour
 			}
 		}
 
-	    DebugLogs.D.LogError(TAG.Common, "we can not be here!");
+	    DebugLogs.D.LogError(DebugLogs.LoggingTags.Common, "we can not be here!");
     }
 
 	public void PlayAnimation(AnimationItem _anim)

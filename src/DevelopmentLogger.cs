@@ -13,7 +13,7 @@ public class DevelopmentLogger : ServiceBase
     public void Log(string msg, params string[] _params)
     {
         // Logging is turned off completely when no profile type is set.
-        if(ProfileType.None == Use<IConfig>().ProfileType) return;
+        if(Garsatia.Core.Config.MemoryProfileType.None == Use<IConfig>().ProfileType) return;
 
         var sb = new StringBuilder();
         foreach (var param in _params)
