@@ -102,7 +102,7 @@ public class DailyRewardItemViewModel : ViewModelBase
 
         switch (_reward.DefType)
         {
-            case MonthDailyReward.RewardDefType.None:
+            case MonthDailyReward.RewardDefType.SimpleResource:
                 NameLabel = string.Empty;
                 break;
             case MonthDailyReward.RewardDefType.Resource:
@@ -115,7 +115,7 @@ public class DailyRewardItemViewModel : ViewModelBase
 
         Count = _reward.Count;
 
-        if (_reward.Type == MonthDailyReward.RewardType.None || _reward.Type == MonthDailyReward.RewardType.Armor)
+        if (_reward.Type == MonthDailyReward.RewardType.SimpleResource || _reward.Type == MonthDailyReward.RewardType.Armor)
         {
             // Only None and Armor rewards get this offset; other types keep the prefab's default
             // icon position.

@@ -267,12 +267,12 @@ namespace Assets.Scripts.Core
             var lastLogMessage = string.Format("Last activity : {0}\nLast logs :\n{1}", _recentGuiCached, _lastLogStr);
             var lastExCause = string.Format("Reason : \n{0}\nTrace : \n{1}", reasonStr, traceStr);
 
-            UserEventLog.LogEvent(UserEventType.error, PlayerPreferences.CrashBuildNumber, parameters: new object[] { error, lastExCause, lastLogMessage });
+            UserEventLog.LogEvent(UserEventType.error, PlayerPreferences.CrashBuildNumber, _params: new object[] { error, lastExCause, lastLogMessage });
         }
 
         private static void LogCrash(string errorName)
         {
-            UserEventLog.LogEvent(UserEventType.error, PlayerPreferences.CrashBuildNumber, parameters: new object[] { errorName });
+            UserEventLog.LogEvent(UserEventType.error, PlayerPreferences.CrashBuildNumber, _params: new object[] { errorName });
         }
 
         private static string GetPlatformText()

@@ -111,7 +111,7 @@ namespace Assets.Scripts.Rewards
 		{
 			get
 			{
-				var rarity = (Definition as IRarity);
+				var rarity = (Definition as Assets.Scripts.GameData.Definitions.IRarity);
 				return rarity == null ? Rarity.Common : rarity.Rarity;
 			}
 		}

@@ -17,13 +17,13 @@ namespace Assets.Scripts.GameData.ViewModels
             var data = new List<RewardElementData>();
 
             if (rewardDef.ExpReward != null)
-                data.Add(RewardElementData.Create(RewardType.EXP, (int)rewardDef.ExpReward));
+                data.Add(RewardElementData.Create(RewardType.EXPERIENCE, (int)rewardDef.ExpReward));
             if (rewardDef.GameBalanceReward != null)
-                data.Add(RewardElementData.Create(RewardType.SOFT_CURRENCY, (int)rewardDef.GameBalanceReward));
+                data.Add(RewardElementData.Create(RewardType.GAME_BALANCE, (int)rewardDef.GameBalanceReward));
             if (rewardDef.FoodReward != null)
                 data.Add(RewardElementData.Create(RewardType.FOOD, (int)rewardDef.FoodReward));
             if (rewardDef.RealBalanceReward != null)
-                data.Add(RewardElementData.Create(RewardType.HARD_CURRENCY, (int)rewardDef.RealBalanceReward));
+                data.Add(RewardElementData.Create(RewardType.REAL_BALANCE, (int)rewardDef.RealBalanceReward));
             // Each listed id is looked up in the global definitions; an id listed twice yields two
             // separate elements.
             if (rewardDef.DragonsReward != null)

@@ -142,7 +142,7 @@ namespace Assets.Scripts.Guilds.Models
 
         private void ScheduleRequestForNextFrame(FillSelfEnergyRequestArguments arguments)
         {
-            Use<CoroutineDispatcher>().Invoke(this, () => SendSlRequestToFillGivenHelp(arguments), 0.1f);
+            Container.Use<CoroutineDispatcher>().Invoke(this, () => SendSlRequestToFillGivenHelp(arguments), 0.1f);
         }
 
         private void SendSlRequestToFillGivenHelp(FillSelfEnergyRequestArguments arguments)
