@@ -138,7 +138,7 @@ public class ComplexLocalizedLabel : MonoBehaviour
                     UpdateLabelStyle(label, labelData);
 
                     label.name = "LABEL" + index++;
-                    layout.AddLastChild(label.transform);
+                    layout.AddLast(label.transform);
                 }
                 layout.Reposition();
                 linesLayout.AddChild(layout);

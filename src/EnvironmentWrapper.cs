@@ -12,7 +12,7 @@ public class EnvironmentWrapper : GameScript, ISharedEnvironment
     {
         var factory = container.Use<IConfig>().Factory;
         return
-            new Context(factory.CreateValue(contextScript, "createContext", _scriptObject, factory.CreateValue(group)),
+            new Context(factory.CreateValue(contextScript, "createContext", new[] { _scriptObject, factory.CreateValue(group) }),
                 container);
     }
 

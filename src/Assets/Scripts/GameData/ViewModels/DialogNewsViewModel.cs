@@ -49,12 +49,12 @@ namespace Assets.Scripts.GameData.ViewModels
         /// </summary>
         public int SortNewsAndGetPage(string eventId)
         {
-            News.Sort((first, second) => first.TimeStamp.CompareTo(second.TimeStamp));
+            News.Sort((first, second) => first.StartDate.CompareTo(second.StartDate));
             foreach (var news in News)
             {
                 // Appends without clearing, so calling this twice records duplicates unless
                 // CleatTimeStamps runs between calls.
-                _allTimestamps.Add(news.TimeStamp);
+                _allTimestamps.Add(news.StartDate);
             }
 
 			// With no news this is -1, and GetNews(-1) would then throw.
