@@ -132,7 +132,7 @@ public class ArmorSelectionListMediator : MonoBehaviour, IDisposable, ICarouselI
         }
 
         // Every item shares the same context list instance.
-        var items = this._mArmoryStrategy.GetItems().Map(item => new CarouselItemDataWithContext<ForgeItemData>(item, this.mItemContext));
+        var items = ToolHelper.Map(this._mArmoryStrategy.GetItems(), item => new CarouselItemDataWithContext<ForgeItemData>(item, this.mItemContext));
         SetItems(items);
         // Undoes the zero alpha set by ElementSellClick, but only one frame after the new items
         // are set.

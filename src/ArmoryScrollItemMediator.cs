@@ -305,7 +305,7 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 		// count are set, so they see, and can override, the final state.
 		if (mItemContext != null)
 		{
-			mItemContext.DoSeq(ctx => ctx(new object[] { this }));
+			ToolHelper.DoSeq(mItemContext, ctx => ctx(new object[] { this }));
 		}
 
 		if (mOnItemSelectedCallback == null)
@@ -325,7 +325,7 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 
 		if (mItemContext != null)
 		{
-			mItemContext.DoSeq(ctx => ctx(new object[] { this }));
+			ToolHelper.DoSeq(mItemContext, ctx => ctx(new object[] { this }));
 		}
 
 		mScroll.UpdateSize();
@@ -363,7 +363,7 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 		mRarity.SetRarity(data.Definition.Rarity);
 		if (mItemContext != null)
 		{
-			mItemContext.DoSeq(ctx => ctx(new object[] { this }));
+			ToolHelper.DoSeq(mItemContext, ctx => ctx(new object[] { this }));
 		}
 
 		// Runs after the context callbacks, so an IsWornByCurrentDragon set by a callback is
@@ -388,7 +388,7 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 		Enable(isEnabled);
 		if (mItemContext != null)
 		{
-			mItemContext.DoSeq(ctx => ctx(new object[] { this }));
+			ToolHelper.DoSeq(mItemContext, ctx => ctx(new object[] { this }));
 		}
 
 		mScroll.UpdateSize();
