@@ -142,7 +142,7 @@ public class DialogAmuletCraftProcessMediator : ViewBaseForViewModel<DialogAmule
 		UpdateView();
 		// Runs after UpdateView, so it overrides the Info branch that shows the submit button with
 		// a red Close label.
-		NGUITools.SetActive(mSubmitButtonObject, isActive: false);
+		NGUITools.SetActive(mSubmitButtonObject, false);
 	}
 
 	private void UpdateTime(SpeedupTime time)
@@ -229,7 +229,7 @@ public class DialogAmuletCraftProcessMediator : ViewBaseForViewModel<DialogAmule
 		StoreArmorScrollInfoMediator infoItem = armoryScrollItemMediator.GetInfoItem<StoreArmorScrollInfoMediator>();
 		infoItem.SelectButtonLabel.text = Locale.Get(SMELTERY_DIALOG_ARMORY_MEDIATOR_PICK_TEXT);
 		armoryScrollItemMediator.SellButtonEnabled = false;
-		infoItem.EnableAmuletsButton(enable: false);
+		infoItem.EnableAmuletsButton(false);
 	}
 
 	private void UpdateView()
@@ -241,20 +241,20 @@ public class DialogAmuletCraftProcessMediator : ViewBaseForViewModel<DialogAmule
 		{
 			// In Commence no submit handler is mapped here, so a click does nothing beyond what
 			// the prefab does.
-			Disabler.SetActive(mDonateButtonObject, isActive: false);
-			Disabler.SetActive(mSubmitButtonObject, isActive: true);
+			Disabler.SetActive(mDonateButtonObject, false);
+			Disabler.SetActive(mSubmitButtonObject, true);
 			mSubmitLabel.text = Locale.Instance.GetString(CREATE_LOCALE);
 		}
 		else if (ViewModel.IsInProcess())
 		{
-			Disabler.SetActive(mDonateButtonObject, isActive: true);
-			Disabler.SetActive(mSubmitButtonObject, isActive: false);
+			Disabler.SetActive(mDonateButtonObject, true);
+			Disabler.SetActive(mSubmitButtonObject, false);
 			Events.Map(mDonateButton.onClick, ShowSpeedUpDialog);
 		}
 		else if (ViewModel.IsInReady())
 		{
-			Disabler.SetActive(mDonateButtonObject, isActive: false);
-			Disabler.SetActive(mSubmitButtonObject, isActive: true);
+			Disabler.SetActive(mDonateButtonObject, false);
+			Disabler.SetActive(mSubmitButtonObject, true);
 			mSubmitLabel.text = Locale.Instance.GetString(READY_LOCALE);
 			// Insert opens its dialogs in front first, then this dialog closes.
 			Events.Map(mSubmitButton.onClick, delegate
@@ -265,8 +265,8 @@ public class DialogAmuletCraftProcessMediator : ViewBaseForViewModel<DialogAmule
 		}
 		else if (ViewModel.IsInInfo())
 		{
-			Disabler.SetActive(mDonateButtonObject, isActive: false);
-			Disabler.SetActive(mSubmitButtonObject, isActive: true);
+			Disabler.SetActive(mDonateButtonObject, false);
+			Disabler.SetActive(mSubmitButtonObject, true);
 			mSubmitLabel.text = Locale.Get("close");
 			mSubmitButton.normalSprite = "button_red";
 			Events.Map(mSubmitButton.onClick, Close);

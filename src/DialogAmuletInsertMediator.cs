@@ -360,7 +360,7 @@ public class DialogAmuletInsertMediator : ViewBase
 
         var dict = mAmuletSlotsController.GetAmuletSlots();
 
-        AmuletEffects amuletEffects = SharedLogicQuery.Instance.Amulets.GetAmuletsEffects(amuletsIds);
+        ArmorAmuletsEffects amuletEffects = SharedLogicQuery.Instance.Amulets.GetAmuletsEffects(amuletsIds);
         var amuletEffectsList = amuletEffects.GetEffectsDescriprionsList();
 
        
@@ -640,7 +640,7 @@ public class DialogAmuletInsertMediator : ViewBase
                          return true;
                      // The current armor is left out of the list; armor with no copies left is
                      // hidden.
-                     storeArmorData.RemoveIds(this.mArmor.ItemId);
+                     storeArmorData.RemoveIds(new[] { this.mArmor.ItemId });
                      return storeArmorData.Amount != 0;
                  }), true);
 

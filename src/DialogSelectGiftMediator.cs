@@ -133,8 +133,8 @@ public class DialogSelectGiftMediator : ViewBase
 	private string GetNumericRemainingGiftsText(int _numGifts)
 	{
 		string text = Locale.Instance.GetString("free_gift_amount", _numGifts);
-		text = Assets.Scripts.Common.LocalizationHelper.UpdateLocalizedStringForNumericValue(text, notNumeric: false, _numGifts);
-		return Assets.Scripts.Common.LocalizationHelper.UpdateLocalizedStringForNumericValue(text, notNumeric: false, _numGifts);
+		text = Assets.Scripts.Common.LocalizationHelper.UpdateLocalizedStringForNumericValue(text, false, _numGifts);
+		return Assets.Scripts.Common.LocalizationHelper.UpdateLocalizedStringForNumericValue(text, false, _numGifts);
 	}
 
 	private bool IsFriendWish(string _gift_id)

@@ -63,7 +63,7 @@ public class DialogSprayDragonMediator : ViewBase
 		mMagicLab = _magicLab;
 		DragonDefinition definition = mDragon.Definition;
 		mEssenceCount.text = mDragon.GetEssencesForMergeRate().ToString();
-		mEssenceLabel.text = Assets.Scripts.Common.LocalizationHelper.UpdateLocalizedStringForNumericValue(Locale.Instance.GetString("available_essences"), notNumeric: false, mDragon.GetEssencesForMergeRate());
+		mEssenceLabel.text = Assets.Scripts.Common.LocalizationHelper.UpdateLocalizedStringForNumericValue(Locale.Instance.GetString("available_essences"), false, mDragon.GetEssencesForMergeRate());
 		mDragonType.text = Locale.Instance.GetString(mDragon.Name);
 		// The element list is optional in the prefab.
 		if (mDragonElements != null)
