@@ -83,30 +83,30 @@ public class DLFDialogSelectDragonsTeamMediator : ViewBaseForViewModel<DLFDialog
 		{
 			// Пример работы: 
 			// у нас есть список начальных значений в слотах выбранных команд БУДЕМ их пытаться найти и оставить на месте
-			List<DragonModelData3> field = value.Where(p=>p!=null).ToList();
+			List<DragonModelData3> @field = value.Where(p=>p!=null).ToList();
 			{
 				// очищаем слоты, драконов которых нет в новом списке
 				foreach (var slot in mSelectedDragonsSlot)
 				{
 					var tempslot = slot;
-					var founddragon = field.FirstOrDefault(p=>ReferenceEquals(p, tempslot.mDragon));
+					var founddragon = @field.FirstOrDefault(p=>ReferenceEquals(p, tempslot.mDragon));
 					if (founddragon == null)
 					{
 						slot.mDragon = null;
 					}
 					else
 					{
-						field.Remove(founddragon);
+						@field.Remove(founddragon);
 					}
 				}
 			}
 			// New dragons beyond the slot count are dropped without notice.
 			foreach (var slot in mSelectedDragonsSlot)
 			{
-				if (slot.mDragon == null && field.Any())
+				if (slot.mDragon == null && @field.Any())
 				{
-					slot.mDragon = field[0];
-					field.RemoveAt(0);
+					slot.mDragon = @field[0];
+					@field.RemoveAt(0);
 				}
 			}
 		}

@@ -116,7 +116,7 @@ namespace Assets.Scripts.GameData.ViewModels
 
         public ColoredButton.ButtonColors ButtonColor
         {
-            get { return IsAccepted ? ColoredButton.ButtonColors.Green : ColoredButton.ButtonColors.Yellow; }
+            get { return IsAccepted ? ColoredButton.ButtonColors.GREEN : ColoredButton.ButtonColors.ORANGE; }
         }
 
         /// <summary>
