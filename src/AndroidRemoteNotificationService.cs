@@ -32,6 +32,16 @@ public class AndroidRemoteNotificationService : ServiceBase, IRemoteNotification
         return service.GetRegistrationId();
     }
 
+    public string GetToken()
+    {
+        return GetRegistrationId();
+    }
+
+    public void InitScene(Action callComplete)
+    {
+        callComplete();
+    }
+
     void InitPlugin()
     {
         try
