@@ -25,7 +25,7 @@ public class FacebookProviderAndroid : FacebookProvider
         return _bridge.Call<bool>("IsAllPermissionGranted");
     }
 
-    public override ISocialReceiver SocialReceiver { get { return Use<IFacebookReceiver>(); } }
+    public override IFacebookReceiver SocialReceiver { get { return Use<IFacebookReceiver>(); } }
 
     /// <summary>
     /// The callback is not used here; the login outcome comes back asynchronously via the receiver.
@@ -40,6 +40,11 @@ public class FacebookProviderAndroid : FacebookProvider
         _bridge.Call("GetFacebookFriends");
     }
 
+    protected override void GetInvitableFriends()
+    {
+        _bridge.Call("GetInvitableFacebookFriends");
+    }
+
     protected override void LogoutInternal()
     {
         _bridge.Call("LogoutFacebook");
@@ -49,7 +54,7 @@ public class FacebookProviderAndroid : FacebookProvider
     /// With a friend id the invite goes straight to that friend; otherwise the native friend picker
     /// is shown with the same letter.
     /// </summary>
-    public override void InviteFriend(string friendId, string name)
+    public override void InviteFriend(string friendId, string name, Action onClose)
     {
         if (!string.IsNullOrEmpty(friendId))
         {
