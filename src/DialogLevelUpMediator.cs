@@ -65,7 +65,7 @@ public class DialogLevelUpMediator : ViewBase
             }
         }
 
-		mList.Init(items, CreateRegistrator(), 3, cutAndScrollRestriction:true);
+		mList.Init(items, CreateRegistrator(), 3);
 			
 		// Counts only the farms unlocked by this level, e.g. max 5 at this level and 3 at the
 		// previous level gives 2.

@@ -69,7 +69,7 @@ public abstract class DropDownButtonScenario<T> : ScenarioBase<T> where T : Drop
 	private void CreateDropDownMediator()
 	{
 		var p = ViewModel.CreateDropDownViewModel();
-		DropDown = Use<IGuiDropDownManager>().TryCreateView<DropDownButtonMediator>(viewModel: p, modeless:false, id:Id);
+		DropDown = Use<IGuiDropDownManager>().TryCreateView<DropDownButtonMediator>(viewModel: p, sourceId: Id);
 	}
 
 	#endregion

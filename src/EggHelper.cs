@@ -332,11 +332,7 @@ public class EggHelper : ServiceBase, IEggHelper
         dlg.InitYesNo(
             Locale.Instance.GetString("need_place"),
             Locale.Instance.GetString("need_place_in_nursery_max_level"),
-            type: DialogYesNoMediator.CostType.GameBalance,
-                      isGood: false,
-                      labelOk: "go_to",
-                      labelCancel: "cancel_button",
-                      closeTheSameType: true);
+            "go_to", "cancel_button");
 
         // The handler is attached after InitYesNo; confirming closes every dialog before moving to
         // the nursery.
@@ -358,11 +354,7 @@ public class EggHelper : ServiceBase, IEggHelper
         dlg.InitYesNo(
             Locale.Instance.GetString("need_nursery_restore"),
             Locale.Instance.GetString("need_nursery_restore_place_egg"),
-            type: DialogYesNoMediator.CostType.GameBalance,
-                      isGood: false,
-                      labelOk: "yes",
-                      labelCancel: "no",
-                      closeTheSameType: true);
+            "yes", "no");
 
         dlg.OnConfirm += (b) =>
         {

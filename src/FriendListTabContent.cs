@@ -347,8 +347,8 @@ public class FriendListTabContent : TabContent<FriendVO>
         // The carousel recreates its item mediators, which CreateElementMediator adds again, so
         // the old list is dropped first.
         mTabItems = new List<FriendItemMediator>();
-        CreateCarousel(rowsNumber: 4, type: ScrollType.Vertical, shiftElements: true);
-        mCarouselHandler.SetItems(filtered.ToArray(), applyImidiatle: true);
+        CreateCarousel(4, ScrollType.Vertical, true);
+        mCarouselHandler.SetItems(filtered.ToArray(), true);
         mCarouselHandler.GotoElement(0, 0);
 
         // These handlers are added again on every rebuild that is not skipped, and OnDispose
