@@ -254,7 +254,9 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
     private void ShowCantRefreshRewardDialog()
     {
         // Confirming closes this dialog before opening the market.
-        GuiManager.I.ShowDialog<DialogYesNoMediator>().InitNotEnoughResource(ViewModel.RefreshRandomRewardCurrency).OnConfirm += delegate
+        var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
+        dialog.InitNotEnoughResource(ViewModel.RefreshRandomRewardCurrency);
+        dialog.OnConfirm += delegate
         {
             Close();
             GuiManager.I.ShowDialog<DialogMarketMediatorBase>().Init(MarketCategories.Treasures, MarketCategoriesFilters.Reals);
@@ -263,7 +265,9 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
 
     private void ShowConfirmRefreshDialog()
     {
-        GuiManager.I.ShowDialog<DialogYesNoMediator>().InitYesNo(Locale.Get("rerandom_reward_title"), Locale.Get("rerandom_reward_text_1"), Locale.Get("rerandom_reward_text_2"), ViewModel.RewardRefreshCost, DialogYesNoMediator.CostType.RealBalance, Locale.Get("confirmation_ask_description")).OnConfirm += delegate(bool dontAsk)
+        var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
+        dialog.InitYesNo(Locale.Get("rerandom_reward_title"), Locale.Get("rerandom_reward_text_1"), Locale.Get("rerandom_reward_text_2"), ViewModel.RewardRefreshCost, DialogYesNoMediator.CostType.RealBalance, Locale.Get("confirmation_ask_description"), true);
+        dialog.OnConfirm += delegate(bool dontAsk)
         {
             // The "don't ask" choice is saved into the player preference before the re-roll.
             PlayerPreferences.BuyConfirmation = dontAsk;

@@ -186,7 +186,7 @@ public class DialogHatchActionMediator : ViewBaseForViewModel<DialogHatchActionV
 
         dialog.InitYesNo(questionStr, mainMessage, Locale.Get("sell_map_object_2"), ViewModel.DragonSellCost, 
                          DialogYesNoMediator.CostType.GameBalance,
-                         dontAskAgain: true, okButtonLocKey: "yes", cancelButtonLocKey: "no", onlyUi: true);
+                         null, true, "yes", "no");
 
 
     }

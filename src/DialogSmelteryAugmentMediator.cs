@@ -358,7 +358,9 @@ public class DialogSmelteryAugmentMediator : ViewBase
                 Locale.Get(LOCALE_AUGMENT), 
                 Locale.Get(LOCALE_BUY_FOR),
                 requiredReal,
-                DialogYesNoMediator.CostType.RealBalance
+                DialogYesNoMediator.CostType.RealBalance,
+                null,
+                false
             );
 
             dialog.OnConfirm += delegate

@@ -539,7 +539,7 @@ public class DialogSmelteryMergeMediator : ViewBase
                  Locale.Get(LOCALE_BUY_MERGE_STONE_LABEL_2, string.Empty),
                  cost,
                  DialogYesNoMediator.CostType.RealBalance,
-                 Locale.Get(LOCALE_BUY_MERGE_STONE_CONFIRMATION));
+                 Locale.Get(LOCALE_BUY_MERGE_STONE_CONFIRMATION), true);
         }
         else
         {
