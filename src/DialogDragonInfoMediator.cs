@@ -124,7 +124,7 @@ public class DialogDragonInfoMediator : DialogPerkInfoMediator, IInfoView
 		// If the buff's definition is not a DragonDefinition, the cast gives null and the model is
 		// built from null.
 		_dragonDef = dragonBuffDef.GetDragonDefinition as DragonDefinition;
-        DragonObjectModel = new DragonObjectModel(_dragonDef, _container);
+        DragonObjectModel = new DragonObjectModel(_dragonDef, _container, null);
         DragonObjectModel.ParseBuff(_dragonBuffDefinition);
         _isGrown = isGrown;
         DragonObjectModel.OnNameChanged += UpdateDragonNameWidgets;
@@ -338,14 +338,14 @@ public class DialogDragonInfoMediator : DialogPerkInfoMediator, IInfoView
 
     private void OnArmorAttackModifierArrowClick()
     {
-        var calculateArmorBonusTooltip = ToolHelper.StringifyValue(_armorAttack);
+        var calculateArmorBonusTooltip = ToolHelper.StringifyValue((long)_armorAttack);
         GuiManager.I.ShowDialog<DialogYesNoMediator>().InitOK(Locale.Get("dragon_info_armor_bonus_title"),
             Locale.Get("dragon_info_armor_bonus_text", calculateArmorBonusTooltip), "close");
     }
 
     private void OnArmorDefenseModifierArrowClick()
     {
-        var calculateArmorDefenseTooltip = ToolHelper.StringifyValue(_armorDefense);
+        var calculateArmorDefenseTooltip = ToolHelper.StringifyValue((long)_armorDefense);
         GuiManager.I.ShowDialog<DialogYesNoMediator>().InitOK(Locale.Get("dragon_info_armor_absorbed_title"),
             Locale.Get("dragon_info_armor_absorbed_text", calculateArmorDefenseTooltip), "close");
     }

@@ -143,7 +143,7 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
     {
         DragonSelectionFilter itemsFilter = DragonSelectionFilter.From(ViewModel.GetDragonFilter(dragonSlot.Id));
         DialogDragonSelectionMediator dialogDragonSelectionMediator = GuiManager.I.ShowDialog<DialogDragonSelectionMediator>(null, null, ShowMethod.AddFront);
-        dialogDragonSelectionMediator.Init(ViewModel.ObstacleName, Locale.Get("choose_dragon_for_cleaning"), itemsFilter, showUpgradeButton: false, "dragon_obstacle", dragonSlot.SubstitutionCost, ViewModel.GetSelectedDragonIds(), DragonElementSortingHelper.QuestChestDragonSort);
+        dialogDragonSelectionMediator.Init(ViewModel.ObstacleName, Locale.Get("choose_dragon_for_cleaning"), itemsFilter, false, "dragon_obstacle", dragonSlot.SubstitutionCost, ViewModel.GetSelectedDragonIds(), DragonElementSortingHelper.QuestChestDragonSort);
         // Buying and selecting are separate outcomes of the selection dialog, so each has its own
         // handler.
         dialogDragonSelectionMediator.DragonBought += delegate(DialogDragonSelectionMediator dialog, CostDefinition cost)
@@ -224,7 +224,7 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
                 mNpcPanel.mainTexture = texture;
                 NGUITools.SetActive(mNpcPanel.gameObject, state: true);
             }
-        }, addReferenceCounter: false, showErrorIfMissing: true);
+        });
     }
 
     public void OnInfoButtonClick()
