@@ -269,7 +269,7 @@ public class DialogArmoryMediatorBase : ViewBase
 				{
 					return false;
 				}
-				AmuletModel amuletModel = item.Model;
+				AmuletModel amuletModel = item.Model as AmuletModel;
 				GuiManager.I.ShowDialog<DialogAmuletInsertMediator>().InitWithAmulet(amuletModel.ItemId);
 				return true;
 			});

@@ -175,7 +175,7 @@ public class DialogCloakRoomMediator : ViewBase
 	{
 		List<DragonObjectModel> value = AllOwnedDragonsOfElements(_elementType);
 		// Only dragons whose StateId is 2 are listed.
-		List<IDragonElementData> list = (from x in value.Select((DragonObjectModel dragon) => new DragonElementFromModel(dragon, mFilter))
+		List<IDragonElementData> list = (from x in value.Select((DragonObjectModel dragon) => new DragonElementFromModel(dragon, mFilter, null))
 						where x.StateId == 2
 						select x).OfType<IDragonElementData>().ToList();
 		list.Sort(DragonElementSortingHelper.WearArmorDragonSort);

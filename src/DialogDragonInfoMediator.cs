@@ -823,7 +823,7 @@ public class DialogDragonInfoMediator : DialogPerkInfoMediator, IInfoView
         Close();
 
         var dialog = GuiManager.I.ShowDialog<DialogMarketMediatorBase>();
-        dialog.Init(MarketCategories.Treasures, "real_balance", onlyShowRightCategories: true, setAll: true);
+        dialog.Init(MarketCategories.Treasures, "real_balance");
         UpdateWindow();
     }
 

@@ -30,7 +30,7 @@ public class DialogDragonPopulationNavigatorView : ViewBaseForViewModel<DialogDr
     /// </summary>
     public override void OnCreate()
     {
-        Events.Map(onClick: CrossCloseButton.onClick, callback: new EventDelegate.Callback(this.OnPressCloseButton));
+        Events.Map(CrossCloseButton.onClick, new EventDelegate.Callback(this.OnPressCloseButton));
         List.SetSize(ListContainer.width, ListContainer.height);
         List.SetIsRankLabelVisible(true);
         List.isShowElemets = false;

@@ -133,7 +133,7 @@ public class DialogDragonSelectionMediator : ViewBaseForViewModel<DialogDragonSe
                 foreach (var item in marketItems)
                 {
                     // One entry with no disable code is enough to offer the market button.
-                    if (item.Value == DisableCode.None)
+                    if (item.Value == DisableCode.No)
                     {
                         existsBoughtableItem = true;
                         break;
