@@ -162,7 +162,7 @@ public class DialogPacksMediator : ViewBaseForViewModel<DialogPacksViewModel>
         if (tabName == null)
             throw new System.ArgumentNullException("tabName");
         // Every tab uses the same icon and is flagged premium; only the id and the name differ.
-        var tab = mTabGroup.AddTab(CreateTabMediator().Init(id, tabName: tabName, iconIndex: TabMediator.Icons.EgsLedger, isPremium: true));
+        var tab = mTabGroup.AddTab(CreateTabMediator().Init(id, _name: tabName));
         tab.OnTabSelected += HandleOnTabSelected; 
     }
 

@@ -4,7 +4,7 @@ using Garsatia.Core.Config;
 using Garsatia.Gui;
 using UnityEngine;
 
-using ViewType = Garsatia.Gui.ViewType;
+using ViewType = global::ViewType;
 
 /// <summary>
 /// Leaderboard dialog for mobile platforms and the develop build.

@@ -203,7 +203,7 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 	{
 		if (_container.Use<IConfig>().PlatformId == Garsatia.Core.Config.RunPlatform.Amazon)
 		{
-			if (!_container.Use<Garsatia.Platform.ISocialUser>().AuthenticatedInGameCenter)
+			if (!_container.Use<ISocialUser>().AuthenticatedInGameCenter)
 			{
 				ConnectPrimaryPlatform();
 			}
@@ -213,7 +213,7 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 			}
 			return;
 		}
-		if (_container.Use<Garsatia.Platform.ISocialUser>().AuthenticatedInGameCenter)
+		if (_container.Use<ISocialUser>().AuthenticatedInGameCenter)
 		{
 			if (_currentUserFilter == UserFilter.EXP)
 			{
@@ -235,7 +235,7 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 	/// </summary>
 	private void ConnectPrimaryPlatform()
 	{
-		_container.Use<Garsatia.Platform.ISocialUser>().AuthenticateInGameCenter(delegate(bool _b)
+		_container.Use<ISocialUser>().AuthenticateInGameCenter(delegate(bool _b)
 		{
 			if (_b && Locator.Updater != null)
 			{
@@ -386,12 +386,12 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 			// Otherwise a prompt replaces the list.
 			if (_currentUserSet != UserSet.GLOBAL)
 			{
-				if (!_container.Use<Garsatia.Platform.ISocialUser>().AuthenticatedInGameCenter && !_container.Use<Garsatia.Platform.ISocialUser>().AuthenticatedInFacebook)
+				if (!_container.Use<ISocialUser>().AuthenticatedInGameCenter && !_container.Use<ISocialUser>().AuthenticatedInFacebook)
 				{
 					ShowInviteFriendsBlock("connect_to_social_networks");
 					return;
 				}
-				if (!_container.Use<Garsatia.Platform.ISocialUser>().Friends.Values.Any((UserInfo friend) => friend.IsPlayingGame))
+				if (!_container.Use<ISocialUser>().Friends.Values.Any((UserInfo friend) => friend.IsPlayingGame))
 				{
 					PrepareInviteFriendsBlock();
 					return;
@@ -430,7 +430,7 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 			// The list is copied so that UpdateLeaderboard works on a separate list from the one
 			// SocialManager stores.
 			List<UserInfo> list = new List<UserInfo>(SelectLeaderboard());
-			SocialManager.Instance.UpdateLeaderboard(list, (_currentUserFilter == UserFilter.EXP) ? LeadersCompareType.EXPERIENCE : LeadersCompareType.TOKENS);
+			SocialManager.Instance.UpdateLeaderboard(list, (_currentUserFilter == UserFilter.EXP) ? LeadersCompareType.EXPERIENCE : LeadersCompareType.TOKEN_COUNT);
 			List<PlayersTopListElementMediator.Data> leadersData = GetLeadersData(list, searchText);
 			_leadersCount = leadersData.Count;
 			_carouselHandler.SetItems(leadersData.ToArray());
