@@ -6,7 +6,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Assets.Scripts.GameData.ViewModels;
 
-[PlatformSpecificView(Config.RunPlatform.All,typeof(DialogEssencesMediator),"DialogEssences")]
+[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All,typeof(DialogEssencesMediator),"DialogEssences")]
 public class DialogEssencesMediator : ViewBaseForViewModel<DialogEssencesViewModel>
 {
 	#region Composition

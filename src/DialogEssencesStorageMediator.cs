@@ -7,7 +7,7 @@ using UnityEngine;
 using System;
 using Assets.Scripts.GameData.ViewModels;
 
-[PlatformSpecificView(Config.RunPlatform.Develop | Config.RunPlatform.Android | Config.RunPlatform.iOS | Config.RunPlatform.Amazon | Config.RunPlatform.Wp,
+[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.Develop | Garsatia.Core.Config.RunPlatform.Android | Garsatia.Core.Config.RunPlatform.iOS | Garsatia.Core.Config.RunPlatform.Amazon | Garsatia.Core.Config.RunPlatform.Wp,
                       typeof(DialogEssencesStorageMediator),
                       "DialogEssencesStorage")]
 public class DialogEssencesStorageMediator : DialogEssencesStorageMediatorBase

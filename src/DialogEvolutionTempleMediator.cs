@@ -7,7 +7,7 @@ using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;
 using Assets.Scripts.GameData.ViewModels;
 
-[PlatformSpecificView(Config.RunPlatform.All, typeof (DialogEvolutionTempleMediator), "DialogEvolutionTemple")]
+[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof (DialogEvolutionTempleMediator), "DialogEvolutionTemple")]
 public class DialogEvolutionTempleMediator : ViewBase {
 
 
