@@ -305,7 +305,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
             // the shop.
             SpeedUpHelper.Start(SpeedUpWarningLocalizationKey, spendable,
                                 ViewModel.GetPlayerModel(), ViewModel.ConfirmSpeedUp, this,
-                                useVideo: false, skippable: false, closeBuildingDialog: closeAction);
+                                onShowMarket: closeAction);
         }
 
         private string GenerateLevelRequiredPattern()

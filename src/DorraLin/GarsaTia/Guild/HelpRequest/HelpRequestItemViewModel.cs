@@ -219,7 +219,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
             Binder.BindDictionary<GuildLocal, string, ResourceCooldown>(
                 Use<IDataCenter>().Guild.Local,
                 m => m.ResourceCooldowns,
-                notify: ResourceCooldownsChanged);
+                ResourceCooldownsChanged);
 
             // The level binding is only added while the item is still locked; once it is unlocked,
             // level changes cannot affect it.
@@ -228,7 +228,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
                 Binder.BindProperty<IPlayerModel, int>(
                     Use<IDataCenter>().PlayerModel,
                     m => m.Level,
-                    notify: (o, n) =>
+                    (o, n) =>
                     {
                         PropertyChanged(() => IsAvailableDueLevel);
                         PropertyChanged(() => IsAvailable);
