@@ -98,7 +98,7 @@ public class FriendItemMediator : ViewBaseForViewModel<FriendItemViewModel>, IAv
 		if (gm.CanSendGift(string.Empty, friend))
 		{
 			DialogSelectGiftMediator dlg = GuiManager.I.ShowDialog<DialogSelectGiftMediator>();
-			dlg.Init(GiftSelectedForSendHandler, _friend, Locale.Instance.GetString("send_gifts_1"));
+			dlg.Init(GiftSelectedForSendHandler, _friend, Locale.Instance.GetString("send_gifts_1"), false);
 		}
 		// The substate is reset whether or not the dialog opened.
 		Friend.ResetSubstateToDefault();
@@ -123,7 +123,7 @@ public class FriendItemMediator : ViewBaseForViewModel<FriendItemViewModel>, IAv
 		if (_friend.FriendInfo.CanSendWish())
 		{
 			DialogSelectGiftMediator dlg = GuiManager.I.ShowDialog<DialogSelectGiftMediator>();
-			dlg.Init(WishedGiftSelectedCallback, _friend, Locale.Instance.GetString("send_wish_short"), isWish:true);
+			dlg.Init(WishedGiftSelectedCallback, _friend, Locale.Instance.GetString("send_wish_short"), true);
 		}
 		else
 		{
