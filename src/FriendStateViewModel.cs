@@ -11,6 +11,6 @@ public class FriendStateViewModel : ViewModelBase
 	/// </summary>
 	public bool IsSunAvailable(HelpInfo info)
 	{
-		return info.GetSunAvailable()==Client.Models.HelpSunStatus.Availiable;
+		return info.GetSunAvailable() > 0;
 	}
 }
