@@ -23,7 +23,7 @@ namespace Assets.Scripts.Gui.CrossPromo {
             }
 
             public override string ToString() {
-                var s = (Method.Target) + "=>" + UWP.UWPWrapper.Method(Method) + " " + Interval + " " + TickTime;
+                var s = (Method.Target) + "=>" + Method.Method + " " + Interval + " " + TickTime;
                 var r = Removed ? "REMOVED " : string.Empty;
                 return r + s;
             }
