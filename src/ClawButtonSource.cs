@@ -63,7 +63,7 @@ public class ClawButtonSource : BaseButtonSource
     public override void OnClick()
     {
         // Opens the market on the treasures category filtered to real-currency items.
-        GuiManager.I.Dialog.ShowDialog<DialogMarketMediator>(null, ShowMethod.AddFront).Init(MarketCategories.Treasures, MarketCategoriesFilters.Reals);
+        GuiManager.I.Dialog.ShowDialog<DialogMarketMediatorBase>(null, ShowMethod.AddFront).Init(MarketCategories.Treasures, MarketCategoriesFilters.Reals);
   
     }
 
