@@ -365,6 +365,15 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		ShowScreenLayer();
 	}
 
+	/// <summary>A scene switch closes every dialog, the loading one and every screen.</summary>
+	public void Reset()
+	{
+		Dialog.CloseAll(true);
+		CloseLoadingDialog();
+		Screen.CloseAll(true);
+		ClearTutorialCallbacks();
+	}
+
 	/// <summary>A room switch closes the dialogs of the room left.</summary>
 	public void OnSwitchRoom()
 	{

@@ -10,7 +10,7 @@ namespace ClientGame.GameServices
 	/// The GUI hub: opens screens, dialogs and other views through the view factory and keeps the
 	/// layers they live in.
 	/// </summary>
-	public interface IGuiManager : IViewService
+	public interface IGuiManager : IViewService, IResettable
 	{
 		ScreensManager Screen { get; }
 

@@ -66,7 +66,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<ILogSenderService, LogSenderService>();
 
 			// Social networks and sign-in.
-			container.RegisterType<IFacebookProvider, FacebookProviderAndroid>();
+			container.RegisterType<IFacebookProvider, FacebookProviderAndroidIOS>();
 			container.RegisterType<IFacebookReceiver, FacebookReceiver>();
 			container.RegisterType<Facebook.Unity.IFacebookWrapper, Facebook.Unity.FacebookWrapper>();
 			container.RegisterType<IFaceBookHelper, FacebookHelper>();
