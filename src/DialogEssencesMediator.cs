@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Garsatia.Core;
 using Garsatia.Gui;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Assets.Scripts.GameData.ViewModels;
 
-[PlatformSpecificView(Config.RunPlatform.All,typeof(DialogEssencesMediator),"DialogEssences")]
+[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All,typeof(DialogEssencesMediator),"DialogEssences")]
 public class DialogEssencesMediator : ViewBaseForViewModel<DialogEssencesViewModel>
 {
 	#region Composition

@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Garsatia.Core;
 using Garsatia.Gui;
 using Scripts.Gui.Dialog.Wrappers;
 using UnityEngine;
 using Assets.Scripts.GameData.ViewModels;
 
-[PlatformSpecificView(Config.RunPlatform.All, typeof (DialogEvolutionTempleMediator), "DialogEvolutionTemple")]
+[PlatformSpecificView(Garsatia.Core.Config.RunPlatform.All, typeof (DialogEvolutionTempleMediator), "DialogEvolutionTemple")]
 public class DialogEvolutionTempleMediator : ViewBase {
 
 

@@ -10,8 +10,6 @@ using Assets.Scripts.GameData.Definitions;
 using Assets.Scripts.GameData.ViewModels;
 using Assets.Scripts.GameData.ViewModels.Base;
 
-using LogManager = Global.LogManager;
-using DebugLogs = Global.DebugLogs;
 
 /// <summary>
 /// Perk info dialog that also lets the player pick one of the dragon's available perks.
@@ -43,7 +41,7 @@ public class DialogPerkSelectionMediator : DialogPerkInfoMediator
             if (i < perksCount)
             {
                 var perk = DragonObjectModel.PerksAvailable[i];
-                elem.Init(PerkViewInfo.FromPerkDefinition((PerkDefinition) perk), true);
+                elem.Init(PerkViewInfo.FromPerkDefinition((PerkDefinition) perk, 1), true);
                 elem.OnSelect += OnSelectPerk;
                 RegisterTutorialObject(string.Format("Perk_{0}", i), elem.transform.FindChild("SelectBtn").gameObject);
             }
