@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -55,10 +56,11 @@ namespace GameServer
 			player["social_id"] = user.Uid;
 			if (player["is_app_user"] == null)
 				player["is_app_user"] = true;
+			// The client reads the player's name as base64 UTF-8.
 			if (player["name"] == null)
-				player["name"] = user.Name ?? "Player";
+				player["name"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(user.Name ?? "Player"));
 			else if (user.Name == null || user.Name == "Player")
-				user.Name = player["name"].ToString();
+				user.Name = Encoding.UTF8.GetString(Convert.FromBase64String(player["name"].ToString()));
 
 			var map = data["map"] as JsonObject;
 			if (map != null)
