@@ -143,7 +143,7 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
     {
         DragonSelectionFilter itemsFilter = DragonSelectionFilter.From(ViewModel.GetDragonFilter(dragonSlot.Id));
         DialogDragonSelectionMediator dialogDragonSelectionMediator = GuiManager.I.ShowDialog<DialogDragonSelectionMediator>(null, null, ShowMethod.AddFront);
-        dialogDragonSelectionMediator.Init(ViewModel.ObstacleName, Locale.Get("choose_dragon_for_cleaning"), itemsFilter, showUpgradeButton: false, "dragon_obstacle", dragonSlot.SubstitutionCost, ViewModel.GetSelectedDragonIds(), DragonElementSortingHelper.QuestChestDragonSort);
+        dialogDragonSelectionMediator.Init(ViewModel.ObstacleName, Locale.Get("choose_dragon_for_cleaning"), itemsFilter, false, "dragon_obstacle", dragonSlot.SubstitutionCost, ViewModel.GetSelectedDragonIds(), DragonElementSortingHelper.QuestChestDragonSort);
         // Buying and selecting are separate outcomes of the selection dialog, so each has its own
         // handler.
         dialogDragonSelectionMediator.DragonBought += delegate(DialogDragonSelectionMediator dialog, CostDefinition cost)
@@ -224,7 +224,7 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
                 mNpcPanel.mainTexture = texture;
                 NGUITools.SetActive(mNpcPanel.gameObject, state: true);
             }
-        }, addReferenceCounter: false, showErrorIfMissing: true);
+        });
     }
 
     public void OnInfoButtonClick()
@@ -254,7 +254,9 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
     private void ShowCantRefreshRewardDialog()
     {
         // Confirming closes this dialog before opening the market.
-        GuiManager.I.ShowDialog<DialogYesNoMediator>().InitNotEnoughResource(ViewModel.RefreshRandomRewardCurrency).OnConfirm += delegate
+        var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
+        dialog.InitNotEnoughResource(ViewModel.RefreshRandomRewardCurrency);
+        dialog.OnConfirm += delegate
         {
             Close();
             GuiManager.I.ShowDialog<DialogMarketMediatorBase>().Init(MarketCategories.Treasures, MarketCategoriesFilters.Reals);
@@ -263,7 +265,9 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
 
     private void ShowConfirmRefreshDialog()
     {
-        GuiManager.I.ShowDialog<DialogYesNoMediator>().InitYesNo(Locale.Get("rerandom_reward_title"), Locale.Get("rerandom_reward_text_1"), Locale.Get("rerandom_reward_text_2"), ViewModel.RewardRefreshCost, DialogYesNoMediator.CostType.RealBalance, Locale.Get("confirmation_ask_description")).OnConfirm += delegate(bool dontAsk)
+        var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
+        dialog.InitYesNo(Locale.Get("rerandom_reward_title"), Locale.Get("rerandom_reward_text_1"), Locale.Get("rerandom_reward_text_2"), ViewModel.RewardRefreshCost, DialogYesNoMediator.CostType.RealBalance, Locale.Get("confirmation_ask_description"), true);
+        dialog.OnConfirm += delegate(bool dontAsk)
         {
             // The "don't ask" choice is saved into the player preference before the re-roll.
             PlayerPreferences.BuyConfirmation = dontAsk;
