@@ -166,7 +166,7 @@ namespace Assets.Scripts.Infrastracture
 			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
 			container.RegisterType<global::Guilds.Parsing.IModelBindingService, global::Guilds.Parsing.ModelBindingService>();
 			// container.RegisterType<Guilds.Parsing.IModelParser, ...>();
-			// container.RegisterType<IScenarioService, ...>();
+			container.RegisterType<IScenarioService, ScenarioService>();
 			// container.RegisterType<IObjectTransferService, ...>();
 			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
 			// container.RegisterType<GuildChat.IGuildChatService, ...>();
