@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Linq;
+using Guilds.Models;
+
+/// <summary>
+/// The guilds dialog: which content it shows (search and create when the player has no guild,
+/// a guild's info, editing, the emblem editor) and the guild that the info content shows.
+/// </summary>
+public class DialogGuildsViewModel : ViewModelBase
+{
+    public enum EContentCases
+    {
+        Join,
+        Info,
+        InfoOnly,
+        Edit,
+        Emblem,
+        GuildInfoWithInformation,
+        GuildInfoProfileOnly
+    }
+
+    private EContentCases _contentCases;
+    private IGuildInfo _guildInfo;
+
+    public DialogGuildsViewModel(IServiceContainer container, IViewModelFactory factory) : base(container, factory)
+    {
+    }
+
+    public EContentCases ContentCases
+    {
+        get { return _contentCases; }
+        set
+        {
+            _contentCases = value;
+            // Info with no guild chosen shows the player's own guild.
+            if (_guildInfo == null && IsInfo(value))
+            {
+                GuildInfo = Use<IDataCenter>().Guild.CurrentGuild;
+            }
+            PropertyChanged(() => ContentCases);
+            PropertyChanged(() => IsJoinVisible);
+            PropertyChanged(() => IsInfoVisible);
+            PropertyChanged(() => IsEditVisible);
+            PropertyChanged(() => IsEmblemVisible);
+        }
+    }
+
+    public IGuildInfo GuildInfo
+    {
+        get { return _guildInfo; }
+        set
+        {
+            _guildInfo = value;
+            // The info and member list contents show this guild.
+            foreach (IViewModel child in Descendants(this))
+            {
+                GuildInfoViewModel info = child as GuildInfoViewModel;
+                if (info != null)
+                {
+                    info.GuildInfo = value;
+                }
+                GuildMembersListViewModel members = child as GuildMembersListViewModel;
+                if (members != null)
+                {
+                    members.GuildInfo = value;
+                }
+            }
+            PropertyChanged(() => GuildInfo);
+        }
+    }
+
+    public bool IsJoinVisible { get { return _contentCases == EContentCases.Join; } }
+    public bool IsInfoVisible { get { return IsInfo(_contentCases); } }
+    public bool IsEditVisible { get { return _contentCases == EContentCases.Edit; } }
+    public bool IsEmblemVisible { get { return _contentCases == EContentCases.Emblem; } }
+
+    /// <summary>
+    /// Opens on the player's own guild, or on search and create when the player has none.
+    /// </summary>
+    public void InitWithPlayersGuild()
+    {
+        Guild guild = Use<IDataCenter>().Guild.CurrentGuild;
+        GuildInfo = guild;
+        ContentCases = guild != null ? EContentCases.Info : EContentCases.Join;
+    }
+
+    private static bool IsInfo(EContentCases value)
+    {
+        return value == EContentCases.Info || value == EContentCases.InfoOnly ||
+            value == EContentCases.GuildInfoWithInformation || value == EContentCases.GuildInfoProfileOnly;
+    }
+
+    private static IEnumerable<IViewModel> Descendants(ViewModelBase vm)
+    {
+        foreach (ViewModelBase child in vm.Children.OfType<ViewModelBase>().ToList())
+        {
+            yield return child;
+            foreach (IViewModel grandChild in Descendants(child))
+            {
+                yield return grandChild;
+            }
+        }
+    }
+}
