@@ -15,7 +15,7 @@ namespace Guilds.Parsing
         /// <summary>
         /// The propertyPath list gives the nested property names from obj down to the value.
         /// </summary>
-        void	ParseModel(object obj, List<string> propertyPath, AJSValue propertyValue, string objectName, INotifyingEntity host);
+        void	ParseModel(object obj, List<string> propertyPath, AJSValue propertyValue, string objectName = null, INotifyingEntity host = null);
 		
 		/// <summary>
 		/// innerPropertyPath addresses a nested member under the selected property; null targets
