@@ -84,7 +84,7 @@ public class InboxManager : ServiceBase, IInboxManager
     private void UpdateNewPlayers()
     {
         IEnumerable<UserInfo> playingFriends = Use<ISocialUser>().Friends.Values.Where(user => user.IsPlayingGame);
-        InboxGroup group = _groups[(int)GroupId.NewPlayer];
+        InboxGroup group = _groups[(int)GroupId.new_players];
         List<object> newFriends = new List<object>();
         foreach (UserInfo user in playingFriends)
         {
@@ -122,7 +122,7 @@ public class InboxManager : ServiceBase, IInboxManager
     {
         RemoveNewFriend(friendInfo);
 
-        InboxGroup group = _groups[(int)GroupId.NewPlayer];
+        InboxGroup group = _groups[(int)GroupId.new_players];
         // Removes only the first matching user, then stops, so the loop never indexes past the
         // shortened list.
         for (int i = 0, count = group.DataProvider.Count; i < count; ++i)
@@ -144,14 +144,14 @@ public class InboxManager : ServiceBase, IInboxManager
     private void UpdateGifts()
     {
         List<object> gifts = Use<IDataCenter>().PlayerModel.UnusedGifts.Cast<object>().ToList();
-        InboxGroup group = _groups[(int)GroupId.Gift];
+        InboxGroup group = _groups[(int)GroupId.received_gifts];
         group.DataProvider = gifts;
         group.IsDirty = true;
     }
 
     private void UpdateWishes()
     {
-        InboxGroup group = _groups[(int)GroupId.Wish];
+        InboxGroup group = _groups[(int)GroupId.received_wishes];
         List<object> wishes = Use<IDataCenter>().PlayerModel.FriendInfos.Where(p => p.Value.IncomingWishActive()).Select(p => p.Value).Cast<object>().ToList();
         group.DataProvider = wishes;
         group.IsDirty = true;
@@ -191,7 +191,7 @@ public class InboxManager : ServiceBase, IInboxManager
 	public void RemoveItem(InboxData item)
 	{
 		InboxGroup group = item.Group;
-		if(group.Id == GroupId.Gift)
+		if(group.Id == GroupId.received_gifts)
 			group.DataProvider.Remove(item.Gift);
 		else
 			group.DataProvider.Remove(item.Sender);

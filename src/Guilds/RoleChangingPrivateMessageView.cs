@@ -6,7 +6,6 @@ using Garsatia.Core.Config;
 using GuildChat;
 using UnityEngine.UI;
 using Garsatia.Gui;
-using uGUI.Binder;
 
 namespace Guilds
 {

@@ -1,7 +1,6 @@
 using Garsatia.Core.Config;
 using Guilds.Models;
 using Guilds.Models.Messages.Incoming;
-using uGUI.Binder;
 
 namespace Guilds
 {

@@ -6,7 +6,6 @@ using Assets.Scripts.Gui.Dialog;
 using GuildChat;
 using UnityEngine.UI;
 using Garsatia.Gui;
-using uGUI.Binder;
 
 namespace Guilds
 {
