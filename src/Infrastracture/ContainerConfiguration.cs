@@ -161,18 +161,20 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<ILocale, Locale>();
 			container.RegisterType<IMusicManager, MusicManager>();
 
+			// Guilds and guild chat (wt-guild).
+			container.RegisterType<Guilds.Parsing.IModelParser, Guilds.Parsing.ModelParser>();
+			container.RegisterType<GuildChat.IGuildChatService, GuildChat.GuildChatService>();
+			container.RegisterType<GuildChat.IChatCounterService, GuildChat.ChatCounterService>();
+			container.RegisterType<IiFrameFacebookProvider, IFrameFacebookProvider>();
+
 			// Still to be registered by the lead, once the classes are merged into src:
 			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance) and the web
 			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
 			// container.RegisterType<Guilds.Parsing.IModelBindingService, Guilds.Parsing.ModelBindingService>();  (wt-gui)
-			// container.RegisterType<Guilds.Parsing.IModelParser, ...>();
 			// container.RegisterType<IScenarioService, ...>();
 			// container.RegisterType<IObjectTransferService, ...>();
 			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
-			// container.RegisterType<GuildChat.IGuildChatService, ...>();
-			// container.RegisterType<GuildChat.IChatCounterService, ...>();
 			// container.RegisterType<IHeadTrackingService, ...>();
-			// container.RegisterType<IiFrameFacebookProvider, ...>();
 		}
 	}
 }
