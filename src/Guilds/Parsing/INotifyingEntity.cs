@@ -1,8 +1,7 @@
 namespace Guilds.Parsing
 {
 	/// <summary>
-	/// Marks a model whose property, list and dictionary changes are reported through
-	/// IModelBindingService, so views can bind to it.
+	/// Marks a model whose member changes the model binding service reports to the bound callbacks.
 	/// </summary>
 	public interface INotifyingEntity
 	{
