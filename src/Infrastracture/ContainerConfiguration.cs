@@ -162,7 +162,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IMusicManager, MusicManager>();
 
 			// Guilds and guild chat (wt-guild).
-			container.RegisterType<Guilds.Parsing.IModelParser, Guilds.Parsing.ModelParser>();
+			container.RegisterType<global::Guilds.Parsing.IModelParser, global::Guilds.Parsing.ModelParser>();
 			container.RegisterType<GuildChat.IGuildChatService, GuildChat.GuildChatService>();
 			container.RegisterType<GuildChat.IChatCounterService, GuildChat.ChatCounterService>();
 			container.RegisterType<IiFrameFacebookProvider, IFrameFacebookProvider>();
@@ -170,7 +170,7 @@ namespace Assets.Scripts.Infrastracture
 			// Still to be registered by the lead, once the classes are merged into src:
 			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance) and the web
 			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
-			container.RegisterType<Guilds.Parsing.IModelBindingService, Guilds.Parsing.ModelBindingService>();
+			container.RegisterType<global::Guilds.Parsing.IModelBindingService, global::Guilds.Parsing.ModelBindingService>();
 			// container.RegisterType<IScenarioService, ...>();
 			// container.RegisterType<IObjectTransferService, ...>();
 			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
