@@ -320,17 +320,31 @@ namespace Guilds.Parsing
 		private object ParseItem(Type type, string key, AJSValue value)
 		{
 			object item = Parse(type, value);
+			SetStateId(item, key);
+			return item;
+		}
+
+		/// <summary>
+		/// An item's [StateId] property that its data left unset takes the item's dictionary key.
+		/// </summary>
+		private static void SetStateId(object item, string key)
+		{
 			if (item == null || !IsObject(item, null))
 			{
-				return item;
+				return;
 			}
 			PropertyInfo stateId = item.GetType().GetProperties()
 				.FirstOrDefault(p => p.CanWrite && Attribute.IsDefined(p, typeof(StateIdAttribute)));
-			if (stateId != null && !HasKey(value, stateId))
+			if (stateId == null)
+			{
+				return;
+			}
+			object current = stateId.GetValue(item, null);
+			object unset = stateId.PropertyType.IsValueType ? Activator.CreateInstance(stateId.PropertyType) : null;
+			if (Equals(current, unset))
 			{
 				stateId.SetValue(item, Key(stateId.PropertyType, key), null);
 			}
-			return item;
 		}
 
 		private static object Key(Type keyType, string key)
@@ -389,11 +403,6 @@ namespace Guilds.Parsing
 				return withContainer.Invoke(new object[] { Container });
 			}
 			return Activator.CreateInstance(type, true);
-		}
-
-		private static bool HasKey(AJSValue value, PropertyInfo property)
-		{
-			return KeyOf(value, property) != null;
 		}
 
 		private static string KeyOf(AJSValue value, PropertyInfo property)
@@ -612,6 +621,7 @@ namespace Guilds.Parsing
 				}
 				return;
 			}
+			SetStateId(value, name);
 			dictionary[key] = value;
 			NotifyDictionary(holder, holderName, had ? DictionaryEvent.ItemUpdated : DictionaryEvent.ItemAdded, key, value);
 		}
