@@ -24,7 +24,7 @@ namespace Guilds
 			{
 				// Uses the "guild_is_deleted" text whenever the guild is unloaded or not Active,
 				// including while it is still loading.
-				return this.GuildInfo != null && this.GuildInfo.GuildStatus == Guilds.Models.Repositories.GuildStatus.Active 
+				return this.GuildInfo != null && this.GuildInfo.GuildStatus == Guilds.Models.GuildStatus.Active 
                     ? this.GuildInfo.Name : this.Use<ILocale>().Get("guild_is_deleted");
 			}
 		}

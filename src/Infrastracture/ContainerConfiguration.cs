@@ -165,7 +165,6 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<global::Guilds.Parsing.IModelParser, global::Guilds.Parsing.ModelParser>();
 			container.RegisterType<GuildChat.IGuildChatService, GuildChat.GuildChatService>();
 			container.RegisterType<GuildChat.IChatCounterService, GuildChat.ChatCounterService>();
-			container.RegisterType<IiFrameFacebookProvider, IFrameFacebookProvider>();
 
 			// Still to be registered by the lead, once the classes are merged into src:
 			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance) and the web

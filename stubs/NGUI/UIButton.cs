@@ -73,6 +73,11 @@ public class UIButton : UIButtonColor
 		mSprite.spriteName = string.IsNullOrEmpty(sprite) ? mNormalSprite : sprite;
 	}
 
+	protected void SetSprite(string sp)
+	{
+		if (mSprite != null && !string.IsNullOrEmpty(sp)) mSprite.spriteName = sp;
+	}
+
 	protected virtual void OnClick()
 	{
 		if (current == null && isEnabled)

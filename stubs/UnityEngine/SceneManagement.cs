@@ -77,7 +77,21 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
+	public delegate void UnityAction<T0>(T0 arg0);
+
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+	public class UnityEvent<T0>
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+		}
+	}
 
 	public class UnityEvent
 	{

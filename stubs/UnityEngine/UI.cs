@@ -61,6 +61,29 @@ namespace UnityEngine.UI
 		public virtual void OnDeselect(BaseEventData eventData) { }
 	}
 
+	// A uGUI toggle: setting isOn raises onValueChanged when the value changes.
+	public class Toggle : Selectable
+	{
+		public class ToggleEvent : UnityEvent<bool>
+		{
+		}
+
+		bool value;
+
+		public ToggleEvent onValueChanged { get; } = new ToggleEvent();
+
+		public bool isOn
+		{
+			get { return value; }
+			set
+			{
+				if (this.value == value) return;
+				this.value = value;
+				onValueChanged.Invoke(value);
+			}
+		}
+	}
+
 	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent
