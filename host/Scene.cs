@@ -6,18 +6,35 @@ namespace Host
 {
 	public static class Scene
 	{
-		// Main scene "ngui": the entry point, the GUI root and the two debug widgets that PrepareMainSceneTask finds.
+		// Main scene "ngui": the map's camera, the entry point, the GUI root and the two debug widgets that
+		// PrepareMainSceneTask finds.
 		public const string Main = "ngui";
 
 		public static void Install()
 		{
 			SceneManager.SceneBuilder = Build;
+			AndroidJavaObject.Device = Device;
+		}
+
+		// The device's plugins: the Play Games plugin answers a friends query with the local user's
+		// friends (none), as it would through its receiver.
+		static object Device(string cls, string method, object[] args)
+		{
+			if (method == "queryFriends")
+			{
+				GooglePlusReceiver.Instance.OnFriendsReceived("{}");
+				return true;
+			}
+			return null;
 		}
 
 		public static void Build(string name)
 		{
 			if (name != Main)
 				return;
+			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.AddComponent<ArcMover>();
 			new GameObject("GuiManager").AddComponent<GuiManager>();
 			new GameObject("SimpleLineChart").AddComponent<SimpleLineChart>();
 			new GameObject("HUDFPS").AddComponent<HUDFPS>();

@@ -173,7 +173,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IScenarioService, ScenarioService>();
 			// container.RegisterType<IObjectTransferService, ...>();
 			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
-			// container.RegisterType<IHeadTrackingService, ...>();
+			container.RegisterType<IHeadTrackingService, HeadTrackingService>();
 		}
 	}
 }

@@ -11,16 +11,21 @@ namespace UnityEngine
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
-		static T Answer<T>(string cls, string method)
+		// The device's part, set by a host: answers a plugin call (class, method, arguments), or null.
+		public static Func<string, string, object[], object> Device;
+
+		static T Answer<T>(string cls, string method, object[] args = null)
 		{
 			Debug.Log("Android call (no Java VM): " + cls + "." + method);
+			object answer = Device != null ? Device(cls, method, args) : null;
+			if (answer is T t) return t;
 			// A Java object result is a handle standing for it, so chained calls reach this log too.
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(cls + "." + method);
 			return default(T);
 		}
 
-		public void Call(string methodName, params object[] args) { Answer<object>(className, methodName); }
-		public T Call<T>(string methodName, params object[] args) { return Answer<T>(className, methodName); }
+		public void Call(string methodName, params object[] args) { Answer<object>(className, methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(className, methodName, args); }
 		public void CallStatic(string methodName, params object[] args) { Answer<object>(className, methodName); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(className, methodName); }
 		public T Get<T>(string fieldName) { return Answer<T>(className, fieldName); }
