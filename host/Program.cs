@@ -123,6 +123,8 @@ namespace Host
 			GuiManager gui = UnityEngine.Object.FindObjectOfType<GuiManager>();
 			if (gui != null)
 				Print(gui.transform.root, 0, text);
+			if (Scene.NativeDialog != null)
+				text.Append("NativeDialog: ").AppendLine(Scene.NativeDialog.Replace("\n", "\\n"));
 			return text.ToString();
 		}
 

@@ -16,10 +16,18 @@ namespace Host
 			AndroidJavaObject.Device = Device;
 		}
 
+		/// <summary>The device's native dialog on the screen (its texts), or null.</summary>
+		public static string NativeDialog;
+
 		// The device's plugins: the Play Games plugin answers a friends query with the local user's
-		// friends (none), as it would through its receiver.
+		// friends (none), as it would through its receiver; a native dialog is kept for the screen.
 		static object Device(string cls, string method, object[] args)
 		{
+			if (cls.EndsWith("DialogViewer") && method.StartsWith("Show"))
+			{
+				NativeDialog = string.Join(" | ", System.Array.ConvertAll(args ?? new object[0], a => a as string ?? ""));
+				return true;
+			}
 			if (method == "queryFriends")
 			{
 				GooglePlusReceiver.Instance.OnFriendsReceived("{}");
