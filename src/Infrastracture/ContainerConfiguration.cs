@@ -171,7 +171,7 @@ namespace Assets.Scripts.Infrastracture
 			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
 			container.RegisterType<global::Guilds.Parsing.IModelBindingService, global::Guilds.Parsing.ModelBindingService>();
 			container.RegisterType<IScenarioService, ScenarioService>();
-			// container.RegisterType<IObjectTransferService, ...>();
+			container.RegisterType<IObjectTransferService, ObjectTransferService>();
 			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
 			container.RegisterType<IHeadTrackingService, HeadTrackingService>();
 		}
