@@ -172,7 +172,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<global::Guilds.Parsing.IModelBindingService, global::Guilds.Parsing.ModelBindingService>();
 			container.RegisterType<IScenarioService, ScenarioService>();
 			// container.RegisterType<IObjectTransferService, ...>();
-			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
+			container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, Assets.Scripts.Infrastracture.Services.CrossPromo>();
 			container.RegisterType<IHeadTrackingService, HeadTrackingService>();
 		}
 	}
