@@ -166,13 +166,12 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<GuildChat.IGuildChatService, GuildChat.GuildChatService>();
 			container.RegisterType<GuildChat.IChatCounterService, GuildChat.ChatCounterService>();
 
-			// Still to be registered by the lead, once the classes are merged into src:
 			// IGuiManager comes from the scene (PrepareMainSceneTask.RegisterInstance) and the web
-			// request factory is registered by PrepareMainSceneTask; the others have no class yet.
+			// request factory is registered by PrepareMainSceneTask.
 			container.RegisterType<global::Guilds.Parsing.IModelBindingService, global::Guilds.Parsing.ModelBindingService>();
 			container.RegisterType<IScenarioService, ScenarioService>();
 			container.RegisterType<IObjectTransferService, ObjectTransferService>();
-			// container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, ...>();
+			container.RegisterType<Assets.Scripts.Infrastracture.Services.ICrossPromo, Assets.Scripts.Infrastracture.Services.CrossPromo>();
 			container.RegisterType<IHeadTrackingService, HeadTrackingService>();
 		}
 	}
