@@ -15,7 +15,10 @@ public class StartTests
 			Assert.Contains("\"500\"", screen);
 			// The first batch of the session reached the server.
 			for (int i = 0; i < 30 && !(game.Get("_debug/actions") ?? "").Contains("set_player_name"); i++)
+			{
 				game.Send("wait 1");
+				game.Screen();
+			}
 			Assert.Contains("set_player_name", game.Get("_debug/actions"));
 		}
 	}
