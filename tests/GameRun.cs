@@ -8,6 +8,9 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
+// The engine stand-in and the preferences are static: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The program as a person starts it: the server stand-in and the host, each its own process, on a free
 /// port of 127.0.0.1 that a cfg_override.txt in the host's data folder points the config at.
@@ -130,5 +133,17 @@ public sealed class GameRun : IDisposable
 			if (File.Exists(Path.Combine(dir.FullName, "DragonsClient.sln")))
 				return dir.FullName;
 		throw new DirectoryNotFoundException("DragonsClient.sln");
+	}
+}
+
+static class TestData
+{
+	/// <summary>Each test run keeps its preferences in a folder of its own.</summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void FreshDataFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 	}
 }
