@@ -69,4 +69,35 @@ public class SharedLogicTests
 		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
 		Assert.Equal(gold, Number("player.game_balance"));
 	}
+
+	const string Home = "\"archipelago_id\":\"home\"";
+
+	[Fact]
+	public void AnEggBoughtHatchesIntoAHabitatAndTheDragonGrowsWhenFed()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Assert.Null(Run("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}"));
+		_env.Now += 61000;
+		Assert.Null(Run("tick", "{\"item_id\":11," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
+		Assert.Null(Run("tick", "{\"item_id\":13," + Home + "}"));
+		Assert.Null(Run("hatch", "{\"item_id\":13,\"location_id\":11,\"name\":\"Ember\"," + Home + "}"));
+		double food = Number("player.food");
+		Assert.Null(Run("feed", "{\"item_id\":13," + Home + "}"));
+		Assert.True(Number("player.food") < food);
+	}
+
+	[Fact]
+	public void ACropPlantedOnAFarmIsPickedForFoodWhenGrown()
+	{
+		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Assert.Null(Run("tick", "{\"item_id\":11," + Home + "}"));
+		Assert.Null(Run("plant_crop", "{\"farm_id\":11,\"type_id\":\"mushrooms\"," + Home + "}"));
+		double food = Number("player.food");
+		_env.Now += 120000;
+		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
+		Assert.True(Number("player.food") > food);
+	}
 }
