@@ -1,5 +1,6 @@
 // The start: builds scene "ngui", runs frames in real time and takes commands on stdin:
 //   click <object path>        sends the click that NGUI's camera would send to that object
+//                              (a path segment Name[n] picks the n-th active child of that name, from 0)
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
 //   screen                     prints the active objects of the GUI with their label texts
@@ -97,13 +98,41 @@ namespace Host
 
 		public static bool Click(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			if (go == null)
 				return false;
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
 			return true;
+		}
+
+		static GameObject Find(string path)
+		{
+			if (path.IndexOf('[') < 0)
+				return GameObject.Find(path);
+			string[] parts = path.Split('/');
+			GameObject root = GameObject.Find(parts[0]);
+			Transform t = root != null ? root.transform : null;
+			for (int i = 1; i < parts.Length && t != null; i++)
+			{
+				string name = parts[i];
+				int n = 0, bracket = name.IndexOf('[');
+				if (bracket >= 0)
+				{
+					n = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
+					name = name.Substring(0, bracket);
+				}
+				Transform next = null;
+				foreach (Transform child in t)
+					if (child.name == name && child.gameObject.activeInHierarchy && n-- == 0)
+					{
+						next = child;
+						break;
+					}
+				t = next;
+			}
+			return t != null ? t.gameObject : null;
 		}
 
 		public static bool Type(string path, string text)

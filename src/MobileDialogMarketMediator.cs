@@ -41,11 +41,11 @@ public class MobileDialogMarketMediator : DialogMarketMediatorBase {
 
 		// Category items
 		_data.ForEach(data => {
-			// The cell is picked by the data's position, so mCategoryCells needs at least as many
-			// cells as _data.
+			// The cell is picked by the data's position; a prefab without that many cells gets a new
+			// one in the category grid.
 			var index = Array.IndexOf(_data, data);
 			var catInfo = data;
-			var catMediator = CreateCategoryMediator(mCategoryCells[index])
+			var catMediator = CreateCategoryMediator(index < mCategoryCells.Length ? mCategoryCells[index] : NGUITools.AddChild(mCategoryGrid.gameObject))
 				.Init(catInfo.CategoryId, catInfo.Name, catInfo.IconId);
 			_categoryMediators.Add(catMediator);
 			RegisterTutorialObject(GetCellElementId("MarketCategoryCell", catInfo.CategoryId), catMediator.gameObject);

@@ -230,6 +230,13 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
+					// The serializer makes an instance of each serialized plain class (RectOffset, [Serializable] classes).
+					if (ft == typeof(RectOffset) || (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+					{
+						f.SetValue(c, Activator.CreateInstance(ft));
+						continue;
+					}
 					if (depth >= 3) continue;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
