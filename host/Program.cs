@@ -3,6 +3,12 @@
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
 //   screen                     prints the active objects of the GUI with their label texts
+//   world                      prints the map's objects (under "gameObjects") with their positions on the
+//                              screen and in the world, and whether a tap reaches them (a Clickable)
+//   tap <object path or name>  does what a finger does on the map: presses the mouse at the object's point
+//                              on the screen (Camera.main), runs frames, releases it; "tap <x> <y>" at a
+//                              screen point
+//   drag <x> <y> <x2> <y2>     presses at the first screen point, moves to the second over frames, releases
 //   quit
 using System;
 using System.Collections.Concurrent;
@@ -88,8 +94,22 @@ namespace Host
 					if (parts.Length > 1 && !Type(parts[1], parts.Length > 2 ? parts[2] : ""))
 						Console.WriteLine("no input at " + parts[1]);
 					break;
+				case "world":
+					Console.WriteLine(World());
+					break;
+				case "tap":
+					if (parts.Length > 1 && !Tap(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]))
+						Console.WriteLine("nothing to tap at " + line.Trim().Substring(3).Trim());
+					break;
+				case "drag":
+					float[] p = Numbers(line.Trim().Substring(4));
+					if (p == null || p.Length != 4)
+						Console.WriteLine("drag <x> <y> <x2> <y2>");
+					else
+						Drag(new Vector3(p[0], p[1]), new Vector3(p[2], p[3]));
+					break;
 				default:
-					Console.WriteLine("commands: click <path>, type <path> <text>, wait <seconds>, screen, quit");
+					Console.WriteLine("commands: click <path>, type <path> <text>, wait <seconds>, screen, world, tap <object or x y>, drag <x> <y> <x2> <y2>, quit");
 					break;
 			}
 			return true;
@@ -114,6 +134,108 @@ namespace Host
 				return false;
 			input.value = text;
 			return true;
+		}
+
+		const string MapRoot = "gameObjects";
+
+		static float[] Numbers(string text)
+		{
+			string[] words = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			var values = new float[words.Length];
+			for (int i = 0; i < words.Length; i++)
+				if (!float.TryParse(words[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out values[i]))
+					return null;
+			return values;
+		}
+
+		// A map object by its path, else the first object under the map root with that name.
+		static GameObject MapObject(string pathOrName)
+		{
+			GameObject go = GameObject.Find(pathOrName);
+			if (go != null)
+				return go;
+			GameObject root = GameObject.Find(MapRoot);
+			if (root == null)
+				return null;
+			foreach (Transform child in root.transform)
+				if (child.gameObject.activeInHierarchy && child.name == pathOrName)
+					return child.gameObject;
+			return null;
+		}
+
+		// Where a finger would touch the object: the middle of its collider, else its position.
+		static Vector3 Target(GameObject go)
+		{
+			Collider collider = go.GetComponentInChildren<Collider>();
+			return collider != null ? collider.bounds.center : go.transform.position;
+		}
+
+		public static bool Tap(string target)
+		{
+			Vector3 point;
+			float[] xy = Numbers(target);
+			if (xy != null && xy.Length == 2)
+				point = new Vector3(xy[0], xy[1]);
+			else
+			{
+				GameObject go = MapObject(target);
+				if (go == null || Camera.main == null)
+					return false;
+				point = Camera.main.WorldToScreenPoint(Target(go));
+				if (point.z <= 0f)
+					return false;
+				point.z = 0f;
+			}
+			Input.SetMouse(point, 0, true);
+			Run(0.1);
+			Input.SetMouse(point, 0, false);
+			Run(0.1);
+			return true;
+		}
+
+		public static void Drag(Vector3 from, Vector3 to)
+		{
+			const int steps = 10;
+			Input.SetMouse(from, 0, true);
+			Run(0.05);
+			for (int i = 1; i <= steps; i++)
+			{
+				Input.SetMouse(Vector3.Lerp(from, to, (float)i / steps), 0, true);
+				Run(0.05);
+			}
+			Input.SetMouse(to, 0, false);
+			Run(0.1);
+		}
+
+		// The map's objects, one a line: name, screen point, world position, "clickable" when a tap reaches it.
+		public static string World()
+		{
+			var text = new StringBuilder();
+			GameObject root = GameObject.Find(MapRoot);
+			Camera camera = Camera.main;
+			if (root != null)
+				foreach (Transform child in root.transform)
+				{
+					if (!child.gameObject.activeInHierarchy)
+						continue;
+					Vector3 at = Target(child.gameObject);
+					text.Append(child.name);
+					if (camera != null)
+					{
+						Vector3 s = camera.WorldToScreenPoint(at);
+						text.Append(" screen ").Append(Point(s.x)).Append(' ').Append(Point(s.y));
+					}
+					text.Append(" world ").Append(Point(at.x)).Append(' ').Append(Point(at.y)).Append(' ').Append(Point(at.z));
+					if (child.GetComponentInChildren<Clickable>() != null && child.GetComponentInChildren<Collider>() != null)
+						text.Append(" clickable");
+					text.AppendLine();
+				}
+			return text.ToString();
+		}
+
+		static string Point(float v)
+		{
+			return v.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		// The renderer's stand-in: the active GUI tree, one object a line, with the text of its label.
