@@ -150,7 +150,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IFxSoundManager, FxSoundManager>();
 			container.RegisterType<IGuiMap, GuiMediatorsMap>();
 			container.RegisterType<IGuiDropDownManager, GuiDropDownManager>();
-			container.RegisterType<ICursorManager, CursorManager>();
+			container.RegisterType<ICursorManager, DummyCursorManager>();
 			container.RegisterType<IHintManager, HintManager>();
 
 			// Created at register (InstantiateAtRegister): registered after the services their
