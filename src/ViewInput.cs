@@ -56,10 +56,28 @@ public class ViewInput : ServiceBase, IViewInput, IInputListener
         {
             return false;
         }
+        // A tool that drags its object (move, buy) gets presses and releases; the others get taps.
+        AToolBase tool = Use<IToolManager>().CurrentTool;
+        bool capturedDrag = tool != null && tool.CapturedDrag;
         bool claimed = false;
         foreach (GameInput.InputEvent inputEvent in input)
         {
-            claimed |= _clickHandler.Handle(new ViewInputData(inputEvent, GetClickables(camera, inputEvent.Position)));
+            var data = new ViewInputData(inputEvent, GetClickables(camera, inputEvent.Position));
+            if (!capturedDrag)
+            {
+                claimed |= _clickHandler.Handle(data);
+                continue;
+            }
+            // The pressed object holds the finger's drag until the release, so the camera stays.
+            if (inputEvent.IsStartEvent)
+            {
+                _dragHandler.SetDraggingView(data.CollisionObjects.FirstOrDefault());
+            }
+            claimed |= _dragHandler.Handle(data);
+            if (inputEvent.IsFinishEvent)
+            {
+                _dragHandler.SetDraggingView(null);
+            }
         }
         return claimed;
     }
