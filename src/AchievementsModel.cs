@@ -105,9 +105,10 @@ public class AchievementsModel : AContextEventHandler, IDataCenterModel, ICleara
 		{
 			if (!propertyValue.IsNull)
 			{
-				foreach (AJSValue value in propertyValue.ToList())
+				// The shared logic keeps the done quests as an object keyed by quest id.
+				foreach (string doneId in propertyValue.GetPropertyNames())
 				{
-					SetDone(value.AsString);
+					SetDone(doneId);
 				}
 			}
 			return;
