@@ -72,7 +72,13 @@ public sealed class GameRun : IDisposable
 	/// <summary>The host's screen: the active GUI objects with their label texts.</summary>
 	public string Screen()
 	{
-		Send("screen");
+		return Ask("screen");
+	}
+
+	/// <summary>A command that prints lines up to an empty one (screen, world); returns them.</summary>
+	public string Ask(string command)
+	{
+		Send(command);
 		var text = new StringBuilder();
 		while (_out.TryTake(out string line, 30000) && line.Length > 0)
 			text.AppendLine(line);

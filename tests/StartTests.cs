@@ -20,6 +20,8 @@ public class StartTests
 				game.Screen();
 			}
 			Assert.Contains("set_player_name", game.Get("_debug/actions"));
+			// The start's last tasks ran: the loading dialog is closed.
+			Assert.DoesNotContain("DialogLoading", game.Screen());
 		}
 	}
 
