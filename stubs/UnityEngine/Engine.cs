@@ -230,7 +230,7 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
-					if (depth >= 3) continue;
+					if (depth >= 6) continue;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
