@@ -169,9 +169,8 @@ public class DialogNewsMediator : ViewBaseForViewModel<DialogNewsViewModel>, INo
     {
         if (!ViewModel.HasActiveNews)
         {
-            // Close is requested but execution goes on, so the page setup below still runs with no
-            // active news.
             Close();
+            return;
         }
 
         var lastNews = ViewModel.FirstShowPage;

@@ -12,7 +12,7 @@ public class ElementsFilterMediator : MonoBehaviour
 	private UIGrid mGrid;
 
 	[SerializeField]
-	private GameObject mButtonPrefab;
+	private ElementsFilterButtonMediator mButtonPrefab;
 
 	[SerializeField]
 	private string mAllIcon;
@@ -69,7 +69,7 @@ public class ElementsFilterMediator : MonoBehaviour
 	private void AddButton(int mask, string icon, string name)
 	{
 		GameObject parent = mGrid != null ? mGrid.gameObject : gameObject;
-		var button = NGUITools.AddChild(parent, mButtonPrefab).GetComponent<ElementsFilterButtonMediator>();
+		var button = NGUITools.AddChild(parent, mButtonPrefab.gameObject).GetComponent<ElementsFilterButtonMediator>();
 		button.group = mGroup;
 		button.icon = icon;
 		if (button.mTextLabel != null && name != null)

@@ -245,6 +245,7 @@ namespace UnityEngine
 					else if (ft == typeof(RectTransform)) value = child.UseRectTransform();
 					else
 					{
+						child.AddRequiredComponents(ft);
 						Component added = child.CreateComponent(ft, false);
 						WireBlankFields(added, depth + 1);
 						value = added;

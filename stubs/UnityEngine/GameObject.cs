@@ -113,13 +113,18 @@ namespace UnityEngine
 		{
 			if (componentType == typeof(RectTransform)) return UseRectTransform();
 			if (componentType == typeof(Transform)) return null;
+			AddRequiredComponents(componentType);
+			Component c = CreateComponent(componentType, true);
+			Engine.Refresh(this);
+			return c;
+		}
+
+		internal void AddRequiredComponents(Type componentType)
+		{
 			if (componentType.IsDefined(typeof(RequireComponent), true))
 				foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 					foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 						if (req != null && GetComponent(req) == null) AddComponent(req);
-			Component c = CreateComponent(componentType, true);
-			Engine.Refresh(this);
-			return c;
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
