@@ -230,7 +230,7 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
-					if (depth >= 3) continue;
+					if (depth >= 6) continue;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
@@ -245,6 +245,7 @@ namespace UnityEngine
 					else if (ft == typeof(RectTransform)) value = child.UseRectTransform();
 					else
 					{
+						child.AddRequiredComponents(ft);
 						Component added = child.CreateComponent(ft, false);
 						WireBlankFields(added, depth + 1);
 						value = added;
