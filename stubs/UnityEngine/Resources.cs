@@ -4,7 +4,9 @@
 // A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
 // path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
 // A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
-// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}.
+// name, the named children (a blank object that a field was given is filled) and the object fields that point into the prefab (a path below the object, or a
+// list of paths for an array): {"components": ["Type", ...], "children": {"Name": {...}},
+// "fields": {"mField": "Child/Path", "mArray": ["A", "B"]}}.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -147,17 +149,10 @@ namespace UnityEngine
 			return placeholder;
 		}
 
+		// Components first: the children then fill the blank objects that their fields were given, by name.
 		static void BuildPrefab(GameObject go, JsonElement spec)
 		{
 			JsonElement part;
-			if (spec.TryGetProperty("children", out part))
-				foreach (JsonProperty child in part.EnumerateObject())
-				{
-					GameObject childObject = new GameObject(child.Name, false);
-					childObject.transform.AttachTo(go.transform);
-					Engine.MarkAsset(childObject);
-					BuildPrefab(childObject, child.Value);
-				}
 			if (spec.TryGetProperty("components", out part))
 				foreach (JsonElement typeName in part.EnumerateArray())
 				{
@@ -165,6 +160,55 @@ namespace UnityEngine
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
 					go.AddComponent(componentType);
 				}
+			if (spec.TryGetProperty("children", out part))
+				foreach (JsonProperty child in part.EnumerateObject())
+				{
+					Transform existing = go.transform.Find(child.Name);
+					GameObject childObject = existing != null ? existing.gameObject : new GameObject(child.Name, false);
+					if (existing == null)
+					{
+						childObject.transform.AttachTo(go.transform);
+						Engine.MarkAsset(childObject);
+					}
+					BuildPrefab(childObject, child.Value);
+				}
+			if (spec.TryGetProperty("fields", out part))
+				foreach (JsonProperty field in part.EnumerateObject())
+					SetField(go, field.Name, field.Value);
+		}
+
+		// Sets the field on the first component of the object that has it: a GameObject or a component of the
+		// field's type found at the path, or an array of them.
+		static void SetField(GameObject go, string name, JsonElement value)
+		{
+			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			foreach (Component c in go.GetComponents(typeof(Component)))
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+				{
+					System.Reflection.FieldInfo f = t.GetField(name, flags | System.Reflection.BindingFlags.DeclaredOnly);
+					if (f == null) continue;
+					if (value.ValueKind == JsonValueKind.Array)
+					{
+						Type element = f.FieldType.GetElementType();
+						Array array = Array.CreateInstance(element, value.GetArrayLength());
+						int i = 0;
+						foreach (JsonElement path in value.EnumerateArray())
+							array.SetValue(Reference(go, path.GetString(), element), i++);
+						f.SetValue(c, array);
+					}
+					else
+						f.SetValue(c, Reference(go, value.GetString(), f.FieldType));
+					return;
+				}
+			throw new MissingFieldException("Prefab " + go.name + ": no field " + name);
+		}
+
+		static object Reference(GameObject go, string path, Type type)
+		{
+			Transform target = go.transform.Find(path);
+			if (target == null) throw new ArgumentException("Prefab " + go.name + ": no child " + path);
+			if (type == typeof(GameObject)) return target.gameObject;
+			return target.GetComponent(type);
 		}
 
 		// A type by its full name; the engine's own by their short name.
