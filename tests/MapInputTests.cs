@@ -23,4 +23,22 @@ public class MapInputTests
 			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":4", game.Get("_debug/actions"));
 		}
 	}
+
+	[Fact]
+	public void TappingAFarmWithARipeCropPicksItsFood()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("ScreenMain");
+			game.Send("tap basic_farm(Clone)");
+			// The farm's mushrooms give 20 food: 500 becomes 520.
+			Assert.Contains("\"520\"", game.WaitForScreen("\"520\"", 20));
+			for (int i = 0; i < 30 && !(game.Get("_debug/actions") ?? "").Contains("\"name\":\"click\""); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("\"item_id\":5,\"type_id\":\"basic_farm\",\"crop_id\":\"mushrooms\"", game.Get("_debug/actions"));
+		}
+	}
 }
