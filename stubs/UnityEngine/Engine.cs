@@ -230,9 +230,9 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
-					// The serializer makes an instance of each serialized plain class (RectOffset, [Serializable] classes).
-					if (ft == typeof(RectOffset) || (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
-						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+					// The serializer makes an instance of each serialized plain class ([Serializable], e.g. RectOffset).
+					if (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
