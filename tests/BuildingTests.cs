@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 /// <summary>Buildings and islands on the map, from the start through the GUI and the map input.</summary>
@@ -14,11 +15,11 @@ public class BuildingTests
 		return game;
 	}
 
-	/// <summary>Runs the game until the server holds an action of that name; returns the actions.</summary>
-	static string WaitForAction(GameRun game, string name)
+	/// <summary>Runs the game until the server's actions hold the text; returns the actions.</summary>
+	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";
-		for (int i = 0; i < 30 && !actions.Contains("\"name\":\"" + name + "\""); i++)
+		for (int i = 0; i < 30 && !actions.Contains(text); i++)
 		{
 			game.Send("wait 1");
 			game.Screen();
@@ -30,12 +31,17 @@ public class BuildingTests
 	/// <summary>Market → Habitats → the fire habitat's buy button → confirm where the placing tool put it.</summary>
 	static void BuyFireHabitat(GameRun game)
 	{
+		BuyHabitat(game, 0, "Fire habitat");
+	}
+
+	static void BuyHabitat(GameRun game, int element, string name)
+	{
 		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
 		game.Send("wait 1");
 		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
 		game.Send("wait 1");
-		Assert.Contains("\"Fire habitat\"", game.Screen());
-		game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+		Assert.Contains("\"" + name + "\"", game.Screen());
+		game.Send("click " + Market + "mScrollerGrid/MarketElement_" + element + "/mBuyButton");
 		game.Send("wait 1");
 		Assert.Contains("mConfirmButton", game.Screen());
 		game.Send("click " + Place + "mConfirmButton/mButton");
@@ -51,7 +57,99 @@ public class BuildingTests
 			string screen = game.Screen();
 			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
 			Assert.Contains("\"900\"", screen);
-			Assert.Contains("\"type_id\":\"habitat_fire\",\"coords\":{\"x\":19,\"y\":4}", WaitForAction(game, "buy"));
+			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":10,\"y\":32}";
+			Assert.Contains(buy, WaitForAction(game, buy));
+		}
+	}
+
+	/// <summary>Buys a water habitat, speeds its building up, taps it to finish and taps it again: its screen.</summary>
+	static void BuildWaterHabitat(GameRun game)
+	{
+		BuyHabitat(game, 1, "Water habitat");
+		game.Send("tap habitat_water(Clone)");
+		game.Send("wait 1");
+		game.Send("click " + Habitat + "mSpeedUpButton/mButton");
+		game.Send("wait 1");
+		game.Send("tap habitat_water(Clone)");
+		game.Send("wait 1");
+		game.Send("tap habitat_water(Clone)");
+		game.Send("wait 1");
+	}
+
+	const string Habitat = "GuiManager/Screens/ScreenHabitat(Clone)/";
+
+	/// <summary>The object's point on the screen, from the host's world listing.</summary>
+	static string ScreenPoint(GameRun game, string name)
+	{
+		string line = game.Ask("world").Split('\n').First(l => l.StartsWith(name + " screen "));
+		string[] parts = line.Split(' ');
+		return parts[2] + " " + parts[3];
+	}
+
+	[Fact]
+	public void MovingAHabitatDragsItWithTheFingerAndSendsItsNewPlace()
+	{
+		using (var game = Start())
+		{
+			BuyHabitat(game, 1, "Water habitat");
+			game.Send("tap habitat_water(Clone)");
+			game.Send("wait 1");
+			game.Send("click " + Habitat + "mMoveButton/mButton");
+			game.Send("wait 1");
+			string[] from = ScreenPoint(game, "habitat_water(Clone)").Split(' ');
+			// 200 pixels to the right on the screen: 9 squares to the east.
+			game.Send("drag " + from[0] + " " + from[1] + " " + (float.Parse(from[0], System.Globalization.CultureInfo.InvariantCulture) + 200)
+				.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + from[1]);
+			game.Send("click " + Place + "mConfirmButton/mButton");
+			game.Send("wait 1");
+			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
+			string move = "\"name\":\"move\",\"params\":{\"item_id\":11,\"coords\":{\"x\":19,\"y\":32}";
+			Assert.Contains(move, WaitForAction(game, move));
+		}
+	}
+
+	[Fact]
+	public void SellingABuiltHabitatAsksFirstThenPaysItsSellCostAndTakesItOffTheMap()
+	{
+		using (var game = Start())
+		{
+			BuildWaterHabitat(game);
+			game.Send("click " + Habitat + "mSellButton/mButton");
+			game.Send("wait 1");
+			string dialog = game.Screen();
+			Assert.Contains("\"sell_map_object_title\"", dialog);
+			Assert.Contains("mCostValueLabel: \"50\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 1");
+			// 1000 - 100 for the habitat + 50 back.
+			Assert.Contains("\"950\"", game.Screen());
+			Assert.DoesNotContain("habitat_water(Clone)", game.Ask("world"));
+			string sell = "\"name\":\"sell\",\"params\":{\"item_id\":11";
+			Assert.Contains(sell, WaitForAction(game, sell));
+		}
+	}
+
+	[Fact]
+	public void UpgradingAHabitatPaysTheDifferenceAndItsSpeedUpFinishesTheUpgradeTimer()
+	{
+		using (var game = Start())
+		{
+			BuildWaterHabitat(game);
+			game.Send("click " + Habitat + "mUpgradeButton/mButton");
+			game.Send("wait 1");
+			// The second level costs 200, the first sells for 50.
+			Assert.Contains("mCostValueLabel: \"150\"", game.Screen());
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 1");
+			string screen = game.Screen();
+			Assert.Contains("\"750\"", screen);
+			Assert.Contains("mSpeedUpButton", screen);
+			game.Send("click " + Habitat + "mSpeedUpButton/mButton");
+			game.Send("wait 1");
+			string speedUp = "\"name\":\"buy_next_state\",\"params\":{\"item_id\":11,\"state_id\":2";
+			string actions = WaitForAction(game, speedUp);
+			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":11", actions);
+			Assert.Contains(speedUp, actions);
 		}
 	}
 }
