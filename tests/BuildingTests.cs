@@ -152,4 +152,37 @@ public class BuildingTests
 			Assert.Contains(speedUp, actions);
 		}
 	}
+
+	static void BuyEastIsland(GameRun game)
+	{
+		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+		game.Send("wait 1");
+		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[5]/mButton");
+		game.Send("wait 1");
+		Assert.Contains("\"East island\"", game.Screen());
+		game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+		game.Send("wait 1");
+	}
+
+	[Fact]
+	public void AnIslandBoughtInTheMarketIsSummonedForCrystalsBeforeItsLandingTime()
+	{
+		using (var game = Start())
+		{
+			BuyEastIsland(game);
+			Assert.Contains("\"800\"", game.Screen());
+			// The second buy of an island that is still landing offers to summon it: 2 hours, 2 crystals.
+			BuyEastIsland(game);
+			string dialog = game.Screen();
+			Assert.Contains("\"speed_up_title\"", dialog);
+			Assert.Contains("mCostValueLabel: \"2\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 1");
+			string summon = "\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_east\",\"item_id\":11";
+			string actions = WaitForAction(game, summon);
+			Assert.Contains("\"name\":\"buy_island\",\"params\":{\"type_id\":\"island_east\"", actions);
+			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":11", actions);
+			Assert.Contains(summon, actions);
+		}
+	}
 }
