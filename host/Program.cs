@@ -10,6 +10,7 @@
 //                              on the screen (Camera.main), runs frames, releases it; "tap <x> <y>" at a
 //                              screen point
 //   drag <x> <y> <x2> <y2>     presses at the first screen point, moves to the second over frames, releases
+//   scroll <notches>           turns the mouse wheel (positive: towards the map) for one frame, runs frames
 //   quit
 using System;
 using System.Collections.Concurrent;
@@ -101,6 +102,10 @@ namespace Host
 				case "tap":
 					if (parts.Length > 1 && !Tap(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]))
 						Console.WriteLine("nothing to tap at " + line.Trim().Substring(3).Trim());
+					break;
+				case "scroll":
+					Input.SetAxis("Mouse ScrollWheel", parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f);
+					Run(0.5);
 					break;
 				case "drag":
 					float[] p = Numbers(line.Trim().Substring(4));

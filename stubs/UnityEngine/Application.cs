@@ -2,6 +2,7 @@
 // the platform enums (engine not available). The player is an Android device; logs go to the console's
 // error stream (stdout stays the host's) and to Application.logMessageReceived.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -200,7 +201,16 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && upFrame[button] == Time.frameCount; }
 
-		public static float GetAxis(string axisName) { return 0f; }
+		static readonly Dictionary<string, KeyValuePair<int, float>> axes = new Dictionary<string, KeyValuePair<int, float>>();
+
+		/// <summary>An axis's value for the next frame only, as a wheel's notch gives it (the host's scroll).</summary>
+		public static void SetAxis(string axisName, float value) { axes[axisName] = new KeyValuePair<int, float>(Time.frameCount + 1, value); }
+
+		public static float GetAxis(string axisName)
+		{
+			KeyValuePair<int, float> axis;
+			return axes.TryGetValue(axisName, out axis) && axis.Key == Time.frameCount ? axis.Value : 0f;
+		}
 
 
 	}
