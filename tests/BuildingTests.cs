@@ -185,4 +185,27 @@ public class BuildingTests
 			Assert.Contains(summon, actions);
 		}
 	}
+
+	/// <summary>The screen distance between the habitat and the nursery of the player state.</summary>
+	static float Spread(GameRun game)
+	{
+		var culture = System.Globalization.CultureInfo.InvariantCulture;
+		return float.Parse(ScreenPoint(game, "nursery(Clone)").Split(' ')[0], culture)
+			- float.Parse(ScreenPoint(game, "habitat_fire(Clone)").Split(' ')[0], culture);
+	}
+
+	[Fact]
+	public void TheMouseWheelZoomsTheCameraInAndOut()
+	{
+		using (var game = Start())
+		{
+			float start = Spread(game);
+			game.Send("scroll 1");
+			float zoomedIn = Spread(game);
+			game.Send("scroll -1");
+			float zoomedOut = Spread(game);
+			Assert.True(zoomedIn > start * 1.5f, start + " -> " + zoomedIn);
+			Assert.True(zoomedOut < zoomedIn / 2, zoomedIn + " -> " + zoomedOut);
+		}
+	}
 }
