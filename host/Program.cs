@@ -3,11 +3,11 @@
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
 //   screen                     prints the active objects of the GUI with their label texts
-//   world                      prints the map's objects (under "gameObjects") with their positions on the
-//                              screen and in the world, and whether a tap reaches them (a Clickable)
+//   world                      prints the map's objects (under "gameObjects") with their item ids, their
+//                              positions on the screen and in the world, and whether a tap reaches them
 //   tap <object path or name>  does what a finger does on the map: presses the mouse at the object's point
-//                              on the screen (Camera.main), runs frames, releases it; "tap <x> <y>" at a
-//                              screen point
+//                              on the screen (Camera.main), runs frames, releases it; "tap <item id>" taps
+//                              that map item's object, "tap <x> <y>" a screen point
 //   drag <x> <y> <x2> <y2>     presses at the first screen point, moves to the second over frames, releases
 //   quit
 using System;
@@ -163,6 +163,21 @@ namespace Host
 			return null;
 		}
 
+		static IObjectView[] Views()
+		{
+			IServiceContainer container = Locator.MainEntry != null ? Locator.MainEntry.Container : null;
+			IMapView map = container != null && container.IsRegistred<IMapView>() ? container.Use<IMapView>() : null;
+			return map != null ? map.GetViews<IObjectView>() : new IObjectView[0];
+		}
+
+		static GameObject ItemObject(int itemId)
+		{
+			foreach (IObjectView view in Views())
+				if (view.Model != null && view.Model.ItemId == itemId)
+					return view.CurrentInstance;
+			return null;
+		}
+
 		// Where a finger would touch the object: the middle of its collider, else its position.
 		static Vector3 Target(GameObject go)
 		{
@@ -178,7 +193,7 @@ namespace Host
 				point = new Vector3(xy[0], xy[1]);
 			else
 			{
-				GameObject go = MapObject(target);
+				GameObject go = xy != null && xy.Length == 1 ? ItemObject((int)xy[0]) : MapObject(target);
 				if (go == null || Camera.main == null)
 					return false;
 				point = Camera.main.WorldToScreenPoint(Target(go));
@@ -207,12 +222,14 @@ namespace Host
 			Run(0.1);
 		}
 
-		// The map's objects, one a line: name, screen point, world position, "clickable" when a tap reaches it.
+		// The map's objects, one a line: name, item id, screen point, world position, "clickable" when a tap
+		// reaches it.
 		public static string World()
 		{
 			var text = new StringBuilder();
 			GameObject root = GameObject.Find(MapRoot);
 			Camera camera = Camera.main;
+			IObjectView[] views = Views();
 			if (root != null)
 				foreach (Transform child in root.transform)
 				{
@@ -220,6 +237,9 @@ namespace Host
 						continue;
 					Vector3 at = Target(child.gameObject);
 					text.Append(child.name);
+					IObjectView view = Array.Find(views, v => v.CurrentInstance == child.gameObject);
+					if (view != null && view.Model != null)
+						text.Append(" item ").Append(view.Model.ItemId);
 					if (camera != null)
 					{
 						Vector3 s = camera.WorldToScreenPoint(at);
