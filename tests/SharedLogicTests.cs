@@ -55,22 +55,22 @@ public class SharedLogicTests
 	[Fact]
 	public void BuyingABuildingTakesItsPriceAndPlacesIt()
 	{
-		Assert.Null(Run("session_start", "{\"archipelago_id\":\"home\"}"));
+		Assert.Null(Run("session_start", "{\"archipelago_id\":\"archipelago_1\"}"));
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
+		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
 		Assert.True(Number("player.game_balance") < gold);
 	}
 
 	[Fact]
 	public void ABuildingOverAnotherIsRefusedAndChangesNothing()
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
+		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
 		double gold = Number("player.game_balance");
-		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
+		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
 		Assert.Equal(gold, Number("player.game_balance"));
 	}
 
-	const string Home = "\"archipelago_id\":\"home\"";
+	const string Home = "\"archipelago_id\":\"archipelago_1\"";
 
 	[Fact]
 	public void AnEggBoughtHatchesIntoAHabitatAndTheDragonGrowsWhenFed()
