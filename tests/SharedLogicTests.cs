@@ -41,7 +41,7 @@ public class SharedLogicTests
 
 	double Number(string path) { return haxe.lang.Runtime.toDouble(Get(path)); }
 
-	/// <summary>Runs an action; returns the game's error code, or null when it was applied.</summary>
+	/// <summary>Runs an action; returns "error_code: message", or null when it was applied.</summary>
 	string Run(string name, string json)
 	{
 		_env.Now += 1000;
@@ -49,7 +49,10 @@ public class SharedLogicTests
 		haxe.root.Reflect.setField(p, "command_id", ++_commandId);
 		haxe.root.Reflect.setField(p, "time", _env.Now);
 		object error = haxe.root.Reflect.field(_context.execute(name, p, null), "error");
-		return error == null ? null : haxe.lang.Runtime.toString(haxe.root.Reflect.field(error, "error_code")) ?? "error";
+		if (error == null)
+			return null;
+		--_commandId;
+		return haxe.lang.Runtime.toString(haxe.root.Reflect.field(error, "error_code")) + ": " + haxe.lang.Runtime.toString(haxe.root.Reflect.field(error, "message"));
 	}
 
 	[Fact]
@@ -99,5 +102,41 @@ public class SharedLogicTests
 		_env.Now += 120000;
 		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
 		Assert.True(Number("player.food") > food);
+	}
+
+	int LastItem() { return haxe.lang.Runtime.toInt(Get("map.options.last_item_id")); }
+
+	/// <summary>Builds a habitat at x, hatches a dragon of the type into it and feeds it the given times.</summary>
+	int GrownDragon(string habitat, string dragon, int x, int feeds = 3)
+	{
+		Assert.Null(Run("buy", "{\"type_id\":\"" + habitat + "\",\"coords\":{\"x\":" + x + ",\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		int habitatId = LastItem();
+		Assert.Null(Run("buy_egg", "{\"type_id\":\"" + dragon + "\"," + Home + ",\"nursery_id\":2}"));
+		int eggId = LastItem();
+		_env.Now += 61000;
+		Assert.Null(Run("tick", "{\"item_id\":" + habitatId + "," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + habitatId + "," + Home + "}"));
+		Assert.Null(Run("tick", "{\"item_id\":" + eggId + "," + Home + "}"));
+		Assert.Null(Run("hatch", "{\"item_id\":" + eggId + ",\"location_id\":" + habitatId + ",\"name\":\"RA==\"," + Home + "}"));
+		for (int i = 0; i < feeds; i++)
+			Assert.Null(Run("feed", "{\"item_id\":" + eggId + "," + Home + "}"));
+		return eggId;
+	}
+
+	[Fact]
+	public void TwoGrownDragonsBreedAnEggInTheCave()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		int fire = GrownDragon("habitat_fire", "dragon_fire", 0);
+		int water = GrownDragon("habitat_water", "dragon_water", 32);
+		Assert.Null(Run("buy", "{\"type_id\":\"breeding_cave\",\"coords\":{\"x\":0,\"y\":48},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		int cave = LastItem();
+		Assert.Null(Run("tick", "{\"item_id\":" + cave + "," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + cave + "," + Home + "}"));
+		Assert.Null(Run("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}"));
+		_env.Now += 200000;
+		Assert.Null(Run("finish_breed", "{\"item_id\":" + cave + "," + Home + "}"));
+		Assert.Equal(cave + 1, LastItem());
+		Assert.NotNull(Get("map.dragons." + LastItem()));
 	}
 }
