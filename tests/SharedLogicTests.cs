@@ -139,4 +139,17 @@ public class SharedLogicTests
 		Assert.Equal(cave + 1, LastItem());
 		Assert.NotNull(Get("map.dragons." + LastItem()));
 	}
+
+	[Fact]
+	public void AQuestIsAcceptedDoneByBuildingAndItsRewardCollected()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Assert.NotNull(Get("quests.accepted.quest_first_habitat"));
+		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Assert.NotNull(Get("quests.completed.quest_first_habitat"));
+		double gold = Number("player.game_balance");
+		Assert.Null(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
+		Assert.Equal(gold + 50, Number("player.game_balance"));
+		Assert.NotNull(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
+	}
 }
