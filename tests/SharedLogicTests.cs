@@ -152,4 +152,32 @@ public class SharedLogicTests
 		Assert.Equal(gold + 50, Number("player.game_balance"));
 		Assert.NotNull(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
 	}
+
+	int Build(string type, int x, int y)
+	{
+		Assert.Null(Run("buy", "{\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		int id = LastItem();
+		Assert.Null(Run("tick", "{\"item_id\":" + id + "," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + id + "," + Home + "}"));
+		return id;
+	}
+
+	[Fact]
+	public void AnArmorCraftedInTheForgeIsWornAndTakenOff()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		int forge = Build("forge", 0, 48);
+		double gold = Number("player.game_balance");
+		Assert.Null(Run("start_craft", "{\"forge_id\":" + forge + ",\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"buy_for_real_balance\":false," + Home + "}"));
+		Assert.Equal(gold - 100, Number("player.game_balance"));
+		_env.Now += 61000;
+		Assert.Null(Run("tick", "{\"item_id\":" + forge + "," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + forge + "," + Home + "}"));
+		int armor = haxe.lang.Runtime.toInt(Get("forge_storage.last_item_id"));
+		Assert.Null(Run("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + armor + "," + Home + "}"));
+		Assert.Equal(armor, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".armor_id")));
+		Assert.Null(Run("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}"));
+		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".armor_id"));
+	}
 }
