@@ -180,4 +180,23 @@ public class SharedLogicTests
 		Assert.Null(Run("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}"));
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".armor_id"));
 	}
+
+	[Fact]
+	public void ADragonEvolvesInTheTempleOnceItsCostIsPaid()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0, 0);
+		int temple = Build("evolution_temple", 0, 48);
+		string evolve = "{\"item_id\":" + temple + ",\"dragon_id\":" + dragon + "," + Home + "}";
+		Assert.NotNull(Run("start_dragon_evolution", evolve));
+		Assert.Null(Run("cheat_give_resource", "{\"name\":\"gold\",\"amount\":1000," + Home + "}"));
+		double gold = Number("player.game_balance");
+		Assert.Null(Run("start_dragon_evolution", evolve));
+		Assert.Equal(gold - 1000, Number("player.game_balance"));
+		_env.Now += 61000;
+		Assert.Null(Run("tick", "{\"item_id\":" + temple + "," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + temple + "," + Home + "}"));
+		Assert.Equal(1, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".evolution_counter")));
+		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".activity"));
+	}
 }
