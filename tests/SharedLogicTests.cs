@@ -199,4 +199,15 @@ public class SharedLogicTests
 		Assert.Equal(1, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".evolution_counter")));
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".activity"));
 	}
+
+	[Fact]
+	public void TheDailyRewardIsGivenOnceADay()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Assert.Null(Run("InitMonthDailyRewardsCommand", "{" + Home + "}"));
+		double gold = Number("player.game_balance");
+		Assert.Null(Run("GetMonthDailyRewardCommand", "{" + Home + "}"));
+		Assert.True(Number("player.game_balance") > gold);
+		Assert.NotNull(Run("GetMonthDailyRewardCommand", "{" + Home + "}"));
+	}
 }
