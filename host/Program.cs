@@ -2,6 +2,7 @@
 //   click <object path>        sends the click that NGUI's camera would send to that object
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
+//   pause / resume             the device sends the game to the background / brings it back
 //   screen                     prints the active objects of the GUI with their label texts
 //   quit
 using System;
@@ -76,6 +77,10 @@ namespace Host
 					return false;
 				case "wait":
 					Run(parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1);
+					break;
+				case "pause":
+				case "resume":
+					Engine.Pause(parts[0] == "pause");
 					break;
 				case "screen":
 					Console.WriteLine(Screen());
