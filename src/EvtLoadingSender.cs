@@ -18,7 +18,7 @@ public class EvtLoadingSender : UserEventRequest
     {
         var vKey = container.Use<IConfig>().LoadingVerticaKey;
 
-        EndPoint = string.Format("http://collector.stats.example/{0}/evt/", vKey);
+        EndPoint = string.Format("{0}collector/{1}/evt/", container.Use<IConfig>().AppURL, vKey);
     }
 
 #region Loading Benchmark

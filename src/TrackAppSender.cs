@@ -15,7 +15,7 @@ public class TrackAppSender : UserEventRequest
     public TrackAppSender(IServiceContainer container)
         : base(container)
     {
-        EndPoint = "http://mobile.stats.example/track_app_start/";
+        EndPoint = container.Use<IConfig>().AppURL + "mobile/track_app_start/";
     }
 
     protected override void SendUserEvent(UserEventType evtType, string data, float? value = null, params string[] @params)

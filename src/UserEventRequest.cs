@@ -22,7 +22,7 @@ public abstract class UserEventRequest
         var vKey = _container.Use<IConfig>().VerticaKey;
 
         // Default endpoint; subclasses append a path or replace it.
-        EndPoint = string.Format("http://collector.stats.example/{0}/", vKey);
+        EndPoint = string.Format("{0}collector/{1}/", _container.Use<IConfig>().AppURL, vKey);
 	}
 
     private static string mUserIdHash = null;
