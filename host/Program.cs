@@ -3,6 +3,7 @@
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
 //   pause / resume             the device sends the game to the background / brings it back
+//   slide <path> <0..1>        drags the slider on that object to the value
 //   screen                     prints the active objects of the GUI with their label texts
 //   quit
 using System;
@@ -82,6 +83,13 @@ namespace Host
 				case "resume":
 					Engine.Pause(parts[0] == "pause");
 					break;
+				case "slide":
+					UISlider slider = parts.Length > 2 ? GameObject.Find(parts[1])?.GetComponent<UISlider>() : null;
+					if (slider == null)
+						Console.WriteLine("no slider at " + (parts.Length > 1 ? parts[1] : ""));
+					else
+						slider.value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
+					break;
 				case "screen":
 					Console.WriteLine(Screen());
 					break;
@@ -141,6 +149,12 @@ namespace Host
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled)
 				text.Append(": \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+			UIProgressBar bar = t.GetComponent<UIProgressBar>();
+			if (bar != null)
+				text.Append(" [").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+			UIToggle toggle = t.GetComponent<UIToggle>();
+			if (toggle != null)
+				text.Append(toggle.value ? " [on]" : " [off]");
 			text.AppendLine();
 			foreach (Transform child in t)
 				Print(child, depth + 1, text);

@@ -50,4 +50,31 @@ public class PlatformJobTests
 			Assert.Contains("/collector/local/prf/", logs);
 		}
 	}
+
+	[Fact]
+	public void OptionsKeepMusicAndSoundAndWithRemindersOffPauseSendsOnlyTheUndisconnectableOnes()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("ScreenPlayer");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			Assert.Contains("mNoticesCheckbox [on]", game.WaitForScreen("DialogAppOptions"));
+			game.Send("slide " + Options + "mMusicSlider 0.3");
+			game.Send("slide " + Options + "mSoundSlider 0");
+			game.Send("click " + Options + "mNoticesCheckbox");
+			game.Send("click " + Options + "mCloseButton");
+			game.Send("wait 1");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			string screen = game.WaitForScreen("DialogAppOptions");
+			Assert.Contains("mMusicSlider [0.3]", screen);
+			Assert.Contains("mSoundSlider [0]", screen);
+			Assert.Contains("mNoticesCheckbox [off]", screen);
+
+			game.Send("pause");
+			game.Screen();
+			string log = LogOf(game);
+			Assert.Matches("INVALID .* DailyRewardReady", log);
+			Assert.Matches("SEND .* NONDISCONNECTABLE_REFERAL_MESSAGE", log);
+		}
+	}
 }
