@@ -9,6 +9,8 @@ namespace Host
 		// Main scene "ngui": the map's camera, the entry point, the GUI root and the two debug widgets that
 		// PrepareMainSceneTask finds.
 		public const string Main = "ngui";
+		// The battle scene: its camera, the GUI root and the two debug widgets that PrepareBattleSceneTask finds.
+		public const string Battle = "Arena01";
 
 		public static void Install()
 		{
@@ -38,6 +40,16 @@ namespace Host
 
 		public static void Build(string name)
 		{
+			if (name == Battle)
+			{
+				var arenaCamera = new GameObject("Main Camera") { tag = "MainCamera" };
+				arenaCamera.AddComponent<Camera>();
+				arenaCamera.AddComponent<ArcMover>();
+				new GameObject("GuiManager").AddComponent<GuiManager>();
+				new GameObject("SimpleLineChart").AddComponent<SimpleLineChart>();
+				new GameObject("HUDFPS").AddComponent<HUDFPS>();
+				return;
+			}
 			if (name != Main)
 				return;
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
