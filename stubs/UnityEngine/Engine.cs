@@ -234,6 +234,13 @@ namespace UnityEngine
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
+					// A prefab file's child of the field's name is the field's object.
+					Transform named = c.transform.Find(f.Name);
+					if (named != null && (ft == typeof(GameObject) || ft == typeof(Transform) || named.GetComponent(ft) != null))
+					{
+						f.SetValue(c, ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? (object)named : named.GetComponent(ft));
+						continue;
+					}
 					GameObject child = new GameObject(f.Name, false);
 					if (c.gameObjectValue.isAsset) child.isAsset = true;
 					child.transform.AttachTo(c.transform);

@@ -71,7 +71,13 @@ namespace UnityEngine
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go == null) return;
-			go.transform.root.gameObject.keepOnLoad = true;
+			// As in the engine, only a root object is kept; a child gets a warning.
+			if (go.transform.parent != null)
+			{
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.keepOnLoad = true;
 		}
 
 		// Search

@@ -3,10 +3,13 @@
 // holding both Assets/ and src/ walking up from the current directory, then from AppContext.BaseDirectory.
 // A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
 // path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
+// A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
+// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -125,6 +128,9 @@ namespace UnityEngine
 			{
 				GameObject prefab = new GameObject(name, false);
 				Engine.MarkAsset(prefab);
+				if (file != null && Path.GetExtension(file) == ".prefab")
+					using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+						BuildPrefab(prefab, doc.RootElement);
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract)
 					return prefab.AddComponent(type);
 				if (type == typeof(Transform)) return prefab.transform;
@@ -139,6 +145,39 @@ namespace UnityEngine
 			else placeholder = (Object)Activator.CreateInstance(type, true);
 			placeholder.name = name;
 			return placeholder;
+		}
+
+		static void BuildPrefab(GameObject go, JsonElement spec)
+		{
+			JsonElement part;
+			if (spec.TryGetProperty("children", out part))
+				foreach (JsonProperty child in part.EnumerateObject())
+				{
+					GameObject childObject = new GameObject(child.Name, false);
+					childObject.transform.AttachTo(go.transform);
+					Engine.MarkAsset(childObject);
+					BuildPrefab(childObject, child.Value);
+				}
+			if (spec.TryGetProperty("components", out part))
+				foreach (JsonElement typeName in part.EnumerateArray())
+				{
+					Type componentType = FindType(typeName.GetString());
+					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
+					go.AddComponent(componentType);
+				}
+		}
+
+		// A type by its full name; the engine's own by their short name.
+		static Type FindType(string name)
+		{
+			Type engineType = typeof(Component).Assembly.GetType("UnityEngine." + name, false);
+			if (engineType != null) return engineType;
+			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = assembly.GetType(name, false);
+				if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
+			}
+			return null;
 		}
 
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindAll(type, true).ToArray(); }
