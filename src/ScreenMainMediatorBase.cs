@@ -121,6 +121,7 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 		Events.Map(mMarketButton.onClick, OnMarketButtonClick);
 		Events.Map(mDragonBookButton.onClick, OnDragonBookButtonClick);
 		Events.Map(mNewsButton.onClick, OnNewsButtonClick);
+		Events.Map(mGuildChatButton.onClick, OnGuildChatButtonClick);
 		RegisterTutorialObject("GoHome", mGoHomeButton.gameObject);
 		RegisterTutorialObject("Market", mMarketButton.gameObject);
 		RegisterTutorialObject("DragonBook", mDragonBookButton.gameObject);
@@ -148,6 +149,11 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	protected virtual void OnNewsButtonClick()
 	{
 		Use<IGuiManager>().CreateView(_container.Use<IGuiMap>().GetMediatorType("DialogNews"));
+	}
+
+	protected virtual void OnGuildChatButtonClick()
+	{
+		Use<IGuiManager>().CreateView<ScreenGuildChatUguiView>();
 	}
 
 	public virtual void OnSuspend()

@@ -31,6 +31,7 @@ namespace GameServer
 			_assets = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("GAME_ASSETS") ?? FindAssets();
 			string logDir = Environment.GetEnvironmentVariable("GAME_SERVER_LOGS") ?? Path.Combine(Path.GetTempPath(), "GameServer-" + port);
 			_store = new Store(logDir);
+			AddTestGuild();
 			_state = new PlayerState(_assets);
 
 			var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
@@ -40,6 +41,23 @@ namespace GameServer
 			MapRoutes(app);
 			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/ assets: " + (_assets ?? "(none)") + " logs: " + logDir);
 			app.Run();
+		}
+
+		/// <summary>
+		/// A second player, Ann, at the head of an open guild, Drakes: the other guild member that
+		/// the guild routes and services show.
+		/// </summary>
+		private static void AddTestGuild()
+		{
+			var ann = _store.CreateUser("DEV", "test_player_2", "Ann");
+			ann.Level = 5;
+			var icon = new JsonObject { ["Icon"] = "emblem_symbol_1", ["Color"] = "#FF0000" };
+			var guild = _store.CreateGuild(ann, new JsonObject
+			{
+				["Name"] = "Drakes", ["Description"] = "Dragon riders", ["GuildType"] = 0, ["MinimumEntryLevel"] = 1,
+				["Emblem"] = new JsonObject { ["Symbol"] = icon, ["Shield"] = icon.DeepClone(), ["Background"] = icon.DeepClone() }
+			});
+			_store.JoinGuild(ann, guild, 4);
 		}
 
 		/// <summary>
