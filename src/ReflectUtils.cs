@@ -153,7 +153,7 @@ public static class ReflectUtils
         return _baseTypeCahe[type];
     }
 
-    public static MemberInfo GetMemberInfo(Expression expression)
+    public static MemberInfo GetMemberInfo(this Expression expression)
     {
         if (expression == null)
         {
