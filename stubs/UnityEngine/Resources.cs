@@ -4,7 +4,8 @@
 // A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
 // path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
 // A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
-// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}.
+// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}; "active": false
+// starts a child inactive.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -157,6 +158,9 @@ namespace UnityEngine
 					childObject.transform.AttachTo(go.transform);
 					Engine.MarkAsset(childObject);
 					BuildPrefab(childObject, child.Value);
+					JsonElement active;
+					if (child.Value.TryGetProperty("active", out active) && active.ValueKind == JsonValueKind.False)
+						childObject.SetActive(false);
 				}
 			if (spec.TryGetProperty("components", out part))
 				foreach (JsonElement typeName in part.EnumerateArray())
