@@ -4,7 +4,8 @@
 // A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
 // path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
 // A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
-// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}.
+// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}; "fields" sets
+// serialized fields of those components to the objects at child paths ({"mField": "Child/Path"}, a list: [...]).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -163,8 +164,38 @@ namespace UnityEngine
 				{
 					Type componentType = FindType(typeName.GetString());
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
-					go.AddComponent(componentType);
+					if (!spec.TryGetProperty("fields", out JsonElement fields))
+					{
+						go.AddComponent(componentType);
+						continue;
+					}
+					// The prefab's wiring: serialized fields set to the objects at child paths, the rest blank.
+					Component c = go.CreateComponent(componentType, false);
+					foreach (JsonProperty field in fields.EnumerateObject())
+						SetField(c, field.Name, field.Value);
+					Engine.WireBlankFields(c, 0);
+					Engine.Refresh(go);
 				}
+		}
+
+		static void SetField(Component c, string name, JsonElement value)
+		{
+			System.Reflection.FieldInfo f = null;
+			for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+				f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f == null) return;
+			if (value.ValueKind == JsonValueKind.Array)
+			{
+				var list = new List<Transform>();
+				foreach (JsonElement path in value.EnumerateArray())
+					list.Add(c.transform.Find(path.GetString()));
+				f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+				return;
+			}
+			Transform target = c.transform.Find(value.GetString());
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target.gameObject);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target);
+			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.gameObject.AddComponent(f.FieldType));
 		}
 
 		// A type by its full name; the engine's own by their short name.
