@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Garsatia.Gui;
 using UnityEngine;
 
+[RequireComponent(typeof(UIButton))]
 public class CountButton : MonoBehaviour
 {
 	[SerializeField]

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[RequireComponent(typeof(UIToggle))]
 public class FriendsTabButton : CountButton
 {
     [SerializeField]

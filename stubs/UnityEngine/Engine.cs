@@ -245,6 +245,9 @@ namespace UnityEngine
 					else if (ft == typeof(RectTransform)) value = child.UseRectTransform();
 					else
 					{
+						foreach (RequireComponent rc in ft.GetCustomAttributes(typeof(RequireComponent), true))
+							foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+								if (req != null && child.GetComponent(req) == null) WireBlankFields(child.CreateComponent(req, false), depth + 1);
 						Component added = child.CreateComponent(ft, false);
 						WireBlankFields(added, depth + 1);
 						value = added;
