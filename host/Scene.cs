@@ -14,13 +14,15 @@ namespace Host
 		{
 			SceneManager.SceneBuilder = Build;
 			AndroidJavaObject.Device = Device;
+			Resources.PrefabBuilder = Prefabs.Build;
 		}
 
 		/// <summary>The device's native dialog on the screen (its texts), or null.</summary>
 		public static string NativeDialog;
 
 		// The device's plugins: the Play Games plugin answers a friends query with the local user's
-		// friends (none), as it would through its receiver; a native dialog is kept for the screen.
+		// friend (SOCIAL_TEST_FRIEND_ID / SOCIAL_TEST_FRIEND_NAME), as it would through its receiver; a
+		// native dialog is kept for the screen.
 		static object Device(string cls, string method, object[] args)
 		{
 			if (cls.EndsWith("DialogViewer") && method.StartsWith("Show"))
@@ -30,10 +32,17 @@ namespace Host
 			}
 			if (method == "queryFriends")
 			{
-				GooglePlusReceiver.Instance.OnFriendsReceived("{}");
+				string id = Setting("SOCIAL_TEST_FRIEND_ID", "100000000000002");
+				GooglePlusReceiver.Instance.OnFriendsReceived("{\"" + id + "\":{\"id\":\"" + id + "\",\"first_name\":\"" + Setting("SOCIAL_TEST_FRIEND_NAME", "Friend") + "\",\"last_name\":\"\"}}");
 				return true;
 			}
 			return null;
+		}
+
+		static string Setting(string name, string fallback)
+		{
+			string value = System.Environment.GetEnvironmentVariable(name);
+			return string.IsNullOrEmpty(value) ? fallback : value;
 		}
 
 		public static void Build(string name)

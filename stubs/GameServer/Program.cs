@@ -32,6 +32,9 @@ namespace GameServer
 			string logDir = Environment.GetEnvironmentVariable("GAME_SERVER_LOGS") ?? Path.Combine(Path.GetTempPath(), "GameServer-" + port);
 			_store = new Store(logDir);
 			_state = new PlayerState(_assets);
+			// A second player: the local test user's friend on Play Games (the device's friends query
+			// answers with the same setting).
+			_store.CreateUser("GGS", Setting("SOCIAL_TEST_FRIEND_ID", "100000000000002"), Setting("SOCIAL_TEST_FRIEND_NAME", "Friend"));
 
 			var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.ClearProviders();
@@ -40,6 +43,12 @@ namespace GameServer
 			MapRoutes(app);
 			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/ assets: " + (_assets ?? "(none)") + " logs: " + logDir);
 			app.Run();
+		}
+
+		private static string Setting(string name, string fallback)
+		{
+			var value = Environment.GetEnvironmentVariable(name);
+			return string.IsNullOrEmpty(value) ? fallback : value;
 		}
 
 		/// <summary>

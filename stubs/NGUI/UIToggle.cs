@@ -59,7 +59,7 @@ public class UIToggle : UIWidgetContainer
 		if (mStarted) return;
 		mStarted = true;
 		mIsActive = !startsActive;
-		Set(startsActive, false);
+		Set(startsActive, true);
 	}
 
 	void OnClick()

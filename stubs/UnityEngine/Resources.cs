@@ -2,7 +2,8 @@
 // <root>/Assets/Resources/<path>.* where <root> is the env var UNITY_PROJECT_ROOT, else the first folder
 // holding both Assets/ and src/ walking up from the current directory, then from AppContext.BaseDirectory.
 // A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
-// path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
+// path segment (Resources.PrefabBuilder, set by the host, adds what the prefab file would hold); textures,
+// sprites, audio clips, materials and the like are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,9 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string root;
+
+		/// <summary>Set by the host: fills a blank prefab (its path, its object) as the prefab file would.</summary>
+		public static Action<string, GameObject> PrefabBuilder;
 
 		static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 		{
@@ -125,6 +129,7 @@ namespace UnityEngine
 			{
 				GameObject prefab = new GameObject(name, false);
 				Engine.MarkAsset(prefab);
+				PrefabBuilder?.Invoke(path, prefab);
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract)
 					return prefab.AddComponent(type);
 				if (type == typeof(Transform)) return prefab.transform;

@@ -32,7 +32,8 @@ namespace UnityEngine
 
 		internal void AttachTo(Transform newParent)
 		{
-			if (parentValue != null) parentValue.children.Remove(this);
+			// By reference: a destroyed transform equals no object, itself included.
+			if (parentValue != null) parentValue.children.RemoveAll(t => ReferenceEquals(t, this));
 			parentValue = newParent;
 			if (newParent != null) newParent.children.Add(this);
 		}
