@@ -6,7 +6,8 @@
 // A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
 // name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}; "active": false
 // starts a child inactive; "fields" sets serialized fields of those components to the objects at child paths
-// ({"mField": "Child/Path"}, a list: [...]).
+// ({"mField": "Child/Path"}, a list: [...]). Resources.PrefabBuilder, set by the host, may add wiring that a
+// file can't hold.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,9 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string root;
+
+		/// <summary>Set by the host: fills a blank prefab (its path, its object) as the prefab file would.</summary>
+		public static Action<string, GameObject> PrefabBuilder;
 
 		static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 		{
@@ -133,6 +137,7 @@ namespace UnityEngine
 				if (file != null && Path.GetExtension(file) == ".prefab")
 					using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 						BuildPrefab(prefab, doc.RootElement);
+				PrefabBuilder?.Invoke(path, prefab);
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract)
 					return prefab.AddComponent(type);
 				if (type == typeof(Transform)) return prefab.transform;
