@@ -25,6 +25,7 @@ public class SharedLogicTests
 	readonly Environment _env = new Environment();
 	readonly mimevel.core.Context _context;
 	int _commandId;
+	readonly int _lastItemId;
 
 	public SharedLogicTests()
 	{
@@ -35,6 +36,7 @@ public class SharedLogicTests
 		_context.handle_server_response(response);
 		_env.Now = haxe.lang.Runtime.toDouble(Get("options.last_command_time")) + 1000;
 		_commandId = haxe.lang.Runtime.toInt(Get("options.last_command_id"));
+		_lastItemId = haxe.lang.Runtime.toInt(Get("map.options.last_item_id"));
 	}
 
 	object Get(string path) { return _context.storage.getProperty(path, true); }
@@ -83,12 +85,12 @@ public class SharedLogicTests
 		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
 		Assert.Null(Run("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}"));
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":11," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
-		Assert.Null(Run("tick", "{\"item_id\":13," + Home + "}"));
-		Assert.Null(Run("hatch", "{\"item_id\":13,\"location_id\":11,\"name\":\"Ember\"," + Home + "}"));
+		Assert.Null(Run("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
+		Assert.Null(Run("tick", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}"));
+		Assert.Null(Run("hatch", "{\"item_id\":" + (_lastItemId + 3) + ",\"location_id\":" + (_lastItemId + 1) + ",\"name\":\"Ember\"," + Home + "}"));
 		double food = Number("player.food");
-		Assert.Null(Run("feed", "{\"item_id\":13," + Home + "}"));
+		Assert.Null(Run("feed", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}"));
 		Assert.True(Number("player.food") < food);
 	}
 
@@ -96,11 +98,11 @@ public class SharedLogicTests
 	public void ACropPlantedOnAFarmIsPickedForFoodWhenGrown()
 	{
 		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("tick", "{\"item_id\":11," + Home + "}"));
-		Assert.Null(Run("plant_crop", "{\"farm_id\":11,\"type_id\":\"mushrooms\"," + Home + "}"));
+		Assert.Null(Run("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
+		Assert.Null(Run("plant_crop", "{\"farm_id\":" + (_lastItemId + 1) + ",\"type_id\":\"mushrooms\"," + Home + "}"));
 		double food = Number("player.food");
 		_env.Now += 120000;
-		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
+		Assert.Null(Run("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
 		Assert.True(Number("player.food") > food);
 	}
 
