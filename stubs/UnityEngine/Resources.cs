@@ -198,8 +198,7 @@ namespace UnityEngine
 				var list = new List<Transform>();
 				foreach (JsonElement path in value.EnumerateArray())
 					list.Add(c.transform.Find(path.GetString()));
-				if (f.FieldType == typeof(GameObject[])) f.SetValue(c, list.ConvertAll(t => t.gameObject).ToArray());
-				else f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+				f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
 				return;
 			}
 			Transform target = c.transform.Find(value.GetString());
