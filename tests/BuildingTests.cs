@@ -81,9 +81,9 @@ public class BuildingTests
 	/// <summary>The object's point on the screen, from the host's world listing.</summary>
 	static string ScreenPoint(GameRun game, string name)
 	{
-		string line = game.Ask("world").Split('\n').First(l => l.StartsWith(name + " screen "));
-		string[] parts = line.Split(' ');
-		return parts[2] + " " + parts[3];
+		string[] parts = game.Ask("world").Split('\n').First(l => l.StartsWith(name + " ")).Split(' ');
+		int at = System.Array.IndexOf(parts, "screen");
+		return parts[at + 1] + " " + parts[at + 2];
 	}
 
 	[Fact]
@@ -103,7 +103,7 @@ public class BuildingTests
 			game.Send("click " + Place + "mConfirmButton/mButton");
 			game.Send("wait 1");
 			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
-			string move = "\"name\":\"move\",\"params\":{\"item_id\":11,\"coords\":{\"x\":19,\"y\":32}";
+			string move = "\"name\":\"move\",\"params\":{\"item_id\":12,\"coords\":{\"x\":19,\"y\":32}";
 			Assert.Contains(move, WaitForAction(game, move));
 		}
 	}
@@ -124,7 +124,7 @@ public class BuildingTests
 			// 1000 - 100 for the habitat + 50 back.
 			Assert.Contains("\"950\"", game.Screen());
 			Assert.DoesNotContain("habitat_water(Clone)", game.Ask("world"));
-			string sell = "\"name\":\"sell\",\"params\":{\"item_id\":11";
+			string sell = "\"name\":\"sell\",\"params\":{\"item_id\":12";
 			Assert.Contains(sell, WaitForAction(game, sell));
 		}
 	}
@@ -146,9 +146,9 @@ public class BuildingTests
 			Assert.Contains("mSpeedUpButton", screen);
 			game.Send("click " + Habitat + "mSpeedUpButton/mButton");
 			game.Send("wait 1");
-			string speedUp = "\"name\":\"buy_next_state\",\"params\":{\"item_id\":11,\"state_id\":2";
+			string speedUp = "\"name\":\"buy_next_state\",\"params\":{\"item_id\":12,\"state_id\":2";
 			string actions = WaitForAction(game, speedUp);
-			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":11", actions);
+			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":12", actions);
 			Assert.Contains(speedUp, actions);
 		}
 	}
@@ -178,20 +178,20 @@ public class BuildingTests
 			Assert.Contains("mCostValueLabel: \"2\"", dialog);
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			game.Send("wait 1");
-			string summon = "\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_east\",\"item_id\":11";
+			string summon = "\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_east\",\"item_id\":12";
 			string actions = WaitForAction(game, summon);
 			Assert.Contains("\"name\":\"buy_island\",\"params\":{\"type_id\":\"island_east\"", actions);
-			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":11", actions);
+			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":12", actions);
 			Assert.Contains(summon, actions);
 		}
 	}
 
-	/// <summary>The screen distance between the habitat and the nursery of the player state.</summary>
+	/// <summary>The screen distance between the farm and the nursery of the player state.</summary>
 	static float Spread(GameRun game)
 	{
 		var culture = System.Globalization.CultureInfo.InvariantCulture;
 		return float.Parse(ScreenPoint(game, "nursery(Clone)").Split(' ')[0], culture)
-			- float.Parse(ScreenPoint(game, "habitat_fire(Clone)").Split(' ')[0], culture);
+			- float.Parse(ScreenPoint(game, "basic_farm(Clone)").Split(' ')[0], culture);
 	}
 
 	[Fact]
