@@ -208,4 +208,26 @@ public class BuildingTests
 			Assert.True(zoomedOut < zoomedIn / 2, zoomedIn + " -> " + zoomedOut);
 		}
 	}
+
+	[Fact]
+	public void AThirdHabitatAtLevelOneIsRefusedByTheLevelsCountLimit()
+	{
+		using (var game = Start())
+		{
+			// The player state holds one habitat; level 1 allows two.
+			BuyHabitat(game, 1, "Water habitat");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+			game.Send("wait 1");
+			string screen = game.Screen();
+			Assert.Contains("\"max_map_item_type_count_reached\"", screen);
+			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
+			Assert.Contains("\"900\"", screen);
+			WaitForAction(game, "\"type_id\":\"habitat_water\"");
+			Assert.DoesNotContain("\"type_id\":\"habitat_fire\",\"coords\"", game.Get("_debug/actions"));
+		}
+	}
 }
