@@ -208,17 +208,6 @@ namespace UnityEngine
 
 		// Blank wiring of a component's serialized fields (a prefab that no file holds has no wiring).
 
-		static Transform FindDescendant(Transform parent, string name)
-		{
-			foreach (Transform child in parent)
-			{
-				if (child.name == name) return child;
-				Transform found = FindDescendant(child, name);
-				if (found != null) return found;
-			}
-			return null;
-		}
-
 		internal static void WireBlankFields(Component c, int depth)
 		{
 			Type ct = c.GetType();
@@ -253,7 +242,7 @@ namespace UnityEngine
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
 					// A prefab file's child of the field's name is the object the field refers to.
-					Transform named = FindDescendant(c.transform, f.Name);
+					Transform named = c.transform.Find(f.Name);
 					if (named != null)
 					{
 						f.SetValue(c, ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? named : (object)(named.GetComponent(ft) ?? named.gameObject.AddComponent(ft)));
