@@ -21,13 +21,19 @@ namespace Host
 		public static string NativeDialog;
 
 		// The device's plugins: the Play Games plugin answers a friends query with the local user's
-		// friend (SOCIAL_TEST_FRIEND_ID / SOCIAL_TEST_FRIEND_NAME), as it would through its receiver; a
-		// native dialog is kept for the screen.
+		// friend (SOCIAL_TEST_FRIEND_ID / SOCIAL_TEST_FRIEND_NAME) and an invitation as sent, as it
+		// would through its receiver; a native dialog is kept for the screen.
 		static object Device(string cls, string method, object[] args)
 		{
 			if (cls.EndsWith("DialogViewer") && method.StartsWith("Show"))
 			{
 				NativeDialog = string.Join(" | ", System.Array.ConvertAll(args ?? new object[0], a => a as string ?? ""));
+				return true;
+			}
+			// The Play Games invitation screen: the user sends it.
+			if (method == "inviteFriend")
+			{
+				GooglePlusReceiver.Instance.onInviteFriendComplete(args[0] as string);
 				return true;
 			}
 			if (method == "queryFriends")

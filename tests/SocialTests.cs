@@ -27,8 +27,9 @@ public class SocialTests
 	/// The friend's gift to the player as the server hands it on (what its send_gift gives), then the
 	/// friends dialog, whose opening sends the batch that brings it.
 	/// </summary>
-	static GameRun GiftFromTheFriend()
+	static GameRun GiftFromTheFriend(out string countScreen)
 	{
+		countScreen = "";
 		var game = new GameRun();
 		game.WaitForScreen("mFriendsButton");
 		// The player: the world created at sign-in, after the friend's.
@@ -38,11 +39,16 @@ public class SocialTests
 			client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/gift?uid=" + player, new StringContent(
 				"{\"type_id\":\"real_balance\",\"gift_id\":\"real_balance\",\"user_id\":\"u1\",\"for_real\":false,\"request\":false,\"amount\":1,\"thank\":0,\"sender_level\":1}")).Wait();
 		game.Send(Main + "mFriendsButton");
-		game.WaitForScreen("UserName: \"Friend\"", 30);
+		// The received-gifts tab counts the gift once the batch reply has brought it.
+		for (int i = 0; i < 30 && !ReceivedCount.IsMatch(countScreen = game.Screen().Replace("\r", "")); i++)
+			game.Send("wait 1");
 		game.Send("click " + Dialog + "ReceivedGiftTabButton");
 		game.WaitForScreen("SenderName: \"Friend\"", 20);
 		return game;
 	}
+
+	// The tab's own count (its children are indented deeper than the tab).
+	static readonly Regex ReceivedCount = new Regex("      ReceivedGiftTabButton\n(        .*\n)*?        CountWidget\n          Label: \"1\"");
 
 	/// <summary>Runs the game until the server has received the action; returns all actions.</summary>
 	static string WaitForAction(GameRun game, string name)
@@ -110,23 +116,73 @@ public class SocialTests
 	[Fact]
 	public void AGiftFromTheFriendWaitsInTheReceivedGiftsTabWithItsCount()
 	{
-		using (var game = GiftFromTheFriend())
+		string countScreen;
+		using (var game = GiftFromTheFriend(out countScreen))
 		{
-			string screen = game.Screen();
-			Assert.Contains("SenderName: \"Friend\"", screen);
-			// The tab's own count (its children are indented deeper than the tab).
-			Assert.Matches("      ReceivedGiftTabButton\\n(        .*\\n)*?        CountWidget\\n          Label: \"1\"", screen.Replace("\r", ""));
+			Assert.Matches(ReceivedCount, countScreen);
+			Assert.Contains("SenderName: \"Friend\"", game.Screen());
 		}
 	}
 
 	[Fact]
 	public void AcceptingTheFriendsGiftUsesItsServiceResultAndAddsTheCrystal()
 	{
-		using (var game = GiftFromTheFriend())
+		string countScreen;
+		using (var game = GiftFromTheFriend(out countScreen))
 		{
 			game.Send("click " + Dialog + "TabGroup/ReceivedGiftsTabContent/mGrid/GiftItem_0/UseButton");
 			Assert.Contains("\"name\":\"use_service_result\"", WaitForAction(game, "use_service_result"));
 			Assert.Contains("mLabel: \"51\"", game.Screen());
+		}
+	}
+
+	[Fact]
+	public void PlayGamesSignInBindsTheWorldToTheTestUserAndNamesThePlayerAfterIt()
+	{
+		Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_ID", "100000000000077");
+		Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_NAME", "Ann");
+		try
+		{
+			using (var game = OpenFriends())
+			{
+				Assert.Contains("\"GGS\":\"100000000000077\"", game.Get("_debug/users"));
+				WaitForAction(game, "set_player_name");
+				Assert.Contains("\"name\":\"Ann\"", game.Get("_debug/users"));
+				// The dialog's Play Games button tells that the player is signed in.
+				Assert.Matches("GpButton\\n\\s+Label: \"facebook_connected\"", game.Screen().Replace("\r", ""));
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_ID", null);
+			Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_NAME", null);
+		}
+	}
+
+	[Fact]
+	public void TheLeaderboardsAreAskedForWithTheFriendAndFilledWithBothPlayers()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mFriendsButton");
+			string requests = game.Get("_debug/requests");
+			int top = requests.IndexOf("\"path\":\"/rating_top\"", StringComparison.Ordinal);
+			Assert.True(top > 0);
+			Assert.Contains("\\u0022friends\\u0022:[\\u0022u1\\u0022]", requests.Substring(top, 300));
+			// The board's players are then read by their hybrid ids.
+			Assert.Contains("\\u0022users\\u0022:[\\u0022u1\\u0022,\\u0022u2\\u0022]", requests.Substring(top));
+		}
+	}
+
+	[Fact]
+	public void InvitingFriendsSendsThePlayGamesInvitation()
+	{
+		using (var game = OpenFriends())
+		{
+			game.Send("click " + Dialog + "InviteFriendsButton");
+			game.Send("wait 1");
+			game.Screen();
+			Assert.Contains("PlayGameService.instance.inviteFriend", game.Log.ToString());
 		}
 	}
 }

@@ -20,8 +20,9 @@ namespace GameServer
 			switch (name)
 			{
 				case "set_player_name":
-					if (args["name"] != null)
-						user.Name = args["name"].ToString();
+					// The client sends the name as base64 UTF-8.
+					if (args["new_name"] != null)
+						user.Name = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(args["new_name"].ToString()));
 					break;
 				case "DLFUpdateLeague":
 					// A new league is asked for when the player has none yet or the last one has run
