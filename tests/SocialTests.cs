@@ -32,12 +32,9 @@ public class SocialTests
 		countScreen = "";
 		var game = new GameRun();
 		game.WaitForScreen("mFriendsButton");
-		// The player: the world created at sign-in, after the friend's.
-		var users = Regex.Matches(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\"");
-		string player = users[users.Count - 1].Groups[1].Value;
 		using (var client = new HttpClient())
-			client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/gift?uid=" + player, new StringContent(
-				"{\"type_id\":\"real_balance\",\"gift_id\":\"real_balance\",\"user_id\":\"u1\",\"for_real\":false,\"request\":false,\"amount\":1,\"thank\":0,\"sender_level\":1}")).Wait();
+			client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/gift?uid=" + Player(game), new StringContent(
+				"{\"type_id\":\"real_balance\",\"gift_id\":\"real_balance\",\"user_id\":\"" + Friend(game) + "\",\"for_real\":false,\"request\":false,\"amount\":1,\"thank\":0,\"sender_level\":1}")).Wait();
 		game.Send(Main + "mFriendsButton");
 		// The received-gifts tab counts the gift once the batch reply has brought it.
 		for (int i = 0; i < 30 && !ReceivedCount.IsMatch(countScreen = game.Screen().Replace("\r", "")); i++)
@@ -49,6 +46,19 @@ public class SocialTests
 
 	// The tab's own count (its children are indented deeper than the tab).
 	static readonly Regex ReceivedCount = new Regex("      ReceivedGiftTabButton\n(        .*\n)*?        CountWidget\n          Label: \"1\"");
+
+	/// <summary>The friend's hybrid id on the server.</summary>
+	static string Friend(GameRun game)
+	{
+		return Regex.Match(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\",\"key\":\"[^\"]*\",\"name\":\"Friend\"").Groups[1].Value;
+	}
+
+	/// <summary>The player's hybrid id: the world created at sign-in, after those the server starts with.</summary>
+	static string Player(GameRun game)
+	{
+		var users = Regex.Matches(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\"");
+		return users[users.Count - 1].Groups[1].Value;
+	}
 
 	/// <summary>Runs the game until the server has received the action; returns all actions.</summary>
 	static string WaitForAction(GameRun game, string name)
@@ -96,7 +106,7 @@ public class SocialTests
 			game.WaitForScreen("01_item", 20);
 			game.Send("click GuiManager/Dialogs/DialogSelectGift(Clone)/GiftsTable/01_item/SelectGiftButton");
 			string actions = WaitForAction(game, "send_gift");
-			Assert.Contains("\"name\":\"send_gift\",\"params\":{\"user_id\":\"u1\",\"gift_id\":\"real_balance\",\"for_real\":false", actions);
+			Assert.Contains("\"name\":\"send_gift\",\"params\":{\"user_id\":\"" + Friend(game) + "\",\"gift_id\":\"real_balance\",\"for_real\":false", actions);
 		}
 	}
 
@@ -109,7 +119,7 @@ public class SocialTests
 			game.WaitForScreen("01_item", 20);
 			game.Send("click GuiManager/Dialogs/DialogSelectGift(Clone)/GiftsTable/01_item/SelectGiftButton");
 			string actions = WaitForAction(game, "send_wish");
-			Assert.Contains("\"name\":\"send_wish\",\"params\":{\"user_id\":\"u1\",\"gift_id\":\"real_balance\"", actions);
+			Assert.Contains("\"name\":\"send_wish\",\"params\":{\"user_id\":\"" + Friend(game) + "\",\"gift_id\":\"real_balance\"", actions);
 		}
 	}
 
@@ -168,9 +178,10 @@ public class SocialTests
 			string requests = game.Get("_debug/requests");
 			int top = requests.IndexOf("\"path\":\"/rating_top\"", StringComparison.Ordinal);
 			Assert.True(top > 0);
-			Assert.Contains("\\u0022friends\\u0022:[\\u0022u1\\u0022]", requests.Substring(top, 300));
-			// The board's players are then read by their hybrid ids.
-			Assert.Contains("\\u0022users\\u0022:[\\u0022u1\\u0022,\\u0022u2\\u0022]", requests.Substring(top));
+			Assert.Contains("\\u0022friends\\u0022:[\\u0022" + Friend(game) + "\\u0022]", requests.Substring(top, 300));
+			// The board's players (the player among them) are then read by their hybrid ids.
+			string info = requests.Substring(requests.IndexOf("\"path\":\"/player_info\"", top, StringComparison.Ordinal));
+			Assert.Contains("\\u0022" + Player(game) + "\\u0022", info.Substring(0, info.IndexOf('}')));
 		}
 	}
 
