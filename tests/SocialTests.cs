@@ -45,7 +45,7 @@ public class SocialTests
 	}
 
 	// The tab's own count (its children are indented deeper than the tab).
-	static readonly Regex ReceivedCount = new Regex("      ReceivedGiftTabButton\n(        .*\n)*?        CountWidget\n          Label: \"1\"");
+	static readonly Regex ReceivedCount = new Regex("      ReceivedGiftTabButton[^\n]*\n(        .*\n)*?        CountWidget\n          Label: \"1\"");
 
 	/// <summary>The friend's hybrid id on the server.</summary>
 	static string Friend(GameRun game)
