@@ -142,7 +142,8 @@ public class SocialTests
 		{
 			game.Send("click " + Dialog + "TabGroup/ReceivedGiftsTabContent/mGrid/GiftItem_0/UseButton");
 			Assert.Contains("\"name\":\"use_service_result\"", WaitForAction(game, "use_service_result"));
-			Assert.Contains("mLabel: \"51\"", game.Screen());
+			// The crystals counter runs up to the new balance.
+			Assert.Contains("mLabel: \"51\"", game.WaitForScreen("mLabel: \"51\"", 10));
 		}
 	}
 
