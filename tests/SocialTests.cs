@@ -140,10 +140,13 @@ public class SocialTests
 		string countScreen;
 		using (var game = GiftFromTheFriend(out countScreen))
 		{
+			var crystals = new Regex("mRealBalanceLable\n\\s+mLabel: \"(\\d+)\"");
+			int before = int.Parse(crystals.Match(game.Screen().Replace("\r", "")).Groups[1].Value);
 			game.Send("click " + Dialog + "TabGroup/ReceivedGiftsTabContent/mGrid/GiftItem_0/UseButton");
 			Assert.Contains("\"name\":\"use_service_result\"", WaitForAction(game, "use_service_result"));
 			// The crystals counter runs up to the new balance.
-			Assert.Contains("mLabel: \"51\"", game.WaitForScreen("mLabel: \"51\"", 10));
+			string after = "mLabel: \"" + (before + 1) + "\"";
+			Assert.Contains(after, game.WaitForScreen(after, 10));
 		}
 	}
 
