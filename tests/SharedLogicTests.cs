@@ -14,7 +14,8 @@ public class SharedLogicTests
 		public double getTime() { return Now; }
 		public void setTime(double time) { Now = time; }
 		public void useService(string service_id, object args) { }
-		public void createService(string service_id, object args) { }
+		public readonly System.Collections.Generic.List<string> Services = new System.Collections.Generic.List<string>();
+		public void createService(string service_id, object args) { Services.Add(service_id); }
 		public void log(string message) { }
 		public void commit() { }
 		public void rollback() { }
@@ -35,6 +36,12 @@ public class SharedLogicTests
 		_context.handle_server_response(response);
 		_env.Now = haxe.lang.Runtime.toDouble(Get("options.last_command_time")) + 1000;
 		_commandId = haxe.lang.Runtime.toInt(Get("options.last_command_id"));
+	}
+
+	void Ok(string name, string json)
+	{
+		string error = Run(name, json);
+		Assert.True(error == null, name + ": " + error);
 	}
 
 	object Get(string path) { return _context.storage.getProperty(path, true); }
@@ -58,16 +65,16 @@ public class SharedLogicTests
 	[Fact]
 	public void BuyingABuildingTakesItsPriceAndPlacesIt()
 	{
-		Assert.Null(Run("session_start", "{\"archipelago_id\":\"home\"}"));
+		Ok("session_start", "{\"archipelago_id\":\"home\"}");
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}");
 		Assert.True(Number("player.game_balance") < gold);
 	}
 
 	[Fact]
 	public void ABuildingOverAnotherIsRefusedAndChangesNothing()
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}");
 		double gold = Number("player.game_balance");
 		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
 		Assert.Equal(gold, Number("player.game_balance"));
@@ -78,29 +85,29 @@ public class SharedLogicTests
 	[Fact]
 	public void AnEggBoughtHatchesIntoAHabitatAndTheDragonGrowsWhenFed()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}"));
+		Ok("session_start", "{" + Home + "}");
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}");
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":11," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
-		Assert.Null(Run("tick", "{\"item_id\":13," + Home + "}"));
-		Assert.Null(Run("hatch", "{\"item_id\":13,\"location_id\":11,\"name\":\"Ember\"," + Home + "}"));
+		Ok("tick", "{\"item_id\":11," + Home + "}");
+		Ok("click", "{\"item_id\":11," + Home + "}");
+		Ok("tick", "{\"item_id\":13," + Home + "}");
+		Ok("hatch", "{\"item_id\":13,\"location_id\":11,\"name\":\"Ember\"," + Home + "}");
 		double food = Number("player.food");
-		Assert.Null(Run("feed", "{\"item_id\":13," + Home + "}"));
+		Ok("feed", "{\"item_id\":13," + Home + "}");
 		Assert.True(Number("player.food") < food);
 	}
 
 	[Fact]
 	public void ACropPlantedOnAFarmIsPickedForFoodWhenGrown()
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("tick", "{\"item_id\":11," + Home + "}"));
-		Assert.Null(Run("plant_crop", "{\"farm_id\":11,\"type_id\":\"mushrooms\"," + Home + "}"));
+		Ok("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("tick", "{\"item_id\":11," + Home + "}");
+		Ok("plant_crop", "{\"farm_id\":11,\"type_id\":\"mushrooms\"," + Home + "}");
 		double food = Number("player.food");
 		_env.Now += 120000;
-		Assert.Null(Run("click", "{\"item_id\":11," + Home + "}"));
+		Ok("click", "{\"item_id\":11," + Home + "}");
 		Assert.True(Number("player.food") > food);
 	}
 
@@ -109,33 +116,33 @@ public class SharedLogicTests
 	/// <summary>Builds a habitat at x, hatches a dragon of the type into it and feeds it the given times.</summary>
 	int GrownDragon(string habitat, string dragon, int x, int feeds = 3)
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"" + habitat + "\",\"coords\":{\"x\":" + x + ",\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"" + habitat + "\",\"coords\":{\"x\":" + x + ",\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		int habitatId = LastItem();
-		Assert.Null(Run("buy_egg", "{\"type_id\":\"" + dragon + "\"," + Home + ",\"nursery_id\":2}"));
+		Ok("buy_egg", "{\"type_id\":\"" + dragon + "\"," + Home + ",\"nursery_id\":2}");
 		int eggId = LastItem();
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + habitatId + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + habitatId + "," + Home + "}"));
-		Assert.Null(Run("tick", "{\"item_id\":" + eggId + "," + Home + "}"));
-		Assert.Null(Run("hatch", "{\"item_id\":" + eggId + ",\"location_id\":" + habitatId + ",\"name\":\"RA==\"," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + habitatId + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + habitatId + "," + Home + "}");
+		Ok("tick", "{\"item_id\":" + eggId + "," + Home + "}");
+		Ok("hatch", "{\"item_id\":" + eggId + ",\"location_id\":" + habitatId + ",\"name\":\"RA==\"," + Home + "}");
 		for (int i = 0; i < feeds; i++)
-			Assert.Null(Run("feed", "{\"item_id\":" + eggId + "," + Home + "}"));
+			Ok("feed", "{\"item_id\":" + eggId + "," + Home + "}");
 		return eggId;
 	}
 
 	[Fact]
 	public void TwoGrownDragonsBreedAnEggInTheCave()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int fire = GrownDragon("habitat_fire", "dragon_fire", 0);
 		int water = GrownDragon("habitat_water", "dragon_water", 32);
-		Assert.Null(Run("buy", "{\"type_id\":\"breeding_cave\",\"coords\":{\"x\":0,\"y\":48},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"breeding_cave\",\"coords\":{\"x\":0,\"y\":48},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		int cave = LastItem();
-		Assert.Null(Run("tick", "{\"item_id\":" + cave + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + cave + "," + Home + "}"));
-		Assert.Null(Run("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + cave + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + cave + "," + Home + "}");
+		Ok("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}");
 		_env.Now += 200000;
-		Assert.Null(Run("finish_breed", "{\"item_id\":" + cave + "," + Home + "}"));
+		Ok("finish_breed", "{\"item_id\":" + cave + "," + Home + "}");
 		Assert.Equal(cave + 1, LastItem());
 		Assert.NotNull(Get("map.dragons." + LastItem()));
 	}
@@ -143,59 +150,59 @@ public class SharedLogicTests
 	[Fact]
 	public void AQuestIsAcceptedDoneByBuildingAndItsRewardCollected()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		Assert.NotNull(Get("quests.accepted.quest_first_habitat"));
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		Assert.NotNull(Get("quests.completed.quest_first_habitat"));
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
+		Ok("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}");
 		Assert.Equal(gold + 50, Number("player.game_balance"));
 		Assert.NotNull(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
 	}
 
 	int Build(string type, int x, int y)
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		int id = LastItem();
-		Assert.Null(Run("tick", "{\"item_id\":" + id + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + id + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + id + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + id + "," + Home + "}");
 		return id;
 	}
 
 	[Fact]
 	public void AnArmorCraftedInTheForgeIsWornAndTakenOff()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
 		int forge = Build("forge", 0, 48);
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("start_craft", "{\"forge_id\":" + forge + ",\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"buy_for_real_balance\":false," + Home + "}"));
+		Ok("start_craft", "{\"forge_id\":" + forge + ",\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"buy_for_real_balance\":false," + Home + "}");
 		Assert.Equal(gold - 100, Number("player.game_balance"));
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + forge + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + forge + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + forge + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + forge + "," + Home + "}");
 		int armor = haxe.lang.Runtime.toInt(Get("forge_storage.last_item_id"));
-		Assert.Null(Run("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + armor + "," + Home + "}"));
+		Ok("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + armor + "," + Home + "}");
 		Assert.Equal(armor, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".armor_id")));
-		Assert.Null(Run("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}"));
+		Ok("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}");
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".armor_id"));
 	}
 
 	[Fact]
 	public void ADragonEvolvesInTheTempleOnceItsCostIsPaid()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0, 0);
 		int temple = Build("evolution_temple", 0, 48);
 		string evolve = "{\"item_id\":" + temple + ",\"dragon_id\":" + dragon + "," + Home + "}";
 		Assert.NotNull(Run("start_dragon_evolution", evolve));
-		Assert.Null(Run("cheat_give_resource", "{\"name\":\"gold\",\"amount\":1000," + Home + "}"));
+		Ok("cheat_give_resource", "{\"name\":\"gold\",\"amount\":1000," + Home + "}");
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("start_dragon_evolution", evolve));
+		Ok("start_dragon_evolution", evolve);
 		Assert.Equal(gold - 1000, Number("player.game_balance"));
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + temple + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + temple + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + temple + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + temple + "," + Home + "}");
 		Assert.Equal(1, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".evolution_counter")));
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".activity"));
 	}
@@ -203,11 +210,24 @@ public class SharedLogicTests
 	[Fact]
 	public void TheDailyRewardIsGivenOnceADay()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
-		Assert.Null(Run("InitMonthDailyRewardsCommand", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
+		Ok("InitMonthDailyRewardsCommand", "{" + Home + "}");
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("GetMonthDailyRewardCommand", "{" + Home + "}"));
+		Ok("GetMonthDailyRewardCommand", "{" + Home + "}");
 		Assert.True(Number("player.game_balance") > gold);
 		Assert.NotNull(Run("GetMonthDailyRewardCommand", "{" + Home + "}"));
+	}
+
+	[Fact]
+	public void AFreeGiftGoesToAFriendOnceADayAndAnotherIsPaidFor()
+	{
+		Ok("session_start", "{" + Home + "}");
+		string gift = "{\"user_id\":\"friend_1\",\"gift_id\":\"gift_gold\",\"for_wish\":false," + Home + ",\"for_real\":";
+		Ok("send_gift", gift + "false}");
+		Assert.Contains("gift", _env.Services);
+		Assert.NotNull(Run("send_gift", gift + "false}"));
+		double real = Number("player.real_balance");
+		Ok("send_gift", gift + "true}");
+		Assert.Equal(real - 5, Number("player.real_balance"));
 	}
 }
