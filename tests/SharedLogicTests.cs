@@ -230,4 +230,20 @@ public class SharedLogicTests
 		Ok("send_gift", gift + "true}");
 		Assert.Equal(real - 5, Number("player.real_balance"));
 	}
+
+	[Fact]
+	public void ALeagueBattleIsFoughtToItsEnd()
+	{
+		Assert.Null(Run("session_start", "{" + Home + "}"));
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		Ok("DLFUpdateDragonTeam", "{\"selectedDragons\":[" + dragon + "]," + Home + "}");
+		double energy = Number("player.energy");
+		Ok("DLFStartBattle", "{\"field_type\":\"air\",\"battle_type\":\"custom_battle\",\"enemy_ids\":[\"enemy_1\"]," + Home + "}");
+		Assert.True(Number("player.energy") < energy);
+		for (int turn = 0; turn < 50 && Number("player.battles.battleLeague.status") == 1; turn++)
+			Ok("DLFTurnAction", "{\"battle_type\":\"custom_battle\",\"command_state\":2,\"skill_id\":\"1\",\"new_dragonId\":\"\"," + Home + "}");
+		Assert.Equal(3, Number("player.battles.battleLeague.status"));
+		Ok("DLFEndBattle", "{\"battle_type\":\"custom_battle\"," + Home + "}");
+		Assert.Equal(2, Number("player.league.enemies.enemy_1.status"));
+	}
 }
