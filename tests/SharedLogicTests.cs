@@ -10,7 +10,8 @@ public class SharedLogicTests
 	sealed class Environment : SharedLogic.IEnvironment
 	{
 		public double Now = 1765620000000;
-		public object getInfo(string name) { return name == "env" ? "development" : null; }
+		public string Env = "development";
+		public object getInfo(string name) { return name == "env" ? Env : null; }
 		public double getTime() { return Now; }
 		public void setTime(double time) { Now = time; }
 		public void useService(string service_id, object args) { }
@@ -245,5 +246,23 @@ public class SharedLogicTests
 		Assert.Equal(3, Number("player.battles.battleLeague.status"));
 		Ok("DLFEndBattle", "{\"battle_type\":\"custom_battle\"," + Home + "}");
 		Assert.Equal(2, Number("player.league.enemies.enemy_1.status"));
+	}
+
+	[Fact]
+	public void CheatsGiveResourcesLevelsAndItemsInDevelopmentOnly()
+	{
+		Ok("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}");
+		Assert.Equal(600, Number("player.food"));
+		Ok("cheat_set_level", "{\"level\":3," + Home + "}");
+		Assert.Equal(3, Number("player.level"));
+		Ok("cheat_give_item", "{\"type_id\":\"habitat_water\"," + Home + "}");
+		Ok("cheat_remove_obstacles", "{\"items_type\":\"all\"," + Home + "}");
+		Assert.False(_context.storage.has_property("map.items.3"));
+		Ok("buy", "{\"type_id\":\"forge\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("cheat_craft_item", "{\"item_type\":\"armor\",\"type_id\":\"armor_water_1\"," + Home + "}");
+		Assert.Equal("armor_water_1", haxe.lang.Runtime.toString(Get("forge_storage.items.1.type_id")));
+		_env.Env = "production";
+		Assert.NotNull(Run("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}"));
+		Assert.Equal(600, Number("player.food"));
 	}
 }
