@@ -14,7 +14,8 @@ public class SharedLogicTests
 		public object getInfo(string name) { return name == "env" ? Env : null; }
 		public double getTime() { return Now; }
 		public void setTime(double time) { Now = time; }
-		public void useService(string service_id, object args) { }
+		public readonly System.Collections.Generic.List<string> Used = new System.Collections.Generic.List<string>();
+		public void useService(string service_id, object args) { Used.Add(service_id); }
 		public readonly System.Collections.Generic.List<string> Services = new System.Collections.Generic.List<string>();
 		public void createService(string service_id, object args) { Services.Add(service_id); }
 		public void log(string message) { }
@@ -264,5 +265,17 @@ public class SharedLogicTests
 		_env.Env = "production";
 		Assert.NotNull(Run("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}"));
 		Assert.Equal(600, Number("player.food"));
+	}
+
+	[Fact]
+	public void AGiftFromAFriendArrivesAsAServiceResultUnlessExpired()
+	{
+		string result = "{\"operation_id\":1,\"error\":false,\"client_params\":\"{}\",\"service_id\":\"gift\"," + Home + ",\"result\":{\"type_id\":\"gift_gold\",\"user_id\":\"friend_1\"";
+		double gold = Number("player.game_balance");
+		Ok("use_service_result", result + "}}");
+		Assert.Equal(gold + 100, Number("player.game_balance"));
+		Ok("use_service_result", result + ",\"expires_date\":1000}}");
+		Assert.Equal(gold + 100, Number("player.game_balance"));
+		Assert.Equal(new[] { "gift", "gift" }, _env.Used);
 	}
 }
