@@ -28,6 +28,7 @@ public class SharedLogicTests
 	readonly Environment _env = new Environment();
 	readonly mimevel.core.Context _context;
 	int _commandId;
+	readonly int _lastItemId;
 
 	public SharedLogicTests()
 	{
@@ -38,6 +39,7 @@ public class SharedLogicTests
 		_context.handle_server_response(response);
 		_env.Now = haxe.lang.Runtime.toDouble(Get("options.last_command_time")) + 1000;
 		_commandId = haxe.lang.Runtime.toInt(Get("options.last_command_id"));
+		_lastItemId = haxe.lang.Runtime.toInt(Get("map.options.last_item_id"));
 	}
 
 	void Ok(string name, string json)
@@ -67,22 +69,22 @@ public class SharedLogicTests
 	[Fact]
 	public void BuyingABuildingTakesItsPriceAndPlacesIt()
 	{
-		Ok("session_start", "{\"archipelago_id\":\"home\"}");
+		Ok("session_start", "{\"archipelago_id\":\"archipelago_1\"}");
 		double gold = Number("player.game_balance");
-		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}");
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}");
 		Assert.True(Number("player.game_balance") < gold);
 	}
 
 	[Fact]
 	public void ABuildingOverAnotherIsRefusedAndChangesNothing()
 	{
-		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}");
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}");
 		double gold = Number("player.game_balance");
-		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"home\",\"buy_for_real_balance\":false}"));
+		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
 		Assert.Equal(gold, Number("player.game_balance"));
 	}
 
-	const string Home = "\"archipelago_id\":\"home\"";
+	const string Home = "\"archipelago_id\":\"archipelago_1\"";
 
 	[Fact]
 	public void AnEggBoughtHatchesIntoAHabitatAndTheDragonGrowsWhenFed()
@@ -92,12 +94,12 @@ public class SharedLogicTests
 		Ok("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		Ok("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}");
 		_env.Now += 61000;
-		Ok("tick", "{\"item_id\":11," + Home + "}");
-		Ok("click", "{\"item_id\":11," + Home + "}");
-		Ok("tick", "{\"item_id\":13," + Home + "}");
-		Ok("hatch", "{\"item_id\":13,\"location_id\":11,\"name\":\"Ember\"," + Home + "}");
+		Ok("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
+		Ok("tick", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}");
+		Ok("hatch", "{\"item_id\":" + (_lastItemId + 3) + ",\"location_id\":" + (_lastItemId + 1) + ",\"name\":\"Ember\"," + Home + "}");
 		double food = Number("player.food");
-		Ok("feed", "{\"item_id\":13," + Home + "}");
+		Ok("feed", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}");
 		Assert.True(Number("player.food") < food);
 	}
 
@@ -105,11 +107,11 @@ public class SharedLogicTests
 	public void ACropPlantedOnAFarmIsPickedForFoodWhenGrown()
 	{
 		Ok("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
-		Ok("tick", "{\"item_id\":11," + Home + "}");
-		Ok("plant_crop", "{\"farm_id\":11,\"type_id\":\"mushrooms\"," + Home + "}");
+		Ok("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
+		Ok("plant_crop", "{\"farm_id\":" + (_lastItemId + 1) + ",\"type_id\":\"mushrooms\"," + Home + "}");
 		double food = Number("player.food");
 		_env.Now += 120000;
-		Ok("click", "{\"item_id\":11," + Home + "}");
+		Ok("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
 		Assert.True(Number("player.food") > food);
 	}
 
@@ -236,7 +238,7 @@ public class SharedLogicTests
 	[Fact]
 	public void ALeagueBattleIsFoughtToItsEnd()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
 		Ok("DLFUpdateDragonTeam", "{\"selectedDragons\":[" + dragon + "]," + Home + "}");
 		double energy = Number("player.energy");

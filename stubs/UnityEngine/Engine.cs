@@ -208,6 +208,17 @@ namespace UnityEngine
 
 		// Blank wiring of a component's serialized fields (a prefab that no file holds has no wiring).
 
+		static Transform FindDescendant(Transform parent, string name)
+		{
+			foreach (Transform child in parent)
+			{
+				if (child.name == name) return child;
+				Transform found = FindDescendant(child, name);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
 		internal static void WireBlankFields(Component c, int depth)
 		{
 			Type ct = c.GetType();
@@ -230,10 +241,24 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
-					if (depth >= 3) continue;
+					// The serializer makes an instance of each serialized plain class (RectOffset, [Serializable] classes).
+					if (ft == typeof(RectOffset) || (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+					{
+						f.SetValue(c, Activator.CreateInstance(ft));
+						continue;
+					}
+					if (depth >= 6) continue;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
+					// A prefab file's child of the field's name is the object the field refers to.
+					Transform named = FindDescendant(c.transform, f.Name);
+					if (named != null)
+					{
+						f.SetValue(c, ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? named : (object)(named.GetComponent(ft) ?? named.gameObject.AddComponent(ft)));
+						continue;
+					}
 					GameObject child = new GameObject(f.Name, false);
 					if (c.gameObjectValue.isAsset) child.isAsset = true;
 					child.transform.AttachTo(c.transform);
@@ -245,6 +270,7 @@ namespace UnityEngine
 					else if (ft == typeof(RectTransform)) value = child.UseRectTransform();
 					else
 					{
+						child.AddRequiredComponents(ft);
 						Component added = child.CreateComponent(ft, false);
 						WireBlankFields(added, depth + 1);
 						value = added;
