@@ -280,4 +280,33 @@ public class SharedLogicTests
 		Assert.Equal(gold + 100, Number("player.game_balance"));
 		Assert.Equal(new[] { "gift", "gift" }, _env.Used);
 	}
+
+	[Fact]
+	public void ClientActionsRunThroughTheLoaderIntoTheModelsAndTheBatch()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_PROJECT_ROOT", GameRun.Root);
+		var container = new Container();
+		Assets.Scripts.Infrastracture.ContainerConfiguration.Configure(container);
+		var loader = container.Use<ISharedLogicLoader>();
+		loader.Load();
+		var controller = container.Use<ISharedController>();
+		controller.CreateContextAndEnv();
+		loader.GetDefinitions();
+		var data = container.Use<IDataCenter>();
+		container.Use<ISocialManager>();
+		var statuses = new System.Collections.Generic.List<string>();
+		container.Use<IGameDataLoader>().StatusChanged += statuses.Add;
+		object response = haxe.Json.parse("{}");
+		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
+		loader.GetEnvironment().SyncTime(_env.Now);
+		container.Use<ITimeProvider>().SyncTime(_env.Now);
+		((SharedController)controller).UnconditionalDataSetToState(new HaxeFactory().CreateValue(response));
+
+		Assert.True(controller.OnAction("buy", new System.Collections.Generic.Dictionary<string, object> { { "type_id", "habitat_fire" },
+			{ "coords", new System.Collections.Generic.Dictionary<string, object> { { "x", 0 }, { "y", 0 } } }, { "rotation", 0 }, { "buy_for_real_balance", false } }));
+		Assert.Equal(900, data.PlayerModel.GameBalance);
+		Assert.True(controller.OnAction("send_gift", new System.Collections.Generic.Dictionary<string, object> { { "user_id", new Guilds.Models.UserId("friend_1") },
+			{ "gift_id", "gift_gold" }, { "for_real", false }, { "for_wish", false } }));
+		Assert.StartsWith("Batch 2/", statuses[statuses.Count - 1]);
+	}
 }
