@@ -309,4 +309,23 @@ public class SharedLogicTests
 			{ "gift_id", "gift_gold" }, { "for_real", false }, { "for_wish", false } }));
 		Assert.StartsWith("Batch 2/", statuses[statuses.Count - 1]);
 	}
+
+	[Fact]
+	public void ATournamentBattleAgainstAnEnemyTheServerSentCountsAVictory()
+	{
+		Ok("session_start", "{" + Home + "}");
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		Ok("DLFUpdateDragonTeam", "{\"selectedDragons\":[" + dragon + "]," + Home + "}");
+		Ok("DLFUpdateTournamentCommand", "{" + Home + "}");
+		Assert.Equal("ACTIVE", haxe.lang.Runtime.toString(Get("player.tournament.model.tournament_state")));
+		Ok("use_service_result", "{\"operation_id\":1,\"error\":false,\"client_params\":\"{}\",\"service_id\":\"tournament\"," + Home + ",\"result\":{\"rank\":5,\"users\":{\"rival\":" +
+			"{\"filter\":\"rival\",\"level\":2,\"battle_points\":0,\"team_power\":10,\"team\":[{\"type_id\":\"dragon_water\",\"name\":\"V2F2ZQ==\",\"feed_counter\":1,\"victory_count\":0,\"selected_skill_ids\":[2]}]}}}}");
+		Ok("DLFStartBattle", "{\"field_type\":\"air\",\"battle_type\":\"tournament_battle_simple\",\"enemy_ids\":[\"rival\"]," + Home + "}");
+		for (int turn = 0; turn < 50 && Number("player.battles.battleTournament.status") == 1; turn++)
+			Ok("DLFTurnAction", "{\"battle_type\":\"tournament_battle_simple\",\"command_state\":2,\"skill_id\":\"1\",\"new_dragonId\":\"\"," + Home + "}");
+		Assert.Equal(3, Number("player.battles.battleTournament.status"));
+		Ok("DLFEndBattle", "{\"battle_type\":\"tournament_battle_simple\"," + Home + "}");
+		Assert.Equal(1, Number("player.tournament.model.accumulated_victories"));
+		Assert.Equal(2, Number("player.tournament.model.enemies.rival.status"));
+	}
 }
