@@ -328,4 +328,22 @@ public class SharedLogicTests
 		Assert.Equal(1, Number("player.tournament.model.accumulated_victories"));
 		Assert.Equal(2, Number("player.tournament.model.enemies.rival.status"));
 	}
+
+	[Fact]
+	public void ADragonLearnsASkillInTheTrainingCenter()
+	{
+		Ok("session_start", "{" + Home + "}");
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		int center = Build("dlf_training_center", 0, 48);
+		double gold = Number("player.game_balance");
+		Ok("DLFInitiateDragonTraining", "{\"training_center_id\":" + center + ",\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":" + dragon + ",\"slot_id\":0,\"buy_for_real_cost\":false," + Home + "}");
+		Assert.Equal(gold - 100, Number("player.game_balance"));
+		Assert.NotNull(Run("DLFFinishDragonTraining", "{\"training_center_id\":" + center + "," + Home + "}"));
+		_env.Now += 3600000;
+		Ok("tick", "{\"item_id\":" + center + "," + Home + "}");
+		Ok("DLFFinishDragonTraining", "{\"training_center_id\":" + center + "," + Home + "}");
+		object slot = ((haxe.root.Array)Get("map.dragons." + dragon + ".skill_slots"))[0];
+		Assert.Equal(3, haxe.lang.Runtime.toInt(haxe.root.Reflect.field(slot, "skill_id")));
+		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".activity"));
+	}
 }
