@@ -140,15 +140,22 @@ public class SharedLogicTests
 		Ok("session_start", "{" + Home + "}");
 		int fire = GrownDragon("habitat_fire", "dragon_fire", 0);
 		int water = GrownDragon("habitat_water", "dragon_water", 32);
-		Ok("buy", "{\"type_id\":\"breeding_cave\",\"coords\":{\"x\":0,\"y\":48},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
-		int cave = LastItem();
-		Ok("tick", "{\"item_id\":" + cave + "," + Home + "}");
-		Ok("click", "{\"item_id\":" + cave + "," + Home + "}");
+		int cave = Build("breeding_cave", 0, 48);
 		Ok("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}");
 		_env.Now += 200000;
 		Ok("finish_breed", "{\"item_id\":" + cave + "," + Home + "}");
 		Assert.Equal(cave + 1, LastItem());
 		Assert.NotNull(Get("map.dragons." + LastItem()));
+	}
+
+	[Fact]
+	public void YoungDragonsAreNotLetBreed()
+	{
+		int fire = GrownDragon("habitat_fire", "dragon_fire", 0, 0);
+		int water = GrownDragon("habitat_water", "dragon_water", 32, 0);
+		int cave = Build("breeding_cave", 0, 48);
+		Assert.Contains("too young", Run("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}"));
+		Assert.False(_context.storage.has_property("map.dragons." + fire + ".activity"));
 	}
 
 	[Fact]
@@ -190,6 +197,8 @@ public class SharedLogicTests
 		Assert.Equal(armor, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".armor_id")));
 		Ok("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}");
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".armor_id"));
+		Ok("cheat_craft_item", "{\"item_type\":\"armor\",\"type_id\":\"armor_water_1\"," + Home + "}");
+		Assert.NotNull(Run("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + (armor + 1) + "," + Home + "}"));
 	}
 
 	[Fact]
