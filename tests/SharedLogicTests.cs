@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -14,9 +15,9 @@ public class SharedLogicTests
 		public object getInfo(string name) { return name == "env" ? Env : null; }
 		public double getTime() { return Now; }
 		public void setTime(double time) { Now = time; }
-		public readonly System.Collections.Generic.List<string> Used = new System.Collections.Generic.List<string>();
+		public readonly List<string> Used = new List<string>();
 		public void useService(string service_id, object args) { Used.Add(service_id); }
-		public readonly System.Collections.Generic.List<string> Services = new System.Collections.Generic.List<string>();
+		public readonly List<string> Services = new List<string>();
 		public void createService(string service_id, object args) { Services.Add(service_id); }
 		public void log(string message) { }
 		public void commit() { }
@@ -303,7 +304,7 @@ public class SharedLogicTests
 		loader.GetDefinitions();
 		var data = container.Use<IDataCenter>();
 		container.Use<ISocialManager>();
-		var statuses = new System.Collections.Generic.List<string>();
+		var statuses = new List<string>();
 		container.Use<IGameDataLoader>().StatusChanged += statuses.Add;
 		object response = haxe.Json.parse("{}");
 		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
@@ -311,10 +312,10 @@ public class SharedLogicTests
 		container.Use<ITimeProvider>().SyncTime(_env.Now);
 		((SharedController)controller).UnconditionalDataSetToState(new HaxeFactory().CreateValue(response));
 
-		Assert.True(controller.OnAction("buy", new System.Collections.Generic.Dictionary<string, object> { { "type_id", "habitat_fire" },
-			{ "coords", new System.Collections.Generic.Dictionary<string, object> { { "x", 0 }, { "y", 0 } } }, { "rotation", 0 }, { "buy_for_real_balance", false } }));
+		Assert.True(controller.OnAction("buy", new Dictionary<string, object> { { "type_id", "habitat_fire" },
+			{ "coords", new Dictionary<string, object> { { "x", 0 }, { "y", 0 } } }, { "rotation", 0 }, { "buy_for_real_balance", false } }));
 		Assert.Equal(900, data.PlayerModel.GameBalance);
-		Assert.True(controller.OnAction("send_gift", new System.Collections.Generic.Dictionary<string, object> { { "user_id", new Guilds.Models.UserId("friend_1") },
+		Assert.True(controller.OnAction("send_gift", new Dictionary<string, object> { { "user_id", new Guilds.Models.UserId("friend_1") },
 			{ "gift_id", "gift_gold" }, { "for_real", false }, { "for_wish", false } }));
 		Assert.StartsWith("Batch 2/", statuses[statuses.Count - 1]);
 	}
