@@ -1,0 +1,43 @@
+using Xunit;
+
+/// <summary>The world's jobs (eggs, dragons, crops, obstacles, quests), from the start through the program's own path.</summary>
+public class DragonTests
+{
+	const string Market = "GuiManager/Dialogs/DialogMarket(Clone)/";
+
+	static string WaitForAction(GameRun game, string name)
+	{
+		string actions = "";
+		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains(name); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+		}
+		return actions;
+	}
+
+	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
+	static void Start(GameRun game)
+	{
+		for (int i = 0; i < 90 && !(game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
+			game.Send("wait 1");
+	}
+
+	[Fact]
+	public void AnEggBoughtInTheMarketGoesToTheNurseryForItsPrice()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.WaitForScreen("MarketCategoryCell");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+			Assert.Contains("\"Fire dragon\"", game.WaitForScreen("Fire dragon", 10));
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+			string screen = game.WaitForScreen("\"900\"", 10);
+			Assert.Contains("mEggButtonPrefab(Clone)", screen);
+			Assert.Contains("\"900\"", screen);
+			Assert.Contains("\"name\":\"buy_egg\",\"params\":{\"type_id\":\"dragon_fire\",\"nursery_id\":2", WaitForAction(game, "buy_egg"));
+		}
+	}
+}
