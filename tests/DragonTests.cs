@@ -24,7 +24,7 @@ public class DragonTests
 	}
 
 	[Fact]
-	public void AnEggBoughtInTheMarketGoesToTheNurseryForItsPrice()
+	public void AnEggBoughtInTheMarketHatchesAndTheDragonIsPlacedInAHabitat()
 	{
 		using (var game = new GameRun())
 		{
@@ -35,9 +35,19 @@ public class DragonTests
 			Assert.Contains("\"Fire dragon\"", game.WaitForScreen("Fire dragon", 10));
 			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
 			string screen = game.WaitForScreen("\"900\"", 10);
-			Assert.Contains("mEggButtonPrefab(Clone)", screen);
-			Assert.Contains("\"900\"", screen);
+			Assert.Contains("ScreenNursery(Clone)", screen);
 			Assert.Contains("\"name\":\"buy_egg\",\"params\":{\"type_id\":\"dragon_fire\",\"nursery_id\":2", WaitForAction(game, "buy_egg"));
+
+			// The egg hatches after its 30 s; the hatch dialog's place button picks a habitat on the map.
+			game.Send("wait 31");
+			game.Send("click GuiManager/Screens/ScreenNursery(Clone)/mLayout/mEggButtonPrefab(Clone)/mButton");
+			game.WaitForScreen("DialogHatchAction", 10);
+			game.Send("click GuiManager/Dialogs/DialogHatchAction(Clone)/mPlaceButton");
+			Assert.Contains("ScreenPlaceMapObject", game.WaitForScreen("ScreenPlaceMapObject", 10));
+			game.Send("tap habitat_fire(Clone)");
+			Assert.Contains("\"name\":\"hatch\",\"params\":{\"item_id\":11,", WaitForAction(game, "\"hatch\""));
+			Assert.Contains("\"location_id\":4,\"dragon_type\":\"dragon_fire\"", game.Get("_debug/actions"));
+			Assert.Contains("ScreenMain", game.WaitForScreen("ScreenMain", 10));
 		}
 	}
 }

@@ -396,12 +396,53 @@ namespace mimevel.modules
 		
 		public virtual bool canTransferToArchipelago(int objectId, string archipelagoTypeId)
 		{
+			// A dragon goes into a building there, not onto the ground.
+			if (global::haxe.root.globals.context.storage.has_property(global::haxe.lang.Runtime.concat("map.dragons.", global::haxe.lang.Runtime.toString(objectId))))
+			{
+				return this.hasHabitatForDragon(objectId, archipelagoTypeId);
+			}
+			
 			if (string.Equals(this.archipelagos.getArchipelagoTypeIdByItemId(objectId), archipelagoTypeId))
 			{
 				return false;
 			}
 			
 			return this.findFreeSpaceForMapItem(objectId, archipelagoTypeId) != null;
+		}
+		
+		
+		/// <summary>
+		/// True when a built habitat of the archipelago shares an element with the dragon and has room.
+		/// </summary>
+		public virtual bool hasHabitatForDragon(int dragonId, string archipelagoTypeId)
+		{
+			object dragon = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.dragons.", global::haxe.lang.Runtime.toString(dragonId)), true);
+			int elements = global::haxe.lang.Runtime.toInt(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.root.Reflect.field(dragon, "type_id")), "element_types"})));
+			global::haxe.root.Array<int> ids = this.archipelagos.getMapItemsAt(archipelagoTypeId);
+			for (int i = 0; i < ids.length; i++)
+			{
+				if (!global::haxe.root.globals.context.storage.has_property(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(ids[i]))))
+				{
+					continue;
+				}
+				
+				object item = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("map.items.", global::haxe.lang.Runtime.toString(ids[i])), true);
+				object def = global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"map_items", global::haxe.lang.Runtime.toString(global::haxe.root.Reflect.field(item, "type_id"))}));
+				if (!global::haxe.root.Reflect.hasField(def, "dragon_capacity") || !global::haxe.root.Reflect.hasField(def, "element_type"))
+				{
+					continue;
+				}
+				
+				int state = global::haxe.lang.Runtime.toInt(global::haxe.root.Reflect.field(global::haxe.root.Reflect.field(item, "state"), "state_id"));
+				int count = global::haxe.root.Reflect.hasField(item, "dragons_id") ? ((global::haxe.root.Array) global::haxe.root.Reflect.field(item, "dragons_id")).length : 0;
+				if (state >= 2 && (global::haxe.lang.Runtime.toInt(global::haxe.root.Reflect.field(def, "element_type")) & elements) != 0 && count < global::haxe.lang.Runtime.toInt(global::haxe.root.Reflect.field(def, "dragon_capacity")))
+				{
+					return true;
+				}
+				
+			}
+			
+			return false;
 		}
 		
 		
