@@ -50,4 +50,25 @@ public class DragonTests
 			Assert.Contains("ScreenMain", game.WaitForScreen("ScreenMain", 10));
 		}
 	}
+
+	[Fact]
+	public void AnObstacleIsCleanedForItsCostAndTakenAwayWhenDone()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			game.Send("tap 3");
+			Assert.Contains("\"Small tree\"", game.WaitForScreen("ScreenObstacle", 10));
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			Assert.Contains("mCostValueLabel: \"10\"", game.WaitForScreen("DialogYesNo", 10));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			Assert.Contains("\"990\"", game.WaitForScreen("\"990\"", 10));
+			Assert.Contains("\"name\":\"clean_obstacle\",\"params\":{\"item_id\":3,\"type_id\":\"tree_small\"", WaitForAction(game, "clean_obstacle"));
+
+			// Cleaning takes 10 s; a tap then finishes it.
+			game.Send("wait 11");
+			game.Send("tap 3");
+			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":3,", WaitForAction(game, "\"click\",\"params\":{\"item_id\":3"));
+		}
+	}
 }
