@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 /// <summary>The world's jobs (eggs, dragons, crops, obstacles, quests), from the start through the program's own path.</summary>
@@ -70,5 +71,42 @@ public class DragonTests
 			game.Send("tap 3");
 			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":3,", WaitForAction(game, "\"click\",\"params\":{\"item_id\":3"));
 		}
+	}
+
+	sealed class Clock : SharedLogic.IEnvironment
+	{
+		public double Now;
+		public object getInfo(string name) { return name == "env" ? "development" : null; }
+		public double getTime() { return Now; }
+		public void setTime(double time) { Now = time; }
+		public void useService(string service_id, object args) { }
+		public void createService(string service_id, object args) { }
+		public void log(string message) { }
+		public void commit() { }
+		public void rollback() { }
+		public void trackEvent(string st1, string st2, string st3, string name, int value, object level, object data) { }
+		public void createServerCommand(string name, string guild_id, object args) { }
+	}
+
+	[Fact]
+	public void AnEggHasAPlaceOnlyWhereABuiltHabitatSharesItsElement()
+	{
+		var clock = new Clock { Now = 1765620001000 };
+		var context = new mimevel.core.Context(clock);
+		context.init(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Bundles/defs.json")), "1");
+		object response = haxe.Json.parse("{}");
+		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
+		context.handle_server_response(response);
+		int id = 0;
+		foreach (string type in new[] { "dragon_water", "dragon_fire" })
+		{
+			object p = haxe.Json.parse("{\"type_id\":\"" + type + "\",\"nursery_id\":2,\"archipelago_id\":\"archipelago_1\"}");
+			haxe.root.Reflect.setField(p, "command_id", ++id);
+			haxe.root.Reflect.setField(p, "time", clock.Now += 1000);
+			Assert.Null(haxe.root.Reflect.field(context.execute("buy_egg", p, null), "error"));
+		}
+		// The player state's one habitat is a fire habitat: the water egg (11) has no place, the fire egg (12) has.
+		Assert.False(context.map.canTransferToArchipelago(11, "archipelago_1"));
+		Assert.True(context.map.canTransferToArchipelago(12, "archipelago_1"));
 	}
 }
