@@ -17,6 +17,16 @@ public class DragonTests
 		return actions;
 	}
 
+	/// <summary>Runs the game for that many seconds, in steps the screen's reader waits for.</summary>
+	static void Wait(GameRun game, int seconds)
+	{
+		for (; seconds > 0; seconds -= 10)
+		{
+			game.Send("wait " + System.Math.Min(seconds, 10));
+			game.Screen();
+		}
+	}
+
 	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
 	static void Start(GameRun game)
 	{
@@ -40,12 +50,13 @@ public class DragonTests
 			Assert.Contains("\"name\":\"buy_egg\",\"params\":{\"type_id\":\"dragon_fire\",\"nursery_id\":2", WaitForAction(game, "buy_egg"));
 
 			// The egg hatches after its 30 s; the hatch dialog's place button picks a habitat on the map.
-			game.Send("wait 31");
+			Wait(game, 31);
 			game.Send("click GuiManager/Screens/ScreenNursery(Clone)/mLayout/mEggButtonPrefab(Clone)/mButton");
 			game.WaitForScreen("DialogHatchAction", 10);
 			game.Send("click GuiManager/Dialogs/DialogHatchAction(Clone)/mPlaceButton");
 			Assert.Contains("ScreenPlaceMapObject", game.WaitForScreen("ScreenPlaceMapObject", 10));
-			game.Send("tap habitat_fire(Clone)");
+			Wait(game, 2);
+			game.Send("tap 4");
 			Assert.Contains("\"name\":\"hatch\",\"params\":{\"item_id\":11,", WaitForAction(game, "\"hatch\""));
 			Assert.Contains("\"location_id\":4,\"dragon_type\":\"dragon_fire\"", game.Get("_debug/actions"));
 			Assert.Contains("ScreenMain", game.WaitForScreen("ScreenMain", 10));
@@ -67,9 +78,33 @@ public class DragonTests
 			Assert.Contains("\"name\":\"clean_obstacle\",\"params\":{\"item_id\":3,\"type_id\":\"tree_small\"", WaitForAction(game, "clean_obstacle"));
 
 			// Cleaning takes 10 s; a tap then finishes it.
-			game.Send("wait 11");
+			Wait(game, 11);
 			game.Send("tap 3");
 			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":3,", WaitForAction(game, "\"click\",\"params\":{\"item_id\":3"));
+		}
+	}
+
+	[Fact]
+	public void ACropPlantedOnAnEmptyFarmIsPickedForFoodWhenGrown()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			// The player state's farm (5) holds ripe mushrooms: the first tap picks them, the second opens the farm.
+			game.Send("tap 5");
+			game.WaitForScreen("\"520\"", 10);
+			game.Send("tap 5");
+			game.WaitForScreen("ScreenFarm", 10);
+			game.Send("click GuiManager/Screens/ScreenFarm(Clone)/mPlantButton/mButton");
+			Assert.Contains("mCropFoodAmount: \"20\"", game.WaitForScreen("DialogCropSelection", 10));
+			game.Send("click GuiManager/Dialogs/DialogCropSelection(Clone)/mCropsList/mGrid/CropSelectionElement(Clone)<CropsSelectionElementViewModel>");
+			Assert.Contains("\"995\"", game.WaitForScreen("\"995\"", 10));
+			Assert.Contains("\"name\":\"plant_crop\",\"params\":{\"farm_id\":5,\"type_id\":\"mushrooms\"", WaitForAction(game, "plant_crop"));
+
+			// Mushrooms grow in 30 s; a tap then picks 20 food.
+			Wait(game, 31);
+			game.Send("tap 5");
+			Assert.Contains("\"540\"", game.WaitForScreen("\"540\"", 10));
 		}
 	}
 
