@@ -3,6 +3,8 @@
 //                              (a path segment Name[n] picks the n-th active child of that name, from 0)
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
+//   pause / resume             the device sends the game to the background / brings it back
+//   slide <path> <0..1>        drags the slider on that object to the value
 //   screen                     prints the active objects of the GUI with their label texts
 //   world                      prints the map's objects (under "gameObjects") with their item ids, their
 //                              positions on the screen and in the world, and whether a tap reaches them
@@ -83,6 +85,17 @@ namespace Host
 					return false;
 				case "wait":
 					Run(parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1);
+					break;
+				case "pause":
+				case "resume":
+					Engine.Pause(parts[0] == "pause");
+					break;
+				case "slide":
+					UISlider slider = parts.Length > 2 ? GameObject.Find(parts[1])?.GetComponent<UISlider>() : null;
+					if (slider == null)
+						Console.WriteLine("no slider at " + (parts.Length > 1 ? parts[1] : ""));
+					else
+						slider.value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
 					break;
 				case "screen":
 					Console.WriteLine(Screen());
@@ -307,6 +320,12 @@ namespace Host
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled)
 				text.Append(": \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+			UIProgressBar bar = t.GetComponent<UIProgressBar>();
+			if (bar != null)
+				text.Append(" [").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+			UIToggle toggle = t.GetComponent<UIToggle>();
+			if (toggle != null)
+				text.Append(toggle.value ? " [on]" : " [off]");
 			text.AppendLine();
 			foreach (Transform child in t)
 				Print(child, depth + 1, text);

@@ -57,7 +57,7 @@ public class DragonTests
 			Assert.Contains("ScreenPlaceMapObject", game.WaitForScreen("ScreenPlaceMapObject", 10));
 			Wait(game, 2);
 			game.Send("tap 4");
-			Assert.Contains("\"name\":\"hatch\",\"params\":{\"item_id\":11,", WaitForAction(game, "\"hatch\""));
+			Assert.Contains("\"name\":\"hatch\",\"params\":{\"item_id\":12,", WaitForAction(game, "\"hatch\""));
 			Assert.Contains("\"location_id\":4,\"dragon_type\":\"dragon_fire\"", game.Get("_debug/actions"));
 			Assert.Contains("ScreenMain", game.WaitForScreen("ScreenMain", 10));
 		}
@@ -140,8 +140,8 @@ public class DragonTests
 			haxe.root.Reflect.setField(p, "time", clock.Now += 1000);
 			Assert.Null(haxe.root.Reflect.field(context.execute("buy_egg", p, null), "error"));
 		}
-		// The player state's one habitat is a fire habitat: the water egg (11) has no place, the fire egg (12) has.
-		Assert.False(context.map.canTransferToArchipelago(11, "archipelago_1"));
-		Assert.True(context.map.canTransferToArchipelago(12, "archipelago_1"));
+		// The player state's one habitat is a fire habitat: the water egg (12) has no place, the fire egg (13) has.
+		Assert.False(context.map.canTransferToArchipelago(12, "archipelago_1"));
+		Assert.True(context.map.canTransferToArchipelago(13, "archipelago_1"));
 	}
 }

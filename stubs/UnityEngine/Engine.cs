@@ -230,9 +230,9 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
-					// The serializer makes an instance of each serialized plain class ([Serializable], e.g. RectOffset).
-					if (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
-						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					// The serializer makes an instance of each serialized plain class (RectOffset, [Serializable] classes).
+					if (ft == typeof(RectOffset) || (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
 					{
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
@@ -241,6 +241,13 @@ namespace UnityEngine
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
+					// A prefab file's child of the field's name is the object the field refers to.
+					Transform named = c.transform.Find(f.Name);
+					if (named != null)
+					{
+						f.SetValue(c, ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? named : (object)(named.GetComponent(ft) ?? named.gameObject.AddComponent(ft)));
+						continue;
+					}
 					GameObject child = new GameObject(f.Name, false);
 					if (c.gameObjectValue.isAsset) child.isAsset = true;
 					child.transform.AttachTo(c.transform);

@@ -4,9 +4,10 @@
 // A text file gives a TextAsset; a prefab that no file holds is a blank GameObject named after the last
 // path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
 // A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
-// name, the named children (a blank object that a field was given is filled) and the object fields that point into the prefab (a path below the object, or a
-// list of paths for an array or a list): {"components": ["Type", ...], "children": {"Name": {...}},
-// "fields": {"mField": "Child/Path", "mArray": ["A", "B"]}}.
+// name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}; "active": false
+// starts a child inactive; "fields" sets serialized fields of those components to the objects at child paths
+// ({"mField": "Child/Path"}, a list: [...]). Resources.PrefabBuilder, set by the host, may add wiring that a
+// file can't hold.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,9 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string root;
+
+		/// <summary>Set by the host: fills a blank prefab (its path, its object) as the prefab file would.</summary>
+		public static Action<string, GameObject> PrefabBuilder;
 
 		static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 		{
@@ -133,6 +137,7 @@ namespace UnityEngine
 				if (file != null && Path.GetExtension(file) == ".prefab")
 					using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 						BuildPrefab(prefab, doc.RootElement);
+				PrefabBuilder?.Invoke(path, prefab);
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract)
 					return prefab.AddComponent(type);
 				if (type == typeof(Transform)) return prefab.transform;
@@ -149,66 +154,57 @@ namespace UnityEngine
 			return placeholder;
 		}
 
-		// Components first: the children then fill the blank objects that their fields were given, by name.
 		static void BuildPrefab(GameObject go, JsonElement spec)
 		{
 			JsonElement part;
+			if (spec.TryGetProperty("children", out part))
+				foreach (JsonProperty child in part.EnumerateObject())
+				{
+					GameObject childObject = new GameObject(child.Name, false);
+					childObject.transform.AttachTo(go.transform);
+					Engine.MarkAsset(childObject);
+					BuildPrefab(childObject, child.Value);
+					JsonElement active;
+					if (child.Value.TryGetProperty("active", out active) && active.ValueKind == JsonValueKind.False)
+						childObject.SetActive(false);
+				}
 			if (spec.TryGetProperty("components", out part))
 				foreach (JsonElement typeName in part.EnumerateArray())
 				{
 					Type componentType = FindType(typeName.GetString());
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
-					go.AddComponent(componentType);
-				}
-			if (spec.TryGetProperty("children", out part))
-				foreach (JsonProperty child in part.EnumerateObject())
-				{
-					Transform existing = go.transform.Find(child.Name);
-					GameObject childObject = existing != null ? existing.gameObject : new GameObject(child.Name, false);
-					if (existing == null)
+					if (!spec.TryGetProperty("fields", out JsonElement fields))
 					{
-						childObject.transform.AttachTo(go.transform);
-						Engine.MarkAsset(childObject);
+						go.AddComponent(componentType);
+						continue;
 					}
-					BuildPrefab(childObject, child.Value);
+					// The prefab's wiring: serialized fields set to the objects at child paths, the rest blank.
+					Component c = go.CreateComponent(componentType, false);
+					foreach (JsonProperty field in fields.EnumerateObject())
+						SetField(c, field.Name, field.Value);
+					Engine.WireBlankFields(c, 0);
+					Engine.Refresh(go);
 				}
-			if (spec.TryGetProperty("fields", out part))
-				foreach (JsonProperty field in part.EnumerateObject())
-					SetField(go, field.Name, field.Value);
 		}
 
-		// Sets the field on the first component of the object that has it: a GameObject or a component of the
-		// field's type found at the path, or an array of them.
-		static void SetField(GameObject go, string name, JsonElement value)
+		static void SetField(Component c, string name, JsonElement value)
 		{
-			const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-			foreach (Component c in go.GetComponents(typeof(Component)))
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-				{
-					System.Reflection.FieldInfo f = t.GetField(name, flags | System.Reflection.BindingFlags.DeclaredOnly);
-					if (f == null) continue;
-					if (value.ValueKind == JsonValueKind.Array)
-					{
-						Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-						Array array = Array.CreateInstance(element, value.GetArrayLength());
-						int i = 0;
-						foreach (JsonElement path in value.EnumerateArray())
-							array.SetValue(Reference(go, path.GetString(), element), i++);
-						f.SetValue(c, f.FieldType.IsArray ? array : Activator.CreateInstance(f.FieldType, array));
-					}
-					else
-						f.SetValue(c, Reference(go, value.GetString(), f.FieldType));
-					return;
-				}
-			throw new MissingFieldException("Prefab " + go.name + ": no field " + name);
-		}
-
-		static object Reference(GameObject go, string path, Type type)
-		{
-			Transform target = go.transform.Find(path);
-			if (target == null) throw new ArgumentException("Prefab " + go.name + ": no child " + path);
-			if (type == typeof(GameObject)) return target.gameObject;
-			return target.GetComponent(type);
+			System.Reflection.FieldInfo f = null;
+			for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+				f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f == null) return;
+			if (value.ValueKind == JsonValueKind.Array)
+			{
+				var list = new List<Transform>();
+				foreach (JsonElement path in value.EnumerateArray())
+					list.Add(c.transform.Find(path.GetString()));
+				f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+				return;
+			}
+			Transform target = c.transform.Find(value.GetString());
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target.gameObject);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target);
+			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.gameObject.AddComponent(f.FieldType));
 		}
 
 		// A type by its full name; the engine's own by their short name.
