@@ -77,4 +77,28 @@ public class PlatformJobTests
 			Assert.Matches("SEND .* NONDISCONNECTABLE_REFERAL_MESSAGE", log);
 		}
 	}
+
+	[Fact]
+	public void ChoosingRussianRestartsTheGameWithRussianStrings()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("ScreenPlayer");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			Assert.Contains("mCaptionLabel: \"Options\"", game.WaitForScreen("DialogAppOptions"));
+			game.Send("click " + Options + "mLangaugeButton");
+			string list = game.WaitForScreen("DialogLanguageSelection");
+			Assert.Contains("mLanguageLabel: \"Русский\"", list);
+			game.Send("click GuiManager/Dialogs/DialogLanguageSelection(Clone)/mGrid/LanguageSelectionListElement(Clone)[1]/mButton");
+			Assert.Contains("Choose a language", game.WaitForScreen("DialogYesNo"));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 3");
+
+			game.WaitForScreen("ScreenPlayer");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			string screen = game.WaitForScreen("DialogAppOptions");
+			Assert.Contains("mCaptionLabel: \"Настройки\"", screen);
+			Assert.Contains("mLangaugeButtonLabel: \"Русский\"", screen);
+		}
+	}
 }
