@@ -101,4 +101,29 @@ public class PlatformJobTests
 			Assert.Contains("mLangaugeButtonLabel: \"Русский\"", screen);
 		}
 	}
+
+	[Fact]
+	public void ACrystalPackIsNotPaidSoNoCrystalsComeAndThePaymentRouteIsNeverAsked()
+	{
+		using (var game = new GameRun())
+		{
+			string before = Regex.Match(game.WaitForScreen("ScreenPlayer"), "mRealBalanceLable\\s+mLabel: \"([^\"]*)\"").Groups[1].Value;
+			game.Send("click GuiManager/Screens/ScreenPlayer(Clone)/mRealBalanceButton");
+			Assert.Contains("mNameLabel: \"real_pack_small\"", game.WaitForScreen("MarketElement_0"));
+			game.Send("click GuiManager/Dialogs/DialogMarket(Clone)/mScrollerGrid/MarketElement_0/mBuyButton");
+			game.Send("wait 2");
+
+			string screen = game.Screen();
+			Assert.DoesNotContain("DialogPurchaseWait", screen);
+			Assert.Contains("mRealBalanceLable\n        mLabel: \"" + before + "\"", screen.Replace("\r", ""));
+			Assert.Contains("purchaseFailedEvent", LogOf(game));
+			for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("DialogPurchaseWait"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("DialogPurchaseWait", game.Get("_debug/actions"));
+			Assert.DoesNotContain("/payment", game.Get("_debug/requests"));
+		}
+	}
 }
