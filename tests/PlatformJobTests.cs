@@ -1,3 +1,5 @@
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -124,6 +126,31 @@ public class PlatformJobTests
 			}
 			Assert.Contains("DialogPurchaseWait", game.Get("_debug/actions"));
 			Assert.DoesNotContain("/payment", game.Get("_debug/requests"));
+		}
+	}
+
+	[Fact]
+	public void AnAdRewardFromTheServerGivesItsGoldThroughTheAdRewardService()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("ScreenPlayer");
+			string requests = "";
+			for (int i = 0; i < 20 && !requests.Contains("\"/batch\""); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+				requests = game.Get("_debug/requests") ?? "";
+			}
+			string uid = Regex.Match(requests, "\"social_id\":\\s*\"(u\\d+)\"").Groups[1].Value;
+			using (var client = new HttpClient())
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/ad_reward?uid=" + uid,
+					new StringContent("{\"reward\":\"1.game_balance-50\",\"referrer\":\"unity_ads\"}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+
+			// The next batch's reply carries the reward; opening a dialog makes one.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			Assert.Contains("mLabel: \"1,050\"", game.WaitForScreen("\"1,050\"", 30));
+			Assert.Contains("ShowWindow - DialogAdReward", LogOf(game));
 		}
 	}
 }

@@ -569,14 +569,14 @@ namespace GameServer
 			return reply;
 		}
 
-		// The ad stand-in reports every ad watched to the end, so the reward in the request is given.
+		// The ad stand-in reports every ad watched to the end, so the reward in the request is given: it
+		// waits for the player's next reply as the "ad_reward" service result.
 		private static JsonNode AdReward(Dictionary<string, string> fields)
 		{
-			return new JsonObject
-			{
-				["operation_id"] = _store.NextOperationId(),
-				["result"] = new JsonObject { ["reward"] = Get(fields, "reward") ?? "", ["referrer"] = Get(fields, "referrer") }
-			};
+			var result = new JsonObject { ["reward"] = Get(fields, "reward") ?? "", ["referrer"] = Get(fields, "referrer") };
+			var user = RequestUser(fields);
+			int id = user != null ? _store.QueueService(user, "ad_reward", result.DeepClone()) : _store.NextOperationId();
+			return new JsonObject { ["operation_id"] = id, ["result"] = result };
 		}
 
 		// Log and statistics collectors: each request's fields and attachments are kept.
