@@ -153,4 +153,44 @@ public class PlatformJobTests
 			Assert.Contains("ShowWindow - DialogAdReward", LogOf(game));
 		}
 	}
+
+	sealed class Device : SharedLogic.IEnvironment
+	{
+		public string Env;
+		public double Now = 1765620000000;
+		public object getInfo(string name) { return name == "env" ? Env : null; }
+		public double getTime() { return Now; }
+		public void setTime(double time) { Now = time; }
+		public void useService(string service_id, object args) { }
+		public void createService(string service_id, object args) { }
+		public void log(string message) { }
+		public void commit() { }
+		public void rollback() { }
+		public void trackEvent(string st1, string st2, string st3, string name, int value, object level, object data) { }
+		public void createServerCommand(string name, string guild_id, object args) { }
+	}
+
+	// The client reports env "development" (HaxeSharedLogicLoader), under which the shared logic takes the
+	// cheats that CheatCommands sends; under any other env they are refused.
+	[Theory]
+	[InlineData("development", 1100)]
+	[InlineData("production", 1000)]
+	public void CheatGoldIsGivenOnlyUnderTheDevelopmentEnv(string env, double gold)
+	{
+		var device = new Device { Env = env };
+		var context = new mimevel.core.Context(device);
+		context.init(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "Assets/Bundles/defs.json")), "1");
+		object response = haxe.Json.parse("{}");
+		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
+		context.handle_server_response(response);
+		device.Now = haxe.lang.Runtime.toDouble(context.storage.getProperty("options.last_command_time", true)) + 1000;
+
+		object args = haxe.Json.parse("{\"name\":\"gold\",\"amount\":100}");
+		haxe.root.Reflect.setField(args, "command_id", haxe.lang.Runtime.toInt(context.storage.getProperty("options.last_command_id", true)) + 1);
+		haxe.root.Reflect.setField(args, "time", device.Now);
+		object error = haxe.root.Reflect.field(context.execute("cheat_give_resource", args, null), "error");
+
+		Assert.Equal(env != "development", error != null);
+		Assert.Equal(gold, haxe.lang.Runtime.toDouble(context.storage.getProperty("player.game_balance", true)));
+	}
 }
