@@ -102,9 +102,9 @@ public class ScreenMainMediator : ScreenMainMediatorBase, IBackButtonHandler,
 		set
 		{
 			mIsAtHomeMobile = value;
-			// The lobby button and the friends panel are shown only away from home, so the friends
-			// panel appears only while visiting.
-			NGUITools.SetActive(goToLobbyButton.gameObject, !value);
+			// The lobby button (the player's own league map) is shown at home; the friends panel
+			// only while visiting.
+			NGUITools.SetActive(goToLobbyButton.gameObject, value);
 			NGUITools.SetActive(mFriendsPanel.gameObject, !value);
 			UpdateButtonPositions(value);
 		}
