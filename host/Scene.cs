@@ -54,7 +54,9 @@ namespace Host
 				var arenaCamera = new GameObject("Main Camera") { tag = "MainCamera" };
 				arenaCamera.AddComponent<Camera>();
 				arenaCamera.AddComponent<ArcMover>();
-				new GameObject("GuiManager").AddComponent<GuiManager>();
+				var gui = new GameObject("GuiManager");
+				gui.AddComponent<Camera>();
+				gui.AddComponent<GuiManager>();
 				new GameObject("SimpleLineChart").AddComponent<SimpleLineChart>();
 				new GameObject("HUDFPS").AddComponent<HUDFPS>();
 				return;
