@@ -9,7 +9,7 @@ namespace Host
 		// Main scene "ngui": the map's camera, the entry point, the GUI root and the two debug widgets that
 		// PrepareMainSceneTask finds.
 		public const string Main = "ngui";
-		// The battle scene: its camera, the GUI root and the two debug widgets that PrepareBattleSceneTask finds.
+		// The battle scene: its camera, the dragons' preview camera, the GUI root and the two debug widgets that PrepareBattleSceneTask finds.
 		public const string Battle = "Arena01";
 
 		public static void Install()
@@ -54,6 +54,9 @@ namespace Host
 				var arenaCamera = new GameObject("Main Camera") { tag = "MainCamera" };
 				arenaCamera.AddComponent<Camera>();
 				arenaCamera.AddComponent<ArcMover>();
+				var preview = new GameObject("DragonPreviewCamera");
+				preview.AddComponent<Camera>();
+				preview.AddComponent<DragonPreviewCamera>();
 				var gui = new GameObject("GuiManager");
 				gui.AddComponent<Camera>();
 				gui.AddComponent<GuiManager>();

@@ -29,4 +29,24 @@ public class BattleTests
 			Assert.Contains("DLFUpdateLeague", WaitForAction(game, "DLFUpdateLeague"));
 		}
 	}
+
+	[Fact]
+	public void FightingAnEnemyOfTheLeagueAsksForTheTeam()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("goToLobbyButton");
+			game.Send("click " + Lobby);
+			game.WaitForScreen("DLFScreenLeague(Clone)", 60);
+			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mLeagueZoomButton");
+			game.Send("wait 2");
+			// The shipped league's one enemy sits on the first island.
+			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mLeagueIslands/island_0");
+			string screen = game.WaitForScreen("dlf_dialog_tournament_fight", 20);
+			Assert.Contains("mLevelLable: \"1\"", screen);
+			game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
+			// The player has no team yet: the team dialog comes first.
+			Assert.Contains("DLFDialogSelectDragonsTeam(Clone)", game.WaitForScreen("DLFDialogSelectDragonsTeam(Clone)", 20));
+		}
+	}
 }
