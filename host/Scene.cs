@@ -9,7 +9,7 @@ namespace Host
 		// Main scene "ngui": the map's camera, the entry point, the GUI root and the two debug widgets that
 		// PrepareMainSceneTask finds.
 		public const string Main = "ngui";
-		// The battle scene: its camera, the GUI root and the two debug widgets that PrepareBattleSceneTask finds.
+		// The battle scene: its camera, the dragons' preview camera, the GUI root and the two debug widgets that PrepareBattleSceneTask finds.
 		public const string Battle = "Arena01";
 
 		public static void Install()
@@ -23,13 +23,19 @@ namespace Host
 		public static string NativeDialog;
 
 		// The device's plugins: the Play Games plugin answers a friends query with the local user's
-		// friend (SOCIAL_TEST_FRIEND_ID / SOCIAL_TEST_FRIEND_NAME), as it would through its receiver; a
-		// native dialog is kept for the screen.
+		// friend (SOCIAL_TEST_FRIEND_ID / SOCIAL_TEST_FRIEND_NAME) and an invitation as sent, as it
+		// would through its receiver; a native dialog is kept for the screen.
 		static object Device(string cls, string method, object[] args)
 		{
 			if (cls.EndsWith("DialogViewer") && method.StartsWith("Show"))
 			{
 				NativeDialog = string.Join(" | ", System.Array.ConvertAll(args ?? new object[0], a => a as string ?? ""));
+				return true;
+			}
+			// The Play Games invitation screen: the user sends it.
+			if (method == "inviteFriend")
+			{
+				GooglePlusReceiver.Instance.onInviteFriendComplete(args[0] as string);
 				return true;
 			}
 			if (method == "queryFriends")
@@ -54,7 +60,12 @@ namespace Host
 				var arenaCamera = new GameObject("Main Camera") { tag = "MainCamera" };
 				arenaCamera.AddComponent<Camera>();
 				arenaCamera.AddComponent<ArcMover>();
-				new GameObject("GuiManager").AddComponent<GuiManager>();
+				var preview = new GameObject("DragonPreviewCamera");
+				preview.AddComponent<Camera>();
+				preview.AddComponent<DragonPreviewCamera>();
+				var gui = new GameObject("GuiManager");
+				gui.AddComponent<Camera>();
+				gui.AddComponent<GuiManager>();
 				new GameObject("SimpleLineChart").AddComponent<SimpleLineChart>();
 				new GameObject("HUDFPS").AddComponent<HUDFPS>();
 				return;

@@ -1,3 +1,5 @@
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -76,5 +78,119 @@ public class PlatformJobTests
 			Assert.Matches("INVALID .* DailyRewardReady", log);
 			Assert.Matches("SEND .* NONDISCONNECTABLE_REFERAL_MESSAGE", log);
 		}
+	}
+
+	[Fact]
+	public void ChoosingRussianRestartsTheGameWithRussianStrings()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("ScreenPlayer");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			Assert.Contains("mCaptionLabel: \"Options\"", game.WaitForScreen("DialogAppOptions"));
+			game.Send("click " + Options + "mLangaugeButton");
+			string list = game.WaitForScreen("DialogLanguageSelection");
+			Assert.Contains("mLanguageLabel: \"Русский\"", list);
+			game.Send("click GuiManager/Dialogs/DialogLanguageSelection(Clone)/mGrid/LanguageSelectionListElement(Clone)[1]/mButton");
+			Assert.Contains("Choose a language", game.WaitForScreen("DialogYesNo"));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 3");
+
+			game.WaitForScreen("ScreenPlayer");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			string screen = game.WaitForScreen("DialogAppOptions");
+			Assert.Contains("mCaptionLabel: \"Настройки\"", screen);
+			Assert.Contains("mLangaugeButtonLabel: \"Русский\"", screen);
+		}
+	}
+
+	[Fact]
+	public void ACrystalPackIsNotPaidSoNoCrystalsComeAndThePaymentRouteIsNeverAsked()
+	{
+		using (var game = new GameRun())
+		{
+			string before = Regex.Match(game.WaitForScreen("ScreenPlayer"), "mRealBalanceLable\\s+mLabel: \"([^\"]*)\"").Groups[1].Value;
+			game.Send("click GuiManager/Screens/ScreenPlayer(Clone)/mRealBalanceButton");
+			Assert.Contains("mNameLabel: \"real_pack_small\"", game.WaitForScreen("MarketElement_0"));
+			game.Send("click GuiManager/Dialogs/DialogMarket(Clone)/mScrollerGrid/MarketElement_0/mBuyButton");
+			game.Send("wait 2");
+
+			string screen = game.Screen();
+			Assert.DoesNotContain("DialogPurchaseWait", screen);
+			Assert.Contains("mRealBalanceLable\n        mLabel: \"" + before + "\"", screen.Replace("\r", ""));
+			Assert.Contains("purchaseFailedEvent", LogOf(game));
+			for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("DialogPurchaseWait"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("DialogPurchaseWait", game.Get("_debug/actions"));
+			Assert.DoesNotContain("/payment", game.Get("_debug/requests"));
+		}
+	}
+
+	[Fact]
+	public void AnAdRewardFromTheServerGivesItsGoldThroughTheAdRewardService()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("ScreenPlayer");
+			string requests = "";
+			for (int i = 0; i < 20 && !requests.Contains("\"/batch\""); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+				requests = game.Get("_debug/requests") ?? "";
+			}
+			string uid = Regex.Match(requests, "\"social_id\":\\s*\"(u\\d+)\"").Groups[1].Value;
+			using (var client = new HttpClient())
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/ad_reward?uid=" + uid,
+					new StringContent("{\"reward\":\"1.game_balance-50\",\"referrer\":\"unity_ads\"}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+
+			// The next batch's reply carries the reward; opening a dialog makes one.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			Assert.Contains("mLabel: \"1,050\"", game.WaitForScreen("\"1,050\"", 30));
+			Assert.Contains("ShowWindow - DialogAdReward", LogOf(game));
+		}
+	}
+
+	sealed class Device : SharedLogic.IEnvironment
+	{
+		public string Env;
+		public double Now = 1765620000000;
+		public object getInfo(string name) { return name == "env" ? Env : null; }
+		public double getTime() { return Now; }
+		public void setTime(double time) { Now = time; }
+		public void useService(string service_id, object args) { }
+		public void createService(string service_id, object args) { }
+		public void log(string message) { }
+		public void commit() { }
+		public void rollback() { }
+		public void trackEvent(string st1, string st2, string st3, string name, int value, object level, object data) { }
+		public void createServerCommand(string name, string guild_id, object args) { }
+	}
+
+	// The client reports env "development" (HaxeSharedLogicLoader), under which the shared logic takes the
+	// cheats that CheatCommands sends; under any other env they are refused.
+	[Theory]
+	[InlineData("development", 1100)]
+	[InlineData("production", 1000)]
+	public void CheatGoldIsGivenOnlyUnderTheDevelopmentEnv(string env, double gold)
+	{
+		var device = new Device { Env = env };
+		var context = new mimevel.core.Context(device);
+		context.init(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "Assets/Bundles/defs.json")), "1");
+		object response = haxe.Json.parse("{}");
+		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
+		context.handle_server_response(response);
+		device.Now = haxe.lang.Runtime.toDouble(context.storage.getProperty("options.last_command_time", true)) + 1000;
+
+		object args = haxe.Json.parse("{\"name\":\"gold\",\"amount\":100}");
+		haxe.root.Reflect.setField(args, "command_id", haxe.lang.Runtime.toInt(context.storage.getProperty("options.last_command_id", true)) + 1);
+		haxe.root.Reflect.setField(args, "time", device.Now);
+		object error = haxe.root.Reflect.field(context.execute("cheat_give_resource", args, null), "error");
+
+		Assert.Equal(env != "development", error != null);
+		Assert.Equal(gold, haxe.lang.Runtime.toDouble(context.storage.getProperty("player.game_balance", true)));
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -10,11 +11,14 @@ public class SharedLogicTests
 	sealed class Environment : SharedLogic.IEnvironment
 	{
 		public double Now = 1765620000000;
-		public object getInfo(string name) { return name == "env" ? "development" : null; }
+		public string Env = "development";
+		public object getInfo(string name) { return name == "env" ? Env : null; }
 		public double getTime() { return Now; }
 		public void setTime(double time) { Now = time; }
-		public void useService(string service_id, object args) { }
-		public void createService(string service_id, object args) { }
+		public readonly List<string> Used = new List<string>();
+		public void useService(string service_id, object args) { Used.Add(service_id); }
+		public readonly List<string> Services = new List<string>();
+		public void createService(string service_id, object args) { Services.Add(service_id); }
 		public void log(string message) { }
 		public void commit() { }
 		public void rollback() { }
@@ -39,6 +43,12 @@ public class SharedLogicTests
 		_lastItemId = haxe.lang.Runtime.toInt(Get("map.options.last_item_id"));
 	}
 
+	void Ok(string name, string json)
+	{
+		string error = Run(name, json);
+		Assert.True(error == null, name + ": " + error);
+	}
+
 	object Get(string path) { return _context.storage.getProperty(path, true); }
 
 	double Number(string path) { return haxe.lang.Runtime.toDouble(Get(path)); }
@@ -60,16 +70,16 @@ public class SharedLogicTests
 	[Fact]
 	public void BuyingABuildingTakesItsPriceAndPlacesIt()
 	{
-		Assert.Null(Run("session_start", "{\"archipelago_id\":\"archipelago_1\"}"));
+		Ok("session_start", "{\"archipelago_id\":\"archipelago_1\"}");
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}");
 		Assert.True(Number("player.game_balance") < gold);
 	}
 
 	[Fact]
 	public void ABuildingOverAnotherIsRefusedAndChangesNothing()
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}");
 		double gold = Number("player.game_balance");
 		Assert.NotNull(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0,\"archipelago_id\":\"archipelago_1\",\"buy_for_real_balance\":false}"));
 		Assert.Equal(gold, Number("player.game_balance"));
@@ -80,29 +90,29 @@ public class SharedLogicTests
 	[Fact]
 	public void AnEggBoughtHatchesIntoAHabitatAndTheDragonGrowsWhenFed()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}"));
+		Ok("session_start", "{" + Home + "}");
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("buy_egg", "{\"type_id\":\"dragon_fire\"," + Home + ",\"nursery_id\":2}");
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
-		Assert.Null(Run("tick", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}"));
-		Assert.Null(Run("hatch", "{\"item_id\":" + (_lastItemId + 3) + ",\"location_id\":" + (_lastItemId + 1) + ",\"name\":\"Ember\"," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
+		Ok("tick", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}");
+		Ok("hatch", "{\"item_id\":" + (_lastItemId + 3) + ",\"location_id\":" + (_lastItemId + 1) + ",\"name\":\"Ember\"," + Home + "}");
 		double food = Number("player.food");
-		Assert.Null(Run("feed", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}"));
+		Ok("feed", "{\"item_id\":" + (_lastItemId + 3) + "," + Home + "}");
 		Assert.True(Number("player.food") < food);
 	}
 
 	[Fact]
 	public void ACropPlantedOnAFarmIsPickedForFoodWhenGrown()
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		Assert.Null(Run("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
-		Assert.Null(Run("plant_crop", "{\"farm_id\":" + (_lastItemId + 1) + ",\"type_id\":\"mushrooms\"," + Home + "}"));
+		Ok("buy", "{\"type_id\":\"basic_farm\",\"coords\":{\"x\":40,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("tick", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
+		Ok("plant_crop", "{\"farm_id\":" + (_lastItemId + 1) + ",\"type_id\":\"mushrooms\"," + Home + "}");
 		double food = Number("player.food");
 		_env.Now += 120000;
-		Assert.Null(Run("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}"));
+		Ok("click", "{\"item_id\":" + (_lastItemId + 1) + "," + Home + "}");
 		Assert.True(Number("player.food") > food);
 	}
 
@@ -111,93 +121,102 @@ public class SharedLogicTests
 	/// <summary>Builds a habitat at x, hatches a dragon of the type into it and feeds it the given times.</summary>
 	int GrownDragon(string habitat, string dragon, int x, int feeds = 3)
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"" + habitat + "\",\"coords\":{\"x\":" + x + ",\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"" + habitat + "\",\"coords\":{\"x\":" + x + ",\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		int habitatId = LastItem();
-		Assert.Null(Run("buy_egg", "{\"type_id\":\"" + dragon + "\"," + Home + ",\"nursery_id\":2}"));
+		Ok("buy_egg", "{\"type_id\":\"" + dragon + "\"," + Home + ",\"nursery_id\":2}");
 		int eggId = LastItem();
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + habitatId + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + habitatId + "," + Home + "}"));
-		Assert.Null(Run("tick", "{\"item_id\":" + eggId + "," + Home + "}"));
-		Assert.Null(Run("hatch", "{\"item_id\":" + eggId + ",\"location_id\":" + habitatId + ",\"name\":\"RA==\"," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + habitatId + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + habitatId + "," + Home + "}");
+		Ok("tick", "{\"item_id\":" + eggId + "," + Home + "}");
+		Ok("hatch", "{\"item_id\":" + eggId + ",\"location_id\":" + habitatId + ",\"name\":\"RA==\"," + Home + "}");
 		for (int i = 0; i < feeds; i++)
-			Assert.Null(Run("feed", "{\"item_id\":" + eggId + "," + Home + "}"));
+			Ok("feed", "{\"item_id\":" + eggId + "," + Home + "}");
 		return eggId;
 	}
 
 	[Fact]
 	public void TwoGrownDragonsBreedAnEggInTheCave()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int fire = GrownDragon("habitat_fire", "dragon_fire", 0);
 		int water = GrownDragon("habitat_water", "dragon_water", 32);
-		Assert.Null(Run("buy", "{\"type_id\":\"breeding_cave\",\"coords\":{\"x\":0,\"y\":48},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
-		int cave = LastItem();
-		Assert.Null(Run("tick", "{\"item_id\":" + cave + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + cave + "," + Home + "}"));
-		Assert.Null(Run("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}"));
+		int cave = Build("breeding_cave", 0, 48);
+		Ok("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}");
 		_env.Now += 200000;
-		Assert.Null(Run("finish_breed", "{\"item_id\":" + cave + "," + Home + "}"));
+		Ok("finish_breed", "{\"item_id\":" + cave + "," + Home + "}");
 		Assert.Equal(cave + 1, LastItem());
 		Assert.NotNull(Get("map.dragons." + LastItem()));
 	}
 
 	[Fact]
+	public void YoungDragonsAreNotLetBreed()
+	{
+		int fire = GrownDragon("habitat_fire", "dragon_fire", 0, 0);
+		int water = GrownDragon("habitat_water", "dragon_water", 32, 0);
+		int cave = Build("breeding_cave", 0, 48);
+		Assert.Contains("too young", Run("breed", "{\"item_id\":" + cave + ",\"id_1\":" + fire + ",\"id_2\":" + water + "," + Home + "}"));
+		Assert.False(_context.storage.has_property("map.dragons." + fire + ".activity"));
+	}
+
+	[Fact]
 	public void AQuestIsAcceptedDoneByBuildingAndItsRewardCollected()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		Assert.NotNull(Get("quests.accepted.quest_first_habitat"));
-		Assert.Null(Run("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		Assert.NotNull(Get("quests.completed.quest_first_habitat"));
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
+		Ok("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}");
 		Assert.Equal(gold + 50, Number("player.game_balance"));
 		Assert.NotNull(Run("collect_quest_reward", "{\"quest_id\":\"quest_first_habitat\"," + Home + "}"));
 	}
 
 	int Build(string type, int x, int y)
 	{
-		Assert.Null(Run("buy", "{\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}"));
+		Ok("buy", "{\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		int id = LastItem();
-		Assert.Null(Run("tick", "{\"item_id\":" + id + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + id + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + id + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + id + "," + Home + "}");
 		return id;
 	}
 
 	[Fact]
 	public void AnArmorCraftedInTheForgeIsWornAndTakenOff()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
 		int forge = Build("forge", 0, 48);
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("start_craft", "{\"forge_id\":" + forge + ",\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"buy_for_real_balance\":false," + Home + "}"));
+		Ok("start_craft", "{\"forge_id\":" + forge + ",\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"buy_for_real_balance\":false," + Home + "}");
 		Assert.Equal(gold - 100, Number("player.game_balance"));
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + forge + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + forge + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + forge + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + forge + "," + Home + "}");
 		int armor = haxe.lang.Runtime.toInt(Get("forge_storage.last_item_id"));
-		Assert.Null(Run("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + armor + "," + Home + "}"));
+		Ok("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + armor + "," + Home + "}");
 		Assert.Equal(armor, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".armor_id")));
-		Assert.Null(Run("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}"));
+		Ok("unwear_armor", "{\"dragon_id\":" + dragon + "," + Home + "}");
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".armor_id"));
+		Ok("cheat_craft_item", "{\"item_type\":\"armor\",\"type_id\":\"armor_water_1\"," + Home + "}");
+		Assert.NotNull(Run("wear_armor", "{\"dragon_id\":" + dragon + ",\"armor_id\":" + (armor + 1) + "," + Home + "}"));
 	}
 
 	[Fact]
 	public void ADragonEvolvesInTheTempleOnceItsCostIsPaid()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
 		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0, 0);
 		int temple = Build("evolution_temple", 0, 48);
 		string evolve = "{\"item_id\":" + temple + ",\"dragon_id\":" + dragon + "," + Home + "}";
 		Assert.NotNull(Run("start_dragon_evolution", evolve));
-		Assert.Null(Run("cheat_give_resource", "{\"name\":\"gold\",\"amount\":1000," + Home + "}"));
+		Ok("cheat_give_resource", "{\"name\":\"gold\",\"amount\":1000," + Home + "}");
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("start_dragon_evolution", evolve));
+		Ok("start_dragon_evolution", evolve);
 		Assert.Equal(gold - 1000, Number("player.game_balance"));
 		_env.Now += 61000;
-		Assert.Null(Run("tick", "{\"item_id\":" + temple + "," + Home + "}"));
-		Assert.Null(Run("click", "{\"item_id\":" + temple + "," + Home + "}"));
+		Ok("tick", "{\"item_id\":" + temple + "," + Home + "}");
+		Ok("click", "{\"item_id\":" + temple + "," + Home + "}");
 		Assert.Equal(1, haxe.lang.Runtime.toInt(Get("map.dragons." + dragon + ".evolution_counter")));
 		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".activity"));
 	}
@@ -205,11 +224,136 @@ public class SharedLogicTests
 	[Fact]
 	public void TheDailyRewardIsGivenOnceADay()
 	{
-		Assert.Null(Run("session_start", "{" + Home + "}"));
-		Assert.Null(Run("InitMonthDailyRewardsCommand", "{" + Home + "}"));
+		Ok("session_start", "{" + Home + "}");
+		Ok("InitMonthDailyRewardsCommand", "{" + Home + "}");
 		double gold = Number("player.game_balance");
-		Assert.Null(Run("GetMonthDailyRewardCommand", "{" + Home + "}"));
+		Ok("GetMonthDailyRewardCommand", "{" + Home + "}");
 		Assert.True(Number("player.game_balance") > gold);
 		Assert.NotNull(Run("GetMonthDailyRewardCommand", "{" + Home + "}"));
+	}
+
+	[Fact]
+	public void AFreeGiftGoesToAFriendOnceADayAndAnotherIsPaidFor()
+	{
+		Ok("session_start", "{" + Home + "}");
+		string gift = "{\"user_id\":\"friend_1\",\"gift_id\":\"gift_gold\",\"for_wish\":false," + Home + ",\"for_real\":";
+		Ok("send_gift", gift + "false}");
+		Assert.Contains("gift", _env.Services);
+		Assert.NotNull(Run("send_gift", gift + "false}"));
+		double real = Number("player.real_balance");
+		Ok("send_gift", gift + "true}");
+		Assert.Equal(real - 5, Number("player.real_balance"));
+	}
+
+	[Fact]
+	public void ALeagueBattleIsFoughtToItsEnd()
+	{
+		Ok("session_start", "{" + Home + "}");
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		Ok("DLFUpdateDragonTeam", "{\"selectedDragons\":[" + dragon + "]," + Home + "}");
+		double energy = Number("player.energy");
+		Ok("DLFStartBattle", "{\"field_type\":\"air\",\"battle_type\":\"custom_battle\",\"enemy_ids\":[\"enemy_1\"]," + Home + "}");
+		Assert.True(Number("player.energy") < energy);
+		for (int turn = 0; turn < 50 && Number("player.battles.battleLeague.status") == 1; turn++)
+			Ok("DLFTurnAction", "{\"battle_type\":\"custom_battle\",\"command_state\":2,\"skill_id\":\"1\",\"new_dragonId\":\"\"," + Home + "}");
+		Assert.Equal(3, Number("player.battles.battleLeague.status"));
+		Ok("DLFEndBattle", "{\"battle_type\":\"custom_battle\"," + Home + "}");
+		Assert.Equal(2, Number("player.league.enemies.enemy_1.status"));
+	}
+
+	[Fact]
+	public void CheatsGiveResourcesLevelsAndItemsInDevelopmentOnly()
+	{
+		Ok("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}");
+		Assert.Equal(600, Number("player.food"));
+		Ok("cheat_set_level", "{\"level\":3," + Home + "}");
+		Assert.Equal(3, Number("player.level"));
+		Ok("cheat_give_item", "{\"type_id\":\"habitat_water\"," + Home + "}");
+		Ok("cheat_remove_obstacles", "{\"items_type\":\"all\"," + Home + "}");
+		Assert.False(_context.storage.has_property("map.items.3"));
+		Ok("buy", "{\"type_id\":\"forge\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
+		Ok("cheat_craft_item", "{\"item_type\":\"armor\",\"type_id\":\"armor_water_1\"," + Home + "}");
+		Assert.Equal("armor_water_1", haxe.lang.Runtime.toString(Get("forge_storage.items.1.type_id")));
+		_env.Env = "production";
+		Assert.NotNull(Run("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}"));
+		Assert.Equal(600, Number("player.food"));
+	}
+
+	[Fact]
+	public void AGiftFromAFriendArrivesAsAServiceResultUnlessExpired()
+	{
+		string result = "{\"operation_id\":1,\"error\":false,\"client_params\":\"{}\",\"service_id\":\"gift\"," + Home + ",\"result\":{\"type_id\":\"gift_gold\",\"user_id\":\"friend_1\"";
+		double gold = Number("player.game_balance");
+		Ok("use_service_result", result + "}}");
+		Assert.Equal(gold + 100, Number("player.game_balance"));
+		Ok("use_service_result", result + ",\"expires_date\":1000}}");
+		Assert.Equal(gold + 100, Number("player.game_balance"));
+		Assert.Equal(new[] { "gift", "gift" }, _env.Used);
+	}
+
+	[Fact]
+	public void ClientActionsRunThroughTheLoaderIntoTheModelsAndTheBatch()
+	{
+		System.Environment.SetEnvironmentVariable("UNITY_PROJECT_ROOT", GameRun.Root);
+		var container = new Container();
+		Assets.Scripts.Infrastracture.ContainerConfiguration.Configure(container);
+		var loader = container.Use<ISharedLogicLoader>();
+		loader.Load();
+		var controller = container.Use<ISharedController>();
+		controller.CreateContextAndEnv();
+		loader.GetDefinitions();
+		var data = container.Use<IDataCenter>();
+		container.Use<ISocialManager>();
+		var statuses = new List<string>();
+		container.Use<IGameDataLoader>().StatusChanged += statuses.Add;
+		object response = haxe.Json.parse("{}");
+		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
+		loader.GetEnvironment().SyncTime(_env.Now);
+		container.Use<ITimeProvider>().SyncTime(_env.Now);
+		((SharedController)controller).UnconditionalDataSetToState(new HaxeFactory().CreateValue(response));
+
+		Assert.True(controller.OnAction("buy", new Dictionary<string, object> { { "type_id", "habitat_fire" },
+			{ "coords", new Dictionary<string, object> { { "x", 0 }, { "y", 0 } } }, { "rotation", 0 }, { "buy_for_real_balance", false } }));
+		Assert.Equal(900, data.PlayerModel.GameBalance);
+		Assert.True(controller.OnAction("send_gift", new Dictionary<string, object> { { "user_id", new Guilds.Models.UserId("friend_1") },
+			{ "gift_id", "gift_gold" }, { "for_real", false }, { "for_wish", false } }));
+		Assert.StartsWith("Batch 2/", statuses[statuses.Count - 1]);
+	}
+
+	[Fact]
+	public void ATournamentBattleAgainstAnEnemyTheServerSentCountsAVictory()
+	{
+		Ok("session_start", "{" + Home + "}");
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		Ok("DLFUpdateDragonTeam", "{\"selectedDragons\":[" + dragon + "]," + Home + "}");
+		Ok("DLFUpdateTournamentCommand", "{" + Home + "}");
+		Assert.Equal("ACTIVE", haxe.lang.Runtime.toString(Get("player.tournament.model.tournament_state")));
+		Ok("use_service_result", "{\"operation_id\":1,\"error\":false,\"client_params\":\"{}\",\"service_id\":\"tournament\"," + Home + ",\"result\":{\"rank\":5,\"users\":{\"rival\":" +
+			"{\"filter\":\"rival\",\"level\":2,\"battle_points\":0,\"team_power\":10,\"team\":[{\"type_id\":\"dragon_water\",\"name\":\"V2F2ZQ==\",\"feed_counter\":1,\"victory_count\":0,\"selected_skill_ids\":[2]}]}}}}");
+		Ok("DLFStartBattle", "{\"field_type\":\"air\",\"battle_type\":\"tournament_battle_simple\",\"enemy_ids\":[\"rival\"]," + Home + "}");
+		for (int turn = 0; turn < 50 && Number("player.battles.battleTournament.status") == 1; turn++)
+			Ok("DLFTurnAction", "{\"battle_type\":\"tournament_battle_simple\",\"command_state\":2,\"skill_id\":\"1\",\"new_dragonId\":\"\"," + Home + "}");
+		Assert.Equal(3, Number("player.battles.battleTournament.status"));
+		Ok("DLFEndBattle", "{\"battle_type\":\"tournament_battle_simple\"," + Home + "}");
+		Assert.Equal(1, Number("player.tournament.model.accumulated_victories"));
+		Assert.Equal(2, Number("player.tournament.model.enemies.rival.status"));
+	}
+
+	[Fact]
+	public void ADragonLearnsASkillInTheTrainingCenter()
+	{
+		Ok("session_start", "{" + Home + "}");
+		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		int center = Build("dlf_training_center", 0, 48);
+		double gold = Number("player.game_balance");
+		Ok("DLFInitiateDragonTraining", "{\"training_center_id\":" + center + ",\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":" + dragon + ",\"slot_id\":0,\"buy_for_real_cost\":false," + Home + "}");
+		Assert.Equal(gold - 100, Number("player.game_balance"));
+		Assert.NotNull(Run("DLFFinishDragonTraining", "{\"training_center_id\":" + center + "," + Home + "}"));
+		_env.Now += 3600000;
+		Ok("tick", "{\"item_id\":" + center + "," + Home + "}");
+		Ok("DLFFinishDragonTraining", "{\"training_center_id\":" + center + "," + Home + "}");
+		object slot = ((haxe.root.Array)Get("map.dragons." + dragon + ".skill_slots"))[0];
+		Assert.Equal(3, haxe.lang.Runtime.toInt(haxe.root.Reflect.field(slot, "skill_id")));
+		Assert.False(_context.storage.has_property("map.dragons." + dragon + ".activity"));
 	}
 }

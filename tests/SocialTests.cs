@@ -27,21 +27,37 @@ public class SocialTests
 	/// The friend's gift to the player as the server hands it on (what its send_gift gives), then the
 	/// friends dialog, whose opening sends the batch that brings it.
 	/// </summary>
-	static GameRun GiftFromTheFriend()
+	static GameRun GiftFromTheFriend(out string countScreen)
 	{
+		countScreen = "";
 		var game = new GameRun();
 		game.WaitForScreen("mFriendsButton");
-		// The player: the world created at sign-in, after the friend's.
-		var users = Regex.Matches(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\"");
-		string player = users[users.Count - 1].Groups[1].Value;
 		using (var client = new HttpClient())
-			client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/gift?uid=" + player, new StringContent(
-				"{\"type_id\":\"real_balance\",\"gift_id\":\"real_balance\",\"user_id\":\"u1\",\"for_real\":false,\"request\":false,\"amount\":1,\"thank\":0,\"sender_level\":1}")).Wait();
+			client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/gift?uid=" + Player(game), new StringContent(
+				"{\"type_id\":\"real_balance\",\"gift_id\":\"real_balance\",\"user_id\":\"" + Friend(game) + "\",\"for_real\":false,\"request\":false,\"amount\":1,\"thank\":0,\"sender_level\":1}")).Wait();
 		game.Send(Main + "mFriendsButton");
-		game.WaitForScreen("UserName: \"Friend\"", 30);
+		// The received-gifts tab counts the gift once the batch reply has brought it.
+		for (int i = 0; i < 30 && !ReceivedCount.IsMatch(countScreen = game.Screen().Replace("\r", "")); i++)
+			game.Send("wait 1");
 		game.Send("click " + Dialog + "ReceivedGiftTabButton");
 		game.WaitForScreen("SenderName: \"Friend\"", 20);
 		return game;
+	}
+
+	// The tab's own count (its children are indented deeper than the tab).
+	static readonly Regex ReceivedCount = new Regex("      ReceivedGiftTabButton[^\n]*\n(        .*\n)*?        CountWidget\n          Label: \"1\"");
+
+	/// <summary>The friend's hybrid id on the server.</summary>
+	static string Friend(GameRun game)
+	{
+		return Regex.Match(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\",\"key\":\"[^\"]*\",\"name\":\"Friend\"").Groups[1].Value;
+	}
+
+	/// <summary>The player's hybrid id: the world created at sign-in, after those the server starts with.</summary>
+	static string Player(GameRun game)
+	{
+		var users = Regex.Matches(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\"");
+		return users[users.Count - 1].Groups[1].Value;
 	}
 
 	/// <summary>Runs the game until the server has received the action; returns all actions.</summary>
@@ -90,7 +106,7 @@ public class SocialTests
 			game.WaitForScreen("01_item", 20);
 			game.Send("click GuiManager/Dialogs/DialogSelectGift(Clone)/GiftsTable/01_item/SelectGiftButton");
 			string actions = WaitForAction(game, "send_gift");
-			Assert.Contains("\"name\":\"send_gift\",\"params\":{\"user_id\":\"u1\",\"gift_id\":\"real_balance\",\"for_real\":false", actions);
+			Assert.Contains("\"name\":\"send_gift\",\"params\":{\"user_id\":\"" + Friend(game) + "\",\"gift_id\":\"real_balance\",\"for_real\":false", actions);
 		}
 	}
 
@@ -103,30 +119,85 @@ public class SocialTests
 			game.WaitForScreen("01_item", 20);
 			game.Send("click GuiManager/Dialogs/DialogSelectGift(Clone)/GiftsTable/01_item/SelectGiftButton");
 			string actions = WaitForAction(game, "send_wish");
-			Assert.Contains("\"name\":\"send_wish\",\"params\":{\"user_id\":\"u1\",\"gift_id\":\"real_balance\"", actions);
+			Assert.Contains("\"name\":\"send_wish\",\"params\":{\"user_id\":\"" + Friend(game) + "\",\"gift_id\":\"real_balance\"", actions);
 		}
 	}
 
 	[Fact]
 	public void AGiftFromTheFriendWaitsInTheReceivedGiftsTabWithItsCount()
 	{
-		using (var game = GiftFromTheFriend())
+		string countScreen;
+		using (var game = GiftFromTheFriend(out countScreen))
 		{
-			string screen = game.Screen();
-			Assert.Contains("SenderName: \"Friend\"", screen);
-			// The tab's own count (its children are indented deeper than the tab).
-			Assert.Matches("      ReceivedGiftTabButton\\n(        .*\\n)*?        CountWidget\\n          Label: \"1\"", screen.Replace("\r", ""));
+			Assert.Matches(ReceivedCount, countScreen);
+			Assert.Contains("SenderName: \"Friend\"", game.Screen());
 		}
 	}
 
 	[Fact]
 	public void AcceptingTheFriendsGiftUsesItsServiceResultAndAddsTheCrystal()
 	{
-		using (var game = GiftFromTheFriend())
+		string countScreen;
+		using (var game = GiftFromTheFriend(out countScreen))
 		{
+			var crystals = new Regex("mRealBalanceLable\n\\s+mLabel: \"(\\d+)\"");
+			int before = int.Parse(crystals.Match(game.Screen().Replace("\r", "")).Groups[1].Value);
 			game.Send("click " + Dialog + "TabGroup/ReceivedGiftsTabContent/mGrid/GiftItem_0/UseButton");
 			Assert.Contains("\"name\":\"use_service_result\"", WaitForAction(game, "use_service_result"));
-			Assert.Contains("mLabel: \"51\"", game.Screen());
+			// The crystals counter runs up to the new balance.
+			string after = "mLabel: \"" + (before + 1) + "\"";
+			Assert.Contains(after, game.WaitForScreen(after, 10));
+		}
+	}
+
+	[Fact]
+	public void PlayGamesSignInBindsTheWorldToTheTestUserAndNamesThePlayerAfterIt()
+	{
+		Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_ID", "100000000000077");
+		Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_NAME", "Ann");
+		try
+		{
+			using (var game = OpenFriends())
+			{
+				Assert.Contains("\"GGS\":\"100000000000077\"", game.Get("_debug/users"));
+				WaitForAction(game, "set_player_name");
+				Assert.Contains("\"name\":\"Ann\"", game.Get("_debug/users"));
+				// The dialog's Play Games button tells that the player is signed in.
+				Assert.Matches("GpButton\\n\\s+Label: \"facebook_connected\"", game.Screen().Replace("\r", ""));
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_ID", null);
+			Environment.SetEnvironmentVariable("SOCIAL_TEST_USER_NAME", null);
+		}
+	}
+
+	[Fact]
+	public void TheLeaderboardsAreAskedForWithTheFriendAndFilledWithBothPlayers()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mFriendsButton");
+			string requests = game.Get("_debug/requests");
+			int top = requests.IndexOf("\"path\":\"/rating_top\"", StringComparison.Ordinal);
+			Assert.True(top > 0);
+			Assert.Contains("\\u0022friends\\u0022:[\\u0022" + Friend(game) + "\\u0022]", requests.Substring(top, 300));
+			// The board's players (the player among them) are then read by their hybrid ids.
+			string info = requests.Substring(requests.IndexOf("\"path\":\"/player_info\"", top, StringComparison.Ordinal));
+			Assert.Contains("\\u0022" + Player(game) + "\\u0022", info.Substring(0, info.IndexOf('}')));
+		}
+	}
+
+	[Fact]
+	public void InvitingFriendsSendsThePlayGamesInvitation()
+	{
+		using (var game = OpenFriends())
+		{
+			game.Send("click " + Dialog + "InviteFriendsButton");
+			game.Send("wait 1");
+			game.Screen();
+			Assert.Contains("PlayGameService.instance.inviteFriend", game.Log.ToString());
 		}
 	}
 }
