@@ -123,12 +123,22 @@ namespace Host
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
+			// A uGUI button takes the pointer's click.
+			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
+			if (button != null)
+				button.Press();
 			return true;
 		}
 
 		public static bool Type(string path, string text)
 		{
 			GameObject go = GameObject.Find(path);
+			UnityEngine.UI.InputField field = go != null ? go.GetComponent<UnityEngine.UI.InputField>() : null;
+			if (field != null)
+			{
+				field.text = text;
+				return true;
+			}
 			UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 			if (input == null)
 				return false;
@@ -258,6 +268,9 @@ namespace Host
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled)
 				text.Append(": \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+			UnityEngine.UI.Text uguiText = t.GetComponent<UnityEngine.UI.Text>();
+			if (uguiText != null && uguiText.enabled)
+				text.Append(": \"").Append((uguiText.text ?? "").Replace("\n", "\\n")).Append('"');
 			text.AppendLine();
 			foreach (Transform child in t)
 				Print(child, depth + 1, text);

@@ -32,16 +32,16 @@ public class DialogGuildsViewModel : ViewModelBase
         set
         {
             _contentCases = value;
-            // Info with no guild chosen shows the player's own guild.
-            if (_guildInfo == null && IsInfo(value))
-            {
-                GuildInfo = Use<IDataCenter>().Guild.CurrentGuild;
-            }
             PropertyChanged(() => ContentCases);
             PropertyChanged(() => IsJoinVisible);
             PropertyChanged(() => IsInfoVisible);
             PropertyChanged(() => IsEditVisible);
             PropertyChanged(() => IsEmblemVisible);
+            // Info with no guild chosen shows the player's own guild (once its content shows).
+            if (_guildInfo == null && IsInfo(value))
+            {
+                GuildInfo = Use<IDataCenter>().Guild.CurrentGuild;
+            }
         }
     }
 
@@ -80,8 +80,8 @@ public class DialogGuildsViewModel : ViewModelBase
     public void InitWithPlayersGuild()
     {
         Guild guild = Use<IDataCenter>().Guild.CurrentGuild;
-        GuildInfo = guild;
         ContentCases = guild != null ? EContentCases.Info : EContentCases.Join;
+        GuildInfo = guild;
     }
 
     private static bool IsInfo(EContentCases value)

@@ -30,7 +30,7 @@ public sealed class GameRun : IDisposable
 		Directory.CreateDirectory(Path.Combine(_dir, "data"));
 		string url = "http://127.0.0.1:" + Port + "/";
 		File.WriteAllText(Path.Combine(_dir, "data", "cfg_override.txt"),
-			"{\"connections\":{\"local\":\"" + url + "status\"},\"app_url\":\"" + url + "\",\"manifest_url\":\"" + url + "manifest\",\"assets_url\":\"" + url + "assets/\"}");
+			"{\"connections\":{\"local\":\"" + url + "status\"},\"app_url\":\"" + url + "\",\"manifest_url\":\"" + url + "manifest\",\"assets_url\":\"" + url + "assets/\",\"guildChat\":{\"host\":\"127.0.0.1\",\"port\":" + Port + ",\"zone\":\"guild_chat\"}}");
 		if (withServer)
 		{
 			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + Path.Combine(Root, "Assets"));

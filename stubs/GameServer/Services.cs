@@ -53,9 +53,9 @@ namespace GameServer
 						var guild = store.CreateGuild(user, args);
 						store.JoinGuild(user, guild, 4);
 						// The guild is linked first (gamedata.guild is applied before the services),
-						// then the client's receiveCreateGuild fills it from the same args.
+						// then the client's receiveCreateGuild fills it from the same args and adds the head.
 						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
-						reply["gamedata"]["guild"] = new JsonObject { ["GuildId"] = guild["GuildId"]?.DeepClone() };
+						reply["gamedata"]["guild"] = GuildState(store, guild, user.Uid);
 						store.QueueService(user, "guild_create", args.DeepClone());
 					}
 					break;

@@ -208,13 +208,20 @@ namespace UnityEngine
 
 		// Blank wiring of a component's serialized fields (a prefab that no file holds has no wiring).
 
+		// The nearest descendant of that name (breadth first).
 		static Transform FindDescendant(Transform parent, string name)
 		{
-			foreach (Transform child in parent)
+			var level = new List<Transform> { parent };
+			while (level.Count > 0)
 			{
-				if (child.name == name) return child;
-				Transform found = FindDescendant(child, name);
-				if (found != null) return found;
+				var next = new List<Transform>();
+				foreach (Transform t in level)
+					foreach (Transform child in t)
+					{
+						if (child.name == name) return child;
+						next.Add(child);
+					}
+				level = next;
 			}
 			return null;
 		}

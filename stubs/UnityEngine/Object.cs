@@ -254,11 +254,19 @@ namespace UnityEngine
 					{
 						if (f.IsStatic) continue;
 						object fv = f.GetValue(value);
-						f.SetValue(copy, typeof(Delegate).IsAssignableFrom(f.FieldType) ? fv : Map(fv, map, depth + 1));
+						f.SetValue(copy, typeof(Delegate).IsAssignableFrom(f.FieldType) ? Rebind(fv as Delegate, map) : Map(fv, map, depth + 1));
 					}
 				return copy;
 			}
 			return value;
+		}
+
+		// A callback to a component of the copied tree calls the copy (a serialized event's target).
+		static Delegate Rebind(Delegate d, Dictionary<object, object> map)
+		{
+			object target;
+			if (d == null || d.Target == null || !map.TryGetValue(d.Target, out target) || d.GetInvocationList().Length > 1) return d;
+			return Delegate.CreateDelegate(d.GetType(), target, d.Method);
 		}
 
 		static bool StartsWithOrdinal(this string s, string prefix) { return s != null && s.StartsWith(prefix, StringComparison.Ordinal); }

@@ -169,6 +169,18 @@ namespace UnityEngine
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
 					go.AddComponent(componentType);
 				}
+			// "events": {"Component.listField": "Component.method"}: an event delegate to a method of a component
+			// of the same object, added to a delegate list of another (NGUI's onClick, onChange).
+			if (spec.TryGetProperty("events", out part))
+				foreach (JsonProperty e in part.EnumerateObject())
+				{
+					string[] source = e.Name.Split('.'), target = e.Value.GetString().Split('.');
+					Component from = go.GetComponent(FindType(source[0])), to = go.GetComponent(FindType(target[0]));
+					var list = (System.Collections.IList)from.GetType().GetField(source[1]).GetValue(from);
+					Type delegateType = list.GetType().GetGenericArguments()[0];
+					Type callback = delegateType.GetNestedType("Callback");
+					list.Add(Activator.CreateInstance(delegateType, Delegate.CreateDelegate(callback, to, target[1])));
+				}
 		}
 
 		// A type by its full name; the engine's own by their short name.

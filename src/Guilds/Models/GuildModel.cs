@@ -60,7 +60,7 @@ namespace Guilds.Models
                 Use<IModelParser>().ParseProperty(this, p => p.CurrentGuild, propertyValue, ss);
             }
 
-            if (ss[0] == "guild_local")
+            else if (ss[0] == "guild_local")
             {
                 ss.RemoveAt(0);
                 Use<IModelParser>().ParseProperty(this, p => p.Local, propertyValue, ss);
