@@ -37,10 +37,10 @@ public class DialogGuildsViewModel : ViewModelBase
             PropertyChanged(() => IsInfoVisible);
             PropertyChanged(() => IsEditVisible);
             PropertyChanged(() => IsEmblemVisible);
-            // Info with no guild chosen shows the player's own guild (once its content shows).
-            if (_guildInfo == null && IsInfo(value))
+            // Info with no guild chosen shows the player's own guild, once its content shows.
+            if (IsInfo(value))
             {
-                GuildInfo = Use<IDataCenter>().Guild.CurrentGuild;
+                GuildInfo = _guildInfo ?? Use<IDataCenter>().Guild.CurrentGuild;
             }
         }
     }
@@ -51,8 +51,9 @@ public class DialogGuildsViewModel : ViewModelBase
         set
         {
             _guildInfo = value;
-            // The info and member list contents show this guild.
-            foreach (IViewModel child in Descendants(this))
+            // The info and member list contents show this guild while they show; they take it when
+            // the info content comes up.
+            foreach (IViewModel child in IsInfo(_contentCases) ? Descendants(this) : Enumerable.Empty<IViewModel>())
             {
                 GuildInfoViewModel info = child as GuildInfoViewModel;
                 if (info != null)

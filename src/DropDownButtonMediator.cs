@@ -225,7 +225,7 @@ public class DropDownButtonMediator : DropDownDialogMediatorBase<DropDownButtonD
 	/// </summary>
 	internal void Redraw()
 	{
-		var uiCamera = Use<GuiManager>().GetComponent<Camera>();
+		var uiCamera = GuiManager.Camera;
 		_screenCorners[0] = uiCamera.ScreenToWorldPoint(Vector3.zero);
 		_screenCorners[1] = uiCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 

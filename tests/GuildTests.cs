@@ -1,9 +1,13 @@
+using System.Net.Http;
 using Xunit;
 
 /// <summary>Guild jobs from the program's start: the guild house on the island, its guilds dialog, the guild chat.</summary>
 public class GuildTests
 {
-	const string Search = "GuiManager/Dialogs/DialogGuilds(Clone)/_joinContent/_searchContent";
+	const string Dialog = "GuiManager/Dialogs/DialogGuilds(Clone)";
+	const string Search = Dialog + "/_joinContent/_searchContent";
+	const string Create = Dialog + "/_joinContent/_createContent/_createPanel";
+	const string Chat = "GuiManager/UguiCanvas/ScreenGuildChat(Clone)";
 
 	/// <summary>Taps the guild house on the map and presses its screen's guild button.</summary>
 	static string OpenGuildsDialog(GameRun game)
@@ -17,6 +21,31 @@ public class GuildTests
 		}
 		game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
 		return game.WaitForScreen("DialogGuilds(Clone)", 10);
+	}
+
+	/// <summary>The names that the find_guild requests asked for.</summary>
+	static System.Collections.Generic.List<string> SearchedNames(GameRun game)
+	{
+		var names = new System.Collections.Generic.List<string>();
+		foreach (var request in System.Text.Json.JsonDocument.Parse(game.Get("_debug/requests")).RootElement.EnumerateArray())
+			if (request.GetProperty("path").GetString() == "/find_guild")
+				names.Add(System.Text.Json.JsonDocument.Parse(request.GetProperty("fields").GetProperty("params").GetString()).RootElement.GetProperty("Input").GetString());
+		return names;
+	}
+
+	/// <summary>Creates a guild in the create tab and reopens the dialog on it.</summary>
+	static string CreateGuild(GameRun game, string name)
+	{
+		OpenGuildsDialog(game);
+		game.Send("click " + Dialog + "/_createTab");
+		game.WaitForScreen("_createPanel", 5);
+		game.Send("type " + Create + "/_nameInput " + name);
+		game.Send("click " + Create + "/_createButton");
+		for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("Guild_UseGuildServiceResultCommand"); i++)
+			game.Send("wait 1");
+		game.Send("click " + Dialog + "/_closeButton");
+		game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
+		return game.WaitForScreen("_name: \"" + name + "\"", 10);
 	}
 
 	[Fact]
@@ -42,8 +71,11 @@ public class GuildTests
 			OpenGuildsDialog(game);
 			game.Send("type " + Search + "/_inputLabel Dra");
 			game.Send("click " + Search + "/_searchButton");
+			for (int i = 0; i < 10 && SearchedNames(game).Count < 2; i++)
+				game.Send("wait 1");
+			// The first search, as the tab opens, has no name; the button's sends the one typed.
+			Assert.Equal(new[] { "", "Dra" }, SearchedNames(game));
 			Assert.Contains("Drakes", game.WaitForScreen("Drakes", 10));
-			Assert.Contains("\\u0022Input\\u0022:\\u0022Dra\\u0022", game.Get("_debug/requests").Replace("\\\"", "\\u0022"));
 		}
 	}
 
@@ -58,6 +90,53 @@ public class GuildTests
 			Assert.Contains("btnSend", screen);
 			// Without a guild the chat is not connected: the mark shows.
 			Assert.Contains("disconnectedMark", screen);
+		}
+	}
+
+	[Fact]
+	public void CreatingAGuildPaysItsCostAndOpensTheDialogOnTheNewGuildWithTheHeadsButtons()
+	{
+		using (var game = new GameRun())
+		{
+			string screen = CreateGuild(game, "Wyverns");
+			Assert.Contains("Guild_CreateGuildCommand", game.Get("_debug/actions"));
+			Assert.Contains("_name: \"Wyverns\"", screen);
+			Assert.Contains("_members: \"1/29\"", screen);
+			Assert.Contains("\"edit_guild\"", screen);
+			Assert.Contains("\"destroy_guild\"", screen);
+			// 1,000 gold less the creation cost of 100.
+			Assert.Contains("mLabel: \"900\"", screen);
+		}
+	}
+
+	[Fact]
+	public void GuildChatMessagesGoThroughTheRelayBothWays()
+	{
+		using (var game = new GameRun())
+		{
+			CreateGuild(game, "Wyverns");
+			game.Send("click " + Dialog + "/_closeButton");
+			// Tapping the open screen's object again goes back to the main screen.
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("mGuildChatButton", 5);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
+			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
+			game.Send("type " + Chat + "/input Hello guild");
+			game.Send("click " + Chat + "/btnSend");
+			Assert.Contains("messageLabel: \"Hello guild\"", game.WaitForScreen("messageLabel: \"Hello guild\"", 10));
+			Assert.Contains("Hello guild", game.Get("_debug/chat"));
+
+			// Another member of the room writes (the relay's own route, as that player's client would).
+			string room = null;
+			foreach (var pair in System.Text.Json.JsonDocument.Parse(game.Get("_debug/chat")).RootElement.EnumerateObject())
+				room = pair.Name;
+			using (var client = new HttpClient())
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/guild_chat/send", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
+				{
+					["room"] = room, ["uid"] = "u1", ["m"] = "Welcome"
+				})).Result.EnsureSuccessStatusCode();
+			string screen = game.WaitForScreen("messageLabel: \"Welcome\"", 10);
+			Assert.Contains("nameLabel: \"Ann\"", screen);
 		}
 	}
 }
