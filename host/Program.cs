@@ -1,7 +1,10 @@
 // The start: builds scene "ngui", runs frames in real time and takes commands on stdin:
 //   click <object path>        sends the click that NGUI's camera would send to that object
+//                              (a path segment Name[n] picks the n-th active child of that name, from 0)
 //   type <object path> <text>  sets the text of the input on that object
 //   wait <seconds>             runs frames for that long
+//   pause / resume             the device sends the game to the background / brings it back
+//   slide <path> <0..1>        drags the slider on that object to the value
 //   screen                     prints the active objects of the GUI with their label texts
 //   world                      prints the map's objects (under "gameObjects") with their positions on the
 //                              screen and in the world, and whether a tap reaches them (a Clickable)
@@ -83,6 +86,17 @@ namespace Host
 				case "wait":
 					Run(parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1);
 					break;
+				case "pause":
+				case "resume":
+					Engine.Pause(parts[0] == "pause");
+					break;
+				case "slide":
+					UISlider slider = parts.Length > 2 ? GameObject.Find(parts[1])?.GetComponent<UISlider>() : null;
+					if (slider == null)
+						Console.WriteLine("no slider at " + (parts.Length > 1 ? parts[1] : ""));
+					else
+						slider.value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
+					break;
 				case "screen":
 					Console.WriteLine(Screen());
 					break;
@@ -117,7 +131,7 @@ namespace Host
 
 		public static bool Click(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			if (go == null)
 				return false;
 			UICamera.Notify(go, "OnPress", true);
@@ -128,6 +142,34 @@ namespace Host
 			if (button != null)
 				button.Press();
 			return true;
+		}
+
+		static GameObject Find(string path)
+		{
+			if (path.IndexOf('[') < 0)
+				return GameObject.Find(path);
+			string[] parts = path.Split('/');
+			GameObject root = GameObject.Find(parts[0]);
+			Transform t = root != null ? root.transform : null;
+			for (int i = 1; i < parts.Length && t != null; i++)
+			{
+				string name = parts[i];
+				int n = 0, bracket = name.IndexOf('[');
+				if (bracket >= 0)
+				{
+					n = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
+					name = name.Substring(0, bracket);
+				}
+				Transform next = null;
+				foreach (Transform child in t)
+					if (child.name == name && child.gameObject.activeInHierarchy && n-- == 0)
+					{
+						next = child;
+						break;
+					}
+				t = next;
+			}
+			return t != null ? t.gameObject : null;
 		}
 
 		public static bool Type(string path, string text)
@@ -271,6 +313,12 @@ namespace Host
 			UnityEngine.UI.Text uguiText = t.GetComponent<UnityEngine.UI.Text>();
 			if (uguiText != null && uguiText.enabled)
 				text.Append(": \"").Append((uguiText.text ?? "").Replace("\n", "\\n")).Append('"');
+			UIProgressBar bar = t.GetComponent<UIProgressBar>();
+			if (bar != null)
+				text.Append(" [").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+			UIToggle toggle = t.GetComponent<UIToggle>();
+			if (toggle != null)
+				text.Append(toggle.value ? " [on]" : " [off]");
 			text.AppendLine();
 			foreach (Transform child in t)
 				Print(child, depth + 1, text);

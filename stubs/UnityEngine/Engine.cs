@@ -248,7 +248,14 @@ namespace UnityEngine
 						f.SetValue(c, Activator.CreateInstance(ft));
 						continue;
 					}
-					if (depth >= 3) continue;
+					// The serializer makes an instance of each serialized plain class (RectOffset, [Serializable] classes).
+					if (ft == typeof(RectOffset) || (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+						&& ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+					{
+						f.SetValue(c, Activator.CreateInstance(ft));
+						continue;
+					}
+					if (depth >= 6) continue;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
@@ -270,9 +277,7 @@ namespace UnityEngine
 					else if (ft == typeof(RectTransform)) value = child.UseRectTransform();
 					else
 					{
-						foreach (RequireComponent rc in ft.GetCustomAttributes(typeof(RequireComponent), true))
-							foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-								if (req != null && child.GetComponent(req) == null) child.CreateComponent(req, false);
+						child.AddRequiredComponents(ft);
 						Component added = child.CreateComponent(ft, false);
 						WireBlankFields(added, depth + 1);
 						value = added;

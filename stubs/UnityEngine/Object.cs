@@ -71,7 +71,13 @@ namespace UnityEngine
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go == null) return;
-			go.transform.root.gameObject.keepOnLoad = true;
+			// As in the engine, only a root object is kept; a child gets a warning.
+			if (go.transform.parent != null)
+			{
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.keepOnLoad = true;
 		}
 
 		// Search
@@ -254,19 +260,11 @@ namespace UnityEngine
 					{
 						if (f.IsStatic) continue;
 						object fv = f.GetValue(value);
-						f.SetValue(copy, typeof(Delegate).IsAssignableFrom(f.FieldType) ? Rebind(fv as Delegate, map) : Map(fv, map, depth + 1));
+						f.SetValue(copy, typeof(Delegate).IsAssignableFrom(f.FieldType) ? fv : Map(fv, map, depth + 1));
 					}
 				return copy;
 			}
 			return value;
-		}
-
-		// A callback to a component of the copied tree calls the copy (a serialized event's target).
-		static Delegate Rebind(Delegate d, Dictionary<object, object> map)
-		{
-			object target;
-			if (d == null || d.Target == null || !map.TryGetValue(d.Target, out target) || d.GetInvocationList().Length > 1) return d;
-			return Delegate.CreateDelegate(d.GetType(), target, d.Method);
 		}
 
 		static bool StartsWithOrdinal(this string s, string prefix) { return s != null && s.StartsWith(prefix, StringComparison.Ordinal); }

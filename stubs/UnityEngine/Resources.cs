@@ -5,7 +5,9 @@
 // path segment; textures, sprites, audio clips, materials and the like are blank placeholders.
 // A prefab file (<name>.prefab) holds, in place of the engine's serialized prefab, the components by type
 // name and the named children: {"components": ["Type", ...], "children": {"Name": {...}}}; "active": false
-// starts a child inactive.
+// starts a child inactive; "fields" sets serialized fields of those components to the objects at child paths
+// ({"mField": "Child/Path"}, a list: [...]). Resources.PrefabBuilder, set by the host, may add wiring that a
+// file can't hold.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +20,9 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string root;
+
+		/// <summary>Set by the host: fills a blank prefab (its path, its object) as the prefab file would.</summary>
+		public static Action<string, GameObject> PrefabBuilder;
 
 		static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 		{
@@ -132,6 +137,7 @@ namespace UnityEngine
 				if (file != null && Path.GetExtension(file) == ".prefab")
 					using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 						BuildPrefab(prefab, doc.RootElement);
+				PrefabBuilder?.Invoke(path, prefab);
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract)
 					return prefab.AddComponent(type);
 				if (type == typeof(Transform)) return prefab.transform;
@@ -167,7 +173,17 @@ namespace UnityEngine
 				{
 					Type componentType = FindType(typeName.GetString());
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
-					go.AddComponent(componentType);
+					if (!spec.TryGetProperty("fields", out JsonElement fields))
+					{
+						go.AddComponent(componentType);
+						continue;
+					}
+					// The prefab's wiring: serialized fields set to the objects at child paths, the rest blank.
+					Component c = go.CreateComponent(componentType, false);
+					foreach (JsonProperty field in fields.EnumerateObject())
+						SetField(c, field.Name, field.Value);
+					Engine.WireBlankFields(c, 0);
+					Engine.Refresh(go);
 				}
 			// "events": {"Component.listField": "Component.method"}: an event delegate to a method of a component
 			// of the same object, added to a delegate list of another (NGUI's onClick, onChange).
@@ -177,10 +193,28 @@ namespace UnityEngine
 					string[] source = e.Name.Split('.'), target = e.Value.GetString().Split('.');
 					Component from = go.GetComponent(FindType(source[0])), to = go.GetComponent(FindType(target[0]));
 					var list = (System.Collections.IList)from.GetType().GetField(source[1]).GetValue(from);
-					Type delegateType = list.GetType().GetGenericArguments()[0];
-					Type callback = delegateType.GetNestedType("Callback");
-					list.Add(Activator.CreateInstance(delegateType, Delegate.CreateDelegate(callback, to, target[1])));
+					list.Add(Activator.CreateInstance(list.GetType().GetGenericArguments()[0], to, target[1]));
 				}
+		}
+
+		static void SetField(Component c, string name, JsonElement value)
+		{
+			System.Reflection.FieldInfo f = null;
+			for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+				f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f == null) return;
+			if (value.ValueKind == JsonValueKind.Array)
+			{
+				var list = new List<Transform>();
+				foreach (JsonElement path in value.EnumerateArray())
+					list.Add(c.transform.Find(path.GetString()));
+				f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+				return;
+			}
+			Transform target = c.transform.Find(value.GetString());
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target.gameObject);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target);
+			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.gameObject.AddComponent(f.FieldType));
 		}
 
 		// A type by its full name; the engine's own by their short name.
