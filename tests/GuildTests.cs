@@ -42,10 +42,33 @@ public class GuildTests
 		game.Send("type " + Create + "/_nameInput " + name);
 		game.Send("click " + Create + "/_createButton");
 		for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("Guild_UseGuildServiceResultCommand"); i++)
+		{
 			game.Send("wait 1");
+			game.Screen();
+		}
 		game.Send("click " + Dialog + "/_closeButton");
 		game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
 		return game.WaitForScreen("_name: \"" + name + "\"", 10);
+	}
+
+	/// <summary>Joins Drakes (open) from the search: its row, the row's menu, the guild's info, join; reopens the dialog.</summary>
+	static string JoinDrakes(GameRun game)
+	{
+		OpenGuildsDialog(game);
+		game.WaitForScreen("Drakes", 10);
+		game.Send("click " + Search + "/GuildsList(Clone)<GuildsListViewModel>/_grid/GuildScrollElementPrefab(Clone)<GuildInfoVM>");
+		game.WaitForScreen("DropDownButtonDialog", 5);
+		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
+		game.WaitForScreen("\"join_guild\"", 5);
+		game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
+		for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("Guild_UseGuildServiceResultCommand"); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+		}
+		game.Send("click " + Dialog + "/_closeButton");
+		game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
+		return game.WaitForScreen("_members: \"2/29\"", 10);
 	}
 
 	[Fact]
@@ -72,7 +95,10 @@ public class GuildTests
 			game.Send("type " + Search + "/_inputLabel Dra");
 			game.Send("click " + Search + "/_searchButton");
 			for (int i = 0; i < 10 && SearchedNames(game).Count < 2; i++)
+			{
 				game.Send("wait 1");
+				game.Screen();
+			}
 			// The first search, as the tab opens, has no name; the button's sends the one typed.
 			Assert.Equal(new[] { "", "Dra" }, SearchedNames(game));
 			Assert.Contains("Drakes", game.WaitForScreen("Drakes", 10));
@@ -137,6 +163,44 @@ public class GuildTests
 				})).Result.EnsureSuccessStatusCode();
 			string screen = game.WaitForScreen("messageLabel: \"Welcome\"", 10);
 			Assert.Contains("nameLabel: \"Ann\"", screen);
+		}
+	}
+
+	[Fact]
+	public void JoiningAnOpenGuildFromTheSearchMakesThePlayerItsSecondMember()
+	{
+		using (var game = new GameRun())
+		{
+			string screen = JoinDrakes(game);
+			Assert.Contains("Guild_JoinOpenGuildCommand", game.Get("_debug/actions"));
+			Assert.Contains("_name: \"Drakes\"", screen);
+			Assert.Contains("_members: \"2/29\"", screen);
+			Assert.DoesNotContain("\"join_guild\"", screen);
+			// The server keeps the player among the guild's members.
+			Assert.Equal(2, System.Text.Json.JsonDocument.Parse(game.Get("_debug/guilds")).RootElement[0].GetProperty("Members").GetArrayLength());
+		}
+	}
+
+	[Fact]
+	public void LeavingAGuildAsksFirstThenTheDialogOpensOnTheSearchAgain()
+	{
+		using (var game = new GameRun())
+		{
+			JoinDrakes(game);
+			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("Guild_LeaveGuildCommand"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Equal(1, System.Text.Json.JsonDocument.Parse(game.Get("_debug/guilds")).RootElement[0].GetProperty("Members").GetArrayLength());
+			game.Send("click " + Dialog + "/_closeButton");
+			game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
+			string screen = game.WaitForScreen("_searchButton", 10);
+			Assert.Contains("_searchButton", screen);
+			Assert.DoesNotContain("_leaveGuildButton", screen);
 		}
 	}
 }

@@ -96,6 +96,15 @@ namespace GameServer
 							store.QueueService(user, "guild_remove", removeArgs);
 					}
 					break;
+				case "Guild_UseGuildServiceResultCommand":
+					// Once the client has applied a service that took the player out of the guild
+					// (leave, kick, remove), the guild is unlinked.
+					if (user.GuildId == null)
+					{
+						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
+						reply["gamedata"]["guild"] = null;
+					}
+					break;
 				case "Guild_SendPrivateMessageCommand":
 					Deliver(store, args["RecieverId"], "guild_privateMessage", (JsonObject)args.DeepClone());
 					break;
