@@ -159,7 +159,7 @@ public class GuildTests
 			using (var client = new HttpClient())
 				client.PostAsync("http://127.0.0.1:" + game.Port + "/guild_chat/send", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
 				{
-					["room"] = room, ["uid"] = "u1", ["m"] = "Welcome"
+					["room"] = room, ["uid"] = "u2", ["m"] = "Welcome"
 				})).Result.EnsureSuccessStatusCode();
 			string screen = game.WaitForScreen("messageLabel: \"Welcome\"", 10);
 			Assert.Contains("nameLabel: \"Ann\"", screen);
@@ -201,6 +201,21 @@ public class GuildTests
 			string screen = game.WaitForScreen("_searchButton", 10);
 			Assert.Contains("_searchButton", screen);
 			Assert.DoesNotContain("_leaveGuildButton", screen);
+		}
+	}
+
+	[Fact]
+	public void TheHeadsAnnouncementGoesToTheServerAndShowsInTheGuildsEvents()
+	{
+		using (var game = new GameRun())
+		{
+			CreateGuild(game, "Wyverns");
+			game.Send("type " + Dialog + "/_infoContent/GuildEventInput/Input Meet at noon");
+			game.Send("click " + Dialog + "/_infoContent/GuildEventInput/_enterButton");
+			string screen = game.WaitForScreen("_eventLabel: \"Meet at noon\"", 10);
+			Assert.Contains("_eventLabel: \"Meet at noon\"", screen);
+			Assert.Contains("Guild_AnnouncementAddCommand", game.Get("_debug/actions"));
+			Assert.Contains("Meet at noon", game.Get("_debug/actions"));
 		}
 	}
 }

@@ -31,11 +31,11 @@ namespace GameServer
 			_assets = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("GAME_ASSETS") ?? FindAssets();
 			string logDir = Environment.GetEnvironmentVariable("GAME_SERVER_LOGS") ?? Path.Combine(Path.GetTempPath(), "GameServer-" + port);
 			_store = new Store(logDir);
-			AddTestGuild();
 			_state = new PlayerState(_assets);
 			// A second player: the local test user's friend on Play Games (the device's friends query
 			// answers with the same setting).
 			_store.CreateUser("GGS", Setting("SOCIAL_TEST_FRIEND_ID", "100000000000002"), Setting("SOCIAL_TEST_FRIEND_NAME", "Friend"));
+			AddTestGuild();
 
 			var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.ClearProviders();
