@@ -208,24 +208,6 @@ namespace UnityEngine
 
 		// Blank wiring of a component's serialized fields (a prefab that no file holds has no wiring).
 
-		// The nearest descendant of that name (breadth first).
-		static Transform FindDescendant(Transform parent, string name)
-		{
-			var level = new List<Transform> { parent };
-			while (level.Count > 0)
-			{
-				var next = new List<Transform>();
-				foreach (Transform t in level)
-					foreach (Transform child in t)
-					{
-						if (child.name == name) return child;
-						next.Add(child);
-					}
-				level = next;
-			}
-			return null;
-		}
-
 		internal static void WireBlankFields(Component c, int depth)
 		{
 			Type ct = c.GetType();
@@ -260,7 +242,7 @@ namespace UnityEngine
 					if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) continue;
 					if (ft.IsAssignableFrom(ct) || ct.IsAssignableFrom(ft)) continue;
 					// A prefab file's child of the field's name is the object the field refers to.
-					Transform named = FindDescendant(c.transform, f.Name);
+					Transform named = c.transform.Find(f.Name);
 					if (named != null)
 					{
 						f.SetValue(c, ft == typeof(GameObject) ? named.gameObject : ft == typeof(Transform) ? named : (object)(named.GetComponent(ft) ?? named.gameObject.AddComponent(ft)));
@@ -278,6 +260,9 @@ namespace UnityEngine
 					else
 					{
 						child.AddRequiredComponents(ft);
+						foreach (RequireComponent rc in ft.GetCustomAttributes(typeof(RequireComponent), true))
+							foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+								if (req != null && child.GetComponent(req) == null) child.CreateComponent(req, false);
 						Component added = child.CreateComponent(ft, false);
 						WireBlankFields(added, depth + 1);
 						value = added;
