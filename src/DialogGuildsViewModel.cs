@@ -32,16 +32,16 @@ public class DialogGuildsViewModel : ViewModelBase
         set
         {
             _contentCases = value;
-            // Info with no guild chosen shows the player's own guild.
-            if (_guildInfo == null && IsInfo(value))
-            {
-                GuildInfo = Use<IDataCenter>().Guild.CurrentGuild;
-            }
             PropertyChanged(() => ContentCases);
             PropertyChanged(() => IsJoinVisible);
             PropertyChanged(() => IsInfoVisible);
             PropertyChanged(() => IsEditVisible);
             PropertyChanged(() => IsEmblemVisible);
+            // Info with no guild chosen shows the player's own guild, once its content shows.
+            if (IsInfo(value))
+            {
+                GuildInfo = _guildInfo ?? Use<IDataCenter>().Guild.CurrentGuild;
+            }
         }
     }
 
@@ -51,8 +51,9 @@ public class DialogGuildsViewModel : ViewModelBase
         set
         {
             _guildInfo = value;
-            // The info and member list contents show this guild.
-            foreach (IViewModel child in Descendants(this))
+            // The info and member list contents show this guild while they show; they take it when
+            // the info content comes up.
+            foreach (IViewModel child in IsInfo(_contentCases) ? Descendants(this) : Enumerable.Empty<IViewModel>())
             {
                 GuildInfoViewModel info = child as GuildInfoViewModel;
                 if (info != null)
@@ -80,8 +81,8 @@ public class DialogGuildsViewModel : ViewModelBase
     public void InitWithPlayersGuild()
     {
         Guild guild = Use<IDataCenter>().Guild.CurrentGuild;
-        GuildInfo = guild;
         ContentCases = guild != null ? EContentCases.Info : EContentCases.Join;
+        GuildInfo = guild;
     }
 
     private static bool IsInfo(EContentCases value)

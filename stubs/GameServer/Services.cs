@@ -54,9 +54,9 @@ namespace GameServer
 						var guild = store.CreateGuild(user, args);
 						store.JoinGuild(user, guild, 4);
 						// The guild is linked first (gamedata.guild is applied before the services),
-						// then the client's receiveCreateGuild fills it from the same args.
+						// then the client's receiveCreateGuild fills it from the same args and adds the head.
 						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
-						reply["gamedata"]["guild"] = new JsonObject { ["GuildId"] = guild["GuildId"]?.DeepClone() };
+						reply["gamedata"]["guild"] = GuildState(store, guild, user.Uid);
 						store.QueueService(user, "guild_create", args.DeepClone());
 					}
 					break;
@@ -95,6 +95,15 @@ namespace GameServer
 							store.QueueService(member, "guild_remove", removeArgs.DeepClone());
 						if (!members.Contains(user))
 							store.QueueService(user, "guild_remove", removeArgs);
+					}
+					break;
+				case "Guild_UseGuildServiceResultCommand":
+					// Once the client has applied a service that took the player out of the guild
+					// (leave, kick, remove), the guild is unlinked.
+					if (user.GuildId == null)
+					{
+						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
+						reply["gamedata"]["guild"] = null;
 					}
 					break;
 				case "Guild_SendPrivateMessageCommand":
