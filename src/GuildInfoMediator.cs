@@ -180,12 +180,13 @@ public class GuildInfoMediator : ViewBaseForViewModel<GuildInfoViewModel>
     {
         get
         {
-            // Single throws unless the button holds exactly one UILabel among its children.
-            return _editGuildButton.GetComponentsInChildren<UILabel>().Single().text;
+            // Single throws unless the button holds exactly one UILabel among its children; the
+            // hidden button counts too, as its text is set while it is hidden.
+            return _editGuildButton.GetComponentsInChildren<UILabel>(true).Single().text;
         }
         set
         {
-            _editGuildButton.GetComponentsInChildren<UILabel>().Single().text = value;
+            _editGuildButton.GetComponentsInChildren<UILabel>(true).Single().text = value;
         }
     }
 
@@ -193,11 +194,11 @@ public class GuildInfoMediator : ViewBaseForViewModel<GuildInfoViewModel>
     {
         get
         {
-            return _leaveGuildButton.GetComponentsInChildren<UILabel>().Single().text;
+            return _leaveGuildButton.GetComponentsInChildren<UILabel>(true).Single().text;
         }
         set
         {
-            _leaveGuildButton.GetComponentsInChildren<UILabel>().Single().text = value;
+            _leaveGuildButton.GetComponentsInChildren<UILabel>(true).Single().text = value;
         }
     }
 

@@ -218,4 +218,17 @@ public class GuildTests
 			Assert.Contains("Meet at noon", game.Get("_debug/actions"));
 		}
 	}
+
+	[Fact]
+	public void TheGuildsInfoListsItsMembersWithTheirRolesHeadFirst()
+	{
+		using (var game = new GameRun())
+		{
+			JoinDrakes(game);
+			string screen = game.WaitForScreen("GuildMemberScrollElementPrefab_1", 10);
+			// The head, Ann, ranks first, the player joined as a member second; the spinner is gone.
+			Assert.Matches("_order: \"1\"(.|\n)*_name: \"Ann\"(.|\n)*_role: \"guild_head\"(.|\n)*_order: \"2\"(.|\n)*_role: \"guild_member\"", screen);
+			Assert.DoesNotContain("Trobber", screen);
+		}
+	}
 }
