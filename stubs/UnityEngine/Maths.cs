@@ -414,6 +414,8 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", xv, yv, wv, hv); }
 	}
 
+	// The engine serializes it: a prefab's copy keeps its own.
+	[Serializable]
 	public class RectOffset
 	{
 		public int left { get; set; }

@@ -198,7 +198,17 @@ namespace UnityEngine
 				var list = new List<Transform>();
 				foreach (JsonElement path in value.EnumerateArray())
 					list.Add(c.transform.Find(path.GetString()));
-				f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+				Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : typeof(Transform);
+				if (element == typeof(Transform))
+				{
+					f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+					return;
+				}
+				// An array of components (or objects) of the children at those paths.
+				Array items = Array.CreateInstance(element, list.Count);
+				for (int i = 0; i < list.Count; i++)
+					items.SetValue(element == typeof(GameObject) ? list[i].gameObject : (object)(list[i].GetComponent(element) ?? list[i].gameObject.AddComponent(element)), i);
+				f.SetValue(c, items);
 				return;
 			}
 			Transform target = c.transform.Find(value.GetString());
