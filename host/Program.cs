@@ -12,6 +12,7 @@
 //                              on the screen (Camera.main), runs frames, releases it; "tap <item id>" taps
 //                              that map item's object, "tap <x> <y>" a screen point
 //   drag <x> <y> <x2> <y2>     presses at the first screen point, moves to the second over frames, releases
+//   scroll <notches>           turns the mouse wheel (positive: towards the map) for one frame, runs frames
 //   quit
 using System;
 using System.Collections.Concurrent;
@@ -115,6 +116,10 @@ namespace Host
 					if (parts.Length > 1 && !Tap(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]))
 						Console.WriteLine("nothing to tap at " + line.Trim().Substring(3).Trim());
 					break;
+				case "scroll":
+					Input.SetAxis("Mouse ScrollWheel", parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f);
+					Run(0.5);
+					break;
 				case "drag":
 					float[] p = Numbers(line.Trim().Substring(4));
 					if (p == null || p.Length != 4)
@@ -137,6 +142,10 @@ namespace Host
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
+			// A uGUI button takes the pointer's click.
+			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
+			if (button != null)
+				button.Press();
 			return true;
 		}
 
@@ -171,6 +180,12 @@ namespace Host
 		public static bool Type(string path, string text)
 		{
 			GameObject go = GameObject.Find(path);
+			UnityEngine.UI.InputField field = go != null ? go.GetComponent<UnityEngine.UI.InputField>() : null;
+			if (field != null)
+			{
+				field.text = text;
+				return true;
+			}
 			UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 			if (input == null)
 				return false;
@@ -320,6 +335,9 @@ namespace Host
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled)
 				text.Append(": \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+			UnityEngine.UI.Text uguiText = t.GetComponent<UnityEngine.UI.Text>();
+			if (uguiText != null && uguiText.enabled)
+				text.Append(": \"").Append((uguiText.text ?? "").Replace("\n", "\\n")).Append('"');
 			UIProgressBar bar = t.GetComponent<UIProgressBar>();
 			if (bar != null)
 				text.Append(" [").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 /// <summary>Buildings and islands on the map, from the start through the GUI and the map input.</summary>
@@ -14,11 +15,11 @@ public class BuildingTests
 		return game;
 	}
 
-	/// <summary>Runs the game until the server holds an action of that name; returns the actions.</summary>
-	static string WaitForAction(GameRun game, string name)
+	/// <summary>Runs the game until the server's actions hold the text; returns the actions.</summary>
+	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";
-		for (int i = 0; i < 30 && !actions.Contains("\"name\":\"" + name + "\""); i++)
+		for (int i = 0; i < 30 && !actions.Contains(text); i++)
 		{
 			game.Send("wait 1");
 			game.Screen();
@@ -30,12 +31,17 @@ public class BuildingTests
 	/// <summary>Market → Habitats → the fire habitat's buy button → confirm where the placing tool put it.</summary>
 	static void BuyFireHabitat(GameRun game)
 	{
+		BuyHabitat(game, 0, "Fire habitat");
+	}
+
+	static void BuyHabitat(GameRun game, int element, string name)
+	{
 		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
 		game.Send("wait 1");
 		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
 		game.Send("wait 1");
-		Assert.Contains("\"Fire habitat\"", game.Screen());
-		game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+		Assert.Contains("\"" + name + "\"", game.Screen());
+		game.Send("click " + Market + "mScrollerGrid/MarketElement_" + element + "/mBuyButton");
 		game.Send("wait 1");
 		Assert.Contains("mConfirmButton", game.Screen());
 		game.Send("click " + Place + "mConfirmButton/mButton");
@@ -51,7 +57,177 @@ public class BuildingTests
 			string screen = game.Screen();
 			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
 			Assert.Contains("\"900\"", screen);
-			Assert.Contains("\"type_id\":\"habitat_fire\",\"coords\":{\"x\":19,\"y\":4}", WaitForAction(game, "buy"));
+			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":10,\"y\":32}";
+			Assert.Contains(buy, WaitForAction(game, buy));
+		}
+	}
+
+	/// <summary>Buys a water habitat, speeds its building up, taps it to finish and taps it again: its screen.</summary>
+	static void BuildWaterHabitat(GameRun game)
+	{
+		BuyHabitat(game, 1, "Water habitat");
+		game.Send("tap habitat_water(Clone)");
+		game.Send("wait 1");
+		game.Send("click " + Habitat + "mSpeedUpButton/mButton");
+		game.Send("wait 1");
+		game.Send("tap habitat_water(Clone)");
+		game.Send("wait 1");
+		game.Send("tap habitat_water(Clone)");
+		game.Send("wait 1");
+	}
+
+	const string Habitat = "GuiManager/Screens/ScreenHabitat(Clone)/";
+
+	/// <summary>The object's point on the screen, from the host's world listing.</summary>
+	static string ScreenPoint(GameRun game, string name)
+	{
+		string[] parts = game.Ask("world").Split('\n').First(l => l.StartsWith(name + " ")).Split(' ');
+		int at = System.Array.IndexOf(parts, "screen");
+		return parts[at + 1] + " " + parts[at + 2];
+	}
+
+	[Fact]
+	public void MovingAHabitatDragsItWithTheFingerAndSendsItsNewPlace()
+	{
+		using (var game = Start())
+		{
+			BuyHabitat(game, 1, "Water habitat");
+			game.Send("tap habitat_water(Clone)");
+			game.Send("wait 1");
+			game.Send("click " + Habitat + "mMoveButton/mButton");
+			game.Send("wait 1");
+			string[] from = ScreenPoint(game, "habitat_water(Clone)").Split(' ');
+			// 200 pixels to the right on the screen: 9 squares to the east.
+			game.Send("drag " + from[0] + " " + from[1] + " " + (float.Parse(from[0], System.Globalization.CultureInfo.InvariantCulture) + 200)
+				.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + from[1]);
+			game.Send("click " + Place + "mConfirmButton/mButton");
+			game.Send("wait 1");
+			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
+			string move = "\"name\":\"move\",\"params\":{\"item_id\":12,\"coords\":{\"x\":19,\"y\":32}";
+			Assert.Contains(move, WaitForAction(game, move));
+		}
+	}
+
+	[Fact]
+	public void SellingABuiltHabitatAsksFirstThenPaysItsSellCostAndTakesItOffTheMap()
+	{
+		using (var game = Start())
+		{
+			BuildWaterHabitat(game);
+			game.Send("click " + Habitat + "mSellButton/mButton");
+			game.Send("wait 1");
+			string dialog = game.Screen();
+			Assert.Contains("\"sell_map_object_title\"", dialog);
+			Assert.Contains("mCostValueLabel: \"50\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 1");
+			// 1000 - 100 for the habitat + 50 back.
+			Assert.Contains("\"950\"", game.Screen());
+			Assert.DoesNotContain("habitat_water(Clone)", game.Ask("world"));
+			string sell = "\"name\":\"sell\",\"params\":{\"item_id\":12";
+			Assert.Contains(sell, WaitForAction(game, sell));
+		}
+	}
+
+	[Fact]
+	public void UpgradingAHabitatPaysTheDifferenceAndItsSpeedUpFinishesTheUpgradeTimer()
+	{
+		using (var game = Start())
+		{
+			BuildWaterHabitat(game);
+			game.Send("click " + Habitat + "mUpgradeButton/mButton");
+			game.Send("wait 1");
+			// The second level costs 200, the first sells for 50.
+			Assert.Contains("mCostValueLabel: \"150\"", game.Screen());
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 1");
+			string screen = game.Screen();
+			Assert.Contains("\"750\"", screen);
+			Assert.Contains("mSpeedUpButton", screen);
+			game.Send("click " + Habitat + "mSpeedUpButton/mButton");
+			game.Send("wait 1");
+			string speedUp = "\"name\":\"buy_next_state\",\"params\":{\"item_id\":12,\"state_id\":2";
+			string actions = WaitForAction(game, speedUp);
+			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":12", actions);
+			Assert.Contains(speedUp, actions);
+		}
+	}
+
+	static void BuyEastIsland(GameRun game)
+	{
+		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+		game.Send("wait 1");
+		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[5]/mButton");
+		game.Send("wait 1");
+		Assert.Contains("\"East island\"", game.Screen());
+		game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+		game.Send("wait 1");
+	}
+
+	[Fact]
+	public void AnIslandBoughtInTheMarketIsSummonedForCrystalsBeforeItsLandingTime()
+	{
+		using (var game = Start())
+		{
+			BuyEastIsland(game);
+			Assert.Contains("\"800\"", game.Screen());
+			// The second buy of an island that is still landing offers to summon it: 2 hours, 2 crystals.
+			BuyEastIsland(game);
+			string dialog = game.Screen();
+			Assert.Contains("\"speed_up_title\"", dialog);
+			Assert.Contains("mCostValueLabel: \"2\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 1");
+			string summon = "\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_east\",\"item_id\":12";
+			string actions = WaitForAction(game, summon);
+			Assert.Contains("\"name\":\"buy_island\",\"params\":{\"type_id\":\"island_east\"", actions);
+			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":12", actions);
+			Assert.Contains(summon, actions);
+		}
+	}
+
+	/// <summary>The screen distance between the farm and the nursery of the player state.</summary>
+	static float Spread(GameRun game)
+	{
+		var culture = System.Globalization.CultureInfo.InvariantCulture;
+		return float.Parse(ScreenPoint(game, "nursery(Clone)").Split(' ')[0], culture)
+			- float.Parse(ScreenPoint(game, "basic_farm(Clone)").Split(' ')[0], culture);
+	}
+
+	[Fact]
+	public void TheMouseWheelZoomsTheCameraInAndOut()
+	{
+		using (var game = Start())
+		{
+			float start = Spread(game);
+			game.Send("scroll 1");
+			float zoomedIn = Spread(game);
+			game.Send("scroll -1");
+			float zoomedOut = Spread(game);
+			Assert.True(zoomedIn > start * 1.5f, start + " -> " + zoomedIn);
+			Assert.True(zoomedOut < zoomedIn / 2, zoomedIn + " -> " + zoomedOut);
+		}
+	}
+
+	[Fact]
+	public void AThirdHabitatAtLevelOneIsRefusedByTheLevelsCountLimit()
+	{
+		using (var game = Start())
+		{
+			// The player state holds one habitat; level 1 allows two.
+			BuyHabitat(game, 1, "Water habitat");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+			game.Send("wait 1");
+			string screen = game.Screen();
+			Assert.Contains("\"max_map_item_type_count_reached\"", screen);
+			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
+			Assert.Contains("\"900\"", screen);
+			WaitForAction(game, "\"type_id\":\"habitat_water\"");
+			Assert.DoesNotContain("\"type_id\":\"habitat_fire\",\"coords\"", game.Get("_debug/actions"));
 		}
 	}
 }

@@ -20,8 +20,9 @@ namespace GameServer
 			switch (name)
 			{
 				case "set_player_name":
-					if (args["name"] != null)
-						user.Name = args["name"].ToString();
+					// The client sends the name as base64 UTF-8.
+					if (args["new_name"] != null)
+						user.Name = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(args["new_name"].ToString()));
 					break;
 				case "DLFUpdateLeague":
 					// A new league is asked for when the player has none yet or the last one has run
@@ -53,9 +54,9 @@ namespace GameServer
 						var guild = store.CreateGuild(user, args);
 						store.JoinGuild(user, guild, 4);
 						// The guild is linked first (gamedata.guild is applied before the services),
-						// then the client's receiveCreateGuild fills it from the same args.
+						// then the client's receiveCreateGuild fills it from the same args and adds the head.
 						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
-						reply["gamedata"]["guild"] = new JsonObject { ["GuildId"] = guild["GuildId"]?.DeepClone() };
+						reply["gamedata"]["guild"] = GuildState(store, guild, user.Uid);
 						store.QueueService(user, "guild_create", args.DeepClone());
 					}
 					break;
@@ -94,6 +95,15 @@ namespace GameServer
 							store.QueueService(member, "guild_remove", removeArgs.DeepClone());
 						if (!members.Contains(user))
 							store.QueueService(user, "guild_remove", removeArgs);
+					}
+					break;
+				case "Guild_UseGuildServiceResultCommand":
+					// Once the client has applied a service that took the player out of the guild
+					// (leave, kick, remove), the guild is unlinked.
+					if (user.GuildId == null)
+					{
+						reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
+						reply["gamedata"]["guild"] = null;
 					}
 					break;
 				case "Guild_SendPrivateMessageCommand":

@@ -185,6 +185,16 @@ namespace UnityEngine
 					Engine.WireBlankFields(c, 0);
 					Engine.Refresh(go);
 				}
+			// "events": {"Component.listField": "Component.method"}: an event delegate to a method of a component
+			// of the same object, added to a delegate list of another (NGUI's onClick, onChange).
+			if (spec.TryGetProperty("events", out part))
+				foreach (JsonProperty e in part.EnumerateObject())
+				{
+					string[] source = e.Name.Split('.'), target = e.Value.GetString().Split('.');
+					Component from = go.GetComponent(FindType(source[0])), to = go.GetComponent(FindType(target[0]));
+					var list = (System.Collections.IList)from.GetType().GetField(source[1]).GetValue(from);
+					list.Add(Activator.CreateInstance(list.GetType().GetGenericArguments()[0], to, target[1]));
+				}
 		}
 
 		static void SetField(Component c, string name, JsonElement value)
