@@ -220,6 +220,12 @@ namespace UnityEngine
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					Type ft = f.FieldType;
 					if (f.GetValue(c) != null) continue;
+					// The serializer never leaves a string null.
+					if (ft == typeof(string))
+					{
+						f.SetValue(c, "");
+						continue;
+					}
 					if (ft.IsArray)
 					{
 						f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
