@@ -144,4 +144,53 @@ public class DragonTests
 		Assert.False(context.map.canTransferToArchipelago(12, "archipelago_1"));
 		Assert.True(context.map.canTransferToArchipelago(13, "archipelago_1"));
 	}
+
+	[Fact]
+	public void ADragonHatchedIntoAWaterHabitatIsFedFromTheHabitatsScreen()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			// A water habitat, built at once for crystals; a water egg hatched into it.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_1/mBuyButton");
+			game.Send("wait 1");
+			game.Send("click GuiManager/Screens/ScreenPlaceMapObject(Clone)/mConfirmButton/mButton");
+			game.Send("wait 1");
+			game.Send("tap habitat_water(Clone)");
+			game.Send("wait 1");
+			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mSpeedUpButton/mButton");
+			game.Send("wait 1");
+			game.Send("tap habitat_water(Clone)");
+			game.Send("wait 1");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.WaitForScreen("MarketCategoryCell");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+			game.WaitForScreen("Water dragon", 10);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_1/mBuyButton");
+			game.WaitForScreen("ScreenNursery(Clone)", 10);
+			Wait(game, 31);
+			game.Send("click GuiManager/Screens/ScreenNursery(Clone)/mLayout/mEggButtonPrefab(Clone)/mButton");
+			game.WaitForScreen("DialogHatchAction", 10);
+			game.Send("click GuiManager/Dialogs/DialogHatchAction(Clone)/mPlaceButton");
+			game.WaitForScreen("ScreenPlaceMapObject", 10);
+			Wait(game, 2);
+			game.Send("tap 12");
+			Assert.Contains("\"location_id\":12,\"dragon_type\":\"dragon_water\"", WaitForAction(game, "\"hatch\""));
+			game.WaitForScreen("ScreenMain", 10);
+			game.Send("tap habitat_water(Clone)");
+			game.Send("wait 1");
+			// The habitat's screen lists the dragon; its screen's feed button feeds it for food.
+			game.WaitForScreen("DragonButton(Clone)", 10);
+			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mLayout/DragonButton(Clone)/mButton");
+			game.Send("wait 1");
+			game.WaitForScreen("mFeedButton", 10);
+			game.Send("click GuiManager/Screens/ScreenDragon(Clone)/mFeed/mFeedButton");
+			Assert.Contains("\"490\"", game.WaitForScreen("\"490\"", 10));
+			Assert.Contains("\"name\":\"feed\"", WaitForAction(game, "\"name\":\"feed\""));
+		}
+	}
 }
