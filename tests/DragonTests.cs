@@ -108,25 +108,10 @@ public class DragonTests
 		}
 	}
 
-	sealed class Clock : SharedLogic.IEnvironment
-	{
-		public double Now;
-		public object getInfo(string name) { return name == "env" ? "development" : null; }
-		public double getTime() { return Now; }
-		public void setTime(double time) { Now = time; }
-		public void useService(string service_id, object args) { }
-		public void createService(string service_id, object args) { }
-		public void log(string message) { }
-		public void commit() { }
-		public void rollback() { }
-		public void trackEvent(string st1, string st2, string st3, string name, int value, object level, object data) { }
-		public void createServerCommand(string name, string guild_id, object args) { }
-	}
-
 	[Fact]
 	public void AnEggHasAPlaceOnlyWhereABuiltHabitatSharesItsElement()
 	{
-		var clock = new Clock { Now = 1765620001000 };
+		var clock = new SharedLogicTests.Environment { Now = 1765620001000 };
 		var context = new mimevel.core.Context(clock);
 		context.init(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Bundles/defs.json")), "1");
 		object response = haxe.Json.parse("{}");

@@ -154,22 +154,6 @@ public class PlatformJobTests
 		}
 	}
 
-	sealed class Device : SharedLogic.IEnvironment
-	{
-		public string Env;
-		public double Now = 1765620000000;
-		public object getInfo(string name) { return name == "env" ? Env : null; }
-		public double getTime() { return Now; }
-		public void setTime(double time) { Now = time; }
-		public void useService(string service_id, object args) { }
-		public void createService(string service_id, object args) { }
-		public void log(string message) { }
-		public void commit() { }
-		public void rollback() { }
-		public void trackEvent(string st1, string st2, string st3, string name, int value, object level, object data) { }
-		public void createServerCommand(string name, string guild_id, object args) { }
-	}
-
 	// The client reports env "development" (HaxeSharedLogicLoader), under which the shared logic takes the
 	// cheats that CheatCommands sends; under any other env they are refused.
 	[Theory]
@@ -177,7 +161,7 @@ public class PlatformJobTests
 	[InlineData("production", 1000)]
 	public void CheatGoldIsGivenOnlyUnderTheDevelopmentEnv(string env, double gold)
 	{
-		var device = new Device { Env = env };
+		var device = new SharedLogicTests.Environment { Env = env };
 		var context = new mimevel.core.Context(device);
 		context.init(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "Assets/Bundles/defs.json")), "1");
 		object response = haxe.Json.parse("{}");

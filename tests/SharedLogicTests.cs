@@ -8,7 +8,7 @@ using Xunit;
 /// </summary>
 public class SharedLogicTests
 {
-	sealed class Environment : SharedLogic.IEnvironment
+	internal sealed class Environment : SharedLogic.IEnvironment
 	{
 		public double Now = 1765620000000;
 		public string Env = "development";
