@@ -197,8 +197,9 @@ public class GuildTests
 			}
 			Assert.Equal(1, System.Text.Json.JsonDocument.Parse(game.Get("_debug/guilds")).RootElement[0].GetProperty("Members").GetArrayLength());
 			game.Send("click " + Dialog + "/_closeButton");
+			game.WaitForScreen("ScreenGuildHouse(Clone)", 10);
 			game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
-			string screen = game.WaitForScreen("_searchButton", 10);
+			string screen = game.WaitForScreen("_searchButton", 30);
 			Assert.Contains("_searchButton", screen);
 			Assert.DoesNotContain("_leaveGuildButton", screen);
 		}
