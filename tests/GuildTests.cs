@@ -6,7 +6,7 @@ public class GuildTests
 {
 	const string Dialog = "GuiManager/Dialogs/DialogGuilds(Clone)";
 	const string Search = Dialog + "/_joinContent/_searchContent";
-	const string Create = Dialog + "/_joinContent/_createContent/_createPanel";
+	const string Create = Dialog + "/_editContent/_createPanel";
 	const string Chat = "GuiManager/UguiCanvas/ScreenGuildChat(Clone)";
 
 	/// <summary>Taps the guild house on the map and presses its screen's guild button.</summary>
