@@ -182,6 +182,8 @@ public class GuildEmblemMediator : ViewBaseForViewModel<GuildEmblemViewModel>
 			set;
 		}
 
+		// Set by the emblem view that starts the scenario, never serialized.
+		[System.NonSerialized]
 		public GuildEmblemMediator parentView;
 
 		public override System.Collections.Generic.IEnumerable<IScenarioStep> Scenario()

@@ -106,6 +106,14 @@ namespace GameServer
 						reply["gamedata"]["guild"] = null;
 					}
 					break;
+				case "Guild_ChangeCommand":
+					{
+						var guild = store.FindGuild(user.GuildId);
+						if (guild != null)
+							foreach (var field in new[] { "Description", "GuildType", "MinimumEntryLevel" })
+								guild[field] = args[field]?.DeepClone();
+					}
+					break;
 				case "Guild_SendPrivateMessageCommand":
 					Deliver(store, args["RecieverId"], "guild_privateMessage", (JsonObject)args.DeepClone());
 					break;
