@@ -146,6 +146,10 @@ namespace Host
 			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null)
 				button.Press();
+			// A uGUI toggle turns over on the click.
+			UnityEngine.UI.Toggle toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+			if (toggle != null && toggle.gameObject.activeInHierarchy && toggle.interactable)
+				toggle.isOn = !toggle.isOn;
 			return true;
 		}
 

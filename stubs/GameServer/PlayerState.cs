@@ -142,5 +142,19 @@ namespace GameServer
 				return 24;
 			}
 		}
+
+		/// <summary>
+		/// guilds.guild_messages.&lt;lifetimes&gt;.&lt;metaType&gt; of the defs (request_lifetimes or
+		/// message_lifetimes), in ms; a day when missing.
+		/// </summary>
+		public double GuildMessageLifetime(string lifetimes, string metaType)
+		{
+			var defs = _assets == null || !Directory.Exists(_assets) ? null : Directory.EnumerateFiles(_assets, "defs*", SearchOption.AllDirectories)
+				.Where(p => Path.GetFileNameWithoutExtension(p) == "defs")
+				.OrderBy(p => p.Length)
+				.FirstOrDefault();
+			var ms = defs == null ? null : ReadJson(defs)?["guilds"]?["guild_messages"]?[lifetimes]?[metaType];
+			return ms != null ? ms.GetValue<double>() : 86400000;
+		}
 	}
 }

@@ -159,6 +159,24 @@ namespace GameServer
 					return Debug(new JsonObject { ["operation_id"] = id });
 				}
 			});
+			// Makes a known user act as that user's client would: POST /_debug/act/<action name>?uid=<hybrid id>
+			// with the action's params as the body, e.g. Guild_RequestEntryCommand {"EntryGuildId":"g2"}.
+			app.MapPost("/_debug/act/{name}", async (HttpContext c, string name) =>
+			{
+				var body = await new StreamReader(c.Request.Body).ReadToEndAsync();
+				lock (_store.Lock)
+				{
+					var user = _store.FindUser(c.Request.Query["uid"]);
+					if (user == null)
+						return Results.NotFound();
+					var args = string.IsNullOrWhiteSpace(body) ? new JsonObject() : (JsonObject)JsonNode.Parse(body);
+					if (args["Time"] == null)
+						args["Time"] = Now();
+					var reply = new JsonObject();
+					Services.ForAction(_store, _state, user, name, args, reply);
+					return Debug(reply);
+				}
+			});
 			app.MapPost("/_debug/reset", () => { _store.ClearRecords(); return Debug(new JsonObject()); });
 		}
 
@@ -411,6 +429,16 @@ namespace GameServer
 					["hash"] = action["hash"]?.DeepClone()
 				});
 				Services.ForAction(_store, _state, user, action["name"]?.ToString(), action["params"] as JsonObject ?? new JsonObject(), reply);
+			}
+			// Another user's action changed the user's guild: its state comes first (gamedata.guild
+			// is applied before the services).
+			if (route == "batch" && user.HasPendingGuild)
+			{
+				reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
+				if (reply["gamedata"]["guild"] == null)
+					reply["gamedata"]["guild"] = user.PendingGuild?.DeepClone();
+				user.HasPendingGuild = false;
+				user.PendingGuild = null;
 			}
 			// Only batch replies hand services to the client (init and switch replies are not read
 			// for them).

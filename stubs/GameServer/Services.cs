@@ -114,6 +114,33 @@ namespace GameServer
 								guild[field] = args[field]?.DeepClone();
 					}
 					break;
+				case "Guild_RequestEntryCommand":
+					{
+						// The request goes to the guild's chat, where its members may answer it.
+						var guild = store.FindGuild(args["EntryGuildId"]?.ToString());
+						if (guild != null)
+						{
+							var request = Request("EntryRequest", user.Uid, time, "request_lifetimes", state);
+							request["EntryGuildId"] = guild["GuildId"]?.DeepClone();
+							store.AddGuildMessage((string)guild["GuildId"], Message("EntryRequestMessage", time, "EntryRequest", request));
+							foreach (var member in store.AllUsers().Where(u => u.GuildId == (string)guild["GuildId"]))
+								PushGuild(store, member, guild, null);
+						}
+					}
+					break;
+				case "Guild_InviteCommand":
+					{
+						var request = Request("InvitationRequest", user.Uid, time, "request_lifetimes", state);
+						request["InvitingGuildId"] = user.GuildId;
+						request["InvitorId"] = user.Uid;
+						request["InviteeId"] = args["InviteeId"]?.DeepClone();
+						Deliver(store, args["InviteeId"], "guild_privateMessage", new JsonObject
+						{
+							["RecieverId"] = args["InviteeId"]?.DeepClone(), ["SenderId"] = user.Uid, ["Time"] = time,
+							["Message"] = Message("InvitationRequestMessage", time, "InvitationRequest", request)
+						});
+					}
+					break;
 				case "Guild_SendPrivateMessageCommand":
 					Deliver(store, args["RecieverId"], "guild_privateMessage", (JsonObject)args.DeepClone());
 					break;
@@ -136,6 +163,9 @@ namespace GameServer
 			string state = args["State"]?.ToString();
 			var guild = store.FindGuild(result["InvitingGuildId"]?.ToString());
 			var incomer = store.FindUser(result["IncomerId"].ToString()) ?? user;
+			// An answered entry request leaves the guild's chat.
+			if (name == "Guild_RespondRequestEntryCommand" && guild != null)
+				store.GuildMessages((string)guild["GuildId"]).Remove(args["MessageId"]?.ToString() ?? "");
 			if (guild != null && (state == null || state == "Accepted"))
 			{
 				store.JoinGuild(incomer, guild, 1);
@@ -144,7 +174,16 @@ namespace GameServer
 					reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
 					reply["gamedata"]["guild"] = GuildState(store, guild, incomer.Uid);
 				}
+				else
+				{
+					// The member who let the incomer in sees the guild with the new member; the
+					// incomer's guild is linked for its next reply.
+					PushGuild(store, user, guild, null);
+					PushGuild(store, incomer, guild, incomer.Uid);
+				}
 			}
+			else if (guild != null && incomer != user)
+				PushGuild(store, user, guild, null);
 			store.QueueService(incomer, service, result.DeepClone());
 			if (incomer != user)
 				store.QueueService(user, service, result);
@@ -168,9 +207,43 @@ namespace GameServer
 				members[uid] = new JsonObject { ["UserId"] = uid, ["GuildId"] = guild["GuildId"]?.DeepClone(), ["GuildRole"] = RoleName(member.GuildRole), ["HelpsCount"] = 0 };
 			}
 			state["GuildMembers"] = members;
-			state["Chat"] = new JsonObject { ["Messages"] = new JsonObject() };
+			var messages = (JsonObject)store.GuildMessages((string)guild["GuildId"]).DeepClone();
+			state["Chat"] = new JsonObject { ["Messages"] = messages };
+			if (messages.Count > 0)
+				state["LastItemId"] = messages.Select(m => int.Parse(m.Key)).Max();
 			state["GuildHouse"] = new JsonObject { ["Announcements"] = new JsonObject() };
 			return state;
+		}
+
+		/// <summary>
+		/// A pending request as the shared logic makes it (createRequest): its lifetime from the
+		/// defs' guild_messages.
+		/// </summary>
+		private static JsonObject Request(string metaType, string requesterId, double time, string lifetimes, PlayerState state)
+		{
+			return new JsonObject
+			{
+				["MetaType"] = metaType, ["State"] = "Pending", ["RequesterId"] = requesterId,
+				["Lifetime"] = new JsonObject { ["CanExpire"] = true, ["CreationTime"] = time, ["Duration"] = state.GuildMessageLifetime(lifetimes, metaType) }
+			};
+		}
+
+		/// <summary>
+		/// A message carrying a request (createMessage): it lives as long as the request.
+		/// </summary>
+		private static JsonObject Message(string metaType, double time, string requestField, JsonObject request)
+		{
+			return new JsonObject { ["MetaType"] = metaType, [requestField] = request, ["Lifetime"] = request["Lifetime"].DeepClone() };
+		}
+
+		/// <summary>
+		/// The guild state that the user's next batch reply carries (the incomer left out, as its
+		/// own entry handling adds it).
+		/// </summary>
+		private static void PushGuild(Store store, User user, JsonObject guild, string incomerId)
+		{
+			user.HasPendingGuild = true;
+			user.PendingGuild = GuildState(store, guild, incomerId);
 		}
 
 		private static string RoleName(int role)

@@ -23,6 +23,10 @@ namespace GameServer
 		public double LeagueExpires = -1;
 		public readonly Dictionary<string, string> Links = new Dictionary<string, string>();
 		public readonly List<JsonObject> PendingServices = new List<JsonObject>();
+		// The guild state ("guild") that the user's next batch reply carries, after another user's
+		// action changed the guild: set when HasPendingGuild (null unlinks it).
+		public bool HasPendingGuild;
+		public JsonNode PendingGuild;
 	}
 
 	public class Store
@@ -36,6 +40,8 @@ namespace GameServer
 		private readonly Dictionary<string, User> _users = new Dictionary<string, User>();
 		private readonly Dictionary<string, string> _idToUid = new Dictionary<string, string>();
 		private readonly Dictionary<string, JsonObject> _guilds = new Dictionary<string, JsonObject>();
+		private readonly Dictionary<string, JsonObject> _guildMessages = new Dictionary<string, JsonObject>();
+		private int _nextGuildMessage;
 		private readonly Dictionary<string, List<JsonObject>> _chat = new Dictionary<string, List<JsonObject>>();
 		private readonly Dictionary<string, List<JsonNode>> _records = new Dictionary<string, List<JsonNode>>();
 
@@ -255,6 +261,31 @@ namespace GameServer
 		{
 			lock (_lock)
 				return _guilds.Values.ToList();
+		}
+
+		/// <summary>
+		/// The shared messages of a guild's chat that the server added ({"<id>":message}).
+		/// </summary>
+		public JsonObject GuildMessages(string guildId)
+		{
+			lock (_lock)
+			{
+				JsonObject messages;
+				if (!_guildMessages.TryGetValue(guildId ?? "", out messages))
+					_guildMessages[guildId ?? ""] = messages = new JsonObject();
+				return messages;
+			}
+		}
+
+		public int AddGuildMessage(string guildId, JsonObject message)
+		{
+			lock (_lock)
+			{
+				// Far above the ids the clients give their own shared messages.
+				int id = 1000000 + (++_nextGuildMessage);
+				GuildMessages(guildId)[id.ToString()] = message;
+				return id;
+			}
 		}
 
 		public void JoinGuild(User user, JsonObject guild, int role)
