@@ -106,6 +106,14 @@ namespace GameServer
 						reply["gamedata"]["guild"] = null;
 					}
 					break;
+				case "Guild_AssignNewRoleCommand":
+					{
+						var member = store.FindUser(args["UserId"]?.ToString());
+						int role = Array.IndexOf(new[] { "NotInGuild", "GuildMember", "Mentor", "Elder", "Head" }, args["GuildRole"]?.ToString());
+						if (member != null && member.GuildId == user.GuildId && role > 0)
+							member.GuildRole = role;
+					}
+					break;
 				case "Guild_ChangeCommand":
 					{
 						var guild = store.FindGuild(user.GuildId);
