@@ -1,4 +1,5 @@
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Guild jobs from the program's start: the guild house on the island, its guilds dialog, the guild chat.</summary>
@@ -8,6 +9,82 @@ public class GuildTests
 	const string Search = Dialog + "/_joinContent/_searchContent";
 	const string Create = Dialog + "/_editContent/_createPanel";
 	const string Chat = "GuiManager/UguiCanvas/ScreenGuildChat(Clone)";
+	const string Edit = Dialog + "/_editContent";
+	const string Emblem = Dialog + "/_emblemContent";
+	const string DropDown = "GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>";
+	const string SecondRow = Dialog + "/_infoContent/GuildMembersList/Grid/GuildMemberScrollElementPrefab_1<GuildMemberViewModel>";
+	const string Yes = "click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton";
+
+	/// <summary>A server user's hybrid id by name; the player is the last user (the world made at sign-in).</summary>
+	static string Uid(GameRun game, string name = null)
+	{
+		var users = Regex.Matches(game.Get("_debug/users") ?? "", "\"uid\":\"(u\\d+)\",\"key\":\"[^\"]*\",\"name\":\"([^\"]*)\"");
+		foreach (Match user in users)
+			if (user.Groups[2].Value == name)
+				return user.Groups[1].Value;
+		return users[users.Count - 1].Groups[1].Value;
+	}
+
+	/// <summary>Makes a server user act as that user's client would (the server's debug route).</summary>
+	static void Act(GameRun game, string uid, string action, string args)
+	{
+		using (var client = new HttpClient())
+			client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/act/" + action + "?uid=" + uid, new StringContent(args)).Result.EnsureSuccessStatusCode();
+	}
+
+	/// <summary>Runs the game until the server has received the action; returns all actions.</summary>
+	static string WaitForAction(GameRun game, string name)
+	{
+		string actions = "";
+		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains("\"name\":\"" + name + "\""); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+		}
+		return actions;
+	}
+
+	/// <summary>The server's record of a guild by name.</summary>
+	static System.Text.Json.JsonElement ServerGuild(GameRun game, string name)
+	{
+		foreach (var guild in System.Text.Json.JsonDocument.Parse(game.Get("_debug/guilds")).RootElement.EnumerateArray())
+			if (guild.GetProperty("Name").GetString() == name)
+				return guild;
+		throw new Xunit.Sdk.XunitException("no guild " + name);
+	}
+
+	/// <summary>From the guilds dialog to the guild chat's incoming tab; waits for the card there.</summary>
+	static string OpenIncoming(GameRun game, string card)
+	{
+		game.Send("click " + Dialog + "/_closeButton");
+		game.Send("tap guild_house(Clone)");
+		game.WaitForScreen("mGuildChatButton", 5);
+		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
+		game.WaitForScreen("ScreenGuildChat(Clone)", 5);
+		game.Send("click " + Chat + "/btnIncomingTab");
+		return game.WaitForScreen(card, 20);
+	}
+
+	/// <summary>
+	/// The player heads Wyverns; Friend asks to enter it and the player accepts in the incoming tab;
+	/// the guilds dialog opens again on Wyverns with its two members.
+	/// </summary>
+	static string WithSecondMember(GameRun game)
+	{
+		CreateGuild(game, "Wyverns");
+		Act(game, Uid(game, "Friend"), "Guild_RequestEntryCommand", "{\"EntryGuildId\":\"" + ServerGuild(game, "Wyverns").GetProperty("GuildId").GetString() + "\"}");
+		OpenIncoming(game, "EntryRequestMessage(Clone)");
+		game.Send("click " + Chat + "/messagesRoot/EntryRequestMessage(Clone)/btnOk");
+		WaitForAction(game, "Guild_RespondRequestEntryCommand");
+		game.Send("click " + Chat + "/btnClose");
+		for (int i = 0; i < 10 && !game.Screen().Contains("ScreenGuildHouse"); i++)
+		{
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("ScreenGuildHouse", 3);
+		}
+		game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
+		return game.WaitForScreen("_members: \"2/29\"", 20);
+	}
 
 	/// <summary>Taps the guild house on the map and presses its screen's guild button.</summary>
 	static string OpenGuildsDialog(GameRun game)
@@ -56,7 +133,7 @@ public class GuildTests
 	{
 		OpenGuildsDialog(game);
 		game.WaitForScreen("Drakes", 10);
-		game.Send("click " + Search + "/GuildsList(Clone)<GuildsListViewModel>/_grid/GuildScrollElementPrefab(Clone)<GuildInfoVM>");
+		game.Send("click " + Search + "/GuildsList(Clone)<GuildsListViewModel>/_grid/GuildScrollElementPrefab_0<GuildInfoVM>");
 		game.WaitForScreen("DropDownButtonDialog", 5);
 		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
 		game.WaitForScreen("\"join_guild\"", 5);
@@ -230,6 +307,157 @@ public class GuildTests
 			// The head, Ann, ranks first, the player joined as a member second; the spinner is gone.
 			Assert.Matches("_order: \"1\"(.|\n)*_name: \"Ann\"(.|\n)*_role: \"guild_head\"(.|\n)*_order: \"2\"(.|\n)*_role: \"guild_member\"", screen);
 			Assert.DoesNotContain("Trobber", screen);
+		}
+	}
+
+	[Fact]
+	public void TheEmblemPickedInTheEmblemEditorGoesWithTheNewGuild()
+	{
+		using (var game = new GameRun())
+		{
+			OpenGuildsDialog(game);
+			game.Send("click " + Dialog + "/_createTab");
+			game.Send("click " + Create + "/_emblemEditButton");
+			game.WaitForScreen("ConfirmEmblemEditButton", 5);
+			// The next symbol, and the third colour for it.
+			game.Send("click " + Emblem + "/_iconInput1/mNextButton");
+			game.Send("click " + Emblem + "/_backgroundColorButton");
+			game.WaitForScreen("GuildEmblemColorsDropDown(Clone)", 5);
+			game.Send("click GuiManager/Dialogs/GuildEmblemColorsDropDown(Clone)/_button3");
+			game.Send("wait 1");
+			game.Send("click " + Emblem + "/ConfirmEmblemEditButton");
+			game.WaitForScreen("_createButton", 5);
+			game.Send("type " + Create + "/_nameInput Wyverns");
+			game.Send("click " + Create + "/_createButton");
+			Assert.Contains("\"Symbol\":{\"Icon\":\"emblem_symbol_2\",\"Color\":\"#00FF00\"}", WaitForAction(game, "Guild_CreateGuildCommand"));
+			Assert.Equal("emblem_symbol_2", ServerGuild(game, "Wyverns").GetProperty("Emblem").GetProperty("Symbol").GetProperty("Icon").GetString());
+		}
+	}
+
+	[Fact]
+	public void EditingTheGuildSendsItsDescriptionAndTypeAndShowsThemInItsInfo()
+	{
+		using (var game = new GameRun())
+		{
+			CreateGuild(game, "Wyverns");
+			game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
+			game.WaitForScreen("_changeButton", 5);
+			game.Send("type " + Edit + "/_descriptionLabelInput We fly");
+			game.Send("click " + Edit + "/_changeGuildTypeButton");
+			game.WaitForScreen("guild_type_byrequest", 5);
+			game.Send("click " + DropDown + "/_buttonObject(Clone)[0]/mButton");
+			game.Send("click " + Edit + "/_changePanel/_changeButton");
+			string screen = game.WaitForScreen("_description: \"We fly\"", 10);
+			Assert.Contains("_guildType: \"guild_type_byrequest\"", screen);
+			Assert.Contains("\"Description\":\"We fly\",\"GuildType\":1", WaitForAction(game, "Guild_ChangeCommand"));
+			Assert.Equal(1, ServerGuild(game, "Wyverns").GetProperty("GuildType").GetInt32());
+		}
+	}
+
+	[Fact]
+	public void AnotherPlayersEntryRequestAcceptedInTheIncomingTabMakesThemTheSecondMember()
+	{
+		using (var game = new GameRun())
+		{
+			string screen = WithSecondMember(game);
+			Assert.Contains("\"IncomerId\":\"" + Uid(game, "Friend") + "\"", game.Get("_debug/actions"));
+			Assert.Equal(2, ServerGuild(game, "Wyverns").GetProperty("Members").GetArrayLength());
+			Assert.Matches("_name: \"Friend\"\\s+_role: \"guild_member\"", screen);
+		}
+	}
+
+	[Fact]
+	public void ARequestToEnterAByRequestGuildLetsThePlayerInOnceItsHeadAccepts()
+	{
+		using (var game = new GameRun())
+		{
+			string ann = Uid(game, "Ann");
+			Act(game, ann, "Guild_ChangeCommand", "{\"Description\":\"Dragon riders\",\"GuildType\":1,\"MinimumEntryLevel\":1}");
+			OpenGuildsDialog(game);
+			game.WaitForScreen("guild_type_byrequest", 10);
+			game.Send("click " + Search + "/GuildsList(Clone)<GuildsListViewModel>/_grid/GuildScrollElementPrefab_0<GuildInfoVM>");
+			game.WaitForScreen("DropDownButtonDialog", 5);
+			game.Send("click " + DropDown + "/_button");
+			game.WaitForScreen("\"join_guild\"", 5);
+			game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
+			Assert.Contains("\"EntryGuildId\":\"g1\"", WaitForAction(game, "Guild_RequestEntryCommand"));
+			// Ann accepts the request (the first message of Drakes' chat) from her client.
+			Act(game, ann, "Guild_RespondRequestEntryCommand", "{\"MessageId\":1000001,\"State\":\"Accepted\",\"InvitingGuildId\":\"g1\",\"IncomerId\":\"" + Uid(game) + "\"}");
+			game.Send("click " + Dialog + "/_closeButton");
+			WaitForAction(game, "Guild_UseGuildServiceResultCommand");
+			game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
+			string screen = game.WaitForScreen("_members: \"2/29\"", 20);
+			Assert.Contains("_name: \"Drakes\"", screen);
+			Assert.Contains("\"service_id\":\"guild_respondRequest\"", game.Get("_debug/actions"));
+		}
+	}
+
+	[Fact]
+	public void AGuildHeadsInvitationAcceptedInTheIncomingTabJoinsThePlayer()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mGuildChatButton");
+			Act(game, Uid(game, "Ann"), "Guild_InviteCommand", "{\"InviteeId\":\"" + Uid(game) + "\"}");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
+			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
+			game.Send("click " + Chat + "/btnIncomingTab");
+			Assert.Contains("nameLabel: \"Ann\"", game.WaitForScreen("InvitationRequestMessage(Clone)", 20));
+			game.Send("click " + Chat + "/messagesRoot/InvitationRequestMessage(Clone)/btnOk");
+			Assert.Contains("\"InvitingGuildId\":\"g1\"", WaitForAction(game, "Guild_RespondInviteCommand"));
+			Assert.Equal(2, ServerGuild(game, "Drakes").GetProperty("Members").GetArrayLength());
+		}
+	}
+
+	[Fact]
+	public void TheHeadMakesTheSecondMemberAnElder()
+	{
+		using (var game = new GameRun())
+		{
+			WithSecondMember(game);
+			game.Send("click " + SecondRow + "/_options");
+			game.WaitForScreen("change_role", 5);
+			game.Send("click " + DropDown + "/_buttonObject(Clone)[1]/mButton");
+			game.WaitForScreen("DialogGuildRole(Clone)", 5);
+			game.Send("click GuiManager/Dialogs/DialogGuildRole(Clone)<DialogGuildRoleViewModel>/_elderButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			game.Send(Yes);
+			Assert.Contains("_role: \"guild_elder\"", game.WaitForScreen("_role: \"guild_elder\"", 10));
+			Assert.Contains("\"UserId\":\"" + Uid(game, "Friend") + "\",\"GuildRole\":\"Elder\"", WaitForAction(game, "Guild_AssignNewRoleCommand"));
+		}
+	}
+
+	[Fact]
+	public void MutingTheSecondMemberAsksFirstThenOffersToUnmute()
+	{
+		using (var game = new GameRun())
+		{
+			WithSecondMember(game);
+			game.Send("click " + SecondRow + "/_options");
+			game.WaitForScreen("\"mute\"", 5);
+			game.Send("click " + DropDown + "/_button");
+			game.WaitForScreen("mute_member", 5);
+			game.Send(Yes);
+			Assert.Contains("\"IsMuted\":true", WaitForAction(game, "Guild_UpdateMuteCommand"));
+			game.Send("click " + SecondRow + "/_options");
+			Assert.Contains("_buttonLabel: \"unmute\"", game.WaitForScreen("\"unmute\"", 5));
+		}
+	}
+
+	[Fact]
+	public void KickingTheSecondMemberAsksFirstAndTakesThemOutOfTheGuild()
+	{
+		using (var game = new GameRun())
+		{
+			WithSecondMember(game);
+			game.Send("click " + SecondRow + "/_options");
+			game.WaitForScreen("exclude", 5);
+			game.Send("click " + DropDown + "/_buttonObject(Clone)[0]/mButton");
+			game.WaitForScreen("kick_from_guild", 5);
+			game.Send(Yes);
+			Assert.Contains("\"KickedId\":\"" + Uid(game, "Friend") + "\"", WaitForAction(game, "Guild_KickCommand"));
+			Assert.Contains("_members: \"1/29\"", game.WaitForScreen("_members: \"1/29\"", 10));
+			Assert.Equal(1, ServerGuild(game, "Wyverns").GetProperty("Members").GetArrayLength());
 		}
 	}
 }

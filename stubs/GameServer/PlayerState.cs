@@ -144,17 +144,19 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// guilds.guild_messages.&lt;lifetimes&gt;.&lt;metaType&gt; of the defs (request_lifetimes or
-		/// message_lifetimes), in ms; a day when missing.
+		/// The value at a path of the first defs file found under Assets, e.g. ("guilds",
+		/// "guild_messages", "request_lifetimes", "EntryRequest"); null when missing.
 		/// </summary>
-		public double GuildMessageLifetime(string lifetimes, string metaType)
+		public JsonNode Def(params string[] path)
 		{
 			var defs = _assets == null || !Directory.Exists(_assets) ? null : Directory.EnumerateFiles(_assets, "defs*", SearchOption.AllDirectories)
 				.Where(p => Path.GetFileNameWithoutExtension(p) == "defs")
 				.OrderBy(p => p.Length)
 				.FirstOrDefault();
-			var ms = defs == null ? null : ReadJson(defs)?["guilds"]?["guild_messages"]?[lifetimes]?[metaType];
-			return ms != null ? ms.GetValue<double>() : 86400000;
+			JsonNode node = defs == null ? null : ReadJson(defs);
+			foreach (var key in path)
+				node = node?[key];
+			return node;
 		}
 	}
 }

@@ -145,8 +145,44 @@ namespace GameServer
 						Deliver(store, args["InviteeId"], "guild_privateMessage", new JsonObject
 						{
 							["RecieverId"] = args["InviteeId"]?.DeepClone(), ["SenderId"] = user.Uid, ["Time"] = time,
+							["StatisticsInfo"] = StatisticsInfo(store.FindGuild(user.GuildId)),
 							["Message"] = Message("InvitationRequestMessage", time, "InvitationRequest", request)
 						});
+					}
+					break;
+				case "Guild_HelpRequestCommand":
+					{
+						// The request goes to the guild's chat, where the other members may help.
+						var guild = store.FindGuild(user.GuildId);
+						string item = args["ItemId"]?.ToString();
+						if (guild != null)
+						{
+							var request = Request("HelpRequest", user.Uid, time, "request_lifetimes", state);
+							request["ResourceDefTypeId"] = item;
+							request["RequestedAmount"] = state.Def("guilds", "guild_help_request", "request_items", item, "count")?.GetValue<double>() ?? 0;
+							request["GivenAmount"] = 0;
+							request["AssignedAmount"] = 0;
+							request["HelpedUsersIds"] = new JsonArray();
+							user.HelpRequestId = store.AddGuildMessage(user.GuildId, Message("HelpRequestMessage", time, "HelpRequest", request));
+							foreach (var member in store.AllUsers().Where(u => u.GuildId == user.GuildId && u != user))
+								PushGuild(store, member, guild, null);
+						}
+					}
+					break;
+				case "Guild_RespondHelpCommand":
+					{
+						// The helper's donation counts on the request.
+						var message = store.GuildMessages(user.GuildId)[args["MessageId"]?.ToString() ?? ""];
+						var request = message?["HelpRequest"];
+						if (request != null)
+						{
+							string item = request["ResourceDefTypeId"]?.ToString();
+							double given = Number(request["GivenAmount"]) + (state.Def("guilds", "guild_help_request", "request_items", item, "count_per_donor")?.GetValue<double>() ?? 0);
+							request["GivenAmount"] = given;
+							((JsonArray)request["HelpedUsersIds"]).Add(user.Uid);
+							if (given >= Number(request["RequestedAmount"]))
+								store.GuildMessages(user.GuildId).Remove(args["MessageId"].ToString());
+						}
 					}
 					break;
 				case "Guild_SendPrivateMessageCommand":
@@ -213,6 +249,8 @@ namespace GameServer
 				if (member == null || uid == incomerId)
 					continue;
 				members[uid] = new JsonObject { ["UserId"] = uid, ["GuildId"] = guild["GuildId"]?.DeepClone(), ["GuildRole"] = RoleName(member.GuildRole), ["HelpsCount"] = 0 };
+				if (member.HelpRequestId != 0)
+					members[uid]["HelpRequestId"] = member.HelpRequestId;
 			}
 			state["GuildMembers"] = members;
 			var messages = (JsonObject)store.GuildMessages((string)guild["GuildId"]).DeepClone();
@@ -232,7 +270,7 @@ namespace GameServer
 			return new JsonObject
 			{
 				["MetaType"] = metaType, ["State"] = "Pending", ["RequesterId"] = requesterId,
-				["Lifetime"] = new JsonObject { ["CanExpire"] = true, ["CreationTime"] = time, ["Duration"] = state.GuildMessageLifetime(lifetimes, metaType) }
+				["Lifetime"] = new JsonObject { ["CanExpire"] = true, ["CreationTime"] = time, ["Duration"] = state.Def("guilds", "guild_messages", lifetimes, metaType)?.GetValue<double>() ?? 86400000 }
 			};
 		}
 
@@ -242,6 +280,14 @@ namespace GameServer
 		private static JsonObject Message(string metaType, double time, string requestField, JsonObject request)
 		{
 			return new JsonObject { ["MetaType"] = metaType, [requestField] = request, ["Lifetime"] = request["Lifetime"].DeepClone() };
+		}
+
+		/// <summary>
+		/// The sender's guild as the shared logic describes it for statistics (getStatisticsInfo).
+		/// </summary>
+		private static JsonObject StatisticsInfo(JsonObject guild)
+		{
+			return new JsonObject { ["GuildId"] = guild?["GuildId"]?.DeepClone(), ["GuildType"] = guild?["GuildType"]?.DeepClone() ?? 0, ["GuildLevel"] = guild?["Level"]?.DeepClone() ?? 0 };
 		}
 
 		/// <summary>

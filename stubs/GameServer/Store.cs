@@ -25,6 +25,7 @@ namespace GameServer
 		public readonly List<JsonObject> PendingServices = new List<JsonObject>();
 		// The guild state ("guild") that the user's next batch reply carries, after another user's
 		// action changed the guild: set when HasPendingGuild (null unlinks it).
+		public int HelpRequestId;
 		public bool HasPendingGuild;
 		public JsonNode PendingGuild;
 	}

@@ -17,8 +17,14 @@ namespace Guilds.Models {
       // Rebinding on every guild change keeps the streams pointing at the current guild's chat.
       Binder.BindProperty (guildModel, p => p.CurrentGuild, GuildChanged);
       // Private messages stream into IncomingMessages with no filter, whatever guild the player is
-      // in.
+      // in; a guild_local set as a whole replaces the model's Local, whose messages stream then.
       Binder.StreamDictionary (guildLocal, p => p.PrivateMessages, this, p => p.IncomingMessages, null);
+      Binder.BindProperty (guildModel, p => p.Local, LocalChanged);
+    }
+
+    void LocalChanged (GuildLocal oldValue, GuildLocal newValue) {
+      if (newValue != null)
+        Binder.StreamDictionary (newValue, p => p.PrivateMessages, this, p => p.IncomingMessages, null);
     }
 
     public Dictionary <int, Message> ChatMessages {
