@@ -380,6 +380,8 @@ public class GuildTests
 			game.Send("click " + DropDown + "/_button");
 			game.WaitForScreen("\"join_guild\"", 5);
 			game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
+			game.WaitForScreen("join_guild_title", 5);
+			game.Send(Yes);
 			Assert.Contains("\"EntryGuildId\":\"g1\"", WaitForAction(game, "Guild_RequestEntryCommand"));
 			// Ann accepts the request (the first message of Drakes' chat) from her client.
 			Act(game, ann, "Guild_RespondRequestEntryCommand", "{\"MessageId\":1000001,\"State\":\"Accepted\",\"InvitingGuildId\":\"g1\",\"IncomerId\":\"" + Uid(game) + "\"}");

@@ -200,6 +200,17 @@ namespace GameServer
 			string service = name == "Guild_JoinOpenGuildCommand" ? "guild_joinOpen"
 				: name == "Guild_RespondInviteCommand" ? "guild_respondInvite" : "guild_respondRequest";
 			var result = (JsonObject)args.DeepClone();
+			// The answered request as the answering member's shared logic hands it on
+			// (sendRespondRequestEntry): its state and who answered it.
+			var requestMessage = name == "Guild_RespondRequestEntryCommand" ? store.GuildMessages(result["InvitingGuildId"]?.ToString())[args["MessageId"]?.ToString() ?? ""] : null;
+			if (requestMessage != null && result["EntryRequest"] == null)
+			{
+				var request = requestMessage["EntryRequest"].DeepClone();
+				request["State"] = args["State"]?.DeepClone();
+				request["SeizedByMemberId"] = user.Uid;
+				result["EntryRequest"] = request;
+				result["IncomerId"] = result["IncomerId"] ?? request["RequesterId"]?.DeepClone();
+			}
 			if (result["IncomerId"] == null)
 				result["IncomerId"] = user.Uid;
 			if (result["EntryWay"] == null)
