@@ -462,4 +462,24 @@ public class GuildTests
 			Assert.Equal(1, ServerGuild(game, "Wyverns").GetProperty("Members").GetArrayLength());
 		}
 	}
+
+	[Fact]
+	public void HelpingTheSecondMembersRequestInTheChatGivesFromThePlayersFood()
+	{
+		using (var game = new GameRun())
+		{
+			WithSecondMember(game);
+			Act(game, Uid(game, "Friend"), "Guild_HelpRequestCommand", "{\"ItemId\":\"food\"}");
+			game.Send("click " + Dialog + "/_closeButton");
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("mGuildChatButton", 5);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
+			Assert.Contains("progressLabel: \"0/100\"", game.WaitForScreen("HelpRequestMessage(Clone)", 20));
+			game.Send("click " + Chat + "/messagesRoot/HelpRequestMessage(Clone)/btnHelp");
+			Assert.Contains("\"MessageId\":1000002", WaitForAction(game, "Guild_RespondHelpCommand"));
+			// The donor gives 10 of the 500 food (donor_lose_per_donation); the request counts its 10.
+			string screen = game.WaitForScreen("progressLabel: \"10/100\"", 10);
+			Assert.Matches("mFoodLable\\s+mLabel: \"490\"", screen);
+		}
+	}
 }
