@@ -482,4 +482,26 @@ public class GuildTests
 			Assert.Matches("mFoodLable\\s+mLabel: \"490\"", screen);
 		}
 	}
+
+	[Fact]
+	public void ThePlayersInvitationFromTheFriendsListWaitsForTheFriend()
+	{
+		using (var game = new GameRun())
+		{
+			CreateGuild(game, "Wyverns");
+			game.Send("click " + Dialog + "/_closeButton");
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("mFriendsButton", 5);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mFriendsButton");
+			game.WaitForScreen("UserName: \"Friend\"", 30);
+			game.Send("click GuiManager/Dialogs/DialogFriends(Clone)/TabGroup/FriendListTabContent/mGrid/FriendItem_1/Friend/BackgroundButton");
+			game.WaitForScreen("invite_to_guild", 5);
+			game.Send("click " + DropDown + "/_buttonObject(Clone)[2]/mButton");
+			game.WaitForScreen("invite_to_guild_title", 5);
+			game.Send(Yes);
+			Assert.Contains("\"InviteeId\":\"" + Uid(game, "Friend") + "\",\"ScreenName\":\"friends\"", WaitForAction(game, "Guild_InviteCommand"));
+			// The invitation waits for the friend's next reply.
+			Assert.Matches("\"name\":\"Friend\".*?\"pending_services\":1", game.Get("_debug/users"));
+		}
+	}
 }
