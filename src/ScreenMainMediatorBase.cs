@@ -34,6 +34,9 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	[SerializeField]
 	protected UILabel mGuildChatCounter;
 
+	[SerializeField]
+	protected QuestBarMediator mQuestBar;
+
 	private bool mDragBlocked;
 
 	public override ViewType ViewType
@@ -126,6 +129,7 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 		RegisterTutorialObject("Market", mMarketButton.gameObject);
 		RegisterTutorialObject("DragonBook", mDragonBookButton.gameObject);
 		RegisterTutorialObject("GuildChat", mGuildChatButton.gameObject);
+		mQuestBar.Init(CreateRegistrator(), _container);
 		ViewModel.UpdateView();
 	}
 
