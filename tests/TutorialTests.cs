@@ -1,0 +1,51 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The HUD's quest bar, quest dialogs and hints, and the tutorial, from the start.</summary>
+public class TutorialTests
+{
+	const string QuestBar = "GuiManager/Screens/ScreenMain(Clone)/mQuestBar/mGrid/";
+	const string QuestDialog = "GuiManager/Dialogs/DialogQuest(Clone)<DialogQuestViewModel>/";
+
+	/// <summary>Runs the game until the server's actions hold the text; returns the actions.</summary>
+	static string WaitForAction(GameRun game, string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 30 && !actions.Contains(text); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+			actions = game.Get("_debug/actions") ?? "";
+		}
+		return actions;
+	}
+
+	/// <summary>The screen x of a map object's corner, from the host's world listing.</summary>
+	static float ScreenX(string world, string name)
+	{
+		Match m = Regex.Match(world, Regex.Escape(name) + @"\(Clone\) item \d+ screen (-?[\d.]+) ");
+		Assert.True(m.Success, name + " not in " + world);
+		return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
+	}
+
+	[Fact]
+	public void AQuestOnTheHudOpensItsDialogAndItsHintTurnsTheCameraToTheTree()
+	{
+		using (var game = new GameRun())
+		{
+			Assert.Contains("QuestButtonElement_1", game.WaitForScreen("QuestButtonElement_1"));
+			game.Send("click " + QuestBar + "QuestButtonElement_1/mButton");
+			string dialog = game.WaitForScreen("quest_clean_tree_title", 10);
+			Assert.Contains("mConditionsLabel: \"money 0/10\"", dialog);
+			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_clean_tree\"", WaitForAction(game, "quest_clean_tree"));
+
+			// Go: the condition's hint centres the camera on the tree (16,64; 16 wide), the farm at 0,64 gives the scale.
+			game.Send("click " + QuestDialog + "mActionButton");
+			game.Send("wait 3");
+			string world = game.Ask("world");
+			float tree = ScreenX(world, "tree_small"), farm = ScreenX(world, "basic_farm");
+			Assert.InRange(tree + (tree - farm) / 2, 635f, 645f);
+		}
+	}
+}
