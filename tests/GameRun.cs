@@ -24,7 +24,8 @@ public sealed class GameRun : IDisposable
 	public readonly int Port;
 	public readonly StringBuilder Log = new StringBuilder();
 
-	public GameRun(bool withServer = true)
+	/// <param name="state">A file under Assets/Server laid over the player state that the server ships (GAME_SERVER_STATE).</param>
+	public GameRun(bool withServer = true, string state = null)
 	{
 		Port = FreePort();
 		Directory.CreateDirectory(Path.Combine(_dir, "data"));
@@ -35,6 +36,8 @@ public sealed class GameRun : IDisposable
 		{
 			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + Path.Combine(Root, "Assets"));
 			_server.StartInfo.Environment["GAME_SERVER_LOGS"] = Path.Combine(_dir, "server");
+			if (state != null)
+				_server.StartInfo.Environment["GAME_SERVER_STATE"] = state;
 			_server.Start();
 			_server.BeginOutputReadLine();
 			_server.BeginErrorReadLine();

@@ -1,7 +1,8 @@
 // Stand-in for the game's server (not available): the data files it ships with. The player state
 // that init returns (Assets/Server/gamedata.json, or a minimal new-player state when that file is
-// missing), the opponents that the league and tournament services hand out
-// (Assets/Server/opponents.json, none when missing) and the league length read from the game's defs.
+// missing; a file named by GAME_SERVER_STATE is laid over it), the opponents that the league and
+// tournament services hand out (Assets/Server/opponents.json, none when missing) and the league
+// length read from the game's defs.
 using System;
 using System.IO;
 using System.Linq;
@@ -49,6 +50,11 @@ namespace GameServer
 				file = (JsonObject)file["gamedata"];
 			var data = file ?? MinimalState();
 			data = (JsonObject)data.DeepClone();
+			// A test may lay a state of its own over the shipped one (GAME_SERVER_STATE, a file under
+			// Assets/Server), e.g. a player at the start of the tutorial.
+			string over = Environment.GetEnvironmentVariable("GAME_SERVER_STATE");
+			if (!string.IsNullOrEmpty(over))
+				Overlay(data, ReadJson(Path.Combine(_assets ?? "", "Server", over)) as JsonObject);
 
 			var player = data["player"] as JsonObject;
 			if (player == null)
@@ -80,6 +86,18 @@ namespace GameServer
 			if (own["tokens"] != null)
 				data["tokens"] = own["tokens"].DeepClone();
 			return data;
+		}
+
+		/// <summary>Objects are merged key by key; any other value replaces the one it lies over.</summary>
+		private static void Overlay(JsonObject data, JsonObject over)
+		{
+			foreach (var pair in over?.ToList() ?? new())
+			{
+				if (pair.Value is JsonObject inner && data[pair.Key] is JsonObject under)
+					Overlay(under, inner);
+				else
+					data[pair.Key] = pair.Value?.DeepClone();
+			}
 		}
 
 		private static void SetMapOwner(JsonObject map, string uid)
