@@ -48,4 +48,42 @@ public class TutorialTests
 			Assert.InRange(tree + (tree - farm) / 2, 635f, 645f);
 		}
 	}
+
+	const string Npc = "GuiManager/Dialogs/DialogQuestNpc(Clone)/";
+
+	[Fact]
+	public void ANewPlayerGoesThroughTheTutorialsStagesByTheMarketAndEndsIt()
+	{
+		using (var game = new GameRun(state: "tutorial.json"))
+		{
+			Assert.Contains("HintLabel: \"tutor_open_market\"", game.WaitForScreen("tutor_hello"));
+			game.Send("click " + Npc + "mButton");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			Assert.Contains("HintLabel: \"tutor_buy_water_habitat\"", game.WaitForScreen("tutor_buy_water_habitat", 10));
+			game.Send("click GuiManager/Dialogs/DialogMarket(Clone)/mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+			game.Send("wait 1");
+			game.Send("click GuiManager/Dialogs/DialogMarket(Clone)/mScrollerGrid/MarketElement_1/mBuyButton");
+			Assert.Contains("HintLabel: \"tutor_place_habitat\"", game.WaitForScreen("tutor_place_habitat", 10));
+			// Placing the habitat completes the first quest, the last one follows: the tutorial ends.
+			game.Send("click GuiManager/Screens/ScreenPlaceMapObject(Clone)/mConfirmButton/mButton");
+			Assert.Contains("\"tutorial_completed\":true", WaitForAction(game, "tutorial_completed"));
+			Assert.DoesNotContain("DialogTutorialInfo", game.WaitForScreen("DialogQuest(Clone)", 10));
+		}
+	}
+
+	[Fact]
+	public void SkippingTheTutorialEndsItAndTheLeagueShowsTheTournament()
+	{
+		using (var game = new GameRun(state: "tutorial.json"))
+		{
+			game.WaitForScreen("tutor_hello");
+			game.Send("click " + Npc + "mSkipButton");
+			Assert.Contains("\"name\":\"skip_tutorial\",\"params\":{\"quests\":[\"first_tutor_quest\",\"last_tutor_quest\"]", WaitForAction(game, "skip_tutorial"));
+			game.WaitForScreen("DialogQuest(Clone)", 10);
+			game.Send("click " + QuestDialog + "mCloseButton");
+			game.Send("wait 5");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/goToLobbyButton");
+			Assert.Contains("mTournamentButton", game.WaitForScreen("mTournamentButton", 60));
+		}
+	}
 }
