@@ -218,6 +218,10 @@ public class GameDataLoader : ServiceBase, IViewService, IResettable, IGameDataL
             {
                 onComplete();
             }
+            if (OnSendActionsCompleted != null)
+            {
+                OnSendActionsCompleted(true);
+            }
         }
 		return null;
 	}

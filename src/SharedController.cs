@@ -122,8 +122,8 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
         Use<IGameDataLoader>().OnSendActionsCompleted -= SendActionsCompleted;
         Use<IGameDataLoader>().OnSendActionsCompleted += SendActionsCompleted;
         var task = Use<IGameDataLoader>().SaveGameDataImmidiately();
-        // With no save task, a flush is called with false. That returns early, so the queue and
-        // the subscription stay in place until a later send succeeds.
+        // An empty batch counts as sent at once (the loader raises the event). While an upload
+        // runs there is no task either: the queue waits for the flush that follows it.
         if (task == null)
         {
             SendActionsCompleted(false);
