@@ -47,15 +47,13 @@ public class ContinueInitializeBattleSceneTask : ContainerAsyncTask
 	}
 
 	/// <summary>
-	/// A queued battle gets the battle manager; otherwise the league manager.
+	/// The battle manager always (a fight picked on the league map starts in this scene); the
+	/// league manager when no battle is queued.
 	/// </summary>
 	private void CreateManagers()
 	{
-		if (Container.Use<IStartBattleProxy>().BattleEnqueued)
-		{
-			CreateBattleManager();
-		}
-		else
+		CreateBattleManager();
+		if (!Container.Use<IStartBattleProxy>().BattleEnqueued)
 		{
 			CreateLeagueManager();
 		}

@@ -141,7 +141,7 @@ public class DLFBattleModel : AContextEventHandler
         for (int i = _logRecordsCount; i < records.Count; i++)
         {
             AJSValue record = records[i];
-            var entry = new Pair<string, AJSValue>(record["type"].AsString, record.HasProperty("data") ? record["data"] : null);
+            var entry = new Pair<string, AJSValue>(record["type"].AsString, record.HasProperty("data") && !record["data"].IsNull ? record["data"] : null);
             if (OnBattleLogChanged != null)
                 OnBattleLogChanged(entry);
             else
