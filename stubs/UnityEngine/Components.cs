@@ -337,10 +337,15 @@ namespace UnityEngine
 
 		void Update()
 		{
-			foreach (AnimationState s in states)
+			foreach (AnimationState s in states.ToArray())
 			{
 				if (!s.enabled) continue;
+				float from = s.time;
 				s.time += Time.deltaTime * s.speed;
+				if (s.clip != null)
+					foreach (AnimationEvent e in s.clip.events)
+						if (e.time >= from && e.time < s.time)
+							gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
 				if (s.time >= s.length && s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong)
 				{
 					s.enabled = false;

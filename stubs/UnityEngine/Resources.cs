@@ -368,6 +368,14 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
+		// The clip's events: at its time each calls the method of that name on the animated object.
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+	}
+
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
 	}
 
 	public class Shader : Object
