@@ -160,5 +160,21 @@ namespace GameServer
 				return 24;
 			}
 		}
+
+		/// <summary>
+		/// The value at a path of the first defs file found under Assets, e.g. ("guilds",
+		/// "guild_messages", "request_lifetimes", "EntryRequest"); null when missing.
+		/// </summary>
+		public JsonNode Def(params string[] path)
+		{
+			var defs = _assets == null || !Directory.Exists(_assets) ? null : Directory.EnumerateFiles(_assets, "defs*", SearchOption.AllDirectories)
+				.Where(p => Path.GetFileNameWithoutExtension(p) == "defs")
+				.OrderBy(p => p.Length)
+				.FirstOrDefault();
+			JsonNode node = defs == null ? null : ReadJson(defs);
+			foreach (var key in path)
+				node = node?[key];
+			return node;
+		}
 	}
 }
