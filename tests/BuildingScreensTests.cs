@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+/// <summary>The screens that a tap on a building opens (breeding cave, evolution temple, forge, ...), from the start.</summary>
+public class BuildingScreensTests : IDisposable
+{
+	const string Screens = "GuiManager/Screens/";
+	const string Dialogs = "GuiManager/Dialogs/";
+	readonly string _assets = Path.Combine(Path.GetTempPath(), "building-screens-" + Guid.NewGuid().ToString("N"));
+	readonly GameRun _game;
+
+	/// <summary>
+	/// The shipped player state plus the buildings (ids above its last_item_id) and two grown dragons:
+	/// a fire dragon (103) in the fire habitat, a water dragon (104) in a water habitat. 12 feeds make
+	/// level 4, the least for breeding.
+	/// </summary>
+	public BuildingScreensTests()
+	{
+		string server = Path.Combine(GameRun.Root, "Assets", "Server");
+		Directory.CreateDirectory(Path.Combine(_assets, "Server"));
+		Directory.CreateSymbolicLink(Path.Combine(_assets, "Bundles"), Path.Combine(GameRun.Root, "Assets", "Bundles"));
+		foreach (string file in Directory.GetFiles(server))
+			File.Copy(file, Path.Combine(_assets, "Server", Path.GetFileName(file)));
+		var state = JsonNode.Parse(File.ReadAllText(Path.Combine(server, "gamedata.json")));
+		var map = state["map"];
+		AddItem(map, 100, "breeding_cave", 0, 80);
+		AddItem(map, 101, "forge", 16, 80);
+		AddItem(map, 102, "evolution_temple", 32, 80);
+		AddItem(map, 105, "habitat_water", 0, 0).AsObject().Add("dragons_id", new JsonArray(104));
+		map["items"]["105"]["temp_cash"] = 0;
+		map["items"]["105"]["cash_changed_time"] = 1765620000000;
+		map["items"]["4"]["dragons_id"] = new JsonArray(103);
+		map["islands"]["1"]["habitat_ids"].AsArray().Add(105);
+		AddDragon(map, 103, "dragon_fire", 4, 1);
+		AddDragon(map, 104, "dragon_water", 105, 2);
+		state["player"]["dragons"] = 2;
+		state["player"]["game_balance"] = 5000;
+		File.WriteAllText(Path.Combine(_assets, "Server", "gamedata.json"), state.ToJsonString());
+		_game = new GameRun(assets: _assets);
+	}
+
+	static JsonNode State()
+	{
+		return JsonNode.Parse("{\"state_id\":2,\"state_start_date\":1765620000000,\"state_expires_date\":0}");
+	}
+
+	static JsonNode AddItem(JsonNode map, int id, string type, int x, int y)
+	{
+		var item = JsonNode.Parse("{\"item_id\":" + id + ",\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0}");
+		item["state"] = State();
+		map["items"][id.ToString()] = item;
+		map["archipelagos"]["archipelago_1"][id.ToString()] = true;
+		Index(map, type, id);
+		string square = x / 32 + "x" + y / 32;
+		if (map["squares"][square] == null)
+			map["squares"][square] = new JsonObject();
+		map["squares"][square][id.ToString()] = true;
+		return item;
+	}
+
+	static void Index(JsonNode map, string type, int id)
+	{
+		if (map["item_type_index"][type] == null)
+			map["item_type_index"][type] = new JsonObject();
+		map["item_type_index"][type][id.ToString()] = true;
+	}
+
+	static void AddDragon(JsonNode map, int id, string type, int location, int skill)
+	{
+		var dragon = JsonNode.Parse("{\"item_id\":" + id + ",\"type_id\":\"" + type + "\",\"location_id\":" + location
+			+ ",\"name\":\"RA==\",\"feed_counter\":12,\"current_rate\":8,\"current_feed_cost\":40,\"can_fight\":true,\"available_skills\":[],"
+			+ "\"skill_slots\":[{\"state\":1,\"skill_id\":" + skill + "},{\"state\":0,\"skill_id\":-1}],\"time\":1765620000000}");
+		dragon["state"] = State();
+		map["dragons"][id.ToString()] = dragon;
+		Index(map, type, id);
+	}
+
+	public void Dispose()
+	{
+		_game.Dispose();
+		try { Directory.Delete(_assets, true); } catch (IOException) { }
+	}
+
+	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
+	void Start()
+	{
+		for (int i = 0; i < 90 && !(_game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
+			_game.Send("wait 1");
+	}
+
+	string WaitForAction(string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 20 && !(actions = _game.Get("_debug/actions") ?? "").Contains(text); i++)
+		{
+			_game.Send("wait 1");
+			_game.Screen();
+		}
+		return actions;
+	}
+
+	[Fact]
+	public void TwoGrownDragonsPickedInTheCavesDialogStartBreeding()
+	{
+		Start();
+		_game.Send("tap 100");
+		_game.WaitForScreen("ScreenBreedingCave", 10);
+		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mBreedingButton/mButton");
+		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
+		_game.WaitForScreen("mElementPrefab_1", 10);
+		_game.Send("click " + string.Format(list, 1, 0));
+		_game.Send("click " + string.Format(list, 2, 1));
+		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
+		Assert.Contains("\"name\":\"breed\",\"params\":{\"item_id\":100,\"id_1\":103,\"id_2\":104", WaitForAction("\"name\":\"breed\""));
+		// The cave breeds: its screen trades the breed button for the speed-up of the breeding timer.
+		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
+		Assert.Contains("mSpeedUpButton", screen);
+		Assert.DoesNotContain("mBreedingButton", screen);
+		Assert.DoesNotContain("DialogBreedingSelect", screen);
+	}
+}
