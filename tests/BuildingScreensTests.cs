@@ -120,4 +120,30 @@ public class BuildingScreensTests : IDisposable
 		Assert.DoesNotContain("mBreedingButton", screen);
 		Assert.DoesNotContain("DialogBreedingSelect", screen);
 	}
+
+	[Fact]
+	public void ADragonPickedInTheTemplesDialogStartsEvolvingForItsGoldCost()
+	{
+		Start();
+		_game.Send("tap 102");
+		_game.WaitForScreen("ScreenEvolutionTemple", 10);
+		_game.Send("click " + Screens + "ScreenEvolutionTemple(Clone)/mEvolutionButton/mButton");
+		_game.WaitForScreen("DialogEvolutionTemple", 10);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mDragonPanel/mSelectButton");
+		// The selection dialog lists the dragons of the element tab picked: fire.
+		string select = Dialogs + "DialogDragonSelection(Clone)/";
+		_game.WaitForScreen("DialogDragonSelection", 10);
+		_game.Send("click " + select + "mElementFilter/mGrid/mButtonPrefab(Clone)[1]");
+		_game.WaitForScreen("mElementPrefab_0", 10);
+		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		string dialog = _game.WaitForScreen("mResourcesWidget(Clone)", 10);
+		Assert.Contains("mTypeLabel: \"dragon_fire\"", dialog);
+		Assert.Contains("Label: \"1,000\"", dialog);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mStartButton");
+		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103", WaitForAction("start_dragon_evolution"));
+		string screen = _game.WaitForScreen("\"4,000\"", 10);
+		Assert.Contains("\"4,000\"", screen);
+		Assert.Contains("mSpeedUpButton", screen);
+		Assert.DoesNotContain("mEvolutionButton", screen);
+	}
 }
