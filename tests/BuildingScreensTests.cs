@@ -146,4 +146,25 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mSpeedUpButton", screen);
 		Assert.DoesNotContain("mEvolutionButton", screen);
 	}
+
+	[Fact]
+	public void AnArmorCraftedFromTheForgesCraftDialogPaysItsCostAndStartsTheForge()
+	{
+		Start();
+		_game.Send("tap 101");
+		_game.WaitForScreen("ScreenForge", 10);
+		_game.Send("click " + Screens + "ScreenForge(Clone)/mCraftButton/mButton");
+		string armory = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/CreateArmorScrollInfo(Clone)/";
+		string dialog = _game.WaitForScreen("CreateArmorScrollInfo(Clone)", 10);
+		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", dialog);
+		Assert.Contains("mGoldPrice: \"100\"", dialog);
+		_game.Send("click " + armory + "mCraftButton");
+		Assert.Contains("\"name\":\"start_craft\",\"params\":{\"forge_id\":101,\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\"", WaitForAction("start_craft"));
+		// The forge crafts: the craft dialog closes for the process dialog, the forge's screen shows the speed-up.
+		string screen = _game.WaitForScreen("DialogArmorCraftProcess", 10);
+		Assert.Contains("\"4,900\"", screen);
+		Assert.Contains("mArmorNameLabel: \"armor_fire_1\"", screen);
+		Assert.Contains("mSpeedUpButton", screen);
+		Assert.DoesNotContain("mCraftButton", screen);
+	}
 }

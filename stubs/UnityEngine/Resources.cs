@@ -222,7 +222,8 @@ namespace UnityEngine
 				return;
 			}
 			Transform target = c.transform.Find(value.GetString());
-			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target.gameObject);
+			// A field typed Object that a prefab fills holds a prefab: its GameObject.
+			if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Object)) f.SetValue(c, target.gameObject);
 			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target);
 			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.gameObject.AddComponent(f.FieldType));
 		}
