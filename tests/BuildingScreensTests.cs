@@ -14,7 +14,8 @@ public class BuildingScreensTests : IDisposable
 	/// <summary>
 	/// The shipped player state plus the buildings (ids above its last_item_id) and two grown dragons:
 	/// a fire dragon (103) in the fire habitat, a water dragon (104) in a water habitat. 12 feeds make
-	/// level 4, the least for breeding.
+	/// level 4, the least for breeding. The magic lab (106) has split a dragon into 10 water essences;
+	/// the player's 95 leave the resource storage (100) no room for them.
 	/// </summary>
 	public BuildingScreensTests()
 	{
@@ -28,6 +29,11 @@ public class BuildingScreensTests : IDisposable
 		AddItem(map, 100, "breeding_cave", 0, 80);
 		AddItem(map, 101, "forge", 16, 80);
 		AddItem(map, 102, "evolution_temple", 32, 80);
+		var lab = AddItem(map, 106, "magic_lab", 48, 80);
+		lab["state"]["state_id"] = 4;
+		lab["spray_type_id"] = "dragon_water";
+		lab["reward"] = JsonNode.Parse("{\"resources\":{\"water_essence\":10}}");
+		state["player"]["resources"] = JsonNode.Parse("{\"water_essence\":95}");
 		AddItem(map, 105, "habitat_water", 0, 0).AsObject().Add("dragons_id", new JsonArray(104));
 		map["items"]["105"]["temp_cash"] = 0;
 		map["items"]["105"]["cash_changed_time"] = 1765620000000;
@@ -166,5 +172,25 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mArmorNameLabel: \"armor_fire_1\"", screen);
 		Assert.Contains("mSpeedUpButton", screen);
 		Assert.DoesNotContain("mCraftButton", screen);
+	}
+
+	[Fact]
+	public void TheMagicLabsEssencesThatTheStorageHasNoRoomForAreSold()
+	{
+		Start();
+		// The lab has finished: its screen opens the essences dialog at once.
+		_game.Send("tap 106");
+		string dialog = _game.WaitForScreen("DialogEssences", 10);
+		Assert.Contains("ScreenMagicLab", dialog);
+		Assert.Contains("Label: \"10\"", dialog);
+		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
+		Assert.Contains("mNoLabel: \"sell_button\"", _game.WaitForScreen("DialogYesNo", 10));
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mNoButton");
+		Assert.Contains("\"name\":\"sell_magic_lab_reward\",\"params\":{\"item_id\":106,", WaitForAction("sell_magic_lab_reward"));
+		// 10 essences at 5 gold each.
+		string screen = _game.WaitForScreen("\"5,050\"", 10);
+		Assert.Contains("\"5,050\"", screen);
+		Assert.DoesNotContain("DialogEssences", screen);
+		Assert.DoesNotContain("\"name\":\"collect_essences\"", _game.Get("_debug/actions"));
 	}
 }

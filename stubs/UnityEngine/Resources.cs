@@ -186,12 +186,15 @@ namespace UnityEngine
 					Engine.Refresh(go);
 				}
 			// "events": {"Component.listField": "Component.method"}: an event delegate to a method of a component
-			// of the same object, added to a delegate list of another (NGUI's onClick, onChange).
+			// of the same object, added to a delegate list of another (NGUI's onClick, onChange); the list's
+			// component may be a child's ("Child/Path/Component.listField").
 			if (spec.TryGetProperty("events", out part))
 				foreach (JsonProperty e in part.EnumerateObject())
 				{
 					string[] source = e.Name.Split('.'), target = e.Value.GetString().Split('.');
-					Component from = go.GetComponent(FindType(source[0])), to = go.GetComponent(FindType(target[0]));
+					int slash = source[0].LastIndexOf('/');
+					GameObject owner = slash < 0 ? go : go.transform.Find(source[0].Substring(0, slash)).gameObject;
+					Component from = owner.GetComponent(FindType(source[0].Substring(slash + 1))), to = go.GetComponent(FindType(target[0]));
 					var list = (System.Collections.IList)from.GetType().GetField(source[1]).GetValue(from);
 					list.Add(Activator.CreateInstance(list.GetType().GetGenericArguments()[0], to, target[1]));
 				}
