@@ -15,7 +15,7 @@ public class BuildingScreensTests : IDisposable
 	/// The shipped player state plus the buildings (ids above its last_item_id) and two grown dragons:
 	/// a fire dragon (103) in the fire habitat, a water dragon (104) in a water habitat. 12 feeds make
 	/// level 4, the least for breeding. The magic lab (106) has split a dragon into 10 water essences;
-	/// the player's 95 leave the resource storage (100) no room for them.
+	/// the player's 95 leave the resource storage (100) no room for them. The forge's storage holds a fire armor (1).
 	/// </summary>
 	public BuildingScreensTests()
 	{
@@ -41,6 +41,7 @@ public class BuildingScreensTests : IDisposable
 		map["islands"]["1"]["habitat_ids"].AsArray().Add(105);
 		AddDragon(map, 103, "dragon_fire", 4, 1);
 		AddDragon(map, 104, "dragon_water", 105, 2);
+		state["forge_storage"] = JsonNode.Parse("{\"last_item_id\":1,\"items\":{\"1\":{\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"item_id\":1}}}");
 		state["player"]["dragons"] = 2;
 		state["player"]["game_balance"] = 5000;
 		File.WriteAllText(Path.Combine(_assets, "Server", "gamedata.json"), state.ToJsonString());
@@ -192,5 +193,27 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("\"5,050\"", screen);
 		Assert.DoesNotContain("DialogEssences", screen);
 		Assert.DoesNotContain("\"name\":\"collect_essences\"", _game.Get("_debug/actions"));
+	}
+
+	[Fact]
+	public void AnArmorInTheForgesStorageIsWornByTheDragonPickedInTheCloakRoom()
+	{
+		Start();
+		_game.Send("tap 101");
+		_game.WaitForScreen("ScreenForge", 10);
+		_game.Send("click " + Screens + "ScreenForge(Clone)/mStorageButton/mButton");
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
+		Assert.Contains("mSelectButtonLabel: \"wear_armor\"", _game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10));
+		_game.Send("click " + scroll + "mSelectButton");
+		// The cloak room lists the dragons of the armor's element and picks the first: the fire dragon.
+		string room = _game.WaitForScreen("mElementPrefab_0", 10);
+		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", room);
+		_game.Send("click " + Dialogs + "DialogCloakRoom(Clone)/mButtonSelect");
+		Assert.Contains("\"name\":\"wear_armor\",\"params\":{\"dragon_id\":103,\"armor_id\":1,", WaitForAction("wear_armor"));
+		// The storage now names the dragon that wears the armor and offers to swap it.
+		string screen = _game.WaitForScreen("swap_armor", 10);
+		Assert.Contains("mSelectButtonLabel: \"swap_armor\"", screen);
+		Assert.Contains("mDragonName: \"D\"", screen);
+		Assert.DoesNotContain("DialogCloakRoom", screen);
 	}
 }
