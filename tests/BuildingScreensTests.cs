@@ -9,7 +9,7 @@ public class BuildingScreensTests : IDisposable
 	const string Screens = "GuiManager/Screens/";
 	const string Dialogs = "GuiManager/Dialogs/";
 	readonly string _assets = Path.Combine(Path.GetTempPath(), "building-screens-" + Guid.NewGuid().ToString("N"));
-	readonly GameRun _game;
+	GameRun _game;
 
 	/// <summary>
 	/// The shipped player state plus the buildings (ids above its last_item_id) and two grown dragons:
@@ -17,14 +17,9 @@ public class BuildingScreensTests : IDisposable
 	/// level 4, the least for breeding. The magic lab (106) has split a dragon into 10 water essences;
 	/// the player's 95 leave the resource storage (100) no room for them. The forge's storage holds a fire armor (1).
 	/// </summary>
-	public BuildingScreensTests()
+	static JsonNode State()
 	{
-		string server = Path.Combine(GameRun.Root, "Assets", "Server");
-		Directory.CreateDirectory(Path.Combine(_assets, "Server"));
-		Directory.CreateSymbolicLink(Path.Combine(_assets, "Bundles"), Path.Combine(GameRun.Root, "Assets", "Bundles"));
-		foreach (string file in Directory.GetFiles(server))
-			File.Copy(file, Path.Combine(_assets, "Server", Path.GetFileName(file)));
-		var state = JsonNode.Parse(File.ReadAllText(Path.Combine(server, "gamedata.json")));
+		var state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets", "Server", "gamedata.json")));
 		var map = state["map"];
 		AddItem(map, 100, "breeding_cave", 0, 80);
 		AddItem(map, 101, "forge", 16, 80);
@@ -44,11 +39,10 @@ public class BuildingScreensTests : IDisposable
 		state["forge_storage"] = JsonNode.Parse("{\"last_item_id\":1,\"items\":{\"1\":{\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"item_id\":1}}}");
 		state["player"]["dragons"] = 2;
 		state["player"]["game_balance"] = 5000;
-		File.WriteAllText(Path.Combine(_assets, "Server", "gamedata.json"), state.ToJsonString());
-		_game = new GameRun(assets: _assets);
+		return state;
 	}
 
-	static JsonNode State()
+	static JsonNode Idle()
 	{
 		return JsonNode.Parse("{\"state_id\":2,\"state_start_date\":1765620000000,\"state_expires_date\":0}");
 	}
@@ -56,7 +50,7 @@ public class BuildingScreensTests : IDisposable
 	static JsonNode AddItem(JsonNode map, int id, string type, int x, int y)
 	{
 		var item = JsonNode.Parse("{\"item_id\":" + id + ",\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0}");
-		item["state"] = State();
+		item["state"] = Idle();
 		map["items"][id.ToString()] = item;
 		map["archipelagos"]["archipelago_1"][id.ToString()] = true;
 		Index(map, type, id);
@@ -79,20 +73,32 @@ public class BuildingScreensTests : IDisposable
 		var dragon = JsonNode.Parse("{\"item_id\":" + id + ",\"type_id\":\"" + type + "\",\"location_id\":" + location
 			+ ",\"name\":\"RA==\",\"feed_counter\":12,\"current_rate\":8,\"current_feed_cost\":40,\"can_fight\":true,\"available_skills\":[],"
 			+ "\"skill_slots\":[{\"state\":1,\"skill_id\":" + skill + "},{\"state\":0,\"skill_id\":-1}],\"time\":1765620000000}");
-		dragon["state"] = State();
+		dragon["state"] = Idle();
 		map["dragons"][id.ToString()] = dragon;
 		Index(map, type, id);
 	}
 
 	public void Dispose()
 	{
-		_game.Dispose();
+		_game?.Dispose();
 		try { Directory.Delete(_assets, true); } catch (IOException) { }
 	}
 
-	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
-	void Start()
+	/// <summary>
+	/// Starts the game on that state (the server's data folder: the shipped one with the state in its
+	/// gamedata.json) and runs the start until the main screen is up and the loading dialog has closed.
+	/// </summary>
+	void Start(Action<JsonNode> change = null)
 	{
+		string server = Path.Combine(GameRun.Root, "Assets", "Server");
+		Directory.CreateDirectory(Path.Combine(_assets, "Server"));
+		Directory.CreateSymbolicLink(Path.Combine(_assets, "Bundles"), Path.Combine(GameRun.Root, "Assets", "Bundles"));
+		foreach (string file in Directory.GetFiles(server))
+			File.Copy(file, Path.Combine(_assets, "Server", Path.GetFileName(file)));
+		var state = State();
+		change?.Invoke(state);
+		File.WriteAllText(Path.Combine(_assets, "Server", "gamedata.json"), state.ToJsonString());
+		_game = new GameRun(assets: _assets);
 		for (int i = 0; i < 90 && !(_game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
 			_game.Send("wait 1");
 	}
@@ -215,5 +221,44 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mSelectButtonLabel: \"swap_armor\"", screen);
 		Assert.Contains("mDragonName: \"D\"", screen);
 		Assert.DoesNotContain("DialogCloakRoom", screen);
+	}
+
+	[Fact]
+	public void TheMagicLabsEssencesAreCollectedNotSoldWhenTheStorageHasRoom()
+	{
+		Start(state => state["player"]["resources"] = new JsonObject());
+		_game.Send("tap 106");
+		_game.WaitForScreen("DialogEssences", 10);
+		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
+		Assert.Contains("\"name\":\"collect_essences\",\"params\":{\"item_id\":106,\"type_id\":\"dragon_water\"", WaitForAction("collect_essences"));
+		string screen = _game.WaitForScreen("ScreenMain", 10);
+		Assert.DoesNotContain("DialogYesNo", screen);
+		Assert.Contains("\"5,000\"", screen);
+		Assert.DoesNotContain("sell_magic_lab_reward", _game.Get("_debug/actions"));
+	}
+
+	[Fact]
+	public void AnEvolutionShortOfGoldIsPaidWithCrystalsForTheMissingGold()
+	{
+		Start(state => state["player"]["game_balance"] = 500);
+		_game.Send("tap 102");
+		_game.WaitForScreen("ScreenEvolutionTemple", 10);
+		_game.Send("click " + Screens + "ScreenEvolutionTemple(Clone)/mEvolutionButton/mButton");
+		_game.WaitForScreen("DialogEvolutionTemple", 10);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mDragonPanel/mSelectButton");
+		string select = Dialogs + "DialogDragonSelection(Clone)/";
+		_game.WaitForScreen("DialogDragonSelection", 10);
+		_game.Send("click " + select + "mElementFilter/mGrid/mButtonPrefab(Clone)[1]");
+		_game.WaitForScreen("mElementPrefab_0", 10);
+		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		// 500 of the 1,000 gold are missing: the start button gives way to the crystals button.
+		string dialog = _game.WaitForScreen("mBuyForRealButton", 10);
+		Assert.DoesNotContain("mStartButton", dialog);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mBuyForRealButton");
+		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103,\"pay_real_balance\":true", WaitForAction("start_dragon_evolution"));
+		// 500 gold at 10 a crystal: 50 of the 60 crystals, and the 500 gold.
+		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
+		Assert.Contains("mGameBalanceLable\n        mLabel: \"0\"", screen.Replace("\r", ""));
+		Assert.Contains("mRealBalanceLable\n        mLabel: \"10\"", screen.Replace("\r", ""));
 	}
 }
