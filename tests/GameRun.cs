@@ -25,7 +25,8 @@ public sealed class GameRun : IDisposable
 	public readonly StringBuilder Log = new StringBuilder();
 
 	/// <param name="state">A file under Assets/Server laid over the player state that the server ships (GAME_SERVER_STATE).</param>
-	public GameRun(bool withServer = true, string state = null)
+	/// <param name="assets">The server's data folder (its Server/gamedata.json is the player state); Assets by default.</param>
+	public GameRun(bool withServer = true, string state = null, string assets = null)
 	{
 		Port = FreePort();
 		Directory.CreateDirectory(Path.Combine(_dir, "data"));
@@ -34,7 +35,7 @@ public sealed class GameRun : IDisposable
 			"{\"connections\":{\"local\":\"" + url + "status\"},\"app_url\":\"" + url + "\",\"manifest_url\":\"" + url + "manifest\",\"assets_url\":\"" + url + "assets/\",\"guildChat\":{\"host\":\"127.0.0.1\",\"port\":" + Port + ",\"zone\":\"guild_chat\"}}");
 		if (withServer)
 		{
-			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + Path.Combine(Root, "Assets"));
+			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + (assets ?? Path.Combine(Root, "Assets")));
 			_server.StartInfo.Environment["GAME_SERVER_LOGS"] = Path.Combine(_dir, "server");
 			if (state != null)
 				_server.StartInfo.Environment["GAME_SERVER_STATE"] = state;
