@@ -75,6 +75,8 @@ namespace Host
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
 			camera.AddComponent<ArcMover>();
+			// The dragon screen hides the dragons inside the camera's collider.
+			camera.AddComponent<BoxCollider>();
 			// The scene's camera looks down on the map at 45 degrees; the plane mover keeps that tilt.
 			camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
 			new GameObject("GuiManager").AddComponent<GuiManager>();
