@@ -23,6 +23,9 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	protected UIButton mGuildChatButton;
 
 	[SerializeField]
+	protected UIButton mAchievementsButton;
+
+	[SerializeField]
 	protected UILabel mDragonBookCounter;
 
 	[SerializeField]
@@ -122,6 +125,7 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 		Events.Map(mDragonBookButton.onClick, OnDragonBookButtonClick);
 		Events.Map(mNewsButton.onClick, OnNewsButtonClick);
 		Events.Map(mGuildChatButton.onClick, OnGuildChatButtonClick);
+		Events.Map(mAchievementsButton.onClick, OnAchievementsButtonClick);
 		RegisterTutorialObject("GoHome", mGoHomeButton.gameObject);
 		RegisterTutorialObject("Market", mMarketButton.gameObject);
 		RegisterTutorialObject("DragonBook", mDragonBookButton.gameObject);
@@ -149,6 +153,12 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	protected virtual void OnNewsButtonClick()
 	{
 		Use<IGuiManager>().CreateView(_container.Use<IGuiMap>().GetMediatorType("DialogNews"));
+	}
+
+	// The platform's achievements dialog (GuiMediatorsMap), on its achievements tab.
+	protected virtual void OnAchievementsButtonClick()
+	{
+		GuiManager.I.ShowDialog<DialogAchievementsMediatorBase>().Init(DialogAchievementsMediatorBase.InitTab.Achievements);
 	}
 
 	protected virtual void OnGuildChatButtonClick()
