@@ -49,6 +49,10 @@ namespace UnityAds
             // Set before the early returns, so a missing app id still leaves the state
             // Initializing and it is never retried; the timeout then ends the attempt.
             _state = UnityAdsServiceState.Initializing;
+            // Made before the early returns: the SDK may already be up (the other ad service starts it).
+            _showOptions = new ShowOptions();
+            // Show results come back through HandleShowResult, which ends the attempt.
+            _showOptions.resultCallback = HandleShowResult;
 
             if (!IsSupported) { DebugLogs.D.LogError("UnityAds", "Platform is not supported"); }
             if (IsInitialized) { DebugLogs.D.LogWarning("UnityAds", "Unity Ads is already initialized."); return; }
@@ -66,10 +70,6 @@ namespace UnityAds
             DebugLogs.D.Log("UnityAds", string.Format("Initializing Unity Ads for game ID {0} with test mode {1}...", AppId, testMode ? "enabled" : "disabled"));
             // Debug config builds start the SDK in test mode.
             Advertisement.Initialize(AppId, testMode);
-
-            _showOptions = new ShowOptions();
-            // Show results come back through HandleShowResult, which ends the attempt.
-            _showOptions.resultCallback = HandleShowResult;
         }
 
         /// <summary>
