@@ -112,6 +112,11 @@ namespace Host
 				case "world":
 					Console.WriteLine(World());
 					break;
+				case "gui":
+					foreach (string control in Engine.OnGUI(parts.Length > 1 ? line.Trim().Substring(3).Trim() : null))
+						Console.WriteLine(control);
+					Console.WriteLine();
+					break;
 				case "tap":
 					if (parts.Length > 1 && !Tap(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]))
 						Console.WriteLine("nothing to tap at " + line.Trim().Substring(3).Trim());

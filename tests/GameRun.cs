@@ -24,7 +24,8 @@ public sealed class GameRun : IDisposable
 	public readonly int Port;
 	public readonly StringBuilder Log = new StringBuilder();
 
-	public GameRun(bool withServer = true)
+	/// <param name="assets">The server's data folder (player state, defs); the project's Assets when null.</param>
+	public GameRun(bool withServer = true, string assets = null)
 	{
 		Port = FreePort();
 		Directory.CreateDirectory(Path.Combine(_dir, "data"));
@@ -33,7 +34,7 @@ public sealed class GameRun : IDisposable
 			"{\"connections\":{\"local\":\"" + url + "status\"},\"app_url\":\"" + url + "\",\"manifest_url\":\"" + url + "manifest\",\"assets_url\":\"" + url + "assets/\",\"guildChat\":{\"host\":\"127.0.0.1\",\"port\":" + Port + ",\"zone\":\"guild_chat\"}}");
 		if (withServer)
 		{
-			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + Path.Combine(Root, "Assets"));
+			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + (assets ?? Path.Combine(Root, "Assets")));
 			_server.StartInfo.Environment["GAME_SERVER_LOGS"] = Path.Combine(_dir, "server");
 			_server.Start();
 			_server.BeginOutputReadLine();

@@ -160,6 +160,8 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<IQuestHintAction, QuestHintAction>();
 			container.RegisterType<ILocale, Locale>();
 			container.RegisterType<IMusicManager, MusicManager>();
+			// The debug panel's tab of guild and cheat buttons (IMGuiDrawingService shows it in debug builds).
+			container.RegisterType<IGuildDebugService, GuildDebugService>();
 
 			// Guilds and guild chat (wt-guild).
 			container.RegisterType<global::Guilds.Parsing.IModelParser, global::Guilds.Parsing.ModelParser>();

@@ -12,6 +12,9 @@
 //   UnityEngine.Engine.Quit()  - sends OnApplicationQuit and saves PlayerPrefs (Application.Quit does this too
 //                                and sets Engine.QuitRequested, which a host loop can watch).
 //   UnityEngine.Engine.Reset() - destroys every object and resets the clock (for tests).
+//   UnityEngine.Engine.OnGUI(string press) - one immediate-mode GUI pass: sends OnGUI to every started behaviour;
+//                                the button or toolbar tab with the text press (null: none) reports the click;
+//                                returns the controls drawn ("button: \"text\"", "tab: \"text\"").
 // Messages (Awake, OnEnable, Start, Update, ...) are found by reflection, public or private, and an exception
 // thrown by one is logged through Debug.LogException as the engine does, without stopping the frame.
 using System;
@@ -69,6 +72,14 @@ namespace UnityEngine
 		public static void Run(int frames, float deltaSeconds)
 		{
 			for (int i = 0; i < frames; i++) Step(deltaSeconds);
+		}
+
+		public static List<string> OnGUI(string press)
+		{
+			GUI.BeginPass(press);
+			foreach (Component c in behaviours.ToArray())
+				if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "OnGUI");
+			return GUI.EndPass();
 		}
 
 		public static void Pause(bool paused)

@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine's immediate-mode GUI, Gizmos and GL (engine not available). Nothing draws and
-// OnGUI is not sent, so buttons report no click and fields return what they were given.
+// Stand-in for UnityEngine's immediate-mode GUI, Gizmos and GL (engine not available). Nothing draws; OnGUI is
+// sent only by Engine.OnGUI (a pass the host asks for), in which the button or toolbar tab with the pressed
+// text reports the click; fields return what they were given.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -68,6 +70,35 @@ namespace UnityEngine
 
 	public static class GUI
 	{
+		static string pressed;
+		static List<string> drawn;
+
+		internal static void BeginPass(string press)
+		{
+			pressed = press;
+			drawn = new List<string>();
+		}
+
+		internal static List<string> EndPass()
+		{
+			List<string> result = drawn ?? new List<string>();
+			pressed = null;
+			drawn = null;
+			return result;
+		}
+
+		// A control drawn in the pass; true for the first one carrying the pressed text.
+		internal static bool Control(string kind, string text)
+		{
+			if (drawn == null)
+				return false;
+			drawn.Add(kind + ": \"" + text + "\"");
+			if (pressed == null || text != pressed)
+				return false;
+			pressed = null;
+			return true;
+		}
+
 		public static Color contentColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
 
@@ -75,7 +106,7 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, string text) { }
 		public static void Box(Rect position, GUIContent content) { }
-		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, string text) { return Control("button", text); }
 	}
 
 	public static class GUILayout
@@ -91,9 +122,15 @@ namespace UnityEngine
 		public static void EndVertical() { }
 		public static void Space(float pixels) { }
 		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Control("button", text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
+		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options)
+		{
+			for (int i = 0; i < texts.Length; i++)
+				if (GUI.Control("tab", texts[i]))
+					selected = i;
+			return selected;
+		}
 		public static string TextArea(string text, params GUILayoutOption[] options) { return text; }
 	}
 
