@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -176,5 +178,77 @@ public class PlatformJobTests
 
 		Assert.Equal(env != "development", error != null);
 		Assert.Equal(gold, haxe.lang.Runtime.toDouble(context.storage.getProperty("player.game_balance", true)));
+	}
+
+	// The energy dialog (the league's energy bar button) offers the energy ad while the energy is below its
+	// maximum (it closes itself at full energy): the player here starts with 5 of 10.
+	[Fact]
+	public void TheEnergyDialogsAdIsWatchedToTheEndAndGivesItsEnergy()
+	{
+		string assets = Path.Combine(Path.GetTempPath(), "assets-" + Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(Path.Combine(GameRun.Root, "Assets"), "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(assets, Path.GetRelativePath(Path.Combine(GameRun.Root, "Assets"), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string state = Path.Combine(assets, "Server", "gamedata.json");
+		File.WriteAllText(state, File.ReadAllText(state).Replace("\"energy\": 10,", "\"energy\": 5,"));
+		const string League = "GuiManager/Screens/DLFScreenLeague(Clone)/";
+		const string Energy = "mBattleEnergySliderMediator\\s+mProgressbar \\[[0-9.]+\\]\\s+mLabel: \"";
+		using (var game = new GameRun(assets: assets))
+		{
+			game.WaitForScreen("goToLobbyButton");
+			game.Send("wait 5");
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/goToLobbyButton");
+			game.WaitForScreen("island_0", 60);
+			game.Send("click " + League + "mLeagueZoomButton");
+			Assert.Matches(Energy + "5\"", game.WaitForScreen("mLabel: \"5\"", 10));
+			game.Send("click " + League + "mBattleEnergySliderMediator/mButton");
+			Assert.Contains("_rewardCountLabel: \"3\"", game.WaitForScreen("DialogRestoreEnergy(Clone)", 10));
+
+			game.Send("click GuiManager/Dialogs/DialogRestoreEnergy(Clone)/_adWidget/_button");
+			// The ad then waits out its time: its button gives way to the blocker and the timer.
+			string screen = game.WaitForScreen("_adTimerRoot", 15);
+			Assert.Matches(Energy + "8\"", screen);
+			Assert.Matches("_adWidget\\s+_blocker\\s+_rewardCountLabel: \"3\"\\s+_timeLabel", screen);
+			Assert.Contains("Advertisement: ad video_energy shown to the end", LogOf(game));
+			// The batch goes out at home (the league map zoomed out, then closed).
+			game.Send("click GuiManager/Dialogs/DialogRestoreEnergy(Clone)/_closeButton");
+			game.Send("click " + League + "mHomeButton");
+			game.Send("wait 2");
+			game.Send("click " + League + "mCancelButton");
+			for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("update_ad_state"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("\"zoneId\":\"video_energy\"", game.Get("_debug/actions"));
+		}
+		Directory.Delete(assets, true);
+	}
+
+	// The debug panel (debug builds): its arrow button opens it, the guild debug tab holds GODMODE, whose
+	// cheats the shared logic takes under the client's env "development".
+	[Fact]
+	public void TheDebugPanelsGodmodeCheatGivesTheResources()
+	{
+		using (var game = new GameRun())
+		{
+			Assert.Contains("mLabel: \"1,000\"", game.WaitForScreen("ScreenPlayer"));
+			Assert.Contains("button: \"<\"", game.Ask("gui"));
+			Assert.Contains("tab: \"GuildDebugService\"", game.Ask("gui <"));
+			Assert.Contains("button: \"GODMODE\"", game.Ask("gui GuildDebugService"));
+			game.Ask("gui GODMODE");
+			string screen = game.WaitForScreen("1,074M", 10);
+			Assert.Matches("mGameBalanceLable\\s+mLabel: \"1,074M\"", screen);
+			Assert.Matches("mRealBalanceLable\\s+mLabel: \"1,074M\"", screen);
+			for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("cheat_give_resource"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("cheat_give_resource", game.Get("_debug/actions"));
+		}
 	}
 }
