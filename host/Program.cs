@@ -13,6 +13,8 @@
 //                              that map item's object, "tap <x> <y>" a screen point
 //   drag <x> <y> <x2> <y2>     presses at the first screen point, moves to the second over frames, releases
 //   scroll <notches>           turns the mouse wheel (positive: towards the map) for one frame, runs frames
+//   gui [text]                 one immediate-mode GUI pass (OnGUI): prints the buttons and tabs drawn; the one
+//                              with that text takes the click
 //   quit
 using System;
 using System.Collections.Concurrent;
