@@ -261,4 +261,22 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mGameBalanceLable\n        mLabel: \"0\"", screen.Replace("\r", ""));
 		Assert.Contains("mRealBalanceLable\n        mLabel: \"10\"", screen.Replace("\r", ""));
 	}
+
+	[Fact]
+	public void AWaterDragonBelowLevelFourCannotBePickedForBreeding()
+	{
+		// 11 feeds: level 3.
+		Start(state => state["map"]["dragons"]["104"]["feed_counter"] = 11);
+		_game.Send("tap 100");
+		_game.WaitForScreen("ScreenBreedingCave", 10);
+		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mBreedingButton/mButton");
+		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
+		Assert.Contains("mLevel: \"3\"", _game.WaitForScreen("mElementPrefab_1", 10));
+		_game.Send("click " + string.Format(list, 1, 0));
+		_game.Send("click " + string.Format(list, 2, 1));
+		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
+		_game.Send("wait 2");
+		Assert.Contains("DialogBreedingSelect", _game.Screen());
+		Assert.DoesNotContain("\"name\":\"breed\"", _game.Get("_debug/actions"));
+	}
 }
