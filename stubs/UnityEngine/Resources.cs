@@ -175,7 +175,9 @@ namespace UnityEngine
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
 					if (!spec.TryGetProperty("fields", out JsonElement fields))
 					{
-						go.AddComponent(componentType);
+						// A renderer's art is missing: it draws with one blank material.
+						if (go.AddComponent(componentType) is Renderer renderer)
+							renderer.sharedMaterial = new Material(Shader.Find("Standard"));
 						continue;
 					}
 					// The prefab's wiring: serialized fields set to the objects at child paths, the rest blank.
