@@ -106,6 +106,85 @@ namespace GameServer
 						reply["gamedata"]["guild"] = null;
 					}
 					break;
+				case "Guild_AssignNewRoleCommand":
+					{
+						var member = store.FindUser(args["UserId"]?.ToString());
+						int role = Array.IndexOf(new[] { "NotInGuild", "GuildMember", "Mentor", "Elder", "Head" }, args["GuildRole"]?.ToString());
+						if (member != null && member.GuildId == user.GuildId && role > 0)
+							member.GuildRole = role;
+					}
+					break;
+				case "Guild_ChangeCommand":
+					{
+						var guild = store.FindGuild(user.GuildId);
+						if (guild != null)
+							foreach (var field in new[] { "Description", "GuildType", "MinimumEntryLevel" })
+								guild[field] = args[field]?.DeepClone();
+					}
+					break;
+				case "Guild_RequestEntryCommand":
+					{
+						// The request goes to the guild's chat, where its members may answer it.
+						var guild = store.FindGuild(args["EntryGuildId"]?.ToString());
+						if (guild != null)
+						{
+							var request = Request("EntryRequest", user.Uid, time, "request_lifetimes", state);
+							request["EntryGuildId"] = guild["GuildId"]?.DeepClone();
+							store.AddGuildMessage((string)guild["GuildId"], Message("EntryRequestMessage", time, "EntryRequest", request));
+							foreach (var member in store.AllUsers().Where(u => u.GuildId == (string)guild["GuildId"]))
+								PushGuild(store, member, guild, null);
+						}
+					}
+					break;
+				case "Guild_InviteCommand":
+					{
+						var request = Request("InvitationRequest", user.Uid, time, "request_lifetimes", state);
+						request["InvitingGuildId"] = user.GuildId;
+						request["InvitorId"] = user.Uid;
+						request["InviteeId"] = args["InviteeId"]?.DeepClone();
+						Deliver(store, args["InviteeId"], "guild_privateMessage", new JsonObject
+						{
+							["RecieverId"] = args["InviteeId"]?.DeepClone(), ["SenderId"] = user.Uid, ["Time"] = time,
+							["StatisticsInfo"] = StatisticsInfo(store.FindGuild(user.GuildId)),
+							["Message"] = Message("InvitationRequestMessage", time, "InvitationRequest", request)
+						});
+					}
+					break;
+				case "Guild_HelpRequestCommand":
+					{
+						// The request goes to the guild's chat, where the other members may help.
+						var guild = store.FindGuild(user.GuildId);
+						string item = args["ItemId"]?.ToString();
+						if (guild != null)
+						{
+							var request = Request("HelpRequest", user.Uid, time, "request_lifetimes", state);
+							request["ResourceDefTypeId"] = item;
+							request["RequestedAmount"] = state.Def("guilds", "guild_help_request", "request_items", item, "count")?.GetValue<double>() ?? 0;
+							request["GivenAmount"] = 0;
+							request["AssignedAmount"] = 0;
+							request["HelpedUsersIds"] = new JsonArray();
+							user.HelpRequestId = store.AddGuildMessage(user.GuildId, Message("HelpRequestMessage", time, "HelpRequest", request));
+							foreach (var member in store.AllUsers().Where(u => u.GuildId == user.GuildId && u != user))
+								PushGuild(store, member, guild, null);
+						}
+					}
+					break;
+				case "Guild_RespondHelpCommand":
+					{
+						// The helper's donation counts on the request.
+						var message = store.GuildMessages(user.GuildId)[args["MessageId"]?.ToString() ?? ""];
+						var request = message?["HelpRequest"];
+						if (request != null)
+						{
+							string item = request["ResourceDefTypeId"]?.ToString();
+							double given = Number(request["GivenAmount"]) + (state.Def("guilds", "guild_help_request", "request_items", item, "count_per_donor")?.GetValue<double>() ?? 0);
+							request["GivenAmount"] = given;
+							((JsonArray)request["HelpedUsersIds"]).Add(user.Uid);
+							if (given >= Number(request["RequestedAmount"]))
+								store.GuildMessages(user.GuildId).Remove(args["MessageId"].ToString());
+						}
+					}
+					break;
 				case "Guild_SendPrivateMessageCommand":
 					Deliver(store, args["RecieverId"], "guild_privateMessage", (JsonObject)args.DeepClone());
 					break;
@@ -128,6 +207,9 @@ namespace GameServer
 			string state = args["State"]?.ToString();
 			var guild = store.FindGuild(result["InvitingGuildId"]?.ToString());
 			var incomer = store.FindUser(result["IncomerId"].ToString()) ?? user;
+			// An answered entry request leaves the guild's chat.
+			if (name == "Guild_RespondRequestEntryCommand" && guild != null)
+				store.GuildMessages((string)guild["GuildId"]).Remove(args["MessageId"]?.ToString() ?? "");
 			if (guild != null && (state == null || state == "Accepted"))
 			{
 				store.JoinGuild(incomer, guild, 1);
@@ -136,7 +218,16 @@ namespace GameServer
 					reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
 					reply["gamedata"]["guild"] = GuildState(store, guild, incomer.Uid);
 				}
+				else
+				{
+					// The member who let the incomer in sees the guild with the new member; the
+					// incomer's guild is linked for its next reply.
+					PushGuild(store, user, guild, null);
+					PushGuild(store, incomer, guild, incomer.Uid);
+				}
 			}
+			else if (guild != null && incomer != user)
+				PushGuild(store, user, guild, null);
 			store.QueueService(incomer, service, result.DeepClone());
 			if (incomer != user)
 				store.QueueService(user, service, result);
@@ -158,11 +249,55 @@ namespace GameServer
 				if (member == null || uid == incomerId)
 					continue;
 				members[uid] = new JsonObject { ["UserId"] = uid, ["GuildId"] = guild["GuildId"]?.DeepClone(), ["GuildRole"] = RoleName(member.GuildRole), ["HelpsCount"] = 0 };
+				if (member.HelpRequestId != 0)
+					members[uid]["HelpRequestId"] = member.HelpRequestId;
 			}
 			state["GuildMembers"] = members;
-			state["Chat"] = new JsonObject { ["Messages"] = new JsonObject() };
+			var messages = (JsonObject)store.GuildMessages((string)guild["GuildId"]).DeepClone();
+			state["Chat"] = new JsonObject { ["Messages"] = messages };
+			if (messages.Count > 0)
+				state["LastItemId"] = messages.Select(m => int.Parse(m.Key)).Max();
 			state["GuildHouse"] = new JsonObject { ["Announcements"] = new JsonObject() };
 			return state;
+		}
+
+		/// <summary>
+		/// A pending request as the shared logic makes it (createRequest): its lifetime from the
+		/// defs' guild_messages.
+		/// </summary>
+		private static JsonObject Request(string metaType, string requesterId, double time, string lifetimes, PlayerState state)
+		{
+			return new JsonObject
+			{
+				["MetaType"] = metaType, ["State"] = "Pending", ["RequesterId"] = requesterId,
+				["Lifetime"] = new JsonObject { ["CanExpire"] = true, ["CreationTime"] = time, ["Duration"] = state.Def("guilds", "guild_messages", lifetimes, metaType)?.GetValue<double>() ?? 86400000 }
+			};
+		}
+
+		/// <summary>
+		/// A message carrying a request (createMessage): it lives as long as the request.
+		/// </summary>
+		private static JsonObject Message(string metaType, double time, string requestField, JsonObject request)
+		{
+			return new JsonObject { ["MetaType"] = metaType, [requestField] = request, ["Lifetime"] = request["Lifetime"].DeepClone() };
+		}
+
+		/// <summary>
+		/// The sender's guild as the shared logic describes it for statistics (getStatisticsInfo).
+		/// </summary>
+		private static JsonObject StatisticsInfo(JsonObject guild)
+		{
+			return new JsonObject { ["GuildId"] = guild?["GuildId"]?.DeepClone(), ["GuildType"] = guild?["GuildType"]?.DeepClone() ?? 0, ["GuildLevel"] = guild?["Level"]?.DeepClone() ?? 0 };
+		}
+
+		/// <summary>
+		/// The guild state that the user's next batch reply carries (the incomer left out, as its
+		/// own entry handling adds it).
+		/// </summary>
+		private static void PushGuild(Store store, User user, JsonObject guild, string incomerId)
+		{
+			user.HasPendingGuild = true;
+			user.PendingGuild = GuildState(store, guild, incomerId);
 		}
 
 		private static string RoleName(int role)
