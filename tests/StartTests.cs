@@ -8,9 +8,10 @@ public class StartTests
 	{
 		using (var game = new GameRun())
 		{
-			string screen = game.WaitForScreen("ScreenPlayer");
+			// The player state that the server hands out: 1000 gold, 500 food, 50 crystals (the
+			// counters count up to them).
+			string screen = game.WaitForScreen("\"1,000\"");
 			Assert.Contains("ScreenMain", screen);
-			// The player state that the server hands out: 1000 gold, 500 food, 50 crystals.
 			Assert.Contains("\"1,000\"", screen);
 			Assert.Contains("\"500\"", screen);
 			// The first batch of the session reached the server.
