@@ -211,7 +211,7 @@ public class PlatformJobTests
 			// The ad then waits out its time: its button gives way to the blocker and the timer.
 			string screen = game.WaitForScreen("_adTimerRoot", 15);
 			Assert.Matches(Energy + "8\"", screen);
-			Assert.Matches("_adWidget\\s+_blocker\\s+_rewardCountLabel: \"3\"\\s+_timeLabel", screen);
+			Assert.Matches("_adWidget\\s+_blocker\\s+_rewardCountLabel: \"3\"\\s+_timeLabel: \"[0-9]+m [0-9]+s\"", screen);
 			Assert.Contains("Advertisement: ad video_energy shown to the end", LogOf(game));
 			// The batch goes out at home (the league map zoomed out, then closed).
 			game.Send("click GuiManager/Dialogs/DialogRestoreEnergy(Clone)/_closeButton");
