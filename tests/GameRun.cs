@@ -24,8 +24,9 @@ public sealed class GameRun : IDisposable
 	public readonly int Port;
 	public readonly StringBuilder Log = new StringBuilder();
 
-	/// <param name="assets">The server's data folder (player state, defs); the project's Assets when null.</param>
-	public GameRun(bool withServer = true, string assets = null)
+	/// <param name="state">A file under Assets/Server laid over the player state that the server ships (GAME_SERVER_STATE).</param>
+	/// <param name="assets">The server's data folder (its Server/gamedata.json is the player state); Assets by default.</param>
+	public GameRun(bool withServer = true, string state = null, string assets = null)
 	{
 		Port = FreePort();
 		Directory.CreateDirectory(Path.Combine(_dir, "data"));
@@ -36,6 +37,8 @@ public sealed class GameRun : IDisposable
 		{
 			_server = Start(Path.Combine(Root, "stubs/GameServer/bin/Debug/net10.0/GameServer.dll"), Port + " " + (assets ?? Path.Combine(Root, "Assets")));
 			_server.StartInfo.Environment["GAME_SERVER_LOGS"] = Path.Combine(_dir, "server");
+			if (state != null)
+				_server.StartInfo.Environment["GAME_SERVER_STATE"] = state;
 			_server.Start();
 			_server.BeginOutputReadLine();
 			_server.BeginErrorReadLine();
