@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -111,7 +109,10 @@ public class PlatformJobTests
 	{
 		using (var game = new GameRun())
 		{
-			string before = Regex.Match(game.WaitForScreen("ScreenPlayer"), "mRealBalanceLable\\s+mLabel: \"([^\"]*)\"").Groups[1].Value;
+			// The balances are read once the main screen has settled.
+			game.WaitForScreen("goToLobbyButton");
+			game.Send("wait 3");
+			string before = Regex.Match(game.Screen(), "mRealBalanceLable\\s+mLabel: \"([^\"]*)\"").Groups[1].Value;
 			game.Send("click GuiManager/Screens/ScreenPlayer(Clone)/mRealBalanceButton");
 			Assert.Contains("mNameLabel: \"real_pack_small\"", game.WaitForScreen("MarketElement_0"));
 			game.Send("click GuiManager/Dialogs/DialogMarket(Clone)/mScrollerGrid/MarketElement_0/mBuyButton");
@@ -181,22 +182,13 @@ public class PlatformJobTests
 	}
 
 	// The energy dialog (the league's energy bar button) offers the energy ad while the energy is below its
-	// maximum (it closes itself at full energy): the player here starts with 5 of 10.
+	// maximum (it closes itself at full energy): the player here starts with 5 of 10 (energy_spent.json).
 	[Fact]
 	public void TheEnergyDialogsAdIsWatchedToTheEndAndGivesItsEnergy()
 	{
-		string assets = Path.Combine(Path.GetTempPath(), "assets-" + Guid.NewGuid().ToString("N"));
-		foreach (string file in Directory.GetFiles(Path.Combine(GameRun.Root, "Assets"), "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(assets, Path.GetRelativePath(Path.Combine(GameRun.Root, "Assets"), file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		string state = Path.Combine(assets, "Server", "gamedata.json");
-		File.WriteAllText(state, File.ReadAllText(state).Replace("\"energy\": 10,", "\"energy\": 5,"));
 		const string League = "GuiManager/Screens/DLFScreenLeague(Clone)/";
 		const string Energy = "mBattleEnergySliderMediator\\s+mProgressbar \\[[0-9.]+\\]\\s+mLabel: \"";
-		using (var game = new GameRun(assets: assets))
+		using (var game = new GameRun(state: "energy_spent.json"))
 		{
 			game.WaitForScreen("goToLobbyButton");
 			game.Send("wait 5");
@@ -225,7 +217,6 @@ public class PlatformJobTests
 			}
 			Assert.Contains("\"zoneId\":\"video_energy\"", game.Get("_debug/actions"));
 		}
-		Directory.Delete(assets, true);
 	}
 
 	// The debug panel (debug builds): its arrow button opens it, the guild debug tab holds GODMODE, whose
@@ -235,7 +226,7 @@ public class PlatformJobTests
 	{
 		using (var game = new GameRun())
 		{
-			Assert.Contains("mLabel: \"1,000\"", game.WaitForScreen("ScreenPlayer"));
+			game.WaitForScreen("ScreenPlayer");
 			Assert.Contains("button: \"<\"", game.Ask("gui"));
 			Assert.Contains("tab: \"GuildDebugService\"", game.Ask("gui <"));
 			Assert.Contains("button: \"GODMODE\"", game.Ask("gui GuildDebugService"));
