@@ -32,12 +32,12 @@ public class BuildingScreensTests : IDisposable
 		AddItem(map, 105, "habitat_water", 0, 0).AsObject().Add("dragons_id", new JsonArray(104));
 		map["items"]["105"]["temp_cash"] = 0;
 		map["items"]["105"]["cash_changed_time"] = 1765620000000;
-		map["items"]["4"]["dragons_id"] = new JsonArray(103);
+		map["items"]["4"]["dragons_id"].AsArray().Add(103);
 		map["islands"]["1"]["habitat_ids"].AsArray().Add(105);
 		AddDragon(map, 103, "dragon_fire", 4, 1);
 		AddDragon(map, 104, "dragon_water", 105, 2);
 		state["forge_storage"] = JsonNode.Parse("{\"last_item_id\":1,\"items\":{\"1\":{\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"item_id\":1}}}");
-		state["player"]["dragons"] = 2;
+		state["player"]["dragons"] = 3;
 		state["player"]["game_balance"] = 5000;
 		return state;
 	}
@@ -124,7 +124,7 @@ public class BuildingScreensTests : IDisposable
 		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
 		_game.WaitForScreen("mElementPrefab_1", 10);
 		_game.Send("click " + string.Format(list, 1, 0));
-		_game.Send("click " + string.Format(list, 2, 1));
+		_game.Send("click " + string.Format(list, 2, 2));
 		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
 		Assert.Contains("\"name\":\"breed\",\"params\":{\"item_id\":100,\"id_1\":103,\"id_2\":104", WaitForAction("\"name\":\"breed\""));
 		// The cave breeds: its screen trades the breed button for the speed-up of the breeding timer.
@@ -273,7 +273,7 @@ public class BuildingScreensTests : IDisposable
 		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
 		Assert.Contains("mLevel: \"3\"", _game.WaitForScreen("mElementPrefab_1", 10));
 		_game.Send("click " + string.Format(list, 1, 0));
-		_game.Send("click " + string.Format(list, 2, 1));
+		_game.Send("click " + string.Format(list, 2, 2));
 		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
 		_game.Send("wait 2");
 		Assert.Contains("DialogBreedingSelect", _game.Screen());
