@@ -24,6 +24,75 @@ public class BattleTests
 		return actions;
 	}
 
+	const string League = "GuiManager/Screens/DLFScreenLeague(Clone)/";
+	const string Team = "GuiManager/Dialogs/DLFDialogSelectDragonsTeam(Clone)/";
+	const string Hud = "GuiManager/Screens/DLFScreenBattleHUD(Clone)/";
+
+	/// <summary>From the start to the battle's screen: the league's enemy fought with the start state's dragon (7) as the team.</summary>
+	static string StartBattle(GameRun game)
+	{
+		StartAtHome(game);
+		game.Send("click " + Lobby);
+		game.WaitForScreen("island_0", 60);
+		game.Send("wait 3");
+		game.Send("click " + League + "mLeagueZoomButton");
+		game.Send("wait 1");
+		game.Send("click " + League + "mLeagueIslands/island_0");
+		game.WaitForScreen("dlf_dialog_tournament_fight", 20);
+		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
+		Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 20));
+		game.Send("click " + Team + "mList/mGrid/mElementPrefab_0/mDragonInfo");
+		game.Send("click " + Team + "mApplySelectedDragonsButton");
+		// One dragon of the three a team holds: the player is asked to go on.
+		game.WaitForScreen("DialogYesNo(Clone)", 20);
+		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+		string screen = game.WaitForScreen("0_Slot", 60);
+		// The player's first turn comes once the battle's start has played.
+		game.Send("wait 3");
+		return screen;
+	}
+
+	[Fact]
+	public void AFightPickedOnTheLeagueMapStartsWithTheTeamPickedForIt()
+	{
+		using (var game = new GameRun())
+		{
+			string screen = StartBattle(game);
+			Assert.Contains("DLFScreenBattleHUD(Clone)", screen);
+			Assert.DoesNotContain("DLFScreenLeague(Clone)", screen);
+			string actions = game.Get("_debug/actions");
+			Assert.Contains("\"name\":\"DLFUpdateDragonTeam\",\"params\":{\"selectedDragons\":[7]", actions);
+			Assert.Contains("\"name\":\"DLFStartBattle\",\"params\":{\"field_type\":\"air\",\"battle_type\":\"custom_battle\",\"enemy_ids\":[\"enemy_1\"]", actions);
+		}
+	}
+
+	[Fact]
+	public void ABattleIsFoughtWithASuperSkillAndSkillsToTheWinnersScreen()
+	{
+		using (var game = new GameRun())
+		{
+			StartBattle(game);
+			// The super skill costs 5 crystals, asked first.
+			game.Send("click " + Hud + "mSuperSkillBar/mSuperSkillItemPrefab(Clone)");
+			Assert.Contains("mCostValueLabel: \"5\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			// Each turn: the enemy's answer, then the player's skill.
+			for (int turn = 0; turn < 6 && !game.Screen().Contains("DLFScreenWinner"); turn++)
+			{
+				game.Send("wait 8");
+				game.Send("click " + Hud + "mSkillBar/0_Slot");
+			}
+			Assert.Contains("DLFScreenWinner(Clone)", game.WaitForScreen("DLFScreenWinner", 20));
+			string actions = WaitForAction(game, "DLFEndBattle");
+			Assert.Contains("\"command_state\":3,\"skill_id\":\"1\"", actions);
+			Assert.Contains("\"command_state\":2,\"skill_id\":\"1\"", actions);
+			Assert.Contains("\"name\":\"DLFEndBattle\",\"params\":{\"battle_type\":\"custom_battle\"", actions);
+			// Closing the winner's screen goes back to the league map, its one enemy beaten.
+			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
+			Assert.Contains("DLFScreenLeague(Clone)", game.WaitForScreen("DLFScreenLeague(Clone)", 30));
+		}
+	}
+
 	[Fact]
 	public void TheLobbyButtonLoadsTheBattleSceneWithTheLeagueMapAndItsUpdate()
 	{
