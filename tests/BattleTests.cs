@@ -94,6 +94,28 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheTrainingCenterOffersASkillToLearnForTheChosenDragonsSlot()
+	{
+		const string Center = "GuiManager/Screens/DLFScreenTrainingCenter(Clone)/";
+		using (var game = new GameRun())
+		{
+			StartAtHome(game);
+			// The start state's training center (8): its train button asks for a dragon of the battle level.
+			game.Send("tap 8");
+			game.WaitForScreen("DLFScreenMapTrainingCenter(Clone)", 10);
+			game.Send("click GuiManager/Screens/DLFScreenMapTrainingCenter(Clone)/mTrainButton/mButton");
+			Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 10));
+			game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mList/mGrid/mElementPrefab_0/mDragonInfo");
+			game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mChooseButton");
+			// The dragon's skill slots: its fire bite in the first; picking that slot lists the fire claw to learn.
+			Assert.Contains("SkillName: \"fire_bite\"", game.WaitForScreen("0_DLFTrainingCenterSkillItem(Clone)", 20));
+			game.Send("click " + Center + "mReplaceSkillState/mSkillsForReplacement/0_DLFTrainingCenterSkillItem(Clone)");
+			Assert.Contains("SkillName: \"fire_claw\"", game.WaitForScreen("0_DLFTraininngSkillItem(Clone)", 10));
+			Assert.Contains("\"name\":\"DLFUpdateDragonAvailableSkillsCommand\",\"params\":{\"dragon_id\":7", WaitForAction(game, "DLFUpdateDragonAvailableSkillsCommand"));
+		}
+	}
+
+	[Fact]
 	public void TheLobbyButtonLoadsTheBattleSceneWithTheLeagueMapAndItsUpdate()
 	{
 		using (var game = new GameRun())
