@@ -1,0 +1,282 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+/// <summary>The screens that a tap on a building opens (breeding cave, evolution temple, forge, ...), from the start.</summary>
+public class BuildingScreensTests : IDisposable
+{
+	const string Screens = "GuiManager/Screens/";
+	const string Dialogs = "GuiManager/Dialogs/";
+	readonly string _assets = Path.Combine(Path.GetTempPath(), "building-screens-" + Guid.NewGuid().ToString("N"));
+	GameRun _game;
+
+	/// <summary>
+	/// The shipped player state plus the buildings (ids above its last_item_id) and two grown dragons:
+	/// a fire dragon (103) in the fire habitat, a water dragon (104) in a water habitat. 12 feeds make
+	/// level 4, the least for breeding. The magic lab (106) has split a dragon into 10 water essences;
+	/// the player's 95 leave the resource storage (100) no room for them. The forge's storage holds a fire armor (1).
+	/// </summary>
+	static JsonNode State()
+	{
+		var state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets", "Server", "gamedata.json")));
+		var map = state["map"];
+		AddItem(map, 100, "breeding_cave", 0, 80);
+		AddItem(map, 101, "forge", 16, 80);
+		AddItem(map, 102, "evolution_temple", 32, 80);
+		var lab = AddItem(map, 106, "magic_lab", 48, 80);
+		lab["state"]["state_id"] = 4;
+		lab["spray_type_id"] = "dragon_water";
+		lab["reward"] = JsonNode.Parse("{\"resources\":{\"water_essence\":10}}");
+		state["player"]["resources"] = JsonNode.Parse("{\"water_essence\":95}");
+		AddItem(map, 105, "habitat_water", 0, 0).AsObject().Add("dragons_id", new JsonArray(104));
+		map["items"]["105"]["temp_cash"] = 0;
+		map["items"]["105"]["cash_changed_time"] = 1765620000000;
+		map["items"]["4"]["dragons_id"] = new JsonArray(103);
+		map["islands"]["1"]["habitat_ids"].AsArray().Add(105);
+		AddDragon(map, 103, "dragon_fire", 4, 1);
+		AddDragon(map, 104, "dragon_water", 105, 2);
+		state["forge_storage"] = JsonNode.Parse("{\"last_item_id\":1,\"items\":{\"1\":{\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"item_id\":1}}}");
+		state["player"]["dragons"] = 2;
+		state["player"]["game_balance"] = 5000;
+		return state;
+	}
+
+	static JsonNode Idle()
+	{
+		return JsonNode.Parse("{\"state_id\":2,\"state_start_date\":1765620000000,\"state_expires_date\":0}");
+	}
+
+	static JsonNode AddItem(JsonNode map, int id, string type, int x, int y)
+	{
+		var item = JsonNode.Parse("{\"item_id\":" + id + ",\"type_id\":\"" + type + "\",\"coords\":{\"x\":" + x + ",\"y\":" + y + "},\"rotation\":0}");
+		item["state"] = Idle();
+		map["items"][id.ToString()] = item;
+		map["archipelagos"]["archipelago_1"][id.ToString()] = true;
+		Index(map, type, id);
+		string square = x / 32 + "x" + y / 32;
+		if (map["squares"][square] == null)
+			map["squares"][square] = new JsonObject();
+		map["squares"][square][id.ToString()] = true;
+		return item;
+	}
+
+	static void Index(JsonNode map, string type, int id)
+	{
+		if (map["item_type_index"][type] == null)
+			map["item_type_index"][type] = new JsonObject();
+		map["item_type_index"][type][id.ToString()] = true;
+	}
+
+	static void AddDragon(JsonNode map, int id, string type, int location, int skill)
+	{
+		var dragon = JsonNode.Parse("{\"item_id\":" + id + ",\"type_id\":\"" + type + "\",\"location_id\":" + location
+			+ ",\"name\":\"RA==\",\"feed_counter\":12,\"current_rate\":8,\"current_feed_cost\":40,\"can_fight\":true,\"available_skills\":[],"
+			+ "\"skill_slots\":[{\"state\":1,\"skill_id\":" + skill + "},{\"state\":0,\"skill_id\":-1}],\"time\":1765620000000}");
+		dragon["state"] = Idle();
+		map["dragons"][id.ToString()] = dragon;
+		Index(map, type, id);
+	}
+
+	public void Dispose()
+	{
+		_game?.Dispose();
+		try { Directory.Delete(_assets, true); } catch (IOException) { }
+	}
+
+	/// <summary>
+	/// Starts the game on that state (the server's data folder: the shipped one with the state in its
+	/// gamedata.json) and runs the start until the main screen is up and the loading dialog has closed.
+	/// </summary>
+	void Start(Action<JsonNode> change = null)
+	{
+		string server = Path.Combine(GameRun.Root, "Assets", "Server");
+		Directory.CreateDirectory(Path.Combine(_assets, "Server"));
+		Directory.CreateSymbolicLink(Path.Combine(_assets, "Bundles"), Path.Combine(GameRun.Root, "Assets", "Bundles"));
+		foreach (string file in Directory.GetFiles(server))
+			File.Copy(file, Path.Combine(_assets, "Server", Path.GetFileName(file)));
+		var state = State();
+		change?.Invoke(state);
+		File.WriteAllText(Path.Combine(_assets, "Server", "gamedata.json"), state.ToJsonString());
+		_game = new GameRun(assets: _assets);
+		for (int i = 0; i < 90 && !(_game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
+			_game.Send("wait 1");
+	}
+
+	string WaitForAction(string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 20 && !(actions = _game.Get("_debug/actions") ?? "").Contains(text); i++)
+		{
+			_game.Send("wait 1");
+			_game.Screen();
+		}
+		return actions;
+	}
+
+	[Fact]
+	public void TwoGrownDragonsPickedInTheCavesDialogStartBreeding()
+	{
+		Start();
+		_game.Send("tap 100");
+		_game.WaitForScreen("ScreenBreedingCave", 10);
+		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mBreedingButton/mButton");
+		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
+		_game.WaitForScreen("mElementPrefab_1", 10);
+		_game.Send("click " + string.Format(list, 1, 0));
+		_game.Send("click " + string.Format(list, 2, 1));
+		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
+		Assert.Contains("\"name\":\"breed\",\"params\":{\"item_id\":100,\"id_1\":103,\"id_2\":104", WaitForAction("\"name\":\"breed\""));
+		// The cave breeds: its screen trades the breed button for the speed-up of the breeding timer.
+		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
+		Assert.Contains("mSpeedUpButton", screen);
+		Assert.DoesNotContain("mBreedingButton", screen);
+		Assert.DoesNotContain("DialogBreedingSelect", screen);
+	}
+
+	[Fact]
+	public void ADragonPickedInTheTemplesDialogStartsEvolvingForItsGoldCost()
+	{
+		Start();
+		_game.Send("tap 102");
+		_game.WaitForScreen("ScreenEvolutionTemple", 10);
+		_game.Send("click " + Screens + "ScreenEvolutionTemple(Clone)/mEvolutionButton/mButton");
+		_game.WaitForScreen("DialogEvolutionTemple", 10);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mDragonPanel/mSelectButton");
+		// The selection dialog lists the dragons of the element tab picked: fire.
+		string select = Dialogs + "DialogDragonSelection(Clone)/";
+		_game.WaitForScreen("DialogDragonSelection", 10);
+		_game.Send("click " + select + "mElementFilter/mGrid/mButtonPrefab(Clone)[1]");
+		_game.WaitForScreen("mElementPrefab_0", 10);
+		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		string dialog = _game.WaitForScreen("mResourcesWidget(Clone)", 10);
+		Assert.Contains("mTypeLabel: \"dragon_fire\"", dialog);
+		Assert.Contains("Label: \"1,000\"", dialog);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mStartButton");
+		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103", WaitForAction("start_dragon_evolution"));
+		string screen = _game.WaitForScreen("\"4,000\"", 10);
+		Assert.Contains("\"4,000\"", screen);
+		Assert.Contains("mSpeedUpButton", screen);
+		Assert.DoesNotContain("mEvolutionButton", screen);
+	}
+
+	[Fact]
+	public void AnArmorCraftedFromTheForgesCraftDialogPaysItsCostAndStartsTheForge()
+	{
+		Start();
+		_game.Send("tap 101");
+		_game.WaitForScreen("ScreenForge", 10);
+		_game.Send("click " + Screens + "ScreenForge(Clone)/mCraftButton/mButton");
+		string armory = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/CreateArmorScrollInfo(Clone)/";
+		string dialog = _game.WaitForScreen("CreateArmorScrollInfo(Clone)", 10);
+		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", dialog);
+		Assert.Contains("mGoldPrice: \"100\"", dialog);
+		_game.Send("click " + armory + "mCraftButton");
+		Assert.Contains("\"name\":\"start_craft\",\"params\":{\"forge_id\":101,\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\"", WaitForAction("start_craft"));
+		// The forge crafts: the craft dialog closes for the process dialog, the forge's screen shows the speed-up.
+		string screen = _game.WaitForScreen("DialogArmorCraftProcess", 10);
+		Assert.Contains("\"4,900\"", screen);
+		Assert.Contains("mArmorNameLabel: \"armor_fire_1\"", screen);
+		Assert.Contains("mSpeedUpButton", screen);
+		Assert.DoesNotContain("mCraftButton", screen);
+	}
+
+	[Fact]
+	public void TheMagicLabsEssencesThatTheStorageHasNoRoomForAreSold()
+	{
+		Start();
+		// The lab has finished: its screen opens the essences dialog at once.
+		_game.Send("tap 106");
+		string dialog = _game.WaitForScreen("DialogEssences", 10);
+		Assert.Contains("ScreenMagicLab", dialog);
+		Assert.Contains("Label: \"10\"", dialog);
+		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
+		Assert.Contains("mNoLabel: \"sell_button\"", _game.WaitForScreen("DialogYesNo", 10));
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mNoButton");
+		Assert.Contains("\"name\":\"sell_magic_lab_reward\",\"params\":{\"item_id\":106,", WaitForAction("sell_magic_lab_reward"));
+		// 10 essences at 5 gold each.
+		string screen = _game.WaitForScreen("\"5,050\"", 10);
+		Assert.Contains("\"5,050\"", screen);
+		Assert.DoesNotContain("DialogEssences", screen);
+		Assert.DoesNotContain("\"name\":\"collect_essences\"", _game.Get("_debug/actions"));
+	}
+
+	[Fact]
+	public void AnArmorInTheForgesStorageIsWornByTheDragonPickedInTheCloakRoom()
+	{
+		Start();
+		_game.Send("tap 101");
+		_game.WaitForScreen("ScreenForge", 10);
+		_game.Send("click " + Screens + "ScreenForge(Clone)/mStorageButton/mButton");
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
+		Assert.Contains("mSelectButtonLabel: \"wear_armor\"", _game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10));
+		_game.Send("click " + scroll + "mSelectButton");
+		// The cloak room lists the dragons of the armor's element and picks the first: the fire dragon.
+		string room = _game.WaitForScreen("mElementPrefab_0", 10);
+		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", room);
+		_game.Send("click " + Dialogs + "DialogCloakRoom(Clone)/mButtonSelect");
+		Assert.Contains("\"name\":\"wear_armor\",\"params\":{\"dragon_id\":103,\"armor_id\":1,", WaitForAction("wear_armor"));
+		// The storage now names the dragon that wears the armor and offers to swap it.
+		string screen = _game.WaitForScreen("swap_armor", 10);
+		Assert.Contains("mSelectButtonLabel: \"swap_armor\"", screen);
+		Assert.Contains("mDragonName: \"D\"", screen);
+		Assert.DoesNotContain("DialogCloakRoom", screen);
+	}
+
+	[Fact]
+	public void TheMagicLabsEssencesAreCollectedNotSoldWhenTheStorageHasRoom()
+	{
+		Start(state => state["player"]["resources"] = new JsonObject());
+		_game.Send("tap 106");
+		_game.WaitForScreen("DialogEssences", 10);
+		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
+		Assert.Contains("\"name\":\"collect_essences\",\"params\":{\"item_id\":106,\"type_id\":\"dragon_water\"", WaitForAction("collect_essences"));
+		string screen = _game.WaitForScreen("ScreenMain", 10);
+		Assert.DoesNotContain("DialogYesNo", screen);
+		Assert.Contains("\"5,000\"", screen);
+		Assert.DoesNotContain("sell_magic_lab_reward", _game.Get("_debug/actions"));
+	}
+
+	[Fact]
+	public void AnEvolutionShortOfGoldIsPaidWithCrystalsForTheMissingGold()
+	{
+		Start(state => state["player"]["game_balance"] = 500);
+		_game.Send("tap 102");
+		_game.WaitForScreen("ScreenEvolutionTemple", 10);
+		_game.Send("click " + Screens + "ScreenEvolutionTemple(Clone)/mEvolutionButton/mButton");
+		_game.WaitForScreen("DialogEvolutionTemple", 10);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mDragonPanel/mSelectButton");
+		string select = Dialogs + "DialogDragonSelection(Clone)/";
+		_game.WaitForScreen("DialogDragonSelection", 10);
+		_game.Send("click " + select + "mElementFilter/mGrid/mButtonPrefab(Clone)[1]");
+		_game.WaitForScreen("mElementPrefab_0", 10);
+		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		// 500 of the 1,000 gold are missing: the start button gives way to the crystals button.
+		string dialog = _game.WaitForScreen("mBuyForRealButton", 10);
+		Assert.DoesNotContain("mStartButton", dialog);
+		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mBuyForRealButton");
+		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103,\"pay_real_balance\":true", WaitForAction("start_dragon_evolution"));
+		// 500 gold at 10 a crystal: 50 of the 60 crystals, and the 500 gold.
+		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
+		Assert.Contains("mGameBalanceLable\n        mLabel: \"0\"", screen.Replace("\r", ""));
+		Assert.Contains("mRealBalanceLable\n        mLabel: \"10\"", screen.Replace("\r", ""));
+	}
+
+	[Fact]
+	public void AWaterDragonBelowLevelFourCannotBePickedForBreeding()
+	{
+		// 11 feeds: level 3.
+		Start(state => state["map"]["dragons"]["104"]["feed_counter"] = 11);
+		_game.Send("tap 100");
+		_game.WaitForScreen("ScreenBreedingCave", 10);
+		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mBreedingButton/mButton");
+		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
+		Assert.Contains("mLevel: \"3\"", _game.WaitForScreen("mElementPrefab_1", 10));
+		_game.Send("click " + string.Format(list, 1, 0));
+		_game.Send("click " + string.Format(list, 2, 1));
+		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
+		_game.Send("wait 2");
+		Assert.Contains("DialogBreedingSelect", _game.Screen());
+		Assert.DoesNotContain("\"name\":\"breed\"", _game.Get("_debug/actions"));
+	}
+}
