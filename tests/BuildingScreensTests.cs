@@ -33,6 +33,9 @@ public class BuildingScreensTests : IDisposable
 		map["items"]["105"]["temp_cash"] = 0;
 		map["items"]["105"]["cash_changed_time"] = 1765620000000;
 		map["items"]["4"]["dragons_id"] = new JsonArray(103);
+		// The shipped state's battle dragon (7) leaves the fire habitat to the breeding pair.
+		map["dragons"].AsObject().Remove("7");
+		map["item_type_index"]["dragon_fire"].AsObject().Remove("7");
 		map["islands"]["1"]["habitat_ids"].AsArray().Add(105);
 		AddDragon(map, 103, "dragon_fire", 4, 1);
 		AddDragon(map, 104, "dragon_water", 105, 2);
