@@ -83,4 +83,21 @@ public class WorldJobsTests
 			Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
 		}
 	}
+
+	[Fact]
+	public void TheZeppelinFliesInAndLandsAtTheAirportInTheMiddleOfTheWorld()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			// It waits off the map; its first flight starts within 90 s and ends over the centre of the
+			// home island's squares (64, 64) at its flying height.
+			Assert.Contains("Zeppelin(Clone) screen", game.Ask("world"));
+			string world = "";
+			for (int i = 0; i < 130 && !(world = game.Ask("world")).Contains("world 64 30 64"); i++)
+				game.Send("wait 1");
+			Assert.Contains("Zeppelin(Clone) screen", world);
+			Assert.Matches("Zeppelin\\(Clone\\) screen [-\\d.]+ [-\\d.]+ world 64 30 64", world);
+		}
+	}
 }
