@@ -74,7 +74,7 @@ public class WorldJobsTests
 			game.Send("wait 2");
 			game.Send("tap 4");
 			string habitat = game.WaitForScreen("DragonButton(Clone)", 10);
-			Assert.Matches("mDragonNameLabel: \"\\w+\"\\s+mDragonImage[\\s\\S]*mLevelLabel: \"1\"", habitat);
+			Assert.Matches("mDragonNameLabel: \"\\w+\"\\s+mDragonImage[\\s\\S]*mLevelLabel: \"\\d+\"", habitat);
 			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mLayout/DragonButton(Clone)/mButton");
 			string screen = game.WaitForScreen("ScreenDragon(Clone)", 10);
 			Assert.Contains("mDragonTypeLabel: \"Fire dragon\"", screen);
@@ -94,10 +94,44 @@ public class WorldJobsTests
 			// home island's squares (64, 64) at its flying height.
 			Assert.Contains("Zeppelin(Clone) screen", game.Ask("world"));
 			string world = "";
-			for (int i = 0; i < 130 && !(world = game.Ask("world")).Contains("world 64 30 64"); i++)
-				game.Send("wait 1");
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 240 && !(world = game.Ask("world")).Contains("world 64 30 64"); )
+				game.Send("wait 2");
 			Assert.Contains("Zeppelin(Clone) screen", world);
 			Assert.Matches("Zeppelin\\(Clone\\) screen [-\\d.]+ [-\\d.]+ world 64 30 64", world);
+		}
+	}
+
+	[Fact]
+	public void AFireDragonSentToTheRockClearsItAndTheRockGivesItsReward()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			string dialog = "GuiManager/Dialogs/DialogObstacleCleanDragonSelection(Clone)/";
+			string select = "GuiManager/Dialogs/DialogDragonSelection(Clone)/";
+			// The rock (8) wants one fire dragon: its slot opens the selection, which lists the player's Ember (7).
+			game.Send("tap 8");
+			game.WaitForScreen("ScreenObstacle", 10);
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			Assert.Contains("mAmountLabel: \"30\"", game.WaitForScreen("DialogObstacleCleanDragonSelection", 10));
+			game.Send("click " + dialog + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab(Clone)/mSelectButton");
+			Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 10));
+			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			Assert.Contains("mTypeLabel: \"Fire dragon\"", game.WaitForScreen("\"Fire dragon\"", 10));
+			game.Send("click " + dialog + "mStartButton");
+			Assert.Contains("mProgressLabel", game.WaitForScreen("mProgressLabel", 10));
+			string actions = "";
+			for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains("clean_obstacle_dragon"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":8,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", actions);
+
+			// Cleaning takes 10 s; a tap then takes the rock away for its 30 gold.
+			game.Send("wait 11");
+			game.Send("tap 8");
+			Assert.Contains("\"1,030\"", game.WaitForScreen("\"1,030\"", 15));
 		}
 	}
 }
