@@ -134,4 +134,37 @@ public class WorldJobsTests
 			Assert.Contains("\"1,030\"", game.WaitForScreen("\"1,030\"", 15));
 		}
 	}
+
+	[Fact]
+	public void AFireDragonIsSentOnTheCavesDragonQuest()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			string task = "GuiManager/Dialogs/DialogDragonTask(Clone)/";
+			string select = "GuiManager/Dialogs/DialogDragonSelection(Clone)/";
+			// The cave (9) opens its task: one slot for a fire dragon, its rewards shown.
+			game.Send("tap 9");
+			Assert.Contains("mLabel: \"open_button\"", game.WaitForScreen("ScreenObstacle", 10));
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			string dialog = game.WaitForScreen("RandomRewardElement(Clone)chest", 10);
+			Assert.Contains("mHeaderLabel: \"Dragon cave\"", dialog);
+			Assert.Contains("RewardElement(Clone)", dialog);
+			game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
+			game.WaitForScreen("mElementPrefab_0", 10);
+			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			Assert.Contains("mDragonTypeLabel: \"Ember\"", game.WaitForScreen("\"Ember\"", 10));
+			game.Send("click " + task + "mStartButton");
+			// The quest runs: the cave's screen shows its timer, the server gets the dragon sent.
+			Assert.Contains("mProgressLabel", game.WaitForScreen("mProgressLabel", 10));
+			string actions = "";
+			for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains("clean_dragon_quest"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("\"name\":\"clean_dragon_quest\",\"params\":{\"item_id\":9,\"type_id\":\"quest_cave\",\"id_1\":7", actions);
+			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_cave_task\"", actions);
+		}
+	}
 }
