@@ -27,4 +27,144 @@ public class WorldJobsTests
 			Assert.True(after < before - 100, before + " -> " + after);
 		}
 	}
+
+	const string Market = "GuiManager/Dialogs/DialogMarket(Clone)/";
+
+	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
+	static void Start(GameRun game)
+	{
+		for (int i = 0; i < 90 && !(game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
+			game.Send("wait 1");
+	}
+
+	/// <summary>A fire egg bought in the market, hatched after its 30 s and placed in the fire habitat (4).</summary>
+	static void HatchAFireDragon(GameRun game)
+	{
+		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+		game.WaitForScreen("MarketCategoryCell");
+		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+		game.WaitForScreen("Fire dragon", 10);
+		game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+		game.WaitForScreen("ScreenNursery(Clone)", 10);
+		for (int i = 0; i < 4; i++)
+		{
+			game.Send("wait 8");
+			game.Screen();
+		}
+		game.Send("click GuiManager/Screens/ScreenNursery(Clone)/mLayout/mEggButtonPrefab(Clone)/mButton");
+		game.WaitForScreen("DialogHatchAction", 10);
+		game.Send("click GuiManager/Dialogs/DialogHatchAction(Clone)/mPlaceButton");
+		game.WaitForScreen("ScreenPlaceMapObject", 10);
+		game.Send("wait 2");
+		game.Send("tap 4");
+		game.WaitForScreen("ScreenMain", 10);
+	}
+
+	[Fact]
+	public void AHatchedFireDragonShowsInItsHabitatAndItsScreenShowsItsNameAndKind()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			HatchAFireDragon(game);
+			// The habitat's first tap collects its coins; the next opens its screen, which lists the dragon.
+			game.Send("wait 2");
+			game.Send("tap 4");
+			game.WaitForScreen("\"950\"", 10);
+			game.Send("wait 2");
+			game.Send("tap 4");
+			string habitat = game.WaitForScreen("DragonButton(Clone)", 10);
+			Assert.Matches("mDragonNameLabel: \"\\w+\"\\s+mDragonImage[\\s\\S]*mLevelLabel: \"\\d+\"", habitat);
+			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mLayout/DragonButton(Clone)/mButton");
+			string screen = game.WaitForScreen("ScreenDragon(Clone)", 10);
+			Assert.Contains("mDragonTypeLabel: \"Fire dragon\"", screen);
+			Assert.Matches("mDragonNameLabel: \"\\w+\"", screen);
+			// The habitat's camera points, the dragon's model and the screen's panels are all there.
+			Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void TheZeppelinFliesInAndLandsAtTheAirportInTheMiddleOfTheWorld()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			// It waits off the map; its first flight starts within 90 s and ends over the centre of the
+			// home island's squares (64, 64) at its flying height.
+			Assert.Contains("Zeppelin(Clone) screen", game.Ask("world"));
+			string world = "";
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 240 && !(world = game.Ask("world")).Contains("world 64 30 64"); )
+				game.Send("wait 2");
+			Assert.Contains("Zeppelin(Clone) screen", world);
+			Assert.Matches("Zeppelin\\(Clone\\) screen [-\\d.]+ [-\\d.]+ world 64 30 64", world);
+		}
+	}
+
+	[Fact]
+	public void AFireDragonSentToTheRockClearsItAndTheRockGivesItsReward()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			string dialog = "GuiManager/Dialogs/DialogObstacleCleanDragonSelection(Clone)/";
+			string select = "GuiManager/Dialogs/DialogDragonSelection(Clone)/";
+			// The rock (10) wants one fire dragon: its slot opens the selection, which lists the player's Ember (7).
+			game.Send("tap 10");
+			game.WaitForScreen("ScreenObstacle", 10);
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			Assert.Contains("mAmountLabel: \"30\"", game.WaitForScreen("DialogObstacleCleanDragonSelection", 10));
+			game.Send("click " + dialog + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab(Clone)/mSelectButton");
+			Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 10));
+			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			Assert.Contains("mTypeLabel: \"Fire dragon\"", game.WaitForScreen("\"Fire dragon\"", 10));
+			game.Send("click " + dialog + "mStartButton");
+			Assert.Contains("mProgressLabel", game.WaitForScreen("mProgressLabel", 10));
+			string actions = "";
+			for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains("clean_obstacle_dragon"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", actions);
+
+			// Cleaning takes 10 s; a tap then takes the rock away for its 30 gold.
+			game.Send("wait 11");
+			game.Send("tap 10");
+			Assert.Contains("\"1,030\"", game.WaitForScreen("\"1,030\"", 15));
+		}
+	}
+
+	[Fact]
+	public void AFireDragonIsSentOnTheCavesDragonQuest()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			string task = "GuiManager/Dialogs/DialogDragonTask(Clone)/";
+			string select = "GuiManager/Dialogs/DialogDragonSelection(Clone)/";
+			// The cave (9) opens its task: one slot for a fire dragon, its rewards shown.
+			game.Send("tap 9");
+			Assert.Contains("mLabel: \"open_button\"", game.WaitForScreen("ScreenObstacle", 10));
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			string dialog = game.WaitForScreen("RandomRewardElement(Clone)chest", 10);
+			Assert.Contains("mHeaderLabel: \"Dragon cave\"", dialog);
+			Assert.Contains("RewardElement(Clone)", dialog);
+			game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
+			game.WaitForScreen("mElementPrefab_0", 10);
+			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			Assert.Contains("mDragonTypeLabel: \"Ember\"", game.WaitForScreen("\"Ember\"", 10));
+			game.Send("click " + task + "mStartButton");
+			// The quest runs: the cave's screen shows its timer, the server gets the dragon sent.
+			Assert.Contains("mProgressLabel", game.WaitForScreen("mProgressLabel", 10));
+			string actions = "";
+			for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains("clean_dragon_quest"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("\"name\":\"clean_dragon_quest\",\"params\":{\"item_id\":9,\"type_id\":\"quest_cave\",\"id_1\":7", actions);
+			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_cave_task\"", actions);
+		}
+	}
 }
