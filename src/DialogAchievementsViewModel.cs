@@ -95,7 +95,13 @@ public class DialogAchievementsViewModel : ViewModelBase
 
 	private void UpdateButtonState()
 	{
-		Use<ITimersService>().Subscribe(_monthDailyRewardModel.TimeForReward.TotalMilliseconds, UpdateButtonState);
+		// As in OnRewardsConditionChanged: one pending timer at most, none once the reward is due
+		// (a due reward's zero interval would fire and add a timer every frame).
+		Use<ITimersService>().TryRelease(this, UpdateButtonState);
+		if (_monthDailyRewardModel.TimeForReward.TotalMilliseconds > 1)
+		{
+			Use<ITimersService>().Subscribe(_monthDailyRewardModel.TimeForReward.TotalMilliseconds, UpdateButtonState);
+		}
 		PropertyChanged(()=>ActiveCollectButton);
 	}
 

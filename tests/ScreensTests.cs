@@ -38,4 +38,39 @@ public class ScreensTests
 			Assert.DoesNotContain("[EXCEPTION", log);
 		}
 	}
+
+	[Fact]
+	public void AchievementsButtonOpensTheListAndAReachedStepIsCollected()
+	{
+		const string Row = Dialogs + "DialogAchievements(Clone)/achievementsGrid/mElementPrefab_0/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mAchievementsButton");
+			game.Send("click " + Main + "mAchievementsButton");
+			Assert.Contains("mDescriptionLabel: \"achievement_first_habitat_desc\"", game.WaitForScreen("achievement_first_habitat_desc", 20));
+			game.Send("click " + Row + "mGetRewardButton");
+			string screen = game.WaitForScreen("\"1,020\"", 20);
+			Assert.Contains("\"1,020\"", screen);
+			Assert.DoesNotContain("mGetRewardButton", screen);
+			for (int i = 0; i < 40 && !(game.Get("_debug/actions") ?? "").Contains("collect_achievement_reward"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("collect_achievement_reward", game.Get("_debug/actions"));
+		}
+	}
+
+	[Fact]
+	public void StorageListShowsOneRowForEachStoredItem()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mItemStorageButton");
+			game.Send("click " + Main + "mItemStorageButton");
+			string screen = game.WaitForScreen("\"Fire habitat\"", 20);
+			Assert.Contains("mItems\n        mItemPrefab(Clone)", screen);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "mNameLabel"));
+		}
+	}
 }
