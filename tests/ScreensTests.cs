@@ -42,7 +42,7 @@ public class ScreensTests
 	[Fact]
 	public void AchievementsButtonOpensTheListAndAReachedStepIsCollected()
 	{
-		const string Row = Dialogs + "DialogAchievements(Clone)/achievementsGrid/mElementPrefab_0/";
+		const string Row = Dialogs + "DialogAchievements(Clone)/achievementsScrollView/achievementsGrid/mElementPrefab_0/";
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("mAchievementsButton");
@@ -71,6 +71,22 @@ public class ScreensTests
 			string screen = game.WaitForScreen("\"Fire habitat\"", 20);
 			Assert.Contains("mItems\n        mItemPrefab(Clone)", screen);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "mNameLabel"));
+		}
+	}
+
+	[Fact]
+	public void DailyRewardsTabShowsTheMonthsDaysInPlaceOfTheAchievements()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mAchievementsButton");
+			game.Send("click " + Main + "mAchievementsButton");
+			game.WaitForScreen("mElementPrefab_0", 20);
+			game.Send("click " + Dialogs + "DialogAchievements(Clone)/TabRewards");
+			string screen = game.WaitForScreen("DailyRewardItem(Clone)", 20);
+			Assert.Equal(DialogAchievementsViewModel.MinCountVisibleReward, System.Text.RegularExpressions.Regex.Matches(screen, "DailyRewardItem\\(Clone\\)").Count);
+			Assert.DoesNotContain("mElementPrefab_0", screen);
+			Assert.Contains("TabRewards [on]", screen);
 		}
 	}
 }
