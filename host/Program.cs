@@ -13,6 +13,8 @@
 //                              that map item's object, "tap <x> <y>" a screen point
 //   drag <x> <y> <x2> <y2>     presses at the first screen point, moves to the second over frames, releases
 //   scroll <notches>           turns the mouse wheel (positive: towards the map) for one frame, runs frames
+//   gui [text]                 one immediate-mode GUI pass (OnGUI): prints the buttons and tabs drawn; the one
+//                              with that text takes the click
 //   quit
 using System;
 using System.Collections.Concurrent;
@@ -112,6 +114,11 @@ namespace Host
 				case "world":
 					Console.WriteLine(World());
 					break;
+				case "gui":
+					foreach (string control in Engine.OnGUI(parts.Length > 1 ? line.Trim().Substring(3).Trim() : null))
+						Console.WriteLine(control);
+					Console.WriteLine();
+					break;
 				case "tap":
 					if (parts.Length > 1 && !Tap(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]))
 						Console.WriteLine("nothing to tap at " + line.Trim().Substring(3).Trim());
@@ -146,6 +153,10 @@ namespace Host
 			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null)
 				button.Press();
+			// A uGUI toggle turns over on the click.
+			UnityEngine.UI.Toggle toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+			if (toggle != null && toggle.gameObject.activeInHierarchy && toggle.interactable)
+				toggle.isOn = !toggle.isOn;
 			return true;
 		}
 

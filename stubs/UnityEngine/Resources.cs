@@ -175,7 +175,9 @@ namespace UnityEngine
 					if (componentType == null) throw new TypeLoadException("Prefab " + go.name + ": no component type " + typeName.GetString());
 					if (!spec.TryGetProperty("fields", out JsonElement fields))
 					{
-						go.AddComponent(componentType);
+						// A renderer's art is missing: it draws with one blank material.
+						if (go.AddComponent(componentType) is Renderer renderer)
+							renderer.sharedMaterial = new Material(Shader.Find("Standard"));
 						continue;
 					}
 					// The prefab's wiring: serialized fields set to the objects at child paths, the rest blank.
@@ -186,12 +188,15 @@ namespace UnityEngine
 					Engine.Refresh(go);
 				}
 			// "events": {"Component.listField": "Component.method"}: an event delegate to a method of a component
-			// of the same object, added to a delegate list of another (NGUI's onClick, onChange).
+			// of the same object, added to a delegate list of another (NGUI's onClick, onChange); the list's
+			// component may be a child's ("Child/Path/Component.listField").
 			if (spec.TryGetProperty("events", out part))
 				foreach (JsonProperty e in part.EnumerateObject())
 				{
 					string[] source = e.Name.Split('.'), target = e.Value.GetString().Split('.');
-					Component from = go.GetComponent(FindType(source[0])), to = go.GetComponent(FindType(target[0]));
+					int slash = source[0].LastIndexOf('/');
+					GameObject owner = slash < 0 ? go : go.transform.Find(source[0].Substring(0, slash)).gameObject;
+					Component from = owner.GetComponent(FindType(source[0].Substring(slash + 1))), to = go.GetComponent(FindType(target[0]));
 					var list = (System.Collections.IList)from.GetType().GetField(source[1]).GetValue(from);
 					list.Add(Activator.CreateInstance(list.GetType().GetGenericArguments()[0], to, target[1]));
 				}
@@ -222,7 +227,8 @@ namespace UnityEngine
 				return;
 			}
 			Transform target = c.transform.Find(value.GetString());
-			if (f.FieldType == typeof(GameObject)) f.SetValue(c, target.gameObject);
+			// A field typed Object that a prefab fills holds a prefab: its GameObject.
+			if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Object)) f.SetValue(c, target.gameObject);
 			else if (f.FieldType == typeof(Transform)) f.SetValue(c, target);
 			else f.SetValue(c, target.GetComponent(f.FieldType) ?? target.gameObject.AddComponent(f.FieldType));
 		}
@@ -368,6 +374,14 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
+		// The clip's events: at its time each calls the method of that name on the animated object.
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+	}
+
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
 	}
 
 	public class Shader : Object
