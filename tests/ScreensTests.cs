@@ -89,4 +89,46 @@ public class ScreensTests
 			Assert.Contains("TabRewards [on]", screen);
 		}
 	}
+
+	[Fact]
+	public void MarketDragonInfoButtonShowsTheDragonsInfoDialog()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mMarketButton");
+			game.Send("click " + Main + "mMarketButton");
+			game.WaitForScreen("MarketCategoryCell", 20);
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+			game.WaitForScreen("MarketElement_0", 20);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mInfoButton");
+			string screen = game.WaitForScreen("DialogDragonInfo(Clone)", 20);
+			Assert.Contains("mDragonDefNameLabel: \"Fire dragon\"", screen);
+			Assert.Contains("mDragonGlowTimeLabel: \"dragon_grow_time 30s\"", screen);
+			Assert.DoesNotContain("at DialogDragonInfoMediator.", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void SummonDialogOfALandingIslandReadsTheTextStyles()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mMarketButton");
+			for (int buy = 0; buy < 2; buy++)
+			{
+				game.Send("click " + Main + "mMarketButton");
+				game.WaitForScreen("MarketCategoryCell", 20);
+				game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[5]/mButton");
+				game.WaitForScreen("\"East island\"", 20);
+				game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+				game.WaitForScreen(buy == 0 ? "\"800\"" : "DialogYesNo(Clone)", 20);
+			}
+			Assert.Contains("\"speed_up_title\"", game.WaitForScreen("\"speed_up_title\"", 20));
+			string log = game.Log.ToString();
+			Assert.DoesNotContain("Resource not found: styles", log);
+			Assert.DoesNotContain("at StylePool", log);
+		}
+	}
 }
