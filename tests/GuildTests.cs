@@ -380,6 +380,8 @@ public class GuildTests
 			game.Send("click " + DropDown + "/_button");
 			game.WaitForScreen("\"join_guild\"", 5);
 			game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
+			game.WaitForScreen("join_guild_title", 5);
+			game.Send(Yes);
 			Assert.Contains("\"EntryGuildId\":\"g1\"", WaitForAction(game, "Guild_RequestEntryCommand"));
 			// Ann accepts the request (the first message of Drakes' chat) from her client.
 			Act(game, ann, "Guild_RespondRequestEntryCommand", "{\"MessageId\":1000001,\"State\":\"Accepted\",\"InvitingGuildId\":\"g1\",\"IncomerId\":\"" + Uid(game) + "\"}");
@@ -458,6 +460,48 @@ public class GuildTests
 			Assert.Contains("\"KickedId\":\"" + Uid(game, "Friend") + "\"", WaitForAction(game, "Guild_KickCommand"));
 			Assert.Contains("_members: \"1/29\"", game.WaitForScreen("_members: \"1/29\"", 10));
 			Assert.Equal(1, ServerGuild(game, "Wyverns").GetProperty("Members").GetArrayLength());
+		}
+	}
+
+	[Fact]
+	public void HelpingTheSecondMembersRequestInTheChatGivesFromThePlayersFood()
+	{
+		using (var game = new GameRun())
+		{
+			WithSecondMember(game);
+			Act(game, Uid(game, "Friend"), "Guild_HelpRequestCommand", "{\"ItemId\":\"food\"}");
+			game.Send("click " + Dialog + "/_closeButton");
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("mGuildChatButton", 5);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
+			Assert.Contains("progressLabel: \"0/100\"", game.WaitForScreen("HelpRequestMessage(Clone)", 20));
+			game.Send("click " + Chat + "/messagesRoot/HelpRequestMessage(Clone)/btnHelp");
+			Assert.Contains("\"MessageId\":1000002", WaitForAction(game, "Guild_RespondHelpCommand"));
+			// The donor gives 10 of the 500 food (donor_lose_per_donation); the request counts its 10.
+			string screen = game.WaitForScreen("progressLabel: \"10/100\"", 10);
+			Assert.Matches("mFoodLable\\s+mLabel: \"490\"", screen);
+		}
+	}
+
+	[Fact]
+	public void ThePlayersInvitationFromTheFriendsListWaitsForTheFriend()
+	{
+		using (var game = new GameRun())
+		{
+			CreateGuild(game, "Wyverns");
+			game.Send("click " + Dialog + "/_closeButton");
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("mFriendsButton", 5);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mFriendsButton");
+			game.WaitForScreen("UserName: \"Friend\"", 30);
+			game.Send("click GuiManager/Dialogs/DialogFriends(Clone)/TabGroup/FriendListTabContent/mGrid/FriendItem_1/Friend/BackgroundButton");
+			game.WaitForScreen("invite_to_guild", 5);
+			game.Send("click " + DropDown + "/_buttonObject(Clone)[2]/mButton");
+			game.WaitForScreen("invite_to_guild_title", 5);
+			game.Send(Yes);
+			Assert.Contains("\"InviteeId\":\"" + Uid(game, "Friend") + "\",\"ScreenName\":\"friends\"", WaitForAction(game, "Guild_InviteCommand"));
+			// The invitation waits for the friend's next reply.
+			Assert.Matches("\"name\":\"Friend\".*?\"pending_services\":1", game.Get("_debug/users"));
 		}
 	}
 }
