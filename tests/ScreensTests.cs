@@ -38,4 +38,97 @@ public class ScreensTests
 			Assert.DoesNotContain("[EXCEPTION", log);
 		}
 	}
+
+	[Fact]
+	public void AchievementsButtonOpensTheListAndAReachedStepIsCollected()
+	{
+		const string Row = Dialogs + "DialogAchievements(Clone)/achievementsScrollView/achievementsGrid/mElementPrefab_0/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mAchievementsButton");
+			game.Send("click " + Main + "mAchievementsButton");
+			Assert.Contains("mDescriptionLabel: \"achievement_first_habitat_desc\"", game.WaitForScreen("achievement_first_habitat_desc", 20));
+			game.Send("click " + Row + "mGetRewardButton");
+			string screen = game.WaitForScreen("\"1,020\"", 20);
+			Assert.Contains("\"1,020\"", screen);
+			Assert.DoesNotContain("mGetRewardButton", screen);
+			for (int i = 0; i < 40 && !(game.Get("_debug/actions") ?? "").Contains("collect_achievement_reward"); i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+			}
+			Assert.Contains("collect_achievement_reward", game.Get("_debug/actions"));
+		}
+	}
+
+	[Fact]
+	public void StorageListShowsOneRowForEachStoredItem()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mItemStorageButton");
+			game.Send("click " + Main + "mItemStorageButton");
+			string screen = game.WaitForScreen("\"Fire habitat\"", 20);
+			Assert.Contains("mItems\n        mItemPrefab(Clone)", screen);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "mNameLabel"));
+		}
+	}
+
+	[Fact]
+	public void DailyRewardsTabShowsTheMonthsDaysInPlaceOfTheAchievements()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mAchievementsButton");
+			game.Send("click " + Main + "mAchievementsButton");
+			game.WaitForScreen("mElementPrefab_0", 20);
+			game.Send("click " + Dialogs + "DialogAchievements(Clone)/TabRewards");
+			string screen = game.WaitForScreen("DailyRewardItem(Clone)", 20);
+			Assert.Equal(DialogAchievementsViewModel.MinCountVisibleReward, System.Text.RegularExpressions.Regex.Matches(screen, "DailyRewardItem\\(Clone\\)").Count);
+			Assert.DoesNotContain("mElementPrefab_0", screen);
+			Assert.Contains("TabRewards [on]", screen);
+		}
+	}
+
+	[Fact]
+	public void MarketDragonInfoButtonShowsTheDragonsInfoDialog()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mMarketButton");
+			game.Send("click " + Main + "mMarketButton");
+			game.WaitForScreen("MarketCategoryCell", 20);
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+			game.WaitForScreen("MarketElement_0", 20);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mInfoButton");
+			string screen = game.WaitForScreen("DialogDragonInfo(Clone)", 20);
+			Assert.Contains("mDragonDefNameLabel: \"Fire dragon\"", screen);
+			Assert.Contains("mDragonGlowTimeLabel: \"dragon_grow_time 30s\"", screen);
+			Assert.DoesNotContain("at DialogDragonInfoMediator.", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void SummonDialogOfALandingIslandReadsTheTextStyles()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mMarketButton");
+			for (int buy = 0; buy < 2; buy++)
+			{
+				game.Send("click " + Main + "mMarketButton");
+				game.WaitForScreen("MarketCategoryCell", 20);
+				game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[5]/mButton");
+				game.WaitForScreen("\"East island\"", 20);
+				game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+				game.WaitForScreen(buy == 0 ? "\"800\"" : "DialogYesNo(Clone)", 20);
+			}
+			Assert.Contains("\"speed_up_title\"", game.WaitForScreen("\"speed_up_title\"", 20));
+			string log = game.Log.ToString();
+			Assert.DoesNotContain("Resource not found: styles", log);
+			Assert.DoesNotContain("at StylePool", log);
+		}
+	}
 }
