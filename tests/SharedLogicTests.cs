@@ -119,7 +119,7 @@ public class SharedLogicTests
 	int LastItem() { return haxe.lang.Runtime.toInt(Get("map.options.last_item_id")); }
 
 	/// <summary>Builds a habitat at x, hatches a dragon of the type into it and feeds it the given times.</summary>
-	int GrownDragon(string habitat, string dragon, int x, int feeds = 3)
+	int GrownDragon(string habitat, string dragon, int x, int feeds = 12)
 	{
 		Ok("buy", "{\"type_id\":\"" + habitat + "\",\"coords\":{\"x\":" + x + ",\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		int habitatId = LastItem();
