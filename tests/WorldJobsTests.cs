@@ -94,7 +94,8 @@ public class WorldJobsTests
 			// home island's squares (64, 64) at its flying height.
 			Assert.Contains("Zeppelin(Clone) screen", game.Ask("world"));
 			string world = "";
-			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 240 && !(world = game.Ask("world")).Contains("world 64 30 64"); )
+			// Up to six minutes: on a loaded machine the mover's frames come slower.
+			for (int i = 0; i < 180 && !(world = game.Ask("world")).Contains("world 64 30 64"); i++)
 				game.Send("wait 2");
 			Assert.Contains("Zeppelin(Clone) screen", world);
 			Assert.Matches("Zeppelin\\(Clone\\) screen [-\\d.]+ [-\\d.]+ world 64 30 64", world);
