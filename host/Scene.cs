@@ -38,6 +38,14 @@ namespace Host
 				GooglePlusReceiver.Instance.onInviteFriendComplete(args[0] as string);
 				return true;
 			}
+			// The picture plugin saves the player's picture (the Play Games avatar) to the given file and
+			// marks it saved in the preferences the game reads.
+			if (method == "savePictureFromResources")
+			{
+				System.IO.File.Copy(new System.Uri(args[0] as string).LocalPath, args[1] as string, true);
+				PlayerPrefs.SetInt("ProfilePictureSaved", 1);
+				return null;
+			}
 			if (method == "queryFriends")
 			{
 				string id = Setting("SOCIAL_TEST_FRIEND_ID", "100000000000002");

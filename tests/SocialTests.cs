@@ -200,4 +200,25 @@ public class SocialTests
 			Assert.Contains("PlayGameService.instance.inviteFriend", game.Log.ToString());
 		}
 	}
+
+	/// <summary>
+	/// The player's Play Games picture, saved by the device's picture plugin at sign-in, shows on the
+	/// player's own island of the league map in place of the no-picture icon.
+	/// </summary>
+	[Fact]
+	public void ThePlayGamesPictureShowsOnThePlayersLeagueIsland()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("goToLobbyButton");
+			game.Send("wait 5");
+			game.Send(Main + "goToLobbyButton");
+			game.WaitForScreen("island_0", 60);
+			game.Send("wait 3");
+			string screen = game.Screen().Replace("\r", "");
+			string island = Regex.Match(screen, "\n      mPlayerIsland\n(        .*\n)*").Value;
+			Assert.Contains("mUserIcon", island);
+			Assert.DoesNotContain("mNoIcon", island);
+		}
+	}
 }

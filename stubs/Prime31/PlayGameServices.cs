@@ -24,7 +24,7 @@ namespace Prime31
 
         public static void authenticate()
         {
-            player = new GPGPlayerInfo { playerId = TestUser.Id, name = TestUser.Name, avatarUri = string.Empty };
+            player = new GPGPlayerInfo { playerId = TestUser.Id, name = TestUser.Name, avatarUri = TestUser.AvatarUri };
             Log("signed in as local test user " + player.playerId);
             GPGManager.RaiseAuthenticationSucceeded(player.playerId);
         }

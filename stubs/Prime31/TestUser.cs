@@ -15,6 +15,12 @@ namespace Prime31
             get { return Setting("SOCIAL_TEST_USER_NAME", "Test User"); }
         }
 
+        /// <summary>The user's picture: a blank placeholder image in the project's assets.</summary>
+        public static string AvatarUri
+        {
+            get { return Setting("SOCIAL_TEST_USER_AVATAR", new Uri(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Resources", "test_user_avatar.png")).AbsoluteUri); }
+        }
+
         static string Setting(string name, string fallback)
         {
             var value = Environment.GetEnvironmentVariable(name);

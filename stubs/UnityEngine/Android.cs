@@ -26,8 +26,8 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { Answer<object>(className, methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Answer<T>(className, methodName, args); }
-		public void CallStatic(string methodName, params object[] args) { Answer<object>(className, methodName); }
-		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(className, methodName); }
+		public void CallStatic(string methodName, params object[] args) { Answer<object>(className, methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(className, methodName, args); }
 		public T Get<T>(string fieldName) { return Answer<T>(className, fieldName); }
 		public T GetStatic<T>(string fieldName) { return Answer<T>(className, fieldName); }
 		public IntPtr GetRawObject() { return IntPtr.Zero; }
