@@ -14,6 +14,8 @@ public class MapInputTests
 			// The player state's habitat holds 50 coins: 1000 gold becomes 1050.
 			string screen = game.WaitForScreen("\"1,050\"", 20);
 			Assert.Contains("\"1,050\"", screen);
+			// The sum flies up from the habitat in its effect's text.
+			Assert.DoesNotContain("Lost TextMesh", game.Log.ToString());
 			// The click reaches the server with the next batch.
 			for (int i = 0; i < 30 && !(game.Get("_debug/actions") ?? "").Contains("\"name\":\"click\""); i++)
 			{
