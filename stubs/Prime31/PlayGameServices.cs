@@ -1,5 +1,5 @@
 // Stand-in for Prime31's PlayGameServices (plugin not available): sign-in answers for a local test user
-// (SOCIAL_TEST_USER_ID / SOCIAL_TEST_USER_NAME); scores and achievements are accepted and logged.
+// (SOCIAL_TEST_USER_ID / SOCIAL_TEST_USER_NAME / SOCIAL_TEST_USER_AVATAR); scores and achievements are accepted and logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
