@@ -224,6 +224,33 @@ public class BuildingScreensTests : IDisposable
 	}
 
 	[Fact]
+	public void TheArmorDialogOfTheDragonScreenTakesTheWornArmorOff()
+	{
+		Start(state =>
+		{
+			state["map"]["dragons"]["103"]["armor_id"] = 1;
+			state["forge_storage"]["items"]["1"]["dragon_id"] = 103;
+		});
+		// The habitat's first tap collects its coins; the next opens its screen: Ember, then the armored dragon.
+		_game.Send("tap 4");
+		_game.WaitForScreen("\"5,500\"", 10);
+		_game.Send("wait 2");
+		_game.Send("tap 4");
+		_game.WaitForScreen("DragonButton(Clone)", 10);
+		_game.Send("click " + Screens + "ScreenHabitat(Clone)/mLayout/DragonButton(Clone)[1]/mButton");
+		Assert.Contains("mArmorTexture", _game.WaitForScreen("ScreenDragon(Clone)", 10));
+		_game.Send("click " + Screens + "ScreenDragon(Clone)/mArmorButton");
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
+		Assert.Contains("mSelectButtonLabel: \"remove_armor\"", _game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10));
+		_game.Send("click " + scroll + "mSelectButton");
+		Assert.Contains("\"name\":\"unwear_armor\",\"params\":{\"dragon_id\":103,", WaitForAction("unwear_armor"));
+		// The dialog comes back with the armor free to wear; the dragon screen's slot is empty.
+		string screen = _game.WaitForScreen("\"wear_armor\"", 10);
+		Assert.Contains("mNoArmorLabel: \"no_armor_label\"", screen);
+		Assert.DoesNotContain("mArmorTexture", screen);
+	}
+
+	[Fact]
 	public void TheMagicLabsEssencesAreCollectedNotSoldWhenTheStorageHasRoom()
 	{
 		Start(state => state["player"]["resources"] = new JsonObject());
