@@ -251,6 +251,43 @@ public class BuildingScreensTests : IDisposable
 	}
 
 	[Fact]
+	public void TheSmelteryAugmentsAnArmorWithASecondOneSmeltedIntoIt()
+	{
+		Start(state =>
+		{
+			AddItem(state["map"], 107, "smeltery", 32, 32);
+			state["forge_storage"]["items"]["2"] = JsonNode.Parse("{\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"item_id\":2}");
+			state["forge_storage"]["last_item_id"] = 2;
+			state["player"]["game_balance"] = 10000;
+		});
+		_game.Send("tap 107");
+		_game.WaitForScreen("ScreenSmeltery", 10);
+		_game.Send("click " + Screens + "ScreenSmeltery(Clone)/mAugmentButton/mButton");
+		_game.WaitForScreen("DialogSmelteryAugment", 10);
+		// The target slot, then a sacrifice slot, each picked from the forge's storage.
+		string augment = Dialogs + "DialogSmelteryAugment(Clone)/";
+		string pick = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/mSelectButton";
+		foreach (string slot in new[] { "mCentralGroup/mSlot0", "mPeripherialGroup/mSlot1" })
+		{
+			_game.Send("click " + augment + slot + "/mButton");
+			_game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10);
+			_game.Send("click " + pick);
+			_game.Send("wait 1");
+		}
+		// One sacrifice at the target's level 1: 6,450 gold.
+		Assert.Contains("mMoneyCostLabel: \"6,450\"", _game.WaitForScreen("\"6,450\"", 10));
+		_game.Send("click " + augment + "mAugmentButton/mButton");
+		_game.WaitForScreen("DialogYesNo", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
+		Assert.Contains("\"name\":\"augment_armor\",\"params\":{\"target_id\":1,\"sacrifice_ids\":[2],\"for_real_balance\":false", WaitForAction("augment_armor"));
+		// The sacrifice's 10 xp make the next level: attack and defense 5 to 6.
+		string screen = _game.WaitForScreen("\"3,550\"", 10);
+		Assert.Contains("mChangesAttackLabel: \"6\"", screen);
+		Assert.Contains("\"3,550\"", screen);
+		Assert.DoesNotContain("DialogSmelteryAugment", screen);
+	}
+
+	[Fact]
 	public void TheMagicLabsEssencesAreCollectedNotSoldWhenTheStorageHasRoom()
 	{
 		Start(state => state["player"]["resources"] = new JsonObject());
