@@ -250,21 +250,23 @@ public class BuildingScreensTests : IDisposable
 		Assert.DoesNotContain("mArmorTexture", screen);
 	}
 
-	[Fact]
-	public void TheSmelteryAugmentsAnArmorWithASecondOneSmeltedIntoIt()
+	/// <summary>
+	/// Starts with a smeltery (107) and a second fire armor (2) in the forge's storage, opens the smeltery's
+	/// augment dialog, picks armor 1 as the target and armor 2 as the sacrifice, and presses augment.
+	/// </summary>
+	void AugmentWithTwoArmors(int gold)
 	{
 		Start(state =>
 		{
 			AddItem(state["map"], 107, "smeltery", 32, 32);
 			state["forge_storage"]["items"]["2"] = JsonNode.Parse("{\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\",\"item_id\":2}");
 			state["forge_storage"]["last_item_id"] = 2;
-			state["player"]["game_balance"] = 10000;
+			state["player"]["game_balance"] = gold;
 		});
 		_game.Send("tap 107");
 		_game.WaitForScreen("ScreenSmeltery", 10);
 		_game.Send("click " + Screens + "ScreenSmeltery(Clone)/mAugmentButton/mButton");
 		_game.WaitForScreen("DialogSmelteryAugment", 10);
-		// The target slot, then a sacrifice slot, each picked from the forge's storage.
 		string augment = Dialogs + "DialogSmelteryAugment(Clone)/";
 		string pick = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/mSelectButton";
 		foreach (string slot in new[] { "mCentralGroup/mSlot0", "mPeripherialGroup/mSlot1" })
@@ -277,6 +279,12 @@ public class BuildingScreensTests : IDisposable
 		// One sacrifice at the target's level 1: 6,450 gold.
 		Assert.Contains("mMoneyCostLabel: \"6,450\"", _game.WaitForScreen("\"6,450\"", 10));
 		_game.Send("click " + augment + "mAugmentButton/mButton");
+	}
+
+	[Fact]
+	public void TheSmelteryAugmentsAnArmorWithASecondOneSmeltedIntoIt()
+	{
+		AugmentWithTwoArmors(10000);
 		_game.WaitForScreen("DialogYesNo", 10);
 		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
 		Assert.Contains("\"name\":\"augment_armor\",\"params\":{\"target_id\":1,\"sacrifice_ids\":[2],\"for_real_balance\":false", WaitForAction("augment_armor"));
@@ -285,6 +293,22 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mChangesAttackLabel: \"6\"", screen);
 		Assert.Contains("\"3,550\"", screen);
 		Assert.DoesNotContain("DialogSmelteryAugment", screen);
+	}
+
+	[Fact]
+	public void AnAugmentShortOfGoldIsPaidWithCrystalsForTheMissingGold()
+	{
+		AugmentWithTwoArmors(6000);
+		// 450 gold are missing: 45 crystals, asked before the sacrifice is confirmed.
+		Assert.Contains("mCostValueLabel: \"45\"", _game.WaitForScreen("not_enough_resources_title", 10));
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
+		_game.WaitForScreen("spare_the_armors_title", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
+		Assert.Contains("\"sacrifice_ids\":[2],\"for_real_balance\":true", WaitForAction("augment_armor"));
+		string screen = _game.WaitForScreen("mLabel: \"15\"", 10).Replace("\r", "");
+		Assert.Contains("DialogArmorInfo", screen);
+		Assert.Contains("mGameBalanceLable\n        mLabel: \"0\"", screen);
+		Assert.Contains("mRealBalanceLable\n        mLabel: \"15\"", screen);
 	}
 
 	[Fact]
