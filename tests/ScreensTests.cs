@@ -131,4 +131,35 @@ public class ScreensTests
 			Assert.DoesNotContain("at StylePool", log);
 		}
 	}
+	[Fact]
+	public void AQuestRewardThatCrossesALevelShowsTheLevelUpDialogWhichCloses()
+	{
+		const string LevelUp = Dialogs + "DialogLevelUp(Clone)/";
+		using (var game = new GameRun(state: "level_up.json"))
+		{
+			game.WaitForScreen("QuestButtonElement_0");
+			game.Send("click " + Main + "mQuestBar/mGrid/QuestButtonElement_0/mButton");
+			game.WaitForScreen("quest_first_habitat_title", 20);
+			game.Send("click " + Dialogs + "DialogQuest(Clone)<DialogQuestViewModel>/mActionButton");
+			string screen = game.WaitForScreen("DialogLevelUp(Clone)", 20);
+			Assert.Contains("mLevelLabel: \"2\"", screen);
+			Assert.Contains("mWindowCaptionLabel: \"level_up_title\"", screen);
+			Assert.Contains("collect_quest_reward", WaitForAction(game, "collect_quest_reward"));
+			game.Send("click " + LevelUp + "mCloseButton");
+			Assert.DoesNotContain("DialogLevelUp", game.WaitForScreen("  Dialogs\n  Loading", 20));
+			Assert.DoesNotContain("at DialogLevelUpMediator.", game.Log.ToString());
+		}
+	}
+
+	static string WaitForAction(GameRun game, string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 30 && !actions.Contains(text); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+			actions = game.Get("_debug/actions") ?? "";
+		}
+		return actions;
+	}
 }
