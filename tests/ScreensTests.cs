@@ -151,6 +151,30 @@ public class ScreensTests
 		}
 	}
 
+	[Fact]
+	public void ADragonsPendingPerkIsSelectedOnItsScreenAndItsPerksOpenTheirInfo()
+	{
+		const string Dragon = "GuiManager/Screens/ScreenDragon(Clone)/";
+		using (var game = new GameRun(state: "perks.json"))
+		{
+			game.WaitForScreen("mRealBalanceButton");
+			// The habitat's first tap collects its coins; the next opens its screen, which lists the dragon.
+			game.Send("tap 4");
+			game.WaitForScreen("\"1,050\"", 10);
+			game.Send("wait 2");
+			game.Send("tap 4");
+			game.WaitForScreen("DragonButton(Clone)", 10);
+			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mLayout/DragonButton(Clone)/mButton");
+			Assert.Contains("mDescriptionLabel: \"perk_breed_time_desc\"", game.WaitForScreen("DialogPerkSelection(Clone)", 20));
+			game.Send("click " + Dialogs + "DialogPerkSelection(Clone)/Perk_0/SelectBtn");
+			Assert.Contains("\"name\":\"select_perk\",\"params\":{\"item_id\":7,\"perk_id\":\"breed_time\"", WaitForAction(game, "select_perk"));
+			Assert.Contains("mValueLabel: \"10\"", game.Screen());
+			game.Send("click " + Dragon + "mPerkGrid/mPerkBaseElement(Clone)");
+			string screen = game.WaitForScreen("DialogPerkInfo(Clone)", 20);
+			Assert.Matches("mElementPrefab\\(Clone\\)\\s+mIcon\\s+mIcon\\s+mDescriptionLabel: \"perk_breed_time_desc\"\\s+mInfoLabel: \"perk_breed_time_info\"\\s+mValueLabel: \"10\"", screen);
+		}
+	}
+
 	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";

@@ -213,7 +213,8 @@ namespace UnityEngine
 				var list = new List<Transform>();
 				foreach (JsonElement path in value.EnumerateArray())
 					list.Add(c.transform.Find(path.GetString()));
-				Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : typeof(Transform);
+				bool generic = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+				Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : generic ? f.FieldType.GetGenericArguments()[0] : typeof(Transform);
 				if (element == typeof(Transform))
 				{
 					f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
@@ -223,7 +224,7 @@ namespace UnityEngine
 				Array items = Array.CreateInstance(element, list.Count);
 				for (int i = 0; i < list.Count; i++)
 					items.SetValue(element == typeof(GameObject) ? list[i].gameObject : (object)(list[i].GetComponent(element) ?? list[i].gameObject.AddComponent(element)), i);
-				f.SetValue(c, items);
+				f.SetValue(c, generic ? Activator.CreateInstance(f.FieldType, items) : items);
 				return;
 			}
 			Transform target = c.transform.Find(value.GetString());
