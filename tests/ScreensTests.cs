@@ -175,6 +175,29 @@ public class ScreensTests
 		}
 	}
 
+	[Fact]
+	public void BuyingWithTooLittleGoldOffersTheGoldPacksInstead()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun(state: "poor.json"))
+		{
+			game.WaitForScreen("mMarketButton");
+			game.Send("click " + Main + "mMarketButton");
+			game.WaitForScreen("MarketCategoryCell", 20);
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+			game.WaitForScreen("\"Fire habitat\"", 20);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+			string screen = game.WaitForScreen("DialogYesNo(Clone)", 20);
+			Assert.Contains("mTitleLabel: \"not_enough_resources_title\"", screen);
+			Assert.Contains("mCostValueLabel: \"100\"", screen);
+			game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
+			screen = game.WaitForScreen("gold_pack_small", 20);
+			Assert.DoesNotContain("DialogYesNo", screen);
+			Assert.Contains("gold_pack_small", screen);
+			Assert.DoesNotContain("\"name\":\"buy", game.Get("_debug/actions"));
+		}
+	}
+
 	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";
