@@ -44,6 +44,9 @@ namespace Host
 				GooglePlusReceiver.Instance.OnFriendsReceived("{\"" + id + "\":{\"id\":\"" + id + "\",\"first_name\":\"" + Setting("SOCIAL_TEST_FRIEND_NAME", "Friend") + "\",\"last_name\":\"\"}}");
 				return true;
 			}
+			// The plugin's queue of gifts received through Play Games: none.
+			if (method == "getGiftSendersId")
+				return "";
 			return null;
 		}
 

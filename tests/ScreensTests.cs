@@ -198,6 +198,23 @@ public class ScreensTests
 		}
 	}
 
+	[Fact]
+	public void AfterTheDailyRewardsAPlayerWhoGotTheReviewGiftIsAskedToRateAndAgrees()
+	{
+		using (var game = new GameRun(state: "rate_us.json"))
+		{
+			// A returning player (tutorial done): the daily rewards open first, the rate-us dialog is queued behind.
+			game.WaitForScreen("DialogAchievements(Clone)");
+			game.Send("click " + Dialogs + "DialogAchievements(Clone)/mCloseButton");
+			string screen = game.WaitForScreen("DialogRateUs(Clone)", 20);
+			Assert.Contains("mHeaderLabel: \"rate_us_dialog_title\"", screen);
+			game.Send("click " + Dialogs + "DialogRateUs(Clone)/mOkButton");
+			Assert.Contains("\"name\":\"gift_for_review_status_report\",\"params\":{\"status\":3,", WaitForAction(game, "gift_for_review_status_report"));
+			Assert.DoesNotContain("DialogRateUs", game.Screen());
+			Assert.DoesNotContain("at Garsatia.SocialManagement.GpgService", game.Log.ToString());
+		}
+	}
+
 	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";
