@@ -117,6 +117,13 @@ public sealed class GameRun : IDisposable
 		}
 	}
 
+	/// <summary>The server goes away in the middle of the game.</summary>
+	public void StopServer()
+	{
+		_server.Kill(true);
+		_server.WaitForExit();
+	}
+
 	public void Dispose()
 	{
 		foreach (var p in new[] { _host, _server })

@@ -215,6 +215,27 @@ public class ScreensTests
 		}
 	}
 
+	[Fact]
+	public void TheLoadingDialogShowsAHintAndAServerLostInTheGameGivesTheErrorDialog()
+	{
+		using (var game = new GameRun())
+		{
+			Assert.Contains("mHintLabel: \"Feed your dragons to make them grow.\"", game.WaitForScreen("make them grow", 30));
+			game.WaitForScreen("\"1,000\"");
+			game.StopServer();
+			// Each failed batch counts; the third shows the connection error.
+			string screen = "";
+			for (int i = 0; i < 12 && !(screen = game.Screen()).Contains("NativeDialog"); i++)
+			{
+				game.Send("click " + Main + "mMarketButton");
+				game.Send("wait 2");
+				game.Send("click " + Dialogs + "DialogMarket(Clone)/mCloseButton");
+				game.Send("wait 3");
+			}
+			Assert.Contains("NativeDialog: server_error_title | 1002\\ncriticalErrorMessage", screen);
+		}
+	}
+
 	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";
