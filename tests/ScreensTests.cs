@@ -236,6 +236,26 @@ public class ScreensTests
 		}
 	}
 
+	[Fact]
+	public void ClosingTheMarketsDragonInfoDestroysItsPreviewWithoutExceptions()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mMarketButton");
+			game.Send("click " + Main + "mMarketButton");
+			game.WaitForScreen("MarketCategoryCell", 20);
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+			game.WaitForScreen("MarketElement_0", 20);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mInfoButton");
+			game.WaitForScreen("DialogDragonInfo(Clone)", 20);
+			game.Send("click " + Dialogs + "DialogDragonInfo(Clone)/mCloseButton");
+			Assert.DoesNotContain("DialogDragonInfo", game.WaitForScreen("  DialogMarket(Clone)\n", 20));
+			game.Send("wait 1");
+			Assert.DoesNotContain("at Creature.", game.Log.ToString());
+		}
+	}
+
 	static string WaitForAction(GameRun game, string text)
 	{
 		string actions = "";

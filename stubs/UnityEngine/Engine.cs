@@ -321,11 +321,13 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
+		// As in the engine, an object's components get OnDestroy before its children's, which are still
+		// there for them.
 		static void DestroyTree(GameObject go)
 		{
-			foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
 			foreach (Component c in go.components.ToArray())
 				if (!(c is Transform)) DestroyComponent(c);
+			foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
 			go.transform.destroyed = true;
 			go.destroyed = true;
 			assets.Remove(go);
