@@ -131,4 +131,140 @@ public class ScreensTests
 			Assert.DoesNotContain("at StylePool", log);
 		}
 	}
+	[Fact]
+	public void AQuestRewardThatCrossesALevelShowsTheLevelUpDialogWhichCloses()
+	{
+		const string LevelUp = Dialogs + "DialogLevelUp(Clone)/";
+		using (var game = new GameRun(state: "level_up.json"))
+		{
+			game.WaitForScreen("QuestButtonElement_0");
+			game.Send("click " + Main + "mQuestBar/mGrid/QuestButtonElement_0/mButton");
+			game.WaitForScreen("quest_first_habitat_title", 20);
+			game.Send("click " + Dialogs + "DialogQuest(Clone)<DialogQuestViewModel>/mActionButton");
+			string screen = game.WaitForScreen("DialogLevelUp(Clone)", 20);
+			Assert.Contains("mLevelLabel: \"2\"", screen);
+			Assert.Contains("mWindowCaptionLabel: \"level_up_title\"", screen);
+			Assert.Contains("collect_quest_reward", WaitForAction(game, "collect_quest_reward"));
+			game.Send("click " + LevelUp + "mCloseButton");
+			Assert.DoesNotContain("DialogLevelUp", game.WaitForScreen("  Dialogs\n  Loading", 20));
+			Assert.DoesNotContain("at DialogLevelUpMediator.", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void ADragonsPendingPerkIsSelectedOnItsScreenAndItsPerksOpenTheirInfo()
+	{
+		const string Dragon = "GuiManager/Screens/ScreenDragon(Clone)/";
+		using (var game = new GameRun(state: "perks.json"))
+		{
+			game.WaitForScreen("mRealBalanceButton");
+			// The habitat's first tap collects its coins; the next opens its screen, which lists the dragon.
+			game.Send("tap 4");
+			game.WaitForScreen("\"1,050\"", 10);
+			game.Send("wait 2");
+			game.Send("tap 4");
+			game.WaitForScreen("DragonButton(Clone)", 10);
+			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mLayout/DragonButton(Clone)/mButton");
+			Assert.Contains("mDescriptionLabel: \"perk_breed_time_desc\"", game.WaitForScreen("DialogPerkSelection(Clone)", 20));
+			game.Send("click " + Dialogs + "DialogPerkSelection(Clone)/Perk_0/SelectBtn");
+			Assert.Contains("\"name\":\"select_perk\",\"params\":{\"item_id\":7,\"perk_id\":\"breed_time\"", WaitForAction(game, "select_perk"));
+			Assert.Contains("mValueLabel: \"10\"", game.Screen());
+			game.Send("click " + Dragon + "mPerkGrid/mPerkBaseElement(Clone)");
+			string screen = game.WaitForScreen("DialogPerkInfo(Clone)", 20);
+			Assert.Matches("mElementPrefab\\(Clone\\)\\s+mIcon\\s+mIcon\\s+mDescriptionLabel: \"perk_breed_time_desc\"\\s+mInfoLabel: \"perk_breed_time_info\"\\s+mValueLabel: \"10\"", screen);
+		}
+	}
+
+	[Fact]
+	public void BuyingWithTooLittleGoldOffersTheGoldPacksInstead()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun(state: "poor.json"))
+		{
+			game.WaitForScreen("mMarketButton");
+			game.Send("click " + Main + "mMarketButton");
+			game.WaitForScreen("MarketCategoryCell", 20);
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+			game.WaitForScreen("\"Fire habitat\"", 20);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
+			string screen = game.WaitForScreen("DialogYesNo(Clone)", 20);
+			Assert.Contains("mTitleLabel: \"not_enough_resources_title\"", screen);
+			Assert.Contains("mCostValueLabel: \"100\"", screen);
+			game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
+			screen = game.WaitForScreen("gold_pack_small", 20);
+			Assert.DoesNotContain("DialogYesNo", screen);
+			Assert.Contains("gold_pack_small", screen);
+			Assert.DoesNotContain("\"name\":\"buy", game.Get("_debug/actions"));
+		}
+	}
+
+	[Fact]
+	public void AfterTheDailyRewardsAPlayerWhoGotTheReviewGiftIsAskedToRateAndAgrees()
+	{
+		using (var game = new GameRun(state: "rate_us.json"))
+		{
+			// A returning player (tutorial done): the daily rewards open first, the rate-us dialog is queued behind.
+			game.WaitForScreen("DialogAchievements(Clone)");
+			game.Send("click " + Dialogs + "DialogAchievements(Clone)/mCloseButton");
+			string screen = game.WaitForScreen("DialogRateUs(Clone)", 20);
+			Assert.Contains("mHeaderLabel: \"rate_us_dialog_title\"", screen);
+			game.Send("click " + Dialogs + "DialogRateUs(Clone)/mOkButton");
+			Assert.Contains("\"name\":\"gift_for_review_status_report\",\"params\":{\"status\":3,", WaitForAction(game, "gift_for_review_status_report"));
+			Assert.DoesNotContain("DialogRateUs", game.Screen());
+			Assert.DoesNotContain("at Garsatia.SocialManagement.GpgService", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void TheLoadingDialogShowsAHintAndAServerLostInTheGameGivesTheErrorDialog()
+	{
+		using (var game = new GameRun())
+		{
+			Assert.Contains("mHintLabel: \"Feed your dragons to make them grow.\"", game.WaitForScreen("make them grow", 30));
+			game.WaitForScreen("\"1,000\"");
+			game.StopServer();
+			// Each failed batch counts; the third shows the connection error.
+			string screen = "";
+			for (int i = 0; i < 12 && !(screen = game.Screen()).Contains("NativeDialog"); i++)
+			{
+				game.Send("click " + Main + "mMarketButton");
+				game.Send("wait 2");
+				game.Send("click " + Dialogs + "DialogMarket(Clone)/mCloseButton");
+				game.Send("wait 3");
+			}
+			Assert.Contains("NativeDialog: server_error_title | 1002\\ncriticalErrorMessage", screen);
+		}
+	}
+
+	[Fact]
+	public void ClosingTheMarketsDragonInfoDestroysItsPreviewWithoutExceptions()
+	{
+		const string Market = Dialogs + "DialogMarket(Clone)/";
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mMarketButton");
+			game.Send("click " + Main + "mMarketButton");
+			game.WaitForScreen("MarketCategoryCell", 20);
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
+			game.WaitForScreen("MarketElement_0", 20);
+			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mInfoButton");
+			game.WaitForScreen("DialogDragonInfo(Clone)", 20);
+			game.Send("click " + Dialogs + "DialogDragonInfo(Clone)/mCloseButton");
+			Assert.DoesNotContain("DialogDragonInfo", game.WaitForScreen("  DialogMarket(Clone)\n", 20));
+			game.Send("wait 1");
+			Assert.DoesNotContain("at Creature.", game.Log.ToString());
+		}
+	}
+
+	static string WaitForAction(GameRun game, string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 30 && !actions.Contains(text); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+			actions = game.Get("_debug/actions") ?? "";
+		}
+		return actions;
+	}
 }
