@@ -28,8 +28,9 @@ public class BattleTests
 	const string Team = "GuiManager/Dialogs/DLFDialogSelectDragonsTeam(Clone)/";
 	const string Hud = "GuiManager/Screens/DLFScreenBattleHUD(Clone)/";
 
-	/// <summary>From the start to the battle's screen: the league's enemy fought with the start state's dragon (7) as the team.</summary>
-	static string StartBattle(GameRun game)
+	/// <summary>From the start to the battle's screen: the league's enemy fought with the first dragons of the list as the team
+	/// (the start state's dragon 7 alone by default).</summary>
+	static string StartBattle(GameRun game, int dragons = 1)
 	{
 		StartAtHome(game);
 		game.Send("click " + Lobby);
@@ -41,9 +42,10 @@ public class BattleTests
 		game.WaitForScreen("dlf_dialog_tournament_fight", 20);
 		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
 		Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 20));
-		game.Send("click " + Team + "mList/mGrid/mElementPrefab_0/mDragonInfo");
+		for (int i = 0; i < dragons; i++)
+			game.Send("click " + Team + "mList/mGrid/mElementPrefab_" + i + "/mDragonInfo");
 		game.Send("click " + Team + "mApplySelectedDragonsButton");
-		// One dragon of the three a team holds: the player is asked to go on.
+		// Fewer dragons than the three a team holds: the player is asked to go on.
 		game.WaitForScreen("DialogYesNo(Clone)", 20);
 		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 		string screen = game.WaitForScreen("0_Slot", 60);
@@ -90,6 +92,29 @@ public class BattleTests
 			// Closing the winner's screen goes back to the league map, its one enemy beaten.
 			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
 			Assert.Contains("DLFScreenLeague(Clone)", game.WaitForScreen("DLFScreenLeague(Clone)", 30));
+		}
+	}
+
+	[Fact]
+	public void ATurnChangesToTheTeamsSecondDragon()
+	{
+		// A second fire dragon (12) beside the start state's one.
+		using (var game = new GameRun(state: "two_dragons.json"))
+		{
+			StartBattle(game, 2);
+			game.Send("click " + Hud + "mButtonChangeDragon");
+			string dialog = game.WaitForScreen("DLFDialogBattleDragonSelection(Clone)", 10);
+			// The team in its order (12 first, in the fight), each with its health.
+			Assert.Matches("mDragonName: \"Blaze\"[^$]*mHealth: \"71/71\"[^$]*mDragonName: \"Ember\"", dialog);
+			game.Send("wait 1");
+			game.Send("click GuiManager/Dialogs/DLFDialogBattleDragonSelection(Clone)/mRootGrid/mItemPref(Clone)[1]/mSelectButton");
+			// Ember fights on; the turn's actions go up with the battle's end (the player gives up).
+			Assert.Contains("dragonName: \"Ember\"", game.WaitForScreen("dragonName: \"Ember\"", 20));
+			game.Send("wait 5");
+			game.Send("click " + Hud + "mButtonSurrender");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			Assert.Matches("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":1,\"skill_id\":\"\",\"new_dragonId\":\"\\w+\\$7\"", WaitForAction(game, "DLFEndBattle"));
 		}
 	}
 
