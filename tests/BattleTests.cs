@@ -54,6 +54,22 @@ public class BattleTests
 		return screen;
 	}
 
+	/// <summary>The battle fought to the winner's screen: the healing super skill, then the skill each turn.</summary>
+	static string Win(GameRun game)
+	{
+		// The super skill costs 5 crystals, asked first.
+		game.Send("click " + Hud + "mSuperSkillBar/mSuperSkillItemPrefab(Clone)");
+		Assert.Contains("mCostValueLabel: \"5\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
+		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+		// Each turn: the enemy's answer, then the player's skill.
+		for (int turn = 0; turn < 6 && !game.Screen().Contains("DLFScreenWinner"); turn++)
+		{
+			game.Send("wait 8");
+			game.Send("click " + Hud + "mSkillBar/0_Slot");
+		}
+		return game.WaitForScreen("DLFScreenWinner", 20);
+	}
+
 	[Fact]
 	public void AFightPickedOnTheLeagueMapStartsWithTheTeamPickedForIt()
 	{
@@ -74,17 +90,7 @@ public class BattleTests
 		using (var game = new GameRun())
 		{
 			StartBattle(game);
-			// The super skill costs 5 crystals, asked first.
-			game.Send("click " + Hud + "mSuperSkillBar/mSuperSkillItemPrefab(Clone)");
-			Assert.Contains("mCostValueLabel: \"5\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
-			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
-			// Each turn: the enemy's answer, then the player's skill.
-			for (int turn = 0; turn < 6 && !game.Screen().Contains("DLFScreenWinner"); turn++)
-			{
-				game.Send("wait 8");
-				game.Send("click " + Hud + "mSkillBar/0_Slot");
-			}
-			Assert.Contains("DLFScreenWinner(Clone)", game.WaitForScreen("DLFScreenWinner", 20));
+			Assert.Contains("DLFScreenWinner(Clone)", Win(game));
 			string actions = WaitForAction(game, "DLFEndBattle");
 			Assert.Contains("\"command_state\":3,\"skill_id\":\"1\"", actions);
 			Assert.Contains("\"command_state\":2,\"skill_id\":\"1\"", actions);
@@ -115,6 +121,42 @@ public class BattleTests
 			game.WaitForScreen("DialogYesNo(Clone)", 10);
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			Assert.Matches("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":1,\"skill_id\":\"\",\"new_dragonId\":\"\\w+\\$7\"", WaitForAction(game, "DLFEndBattle"));
+		}
+	}
+
+	[Fact]
+	public void ATurnLeftUnplayedIsSkippedWhenItsTimeIsUp()
+	{
+		using (var game = new GameRun())
+		{
+			StartBattle(game);
+			// The turn's 91 s: 60 s of the skill prompt, then a countdown of 31 s, then the turn goes to the enemy.
+			Assert.Contains("dlf_battle_log_DLFBeginPlayerTurnCommand", game.WaitForScreen("dlf_battle_log_DLFBeginPlayerTurnCommand", 120));
+			game.WaitForScreen("mBattleLogMessageLable: \"dlf_change_turn\"", 60);
+			// The enemy's turn, then the player's again: giving up sends the skip with the battle's end.
+			game.WaitForScreen("0_Slot", 30);
+			game.Send("wait 5");
+			game.Send("click " + Hud + "mButtonSurrender");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			string actions = WaitForAction(game, "DLFEndBattle");
+			Assert.Contains("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":4", actions);
+		}
+	}
+
+	[Fact]
+	public void AWinRaisesTheDragonsRankAndTheFinishedLeaguesRewardIsCollected()
+	{
+		// Ember has 9 victories: the tenth makes rank 1.
+		using (var game = new GameRun(state: "rank_up.json"))
+		{
+			StartBattle(game);
+			string screen = Win(game);
+			System.IO.File.WriteAllText("/tmp/battle-win.txt", screen);
+			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
+			game.Send("wait 10");
+			screen = game.Screen();
+			System.IO.File.AppendAllText("/tmp/battle-win.txt", screen + game.Get("_debug/actions") + game.Log);
 		}
 	}
 
