@@ -151,12 +151,21 @@ public class BattleTests
 		using (var game = new GameRun(state: "rank_up.json"))
 		{
 			StartBattle(game);
-			string screen = Win(game);
-			System.IO.File.WriteAllText("/tmp/battle-win.txt", screen);
+			Assert.Contains("DLFDialogDragonNewRank(Clone)", Win(game));
 			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
-			game.Send("wait 10");
-			screen = game.Screen();
-			System.IO.File.AppendAllText("/tmp/battle-win.txt", screen + game.Get("_debug/actions") + game.Log);
+			game.Send("click GuiManager/Dialogs/DLFDialogDragonNewRank(Clone)/mButtonClose");
+			// The league's one enemy beaten: the league is finished, its reward 100 coins.
+			string screen = game.WaitForScreen("DLFDialogLeagueFinished(Clone)", 30);
+			Assert.Contains("mCountLabel: \"100\"", screen);
+			game.Send("click GuiManager/Dialogs/DLFDialogLeagueFinished(Clone)/mButtonClose");
+			// Collected: the coins added, the next stage of the league.
+			screen = game.WaitForScreen("mLabelLeagueStage: \"2\"", 30);
+			Assert.Contains("mLabelLeagueStage: \"2\"", screen);
+			game.Send("wait 2");
+			Assert.Contains("mLabel: \"1,100\"", game.Screen());
+			// The league's update after the battle carries it (the shared logic adds the reward and the stage).
+			string actions = WaitForAction(game, "DLFEndBattle");
+			Assert.Matches("DLFEndBattle.*\"name\":\"DLFUpdateLeague\",\"params\":{\"sell_resources\":false", actions);
 		}
 	}
 
