@@ -170,6 +170,46 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheTournamentsRewardIsCollectedAndItsLeaderboardSetsTheRank()
+	{
+		const string Tournament = "GuiManager/Dialogs/DLFDialogTournament(Clone)/";
+		using (var game = new GameRun(state: "tutorial.json"))
+		{
+			// The tutorial skipped: the league shows the tournament.
+			game.WaitForScreen("tutor_hello");
+			game.Send("click GuiManager/Dialogs/DialogQuestNpc(Clone)/mSkipButton");
+			game.WaitForScreen("DialogQuest(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogQuest(Clone)<DialogQuestViewModel>/mCloseButton");
+			// The server's reward for a first place (the rating reward, 5 crystals), brought by the lobby's batch.
+			var users = System.Text.RegularExpressions.Regex.Matches(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\"");
+			using (var client = new System.Net.Http.HttpClient())
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/tournament_reward?uid=" + users[users.Count - 1].Groups[1].Value,
+					new System.Net.Http.StringContent("{\"rank\":1,\"tournament_id\":1}")).Wait();
+			game.Send("wait 5");
+			game.Send("click " + Lobby);
+			game.WaitForScreen("mTournamentButton", 60);
+			game.Send("wait 3");
+			// The tournament's button gives the reward first.
+			game.Send("click " + League + "mTournamentButton");
+			Assert.Contains("mCountLabel: \"5\"", game.WaitForScreen("DLFDialogTournamentRewards(Clone)", 20));
+			game.Send("click GuiManager/Dialogs/DLFDialogTournamentRewards(Clone)/mTakeButton");
+			game.Send("wait 3");
+			// Then the tournament itself; its leaderboard (the server's tournament_top) puts the player third of three.
+			game.Send("click " + League + "mTournamentButton");
+			game.WaitForScreen("mTournamentTabPrefab(Clone)", 20);
+			game.Send("click " + Tournament + "mTopUsersTabToggle");
+			Assert.Contains("mName: \"Ann\"", game.WaitForScreen("DLFTournamentUserTopSelectionListElement", 20));
+			// The tournament's next opening sends what the player did (its flush).
+			game.Send("click " + Tournament + "mCloseButton");
+			game.Send("wait 2");
+			game.Send("click " + League + "mTournamentButton");
+			string actions = WaitForAction(game, "DLFTournamentSetRankCommand");
+			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":3", actions);
+			Assert.Contains("\"name\":\"DLFTournamentSetRankCommand\",\"params\":{\"rank\":3", actions);
+		}
+	}
+
+	[Fact]
 	public void TheTrainingCenterOffersASkillToLearnForTheChosenDragonsSlot()
 	{
 		const string Center = "GuiManager/Screens/DLFScreenTrainingCenter(Clone)/";

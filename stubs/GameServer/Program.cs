@@ -547,14 +547,23 @@ namespace GameServer
 			double.TryParse(ParseField(fields, "params")?["battle_points"]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out points);
 			var top = new JsonArray();
 			var selfEntries = new JsonArray();
+			// The player's place in the list: after those with more points and those listed before with as many.
+			int rank = 1;
+			bool seen = false;
 			foreach (var user in _store.AllUsers())
 			{
-				var entry = new JsonObject { ["battle_points"] = user == self ? points : 0, ["level"] = user.Level, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
+				double userPoints = user == self ? points : 0;
+				var entry = new JsonObject { ["battle_points"] = userPoints, ["level"] = user.Level, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
 				top.Add(entry);
 				if (user == self)
+				{
+					seen = true;
 					selfEntries.Add(entry.DeepClone());
+				}
+				else if (userPoints > points || (!seen && userPoints == points))
+					rank++;
 			}
-			return new JsonObject { ["rank"] = 1, ["self"] = selfEntries, ["top"] = top, ["hybrid"] = new JsonObject() };
+			return new JsonObject { ["rank"] = rank, ["self"] = selfEntries, ["top"] = top, ["hybrid"] = new JsonObject() };
 		}
 
 		// {"Input":"dra","Excluded":["g1"],..} -> {"guilds":{..}}: the guilds whose name holds the input.
