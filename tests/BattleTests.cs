@@ -28,8 +28,9 @@ public class BattleTests
 	const string Team = "GuiManager/Dialogs/DLFDialogSelectDragonsTeam(Clone)/";
 	const string Hud = "GuiManager/Screens/DLFScreenBattleHUD(Clone)/";
 
-	/// <summary>From the start to the battle's screen: the league's enemy fought with the start state's dragon (7) as the team.</summary>
-	static string StartBattle(GameRun game)
+	/// <summary>From the start to the battle's screen: the league's enemy fought with the first dragons of the list as the team
+	/// (the start state's dragon 7 alone by default).</summary>
+	static string StartBattle(GameRun game, int dragons = 1)
 	{
 		StartAtHome(game);
 		game.Send("click " + Lobby);
@@ -41,15 +42,32 @@ public class BattleTests
 		game.WaitForScreen("dlf_dialog_tournament_fight", 20);
 		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
 		Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 20));
-		game.Send("click " + Team + "mList/mGrid/mElementPrefab_0/mDragonInfo");
+		for (int i = 0; i < dragons; i++)
+			game.Send("click " + Team + "mList/mGrid/mElementPrefab_" + i + "/mDragonInfo");
 		game.Send("click " + Team + "mApplySelectedDragonsButton");
-		// One dragon of the three a team holds: the player is asked to go on.
+		// Fewer dragons than the three a team holds: the player is asked to go on.
 		game.WaitForScreen("DialogYesNo(Clone)", 20);
 		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 		string screen = game.WaitForScreen("0_Slot", 60);
 		// The player's first turn comes once the battle's start has played.
 		game.Send("wait 3");
 		return screen;
+	}
+
+	/// <summary>The battle fought to the winner's screen: the healing super skill, then the skill each turn.</summary>
+	static string Win(GameRun game)
+	{
+		// The super skill costs 5 crystals, asked first.
+		game.Send("click " + Hud + "mSuperSkillBar/mSuperSkillItemPrefab(Clone)");
+		Assert.Contains("mCostValueLabel: \"5\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
+		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+		// Each turn: the enemy's answer, then the player's skill.
+		for (int turn = 0; turn < 6 && !game.Screen().Contains("DLFScreenWinner"); turn++)
+		{
+			game.Send("wait 8");
+			game.Send("click " + Hud + "mSkillBar/0_Slot");
+		}
+		return game.WaitForScreen("DLFScreenWinner", 20);
 	}
 
 	[Fact]
@@ -72,17 +90,7 @@ public class BattleTests
 		using (var game = new GameRun())
 		{
 			StartBattle(game);
-			// The super skill costs 5 crystals, asked first.
-			game.Send("click " + Hud + "mSuperSkillBar/mSuperSkillItemPrefab(Clone)");
-			Assert.Contains("mCostValueLabel: \"5\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
-			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
-			// Each turn: the enemy's answer, then the player's skill.
-			for (int turn = 0; turn < 6 && !game.Screen().Contains("DLFScreenWinner"); turn++)
-			{
-				game.Send("wait 8");
-				game.Send("click " + Hud + "mSkillBar/0_Slot");
-			}
-			Assert.Contains("DLFScreenWinner(Clone)", game.WaitForScreen("DLFScreenWinner", 20));
+			Assert.Contains("DLFScreenWinner(Clone)", Win(game));
 			string actions = WaitForAction(game, "DLFEndBattle");
 			Assert.Contains("\"command_state\":3,\"skill_id\":\"1\"", actions);
 			Assert.Contains("\"command_state\":2,\"skill_id\":\"1\"", actions);
@@ -90,6 +98,114 @@ public class BattleTests
 			// Closing the winner's screen goes back to the league map, its one enemy beaten.
 			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
 			Assert.Contains("DLFScreenLeague(Clone)", game.WaitForScreen("DLFScreenLeague(Clone)", 30));
+		}
+	}
+
+	[Fact]
+	public void ATurnChangesToTheTeamsSecondDragon()
+	{
+		// A second fire dragon (12) beside the start state's one.
+		using (var game = new GameRun(state: "two_dragons.json"))
+		{
+			StartBattle(game, 2);
+			game.Send("click " + Hud + "mButtonChangeDragon");
+			string dialog = game.WaitForScreen("DLFDialogBattleDragonSelection(Clone)", 10);
+			// The team in its order (12 first, in the fight), each with its health.
+			Assert.Matches("mDragonName: \"Blaze\"[^$]*mHealth: \"71/71\"[^$]*mDragonName: \"Ember\"", dialog);
+			game.Send("wait 1");
+			game.Send("click GuiManager/Dialogs/DLFDialogBattleDragonSelection(Clone)/mRootGrid/mItemPref(Clone)[1]/mSelectButton");
+			// Ember fights on; the turn's actions go up with the battle's end (the player gives up).
+			Assert.Contains("dragonName: \"Ember\"", game.WaitForScreen("dragonName: \"Ember\"", 20));
+			game.Send("wait 5");
+			game.Send("click " + Hud + "mButtonSurrender");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			Assert.Matches("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":1,\"skill_id\":\"\",\"new_dragonId\":\"\\w+\\$7\"", WaitForAction(game, "DLFEndBattle"));
+		}
+	}
+
+	[Fact]
+	public void ATurnLeftUnplayedIsSkippedWhenItsTimeIsUp()
+	{
+		using (var game = new GameRun())
+		{
+			StartBattle(game);
+			// The turn's 91 s: 60 s of the skill prompt, then a countdown of 31 s, then the turn goes to the enemy.
+			Assert.Contains("dlf_battle_log_DLFBeginPlayerTurnCommand", game.WaitForScreen("dlf_battle_log_DLFBeginPlayerTurnCommand", 120));
+			game.WaitForScreen("mBattleLogMessageLable: \"dlf_change_turn\"", 60);
+			// The enemy's turn, then the player's again: giving up sends the skip with the battle's end.
+			game.WaitForScreen("0_Slot", 30);
+			game.Send("wait 5");
+			game.Send("click " + Hud + "mButtonSurrender");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			string actions = WaitForAction(game, "DLFEndBattle");
+			Assert.Contains("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":4", actions);
+		}
+	}
+
+	[Fact]
+	public void AWinRaisesTheDragonsRankAndTheFinishedLeaguesRewardIsCollected()
+	{
+		// Ember has 9 victories: the tenth makes rank 1.
+		using (var game = new GameRun(state: "rank_up.json"))
+		{
+			StartBattle(game);
+			Assert.Contains("DLFDialogDragonNewRank(Clone)", Win(game));
+			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
+			game.Send("click GuiManager/Dialogs/DLFDialogDragonNewRank(Clone)/mButtonClose");
+			// The league's one enemy beaten: the league is finished, its reward 100 coins.
+			string screen = game.WaitForScreen("DLFDialogLeagueFinished(Clone)", 30);
+			Assert.Contains("mCountLabel: \"100\"", screen);
+			game.Send("click GuiManager/Dialogs/DLFDialogLeagueFinished(Clone)/mButtonClose");
+			// Collected: the coins added, the next stage of the league.
+			screen = game.WaitForScreen("mLabelLeagueStage: \"2\"", 30);
+			Assert.Contains("mLabelLeagueStage: \"2\"", screen);
+			game.Send("wait 2");
+			Assert.Contains("mLabel: \"1,100\"", game.Screen());
+			// The league's update after the battle carries it (the shared logic adds the reward and the stage).
+			string actions = WaitForAction(game, "DLFEndBattle");
+			Assert.Matches("DLFEndBattle.*\"name\":\"DLFUpdateLeague\",\"params\":{\"sell_resources\":false", actions);
+		}
+	}
+
+	[Fact]
+	public void TheTournamentsRewardIsCollectedAndItsLeaderboardSetsTheRank()
+	{
+		const string Tournament = "GuiManager/Dialogs/DLFDialogTournament(Clone)/";
+		using (var game = new GameRun(state: "tutorial.json"))
+		{
+			// The tutorial skipped: the league shows the tournament.
+			game.WaitForScreen("tutor_hello");
+			game.Send("click GuiManager/Dialogs/DialogQuestNpc(Clone)/mSkipButton");
+			game.WaitForScreen("DialogQuest(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogQuest(Clone)<DialogQuestViewModel>/mCloseButton");
+			// The server's reward for a first place (the rating reward, 5 crystals), brought by the lobby's batch.
+			var users = System.Text.RegularExpressions.Regex.Matches(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\"");
+			using (var client = new System.Net.Http.HttpClient())
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/tournament_reward?uid=" + users[users.Count - 1].Groups[1].Value,
+					new System.Net.Http.StringContent("{\"rank\":1,\"tournament_id\":1}")).Wait();
+			game.Send("wait 5");
+			game.Send("click " + Lobby);
+			game.WaitForScreen("mTournamentButton", 60);
+			game.Send("wait 3");
+			// The tournament's button gives the reward first.
+			game.Send("click " + League + "mTournamentButton");
+			Assert.Contains("mCountLabel: \"5\"", game.WaitForScreen("DLFDialogTournamentRewards(Clone)", 20));
+			game.Send("click GuiManager/Dialogs/DLFDialogTournamentRewards(Clone)/mTakeButton");
+			game.Send("wait 3");
+			// Then the tournament itself; its leaderboard (the server's tournament_top) puts the player third of three.
+			game.Send("click " + League + "mTournamentButton");
+			game.WaitForScreen("mTournamentTabPrefab(Clone)", 20);
+			game.Send("click " + Tournament + "mTopUsersTabToggle");
+			Assert.Contains("mName: \"Ann\"", game.WaitForScreen("DLFTournamentUserTopSelectionListElement", 20));
+			// The tournament's next opening sends what the player did (its flush).
+			game.Send("click " + Tournament + "mCloseButton");
+			game.Send("wait 2");
+			game.Send("click " + League + "mTournamentButton");
+			string actions = WaitForAction(game, "DLFTournamentSetRankCommand");
+			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":3", actions);
+			Assert.Contains("\"name\":\"DLFTournamentSetRankCommand\",\"params\":{\"rank\":3", actions);
 		}
 	}
 
