@@ -110,4 +110,42 @@ public class TrainingTests
 			Assert.Equal(crystals - 5, Label(screen, "mRealBalanceLable"));
 		}
 	}
+
+	[Fact]
+	public void TappingTheCenterAfterTheTrainingsTimeFinishesIt()
+	{
+		// The state laid over: the center's hour of training the fire claw into Ember's first slot has passed.
+		using (var game = new GameRun(state: "training_done.json"))
+		{
+			game.WaitForScreen("goToLobbyButton");
+			game.Send("wait 5");
+			game.Send("tap 8");
+			string screen = game.WaitForScreen("DLFScreenTrainingStudySkill(Clone)", 10);
+			Assert.Contains("mDragonName: \"Ember ", screen);
+			Assert.Matches("mLearnedItem[^*]*?SkillName: \"fire_claw\"", screen);
+			Assert.Contains("\"name\":\"DLFFinishDragonTraining\",\"params\":{\"training_center_id\":8", WaitForAction(game, "DLFFinishDragonTraining"));
+		}
+	}
+
+	[Fact]
+	public void ShortOfCoinsTheTrainingIsBoughtWithCrystalsForTheRest()
+	{
+		// The state laid over: 50 coins of the 100 asked; the 50 short cost 5 crystals at level 1's rate.
+		using (var game = new GameRun(state: "few_coins.json"))
+		{
+			int crystals = Label(OpenCenter(game), "mRealBalanceLable");
+			game.Send("click " + Slots + "0_DLFTrainingCenterSkillItem(Clone)");
+			game.WaitForScreen("0_DLFTraininngSkillItem(Clone)", 10);
+			game.Send("click " + Center + "mSelectSkillState/mSkillSelectionPanel/0_column/DraggableScrollView/0_DLFTraininngSkillItem(Clone)/mTCSkillItem");
+			game.Send("click " + Center + "mConfirmationState/mButtonConfirm");
+			string screen = game.WaitForScreen("DialogBuyForEssences(Clone)", 10);
+			Assert.Contains("Label: \"Get for 5\"", screen);
+			Assert.DoesNotContain("BuildButton\n", screen);
+			game.Send("click GuiManager/Dialogs/DialogBuyForEssences(Clone)/BuyForRealButton");
+			Assert.Contains("\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":7,\"slot_id\":0,\"buy_for_real_cost\":true", WaitForAction(game, "DLFInitiateDragonTraining"));
+			screen = game.Screen();
+			Assert.Equal(0, Label(screen, "mGameBalanceLable"));
+			Assert.Equal(crystals - 5, Label(screen, "mRealBalanceLable"));
+		}
+	}
 }
