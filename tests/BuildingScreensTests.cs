@@ -15,7 +15,8 @@ public class BuildingScreensTests : IDisposable
 	/// The shipped player state plus the buildings (ids above its last_item_id) and two grown dragons:
 	/// a fire dragon (103) in the fire habitat, a water dragon (104) in a water habitat. 12 feeds make
 	/// level 4, the least for breeding. The magic lab (106) has split a dragon into 10 water essences;
-	/// the player's 95 leave the resource storage (100) no room for them. The forge's storage holds a fire armor (1).
+	/// the player's 95 leave the resource storage (100) no room for them; their 10 fire essences pay the fire dragon's
+	/// evolution. The forge's storage holds a fire armor (1).
 	/// </summary>
 	static JsonNode State()
 	{
@@ -28,7 +29,7 @@ public class BuildingScreensTests : IDisposable
 		lab["state"]["state_id"] = 4;
 		lab["spray_type_id"] = "dragon_water";
 		lab["reward"] = JsonNode.Parse("{\"resources\":{\"water_essence\":10}}");
-		state["player"]["resources"] = JsonNode.Parse("{\"water_essence\":95}");
+		state["player"]["resources"] = JsonNode.Parse("{\"water_essence\":95,\"fire_essence\":10}");
 		AddItem(map, 105, "habitat_water", 0, 0).AsObject().Add("dragons_id", new JsonArray(104));
 		map["items"]["105"]["temp_cash"] = 0;
 		map["items"]["105"]["cash_changed_time"] = 1765620000000;

@@ -211,6 +211,7 @@ public class SharedLogicTests
 		string evolve = "{\"item_id\":" + temple + ",\"dragon_id\":" + dragon + "," + Home + "}";
 		Assert.NotNull(Run("start_dragon_evolution", evolve));
 		Ok("cheat_give_resource", "{\"name\":\"gold\",\"amount\":1000," + Home + "}");
+		Ok("cheat_give_resource", "{\"name\":\"fire_essence\",\"amount\":10," + Home + "}");
 		double gold = Number("player.game_balance");
 		Ok("start_dragon_evolution", evolve);
 		Assert.Equal(gold - 1000, Number("player.game_balance"));
