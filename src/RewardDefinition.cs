@@ -24,10 +24,12 @@ public class RewardDefinition : BaseDefinition
 
     void Parse(AJSValue hash)
     {
-        GameBalanceReward = ReadInt(hash, "game_balance");
-        RealBalanceReward = ReadInt(hash, "real_balance");
-        FoodReward = ReadInt(hash, "food");
-        ExpReward = ReadInt(hash, "xp");
+        // A dragon quest's reward holds its balances under "resources", beside its "dragons", as the shared logic gives them.
+        AJSValue resources = hash.HasProperty("resources") ? hash["resources"] : hash;
+        GameBalanceReward = ReadInt(resources, "game_balance");
+        RealBalanceReward = ReadInt(resources, "real_balance");
+        FoodReward = ReadInt(resources, "food");
+        ExpReward = ReadInt(resources, "xp");
         DragonsReward = ReadIds(hash, "dragons");
         BuildingsReward = ReadIds(hash, "buildings");
     }
