@@ -168,4 +168,68 @@ public class WorldJobsTests
 			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_cave_task\"", actions);
 		}
 	}
+
+	/// <summary>Ember (7) sent on the cave's (9) dragon quest from the cave's task dialog; the cave's screen then shows the quest's timer.</summary>
+	static void SendEmberOnTheCavesQuest(GameRun game)
+	{
+		string task = "GuiManager/Dialogs/DialogDragonTask(Clone)/";
+		game.Send("tap 9");
+		game.WaitForScreen("ScreenObstacle", 10);
+		game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+		game.WaitForScreen("RandomRewardElement(Clone)chest", 10);
+		game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
+		game.WaitForScreen("mElementPrefab_0", 10);
+		game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		game.WaitForScreen("\"Ember\"", 10);
+		game.Send("click " + task + "mStartButton");
+		game.WaitForScreen("mProgressLabel", 10);
+	}
+
+	/// <summary>The server's actions once they hold the text (the client sends its batches a moment later).</summary>
+	static string ActionsWith(GameRun game, string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains(text); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+		}
+		return actions;
+	}
+
+	[Fact]
+	public void WhenTheCavesQuestIsOverATapShowsItsRewardsTheirCollectionPaysThemAndFreesTheDragon()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			SendEmberOnTheCavesQuest(game);
+			// The quest takes 10 s; then a tap on the cave brings Ember back and opens the complete
+			// dialog with the cave's rewards: its chest's 20 gold and the quest's 5 xp.
+			game.Send("wait 11");
+			game.Send("tap 9");
+			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
+			Assert.Contains("mCountLabel: \"20\"", dialog);
+			Assert.Contains("mCountLabel: \"5\"", dialog);
+			Assert.Contains("mText: \"Your dragon is back from the cave with its find!\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogQuestComplete(Clone)/mReceiveButton");
+			string main = game.WaitForScreen("\"1,020\"", 15);
+			Assert.Contains("mExpirienceProgressbar [0.05]", main);
+			Assert.DoesNotContain("DialogQuestComplete", main);
+			Assert.Contains("\"name\":\"collect_reward_dragon_quest\",\"params\":{\"item_id\":9", ActionsWith(game, "collect_reward_dragon_quest"));
+
+			// Ember is free again: it can be sent to the rock (10) at once.
+			string dialog2 = "GuiManager/Dialogs/DialogObstacleCleanDragonSelection(Clone)/";
+			game.Send("tap 10");
+			game.WaitForScreen("ScreenObstacle", 10);
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			game.WaitForScreen("DialogObstacleCleanDragonSelection", 10);
+			game.Send("click " + dialog2 + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab(Clone)/mSelectButton");
+			game.WaitForScreen("mElementPrefab_0", 10);
+			game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			game.WaitForScreen("\"Fire dragon\"", 10);
+			game.Send("click " + dialog2 + "mStartButton");
+			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", ActionsWith(game, "clean_obstacle_dragon"));
+		}
+	}
 }
