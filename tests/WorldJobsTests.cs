@@ -232,4 +232,29 @@ public class WorldJobsTests
 			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", ActionsWith(game, "clean_obstacle_dragon"));
 		}
 	}
+
+	static int Crystals(string screen)
+	{
+		return int.Parse(Regex.Match(screen, "mRealBalanceLable\\s+mLabel: \"(\\d+)\"").Groups[1].Value);
+	}
+
+	[Fact]
+	public void TheCavesQuestSpedUpForACrystalHasItsRewardReadyAtOnce()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			SendEmberOnTheCavesQuest(game);
+			int crystals = Crystals(game.Screen());
+			// The cave's screen offers the speed-up while the quest runs: the quest's state is bought.
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mSpeedUpButton/mButton");
+			string actions = ActionsWith(game, "buy_next_state");
+			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":9,\"state_id\":1,\"type_id\":\"quest_cave\"", actions);
+			Assert.Equal(crystals - 1, Crystals(game.Screen()));
+			// The cave's reward waits for its tap before the quest's 10 s are over.
+			game.Send("tap 9");
+			Assert.Contains("mCountLabel: \"20\"", game.WaitForScreen("DialogQuestComplete(Clone)", 5));
+			Assert.DoesNotContain("\"name\":\"tick\",\"params\":{\"item_id\":9", game.Get("_debug/actions"));
+		}
+	}
 }
