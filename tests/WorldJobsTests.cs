@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -170,13 +171,14 @@ public class WorldJobsTests
 	}
 
 	/// <summary>Ember (7) sent on the cave's (9) dragon quest from the cave's task dialog; the cave's screen then shows the quest's timer.</summary>
-	static void SendEmberOnTheCavesQuest(GameRun game)
+	static void SendEmberOnTheCavesQuest(GameRun game, Action<GameRun> inTheTask = null)
 	{
 		string task = "GuiManager/Dialogs/DialogDragonTask(Clone)/";
 		game.Send("tap 9");
 		game.WaitForScreen("ScreenObstacle", 10);
 		game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
 		game.WaitForScreen("RandomRewardElement(Clone)chest", 10);
+		inTheTask?.Invoke(game);
 		game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
 		game.WaitForScreen("mElementPrefab_0", 10);
 		game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
@@ -255,6 +257,29 @@ public class WorldJobsTests
 			game.Send("tap 9");
 			Assert.Contains("mCountLabel: \"20\"", game.WaitForScreen("DialogQuestComplete(Clone)", 5));
 			Assert.DoesNotContain("\"name\":\"tick\",\"params\":{\"item_id\":9", game.Get("_debug/actions"));
+		}
+	}
+
+	[Fact]
+	public void TheCavesRewardDrawnAgainForTwoCrystalsIsTheOneTheQuestGives()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			int crystals = 0;
+			// In the task dialog the cave's chest (20 gold) is drawn again: the other reward, a sack of 40 food.
+			SendEmberOnTheCavesQuest(game, g =>
+			{
+				crystals = Crystals(g.Screen());
+				g.Send("click GuiManager/Dialogs/DialogDragonTask(Clone)/mRerandomButton");
+				Assert.Contains("\"name\":\"rerandom_reward_dragon_quest\",\"params\":{\"item_id\":9", ActionsWith(g, "rerandom_reward_dragon_quest"));
+				Assert.Equal(crystals - 2, Crystals(g.Screen()));
+			});
+			game.Send("wait 11");
+			game.Send("tap 9");
+			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
+			Assert.Contains("mCountLabel: \"40\"", dialog);
+			Assert.DoesNotContain("mCountLabel: \"20\"", dialog);
 		}
 	}
 }
