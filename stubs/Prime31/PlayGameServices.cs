@@ -1,5 +1,5 @@
 // Stand-in for Prime31's PlayGameServices (plugin not available): sign-in answers for a local test user
-// (SOCIAL_TEST_USER_ID / SOCIAL_TEST_USER_NAME); scores and achievements are accepted and logged.
+// (SOCIAL_TEST_USER_ID / SOCIAL_TEST_USER_NAME / SOCIAL_TEST_USER_AVATAR); scores and achievements are accepted and logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,7 +24,7 @@ namespace Prime31
 
         public static void authenticate()
         {
-            player = new GPGPlayerInfo { playerId = TestUser.Id, name = TestUser.Name, avatarUri = string.Empty };
+            player = new GPGPlayerInfo { playerId = TestUser.Id, name = TestUser.Name, avatarUri = TestUser.AvatarUri };
             Log("signed in as local test user " + player.playerId);
             GPGManager.RaiseAuthenticationSucceeded(player.playerId);
         }
