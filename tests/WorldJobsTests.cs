@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -166,6 +167,119 @@ public class WorldJobsTests
 			}
 			Assert.Contains("\"name\":\"clean_dragon_quest\",\"params\":{\"item_id\":9,\"type_id\":\"quest_cave\",\"id_1\":7", actions);
 			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_cave_task\"", actions);
+		}
+	}
+
+	/// <summary>Ember (7) sent on the cave's (9) dragon quest from the cave's task dialog; the cave's screen then shows the quest's timer.</summary>
+	static void SendEmberOnTheCavesQuest(GameRun game, Action<GameRun> inTheTask = null)
+	{
+		string task = "GuiManager/Dialogs/DialogDragonTask(Clone)/";
+		game.Send("tap 9");
+		game.WaitForScreen("ScreenObstacle", 10);
+		game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+		game.WaitForScreen("RandomRewardElement(Clone)chest", 10);
+		inTheTask?.Invoke(game);
+		game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
+		game.WaitForScreen("mElementPrefab_0", 10);
+		game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		game.WaitForScreen("\"Ember\"", 10);
+		game.Send("click " + task + "mStartButton");
+		game.WaitForScreen("mProgressLabel", 10);
+	}
+
+	/// <summary>The server's actions once they hold the text (the client sends its batches a moment later).</summary>
+	static string ActionsWith(GameRun game, string text)
+	{
+		string actions = "";
+		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains(text); i++)
+		{
+			game.Send("wait 1");
+			game.Screen();
+		}
+		return actions;
+	}
+
+	[Fact]
+	public void WhenTheCavesQuestIsOverATapShowsItsRewardsTheirCollectionPaysThemAndFreesTheDragon()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			SendEmberOnTheCavesQuest(game);
+			// The quest takes 10 s; then a tap on the cave brings Ember back and opens the complete
+			// dialog with the cave's rewards: its chest's 20 gold and the quest's 5 xp.
+			game.Send("wait 11");
+			game.Send("tap 9");
+			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
+			Assert.Contains("mCountLabel: \"20\"", dialog);
+			Assert.Contains("mCountLabel: \"5\"", dialog);
+			Assert.Contains("mText: \"Your dragon is back from the cave with its find!\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogQuestComplete(Clone)/mReceiveButton");
+			string main = game.WaitForScreen("\"1,020\"", 15);
+			Assert.Contains("mExpirienceProgressbar [0.05]", main);
+			Assert.DoesNotContain("DialogQuestComplete", main);
+			Assert.Contains("\"name\":\"collect_reward_dragon_quest\",\"params\":{\"item_id\":9", ActionsWith(game, "collect_reward_dragon_quest"));
+
+			// Ember is free again: it can be sent to the rock (10) at once.
+			string dialog2 = "GuiManager/Dialogs/DialogObstacleCleanDragonSelection(Clone)/";
+			game.Send("tap 10");
+			game.WaitForScreen("ScreenObstacle", 10);
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
+			game.WaitForScreen("DialogObstacleCleanDragonSelection", 10);
+			game.Send("click " + dialog2 + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab(Clone)/mSelectButton");
+			game.WaitForScreen("mElementPrefab_0", 10);
+			game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			game.WaitForScreen("\"Fire dragon\"", 10);
+			game.Send("click " + dialog2 + "mStartButton");
+			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", ActionsWith(game, "clean_obstacle_dragon"));
+		}
+	}
+
+	static int Crystals(string screen)
+	{
+		return int.Parse(Regex.Match(screen, "mRealBalanceLable\\s+mLabel: \"(\\d+)\"").Groups[1].Value);
+	}
+
+	[Fact]
+	public void TheCavesQuestSpedUpForACrystalHasItsRewardReadyAtOnce()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			SendEmberOnTheCavesQuest(game);
+			int crystals = Crystals(game.Screen());
+			// The cave's screen offers the speed-up while the quest runs: the quest's state is bought.
+			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mSpeedUpButton/mButton");
+			string actions = ActionsWith(game, "buy_next_state");
+			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":9,\"state_id\":1,\"type_id\":\"quest_cave\"", actions);
+			Assert.Equal(crystals - 1, Crystals(game.Screen()));
+			// The cave's reward waits for its tap before the quest's 10 s are over.
+			game.Send("tap 9");
+			Assert.Contains("mCountLabel: \"20\"", game.WaitForScreen("DialogQuestComplete(Clone)", 5));
+			Assert.DoesNotContain("\"name\":\"tick\",\"params\":{\"item_id\":9", game.Get("_debug/actions"));
+		}
+	}
+
+	[Fact]
+	public void TheCavesRewardDrawnAgainForTwoCrystalsIsTheOneTheQuestGives()
+	{
+		using (var game = new GameRun())
+		{
+			Start(game);
+			int crystals = 0;
+			// In the task dialog the cave's chest (20 gold) is drawn again: the other reward, a sack of 40 food.
+			SendEmberOnTheCavesQuest(game, g =>
+			{
+				crystals = Crystals(g.Screen());
+				g.Send("click GuiManager/Dialogs/DialogDragonTask(Clone)/mRerandomButton");
+				Assert.Contains("\"name\":\"rerandom_reward_dragon_quest\",\"params\":{\"item_id\":9", ActionsWith(g, "rerandom_reward_dragon_quest"));
+				Assert.Equal(crystals - 2, Crystals(g.Screen()));
+			});
+			game.Send("wait 11");
+			game.Send("tap 9");
+			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
+			Assert.Contains("mCountLabel: \"40\"", dialog);
+			Assert.DoesNotContain("mCountLabel: \"20\"", dialog);
 		}
 	}
 }
