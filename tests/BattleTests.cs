@@ -13,17 +13,6 @@ public class BattleTests
 		game.Send("wait 5");
 	}
 
-	static string WaitForAction(GameRun game, string name, int seconds = 30)
-	{
-		string actions = "";
-		for (int i = 0; i < seconds && !(actions = game.Get("_debug/actions") ?? "").Contains(name); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-		}
-		return actions;
-	}
-
 	const string League = "GuiManager/Screens/DLFScreenLeague(Clone)/";
 	const string Team = "GuiManager/Dialogs/DLFDialogSelectDragonsTeam(Clone)/";
 	const string Hud = "GuiManager/Screens/DLFScreenBattleHUD(Clone)/";
@@ -91,7 +80,7 @@ public class BattleTests
 		{
 			StartBattle(game);
 			Assert.Contains("DLFScreenWinner(Clone)", Win(game));
-			string actions = WaitForAction(game, "DLFEndBattle");
+			string actions = game.WaitForAction("DLFEndBattle");
 			Assert.Contains("\"command_state\":3,\"skill_id\":\"1\"", actions);
 			Assert.Contains("\"command_state\":2,\"skill_id\":\"1\"", actions);
 			Assert.Contains("\"name\":\"DLFEndBattle\",\"params\":{\"battle_type\":\"custom_battle\"", actions);
@@ -120,7 +109,7 @@ public class BattleTests
 			game.Send("click " + Hud + "mButtonSurrender");
 			game.WaitForScreen("DialogYesNo(Clone)", 10);
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
-			Assert.Matches("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":1,\"skill_id\":\"\",\"new_dragonId\":\"\\w+\\$7\"", WaitForAction(game, "DLFEndBattle"));
+			Assert.Matches("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":1,\"skill_id\":\"\",\"new_dragonId\":\"\\w+\\$7\"", game.WaitForAction("DLFEndBattle"));
 		}
 	}
 
@@ -139,7 +128,7 @@ public class BattleTests
 			game.Send("click " + Hud + "mButtonSurrender");
 			game.WaitForScreen("DialogYesNo(Clone)", 10);
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
-			string actions = WaitForAction(game, "DLFEndBattle");
+			string actions = game.WaitForAction("DLFEndBattle");
 			Assert.Contains("\"name\":\"DLFTurnAction\",\"params\":{\"battle_type\":\"custom_battle\",\"command_state\":4", actions);
 		}
 	}
@@ -164,7 +153,7 @@ public class BattleTests
 			game.Send("wait 2");
 			Assert.Contains("mLabel: \"1,100\"", game.Screen());
 			// The league's update after the battle carries it (the shared logic adds the reward and the stage).
-			string actions = WaitForAction(game, "DLFEndBattle");
+			string actions = game.WaitForAction("DLFEndBattle");
 			Assert.Matches("DLFEndBattle.*\"name\":\"DLFUpdateLeague\",\"params\":{\"sell_resources\":false", actions);
 		}
 	}
@@ -203,7 +192,7 @@ public class BattleTests
 			game.Send("click " + Tournament + "mCloseButton");
 			game.Send("wait 2");
 			game.Send("click " + League + "mTournamentButton");
-			string actions = WaitForAction(game, "DLFTournamentSetRankCommand");
+			string actions = game.WaitForAction("DLFTournamentSetRankCommand");
 			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":3", actions);
 			Assert.Contains("\"name\":\"DLFTournamentSetRankCommand\",\"params\":{\"rank\":3", actions);
 		}
@@ -227,7 +216,7 @@ public class BattleTests
 			Assert.Contains("SkillName: \"fire_bite\"", game.WaitForScreen("0_DLFTrainingCenterSkillItem(Clone)", 20));
 			game.Send("click " + Center + "mReplaceSkillState/mSkillsForReplacement/0_DLFTrainingCenterSkillItem(Clone)");
 			Assert.Contains("SkillName: \"fire_claw\"", game.WaitForScreen("0_DLFTraininngSkillItem(Clone)", 10));
-			Assert.Contains("\"name\":\"DLFUpdateDragonAvailableSkillsCommand\",\"params\":{\"dragon_id\":7", WaitForAction(game, "DLFUpdateDragonAvailableSkillsCommand"));
+			Assert.Contains("\"name\":\"DLFUpdateDragonAvailableSkillsCommand\",\"params\":{\"dragon_id\":7", game.WaitForAction("DLFUpdateDragonAvailableSkillsCommand"));
 		}
 	}
 
@@ -242,9 +231,9 @@ public class BattleTests
 			string screen = game.WaitForScreen("island_0", 60);
 			Assert.Contains("mLabelLeagueStage: \"1\"", screen);
 			Assert.DoesNotContain("ScreenMain(Clone)", screen);
-			Assert.Contains("DLFUpdateLeague", WaitForAction(game, "DLFUpdateLeague"));
+			Assert.Contains("DLFUpdateLeague", game.WaitForAction("DLFUpdateLeague"));
 			// The tournament is updated too; the server's tournament service result comes back and is used.
-			string actions = WaitForAction(game, "use_service_result");
+			string actions = game.WaitForAction("use_service_result");
 			Assert.Contains("DLFUpdateTournamentCommand", actions);
 			Assert.Contains("use_service_result", actions);
 		}

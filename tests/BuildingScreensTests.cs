@@ -104,17 +104,6 @@ public class BuildingScreensTests : IDisposable
 			_game.Send("wait 1");
 	}
 
-	string WaitForAction(string text)
-	{
-		string actions = "";
-		for (int i = 0; i < 20 && !(actions = _game.Get("_debug/actions") ?? "").Contains(text); i++)
-		{
-			_game.Send("wait 1");
-			_game.Screen();
-		}
-		return actions;
-	}
-
 	[Fact]
 	public void TwoGrownDragonsPickedInTheCavesDialogStartBreeding()
 	{
@@ -127,7 +116,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("click " + string.Format(list, 1, 0));
 		_game.Send("click " + string.Format(list, 2, 2));
 		_game.Send("click " + Dialogs + "DialogBreedingSelect(Clone)/mBreedButton");
-		Assert.Contains("\"name\":\"breed\",\"params\":{\"item_id\":100,\"id_1\":103,\"id_2\":104", WaitForAction("\"name\":\"breed\""));
+		Assert.Contains("\"name\":\"breed\",\"params\":{\"item_id\":100,\"id_1\":103,\"id_2\":104", _game.WaitForAction("\"name\":\"breed\""));
 		// The cave breeds: its screen trades the breed button for the speed-up of the breeding timer.
 		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
 		Assert.Contains("mSpeedUpButton", screen);
@@ -154,7 +143,7 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mTypeLabel: \"dragon_fire\"", dialog);
 		Assert.Contains("Label: \"1,000\"", dialog);
 		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mStartButton");
-		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103", WaitForAction("start_dragon_evolution"));
+		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103", _game.WaitForAction("start_dragon_evolution"));
 		string screen = _game.WaitForScreen("\"4,000\"", 10);
 		Assert.Contains("\"4,000\"", screen);
 		Assert.Contains("mSpeedUpButton", screen);
@@ -173,7 +162,7 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", dialog);
 		Assert.Contains("mGoldPrice: \"100\"", dialog);
 		_game.Send("click " + armory + "mCraftButton");
-		Assert.Contains("\"name\":\"start_craft\",\"params\":{\"forge_id\":101,\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\"", WaitForAction("start_craft"));
+		Assert.Contains("\"name\":\"start_craft\",\"params\":{\"forge_id\":101,\"item_type\":\"armor\",\"type_id\":\"armor_fire_1\"", _game.WaitForAction("start_craft"));
 		// The forge crafts: the craft dialog closes for the process dialog, the forge's screen shows the speed-up.
 		string screen = _game.WaitForScreen("DialogArmorCraftProcess", 10);
 		Assert.Contains("\"4,900\"", screen);
@@ -194,7 +183,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
 		Assert.Contains("mNoLabel: \"sell_button\"", _game.WaitForScreen("DialogYesNo", 10));
 		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mNoButton");
-		Assert.Contains("\"name\":\"sell_magic_lab_reward\",\"params\":{\"item_id\":106,", WaitForAction("sell_magic_lab_reward"));
+		Assert.Contains("\"name\":\"sell_magic_lab_reward\",\"params\":{\"item_id\":106,", _game.WaitForAction("sell_magic_lab_reward"));
 		// 10 essences at 5 gold each.
 		string screen = _game.WaitForScreen("\"5,050\"", 10);
 		Assert.Contains("\"5,050\"", screen);
@@ -216,7 +205,7 @@ public class BuildingScreensTests : IDisposable
 		string room = _game.WaitForScreen("mElementPrefab_0", 10);
 		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", room);
 		_game.Send("click " + Dialogs + "DialogCloakRoom(Clone)/mButtonSelect");
-		Assert.Contains("\"name\":\"wear_armor\",\"params\":{\"dragon_id\":103,\"armor_id\":1,", WaitForAction("wear_armor"));
+		Assert.Contains("\"name\":\"wear_armor\",\"params\":{\"dragon_id\":103,\"armor_id\":1,", _game.WaitForAction("wear_armor"));
 		// The storage now names the dragon that wears the armor and offers to swap it.
 		string screen = _game.WaitForScreen("swap_armor", 10);
 		Assert.Contains("mSelectButtonLabel: \"swap_armor\"", screen);
@@ -244,7 +233,7 @@ public class BuildingScreensTests : IDisposable
 		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
 		Assert.Contains("mSelectButtonLabel: \"remove_armor\"", _game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10));
 		_game.Send("click " + scroll + "mSelectButton");
-		Assert.Contains("\"name\":\"unwear_armor\",\"params\":{\"dragon_id\":103,", WaitForAction("unwear_armor"));
+		Assert.Contains("\"name\":\"unwear_armor\",\"params\":{\"dragon_id\":103,", _game.WaitForAction("unwear_armor"));
 		// The dialog comes back with the armor free to wear; the dragon screen's slot is empty.
 		string screen = _game.WaitForScreen("\"wear_armor\"", 10);
 		Assert.Contains("mNoArmorLabel: \"no_armor_label\"", screen);
@@ -288,7 +277,7 @@ public class BuildingScreensTests : IDisposable
 		AugmentWithTwoArmors(10000);
 		_game.WaitForScreen("DialogYesNo", 10);
 		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
-		Assert.Contains("\"name\":\"augment_armor\",\"params\":{\"target_id\":1,\"sacrifice_ids\":[2],\"for_real_balance\":false", WaitForAction("augment_armor"));
+		Assert.Contains("\"name\":\"augment_armor\",\"params\":{\"target_id\":1,\"sacrifice_ids\":[2],\"for_real_balance\":false", _game.WaitForAction("augment_armor"));
 		// The sacrifice's 10 xp make the next level: attack and defense 5 to 6.
 		string screen = _game.WaitForScreen("\"3,550\"", 10);
 		Assert.Contains("mChangesAttackLabel: \"6\"", screen);
@@ -305,7 +294,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
 		_game.WaitForScreen("spare_the_armors_title", 10);
 		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
-		Assert.Contains("\"sacrifice_ids\":[2],\"for_real_balance\":true", WaitForAction("augment_armor"));
+		Assert.Contains("\"sacrifice_ids\":[2],\"for_real_balance\":true", _game.WaitForAction("augment_armor"));
 		string screen = _game.WaitForScreen("mLabel: \"15\"", 10).Replace("\r", "");
 		Assert.Contains("DialogArmorInfo", screen);
 		Assert.Contains("mGameBalanceLable\n        mLabel: \"0\"", screen);
@@ -319,7 +308,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("tap 106");
 		_game.WaitForScreen("DialogEssences", 10);
 		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
-		Assert.Contains("\"name\":\"collect_essences\",\"params\":{\"item_id\":106,\"type_id\":\"dragon_water\"", WaitForAction("collect_essences"));
+		Assert.Contains("\"name\":\"collect_essences\",\"params\":{\"item_id\":106,\"type_id\":\"dragon_water\"", _game.WaitForAction("collect_essences"));
 		string screen = _game.WaitForScreen("ScreenMain", 10);
 		Assert.DoesNotContain("DialogYesNo", screen);
 		Assert.Contains("\"5,000\"", screen);
@@ -344,7 +333,7 @@ public class BuildingScreensTests : IDisposable
 		string dialog = _game.WaitForScreen("mBuyForRealButton", 10);
 		Assert.DoesNotContain("mStartButton", dialog);
 		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mBuyForRealButton");
-		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103,\"pay_real_balance\":true", WaitForAction("start_dragon_evolution"));
+		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103,\"pay_real_balance\":true", _game.WaitForAction("start_dragon_evolution"));
 		// 500 gold at 10 a crystal: 50 of the 60 crystals, and the 500 gold.
 		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
 		Assert.Contains("mGameBalanceLable\n        mLabel: \"0\"", screen.Replace("\r", ""));

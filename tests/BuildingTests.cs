@@ -15,19 +15,6 @@ public class BuildingTests
 		return game;
 	}
 
-	/// <summary>Runs the game until the server's actions hold the text; returns the actions.</summary>
-	static string WaitForAction(GameRun game, string text)
-	{
-		string actions = "";
-		for (int i = 0; i < 30 && !actions.Contains(text); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-			actions = game.Get("_debug/actions") ?? "";
-		}
-		return actions;
-	}
-
 	/// <summary>Market → Habitats → the fire habitat's buy button → confirm where the placing tool put it.</summary>
 	static void BuyFireHabitat(GameRun game)
 	{
@@ -58,7 +45,7 @@ public class BuildingTests
 			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
 			Assert.Contains("\"900\"", screen);
 			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":10,\"y\":32}";
-			Assert.Contains(buy, WaitForAction(game, buy));
+			Assert.Contains(buy, game.WaitForAction(buy));
 		}
 	}
 
@@ -104,7 +91,7 @@ public class BuildingTests
 			game.Send("wait 1");
 			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
 			string move = "\"name\":\"move\",\"params\":{\"item_id\":12,\"coords\":{\"x\":19,\"y\":32}";
-			Assert.Contains(move, WaitForAction(game, move));
+			Assert.Contains(move, game.WaitForAction(move));
 		}
 	}
 
@@ -125,7 +112,7 @@ public class BuildingTests
 			Assert.Contains("\"950\"", game.Screen());
 			Assert.DoesNotContain("habitat_water(Clone)", game.Ask("world"));
 			string sell = "\"name\":\"sell\",\"params\":{\"item_id\":12";
-			Assert.Contains(sell, WaitForAction(game, sell));
+			Assert.Contains(sell, game.WaitForAction(sell));
 		}
 	}
 
@@ -147,7 +134,7 @@ public class BuildingTests
 			game.Send("click " + Habitat + "mSpeedUpButton/mButton");
 			game.Send("wait 1");
 			string speedUp = "\"name\":\"buy_next_state\",\"params\":{\"item_id\":12,\"state_id\":2";
-			string actions = WaitForAction(game, speedUp);
+			string actions = game.WaitForAction(speedUp);
 			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":12", actions);
 			Assert.Contains(speedUp, actions);
 		}
@@ -179,7 +166,7 @@ public class BuildingTests
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			game.Send("wait 1");
 			string summon = "\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_east\",\"item_id\":12";
-			string actions = WaitForAction(game, summon);
+			string actions = game.WaitForAction(summon);
 			Assert.Contains("\"name\":\"buy_island\",\"params\":{\"type_id\":\"island_east\"", actions);
 			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":12", actions);
 			Assert.Contains(summon, actions);
@@ -226,7 +213,7 @@ public class BuildingTests
 			Assert.Contains("\"max_map_item_type_count_reached\"", screen);
 			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
 			Assert.Contains("\"900\"", screen);
-			WaitForAction(game, "\"type_id\":\"habitat_water\"");
+			game.WaitForAction("\"type_id\":\"habitat_water\"");
 			Assert.DoesNotContain("\"type_id\":\"habitat_fire\",\"coords\"", game.Get("_debug/actions"));
 		}
 	}

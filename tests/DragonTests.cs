@@ -6,17 +6,6 @@ public class DragonTests
 {
 	const string Market = "GuiManager/Dialogs/DialogMarket(Clone)/";
 
-	static string WaitForAction(GameRun game, string name)
-	{
-		string actions = "";
-		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains(name); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-		}
-		return actions;
-	}
-
 	/// <summary>Runs the game for that many seconds, in steps the screen's reader waits for.</summary>
 	static void Wait(GameRun game, int seconds)
 	{
@@ -47,7 +36,7 @@ public class DragonTests
 			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mBuyButton");
 			string screen = game.WaitForScreen("\"900\"", 10);
 			Assert.Contains("ScreenNursery(Clone)", screen);
-			Assert.Contains("\"name\":\"buy_egg\",\"params\":{\"type_id\":\"dragon_fire\",\"nursery_id\":2", WaitForAction(game, "buy_egg"));
+			Assert.Contains("\"name\":\"buy_egg\",\"params\":{\"type_id\":\"dragon_fire\",\"nursery_id\":2", game.WaitForAction("buy_egg"));
 
 			// The egg hatches after its 30 s; the hatch dialog's place button picks a habitat on the map.
 			Wait(game, 31);
@@ -57,7 +46,7 @@ public class DragonTests
 			Assert.Contains("ScreenPlaceMapObject", game.WaitForScreen("ScreenPlaceMapObject", 10));
 			Wait(game, 2);
 			game.Send("tap 4");
-			Assert.Contains("\"name\":\"hatch\",\"params\":{\"item_id\":12,", WaitForAction(game, "\"hatch\""));
+			Assert.Contains("\"name\":\"hatch\",\"params\":{\"item_id\":12,", game.WaitForAction("\"hatch\""));
 			Assert.Contains("\"location_id\":4,\"dragon_type\":\"dragon_fire\"", game.Get("_debug/actions"));
 			Assert.Contains("ScreenMain", game.WaitForScreen("ScreenMain", 10));
 		}
@@ -75,12 +64,12 @@ public class DragonTests
 			Assert.Contains("mCostValueLabel: \"10\"", game.WaitForScreen("DialogYesNo", 10));
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			Assert.Contains("\"990\"", game.WaitForScreen("\"990\"", 10));
-			Assert.Contains("\"name\":\"clean_obstacle\",\"params\":{\"item_id\":3,\"type_id\":\"tree_small\"", WaitForAction(game, "clean_obstacle"));
+			Assert.Contains("\"name\":\"clean_obstacle\",\"params\":{\"item_id\":3,\"type_id\":\"tree_small\"", game.WaitForAction("clean_obstacle"));
 
 			// Cleaning takes 10 s; a tap then finishes it.
 			Wait(game, 11);
 			game.Send("tap 3");
-			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":3,", WaitForAction(game, "\"click\",\"params\":{\"item_id\":3"));
+			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":3,", game.WaitForAction("\"click\",\"params\":{\"item_id\":3"));
 		}
 	}
 
@@ -99,7 +88,7 @@ public class DragonTests
 			Assert.Contains("mCropFoodAmount: \"20\"", game.WaitForScreen("DialogCropSelection", 10));
 			game.Send("click GuiManager/Dialogs/DialogCropSelection(Clone)/mCropsList/mGrid/CropSelectionElement(Clone)<CropsSelectionElementViewModel>");
 			Assert.Contains("\"995\"", game.WaitForScreen("\"995\"", 10));
-			Assert.Contains("\"name\":\"plant_crop\",\"params\":{\"farm_id\":5,\"type_id\":\"mushrooms\"", WaitForAction(game, "plant_crop"));
+			Assert.Contains("\"name\":\"plant_crop\",\"params\":{\"farm_id\":5,\"type_id\":\"mushrooms\"", game.WaitForAction("plant_crop"));
 
 			// Mushrooms grow in 30 s; a tap then picks 20 food.
 			Wait(game, 31);
@@ -164,7 +153,7 @@ public class DragonTests
 			game.WaitForScreen("ScreenPlaceMapObject", 10);
 			Wait(game, 2);
 			game.Send("tap 12");
-			Assert.Contains("\"location_id\":12,\"dragon_type\":\"dragon_water\"", WaitForAction(game, "\"hatch\""));
+			Assert.Contains("\"location_id\":12,\"dragon_type\":\"dragon_water\"", game.WaitForAction("\"hatch\""));
 			game.WaitForScreen("ScreenMain", 10);
 			game.Send("tap habitat_water(Clone)");
 			game.Send("wait 1");
@@ -175,7 +164,7 @@ public class DragonTests
 			game.WaitForScreen("mFeedButton", 10);
 			game.Send("click GuiManager/Screens/ScreenDragon(Clone)/mFeed/mFeedButton");
 			Assert.Contains("\"490\"", game.WaitForScreen("\"490\"", 10));
-			Assert.Contains("\"name\":\"feed\"", WaitForAction(game, "\"name\":\"feed\""));
+			Assert.Contains("\"name\":\"feed\"", game.WaitForAction("\"name\":\"feed\""));
 		}
 	}
 }

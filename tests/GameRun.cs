@@ -117,6 +117,18 @@ public sealed class GameRun : IDisposable
 		}
 	}
 
+	/// <summary>The server's actions once they hold the text (the client sends its batches a moment later).</summary>
+	public string WaitForAction(string text, int seconds = 30)
+	{
+		string actions = "";
+		for (int i = 0; i < seconds && !(actions = Get("_debug/actions") ?? "").Contains(text); i++)
+		{
+			Send("wait 1");
+			Screen();
+		}
+		return actions;
+	}
+
 	/// <summary>The server goes away in the middle of the game.</summary>
 	public void StopServer()
 	{

@@ -33,16 +33,7 @@ public class GuildTests
 	}
 
 	/// <summary>Runs the game until the server has received the action; returns all actions.</summary>
-	static string WaitForAction(GameRun game, string name)
-	{
-		string actions = "";
-		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains("\"name\":\"" + name + "\""); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-		}
-		return actions;
-	}
+	static string WaitForAction(GameRun game, string name) => game.WaitForAction("\"name\":\"" + name + "\"");
 
 	/// <summary>The server's record of a guild by name.</summary>
 	static System.Text.Json.JsonElement ServerGuild(GameRun game, string name)

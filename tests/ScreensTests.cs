@@ -144,7 +144,7 @@ public class ScreensTests
 			string screen = game.WaitForScreen("DialogLevelUp(Clone)", 20);
 			Assert.Contains("mLevelLabel: \"2\"", screen);
 			Assert.Contains("mWindowCaptionLabel: \"level_up_title\"", screen);
-			Assert.Contains("collect_quest_reward", WaitForAction(game, "collect_quest_reward"));
+			Assert.Contains("collect_quest_reward", game.WaitForAction("collect_quest_reward"));
 			game.Send("click " + LevelUp + "mCloseButton");
 			Assert.DoesNotContain("DialogLevelUp", game.WaitForScreen("  Dialogs\n  Loading", 20));
 			Assert.DoesNotContain("at DialogLevelUpMediator.", game.Log.ToString());
@@ -167,7 +167,7 @@ public class ScreensTests
 			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mLayout/DragonButton(Clone)/mButton");
 			Assert.Contains("mDescriptionLabel: \"perk_breed_time_desc\"", game.WaitForScreen("DialogPerkSelection(Clone)", 20));
 			game.Send("click " + Dialogs + "DialogPerkSelection(Clone)/Perk_0/SelectBtn");
-			Assert.Contains("\"name\":\"select_perk\",\"params\":{\"item_id\":7,\"perk_id\":\"breed_time\"", WaitForAction(game, "select_perk"));
+			Assert.Contains("\"name\":\"select_perk\",\"params\":{\"item_id\":7,\"perk_id\":\"breed_time\"", game.WaitForAction("select_perk"));
 			Assert.Contains("mValueLabel: \"10\"", game.Screen());
 			game.Send("click " + Dragon + "mPerkGrid/mPerkBaseElement(Clone)");
 			string screen = game.WaitForScreen("DialogPerkInfo(Clone)", 20);
@@ -209,7 +209,7 @@ public class ScreensTests
 			string screen = game.WaitForScreen("DialogRateUs(Clone)", 20);
 			Assert.Contains("mHeaderLabel: \"rate_us_dialog_title\"", screen);
 			game.Send("click " + Dialogs + "DialogRateUs(Clone)/mOkButton");
-			Assert.Contains("\"name\":\"gift_for_review_status_report\",\"params\":{\"status\":3,", WaitForAction(game, "gift_for_review_status_report"));
+			Assert.Contains("\"name\":\"gift_for_review_status_report\",\"params\":{\"status\":3,", game.WaitForAction("gift_for_review_status_report"));
 			Assert.DoesNotContain("DialogRateUs", game.Screen());
 			Assert.DoesNotContain("at Garsatia.SocialManagement.GpgService", game.Log.ToString());
 		}
@@ -256,15 +256,4 @@ public class ScreensTests
 		}
 	}
 
-	static string WaitForAction(GameRun game, string text)
-	{
-		string actions = "";
-		for (int i = 0; i < 30 && !actions.Contains(text); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-			actions = game.Get("_debug/actions") ?? "";
-		}
-		return actions;
-	}
 }

@@ -37,17 +37,6 @@ public class TrainingTests
 		return game.Screen();
 	}
 
-	static string WaitForAction(GameRun game, string name, int seconds = 20)
-	{
-		string actions = "";
-		for (int i = 0; i < seconds && !(actions = game.Get("_debug/actions") ?? "").Contains(name); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-		}
-		return actions;
-	}
-
 	static int Label(string screen, string counter)
 	{
 		return int.Parse(Regex.Match(screen, counter + "\\s+mLabel: \"([\\d,]+)\"").Groups[1].Value.Replace(",", ""));
@@ -65,7 +54,7 @@ public class TrainingTests
 			Assert.Matches("mTimeValue: \"5\\dm \\d+s\"", screen);
 			Assert.Equal(coins - 100, Label(screen, "mGameBalanceLable"));
 			Assert.Contains("\"name\":\"DLFInitiateDragonTraining\",\"params\":{\"training_center_id\":8,\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":7,\"slot_id\":0,\"buy_for_real_cost\":false",
-				WaitForAction(game, "DLFInitiateDragonTraining"));
+				game.WaitForAction("DLFInitiateDragonTraining"));
 		}
 	}
 
@@ -79,7 +68,7 @@ public class TrainingTests
 			string screen = game.WaitForScreen("DLFScreenTrainingStudySkill(Clone)", 10);
 			Assert.Contains("mDragonName: \"Ember ", screen);
 			Assert.Matches("DLFScreenTrainingStudySkill\\(Clone\\)\\s+mLearnedItem[^*]*?SkillName: \"fire_claw\"", screen);
-			string actions = WaitForAction(game, "DLFFinishDragonTraining");
+			string actions = game.WaitForAction("DLFFinishDragonTraining");
 			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":8,\"state_id\":3", actions);
 			Assert.Contains("\"name\":\"DLFFinishDragonTraining\",\"params\":{\"training_center_id\":8", actions);
 			// Closed, the dialog leaves the dragon's slots: the fire claw where the fire bite was; a crystal paid.
@@ -104,7 +93,7 @@ public class TrainingTests
 			Assert.Contains("mCostValueLabel: \"5\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			Assert.Contains("\"name\":\"DLFUnlockDragonSelectedSkillSlotCommand\",\"params\":{\"dragon_id\":7,\"locked_slot_id\":1",
-				WaitForAction(game, "DLFUnlockDragonSelectedSkillSlotCommand"));
+				game.WaitForAction("DLFUnlockDragonSelectedSkillSlotCommand"));
 			screen = game.WaitForScreen(" 1_DLFTrainingCenterSkillItem(Clone)", 10);
 			Assert.DoesNotContain("Closed_1_", screen);
 			Assert.Equal(crystals - 5, Label(screen, "mRealBalanceLable"));
@@ -123,7 +112,7 @@ public class TrainingTests
 			string screen = game.WaitForScreen("DLFScreenTrainingStudySkill(Clone)", 10);
 			Assert.Contains("mDragonName: \"Ember ", screen);
 			Assert.Matches("mLearnedItem[^*]*?SkillName: \"fire_claw\"", screen);
-			Assert.Contains("\"name\":\"DLFFinishDragonTraining\",\"params\":{\"training_center_id\":8", WaitForAction(game, "DLFFinishDragonTraining"));
+			Assert.Contains("\"name\":\"DLFFinishDragonTraining\",\"params\":{\"training_center_id\":8", game.WaitForAction("DLFFinishDragonTraining"));
 		}
 	}
 
@@ -142,7 +131,7 @@ public class TrainingTests
 			Assert.Contains("Label: \"Get for 5\"", screen);
 			Assert.DoesNotContain("BuildButton\n", screen);
 			game.Send("click GuiManager/Dialogs/DialogBuyForEssences(Clone)/BuyForRealButton");
-			Assert.Contains("\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":7,\"slot_id\":0,\"buy_for_real_cost\":true", WaitForAction(game, "DLFInitiateDragonTraining"));
+			Assert.Contains("\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":7,\"slot_id\":0,\"buy_for_real_cost\":true", game.WaitForAction("DLFInitiateDragonTraining"));
 			screen = game.Screen();
 			Assert.Equal(0, Label(screen, "mGameBalanceLable"));
 			Assert.Equal(crystals - 5, Label(screen, "mRealBalanceLable"));

@@ -8,19 +8,6 @@ public class TutorialTests
 	const string QuestBar = "GuiManager/Screens/ScreenMain(Clone)/mQuestBar/mGrid/";
 	const string QuestDialog = "GuiManager/Dialogs/DialogQuest(Clone)<DialogQuestViewModel>/";
 
-	/// <summary>Runs the game until the server's actions hold the text; returns the actions.</summary>
-	static string WaitForAction(GameRun game, string text)
-	{
-		string actions = "";
-		for (int i = 0; i < 30 && !actions.Contains(text); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-			actions = game.Get("_debug/actions") ?? "";
-		}
-		return actions;
-	}
-
 	/// <summary>The screen x of a map object's corner, from the host's world listing.</summary>
 	static float ScreenX(string world, string name)
 	{
@@ -38,7 +25,7 @@ public class TutorialTests
 			game.Send("click " + QuestBar + "QuestButtonElement_1/mButton");
 			string dialog = game.WaitForScreen("quest_clean_tree_title", 10);
 			Assert.Contains("mConditionsLabel: \"money 0/10\"", dialog);
-			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_clean_tree\"", WaitForAction(game, "quest_clean_tree"));
+			Assert.Contains("\"name\":\"set_quest_known\",\"params\":{\"quest_id\":\"quest_clean_tree\"", game.WaitForAction("quest_clean_tree"));
 
 			// Go: the condition's hint centres the camera on the tree (16,64; 16 wide), the farm at 0,64 gives the scale.
 			game.Send("click " + QuestDialog + "mActionButton");
@@ -66,7 +53,7 @@ public class TutorialTests
 			Assert.Contains("HintLabel: \"tutor_place_habitat\"", game.WaitForScreen("tutor_place_habitat", 10));
 			// Placing the habitat completes the first quest, the last one follows: the tutorial ends.
 			game.Send("click GuiManager/Screens/ScreenPlaceMapObject(Clone)/mConfirmButton/mButton");
-			Assert.Contains("\"tutorial_completed\":true", WaitForAction(game, "tutorial_completed"));
+			Assert.Contains("\"tutorial_completed\":true", game.WaitForAction("tutorial_completed"));
 			Assert.DoesNotContain("DialogTutorialInfo", game.WaitForScreen("DialogQuest(Clone)", 10));
 		}
 	}
@@ -78,7 +65,7 @@ public class TutorialTests
 		{
 			game.WaitForScreen("tutor_hello");
 			game.Send("click " + Npc + "mSkipButton");
-			Assert.Contains("\"name\":\"skip_tutorial\",\"params\":{\"quests\":[\"first_tutor_quest\",\"last_tutor_quest\"]", WaitForAction(game, "skip_tutorial"));
+			Assert.Contains("\"name\":\"skip_tutorial\",\"params\":{\"quests\":[\"first_tutor_quest\",\"last_tutor_quest\"]", game.WaitForAction("skip_tutorial"));
 			game.WaitForScreen("DialogQuest(Clone)", 10);
 			game.Send("click " + QuestDialog + "mCloseButton");
 			game.Send("wait 5");

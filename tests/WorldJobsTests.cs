@@ -187,18 +187,6 @@ public class WorldJobsTests
 		game.WaitForScreen("mProgressLabel", 10);
 	}
 
-	/// <summary>The server's actions once they hold the text (the client sends its batches a moment later).</summary>
-	static string ActionsWith(GameRun game, string text)
-	{
-		string actions = "";
-		for (int i = 0; i < 20 && !(actions = game.Get("_debug/actions") ?? "").Contains(text); i++)
-		{
-			game.Send("wait 1");
-			game.Screen();
-		}
-		return actions;
-	}
-
 	[Fact]
 	public void WhenTheCavesQuestIsOverATapShowsItsRewardsTheirCollectionPaysThemAndFreesTheDragon()
 	{
@@ -218,7 +206,7 @@ public class WorldJobsTests
 			string main = game.WaitForScreen("\"1,020\"", 15);
 			Assert.Contains("mExpirienceProgressbar [0.05]", main);
 			Assert.DoesNotContain("DialogQuestComplete", main);
-			Assert.Contains("\"name\":\"collect_reward_dragon_quest\",\"params\":{\"item_id\":9", ActionsWith(game, "collect_reward_dragon_quest"));
+			Assert.Contains("\"name\":\"collect_reward_dragon_quest\",\"params\":{\"item_id\":9", game.WaitForAction("collect_reward_dragon_quest"));
 
 			// Ember is free again: it can be sent to the rock (10) at once.
 			string dialog2 = "GuiManager/Dialogs/DialogObstacleCleanDragonSelection(Clone)/";
@@ -231,7 +219,7 @@ public class WorldJobsTests
 			game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
 			game.WaitForScreen("\"Fire dragon\"", 10);
 			game.Send("click " + dialog2 + "mStartButton");
-			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", ActionsWith(game, "clean_obstacle_dragon"));
+			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", game.WaitForAction("clean_obstacle_dragon"));
 		}
 	}
 
@@ -250,7 +238,7 @@ public class WorldJobsTests
 			int crystals = Crystals(game.Screen());
 			// The cave's screen offers the speed-up while the quest runs: the quest's state is bought.
 			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mSpeedUpButton/mButton");
-			string actions = ActionsWith(game, "buy_next_state");
+			string actions = game.WaitForAction("buy_next_state");
 			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":9,\"state_id\":1,\"type_id\":\"quest_cave\"", actions);
 			Assert.Equal(crystals - 1, Crystals(game.Screen()));
 			// The cave's reward waits for its tap before the quest's 10 s are over.
@@ -272,7 +260,7 @@ public class WorldJobsTests
 			{
 				crystals = Crystals(g.Screen());
 				g.Send("click GuiManager/Dialogs/DialogDragonTask(Clone)/mRerandomButton");
-				Assert.Contains("\"name\":\"rerandom_reward_dragon_quest\",\"params\":{\"item_id\":9", ActionsWith(g, "rerandom_reward_dragon_quest"));
+				Assert.Contains("\"name\":\"rerandom_reward_dragon_quest\",\"params\":{\"item_id\":9", g.WaitForAction("rerandom_reward_dragon_quest"));
 				Assert.Equal(crystals - 2, Crystals(g.Screen()));
 			});
 			game.Send("wait 11");
