@@ -141,6 +141,8 @@ public class BattleTests
 		{
 			StartBattle(game);
 			Assert.Contains("DLFDialogDragonNewRank(Clone)", Win(game));
+			// Its dragon's preview finds the preview settings in the battle scene.
+			Assert.DoesNotContain("PreviewLoader.Start", game.Log.ToString());
 			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
 			game.Send("click GuiManager/Dialogs/DLFDialogDragonNewRank(Clone)/mButtonClose");
 			// The league's one enemy beaten: the league is finished, its reward 100 coins.
