@@ -44,12 +44,21 @@ public class GuildTests
 		throw new Xunit.Sdk.XunitException("no guild " + name);
 	}
 
+	/// <summary>Closes the guilds dialog; tapping the open screen's object (the guild house) again goes back to the main screen.</summary>
+	static void BackToMainScreen(GameRun game)
+	{
+		game.Send("click " + Dialog + "/_closeButton");
+		for (int i = 0; i < 5 && !game.Screen().Contains("mGuildChatButton"); i++)
+		{
+			game.Send("tap guild_house(Clone)");
+			game.WaitForScreen("mGuildChatButton", 5);
+		}
+	}
+
 	/// <summary>From the guilds dialog to the guild chat's incoming tab; waits for the card there.</summary>
 	static string OpenIncoming(GameRun game, string card)
 	{
-		game.Send("click " + Dialog + "/_closeButton");
-		game.Send("tap guild_house(Clone)");
-		game.WaitForScreen("mGuildChatButton", 5);
+		BackToMainScreen(game);
 		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 		game.WaitForScreen("ScreenGuildChat(Clone)", 5);
 		game.Send("click " + Chat + "/btnIncomingTab");
@@ -209,10 +218,7 @@ public class GuildTests
 		using (var game = new GameRun())
 		{
 			CreateGuild(game, "Wyverns");
-			game.Send("click " + Dialog + "/_closeButton");
-			// Tapping the open screen's object again goes back to the main screen.
-			game.Send("tap guild_house(Clone)");
-			game.WaitForScreen("mGuildChatButton", 5);
+			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
 			game.Send("type " + Chat + "/input Hello guild");
@@ -461,9 +467,7 @@ public class GuildTests
 		{
 			WithSecondMember(game);
 			Act(game, Uid(game, "Friend"), "Guild_HelpRequestCommand", "{\"ItemId\":\"food\"}");
-			game.Send("click " + Dialog + "/_closeButton");
-			game.Send("tap guild_house(Clone)");
-			game.WaitForScreen("mGuildChatButton", 5);
+			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 			Assert.Contains("progressLabel: \"0/100\"", game.WaitForScreen("HelpRequestMessage(Clone)", 20));
 			game.Send("click " + Chat + "/messagesRoot/HelpRequestMessage(Clone)/btnHelp");
