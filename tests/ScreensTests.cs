@@ -106,6 +106,11 @@ public class ScreensTests
 			Assert.Contains("mDragonDefNameLabel: \"Fire dragon\"", screen);
 			Assert.Contains("mDragonGlowTimeLabel: \"dragon_grow_time 30s\"", screen);
 			Assert.DoesNotContain("at DialogDragonInfoMediator.", game.Log.ToString());
+			// Closed, the dialog destroys its preview without exceptions.
+			game.Send("click " + Dialogs + "DialogDragonInfo(Clone)/mCloseButton");
+			Assert.DoesNotContain("DialogDragonInfo", game.WaitForScreen("  DialogMarket(Clone)\n", 20));
+			game.Send("wait 1");
+			Assert.DoesNotContain("at Creature.", game.Log.ToString());
 		}
 	}
 
@@ -233,26 +238,6 @@ public class ScreensTests
 				game.Send("wait 3");
 			}
 			Assert.Contains("NativeDialog: server_error_title | 1002\\ncriticalErrorMessage", screen);
-		}
-	}
-
-	[Fact]
-	public void ClosingTheMarketsDragonInfoDestroysItsPreviewWithoutExceptions()
-	{
-		const string Market = Dialogs + "DialogMarket(Clone)/";
-		using (var game = new GameRun())
-		{
-			game.WaitForScreen("mMarketButton");
-			game.Send("click " + Main + "mMarketButton");
-			game.WaitForScreen("MarketCategoryCell", 20);
-			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
-			game.WaitForScreen("MarketElement_0", 20);
-			game.Send("click " + Market + "mScrollerGrid/MarketElement_0/mInfoButton");
-			game.WaitForScreen("DialogDragonInfo(Clone)", 20);
-			game.Send("click " + Dialogs + "DialogDragonInfo(Clone)/mCloseButton");
-			Assert.DoesNotContain("DialogDragonInfo", game.WaitForScreen("  DialogMarket(Clone)\n", 20));
-			game.Send("wait 1");
-			Assert.DoesNotContain("at Creature.", game.Log.ToString());
 		}
 	}
 
