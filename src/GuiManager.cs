@@ -126,6 +126,7 @@ public class GuiManager : ServiceBaseMonoBehaviour, IGuiManager
 		Camera3d.AddComponent<Camera>();
 		mUguiCanvas = new GameObject("UguiCanvas");
 		mUguiCanvas.transform.SetParent(transform, false);
+		mUguiCanvas.AddComponent<RectTransform>();
 		mUguiCanvas.AddComponent<CanvasGroup>();
 
 		TutorialObjectRegister = new TutorialObjectRegister();

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The guild chat screen (uGUI): chat and incoming tabs, the message list, and an input with a
-/// send button. Each message is shown by the view its type names in [TypeMap], created under the
+/// send button; its help button opens the guild help request. Each message is shown by the view its type names in [TypeMap], created under the
 /// list and handed the message as its Data.
 /// </summary>
 [PlatformSpecificView(RunPlatform.All, typeof(ScreenGuildChatUguiView), "ScreenGuildChat"), MediatorUgui]
@@ -21,6 +21,7 @@ public class ScreenGuildChatUguiView : ViewBaseForViewModel<ScreenGuildChatViewM
 	public Toggle btnChatTab;
 	public Toggle btnIncomingTab;
 	public Button btnSend;
+	public Button btnHelpRequest;
 
 	[SerializeField] private InputField input;
 	[SerializeField] private Transform messagesRoot;
@@ -37,6 +38,8 @@ public class ScreenGuildChatUguiView : ViewBaseForViewModel<ScreenGuildChatViewM
 	{
 		btnClose.onClick.AddListener(Close);
 		btnSend.onClick.AddListener(OnSend);
+		// Asking the guild for help: the items the player may ask for.
+		btnHelpRequest.onClick.AddListener(() => Use<IGuiManager>().CreateView<DorraLin.GarsaTia.Guild.HelpRequest.HelpRequestMediator>());
 		btnChatTab.onValueChanged.AddListener(on => { if (on) ViewModel.IsIncomingTab = false; });
 		btnIncomingTab.onValueChanged.AddListener(on => { if (on) ViewModel.IsIncomingTab = true; });
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The HUD of the island: home, market, dragon book and news buttons, counters (the achievements
-/// one too), and the guild chat button. Platform screens derive from it; it stays suspended
+/// one too), the guild chat and the leaderboards buttons. Platform screens derive from it; it stays suspended
 /// (hidden, not destroyed) while another screen is shown over it.
 /// </summary>
 public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>, ISuspendableScreenMediator
@@ -24,6 +24,9 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 
 	[SerializeField]
 	protected UIButton mAchievementsButton;
+
+	[SerializeField]
+	protected UIButton mTopButton;
 
 	[SerializeField]
 	protected UILabel mDragonBookCounter;
@@ -129,6 +132,7 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 		Events.Map(mNewsButton.onClick, OnNewsButtonClick);
 		Events.Map(mGuildChatButton.onClick, OnGuildChatButtonClick);
 		Events.Map(mAchievementsButton.onClick, OnAchievementsButtonClick);
+		Events.Map(mTopButton.onClick, OnTopButtonClick);
 		RegisterTutorialObject("GoHome", mGoHomeButton.gameObject);
 		RegisterTutorialObject("Market", mMarketButton.gameObject);
 		RegisterTutorialObject("DragonBook", mDragonBookButton.gameObject);
@@ -163,6 +167,12 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	protected virtual void OnAchievementsButtonClick()
 	{
 		GuiManager.I.ShowDialog<DialogAchievementsMediatorBase>().Init(DialogAchievementsMediatorBase.InitTab.Achievements);
+	}
+
+	// The leaderboards: the players by experience and by dragons, and the guilds' top.
+	protected virtual void OnTopButtonClick()
+	{
+		GuiManager.I.ShowDialog<DialogPlayersTopMediator>();
 	}
 
 	protected virtual void OnGuildChatButtonClick()

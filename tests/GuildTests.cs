@@ -479,6 +479,26 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void AskingTheGuildForHelpFromTheChatSendsTheRequestedItem()
+	{
+		using (var game = new GameRun())
+		{
+			CreateGuild(game, "Wyverns");
+			BackToMainScreen(game);
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
+			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
+			game.Send("click " + Chat + "/btnHelpRequest");
+			game.WaitForScreen("DialogGuildHelpRequest(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogGuildHelpRequest(Clone)/_itemsGrid/DialogHelpRequestItem(Clone)<DorraLin.GarsaTia.Guild.HelpRequest.HelpRequestItemViewModel>/_requestButton");
+			Assert.Contains("\"ItemId\":\"food\"", WaitForAction(game, "Guild_HelpRequestCommand"));
+			// The dialog closes; the request shows in the chat, none of it given yet.
+			string screen = game.WaitForScreen("HelpRequestMessage(Clone)", 10);
+			Assert.DoesNotContain("DialogGuildHelpRequest", screen);
+			Assert.Contains("progressLabel: \"0/100\"", screen);
+		}
+	}
+
+	[Fact]
 	public void ThePlayersInvitationFromTheFriendsListWaitsForTheFriend()
 	{
 		using (var game = new GameRun())

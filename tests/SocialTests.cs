@@ -181,6 +181,24 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void TheTopButtonOpensTheLeaderboardsWithThePlayersAndTheGuildsTop()
+	{
+		using (var game = new GameRun())
+		{
+			game.WaitForScreen("mTopButton");
+			game.Send(Main + "mTopButton");
+			// The global dragons board: the server's players with their guilds, the player among them.
+			string screen = game.WaitForScreen("_userNameLabel: \"Ann\"", 10);
+			Assert.Matches("_userNameLabel: \"Ann\"(\n.*){1,6}_guildName: \"Drakes\"", screen.Replace("\r", ""));
+			Assert.Contains("_userNameLabel: \"Friend\"", screen);
+			Assert.Contains("_userNameLabel: \"Test User\"", screen);
+			game.Send("click GuiManager/Dialogs/DialogPlayersTop(Clone)/_guildsButton");
+			Assert.Contains("_nameLabel: \"Drakes\"", game.WaitForScreen("_nameLabel: \"Drakes\"", 10));
+			Assert.Contains("\"path\":\"/guild_top\"", game.Get("_debug/requests"));
+		}
+	}
+
+	[Fact]
 	public void InvitingFriendsSendsThePlayGamesInvitation()
 	{
 		using (var game = OpenFriends())

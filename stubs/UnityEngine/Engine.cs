@@ -223,6 +223,9 @@ namespace UnityEngine
 		{
 			Type ct = c.GetType();
 			if (ct.Assembly == typeof(Engine).Assembly) return;
+			// Every object under a UI object is a UI object (its transform a RectTransform).
+			bool ui = c.transform is RectTransform || c.transform.parent is RectTransform;
+			if (ui) c.gameObjectValue.UseRectTransform();
 			for (Type t = ct; t != null && !Cloner.IsEngineBase(t) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -268,6 +271,7 @@ namespace UnityEngine
 					GameObject child = new GameObject(f.Name, false);
 					if (c.gameObjectValue.isAsset) child.isAsset = true;
 					child.transform.AttachTo(c.transform);
+					if (ui) child.UseRectTransform();
 					if (c.gameObjectValue.registered) Register(child, false);
 					if (c.gameObjectValue.isAsset) MarkAsset(child);
 					object value;
