@@ -479,11 +479,11 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void AskingTheGuildForHelpFromTheChatSendsTheRequestedItem()
+	public void AskingTheGuildForHelpFromTheChatBringsTheSecondMembersDonation()
 	{
 		using (var game = new GameRun())
 		{
-			CreateGuild(game, "Wyverns");
+			WithSecondMember(game);
 			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
@@ -495,6 +495,12 @@ public class GuildTests
 			string screen = game.WaitForScreen("HelpRequestMessage(Clone)", 10);
 			Assert.DoesNotContain("DialogGuildHelpRequest", screen);
 			Assert.Contains("progressLabel: \"0/100\"", screen);
+			game.Send("click " + Chat + "/btnClose");
+			// The second member gives one donation: its pop-up shows, and the player takes the 10 food.
+			Act(game, Uid(game, "Friend"), "Guild_RespondHelpCommand", "{\"MessageId\":1000002}");
+			Assert.Contains("GuildPopup(Clone)", game.WaitForScreen("GuildPopup(Clone)", 20));
+			WaitForAction(game, "Guild_RecieveHelpCommand");
+			Assert.Matches("mFoodLable\\s+mLabel: \"510\"", game.WaitForScreen("\"510\"", 10));
 		}
 	}
 

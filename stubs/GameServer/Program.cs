@@ -436,7 +436,7 @@ namespace GameServer
 			{
 				reply["gamedata"] = reply["gamedata"] ?? new JsonObject();
 				if (reply["gamedata"]["guild"] == null)
-					reply["gamedata"]["guild"] = user.PendingGuild?.DeepClone();
+					reply["gamedata"]["guild"] = user.PendingGuild?.Invoke();
 				user.HasPendingGuild = false;
 				user.PendingGuild = null;
 			}

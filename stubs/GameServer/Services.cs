@@ -177,13 +177,29 @@ namespace GameServer
 						if (request != null)
 						{
 							string item = request["ResourceDefTypeId"]?.ToString();
-							double given = Number(request["GivenAmount"]) + (state.Def("guilds", "guild_help_request", "request_items", item, "count_per_donor")?.GetValue<double>() ?? 0);
+							double donation = state.Def("guilds", "guild_help_request", "request_items", item, "count_per_donor")?.GetValue<double>() ?? 0;
+							double given = Number(request["GivenAmount"]) + donation;
 							request["GivenAmount"] = given;
 							((JsonArray)request["HelpedUsersIds"]).Add(user.Uid);
 							if (given >= Number(request["RequestedAmount"]))
 								store.GuildMessages(user.GuildId).Remove(args["MessageId"].ToString());
+							// The donation waits in the requester's UnassignedHelp, as the helper's shared logic leaves it.
+							var requester = store.FindUser(request["RequesterId"]?.ToString());
+							if (requester != null && requester != user)
+							{
+								requester.UnassignedHelp[store.NextItemId().ToString()] = new JsonObject
+								{
+									["HelperId"] = user.Uid, ["ResourceCount"] = donation,
+									["ResourceId"] = state.Def("guilds", "guild_help_request", "request_items", item, "resource_id")?.ToString() ?? item
+								};
+								PushGuild(store, requester, store.FindGuild(user.GuildId), null);
+							}
 						}
 					}
+					break;
+				case "Guild_RecieveHelpCommand":
+					// The player's shared logic has added the help it received.
+					user.UnassignedHelp.Clear();
 					break;
 				case "Guild_SendPrivateMessageCommand":
 					Deliver(store, args["RecieverId"], "guild_privateMessage", (JsonObject)args.DeepClone());
@@ -259,7 +275,7 @@ namespace GameServer
 				// The incomer is added by the client's own entry handling.
 				if (member == null || uid == incomerId)
 					continue;
-				members[uid] = new JsonObject { ["UserId"] = uid, ["GuildId"] = guild["GuildId"]?.DeepClone(), ["GuildRole"] = RoleName(member.GuildRole), ["HelpsCount"] = 0 };
+				members[uid] = new JsonObject { ["UserId"] = uid, ["GuildId"] = guild["GuildId"]?.DeepClone(), ["GuildRole"] = RoleName(member.GuildRole), ["HelpsCount"] = 0, ["UnassignedHelp"] = member.UnassignedHelp.DeepClone() };
 				if (member.HelpRequestId != 0)
 					members[uid]["HelpRequestId"] = member.HelpRequestId;
 			}
@@ -308,7 +324,7 @@ namespace GameServer
 		private static void PushGuild(Store store, User user, JsonObject guild, string incomerId)
 		{
 			user.HasPendingGuild = true;
-			user.PendingGuild = GuildState(store, guild, incomerId);
+			user.PendingGuild = () => GuildState(store, guild, incomerId);
 		}
 
 		private static string RoleName(int role)

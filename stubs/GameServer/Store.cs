@@ -24,10 +24,12 @@ namespace GameServer
 		public readonly Dictionary<string, string> Links = new Dictionary<string, string>();
 		public readonly List<JsonObject> PendingServices = new List<JsonObject>();
 		// The guild state ("guild") that the user's next batch reply carries, after another user's
-		// action changed the guild: set when HasPendingGuild (null unlinks it).
+		// action changed the guild: set when HasPendingGuild, made as the guild is at that reply.
 		public int HelpRequestId;
+		// Help given to the user's request, not yet received: id to {HelperId, ResourceId, ResourceCount}.
+		public readonly JsonObject UnassignedHelp = new JsonObject();
 		public bool HasPendingGuild;
-		public JsonNode PendingGuild;
+		public Func<JsonNode> PendingGuild;
 	}
 
 	public class Store
@@ -282,10 +284,18 @@ namespace GameServer
 		{
 			lock (_lock)
 			{
-				// Far above the ids the clients give their own shared messages.
-				int id = 1000000 + (++_nextGuildMessage);
+				int id = NextItemId();
 				GuildMessages(guildId)[id.ToString()] = message;
 				return id;
+			}
+		}
+
+		public int NextItemId()
+		{
+			lock (_lock)
+			{
+				// Far above the ids the clients give their own shared messages.
+				return 1000000 + (++_nextGuildMessage);
 			}
 		}
 

@@ -169,7 +169,76 @@ namespace Guilds.Parsing
 		{
 			string name;
 			object owner = Owner(entity, propertyExpression, out name);
-			SetAtPath(owner, Path(name, innerPropertyPath), 0, type => Parse(type, propertyValue));
+			List<string> path = Path(name, innerPropertyPath);
+			// A model already in place takes the new state in place, so that what is bound to it
+			// and to its parts hears of each change.
+			string last = path[path.Count - 1];
+			object holder = Navigate(owner, path.GetRange(1, path.Count - 1), ref name);
+			object current = holder is IDictionary ? null : GetMember(holder, last);
+			if (Merge(current, propertyValue))
+			{
+				NotifyMember(holder, Property(holder, last), current, current);
+				return;
+			}
+			SetAtPath(owner, path, 0, type => Parse(type, propertyValue));
+		}
+
+		/// <summary>
+		/// Gives a model object the state of value in place (false when it can't: no object, or
+		/// value is of another type): the properties that value holds and that change, dictionaries
+		/// item by item, models in them and in properties merged in turn.
+		/// </summary>
+		private bool Merge(object current, AJSValue value)
+		{
+			if (current == null || value == null || !value.IsObject || !IsObject(current, null)
+				|| ActualType(current.GetType(), value) != current.GetType())
+			{
+				return false;
+			}
+			foreach (PropertyInfo property in current.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (!property.CanWrite || property.GetIndexParameters().Length > 0)
+				{
+					continue;
+				}
+				string key = KeyOf(value, property);
+				if (key == null)
+				{
+					continue;
+				}
+				object old = property.GetValue(current, null);
+				var dictionary = old as IDictionary;
+				if (dictionary != null && value[key] != null && value[key].IsObject)
+				{
+					Type itemType = DictionaryTypes(dictionary)[1];
+					var names = new List<string>(value[key].GetPropertyNames());
+					foreach (object gone in dictionary.Keys.Cast<object>().Where(k => !names.Contains(k.ToString())).ToList())
+					{
+						SetItem(dictionary, gone.ToString(), null, current, property.Name);
+					}
+					foreach (string name in names)
+					{
+						if (!Merge(GetMember(dictionary, name), value[key][name]))
+						{
+							SetItem(dictionary, name, ParseItem(itemType, name, value[key][name]), current, property.Name);
+						}
+					}
+					NotifyMember(current, property, old, old);
+				}
+				else if (Merge(old, value[key]))
+				{
+					NotifyMember(current, property, old, old);
+				}
+				else
+				{
+					object parsed = Parse(property.PropertyType, value[key]);
+					if (!Same(old, parsed))
+					{
+						SetMember(current, property.Name, parsed);
+					}
+				}
+			}
+			return true;
 		}
 
 		public void ClearDictionary<TEntity, TKey, TValue>(TEntity entity,
@@ -624,6 +693,7 @@ namespace Guilds.Parsing
 			SetStateId(value, name);
 			dictionary[key] = value;
 			NotifyDictionary(holder, holderName, had ? DictionaryEvent.ItemUpdated : DictionaryEvent.ItemAdded, key, value);
+			NotifyAlso(holder, holder != null && holderName != null ? Property(holder, holderName) : null);
 		}
 
 		/// <summary>
@@ -639,6 +709,11 @@ namespace Guilds.Parsing
 			}
 			object old = property.GetValue(owner, null);
 			property.SetValue(owner, value, null);
+			NotifyMember(owner, property, old, value);
+		}
+
+		private void NotifyMember(object owner, PropertyInfo property, object old, object value)
+		{
 			var entity = owner as INotifyingEntity;
 			if (entity == null)
 			{
@@ -653,15 +728,30 @@ namespace Guilds.Parsing
 				Binding.OnListChanged(entity, property.Name, (IList)value);
 			}
 			Binding.OnPropertyChanged(entity, property.Name, old, value);
-			var also = (AlsoNotifyAttribute)Attribute.GetCustomAttribute(property, typeof(AlsoNotifyAttribute));
-			if (also != null)
+			NotifyAlso(owner, property);
+		}
+
+		private static bool Same(object old, object value)
+		{
+			var oldList = old as IList;
+			var list = value as IList;
+			return Equals(old, value) || (oldList != null && list != null && oldList.Cast<object>().SequenceEqual(list.Cast<object>()));
+		}
+
+		/// <summary>Reports the properties that a property's [AlsoNotify] names as changed with it.</summary>
+		private void NotifyAlso(object owner, PropertyInfo property)
+		{
+			var entity = owner as INotifyingEntity;
+			var also = property != null ? (AlsoNotifyAttribute)Attribute.GetCustomAttribute(property, typeof(AlsoNotifyAttribute)) : null;
+			if (entity == null || also == null)
 			{
-				foreach (string other in also.PropertyNames)
-				{
-					PropertyInfo otherProperty = Property(owner, other);
-					object current = otherProperty != null ? otherProperty.GetValue(owner, null) : null;
-					Binding.OnPropertyChanged(entity, other, null, current);
-				}
+				return;
+			}
+			foreach (string other in also.PropertyNames)
+			{
+				PropertyInfo otherProperty = Property(owner, other);
+				object current = otherProperty != null ? otherProperty.GetValue(owner, null) : null;
+				Binding.OnPropertyChanged(entity, other, null, current);
 			}
 		}
 
