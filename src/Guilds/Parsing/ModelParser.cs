@@ -195,17 +195,10 @@ namespace Guilds.Parsing
 			{
 				return false;
 			}
-			foreach (PropertyInfo property in current.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			foreach (KeyValuePair<PropertyInfo, string> held in Held(current, value))
 			{
-				if (!property.CanWrite || property.GetIndexParameters().Length > 0)
-				{
-					continue;
-				}
-				string key = KeyOf(value, property);
-				if (key == null)
-				{
-					continue;
-				}
+				PropertyInfo property = held.Key;
+				string key = held.Value;
 				object old = property.GetValue(current, null);
 				var dictionary = old as IDictionary;
 				if (dictionary != null && value[key] != null && value[key].IsObject)
@@ -474,6 +467,19 @@ namespace Guilds.Parsing
 			return Activator.CreateInstance(type, true);
 		}
 
+		/// <summary>The writable properties of obj that value holds, with their keys in value.</summary>
+		private static IEnumerable<KeyValuePair<PropertyInfo, string>> Held(object obj, AJSValue value)
+		{
+			foreach (PropertyInfo property in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				string key = property.CanWrite && property.GetIndexParameters().Length == 0 ? KeyOf(value, property) : null;
+				if (key != null)
+				{
+					yield return new KeyValuePair<PropertyInfo, string>(property, key);
+				}
+			}
+		}
+
 		private static string KeyOf(AJSValue value, PropertyInfo property)
 		{
 			var serialized = (SerializedNameAttribute)Attribute.GetCustomAttribute(property, typeof(SerializedNameAttribute));
@@ -498,17 +504,10 @@ namespace Guilds.Parsing
 			{
 				return;
 			}
-			foreach (PropertyInfo property in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			foreach (KeyValuePair<PropertyInfo, string> held in Held(obj, value))
 			{
-				if (!property.CanWrite || property.GetIndexParameters().Length > 0)
-				{
-					continue;
-				}
-				string key = KeyOf(value, property);
-				if (key == null)
-				{
-					continue;
-				}
+				PropertyInfo property = held.Key;
+				string key = held.Value;
 				object parsed;
 				try
 				{
