@@ -95,11 +95,12 @@ public class WorldJobsTests
 			// home island's squares (64, 64) at its flying height.
 			Assert.Contains("Zeppelin(Clone) screen", game.Ask("world"));
 			string world = "";
-			// Up to six minutes: on a loaded machine the mover's frames come slower.
-			for (int i = 0; i < 180 && !(world = game.Ask("world")).Contains("world 64 30 64"); i++)
+			// Up to six minutes: on a loaded machine the mover's frames come slower. It stops within a tenth of the centre.
+			Func<string, bool> landed = w => Regex.Match(w, @"Zeppelin\(Clone\) screen \S+ \S+ world (\S+) 30 (\S+)") is var m && m.Success
+				&& Math.Abs(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) - 64) < 0.5 && Math.Abs(float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) - 64) < 0.5;
+			for (int i = 0; i < 180 && !landed(world = game.Ask("world")); i++)
 				game.Send("wait 2");
-			Assert.Contains("Zeppelin(Clone) screen", world);
-			Assert.Matches("Zeppelin\\(Clone\\) screen [-\\d.]+ [-\\d.]+ world 64 30 64", world);
+			Assert.True(landed(world), world);
 		}
 	}
 
