@@ -45,9 +45,8 @@ public class TimeProvider : ServiceBase, ITimeProvider
 
     public double GetTime()
     {
-        // Returns 0 until SyncTime is called. The current ticks are divided as integers, so the
-        // result can differ by a fraction of a millisecond.
-        return _synchronized ? _serverSyncTime + DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - _clientSyncTime : 0;
+        // Returns 0 until SyncTime is called.
+        return _synchronized ? _serverSyncTime + DateTime.Now.Ticks / (double)TimeSpan.TicksPerMillisecond - _clientSyncTime : 0;
     }
 
     public bool IsValidTime
