@@ -99,9 +99,7 @@ public class DialogLevelUpMediator : ViewBase
 			mDefaultLabel.text = Locale.Instance.GetString(defs.LevelTable[_level].LevelUpMessage);
 		}
 
-	    // The icon is read from the previous level's row, _level-1, while the message above uses
-	    // _level.
-	    string iconId = defs.LevelTable[_level-1].LevelUpIconId;
+	    string iconId = defs.LevelTable[_level].LevelUpIconId;
 	    Use<IResourceStorage>().Get<UnityEngine.Texture>(iconId, this, texture =>
 	    {
 	        // The texture arrives asynchronously, so the dialog may already be disposed or the
