@@ -34,6 +34,7 @@ public class InitializerLoadCompleateTask : ContainerTask
             TimeTracker.Instance.End(EvtLoadingSender.LoadingEvent._010_loading_begin.ToString()).ToString(CultureInfo.InvariantCulture));
         UserEventLog.LogEvent(UserEventType.start_game, null, "true");
         UserEventLog.LogEvent(UserEventType.app_load_end);
+        UserEventLog.LogEvent(UserEventType.app_load, null, "true");
         if (!isArchipelagoSwitching && !isBattleScene)
         {
             UserEventLog.LogEvent(UserEventType.pgr);
