@@ -7,7 +7,7 @@ namespace Host
 	public static class Scene
 	{
 		// Main scene "ngui": the map's camera, the entry point, the GUI root and the two debug widgets that
-		// PrepareMainSceneTask finds.
+		// PrepareMainSceneTask finds, and the sky with its day and night.
 		public const string Main = "ngui";
 		// The battle scene: its camera, the dragons' preview camera, the GUI root and the two debug widgets that PrepareBattleSceneTask finds.
 		public const string Battle = "Arena01";
@@ -94,6 +94,38 @@ namespace Host
 			new GameObject("SimpleLineChart").AddComponent<SimpleLineChart>();
 			new GameObject("HUDFPS").AddComponent<HUDFPS>();
 			new GameObject("SceneEntryPoint").AddComponent<SceneEntryPoint>();
+			Sky();
+		}
+
+		// One day of the sky's clip, in seconds: morning, day, sunset and night a quarter each.
+		const float Day = 60f;
+
+		// The sky: DayColor and DayNightManager, whose sky material (a blank one) its clip's events swap
+		// through the day, and one point where the night's effect (blank art) stands from the night's
+		// beginning to the next day's. The clip plays from the start and loops.
+		static void Sky()
+		{
+			var sky = new GameObject("Sky");
+			sky.AddComponent<DayColor>();
+			var manager = sky.AddComponent<DayNightManager>();
+			manager.m_SkyMaterial.sharedMaterial = new Material(Shader.Find("Standard"));
+			var point = new GameObject("NightEffectPoint");
+			point.transform.SetParent(sky.transform, false);
+			manager.NightEffectPoints = new[] { point };
+			var clip = new AnimationClip { name = "DayNight", length = Day };
+			clip.events = new[]
+			{
+				new AnimationEvent { functionName = "m_DayBegin", time = 0f },
+				new AnimationEvent { functionName = "m_Morning", time = 0f },
+				new AnimationEvent { functionName = "m_Day", time = Day / 4 },
+				new AnimationEvent { functionName = "m_Sunset", time = Day / 2 },
+				new AnimationEvent { functionName = "m_Nightt", time = Day * 3 / 4 },
+				new AnimationEvent { functionName = "m_NightBegin", time = Day * 3 / 4 },
+			};
+			var animation = sky.AddComponent<Animation>();
+			animation.clip = clip;
+			animation.Play();
+			animation[clip.name].wrapMode = WrapMode.Loop;
 		}
 
 		public static void Start()

@@ -342,16 +342,27 @@ namespace UnityEngine
 				if (!s.enabled) continue;
 				float from = s.time;
 				s.time += Time.deltaTime * s.speed;
-				if (s.clip != null)
-					foreach (AnimationEvent e in s.clip.events)
-						if (e.time >= from && e.time < s.time)
-							gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+				// A looping state starts over at the clip's end, where its events run again.
+				for (; s.wrapMode == WrapMode.Loop && s.length > 0f && s.time >= s.length; from = 0f)
+				{
+					RunEvents(s, from, s.length);
+					s.time -= s.length;
+				}
+				RunEvents(s, from, s.time);
 				if (s.time >= s.length && s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong)
 				{
 					s.enabled = false;
 					s.time = 0f;
 				}
 			}
+		}
+
+		void RunEvents(AnimationState s, float from, float to)
+		{
+			if (s.clip != null)
+				foreach (AnimationEvent e in s.clip.events)
+					if (e.time >= from && e.time < to)
+						gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
