@@ -68,7 +68,7 @@ internal class AmuletSlotsController
 
   public Dictionary<int, string> GetAmuletSlots()
   {
-    IEnumerable<AmuletModel> amulets = this._dataCenter.ForgeStorage.Items.OfType<AmuletModel>();
+    IEnumerable<AmuletModel> amulets = this._dataCenter.ForgeStorage.Items.Values.OfType<AmuletModel>();
     // Joins by storage item id, so a placed id with no matching charm in storage is left out
     // instead of failing.
     return (from pair in this.Amulets
