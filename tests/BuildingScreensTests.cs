@@ -302,6 +302,53 @@ public class BuildingScreensTests : IDisposable
 	}
 
 	[Fact]
+	public void AnAmuletCraftedInTheForgeIsInsertedIntoTheArmorsSlotAtTheSmeltery()
+	{
+		Start(state => AddItem(state["map"], 107, "smeltery", 32, 32));
+		_game.Send("tap 101");
+		_game.WaitForScreen("ScreenForge", 10);
+		_game.Send("click " + Screens + "ScreenForge(Clone)/mCraftButton/mButton");
+		_game.WaitForScreen("CreateArmorScrollInfo(Clone)", 10);
+		_game.Send("click " + Dialogs + "DialogArmory(Clone)/mCraftTabs/tabs_place_widget/tab_prefub(Clone)[1]");
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/";
+		Assert.Contains("mHeaderLabel: \"amulet_water_1\"", _game.WaitForScreen("CreateAmuletScrollInfo(Clone)", 10));
+		_game.Send("click " + scroll + "CreateAmuletScrollInfo(Clone)/mCraftButton");
+		Assert.Contains("\"forge_id\":101,\"item_type\":\"amulet\",\"type_id\":\"amulet_water_1\"", _game.WaitForAction("start_craft"));
+		// The craft takes 5 s; the forge's collect button then puts the amulet in the storage.
+		_game.WaitForScreen("mCollectButton", 15);
+		_game.Send("click " + Screens + "ScreenForge(Clone)/mCollectButton/mButton");
+		_game.WaitForScreen("amulet_created", 10);
+		_game.Send("click " + Dialogs + "DialogAmuletCraftProcess(Clone)/mCloseButton");
+		_game.Send("tap 107");
+		_game.WaitForScreen("ScreenSmeltery", 10);
+		_game.Send("click " + Screens + "ScreenSmeltery(Clone)/mInstallAmuletButton/mButton");
+		string insert = Dialogs + "DialogAmuletInsert(Clone)/";
+		_game.WaitForScreen("incrustation_window_title", 10);
+		_game.Send("click " + insert + "mSelectArmorButton");
+		_game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10);
+		_game.Send("click " + scroll + "StoreArmorScrollInfo(Clone)/mSelectButton");
+		_game.WaitForScreen("mArmorNameLabel: \"armor_fire_1\"", 10);
+		_game.Send("click " + insert + "mAmuletsGrid/mSlot/mButton");
+		_game.WaitForScreen("StoreAmuletScrollInfo(Clone)", 10);
+		_game.Send("click " + scroll + "StoreAmuletScrollInfo(Clone)/mSelectButton");
+		// The amulet picked for the slot lists its bonus before it is inserted, and the insert's 20 gold.
+		string dialog = _game.WaitForScreen("mCostHeader", 10);
+		Assert.Contains("mBuff: \"health_modifier_amulet_effect\"", dialog);
+		Assert.Contains("Label: \"20\"", dialog);
+		_game.Send("click " + insert + "mDoneButton/mButton");
+		Assert.Contains("\"name\":\"insert_amulet\",\"params\":{\"armor_id\":1,\"amulet_id\":2,\"slot\":0,\"for_real_balance\":false", _game.WaitForAction("insert_amulet"));
+		_game.WaitForScreen("smeltery_amulet_insert_congratulation_title", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mOKButton");
+		// The armor's info lists the slot; from it the insert dialog shows the amulet in place.
+		_game.WaitForScreen("DialogArmorInfo", 10);
+		_game.Send("click " + Dialogs + "DialogArmorInfo(Clone)/mAmuletList/mElementPrefab(Clone)");
+		string screen = _game.WaitForScreen("incrustation_bonuses_header_label", 10);
+		Assert.Contains("mBuff: \"health_modifier_amulet_effect\"", screen);
+		Assert.DoesNotContain("amulet_insert_active_slot", screen);
+		Assert.Contains("\"4,930\"", screen);
+	}
+
+	[Fact]
 	public void TheMagicLabsEssencesAreCollectedNotSoldWhenTheStorageHasRoom()
 	{
 		Start(state => state["player"]["resources"] = new JsonObject());
