@@ -251,6 +251,11 @@ public event Action<IObjectModel, TransferType> OnTransferInProgress = delegate 
 		get { return _timeRangedSource; }
 	}
 
+	public void OnTimeRangedButtonVisibilityChanged(ITimeRangedButtonViewModel button)
+	{
+		PropertyChanged(() => TimeRangedButtons);
+	}
+
 	public int NewItemsCount
 	{
 		get { return Use<IMarketHelper>().GetNewElementsCountForMarket(); }
