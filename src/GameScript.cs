@@ -1,6 +1,6 @@
 public class GameScript
 {
-    protected readonly AJSValue _scriptObject;
+    protected internal readonly AJSValue _scriptObject;
     protected readonly IServiceContainer _container;
 
     public GameScript(AJSValue script, IServiceContainer container)

@@ -5,7 +5,7 @@ public interface IFactory
 	/// <summary>
 	/// Creates a value by running funcName from script with the given arguments.
 	/// </summary>
-	AJSValue CreateValue(string script, string funcName, AJSValue[] args);
+	AJSValue CreateValue(string script, string funcName, params AJSValue[] args);
 
 	void ReleaseObject(AJSValue obj);
 

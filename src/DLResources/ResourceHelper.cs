@@ -37,7 +37,7 @@ namespace DLResources
             finally
             {
                 // Always puts back the app's own log handler, even after an exception.
-                SceneUpdater.RegisterLogHandler();
+                Locator.Updater.RegisterLogHandler();
             }
 
             _errorMessage = errorMessage;
@@ -74,7 +74,7 @@ namespace DLResources
             }
             finally
             {
-                SceneUpdater.RegisterLogHandler();
+                Locator.Updater.RegisterLogHandler();
             }
 
             _errorMessage = errorMessage;
