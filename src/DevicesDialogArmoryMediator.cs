@@ -5,7 +5,7 @@ using UnityEngine;
 /// creates the strategy first, then the tabs, then the sizes, then InitCommon. The size setters
 /// write into the strategy, so it has to exist before they run.
 /// </summary>
-public class DevicesDialogArmoryMediator : DialogArmoryMediator
+public class DevicesDialogArmoryMediator : DialogArmoryMediatorBase
 {
     /// <summary>
     /// Craft layout: a 490-high container holds 250x448 cells, leaving 42 units of height. Storage
@@ -26,7 +26,7 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
     
     [SerializeField] private UIPanel mCapacityPanel;
     
-    public override DialogArmoryMediator InitCraft(
+    public override DialogArmoryMediatorBase InitCraft(
         ForgeMapObjectModel forge, 
         ForgeItemTypes type, 
         int selectedElement = 0, 
@@ -41,10 +41,10 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
         switch (type) 
         {
             case ForgeItemTypes.Armor:
-                mStrategy = new CraftArmoryStrategy(mDataCenter, this, mForge, picker, filter);
+                mStrategy = new CraftArmoryStrategy(DataCenter, this, mForge, picker, filter);
                 break;
             case ForgeItemTypes.Amulet:
-                mStrategy = new CraftAmuletStrategy(mDataCenter, this, mForge, picker, filter);
+                mStrategy = new CraftAmuletStrategy(DataCenter, this, mForge, picker, filter);
                 break;
         }
         
@@ -63,14 +63,14 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
         // and filter, so the new dialog starts with default ones.
         ArmorTab.onChangeHandler += () =>
         {
-            var dialog = GuiManager.ShowDialog<DialogArmoryMediator>();
+            var dialog = GuiManager.I.ShowDialog<DialogArmoryMediatorBase>();
             dialog.InitCraft(mForge, ForgeItemTypes.Armor, 0, false, null, null);
             Close();
         };
         
         AmuletTab.onChangeHandler += () =>        
         {
-            var dialog = GuiManager.ShowDialog<DialogArmoryMediator>();
+            var dialog = GuiManager.I.ShowDialog<DialogArmoryMediatorBase>();
             dialog.InitCraft(mForge, ForgeItemTypes.Amulet, 0, false, null, null);
             Close();
         };
@@ -100,7 +100,7 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
         return this;
     }
     
-    public override DialogArmoryMediator InitStorage(ForgeMapObjectModel forge, 
+    public override DialogArmoryMediatorBase InitStorage(ForgeMapObjectModel forge, 
         ForgeItemTypes type, int selectedElement = 0, ForgeItemPicker picker = null, ForgeItemFilter filter = null, bool deactivateOtherTabs = false)
     {
         SetLocaleKeys(STORE_HEADER, STORE_INFO_LOCALE);
@@ -109,10 +109,10 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
         switch (type) 
         {
             case ForgeItemTypes.Armor:
-                mStrategy = new StorageArmoryStrategy(mDataCenter, this, forge, picker, filter);
+                mStrategy = new StorageArmoryStrategy(DataCenter, this, forge, picker, filter);
                 break;
             case ForgeItemTypes.Amulet:
-                mStrategy = new StorageAmuletStrategy(mDataCenter, this, forge, picker, filter);
+                mStrategy = new StorageAmuletStrategy(DataCenter, this, forge, picker, filter);
                 break;
         }
             
@@ -129,7 +129,7 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
 
         ArmorTab.onChangeHandler += () =>
         {
-            var dialog = GuiManager.ShowDialog<DialogArmoryMediator>();
+            var dialog = GuiManager.I.ShowDialog<DialogArmoryMediatorBase>();
             // InitStorage never sets mForge itself. InitCommon stores it before any tab can be
             // clicked.
             dialog.InitStorage(mForge, ForgeItemTypes.Armor, 0, null, null, false);
@@ -138,7 +138,7 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
         
         AmuletTab.onChangeHandler += () =>        
         {
-            var dialog = GuiManager.ShowDialog<DialogArmoryMediator>();
+            var dialog = GuiManager.I.ShowDialog<DialogArmoryMediatorBase>();
             var amuletTapPicker = new ForgeItemPicker();
                         
             // Tapping an amulet opens the insert dialog for its item id. If
@@ -179,7 +179,7 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
         return this;
     }
     
-    public override DialogArmoryMediator InitStorageToPickArmor(DragonObjectModel dragonModel, ForgeMapObjectModel forge)
+    public override DialogArmoryMediatorBase InitStorageToPickArmor(DragonObjectModel dragonModel, ForgeMapObjectModel forge)
     {
         SetLocaleKeys(STORE_HEADER, STORE_INFO_LOCALE);
         mMode = Mode.PickArmor;
@@ -189,7 +189,7 @@ public class DevicesDialogArmoryMediator : DialogArmoryMediator
 
         var element = dragonModel.Definition.ElementTypes;
 
-        mStrategy = new PickArmorArmoryStrategy(mDataCenter, this, forge, dragonModel);
+        mStrategy = new PickArmorArmoryStrategy(DataCenter, this, forge, dragonModel);
         // InitCommon re-applies the filter later, using the element filter's selection, which it
         // may narrow to a single element.
         mStrategy.SetFilter(element);

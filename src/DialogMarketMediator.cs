@@ -92,7 +92,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 
 	private List<MarketCategoryMediator> mCategoryMediators = new List<MarketCategoryMediator>();
 
-	private MarketNewLabelHandler mNewLabelHandler;
+	private IMarketNewLabelHandler mNewLabelHandler;
 
 	private MarketCategoryData mCurrentCategory;
 
@@ -121,13 +121,13 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		mControlCamera = _controlCamera;
 		MarketController.I.CloseDialog += Close;
 		MarketController.I.ChangeShopTab += ChangeTab;
-		mData = MarketInitializer.Instance.Data;
+		mData = _container.Use<IMarketInitializer>().Data;
 		UILabel[] headers = mHeader;
 		foreach (UILabel header in headers)
 		{
 			header.text = Locale.Instance.GetString("market_label");
 		}
-		mNewLabelHandler = Locator.GlobalModel.MarketNewLabelsModel;
+		mNewLabelHandler = _container.Use<IMarketNewLabelHandler>();
 		UIButton[] closeButtons = mCloseButton;
 		foreach (UIButton closeButton in closeButtons)
 		{
@@ -163,12 +163,13 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		for (int j = 0; j < mData.Length; j++)
 		{
 			MarketCategoryData marketCategoryData = mData[j];
-			MarketCategoryMediator marketCategoryMediator = CreateCategoryMediator(mCategoryCells[j]).Init(marketCategoryData.CategoryId, marketCategoryData.Name, marketCategoryData.IconId, GetNewCounter(marketCategoryData));
+			MarketCategoryMediator marketCategoryMediator = CreateCategoryMediator(mCategoryCells[j]).Init(marketCategoryData.CategoryId, marketCategoryData.Name, marketCategoryData.IconId);
 			mCategoryMediators.Add(marketCategoryMediator);
 			RegisterTutorialObject(GetCellElementId("MarketCategoryCell", marketCategoryData.CategoryId), marketCategoryMediator.gameObject);
 			RegisterTutorialObject(GetCellElementId("MarketCategoryCellButton", marketCategoryData.CategoryId), marketCategoryMediator.Button.gameObject);
 			marketCategoryMediator.OnClicked += OnCategoryClick;
 		}
+		UpdateNewItemCounters();
 		NotificationCenter.DefaultCenter.AddObserver(this, typeof(ITimeRangedEventListener));
 		Locator.GlobalModel.PlayerModel.OnValueChanged += HandleOnValueChanged;
 		UpdateBalance();
@@ -251,7 +252,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		return string.Format("{0}_{1}", _prefix, _id);
 	}
 
-	public ICarouselItem<BaseDefinition> CreateElementMediator(GameObject _parent, GameObject _prefab = null)
+	public ICarouselItem<BaseDefinition> CreateElementMediator(GameObject _parent, BaseDefinition _item, GameObject _prefab = null)
 	{
 		GameObject prefab = _prefab ?? ResourceStorage.Instance.Get<GameObject>("MarketElement");
 		GameObject elementObject = NGUITools.AddChild(_parent, prefab);
@@ -260,7 +261,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		// The literal "{0}" passes through string.Format unchanged, so the element key prefix
 		// becomes "MarketElement_{0}", which leaves a placeholder for a later format.
 		registrator.AddToKeyPrefix(string.Format("{0}_{1}", "MarketElement", "{0}"));
-		element.Init(Locator.GlobalModel, Locator.GlobalModel.MarketNewLabelsModel, registrator, mFilter);
+		element.Init(Locator.GlobalModel, mNewLabelHandler, registrator, mFilter);
 		element.OnBuyClick += ElementBuyClick;
 		element.OnInfoClick += ElementInfoClick;
 		element.OnPresentClick += ElementPresentClick;
@@ -372,7 +373,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 			// used within the same iteration. First throws if a mediator's category is no longer
 			// in mData.
 			MarketCategoryData marketCategoryData = mData.First((MarketCategoryData obj) => obj.CategoryId == categoryMediator.CategoryId);
-			categoryMediator.NewCounter = GetNewCounter(marketCategoryData);
+			categoryMediator.SetupCounter(string.Empty, GetNewCounter(marketCategoryData));
 		}
 	}
 
@@ -585,7 +586,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 			// Object definitions that are not currently buyable are hidden. All other definitions
 			// are always kept.
 			BaseDefinition[] items = mCurrentTab.Items.Where((BaseDefinition _definition) => !(_definition is ObjectDefinition) || mDataCenter.Definitions.IsBuyable(_definition.TypeId)).ToArray();
-			MarketInitializer.Instance.Resort(items);
+			_container.Use<IMarketInitializer>().Resort(items);
 			mCarouselHandler.SetItems(items);
 			if (_gotoZero)
 			{
