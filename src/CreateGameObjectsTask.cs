@@ -42,9 +42,7 @@ public class CreateGameObjectsTask : ContainerTask
                 UserEventLog.AddUserLogSender(new InrVerticaSender(Container));
                 UserEventLog.AddUserLogSender(new PstVerticaSender(Container));
                 UserEventLog.AddUserLogSender(new PsrVerticaSender(Container));
-                // Conversion is timed from the web frame's start: only the web build registers the frame provider.
-                if (Container.IsRegistred<IiFrameFacebookProvider>())
-                    UserEventLog.AddUserLogSender(new ConversionVerticaSender(Container));
+                UserEventLog.AddUserLogSender(new ConversionVerticaSender(Container));
                 UserEventLog.AddUserLogSender(new FunnelVerticaSender(Container));
                 UserEventLog.AddUserLogSender(new Assets.Scripts.Core.Log.UserEvents.UnityAdsSender(Container));
                 UserEventLog.AddUserLogSender( new Assets.Scripts.Core.Log.UserEvents.GuildSender(Container));

@@ -223,9 +223,7 @@ public class InboxManager : ServiceBase, IInboxManager
         Items = datas.ToArray();
         // The count sent is the total over all groups, not only gifts, and for an empty inbox it
         // is 0.
-        // Only the web build registers the frame provider.
-        if (Container.IsRegistred<IiFrameFacebookProvider>())
-            Use<IiFrameFacebookProvider>().ShowReceivedGiftsNumber((uint)totalNum);
+        IFrameFacebookProvider.Instance.ShowReceivedGiftsNumber((uint)totalNum);
 
         if (OnItemsChanged != null)
             OnItemsChanged();

@@ -40,7 +40,7 @@ public class PlatformJobTests
 		{
 			game.WaitForScreen("ScreenPlayer");
 			string logs = "";
-			for (int i = 0; i < 20 && !logs.Contains("app_load_end"); i++)
+			for (int i = 0; i < 20 && !logs.Contains("\"appstart\""); i++)
 			{
 				game.Send("wait 1");
 				game.Screen();
@@ -50,6 +50,8 @@ public class PlatformJobTests
 			Assert.Contains("\"app_load_start\"", logs);
 			Assert.Contains("\"app_load_end\"", logs);
 			Assert.Contains("/collector/local/prf/", logs);
+			// The first interaction's conversion event (ConversionVerticaSender).
+			Assert.Contains("\"n\":\"first_interaction_required\",\"st1\":\"appstart\"", logs);
 		}
 	}
 

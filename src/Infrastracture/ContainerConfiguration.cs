@@ -71,6 +71,7 @@ namespace Assets.Scripts.Infrastracture
 			container.RegisterType<Facebook.Unity.IFacebookWrapper, Facebook.Unity.FacebookWrapper>();
 			container.RegisterType<IFaceBookHelper, FacebookHelper>();
 			container.RegisterType<IiFrameFacebookReceiver, IFrameFacebookReceiverStub>();
+			container.RegisterType<IiFrameFacebookProvider, IFrameFacebookProvider>();
 			container.RegisterType<IGameCenterReceiver, GameCenterReceiver>();
 			container.RegisterType<IGcAuthinicateionService, GcAuthinicationService>();
 			container.RegisterType<IPlayGameServices, GpgService>();
