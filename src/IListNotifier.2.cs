@@ -6,7 +6,7 @@ public delegate void ListEventHandler(ListChangedEventArgs eventArgs);
 /// <summary>
 /// Notify about changes in collections.
 /// </summary>
-public interface IListNotifier
+public partial interface IListNotifier
 {
 	event ListEventHandler CollectionChanged;
 }

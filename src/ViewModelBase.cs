@@ -21,6 +21,8 @@ public class ViewModelBase : IDisposable, IListNotifier, IPropertyChanged, IActi
 
     public event ListEventHandler OnListChanged;
 
+    public event ListEventHandler CollectionChanged;
+
     #endregion
 
     #region Properties
