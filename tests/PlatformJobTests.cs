@@ -40,7 +40,7 @@ public class PlatformJobTests
 		{
 			game.WaitForScreen("ScreenPlayer");
 			string logs = "";
-			for (int i = 0; i < 20 && !logs.Contains("track_app_start"); i++)
+			for (int i = 0; i < 20 && !(logs.Contains("track_app_start") && logs.Contains("\"appstart\"")); i++)
 			{
 				game.Send("wait 1");
 				game.Screen();
@@ -51,6 +51,10 @@ public class PlatformJobTests
 			Assert.Contains("\"app_load_end\"", logs);
 			Assert.Contains("/collector/local/prf/", logs);
 			Assert.Contains("/mobile/track_app_start/", logs);
+			// The user id hash that UserEventRequest.Init makes from the session.
+			Assert.Matches("\"s\":\"[1-9][0-9]*\"", logs);
+			// The first interaction's conversion event (ConversionVerticaSender).
+			Assert.Contains("\"n\":\"first_interaction_required\",\"st1\":\"appstart\"", logs);
 		}
 	}
 
