@@ -37,6 +37,7 @@ public class RequestUserGroupTask : ContainerAsyncTask
 			Fail("no world session");
 			return;
 		}
+		UserEventRequest.Init(Container);
 
 		StartEvent(EvtLoadingSender.LoadingEvent._062_transport_creating);
 		var userGroup = Container.Use<IUserGroup>();
