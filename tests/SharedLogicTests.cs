@@ -316,6 +316,13 @@ public class SharedLogicTests
 		Assert.True(controller.OnAction("buy", new Dictionary<string, object> { { "type_id", "habitat_fire" },
 			{ "coords", new Dictionary<string, object> { { "x", 0 }, { "y", 0 } } }, { "rotation", 0 }, { "buy_for_real_balance", false } }));
 		Assert.Equal(900, data.PlayerModel.GameBalance);
+		// The clock read right after a sync to the last command's time is not behind it (else OnAction reloads: time hack).
+		var clock = container.Use<ITimeProvider>();
+		for (int i = 0; i < 100; i++)
+		{
+			clock.SyncTime(controller.LastCommandTime);
+			Assert.True(clock.IsValidTime);
+		}
 		Assert.True(controller.OnAction("send_gift", new Dictionary<string, object> { { "user_id", new Guilds.Models.UserId("friend_1") },
 			{ "gift_id", "gift_gold" }, { "for_real", false }, { "for_wish", false } }));
 		Assert.StartsWith("Batch 2/", statuses[statuses.Count - 1]);
