@@ -93,7 +93,8 @@ public class DialogGuildsViewModel : ViewModelBase
 
     private static IEnumerable<IViewModel> Descendants(ViewModelBase vm)
     {
-        foreach (ViewModelBase child in vm.Children.OfType<ViewModelBase>().ToList())
+        // A destroyed view's view model stays among its parent's children with its fields nulled.
+        foreach (ViewModelBase child in vm.Children.OfType<ViewModelBase>().Where(c => !c.IsDisposed).ToList())
         {
             yield return child;
             foreach (IViewModel grandChild in Descendants(child))

@@ -179,6 +179,12 @@ public class GuildTests
 			// The first search, as the tab opens, has no name; the button's sends the one typed.
 			Assert.Equal(new[] { "", "Dra" }, SearchedNames(game));
 			Assert.Contains("Drakes", game.WaitForScreen("Drakes", 10));
+			// A guild of the list the search rebuilt: its info shows it.
+			game.Send("click " + Search + "/GuildsList(Clone)<GuildsListViewModel>/_grid/GuildScrollElementPrefab_0<GuildInfoVM>");
+			game.WaitForScreen("DropDownButtonDialog", 5);
+			game.Send("click " + DropDown + "/_button");
+			Assert.Matches("_name: \"Drakes\"(.|\n)*_members: \"1/29\"", game.WaitForScreen("_members: \"1/29\"", 10));
+			Assert.DoesNotContain("DropDownGuildsScenario failed", game.Log.ToString());
 		}
 	}
 
