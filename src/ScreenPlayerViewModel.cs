@@ -97,9 +97,10 @@ public class ScreenPlayerViewModel : ViewModelBase, IDisposable, IPopupOwner
 	{
 		if (newValue == null) return;
 
-		// Rebinding drops bindings from the previous guild before binding readiness of the new
-		// one.
+		// Release drops every binding of this binder, the previous guild's and this one on the
+		// current guild too, which is bound again before readiness of the new guild.
 		Binder.Release();
+		Binder.BindProperty(Use<IDataCenter>().Guild, a => a.CurrentGuild, GuildChanged);
 		Binder.BindProperty(newValue, a => a.IsReady, GuildReceived);
 		GuildReceived(false, true);
 	}

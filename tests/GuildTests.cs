@@ -489,6 +489,13 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			// The player joins Drakes and leaves it first: the help goes to the guild made after.
+			JoinDrakes(game);
+			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			game.Send(Yes);
+			WaitForAction(game, "Guild_LeaveGuildCommand");
+			BackToMainScreen(game);
 			WithSecondMember(game);
 			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
