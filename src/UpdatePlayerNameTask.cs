@@ -12,5 +12,8 @@ public class UpdatePlayerNameTask : ContainerTask
 	{
 		base.Start();
 		Container.Use<IPlayerNameProvider>().UpdatePlayerName();
+		// The player's own entries of the leaderboards, the same user infos that the info cache
+		// keeps from the player_info asked before the name was set, take the player's data again.
+		SocialManager.Instance.UpdateSelfInfo();
 	}
 }

@@ -229,7 +229,8 @@ public class GuildTests
 			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
 			game.Send("type " + Chat + "/input Hello guild");
 			game.Send("click " + Chat + "/btnSend");
-			Assert.Contains("messageLabel: \"Hello guild\"", game.WaitForScreen("messageLabel: \"Hello guild\"", 10));
+			// The player's own message carries the signed-in name (set after the player_info asked at the start).
+			Assert.Matches("messageLabel: \"Hello guild\"(.|\n)*nameLabel: \"Test User\"", game.WaitForScreen("messageLabel: \"Hello guild\"", 10));
 			Assert.Contains("Hello guild", game.Get("_debug/chat"));
 
 			// Another member of the room writes (the relay's own route, as that player's client would).
@@ -308,7 +309,7 @@ public class GuildTests
 			JoinDrakes(game);
 			string screen = game.WaitForScreen("GuildMemberScrollElementPrefab_1", 10);
 			// The head, Ann, ranks first, the player joined as a member second; the spinner is gone.
-			Assert.Matches("_order: \"1\"(.|\n)*_name: \"Ann\"(.|\n)*_role: \"guild_head\"(.|\n)*_order: \"2\"(.|\n)*_role: \"guild_member\"", screen);
+			Assert.Matches("_order: \"1\"(.|\n)*_name: \"Ann\"(.|\n)*_role: \"guild_head\"(.|\n)*_order: \"2\"(.|\n)*_name: \"Test User\"(.|\n)*_role: \"guild_member\"", screen);
 			Assert.DoesNotContain("Trobber", screen);
 		}
 	}
