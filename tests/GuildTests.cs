@@ -179,6 +179,12 @@ public class GuildTests
 			// The first search, as the tab opens, has no name; the button's sends the one typed.
 			Assert.Equal(new[] { "", "Dra" }, SearchedNames(game));
 			Assert.Contains("Drakes", game.WaitForScreen("Drakes", 10));
+			// A guild of the list the search rebuilt: its info shows it.
+			game.Send("click " + Search + "/GuildsList(Clone)<GuildsListViewModel>/_grid/GuildScrollElementPrefab_0<GuildInfoVM>");
+			game.WaitForScreen("DropDownButtonDialog", 5);
+			game.Send("click " + DropDown + "/_button");
+			Assert.Matches("_name: \"Drakes\"(.|\n)*_members: \"1/29\"", game.WaitForScreen("_members: \"1/29\"", 10));
+			Assert.DoesNotContain("DropDownGuildsScenario failed", game.Log.ToString());
 		}
 	}
 
@@ -223,7 +229,8 @@ public class GuildTests
 			game.WaitForScreen("ScreenGuildChat(Clone)", 5);
 			game.Send("type " + Chat + "/input Hello guild");
 			game.Send("click " + Chat + "/btnSend");
-			Assert.Contains("messageLabel: \"Hello guild\"", game.WaitForScreen("messageLabel: \"Hello guild\"", 10));
+			// The player's own message carries the signed-in name (set after the player_info asked at the start).
+			Assert.Matches("messageLabel: \"Hello guild\"(.|\n)*nameLabel: \"Test User\"", game.WaitForScreen("messageLabel: \"Hello guild\"", 10));
 			Assert.Contains("Hello guild", game.Get("_debug/chat"));
 
 			// Another member of the room writes (the relay's own route, as that player's client would).
@@ -302,7 +309,7 @@ public class GuildTests
 			JoinDrakes(game);
 			string screen = game.WaitForScreen("GuildMemberScrollElementPrefab_1", 10);
 			// The head, Ann, ranks first, the player joined as a member second; the spinner is gone.
-			Assert.Matches("_order: \"1\"(.|\n)*_name: \"Ann\"(.|\n)*_role: \"guild_head\"(.|\n)*_order: \"2\"(.|\n)*_role: \"guild_member\"", screen);
+			Assert.Matches("_order: \"1\"(.|\n)*_name: \"Ann\"(.|\n)*_role: \"guild_head\"(.|\n)*_order: \"2\"(.|\n)*_name: \"Test User\"(.|\n)*_role: \"guild_member\"", screen);
 			Assert.DoesNotContain("Trobber", screen);
 		}
 	}
@@ -483,6 +490,13 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			// The player joins Drakes and leaves it first: the help goes to the guild made after.
+			JoinDrakes(game);
+			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			game.Send(Yes);
+			WaitForAction(game, "Guild_LeaveGuildCommand");
+			BackToMainScreen(game);
 			WithSecondMember(game);
 			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
