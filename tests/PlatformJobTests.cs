@@ -220,9 +220,10 @@ public class PlatformJobTests
 	}
 
 	// The debug panel (debug builds): its arrow button opens it, the guild debug tab holds GODMODE, whose
-	// cheats the shared logic takes under the client's env "development".
+	// cheats the shared logic takes under the client's env "development": level 24's xp, then more than the
+	// table holds (the last level, 25). From level 4 the news banner and the claw event are open to the player.
 	[Fact]
-	public void TheDebugPanelsGodmodeCheatGivesTheResources()
+	public void TheDebugPanelsGodmodeCheatGivesTheResourcesAndTheLastLevel()
 	{
 		using (var game = new GameRun())
 		{
@@ -240,6 +241,28 @@ public class PlatformJobTests
 				game.Screen();
 			}
 			Assert.Contains("cheat_give_resource", game.Get("_debug/actions"));
+			Assert.Contains("mLevelLabel: \"25\"", game.Screen());
+			Assert.DoesNotContain("Catch on cheat_set_level", LogOf(game));
+			for (int i = 0; i < 5 && game.Screen().Contains("DialogLevelUp(Clone)"); i++)
+			{
+				game.Send("click GuiManager/Dialogs/DialogLevelUp(Clone)/mCloseButton");
+				game.Send("wait 2");
+			}
+
+			// The HUD's news button: the banner's text page.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mNewsButton");
+			screen = game.WaitForScreen("DialogNews(Clone)", 10);
+			Assert.Contains("LABEL1: \"news_banner_text\"", screen);
+			Assert.Contains("mUpdateInfoLabel: \"news_text\"", screen);
+			game.Send("click GuiManager/Dialogs/DialogNews(Clone)/closeButton");
+			game.WaitForScreen("  Dialogs\n  Loading", 10);
+			// A tap on the fire habitat (4) drops the claw (one click is all it needs): its timer shows on the HUD.
+			game.Send("tap 4");
+			Assert.Contains("\"name\":\"create_claw\"", game.WaitForAction("create_claw"));
+			Assert.Contains("ClawTimerButton(Clone)", game.WaitForScreen("ClawTimerButton(Clone)", 10));
+			string log = LogOf(game);
+			Assert.DoesNotContain("at DialogNewsViewModel.", log);
+			Assert.DoesNotContain("at ComplexLocalizedLabel.", log);
 		}
 	}
 }

@@ -14,7 +14,6 @@ public class ScreensTests
 		{
 			new[] { Main + "mMarketButton", "DialogMarket(Clone)", "\"Treasures\"", "mCloseButton" },
 			new[] { Main + "mDragonBookButton", "DialogDragonBook(Clone)<DialogDragonBookViewModel>", "fire_element_name", "book/buttonClose" },
-			new[] { Main + "mNewsButton", "DialogNews(Clone)", "mEventItemPanel", "closeButton" },
 			new[] { Main + "mOptionsButton", "DialogAppOptions(Clone)", "mMusicSlider", "mCloseButton" },
 			new[] { Main + "mItemStorageButton", "DialogDefferedRewards(Clone)", "\"Fire habitat\"", "mCloseButton" },
 			new[] { Player + "mFoodButton", "DialogMarket(Clone)", "food_pack_small", "mCloseButton" },
