@@ -74,7 +74,7 @@ public class ScreensTests
 	}
 
 	[Fact]
-	public void DailyRewardsTabShowsTheMonthsDaysInPlaceOfTheAchievements()
+	public void DailyRewardsTabShowsTheMonthsDaysInPlaceOfTheAchievementsAndTodaysRewardIsTaken()
 	{
 		using (var game = new GameRun())
 		{
@@ -86,6 +86,16 @@ public class ScreensTests
 			Assert.Equal(DialogAchievementsViewModel.MinCountVisibleReward, System.Text.RegularExpressions.Regex.Matches(screen, "DailyRewardItem\\(Clone\\)").Count);
 			Assert.DoesNotContain("mElementPrefab_0", screen);
 			Assert.Contains("TabRewards [on]", screen);
+			// Today's reward (100 gold) is taken from its window.
+			game.Send("click " + Dialogs + "DialogAchievements(Clone)/ReceiveRewardButton");
+			Assert.Matches("DialogDailyRewardItem\\(Clone\\)<DialogDailyRewardViewModel>\n[\\s\\S]*countLabel: \"100\"", game.WaitForScreen("DialogDailyRewardItem(Clone)", 20));
+			game.Send("click " + Dialogs + "DialogDailyRewardItem(Clone)<DialogDailyRewardViewModel>/receiveButton");
+			game.WaitForScreen("\"1,100\"", 20);
+			game.Send("wait 1");
+			screen = game.Screen();
+			Assert.Matches("mGameBalanceLable\\s+mLabel: \"1,100\"", screen);
+			Assert.DoesNotContain("DialogDailyRewardItem", screen);
+			Assert.Contains("GetMonthDailyRewardCommand", game.WaitForAction("GetMonthDailyRewardCommand"));
 		}
 	}
 
