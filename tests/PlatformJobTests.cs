@@ -154,6 +154,14 @@ public class PlatformJobTests
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
 			Assert.Contains("mLabel: \"1,050\"", game.WaitForScreen("\"1,050\"", 30));
 			Assert.Contains("ShowWindow - DialogAdReward", LogOf(game));
+			// Its window waits behind the options: the reward's 50 gold, closed by its button.
+			game.Send("click " + Options + "mCloseButton");
+			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
+			Assert.Contains("mCountLabel: \"50\"", dialog);
+			Assert.Matches("mReceiveButton\\s+Label: \"Close\"", dialog);
+			Assert.Contains("mCaption: \"dlf_reward_label\"", dialog);
+			game.Send("click GuiManager/Dialogs/DialogQuestComplete(Clone)/mReceiveButton");
+			Assert.DoesNotContain("DialogQuestComplete", game.WaitForScreen("  Dialogs\n  Loading", 10));
 		}
 	}
 
