@@ -303,6 +303,9 @@ namespace Host
 				{
 					if (!child.gameObject.activeInHierarchy)
 						continue;
+					// What is drawn: an object whose models are all hidden is left out.
+					if (child.GetComponentInChildren<Renderer>() == null && child.GetComponentInChildren<Renderer>(true) != null)
+						continue;
 					Vector3 at = Target(child.gameObject);
 					text.Append(child.name);
 					IObjectView view = Array.Find(views, v => v.CurrentInstance == child.gameObject);

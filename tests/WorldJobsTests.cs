@@ -86,7 +86,7 @@ public class WorldJobsTests
 	}
 
 	[Fact]
-	public void TheZeppelinFliesInAndLandsAtTheAirportInTheMiddleOfTheWorld()
+	public void TheZeppelinFliesInAndLandsAtTheAirportInTheMiddleOfTheWorldThenLeavesHidden()
 	{
 		using (var game = new GameRun())
 		{
@@ -101,6 +101,10 @@ public class WorldJobsTests
 			for (int i = 0; i < 180 && !landed(world = game.Ask("world")); i++)
 				game.Send("wait 2");
 			Assert.True(landed(world), world);
+			// After a pause of up to 90 s it flies away; gone over the edge, it is hidden.
+			for (int i = 0; i < 90 && (world = game.Ask("world")).Contains("Zeppelin(Clone)"); i++)
+				game.Send("wait 2");
+			Assert.DoesNotContain("Zeppelin(Clone)", world);
 		}
 	}
 
