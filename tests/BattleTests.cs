@@ -234,10 +234,12 @@ public class BattleTests
 			Assert.Contains("mLabelLeagueStage: \"1\"", screen);
 			Assert.DoesNotContain("ScreenMain(Clone)", screen);
 			Assert.Contains("DLFUpdateLeague", game.WaitForAction("DLFUpdateLeague"));
-			// The tournament is updated too; the server's tournament service result comes back and is used.
-			string actions = game.WaitForAction("use_service_result");
+			// The tournament is updated too; the server's tournament service result comes back and is used: the player's
+			// place third, after Friend and Ann with as many battle points (none).
+			string actions = game.WaitForAction("\"service_id\":\"tournament\"");
 			Assert.Contains("DLFUpdateTournamentCommand", actions);
 			Assert.Contains("use_service_result", actions);
+			Assert.Contains("\"rank\":3}", actions);
 		}
 	}
 

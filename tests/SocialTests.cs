@@ -133,11 +133,25 @@ public class SocialTests
 		{
 			var crystals = new Regex("mRealBalanceLable\n\\s+mLabel: \"(\\d+)\"");
 			int before = int.Parse(crystals.Match(game.Screen().Replace("\r", "")).Groups[1].Value);
+			// Ann (level 5, no friend of the player's) sends a gift too, which the next batch reply brings.
+			string ann = Regex.Match(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\",\"key\":\"[^\"]*\",\"name\":\"Ann\"").Groups[1].Value;
+			using (var client = new HttpClient())
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/act/send_gift?uid=" + ann,
+					new StringContent("{\"user_id\":\"" + Player(game) + "\",\"gift_id\":\"real_balance\",\"for_real\":false}")).Wait();
 			game.Send("click " + Dialog + "TabGroup/ReceivedGiftsTabContent/mGrid/GiftItem_0/UseButton");
 			Assert.Contains("\"name\":\"use_service_result\"", WaitForAction(game, "use_service_result"));
 			// The crystals counter runs up to the new balance.
 			string after = "mLabel: \"" + (before + 1) + "\"";
 			Assert.Contains(after, game.WaitForScreen(after, 10));
+			// Ann's gift, in the dialog opened again, comes with the level of its sender that the server knows.
+			game.Send("click " + Dialog + "CloseButton");
+			game.Send("wait 2");
+			game.Send(Main + "mFriendsButton");
+			game.WaitForScreen("UserName: \"Friend\"", 30);
+			game.Send("click " + Dialog + "ReceivedGiftTabButton");
+			game.WaitForScreen("UseGiftState", 20);
+			game.Send("click " + Dialog + "TabGroup/ReceivedGiftsTabContent/mGrid/GiftItem_0/UseButton");
+			Assert.Contains("\"user_id\":\"" + ann + "\",\"type_id\":\"real_balance\",\"sender_level\":5", game.WaitForAction("\"sender_level\":5"));
 		}
 	}
 

@@ -376,6 +376,9 @@ namespace GameServer
 			var player = reply["gamedata"]["player"];
 			user.Level = ReadNumber(player?["level"], 1);
 			user.Exp = ReadNumber(player?["exp"], 0);
+			user.Dragons = ReadNumber(player?["dragons"], 0);
+			user.TokensCount = ReadNumber(reply["gamedata"]["tokens"]?["tokens_count"], 0);
+			user.BattlePoints = ReadNumber(player?["tournament"]?["model"]?["battle_points"], 0);
 			// A shipped league keeps its end date: a new one is handed out only after it.
 			user.LeagueExpires = ReadNumber(player?["league"]?["expires_date"], -1);
 			KeepBatch("init", user, fields, reply);
@@ -488,8 +491,8 @@ namespace GameServer
 		{
 			var info = new JsonObject
 			{
-				["name"] = Base64(user.Name), ["links"] = LinksOf(user), ["level"] = user.Level, ["exp"] = user.Exp, ["dragons"] = 0,
-				["tokens_count"] = 0, ["battle_points"] = 0, ["tournament_id"] = 0, ["tokens_time"] = 0
+				["name"] = Base64(user.Name), ["links"] = LinksOf(user), ["level"] = user.Level, ["exp"] = user.Exp, ["dragons"] = user.Dragons,
+				["tokens_count"] = user.TokensCount, ["battle_points"] = user.BattlePoints, ["tournament_id"] = 0, ["tokens_time"] = 0
 			};
 			if (user.GuildId != null)
 				info["guild_id"] = user.GuildId;
@@ -529,13 +532,13 @@ namespace GameServer
 
 		private static JsonNode RatingTop(Dictionary<string, string> fields)
 		{
-			var entries = _store.AllUsers().Select(u => (JsonNode)new JsonObject { ["social_id"] = u.Uid }).ToArray();
 			var hybrid = new JsonObject();
 			foreach (var user in _store.AllUsers())
 				hybrid[user.Uid] = LinksOf(user);
+			Func<Func<User, double>, JsonArray> top = value => new JsonArray(_store.AllUsers().OrderByDescending(value).Select(u => (JsonNode)new JsonObject { ["social_id"] = u.Uid }).ToArray());
 			return new JsonObject
 			{
-				["top"] = new JsonObject { ["exp"] = new JsonArray(entries.Select(e => e.DeepClone()).ToArray()), ["tokens"] = new JsonArray(entries) },
+				["top"] = new JsonObject { ["exp"] = top(u => u.Exp), ["tokens"] = top(u => u.TokensCount) },
 				["hybrid"] = hybrid
 			};
 		}
@@ -543,27 +546,18 @@ namespace GameServer
 		private static JsonNode TournamentTop(Dictionary<string, string> fields)
 		{
 			var self = RequestUser(fields);
-			double points;
-			double.TryParse(ParseField(fields, "params")?["battle_points"]?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out points);
+			if (self != null)
+				self.BattlePoints = ReadNumber(ParseField(fields, "params")?["battle_points"], 0);
 			var top = new JsonArray();
 			var selfEntries = new JsonArray();
-			// The player's place in the list: after those with more points and those listed before with as many.
-			int rank = 1;
-			bool seen = false;
-			foreach (var user in _store.AllUsers())
+			foreach (var user in _store.ByBattlePoints())
 			{
-				double userPoints = user == self ? points : 0;
-				var entry = new JsonObject { ["battle_points"] = userPoints, ["level"] = user.Level, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
+				var entry = new JsonObject { ["battle_points"] = user.BattlePoints, ["level"] = user.Level, ["name"] = Base64(user.Name), ["social_id"] = user.Uid };
 				top.Add(entry);
 				if (user == self)
-				{
-					seen = true;
 					selfEntries.Add(entry.DeepClone());
-				}
-				else if (userPoints > points || (!seen && userPoints == points))
-					rank++;
 			}
-			return new JsonObject { ["rank"] = rank, ["self"] = selfEntries, ["top"] = top, ["hybrid"] = new JsonObject() };
+			return new JsonObject { ["rank"] = _store.ByBattlePoints().IndexOf(self) + 1, ["self"] = selfEntries, ["top"] = top, ["hybrid"] = new JsonObject() };
 		}
 
 		// {"Input":"dra","Excluded":["g1"],..} -> {"guilds":{..}}: the guilds whose name holds the input.

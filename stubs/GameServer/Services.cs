@@ -37,13 +37,13 @@ namespace GameServer
 					}
 					break;
 				case "DLFUpdateTournamentCommand":
-					store.QueueService(user, "tournament", new JsonObject { ["users"] = Opponents(state, int.MaxValue), ["rank"] = 1 });
+					store.QueueService(user, "tournament", new JsonObject { ["users"] = Opponents(state, int.MaxValue), ["rank"] = store.ByBattlePoints().IndexOf(user) + 1 });
 					break;
 				case "send_gift":
 					Deliver(store, args["user_id"], "gift", new JsonObject
 					{
 						["type_id"] = args["gift_id"]?.DeepClone(), ["gift_id"] = args["gift_id"]?.DeepClone(), ["user_id"] = user.Uid,
-						["for_real"] = args["for_real"]?.DeepClone() ?? false, ["request"] = false, ["amount"] = 1, ["thank"] = 0, ["sender_level"] = 1
+						["for_real"] = args["for_real"]?.DeepClone() ?? false, ["request"] = false, ["amount"] = 1, ["thank"] = 0, ["sender_level"] = user.Level
 					});
 					break;
 				case "send_wish":

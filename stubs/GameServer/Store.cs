@@ -20,6 +20,11 @@ namespace GameServer
 		public int GuildRole;
 		public double Level = 1;
 		public double Exp;
+		// What the user's last init reply held (player.dragons, tokens.tokens_count, the tournament's
+		// battle points), the battle points as its client last sent them to tournament_top since.
+		public double Dragons;
+		public double TokensCount;
+		public double BattlePoints;
 		public double LeagueExpires = -1;
 		public readonly Dictionary<string, string> Links = new Dictionary<string, string>();
 		public readonly List<JsonObject> PendingServices = new List<JsonObject>();
@@ -113,6 +118,16 @@ namespace GameServer
 		{
 			lock (_lock)
 				return _users.Values.ToList();
+		}
+
+		/// <summary>
+		/// The users by battle points, most first; those with as many in the order they were made.
+		/// A user's place in the tournament is its index here plus one.
+		/// </summary>
+		public List<User> ByBattlePoints()
+		{
+			lock (_lock)
+				return _users.Values.OrderByDescending(u => u.BattlePoints).ToList();
 		}
 
 		/// <summary>
