@@ -173,9 +173,15 @@ public class BattleTests
 			game.Send("click GuiManager/Dialogs/DialogQuest(Clone)<DialogQuestViewModel>/mCloseButton");
 			// The server's reward for a first place (the rating reward, 5 crystals), brought by the lobby's batch.
 			var users = System.Text.RegularExpressions.Regex.Matches(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\"");
+			// Ann's client has sent her 40 battle points to the tournament's top.
+			var ann = System.Text.RegularExpressions.Regex.Match(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\",\"key\":\"([^\"]*)\",\"name\":\"Ann\"");
 			using (var client = new System.Net.Http.HttpClient())
+			{
 				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/tournament_reward?uid=" + users[users.Count - 1].Groups[1].Value,
 					new System.Net.Http.StringContent("{\"rank\":1,\"tournament_id\":1}")).Wait();
+				client.PostAsync("http://127.0.0.1:" + game.Port + "/tournament_top", new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
+					{ ["social_id"] = ann.Groups[1].Value, ["auth_key"] = ann.Groups[2].Value, ["params"] = "{\"battle_points\":\"40\"}" })).Wait();
+			}
 			game.Send("wait 5");
 			game.Send("click " + Lobby);
 			game.WaitForScreen("mTournamentButton", 60);
@@ -185,11 +191,18 @@ public class BattleTests
 			Assert.Contains("mCountLabel: \"5\"", game.WaitForScreen("DLFDialogTournamentRewards(Clone)", 20));
 			game.Send("click GuiManager/Dialogs/DLFDialogTournamentRewards(Clone)/mTakeButton");
 			game.Send("wait 3");
-			// Then the tournament itself; its leaderboard (the server's tournament_top) puts the player third of three.
+			// Then the tournament itself; its rewards tab shows the next reward of each kind, the rating reward among them.
 			game.Send("click " + League + "mTournamentButton");
 			game.WaitForScreen("mTournamentTabPrefab(Clone)", 20);
+			game.Send("click " + Tournament + "mRewardsTabToggle");
+			string rewards = game.WaitForScreen("mRewardsTabPrefab(Clone)", 20).Replace("\r", "");
+			Assert.Matches("mRatingRewards\n\\s+mRewardsGrid\n\\s+TournamentRewardElement\\(Clone\\)(\n.*)*?\n\\s+mCountLabel: \"5\"", rewards);
+			Assert.DoesNotContain("DLFRewardsTabElementMediator.Refresh", game.Log.ToString());
+			// Its leaderboard (the server's tournament_top): Ann first with her points; the player third of three, its own row last.
 			game.Send("click " + Tournament + "mTopUsersTabToggle");
-			Assert.Contains("mName: \"Ann\"", game.WaitForScreen("DLFTournamentUserTopSelectionListElement", 20));
+			string top = game.WaitForScreen("DLFTournamentUserTopSelectionListElement_2", 20).Replace("\r", "");
+			Assert.Matches("mName: \"Ann\"\n.*\n\\s+mBattlePoints: \"40\"\n\\s+mPlaceInTop: \"1\"", top);
+			Assert.Contains("DLFTournamentUserTopSelectionListElement_2", top);
 			// The tournament's next opening sends what the player did (its flush).
 			game.Send("click " + Tournament + "mCloseButton");
 			game.Send("wait 2");
