@@ -234,6 +234,7 @@ public class DLFDialogTournamentRewardsMediator : ViewBase, IBackButtonHandler
     private void SetRewards(List<RecievedReward> rewards)
     {
         Clear();
+        mRewardEssencesCount = 0;
 
         var itemIsPresent = false;
 
@@ -260,8 +261,6 @@ public class DLFDialogTournamentRewardsMediator : ViewBase, IBackButtonHandler
             element.Init(reward, false, true);
             if (reward.RewardType == RewardType.ESSENCE)
             {
-                // The essence total carries over between rewards and is not reset here, so each
-                // new reward adds to it.
                 mRewardEssencesCount += reward.Amount;
             }
         }

@@ -171,14 +171,16 @@ public class BattleTests
 			game.Send("click GuiManager/Dialogs/DialogQuestNpc(Clone)/mSkipButton");
 			game.WaitForScreen("DialogQuest(Clone)", 10);
 			game.Send("click GuiManager/Dialogs/DialogQuest(Clone)<DialogQuestViewModel>/mCloseButton");
-			// The server's reward for a first place (the rating reward, 5 crystals), brought by the lobby's batch.
+			// The server's rewards for a 20th place (60 fire essences) and a first place (the rating reward, 5 crystals),
+			// brought by the lobby's batch.
 			var users = System.Text.RegularExpressions.Regex.Matches(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\"");
 			// Ann's client has sent her 40 battle points to the tournament's top.
 			var ann = System.Text.RegularExpressions.Regex.Match(game.Get("_debug/users"), "\"uid\":\"(u\\d+)\",\"key\":\"([^\"]*)\",\"name\":\"Ann\"");
 			using (var client = new System.Net.Http.HttpClient())
 			{
-				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/tournament_reward?uid=" + users[users.Count - 1].Groups[1].Value,
-					new System.Net.Http.StringContent("{\"rank\":1,\"tournament_id\":1}")).Wait();
+				foreach (int rank in new[] { 20, 1 })
+					client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/tournament_reward?uid=" + users[users.Count - 1].Groups[1].Value,
+						new System.Net.Http.StringContent("{\"rank\":" + rank + ",\"tournament_id\":1}")).Wait();
 				client.PostAsync("http://127.0.0.1:" + game.Port + "/tournament_top", new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
 					{ ["social_id"] = ann.Groups[1].Value, ["auth_key"] = ann.Groups[2].Value, ["params"] = "{\"battle_points\":\"40\"}" })).Wait();
 			}
@@ -186,11 +188,15 @@ public class BattleTests
 			game.Send("click " + Lobby);
 			game.WaitForScreen("mTournamentButton", 60);
 			game.Send("wait 3");
-			// The tournament's button gives the reward first.
+			// The tournament's button gives the rewards first, one after the other; the second asks no room in the
+			// storage (100) for the essences of the first.
 			game.Send("click " + League + "mTournamentButton");
-			Assert.Contains("mCountLabel: \"5\"", game.WaitForScreen("DLFDialogTournamentRewards(Clone)", 20));
+			Assert.Contains("mCountLabel: \"60\"", game.WaitForScreen("DLFDialogTournamentRewards(Clone)", 20));
+			game.Send("click GuiManager/Dialogs/DLFDialogTournamentRewards(Clone)/mTakeButton");
+			Assert.Contains("mCountLabel: \"5\"", game.WaitForScreen("mCountLabel: \"5\"", 10));
 			game.Send("click GuiManager/Dialogs/DLFDialogTournamentRewards(Clone)/mTakeButton");
 			game.Send("wait 3");
+			Assert.DoesNotContain("DialogYesNo(Clone)", game.Screen());
 			// Then the tournament itself; its rewards tab shows the next reward of each kind, the rating reward among them.
 			game.Send("click " + League + "mTournamentButton");
 			game.WaitForScreen("mTournamentTabPrefab(Clone)", 20);
@@ -208,6 +214,7 @@ public class BattleTests
 			game.Send("wait 2");
 			game.Send("click " + League + "mTournamentButton");
 			string actions = game.WaitForAction("DLFTournamentSetRankCommand");
+			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":4", actions);
 			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":3", actions);
 			Assert.Contains("\"name\":\"DLFTournamentSetRankCommand\",\"params\":{\"rank\":3", actions);
 		}
