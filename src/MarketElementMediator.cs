@@ -22,6 +22,9 @@ public class MarketElementMediator : MonoBehaviour, ICarouselItem<BaseDefinition
 	[SerializeField]
 	private UIButton mPresentButton;
 
+	[SerializeField]
+	private UILabel mLockLabel;
+
 	private IDataCenter mDataCenter;
 
 	private IMarketNewLabelHandler mNewLabels;
@@ -68,6 +71,12 @@ public class MarketElementMediator : MonoBehaviour, ICarouselItem<BaseDefinition
 		MarketItemDefinition marketItem = item as MarketItemDefinition;
 		NGUITools.SetActive(mPresentButton.gameObject, marketItem != null && !string.IsNullOrEmpty(marketItem.Filter));
 		bool buyable = objectDefinition == null || mDataCenter == null || mDataCenter.Definitions.IsBuyable(item.TypeId);
+		// An object that opens at a later level shows the level it needs and can't be bought yet.
+		int minLevel = objectDefinition != null && mDataCenter != null ? mDataCenter.Definitions.IsDefMinLevelRestrict(objectDefinition) : 0;
+		bool locked = minLevel > 0 && minLevel > mDataCenter.PlayerModel.Level;
+		NGUITools.SetActive(mLockLabel.gameObject, locked);
+		mLockLabel.text = locked ? string.Format(Locale.Instance.GetString("level_need"), minLevel) : string.Empty;
+		buyable &= !locked;
 		if (mFilter != null && mFilter.Filter(item) != DisableCode.No)
 		{
 			buyable = false;

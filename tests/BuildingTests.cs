@@ -23,9 +23,15 @@ public class BuildingTests
 
 	static void BuyHabitat(GameRun game, int element, string name)
 	{
+		Buy(game, 2, element, name);
+	}
+
+	/// <summary>Market → the category → the element's buy button → confirm where the placing tool put it.</summary>
+	static void Buy(GameRun game, int category, int element, string name)
+	{
 		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
 		game.Send("wait 1");
-		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[" + category + "]/mButton");
 		game.Send("wait 1");
 		Assert.Contains("\"" + name + "\"", game.Screen());
 		game.Send("click " + Market + "mScrollerGrid/MarketElement_" + element + "/mBuyButton");
@@ -46,6 +52,19 @@ public class BuildingTests
 			Assert.Contains("\"900\"", screen);
 			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":10,\"y\":32}";
 			Assert.Contains(buy, game.WaitForAction(buy));
+
+			// The buildings: the forge opens at level 3; the market shows the level it needs, and its buy button does nothing.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[3]/mButton");
+			game.Send("wait 1");
+			var forge = System.Text.RegularExpressions.Regex.Match(game.Screen(), "(MarketElement_\\d+)\\s+mNameLabel: \"Forge\"\\s+mBuyButton\\s+mInfoButton\\s+mLockLabel: \"level_need\"");
+			Assert.True(forge.Success);
+			game.Send("click " + Market + "mScrollerGrid/" + forge.Groups[1].Value + "/mBuyButton");
+			game.Send("wait 1");
+			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
+			game.Send("click " + Market + "mCloseButton");
+			game.Send("wait 1");
 		}
 	}
 
