@@ -122,6 +122,15 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("mSpeedUpButton", screen);
 		Assert.DoesNotContain("mBreedingButton", screen);
 		Assert.DoesNotContain("DialogBreedingSelect", screen);
+		// The crystals end the breeding; a tap then lays the egg in the nursery.
+		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mSpeedUpButton/mButton");
+		Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":100,\"state_id\":3", _game.WaitForAction("buy_next_state"));
+		_game.Send("wait 1");
+		_game.Send("tap 100");
+		Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":100", _game.WaitForAction("\"name\":\"click\",\"params\":{\"item_id\":100"));
+		// The parents are back: the water habitat, full of coins, ticks to its collecting state.
+		_game.Send("wait 2");
+		Assert.DoesNotContain("Catch on tick", _game.Log.ToString());
 	}
 
 	[Fact]

@@ -156,6 +156,9 @@ public class BuildingTests
 			string actions = game.WaitForAction(speedUp);
 			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":12", actions);
 			Assert.Contains(speedUp, actions);
+			// The upgrade is done: a tap opens the screen of the habitat's second level.
+			game.Send("tap habitat_water(Clone)");
+			Assert.Contains("mNameLabel: \"Water habitat 2\"", game.WaitForScreen("ScreenHabitat", 10));
 		}
 	}
 
