@@ -311,13 +311,34 @@ public class BuildingScreensTests : IDisposable
 	}
 
 	[Fact]
-	public void TheMagicLabsEssencesAreCollectedNotSoldWhenTheStorageHasRoom()
+	public void ADragonSprayedInTheMagicLabLeavesEssencesThatAreCollectedWhenTheStorageHasRoom()
 	{
-		Start(state => state["player"]["resources"] = new JsonObject());
+		// The lab is idle; the fire dragon, fed to level 5, is picked and sprayed into 10 fire essences.
+		Start(state =>
+		{
+			state["player"]["resources"] = new JsonObject();
+			state["map"]["items"]["106"]["state"] = Idle();
+			state["map"]["items"]["106"].AsObject().Remove("reward");
+			state["map"]["dragons"]["103"]["feed_counter"] = 16;
+		});
 		_game.Send("tap 106");
-		_game.WaitForScreen("DialogEssences", 10);
+		_game.WaitForScreen("ScreenMagicLab", 10);
+		_game.Send("click " + Screens + "ScreenMagicLab(Clone)/mSprayButton/mButton");
+		_game.WaitForScreen("mElementPrefab_0", 10);
+		_game.Send("click " + Dialogs + "DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		Assert.Contains("mEssenceCount: \"10\"", _game.WaitForScreen("DialogSprayDragon", 10));
+		_game.Send("click " + Dialogs + "DialogSprayDragon(Clone)/mSprayButton");
+		_game.WaitForScreen("DialogYesNo", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
+		Assert.Contains("\"name\":\"spray_map_dragon\",\"params\":{\"item_id\":106,\"dragon_id\":103", _game.WaitForAction("spray_map_dragon"));
+		// The spray takes the dragon's spray time: the crystals' speed-up ends it.
+		Assert.DoesNotContain("DialogDragonSelection", _game.WaitForScreen("mSpeedUpButton", 10));
+		_game.Send("click " + Screens + "ScreenMagicLab(Clone)/mSpeedUpButton/mButton");
+		Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":106,\"state_id\":3", _game.WaitForAction("buy_next_state"));
+		_game.Send("tap 106");
+		Assert.Contains("Label: \"10\"", _game.WaitForScreen("DialogEssences", 10));
 		_game.Send("click " + Dialogs + "DialogEssences(Clone)/_collectButton");
-		Assert.Contains("\"name\":\"collect_essences\",\"params\":{\"item_id\":106,\"type_id\":\"dragon_water\"", _game.WaitForAction("collect_essences"));
+		Assert.Contains("\"name\":\"collect_essences\",\"params\":{\"item_id\":106,\"type_id\":\"dragon_fire\"", _game.WaitForAction("collect_essences"));
 		string screen = _game.WaitForScreen("ScreenMain", 10);
 		Assert.DoesNotContain("DialogYesNo", screen);
 		Assert.Contains("\"5,000\"", screen);
