@@ -65,6 +65,19 @@ public class BuildingTests
 			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
 			game.Send("click " + Market + "mCloseButton");
 			game.Send("wait 1");
+
+			// The fire amplifier opens at level 1 and is sold; a tap opens its screen.
+			Buy(game, 3, 2, "Fire amplifier");
+			Assert.Contains("\"800\"", game.Screen());
+			game.Send("tap fire_amplifier(Clone)");
+			Assert.Contains("mNameLabel: \"Fire amplifier\"", game.WaitForScreen("ScreenAmplifier", 10));
+			// Its hour of work is sped up; a tap then collects its fire essences.
+			game.Send("click GuiManager/Screens/ScreenAmplifier(Clone)/mSpeedUpButton/mButton");
+			game.Send("wait 1");
+			game.Send("tap fire_amplifier(Clone)");
+			Assert.Contains("Label: \"5\"", game.WaitForScreen("DialogEssences", 10));
+			game.Send("click GuiManager/Dialogs/DialogEssences(Clone)/_collectButton");
+			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":13", game.WaitForAction("\"name\":\"click\""));
 		}
 	}
 
