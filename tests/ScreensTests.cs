@@ -134,6 +134,8 @@ public class ScreensTests
 			string log = game.Log.ToString();
 			Assert.DoesNotContain("Resource not found: styles", log);
 			Assert.DoesNotContain("at StylePool", log);
+			// The message's lines are made from its template label, font and all.
+			Assert.DoesNotContain("at ComplexLocalizedLabel", log);
 		}
 	}
 	[Fact]
