@@ -59,7 +59,9 @@ public class DragonTests
 		{
 			Start(game);
 			game.Send("tap 3");
-			Assert.Contains("\"Small tree\"", game.WaitForScreen("ScreenObstacle", 10));
+			string obstacle = game.WaitForScreen("ScreenObstacle", 10);
+			Assert.Contains("\"Small tree\"", obstacle);
+			Assert.DoesNotContain("mSellButton", obstacle);
 			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mRemoveButton/mButton");
 			Assert.Contains("mCostValueLabel: \"10\"", game.WaitForScreen("DialogYesNo", 10));
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
