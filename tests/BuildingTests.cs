@@ -23,9 +23,15 @@ public class BuildingTests
 
 	static void BuyHabitat(GameRun game, int element, string name)
 	{
+		Buy(game, 2, element, name);
+	}
+
+	/// <summary>Market → the category → the element's buy button → confirm where the placing tool put it.</summary>
+	static void Buy(GameRun game, int category, int element, string name)
+	{
 		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
 		game.Send("wait 1");
-		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
+		game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[" + category + "]/mButton");
 		game.Send("wait 1");
 		Assert.Contains("\"" + name + "\"", game.Screen());
 		game.Send("click " + Market + "mScrollerGrid/MarketElement_" + element + "/mBuyButton");
@@ -46,6 +52,32 @@ public class BuildingTests
 			Assert.Contains("\"900\"", screen);
 			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":10,\"y\":32}";
 			Assert.Contains(buy, game.WaitForAction(buy));
+
+			// The buildings: the forge opens at level 3; the market shows the level it needs, and its buy button does nothing.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mMarketButton");
+			game.Send("wait 1");
+			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[3]/mButton");
+			game.Send("wait 1");
+			var forge = System.Text.RegularExpressions.Regex.Match(game.Screen(), "(MarketElement_\\d+)\\s+mNameLabel: \"Forge\"\\s+mBuyButton\\s+mInfoButton\\s+mLockLabel: \"level_need\"");
+			Assert.True(forge.Success);
+			game.Send("click " + Market + "mScrollerGrid/" + forge.Groups[1].Value + "/mBuyButton");
+			game.Send("wait 1");
+			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
+			game.Send("click " + Market + "mCloseButton");
+			game.Send("wait 1");
+
+			// The fire amplifier opens at level 1 and is sold; a tap opens its screen.
+			Buy(game, 3, 2, "Fire amplifier");
+			Assert.Contains("\"800\"", game.Screen());
+			game.Send("tap fire_amplifier(Clone)");
+			Assert.Contains("mNameLabel: \"Fire amplifier\"", game.WaitForScreen("ScreenAmplifier", 10));
+			// Its hour of work is sped up; a tap then collects its fire essences.
+			game.Send("click GuiManager/Screens/ScreenAmplifier(Clone)/mSpeedUpButton/mButton");
+			game.Send("wait 1");
+			game.Send("tap fire_amplifier(Clone)");
+			Assert.Contains("Label: \"5\"", game.WaitForScreen("DialogEssences", 10));
+			game.Send("click GuiManager/Dialogs/DialogEssences(Clone)/_collectButton");
+			Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":13", game.WaitForAction("\"name\":\"click\""));
 		}
 	}
 
@@ -137,6 +169,9 @@ public class BuildingTests
 			string actions = game.WaitForAction(speedUp);
 			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":12", actions);
 			Assert.Contains(speedUp, actions);
+			// The upgrade is done: a tap opens the screen of the habitat's second level.
+			game.Send("tap habitat_water(Clone)");
+			Assert.Contains("mNameLabel: \"Water habitat 2\"", game.WaitForScreen("ScreenHabitat", 10));
 		}
 	}
 
