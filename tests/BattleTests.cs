@@ -62,7 +62,9 @@ public class BattleTests
 	[Fact]
 	public void AFightPickedOnTheLeagueMapStartsWithTheTeamPickedForIt()
 	{
-		using (var game = new GameRun())
+		// Half the energy spent long before the start (energy_regained.json): it has come back, and the
+		// team picked counts (an energy tick always due kept the team's update waiting).
+		using (var game = new GameRun(state: "energy_regained.json"))
 		{
 			string screen = StartBattle(game);
 			Assert.Contains("DLFScreenBattleHUD(Clone)", screen);
