@@ -45,6 +45,7 @@ public class BattleSceneViewModel : IDisposable, ISceneViewModel
         // Also waits on the resource sub-tasks so initialization starts only after every resource
         // finishes loading.
         _queue.AddTask(new ContinueInitializeBattleSceneTask(), typeof(LoadResourcesBattleSceneTask), typeof(LoadingResourceSubTask));
+        _queue.AddTask(new CloseLoadingDialogTask(), typeof(ContinueInitializeBattleSceneTask));
 
         _queue.AddTask(new WakeUnlockTask(), typeof(ContinueInitializeBattleSceneTask));
         _queue.AddTask(new Assets.Scripts.Infrastracture.Initializing.UnityAdsTask(), typeof(WakeUnlockTask));

@@ -236,6 +236,8 @@ public class BattleTests
 			Assert.Contains("mLabelLeagueStage: \"1\"", screen);
 			Assert.DoesNotContain("ScreenMain(Clone)", screen);
 			Assert.Contains("DLFUpdateLeague", game.WaitForAction("DLFUpdateLeague"));
+			// The battle scene's loading screen is closed once the league map is up.
+			Assert.DoesNotContain("DLFScreenBattleLoading(Clone)", game.Screen());
 			// The tournament is updated too; the server's tournament service result comes back and is used.
 			string actions = game.WaitForAction("use_service_result");
 			Assert.Contains("DLFUpdateTournamentCommand", actions);
