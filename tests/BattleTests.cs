@@ -259,6 +259,11 @@ public class BattleTests
 			string energy = game.WaitForScreen("mLabel: \"10\"", 10);
 			Assert.Contains("mBattleEnergySliderMediator", energy);
 			Assert.Contains("mLabel: \"10\"", energy);
+			// Its info button: the league's help, a line each.
+			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mInfoButton");
+			Assert.Contains("mItemMainLabel: \"helper_dragon_leauge_description\"", game.WaitForScreen("helper_dragon_leauge_description", 10));
+			game.Send("click GuiManager/Dialogs/DialogHelperInfo(Clone)/CrossCloseButton");
+			game.Send("wait 1");
 			// The shipped league's one enemy sits on the first island.
 			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mLeagueIslands/island_0");
 			Assert.Contains("dlf_dialog_tournament_fight", game.WaitForScreen("dlf_dialog_tournament_fight", 20));
