@@ -126,11 +126,11 @@ public class DLFTournamentModel
 	}
 
 	/// <summary>
-	/// One opponent written or removed (player.tournament.model.enemies.&lt;id&gt;).
+	/// One opponent written or removed (player.tournament.model.enemies.&lt;id&gt;, the id being its filter).
 	/// </summary>
 	public void SetEnemy(string id, AJSValue value)
 	{
-		Enemies.RemoveAll(e => e.PlayerID.HybridId == id);
+		Enemies.RemoveAll(e => e.Filter == id);
 		if (value != null && !value.IsNull)
 			Enemies.Add(DLFTournamentEnemyModel.Parse(id, value));
 		if (OnEnemiesChanded != null)

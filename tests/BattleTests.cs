@@ -159,6 +159,16 @@ public class BattleTests
 			// The league's update after the battle carries it (the shared logic adds the reward and the stage).
 			string actions = game.WaitForAction("DLFEndBattle");
 			Assert.Matches("DLFEndBattle.*\"name\":\"DLFUpdateLeague\",\"params\":{\"sell_resources\":false", actions);
+			// The next stage's opponents (the server's league service): one of them is fought.
+			game.WaitForScreen("mLevelLabel: \"3\"", 30);
+			game.Send("wait 2");
+			game.Send("click " + League + "mLeagueIslands/island_1");
+			game.WaitForScreen("dlf_dialog_tournament_fight", 20);
+			game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
+			game.WaitForScreen("DialogYesNo(Clone)", 20);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			Assert.Contains("dragonName: \"Scorch\"", game.WaitForScreen("0_Slot", 60));
+			Assert.Contains("\"enemy_ids\":[\"opponent_6\"]", game.WaitForAction("opponent_6"));
 		}
 	}
 
@@ -190,6 +200,12 @@ public class BattleTests
 			// Then the tournament itself; its leaderboard (the server's tournament_top) puts the player third of three.
 			game.Send("click " + League + "mTournamentButton");
 			game.WaitForScreen("mTournamentTabPrefab(Clone)", 20);
+			// Its enemies tab: the server's opponents, each once (the tournament was updated twice).
+			game.Send("click " + Tournament + "mEnemiesTabToggle");
+			string enemies = game.WaitForScreen("mEnemiesTabPrefab(Clone)", 10);
+			enemies = enemies.Substring(enemies.IndexOf("mEnemiesTabRoot"));
+			Assert.Equal(7, System.Text.RegularExpressions.Regex.Matches(enemies, "DLFTournamentEnemyesSelectionListElement\\(Clone\\)").Count);
+			Assert.Contains("mBattlePoints: \"70\"", enemies);
 			game.Send("click " + Tournament + "mTopUsersTabToggle");
 			Assert.Contains("mName: \"Ann\"", game.WaitForScreen("DLFTournamentUserTopSelectionListElement", 20));
 			// The tournament's next opening sends what the player did (its flush).

@@ -376,8 +376,12 @@ namespace GameServer
 			var player = reply["gamedata"]["player"];
 			user.Level = ReadNumber(player?["level"], 1);
 			user.Exp = ReadNumber(player?["exp"], 0);
-			// A shipped league keeps its end date: a new one is handed out only after it.
+			// A shipped league keeps its end date: a new one is handed out after it, or once its
+			// enemies (those not beaten yet) have been fought.
 			user.LeagueExpires = ReadNumber(player?["league"]?["expires_date"], -1);
+			var enemies = (player?["league"]?["enemies"] as JsonObject)?.ToList() ?? new();
+			user.LeagueSize = enemies.Count;
+			user.LeagueToFight = enemies.Where(e => ReadNumber(e.Value?["status"], 1) != 2).Select(e => e.Key).ToHashSet();
 			KeepBatch("init", user, fields, reply);
 			return reply;
 		}

@@ -24,15 +24,29 @@ namespace GameServer
 					if (args["new_name"] != null)
 						user.Name = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(args["new_name"].ToString()));
 					break;
+				case "DLFStartBattle":
+					// A league enemy fought is struck off (who won is the client's to say).
+					if (args["battle_type"]?.ToString() == "custom_battle")
+						foreach (var enemy in args["enemy_ids"] as JsonArray ?? new JsonArray())
+							user.LeagueToFight.Remove(enemy?.ToString());
+					break;
 				case "DLFUpdateLeague":
-					// A new league is asked for when the player has none yet or the last one has run
-					// out (a league that the client completes early asks again after it runs out).
-					if (user.LeagueExpires < 0 || time >= user.LeagueExpires)
+					// A new league is asked for when the player has none yet, the last one has run
+					// out, or each of its enemies has been fought (the client asks once it has
+					// beaten them all).
+					if (user.LeagueExpires < 0 || time >= user.LeagueExpires || user.LeagueToFight.Count == 0)
 					{
 						var opponents = Opponents(state, LeagueSize);
 						// Without a full team the client keeps no league, so it is asked again.
 						if (opponents.Count >= LeagueSize)
+						{
 							user.LeagueExpires = time + Program.LeagueHours() * 3600000;
+							// The beaten enemies of a finished league smaller than a full one stay in
+							// the next: the client takes the first opponents for the places left.
+							int kept = user.LeagueToFight.Count == 0 && user.LeagueSize < LeagueSize ? user.LeagueSize : 0;
+							user.LeagueToFight = opponents.Select(o => o.Key).Take(LeagueSize - kept).ToHashSet();
+							user.LeagueSize = kept + user.LeagueToFight.Count;
+						}
 						store.QueueService(user, "league_stage", opponents);
 					}
 					break;

@@ -21,6 +21,9 @@ namespace GameServer
 		public double Level = 1;
 		public double Exp;
 		public double LeagueExpires = -1;
+		// The league's enemies not yet fought, and how many enemies the league has.
+		public HashSet<string> LeagueToFight = new HashSet<string>();
+		public int LeagueSize;
 		public readonly Dictionary<string, string> Links = new Dictionary<string, string>();
 		public readonly List<JsonObject> PendingServices = new List<JsonObject>();
 		// The guild state ("guild") that the user's next batch reply carries, after another user's
