@@ -44,15 +44,16 @@ public class ArchipelagoViewModel : ViewModelBase
 		get { return Use<IObjectTransferService>().TransferInProgress; }
 	}
 
-	/// <summary>Islands the player owns here, at most three.</summary>
+	/// <summary>Islands the player owns here, at most three (an island counts once it has its definition,
+	/// which it gets after the archipelago).</summary>
 	public int StarsCount
 	{
-		get { return System.Math.Min(MAX_STARS, Inslands.Count(i => i.PlayerHasIsland)); }
+		get { return System.Math.Min(MAX_STARS, Inslands.Count(i => i.Definition != null && i.PlayerHasIsland)); }
 	}
 
 	public bool IsVisibleSoonLabel
 	{
-		get { return _definition != null && Inslands.Any() && Inslands.All(i => i.IslandLockedByDef); }
+		get { return _definition != null && Inslands.Any() && Inslands.All(i => i.Definition != null && i.IslandLockedByDef); }
 	}
 
 	public bool IsVisibleStars

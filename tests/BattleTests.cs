@@ -258,6 +258,23 @@ public class BattleTests
 			string actions = game.WaitForAction("use_service_result");
 			Assert.Contains("DLFUpdateTournamentCommand", actions);
 			Assert.Contains("use_service_result", actions);
+			// The map's second archipelago: its island is bought, summoned for crystals, then entered
+			// (the main scene on that archipelago).
+			const string Island = League + "mArchipelagos/Archipelago_1/ArchipelagIsland_2";
+			game.Send("click " + Island);
+			Assert.Contains("mCostValueLabel: \"300\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.WaitForScreen("SummoningFX(Clone)", 10);
+			game.Send("click " + Island);
+			Assert.Contains("speed_up_summon", game.WaitForScreen("DialogYesNo(Clone)", 10));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 2");
+			game.Send("click " + Island);
+			game.WaitForScreen("goToLobbyButton", 60);
+			actions = game.WaitForAction("\"archipelago_id\":\"archipelago_2\"");
+			Assert.Contains("\"name\":\"buy_island\",\"params\":{\"type_id\":\"island_north\"", actions);
+			Assert.Contains("\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_north\"", actions);
+			Assert.Contains("\"archipelago_id\":\"archipelago_2\"", actions);
 		}
 	}
 
