@@ -13,7 +13,7 @@ public class ScreensTests
 		var buttons = new[]
 		{
 			new[] { Main + "mMarketButton", "DialogMarket(Clone)", "\"Treasures\"", "mCloseButton" },
-			new[] { Main + "mDragonBookButton", "DialogDragonBook(Clone)<DialogDragonBookViewModel>", "fire_element_name", "book/buttonClose" },
+			new[] { Main + "mDragonBookButton", "DialogDragonBook(Clone)<DialogDragonBookViewModel>", "labelTokensCount: \"0/1\"", "book/buttonClose" },
 			new[] { Main + "mNewsButton", "DialogNews(Clone)", "mEventItemPanel", "closeButton" },
 			new[] { Main + "mOptionsButton", "DialogAppOptions(Clone)", "mMusicSlider", "mCloseButton" },
 			new[] { Main + "mItemStorageButton", "DialogDefferedRewards(Clone)", "\"Fire habitat\"", "mCloseButton" },
