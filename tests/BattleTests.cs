@@ -62,7 +62,9 @@ public class BattleTests
 	[Fact]
 	public void AFightPickedOnTheLeagueMapStartsWithTheTeamPickedForIt()
 	{
-		using (var game = new GameRun())
+		// Half the energy spent long before the start (energy_regained.json): it has come back, and the
+		// team picked counts (an energy tick always due kept the team's update waiting).
+		using (var game = new GameRun(state: "energy_regained.json"))
 		{
 			string screen = StartBattle(game);
 			Assert.Contains("DLFScreenBattleHUD(Clone)", screen);
@@ -157,6 +159,16 @@ public class BattleTests
 			// The league's update after the battle carries it (the shared logic adds the reward and the stage).
 			string actions = game.WaitForAction("DLFEndBattle");
 			Assert.Matches("DLFEndBattle.*\"name\":\"DLFUpdateLeague\",\"params\":{\"sell_resources\":false", actions);
+			// The next stage's opponents (the server's league service): one of them is fought.
+			game.WaitForScreen("mLevelLabel: \"3\"", 30);
+			game.Send("wait 2");
+			game.Send("click " + League + "mLeagueIslands/island_1");
+			game.WaitForScreen("dlf_dialog_tournament_fight", 20);
+			game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
+			game.WaitForScreen("DialogYesNo(Clone)", 20);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			Assert.Contains("dragonName: \"Scorch\"", game.WaitForScreen("0_Slot", 60));
+			Assert.Contains("\"enemy_ids\":[\"opponent_6\"]", game.WaitForAction("opponent_6"));
 		}
 	}
 
@@ -204,6 +216,12 @@ public class BattleTests
 			string rewards = game.WaitForScreen("mRewardsTabPrefab(Clone)", 20).Replace("\r", "");
 			Assert.Matches("mRatingRewards\n\\s+mRewardsGrid\n\\s+TournamentRewardElement\\(Clone\\)(\n.*)*?\n\\s+mCountLabel: \"5\"", rewards);
 			Assert.DoesNotContain("DLFRewardsTabElementMediator.Refresh", game.Log.ToString());
+			// Its enemies tab: the server's opponents, each once (the tournament was updated twice).
+			game.Send("click " + Tournament + "mEnemiesTabToggle");
+			string enemies = game.WaitForScreen("mEnemiesTabPrefab(Clone)", 10);
+			enemies = enemies.Substring(enemies.IndexOf("mEnemiesTabRoot"));
+			Assert.Equal(7, System.Text.RegularExpressions.Regex.Matches(enemies, "DLFTournamentEnemyesSelectionListElement\\(Clone\\)").Count);
+			Assert.Contains("mBattlePoints: \"70\"", enemies);
 			// Its leaderboard (the server's tournament_top): Ann first with her points; the player third of three, its own row last.
 			game.Send("click " + Tournament + "mTopUsersTabToggle");
 			string top = game.WaitForScreen("DLFTournamentUserTopSelectionListElement_2", 20).Replace("\r", "");
@@ -254,12 +272,31 @@ public class BattleTests
 			Assert.Contains("mLabelLeagueStage: \"1\"", screen);
 			Assert.DoesNotContain("ScreenMain(Clone)", screen);
 			Assert.Contains("DLFUpdateLeague", game.WaitForAction("DLFUpdateLeague"));
+			// The battle scene's loading screen is closed once the league map is up.
+			Assert.DoesNotContain("DLFScreenBattleLoading(Clone)", game.Screen());
 			// The tournament is updated too; the server's tournament service result comes back and is used: the player's
 			// place third, after Friend and Ann with as many battle points (none).
 			string actions = game.WaitForAction("\"service_id\":\"tournament\"");
 			Assert.Contains("DLFUpdateTournamentCommand", actions);
 			Assert.Contains("use_service_result", actions);
 			Assert.Contains("\"rank\":3}", actions);
+			// The map's second archipelago: its island is bought, summoned for crystals, then entered
+			// (the main scene on that archipelago).
+			const string Island = League + "mArchipelagos/Archipelago_1/ArchipelagIsland_2";
+			game.Send("click " + Island);
+			Assert.Contains("mCostValueLabel: \"300\"", game.WaitForScreen("DialogYesNo(Clone)", 10));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.WaitForScreen("SummoningFX(Clone)", 10);
+			game.Send("click " + Island);
+			Assert.Contains("speed_up_summon", game.WaitForScreen("DialogYesNo(Clone)", 10));
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			game.Send("wait 2");
+			game.Send("click " + Island);
+			game.WaitForScreen("goToLobbyButton", 60);
+			actions = game.WaitForAction("\"archipelago_id\":\"archipelago_2\"");
+			Assert.Contains("\"name\":\"buy_island\",\"params\":{\"type_id\":\"island_north\"", actions);
+			Assert.Contains("\"name\":\"summon_island\",\"params\":{\"type_id\":\"island_north\"", actions);
+			Assert.Contains("\"archipelago_id\":\"archipelago_2\"", actions);
 		}
 	}
 
@@ -277,6 +314,11 @@ public class BattleTests
 			string energy = game.WaitForScreen("mLabel: \"10\"", 10);
 			Assert.Contains("mBattleEnergySliderMediator", energy);
 			Assert.Contains("mLabel: \"10\"", energy);
+			// Its info button: the league's help, a line each.
+			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mInfoButton");
+			Assert.Contains("mItemMainLabel: \"helper_dragon_leauge_description\"", game.WaitForScreen("helper_dragon_leauge_description", 10));
+			game.Send("click GuiManager/Dialogs/DialogHelperInfo(Clone)/CrossCloseButton");
+			game.Send("wait 1");
 			// The shipped league's one enemy sits on the first island.
 			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mLeagueIslands/island_0");
 			Assert.Contains("dlf_dialog_tournament_fight", game.WaitForScreen("dlf_dialog_tournament_fight", 20));

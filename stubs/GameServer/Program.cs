@@ -379,8 +379,12 @@ namespace GameServer
 			user.Dragons = ReadNumber(player?["dragons"], 0);
 			user.TokensCount = ReadNumber(reply["gamedata"]["tokens"]?["tokens_count"], 0);
 			user.BattlePoints = ReadNumber(player?["tournament"]?["model"]?["battle_points"], 0);
-			// A shipped league keeps its end date: a new one is handed out only after it.
+			// A shipped league keeps its end date: a new one is handed out after it, or once its
+			// enemies (those not beaten yet) have been fought.
 			user.LeagueExpires = ReadNumber(player?["league"]?["expires_date"], -1);
+			var enemies = (player?["league"]?["enemies"] as JsonObject)?.ToList() ?? new();
+			user.LeagueSize = enemies.Count;
+			user.LeagueToFight = enemies.Where(e => ReadNumber(e.Value?["status"], 1) != 2).Select(e => e.Key).ToHashSet();
 			KeepBatch("init", user, fields, reply);
 			return reply;
 		}
