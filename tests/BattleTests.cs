@@ -216,12 +216,13 @@ public class BattleTests
 			string rewards = game.WaitForScreen("mRewardsTabPrefab(Clone)", 20).Replace("\r", "");
 			Assert.Matches("mRatingRewards\n\\s+mRewardsGrid\n\\s+TournamentRewardElement\\(Clone\\)(\n.*)*?\n\\s+mCountLabel: \"5\"", rewards);
 			Assert.DoesNotContain("DLFRewardsTabElementMediator.Refresh", game.Log.ToString());
-			// Its enemies tab: the server's opponents, each once (the tournament was updated twice).
+			// Its enemies tab: the server's opponents with their names, each once (the tournament was updated twice).
 			game.Send("click " + Tournament + "mEnemiesTabToggle");
-			string enemies = game.WaitForScreen("mEnemiesTabPrefab(Clone)", 10);
+			string enemies = game.WaitForScreen("mName: \"Ulf\"", 10);
 			enemies = enemies.Substring(enemies.IndexOf("mEnemiesTabRoot"));
 			Assert.Equal(7, System.Text.RegularExpressions.Regex.Matches(enemies, "DLFTournamentEnemyesSelectionListElement\\(Clone\\)").Count);
 			Assert.Contains("mBattlePoints: \"70\"", enemies);
+			Assert.Contains("mName: \"Ulf\"", enemies);
 			// Its leaderboard (the server's tournament_top): Ann first with her points; the player third of three, its own row last.
 			game.Send("click " + Tournament + "mTopUsersTabToggle");
 			string top = game.WaitForScreen("DLFTournamentUserTopSelectionListElement_2", 20).Replace("\r", "");

@@ -131,7 +131,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The shipped opponents: {"<id>":{"level":..,"team":[..],..}}, empty when no file is shipped.
+		/// The shipped opponents: {"<id>":{"name":..,"level":..,"team":[..],..}}, empty when no file is shipped.
 		/// </summary>
 		public JsonObject Opponents()
 		{

@@ -511,17 +511,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The player_info/guild_info reply: the known users among those asked, their guild
-		/// membership and their guilds.
+		/// The player_info/guild_info reply: the known users and shipped opponents among those asked,
+		/// the users' guild membership and their guilds.
 		/// </summary>
 		private static JsonNode PlayerInfo(IEnumerable<JsonNode> ids)
 		{
 			var users = new JsonObject();
 			var members = new JsonObject();
 			var guilds = new JsonObject();
+			var opponents = _state.Opponents();
 			foreach (var id in (ids ?? new JsonArray()).Select(i => i?.ToString()).Distinct())
 			{
 				var user = _store.FindUser(id);
+				// A shipped opponent (the league's and the tournament's): the name, level and battle points it holds.
+				if (user == null && id != null && opponents[id] is JsonObject opponent)
+					users[id] = new JsonObject { ["name"] = opponent["name"]?.DeepClone(), ["level"] = opponent["level"]?.DeepClone(), ["battle_points"] = opponent["battle_points"]?.DeepClone() };
 				if (user == null)
 					continue;
 				users[user.Uid] = UserInfo(user);
