@@ -159,16 +159,17 @@ public class BattleTests
 			// The league's update after the battle carries it (the shared logic adds the reward and the stage).
 			string actions = game.WaitForAction("DLFEndBattle");
 			Assert.Matches("DLFEndBattle.*\"name\":\"DLFUpdateLeague\",\"params\":{\"sell_resources\":false", actions);
-			// The next stage's opponents (the server's league service): one of them is fought.
+			// The next stage's opponents (the server's league service), each on its island with its name: the one on
+			// island_5, which no island key names, is fought.
 			game.WaitForScreen("mLevelLabel: \"3\"", 30);
 			game.Send("wait 2");
-			game.Send("click " + League + "mLeagueIslands/island_1");
-			game.WaitForScreen("dlf_dialog_tournament_fight", 20);
+			game.Send("click " + League + "mLeagueIslands/island_5");
+			Assert.Contains("mNameLable: \"Freya\"", game.WaitForScreen("dlf_dialog_tournament_fight", 20));
 			game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
 			game.WaitForScreen("DialogYesNo(Clone)", 20);
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
-			Assert.Contains("dragonName: \"Scorch\"", game.WaitForScreen("0_Slot", 60));
-			Assert.Contains("\"enemy_ids\":[\"opponent_6\"]", game.WaitForAction("opponent_6"));
+			Assert.Contains("dragonName: \"Spark\"", game.WaitForScreen("0_Slot", 60));
+			Assert.Contains("\"enemy_ids\":[\"opponent_2\"]", game.WaitForAction("opponent_2"));
 		}
 	}
 
