@@ -217,10 +217,10 @@ public class BattleTests
 			string rewards = game.WaitForScreen("mRewardsTabPrefab(Clone)", 20).Replace("\r", "");
 			Assert.Matches("mRatingRewards\n\\s+mRewardsGrid\n\\s+TournamentRewardElement\\(Clone\\)(\n.*)*?\n\\s+mCountLabel: \"5\"", rewards);
 			Assert.DoesNotContain("DLFRewardsTabElementMediator.Refresh", game.Log.ToString());
-			// Its enemies tab: the server's opponents with their names, each once (the tournament was updated twice).
+			// Its enemies tab: the server's opponents with their names, each once (the tournament was updated twice; the
+			// tab's template is not shown).
 			game.Send("click " + Tournament + "mEnemiesTabToggle");
 			string enemies = game.WaitForScreen("mName: \"Ulf\"", 10);
-			enemies = enemies.Substring(enemies.IndexOf("mEnemiesTabRoot"));
 			Assert.Equal(7, System.Text.RegularExpressions.Regex.Matches(enemies, "DLFTournamentEnemyesSelectionListElement\\(Clone\\)").Count);
 			Assert.Contains("mBattlePoints: \"70\"", enemies);
 			Assert.Contains("mName: \"Ulf\"", enemies);
