@@ -75,6 +75,12 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 		set { NGUITools.SetActive(mGuildChatButton.gameObject, value); }
 	}
 
+	public bool IsNewsButtonVisible
+	{
+		get { return mNewsButton.gameObject.activeSelf; }
+		set { NGUITools.SetActive(mNewsButton.gameObject, value); }
+	}
+
 	public int NewTokensCount
 	{
 		get { return GetCounter(mDragonBookCounter); }
@@ -115,6 +121,7 @@ public class ScreenMainMediatorBase : ViewBaseForViewModel<ScreenMainViewModel>,
 	{
 		base.PrepareBindings();
 		Bind(() => IsGuildChatButtonVisible, model => model.IsGuildChatButtonVisible);
+		Bind(() => IsNewsButtonVisible, model => model.AllowSeeNews);
 		Bind(() => NewTokensCount, model => model.NewTokensCount);
 		Bind(() => ActiveCountAchievements, model => model.ActiveCountAchievements);
 		Bind(() => NewsCount, model => model.NewsCount);

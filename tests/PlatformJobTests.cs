@@ -234,11 +234,12 @@ public class PlatformJobTests
 
 	// The debug panel (debug builds): its arrow button opens it, the guild debug tab holds GODMODE, whose
 	// cheats the shared logic takes under the client's env "development": level 24's xp, then more than the
-	// table holds (the last level, 25). From level 4 the news banner and the claw event are open to the player.
+	// table holds (the last level, 25). From level 4 the news banner and the claw event are open to the player: the
+	// player starts at level 4 (level_4.json), so the HUD shows its news button.
 	[Fact]
 	public void TheDebugPanelsGodmodeCheatGivesTheResourcesAndTheLastLevel()
 	{
-		using (var game = new GameRun())
+		using (var game = new GameRun(state: "level_4.json"))
 		{
 			game.WaitForScreen("ScreenPlayer");
 			Assert.Contains("button: \"<\"", game.Ask("gui"));

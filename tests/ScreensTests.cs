@@ -32,6 +32,8 @@ public class ScreensTests
 				game.Send("click " + Dialogs + b[1] + "/" + b[3]);
 				Assert.Contains("  Dialogs\n  Loading", game.WaitForScreen("  Dialogs\n  Loading", 20));
 			}
+			// At level 1 no news banner is open: the HUD has no news button.
+			Assert.DoesNotContain("mNewsButton", game.WaitForScreen("mDragonBookButton", 20));
 			string log = game.Log.ToString();
 			Assert.DoesNotContain("\nException:", log);
 			Assert.DoesNotContain("[EXCEPTION", log);
