@@ -34,9 +34,18 @@ public class ScreensTests
 			}
 			// At level 1 no news banner is open: the HUD has no news button.
 			Assert.DoesNotContain("mNewsButton", game.WaitForScreen("mDragonBookButton", 20));
+			// A dragon of the book opens its page: its name and its tokens.
+			game.Send("click " + Main + "mDragonBookButton");
+			game.WaitForScreen("labelTokensCount: \"0/1\"", 20);
+			game.Send("click " + Dialogs + buttons[1][1] + "/book/leftPage/contentPivot/Dragons_List_(Dragon_Book)_Prefab(Clone)<DragonListPageConentViewModel>/grid/000");
+			string page = game.WaitForScreen("labelDragonName", 20);
+			Assert.Contains("labelDragonName: \"Fire dragon\"", page);
+			Assert.Contains("mItemTargetLabel: \"token_fire_pvp_rank_1\"", page);
 			string log = game.Log.ToString();
 			Assert.DoesNotContain("\nException:", log);
 			Assert.DoesNotContain("[EXCEPTION", log);
+			Assert.DoesNotContain("at PageMediator.", log);
+			Assert.DoesNotContain("at DragonTokensScrollViewModel.", log);
 		}
 	}
 

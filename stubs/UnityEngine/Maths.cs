@@ -588,6 +588,7 @@ namespace UnityEngine
 		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
+	[Serializable]
 	public class AnimationCurve
 	{
 		readonly Keyframe[] keys;
