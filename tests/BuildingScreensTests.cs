@@ -369,7 +369,8 @@ public class BuildingScreensTests : IDisposable
 			state["map"]["dragons"]["103"]["feed_counter"] = 16;
 		});
 		_game.Send("tap 106");
-		_game.WaitForScreen("ScreenMagicLab", 10);
+		// The lab has no upgrade: its screen shows no upgrade button.
+		Assert.DoesNotContain("mUpgradeButton", _game.WaitForScreen("ScreenMagicLab", 10));
 		_game.Send("click " + Screens + "ScreenMagicLab(Clone)/mSprayButton/mButton");
 		_game.WaitForScreen("mElementPrefab_0", 10);
 		_game.Send("click " + Dialogs + "DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
