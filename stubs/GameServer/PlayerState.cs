@@ -88,12 +88,15 @@ namespace GameServer
 			return data;
 		}
 
-		/// <summary>Objects are merged key by key; any other value replaces the one it lies over.</summary>
+		/// <summary>Objects are merged key by key; a null removes the key (e.g. a quest that the shipped player has
+		/// done); any other value replaces the one it lies over.</summary>
 		private static void Overlay(JsonObject data, JsonObject over)
 		{
 			foreach (var pair in over?.ToList() ?? new())
 			{
-				if (pair.Value is JsonObject inner && data[pair.Key] is JsonObject under)
+				if (pair.Value == null)
+					data.Remove(pair.Key);
+				else if (pair.Value is JsonObject inner && data[pair.Key] is JsonObject under)
 					Overlay(under, inner);
 				else
 					data[pair.Key] = pair.Value?.DeepClone();
