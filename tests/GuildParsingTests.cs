@@ -72,6 +72,20 @@ public class GuildParsingTests
 		Assert.Empty(chat.Messages);
 	}
 
+	[Fact]
+	public void AGuildStateMergedInPlaceAnnouncesItsNewAnnouncementAsAnItemOnly()
+	{
+		var container = NewContainer();
+		var guild = new Guild(container);
+		var events = new List<DictionaryEvent>();
+		new Binder(container.Use<IModelBindingService>()).BindDictionary(guild.GuildHouse, h => h.Announcements, (e, key, item) => events.Add(e));
+
+		container.Use<IModelParser>().ParseProperty(guild, g => g.GuildHouse, Json("{\"Announcements\":{\"1\":{\"Autor\":\"h1\",\"Text\":\"Meet at noon\"}}}"));
+
+		Assert.Equal(new[] { DictionaryEvent.ItemAdded }, events);
+		Assert.Equal("Meet at noon", guild.GuildHouse.Announcements[1].Text);
+	}
+
 	private class Listener : INotifiable
 	{
 		public int Count;

@@ -181,7 +181,7 @@ public class SocialTests
 	[Fact]
 	public void TheLeaderboardsAreAskedForWithTheFriendAndFilledWithBothPlayers()
 	{
-		using (var game = new GameRun())
+		using (var game = new GameRun(state: "level_4.json"))
 		{
 			game.WaitForScreen("mFriendsButton");
 			string requests = game.Get("_debug/requests");
@@ -191,6 +191,8 @@ public class SocialTests
 			// The board's players (the player among them) are then read by their hybrid ids.
 			string info = requests.Substring(requests.IndexOf("\"path\":\"/player_info\"", top, StringComparison.Ordinal));
 			Assert.Contains("\\u0022" + Player(game) + "\\u0022", info.Substring(0, info.IndexOf('}')));
+			// The experience board ranks by total experience: the player's 700 (0 within level 4) first.
+			Assert.StartsWith("{\"top\":{\"exp\":[{\"social_id\":\"" + Player(game) + "\"", game.Get("rating_top"));
 		}
 	}
 

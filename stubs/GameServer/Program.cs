@@ -375,7 +375,7 @@ namespace GameServer
 				reply["gamedata"]["globals"]["guild"] = new JsonObject { ["token"] = user.GuildId ?? "" };
 			var player = reply["gamedata"]["player"];
 			user.Level = ReadNumber(player?["level"], 1);
-			user.Exp = ReadNumber(player?["exp"], 0);
+			user.Exp = ReadNumber(player?["total_exp"], 0);
 			user.Dragons = ReadNumber(player?["dragons"], 0);
 			user.TokensCount = ReadNumber(reply["gamedata"]["tokens"]?["tokens_count"], 0);
 			user.BattlePoints = ReadNumber(player?["tournament"]?["model"]?["battle_points"], 0);

@@ -718,7 +718,8 @@ namespace Guilds.Parsing
 			{
 				return;
 			}
-			if (value is IDictionary || old is IDictionary)
+			// A dictionary merged in place (value is old) raised its items' events: no whole-dictionary one.
+			if (value != old && (value is IDictionary || old is IDictionary))
 			{
 				NotifyDictionary(owner, property.Name, value == null ? DictionaryEvent.Nulled : DictionaryEvent.Updated, null, value);
 			}
