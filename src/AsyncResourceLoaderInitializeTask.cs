@@ -23,6 +23,7 @@ public class AsyncResourceLoaderInitializeTask : ContainerAsyncTask
         UserEventLog.LogEvent(UserEventType.start_game, null, "false");
 
         UserEventLog.LogEvent(UserEventType.app_load_start);
+        UserEventLog.LogEvent(UserEventType.app_load, null, "false");
         UserEventLog.LogEvent(UserEventType.loading_evt,
                               null,
                               EvtLoadingSender.LoadingEvent._010_loading_begin.ToString(),

@@ -58,7 +58,7 @@ public class BuildingTests
 			game.Send("wait 1");
 			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[3]/mButton");
 			game.Send("wait 1");
-			var forge = System.Text.RegularExpressions.Regex.Match(game.Screen(), "(MarketElement_\\d+)\\s+mNameLabel: \"Forge\"\\s+mBuyButton\\s+mInfoButton\\s+mLockLabel: \"level_need\"");
+			var forge = System.Text.RegularExpressions.Regex.Match(game.Screen(), "(MarketElement_\\d+)\\s+mNameLabel: \"Forge\"\\s+mBuyButton\\s+mInfoButton\\s+mLockLabel: \"Level 3\"");
 			Assert.True(forge.Success);
 			game.Send("click " + Market + "mScrollerGrid/" + forge.Groups[1].Value + "/mBuyButton");
 			game.Send("wait 1");

@@ -18,7 +18,8 @@ using System.Threading;
 public sealed class GameRun : IDisposable
 {
 	public static readonly string Root = FindRoot();
-	readonly Process _server, _host;
+	readonly Process _server;
+	Process _host;
 	readonly BlockingCollection<string> _out = new BlockingCollection<string>();
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
 	public readonly int Port;
@@ -45,6 +46,11 @@ public sealed class GameRun : IDisposable
 			for (int i = 0; i < 100 && Get("status") == null; i++)
 				Thread.Sleep(100);
 		}
+		StartHost();
+	}
+
+	void StartHost()
+	{
 		_host = Start(Path.Combine(Root, "host/bin/Debug/net10.0/Host.dll"), "");
 		_host.StartInfo.Environment["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(_dir, "data");
 		_host.StartInfo.Environment["UNITY_PROJECT_ROOT"] = Root;
@@ -127,6 +133,15 @@ public sealed class GameRun : IDisposable
 			Screen();
 		}
 		return actions;
+	}
+
+	/// <summary>The player quits the game and starts it again: a new host on the same data folder and server.</summary>
+	public void Restart()
+	{
+		Send("quit");
+		_host.WaitForExit();
+		_host.Dispose();
+		StartHost();
 	}
 
 	/// <summary>The server goes away in the middle of the game.</summary>

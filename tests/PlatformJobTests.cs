@@ -40,7 +40,7 @@ public class PlatformJobTests
 		{
 			game.WaitForScreen("ScreenPlayer");
 			string logs = "";
-			for (int i = 0; i < 20 && !(logs.Contains("track_app_start") && logs.Contains("\"appstart\"")); i++)
+			for (int i = 0; i < 20 && !(Regex.Matches(logs, "track_app_start").Count > 1 && logs.Contains("\"appstart\"")); i++)
 			{
 				game.Send("wait 1");
 				game.Screen();
@@ -55,6 +55,22 @@ public class PlatformJobTests
 			Assert.Matches("\"s\":\"[1-9][0-9]*\"", logs);
 			// The first interaction's conversion event (ConversionVerticaSender).
 			Assert.Contains("\"n\":\"first_interaction_required\",\"st1\":\"appstart\"", logs);
+
+			// The next start on the same data folder is no install: track_app_start says so, the loading steps are not_first.
+			game.Restart();
+			game.WaitForScreen("ScreenPlayer");
+			for (int i = 0; i < 20 && Regex.Matches(logs, "track_app_start").Count < 4; i++)
+			{
+				game.Send("wait 1");
+				game.Screen();
+				logs = game.Get("_debug/logs") ?? "";
+			}
+			string first = logs.Substring(0, logs.LastIndexOf("\"app_load_start\"")), next = logs.Substring(first.Length);
+			Assert.Contains(".first\",\"st3\":\"_010_loading_begin\"", first);
+			Assert.Contains("\"install\":\"true\"", first);
+			Assert.Contains(".not_first\",\"st3\":\"_010_loading_begin\"", next);
+			Assert.Contains("\"install\":\"false\"", next);
+			Assert.DoesNotContain("\"install\":\"true\"", next);
 		}
 	}
 
