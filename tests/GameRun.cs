@@ -109,6 +109,13 @@ public sealed class GameRun : IDisposable
 		return screen;
 	}
 
+	/// <summary>A player past the tutorial meets the daily rewards at start: they are closed.</summary>
+	public void CloseDailyRewards()
+	{
+		WaitForScreen("DialogAchievements(Clone)");
+		Send("click GuiManager/Dialogs/DialogAchievements(Clone)/mCloseButton");
+	}
+
 	/// <summary>A route of the server stand-in, e.g. "_debug/actions"; null when it doesn't answer.</summary>
 	public string Get(string route)
 	{
