@@ -60,7 +60,7 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
                 .Where(islandDef => HasItemOfType(islandDef.TypeId))
                 .Select(islandDef => GetObjectModel(GetItemsIdByType(islandDef.TypeId)[0]))
                 .Select(objectModel => objectModel as IslandObjectModel)
-                .Where(model => model.StateId == (int)IslandObjectModel.States.Built).ToArray();
+                .Where(model => model.StateId == (int)IslandObjectModel.States.Completed).ToArray();
         }
     }
 

@@ -4,7 +4,7 @@ using System.Linq;
 
 public class IslandObjectModel : ObjectModel<IslandDefinition>, ITimeLimited
 {
-    public enum States { Building = 0, Built = 1 }
+    public enum States { Building = 0, Built = 1, Completed = 2 }
 
     public IslandObjectModel(IslandDefinition definition, IServiceContainer container, AJSValue _hash) : base(definition, container, _hash)
     {

@@ -282,6 +282,8 @@ public class BattleTests
 			Assert.Contains("DLFUpdateTournamentCommand", actions);
 			Assert.Contains("use_service_result", actions);
 			Assert.Contains("\"rank\":3}", actions);
+			// The "you are here" pointer stands on the home island (the islands' views take the islands by type: east, home, north).
+			Assert.Matches("\n {10}ArchipelagIsland_1\n( {12,}.*\n)* {12}mYouHereGO\n", game.Screen());
 			// The map's second archipelago: its island is bought, summoned for crystals, then entered
 			// (the main scene on that archipelago).
 			const string Island = League + "mArchipelagos/Archipelago_1/ArchipelagIsland_2";

@@ -263,11 +263,11 @@ public class PlatformJobTests
 				game.Send("wait 2");
 			}
 
-			// The HUD's news button: the banner's text page.
+			// The HUD's news button: the banner's event page.
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mNewsButton");
 			screen = game.WaitForScreen("DialogNews(Clone)", 10);
 			Assert.Contains("LABEL1: \"news_banner_text\"", screen);
-			Assert.Contains("mUpdateInfoLabel: \"news_text\"", screen);
+			Assert.Contains("mDescriptionLabel: \"news_text\"", screen);
 			game.Send("click GuiManager/Dialogs/DialogNews(Clone)/closeButton");
 			game.WaitForScreen("  Dialogs\n  Loading", 10);
 			// A tap on the fire habitat (4) drops the claw (one click is all it needs): its timer shows on the HUD.

@@ -22,7 +22,10 @@ public class StartTests
 			}
 			Assert.Contains("set_player_name", game.Get("_debug/actions"));
 			// The start's last tasks ran: the loading dialog is closed.
-			Assert.DoesNotContain("DialogLoading", game.Screen());
+			screen = game.Screen();
+			Assert.DoesNotContain("DialogLoading", screen);
+			// At level 1 the news banner (its event opens at level 4) is not counted on the HUD.
+			Assert.DoesNotContain("mNewsCounter", screen);
 		}
 	}
 
