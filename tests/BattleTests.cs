@@ -224,6 +224,8 @@ public class BattleTests
 			Assert.Equal(7, System.Text.RegularExpressions.Regex.Matches(enemies, "DLFTournamentEnemyesSelectionListElement\\(Clone\\)").Count);
 			Assert.Contains("mBattlePoints: \"70\"", enemies);
 			Assert.Contains("mName: \"Ulf\"", enemies);
+			// The enemies' rows, the league's islands and its member info have their emblems' sprites to colour.
+			Assert.DoesNotContain("possible use binding BackgroundColor", game.Log.ToString());
 			// Its leaderboard (the server's tournament_top): Ann first with her points; the player third of three, its own row last.
 			game.Send("click " + Tournament + "mTopUsersTabToggle");
 			string top = game.WaitForScreen("DLFTournamentUserTopSelectionListElement_2", 20).Replace("\r", "");
@@ -276,6 +278,8 @@ public class BattleTests
 			Assert.Contains("DLFUpdateLeague", game.WaitForAction("DLFUpdateLeague"));
 			// The battle scene's loading screen is closed once the league map is up.
 			Assert.DoesNotContain("DLFScreenBattleLoading(Clone)", game.Screen());
+			// It has played its start and final clips.
+			Assert.DoesNotContain("PlayAnimation clip null", game.Log.ToString());
 			// The tournament is updated too; the server's tournament service result comes back and is used: the player's
 			// place third, after Friend and Ann with as many battle points (none).
 			string actions = game.WaitForAction("\"service_id\":\"tournament\"");

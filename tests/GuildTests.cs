@@ -537,6 +537,8 @@ public class GuildTests
 			Assert.Contains("\"InviteeId\":\"" + Uid(game, "Friend") + "\",\"ScreenName\":\"friends\"", WaitForAction(game, "Guild_InviteCommand"));
 			// The invitation waits for the friend's next reply.
 			Assert.Matches("\"name\":\"Friend\".*?\"pending_services\":1", game.Get("_debug/users"));
+			// The guild's info and the friend's row have their emblems' sprites to colour.
+			Assert.DoesNotContain("possible use binding BackgroundColor", game.Log.ToString());
 		}
 	}
 }
