@@ -11,6 +11,7 @@ public class BuildingTests
 	{
 		var game = new GameRun();
 		Assert.Contains("mMarketButton", game.WaitForScreen("mMarketButton"));
+		game.CloseDailyRewards();
 		game.Send("wait 3");
 		return game;
 	}
@@ -74,6 +75,7 @@ public class BuildingTests
 			// Its hour of work is sped up; a tap then collects its fire essences.
 			game.Send("click GuiManager/Screens/ScreenAmplifier(Clone)/mSpeedUpButton/mButton");
 			game.Send("wait 1");
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			game.Send("tap fire_amplifier(Clone)");
 			Assert.Contains("Label: \"5\"", game.WaitForScreen("DialogEssences", 10));
 			game.Send("click GuiManager/Dialogs/DialogEssences(Clone)/_collectButton");
@@ -89,6 +91,7 @@ public class BuildingTests
 		game.Send("wait 1");
 		game.Send("click " + Habitat + "mSpeedUpButton/mButton");
 		game.Send("wait 1");
+		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 		game.Send("tap habitat_water(Clone)");
 		game.Send("wait 1");
 		game.Send("tap habitat_water(Clone)");
@@ -165,6 +168,7 @@ public class BuildingTests
 			Assert.Contains("mSpeedUpButton", screen);
 			game.Send("click " + Habitat + "mSpeedUpButton/mButton");
 			game.Send("wait 1");
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			string speedUp = "\"name\":\"buy_next_state\",\"params\":{\"item_id\":12,\"state_id\":2";
 			string actions = game.WaitForAction(speedUp);
 			Assert.Contains("\"name\":\"upgrade\",\"params\":{\"item_id\":12", actions);

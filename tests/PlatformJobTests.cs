@@ -20,6 +20,7 @@ public class PlatformJobTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			game.Send("pause");
 			game.Screen();
 			string log = LogOf(game);
@@ -39,6 +40,7 @@ public class PlatformJobTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			string logs = "";
 			for (int i = 0; i < 20 && !(Regex.Matches(logs, "track_app_start").Count > 1 && logs.Contains("\"appstart\"")); i++)
 			{
@@ -59,6 +61,7 @@ public class PlatformJobTests
 			// The next start on the same data folder is no install: track_app_start says so, the loading steps are not_first.
 			game.Restart();
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			for (int i = 0; i < 20 && Regex.Matches(logs, "track_app_start").Count < 4; i++)
 			{
 				game.Send("wait 1");
@@ -80,6 +83,7 @@ public class PlatformJobTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
 			Assert.Contains("mNoticesCheckbox [on]", game.WaitForScreen("DialogAppOptions"));
 			game.Send("slide " + Options + "mMusicSlider 0.3");
@@ -107,6 +111,7 @@ public class PlatformJobTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
 			Assert.Contains("mCaptionLabel: \"Options\"", game.WaitForScreen("DialogAppOptions"));
 			game.Send("click " + Options + "mLangaugeButton");
@@ -118,6 +123,7 @@ public class PlatformJobTests
 			game.Send("wait 3");
 
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
 			string screen = game.WaitForScreen("DialogAppOptions");
 			Assert.Contains("mCaptionLabel: \"Настройки\"", screen);
@@ -132,6 +138,7 @@ public class PlatformJobTests
 		{
 			// The balances are read once the main screen has settled.
 			game.WaitForScreen("goToLobbyButton");
+			game.CloseDailyRewards();
 			game.Send("wait 3");
 			string before = Regex.Match(game.Screen(), "mRealBalanceLable\\s+mLabel: \"([^\"]*)\"").Groups[1].Value;
 			game.Send("click GuiManager/Screens/ScreenPlayer(Clone)/mRealBalanceButton");
@@ -143,12 +150,8 @@ public class PlatformJobTests
 			Assert.DoesNotContain("DialogPurchaseWait", screen);
 			Assert.Contains("mRealBalanceLable\n        mLabel: \"" + before + "\"", screen.Replace("\r", ""));
 			Assert.Contains("purchaseFailedEvent", LogOf(game));
-			for (int i = 0; i < 20 && !(game.Get("_debug/actions") ?? "").Contains("DialogPurchaseWait"); i++)
-			{
-				game.Send("wait 1");
-				game.Screen();
-			}
-			Assert.Contains("DialogPurchaseWait", game.Get("_debug/actions"));
+			// The wait screen was shown: its first text was looked up (past the tutorial no screen reports reach the server).
+			Assert.Contains("purchase_wait_1", LogOf(game));
 			Assert.DoesNotContain("/payment", game.Get("_debug/requests"));
 		}
 	}
@@ -159,6 +162,7 @@ public class PlatformJobTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
 			string requests = "";
 			for (int i = 0; i < 20 && !requests.Contains("\"/batch\""); i++)
 			{
@@ -171,12 +175,12 @@ public class PlatformJobTests
 				client.PostAsync("http://127.0.0.1:" + game.Port + "/_debug/service/ad_reward?uid=" + uid,
 					new StringContent("{\"reward\":\"1.game_balance-50\",\"referrer\":\"unity_ads\"}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
 
-			// The next batch's reply carries the reward; opening a dialog makes one.
-			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
+			// The next batch's reply carries the reward; opening the friends dialog makes one (its friends count).
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mFriendsButton");
 			Assert.Contains("mLabel: \"1,050\"", game.WaitForScreen("\"1,050\"", 30));
 			Assert.Contains("ShowWindow - DialogAdReward", LogOf(game));
-			// Its window waits behind the options: the reward's 50 gold, closed by its button.
-			game.Send("click " + Options + "mCloseButton");
+			// Its window waits behind the friends dialog: the reward's 50 gold, closed by its button.
+			game.Send("click GuiManager/Dialogs/DialogFriends(Clone)/CloseButton");
 			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
 			Assert.Contains("mCountLabel: \"50\"", dialog);
 			Assert.Matches("mReceiveButton\\s+Label: \"Close\"", dialog);
@@ -220,6 +224,7 @@ public class PlatformJobTests
 		using (var game = new GameRun(state: "energy_spent.json"))
 		{
 			game.WaitForScreen("goToLobbyButton");
+			game.CloseDailyRewards();
 			game.Send("wait 5");
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/goToLobbyButton");
 			game.WaitForScreen("island_0", 60);
@@ -251,13 +256,17 @@ public class PlatformJobTests
 	// The debug panel (debug builds): its arrow button opens it, the guild debug tab holds GODMODE, whose
 	// cheats the shared logic takes under the client's env "development": level 24's xp, then more than the
 	// table holds (the last level, 25). From level 4 the news banner and the claw event are open to the player: the
-	// player starts at level 4 (level_4.json), so the HUD shows its news button.
+	// player starts at level 4 (level_4.json), so the news open at start behind the daily rewards, and the HUD shows its
+	// news button.
 	[Fact]
 	public void TheDebugPanelsGodmodeCheatGivesTheResourcesAndTheLastLevel()
 	{
 		using (var game = new GameRun(state: "level_4.json"))
 		{
 			game.WaitForScreen("ScreenPlayer");
+			game.CloseDailyRewards();
+			game.WaitForScreen("DialogNews(Clone)");
+			game.Send("click GuiManager/Dialogs/DialogNews(Clone)/closeButton");
 			Assert.Contains("button: \"<\"", game.Ask("gui"));
 			Assert.Contains("tab: \"GuildDebugService\"", game.Ask("gui <"));
 			Assert.Contains("button: \"GODMODE\"", game.Ask("gui GuildDebugService"));

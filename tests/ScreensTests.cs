@@ -23,6 +23,7 @@ public class ScreensTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("mRealBalanceButton");
+			game.CloseDailyRewards();
 			foreach (string[] b in buttons)
 			{
 				game.Send("click " + b[0]);
@@ -56,6 +57,7 @@ public class ScreensTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("mAchievementsButton");
+			game.CloseDailyRewards();
 			game.Send("click " + Main + "mAchievementsButton");
 			Assert.Contains("mDescriptionLabel: \"achievement_first_habitat_desc\"", game.WaitForScreen("achievement_first_habitat_desc", 20));
 			game.Send("click " + Row + "mGetRewardButton");
@@ -77,6 +79,7 @@ public class ScreensTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("mItemStorageButton");
+			game.CloseDailyRewards();
 			game.Send("click " + Main + "mItemStorageButton");
 			string screen = game.WaitForScreen("\"Fire habitat\"", 20);
 			Assert.Contains("mItems\n        mItemPrefab(Clone)", screen);
@@ -89,8 +92,9 @@ public class ScreensTests
 	{
 		using (var game = new GameRun())
 		{
-			game.WaitForScreen("mAchievementsButton");
-			game.Send("click " + Main + "mAchievementsButton");
+			// At start the dialog opens by itself on its rewards tab; the achievements tab, then back.
+			Assert.Contains("TabRewards [on]", game.WaitForScreen("TabRewards [on]"));
+			game.Send("click " + Dialogs + "DialogAchievements(Clone)/TabAchievements");
 			game.WaitForScreen("mElementPrefab_0", 20);
 			game.Send("click " + Dialogs + "DialogAchievements(Clone)/TabRewards");
 			string screen = game.WaitForScreen("DailyRewardItem(Clone)", 20);
@@ -117,6 +121,7 @@ public class ScreensTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("mMarketButton");
+			game.CloseDailyRewards();
 			game.Send("click " + Main + "mMarketButton");
 			game.WaitForScreen("MarketCategoryCell", 20);
 			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[1]/mButton");
@@ -141,6 +146,7 @@ public class ScreensTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("mMarketButton");
+			game.CloseDailyRewards();
 			for (int buy = 0; buy < 2; buy++)
 			{
 				game.Send("click " + Main + "mMarketButton");
@@ -165,6 +171,7 @@ public class ScreensTests
 		using (var game = new GameRun(state: "level_up.json"))
 		{
 			game.WaitForScreen("QuestButtonElement_0");
+			game.CloseDailyRewards();
 			game.Send("click " + Main + "mQuestBar/mGrid/QuestButtonElement_0/mButton");
 			game.WaitForScreen("quest_first_habitat_title", 20);
 			game.Send("click " + Dialogs + "DialogQuest(Clone)<DialogQuestViewModel>/mActionButton");
@@ -185,6 +192,7 @@ public class ScreensTests
 		using (var game = new GameRun(state: "perks.json"))
 		{
 			game.WaitForScreen("mRealBalanceButton");
+			game.CloseDailyRewards();
 			// The habitat's first tap collects its coins; the next opens its screen, which lists the dragon.
 			game.Send("tap 4");
 			game.WaitForScreen("\"1,050\"", 10);
@@ -209,6 +217,7 @@ public class ScreensTests
 		using (var game = new GameRun(state: "poor.json"))
 		{
 			game.WaitForScreen("mMarketButton");
+			game.CloseDailyRewards();
 			game.Send("click " + Main + "mMarketButton");
 			game.WaitForScreen("MarketCategoryCell", 20);
 			game.Send("click " + Market + "mCategoryGrid/MarketCategoryCell(Clone)[2]/mButton");
@@ -249,6 +258,7 @@ public class ScreensTests
 		{
 			Assert.Contains("mHintLabel: \"Feed your dragons to make them grow.\"", game.WaitForScreen("make them grow", 30));
 			game.WaitForScreen("\"1,000\"");
+			game.CloseDailyRewards();
 			game.StopServer();
 			// Each failed batch counts; the third shows the connection error.
 			string screen = "";
