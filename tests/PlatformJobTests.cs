@@ -85,7 +85,10 @@ public class PlatformJobTests
 			game.WaitForScreen("ScreenPlayer");
 			game.CloseDailyRewards();
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mOptionsButton");
-			Assert.Contains("mNoticesCheckbox [on]", game.WaitForScreen("DialogAppOptions"));
+			string options = game.WaitForScreen("DialogAppOptions");
+			Assert.Contains("mNoticesCheckbox [on]", options);
+			// Past the tutorial, buys for crystals are confirmed (the tutorial turns it off).
+			Assert.Contains("mConfirmationCheckbox [on]", options);
 			game.Send("slide " + Options + "mMusicSlider 0.3");
 			game.Send("slide " + Options + "mSoundSlider 0");
 			game.Send("click " + Options + "mNoticesCheckbox");
