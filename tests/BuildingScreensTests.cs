@@ -87,7 +87,8 @@ public class BuildingScreensTests : IDisposable
 
 	/// <summary>
 	/// Starts the game on that state (the server's data folder: the shipped one with the state in its
-	/// gamedata.json) and runs the start until the main screen is up and the loading dialog has closed.
+	/// gamedata.json), runs the start until the main screen is up and the loading dialog has closed, and closes
+	/// the daily rewards.
 	/// </summary>
 	void Start(Action<JsonNode> change = null)
 	{
@@ -102,6 +103,7 @@ public class BuildingScreensTests : IDisposable
 		_game = new GameRun(assets: _assets);
 		for (int i = 0; i < 90 && !(_game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
 			_game.Send("wait 1");
+		_game.CloseDailyRewards();
 	}
 
 	[Fact]
@@ -111,7 +113,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("tap 100");
 		_game.WaitForScreen("ScreenBreedingCave", 10);
 		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mBreedingButton/mButton");
-		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
+		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}_{1}/mDragonInfo";
 		_game.WaitForScreen("mElementPrefab_1", 10);
 		_game.Send("click " + string.Format(list, 1, 0));
 		_game.Send("click " + string.Format(list, 2, 2));
@@ -124,6 +126,8 @@ public class BuildingScreensTests : IDisposable
 		Assert.DoesNotContain("DialogBreedingSelect", screen);
 		// The crystals end the breeding; a tap then lays the egg in the nursery.
 		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mSpeedUpButton/mButton");
+		_game.WaitForScreen("DialogYesNo", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
 		Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":100,\"state_id\":3", _game.WaitForAction("buy_next_state"));
 		_game.Send("wait 1");
 		_game.Send("tap 100");
@@ -147,7 +151,7 @@ public class BuildingScreensTests : IDisposable
 		_game.WaitForScreen("DialogDragonSelection", 10);
 		_game.Send("click " + select + "mElementFilter/mGrid/mButtonPrefab(Clone)[1]");
 		_game.WaitForScreen("mElementPrefab_0", 10);
-		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 		string dialog = _game.WaitForScreen("mResourcesWidget(Clone)", 10);
 		Assert.Contains("mTypeLabel: \"dragon_fire\"", dialog);
 		Assert.Contains("Label: \"1,000\"", dialog);
@@ -166,7 +170,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("tap 101");
 		_game.WaitForScreen("ScreenForge", 10);
 		_game.Send("click " + Screens + "ScreenForge(Clone)/mCraftButton/mButton");
-		string armory = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/CreateArmorScrollInfo(Clone)/";
+		string armory = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0_0/mInfoStorage/CreateArmorScrollInfo(Clone)/";
 		string dialog = _game.WaitForScreen("CreateArmorScrollInfo(Clone)", 10);
 		Assert.Contains("mHeaderLabel: \"armor_fire_1\"", dialog);
 		Assert.Contains("mGoldPrice: \"100\"", dialog);
@@ -207,7 +211,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("tap 101");
 		_game.WaitForScreen("ScreenForge", 10);
 		_game.Send("click " + Screens + "ScreenForge(Clone)/mStorageButton/mButton");
-		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
 		Assert.Contains("mSelectButtonLabel: \"wear_armor\"", _game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10));
 		_game.Send("click " + scroll + "mSelectButton");
 		// The cloak room lists the dragons of the armor's element and picks the first: the fire dragon.
@@ -239,7 +243,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("click " + Screens + "ScreenHabitat(Clone)/mLayout/DragonButton(Clone)[1]/mButton");
 		Assert.Contains("mArmorTexture", _game.WaitForScreen("ScreenDragon(Clone)", 10));
 		_game.Send("click " + Screens + "ScreenDragon(Clone)/mArmorButton");
-		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0_0/mInfoStorage/StoreArmorScrollInfo(Clone)/";
 		Assert.Contains("mSelectButtonLabel: \"remove_armor\"", _game.WaitForScreen("StoreArmorScrollInfo(Clone)", 10));
 		_game.Send("click " + scroll + "mSelectButton");
 		Assert.Contains("\"name\":\"unwear_armor\",\"params\":{\"dragon_id\":103,", _game.WaitForAction("unwear_armor"));
@@ -267,7 +271,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("click " + Screens + "ScreenSmeltery(Clone)/mAugmentButton/mButton");
 		_game.WaitForScreen("DialogSmelteryAugment", 10);
 		string augment = Dialogs + "DialogSmelteryAugment(Clone)/";
-		string pick = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/StoreArmorScrollInfo(Clone)/mSelectButton";
+		string pick = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0_0/mInfoStorage/StoreArmorScrollInfo(Clone)/mSelectButton";
 		foreach (string slot in new[] { "mCentralGroup/mSlot0", "mPeripherialGroup/mSlot1" })
 		{
 			_game.Send("click " + augment + slot + "/mButton");
@@ -319,7 +323,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("click " + Screens + "ScreenForge(Clone)/mCraftButton/mButton");
 		_game.WaitForScreen("CreateArmorScrollInfo(Clone)", 10);
 		_game.Send("click " + Dialogs + "DialogArmory(Clone)/mCraftTabs/tabs_place_widget/tab_prefub(Clone)[1]");
-		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0/mInfoStorage/";
+		string scroll = Dialogs + "DialogArmory(Clone)/mList/mGrid/mElementPrefab_0_0/mInfoStorage/";
 		Assert.Contains("mHeaderLabel: \"amulet_water_1\"", _game.WaitForScreen("CreateAmuletScrollInfo(Clone)", 10));
 		_game.Send("click " + scroll + "CreateAmuletScrollInfo(Clone)/mCraftButton");
 		Assert.Contains("\"forge_id\":101,\"item_type\":\"amulet\",\"type_id\":\"amulet_water_1\"", _game.WaitForAction("start_craft"));
@@ -373,7 +377,7 @@ public class BuildingScreensTests : IDisposable
 		Assert.DoesNotContain("mUpgradeButton", _game.WaitForScreen("ScreenMagicLab", 10));
 		_game.Send("click " + Screens + "ScreenMagicLab(Clone)/mSprayButton/mButton");
 		_game.WaitForScreen("mElementPrefab_0", 10);
-		_game.Send("click " + Dialogs + "DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		_game.Send("click " + Dialogs + "DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 		Assert.Contains("mEssenceCount: \"10\"", _game.WaitForScreen("DialogSprayDragon", 10));
 		_game.Send("click " + Dialogs + "DialogSprayDragon(Clone)/mSprayButton");
 		_game.WaitForScreen("DialogYesNo", 10);
@@ -382,6 +386,8 @@ public class BuildingScreensTests : IDisposable
 		// The spray takes the dragon's spray time: the crystals' speed-up ends it.
 		Assert.DoesNotContain("DialogDragonSelection", _game.WaitForScreen("mSpeedUpButton", 10));
 		_game.Send("click " + Screens + "ScreenMagicLab(Clone)/mSpeedUpButton/mButton");
+		_game.WaitForScreen("DialogYesNo", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
 		Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":106,\"state_id\":3", _game.WaitForAction("buy_next_state"));
 		_game.Send("tap 106");
 		Assert.Contains("Label: \"10\"", _game.WaitForScreen("DialogEssences", 10));
@@ -406,11 +412,13 @@ public class BuildingScreensTests : IDisposable
 		_game.WaitForScreen("DialogDragonSelection", 10);
 		_game.Send("click " + select + "mElementFilter/mGrid/mButtonPrefab(Clone)[1]");
 		_game.WaitForScreen("mElementPrefab_0", 10);
-		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		_game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 		// 500 of the 1,000 gold are missing: the start button gives way to the crystals button.
 		string dialog = _game.WaitForScreen("mBuyForRealButton", 10);
 		Assert.DoesNotContain("mStartButton", dialog);
 		_game.Send("click " + Dialogs + "DialogEvolutionTemple(Clone)/mBuyForRealButton");
+		_game.WaitForScreen("DialogYesNo", 10);
+		_game.Send("click " + Dialogs + "DialogYesNo(Clone)/mYesButton");
 		Assert.Contains("\"name\":\"start_dragon_evolution\",\"params\":{\"item_id\":102,\"dragon_id\":103,\"pay_real_balance\":true", _game.WaitForAction("start_dragon_evolution"));
 		// 500 gold at 10 a crystal: 50 of the 60 crystals, and the 500 gold.
 		string screen = _game.WaitForScreen("mSpeedUpButton", 10);
@@ -426,7 +434,7 @@ public class BuildingScreensTests : IDisposable
 		_game.Send("tap 100");
 		_game.WaitForScreen("ScreenBreedingCave", 10);
 		_game.Send("click " + Screens + "ScreenBreedingCave(Clone)/mBreedingButton/mButton");
-		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}/mDragonInfo";
+		string list = Dialogs + "DialogBreedingSelect(Clone)/mList{0}Container/mListPrefab(Clone)/mGrid/mElementPrefab_{1}_{1}/mDragonInfo";
 		Assert.Contains("mLevel: \"3\"", _game.WaitForScreen("mElementPrefab_1", 10));
 		_game.Send("click " + string.Format(list, 1, 0));
 		_game.Send("click " + string.Format(list, 2, 2));

@@ -10,13 +10,13 @@ public class TrainingTests
 	// The center's screen for Ember: its skill slots (the fire bite in the first, the second closed).
 	static string OpenCenter(GameRun game)
 	{
-		game.WaitForScreen("goToLobbyButton");
+		game.CloseDailyRewards();
 		game.Send("wait 5");
 		game.Send("tap 8");
 		game.WaitForScreen("DLFScreenMapTrainingCenter(Clone)", 10);
 		game.Send("click GuiManager/Screens/DLFScreenMapTrainingCenter(Clone)/mTrainButton/mButton");
 		game.WaitForScreen("mElementPrefab_0", 10);
-		game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mList/mGrid/mElementPrefab_0/mDragonInfo");
+		game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mList/mGrid/mElementPrefab_0_0/mDragonInfo");
 		game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mChooseButton");
 		game.WaitForScreen("Closed_1_DLFTrainingCenterSkillItem(Clone)", 20);
 		game.Send("wait 1");
@@ -65,6 +65,8 @@ public class TrainingTests
 		{
 			int crystals = Label(StartTraining(game), "mRealBalanceLable");
 			game.Send("click " + Center + "mLearningState/mSpeedUpButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			string screen = game.WaitForScreen("DLFScreenTrainingStudySkill(Clone)", 10);
 			Assert.Contains("mDragonName: \"Ember ", screen);
 			Assert.Matches("DLFScreenTrainingStudySkill\\(Clone\\)\\s+mLearnedItem[^*]*?SkillName: \"fire_claw\"", screen);
@@ -106,7 +108,7 @@ public class TrainingTests
 		// The state laid over: the center's hour of training the fire claw into Ember's first slot has passed.
 		using (var game = new GameRun(state: "training_done.json"))
 		{
-			game.WaitForScreen("goToLobbyButton");
+			game.CloseDailyRewards();
 			game.Send("wait 5");
 			game.Send("tap 8");
 			string screen = game.WaitForScreen("DLFScreenTrainingStudySkill(Clone)", 10);
@@ -131,6 +133,8 @@ public class TrainingTests
 			Assert.Contains("Label: \"Get for 5\"", screen);
 			Assert.DoesNotContain("BuildButton\n", screen);
 			game.Send("click GuiManager/Dialogs/DialogBuyForEssences(Clone)/BuyForRealButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			Assert.Contains("\"learn_item_id\":3,\"replace_item_id\":1,\"dragon_id\":7,\"slot_id\":0,\"buy_for_real_cost\":true", game.WaitForAction("DLFInitiateDragonTraining"));
 			screen = game.Screen();
 			Assert.Equal(0, Label(screen, "mGameBalanceLable"));
