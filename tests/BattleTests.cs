@@ -9,6 +9,7 @@ public class BattleTests
 	// after the main screen shows.
 	static void StartAtHome(GameRun game)
 	{
+		game.CloseDailyRewards();
 		game.WaitForScreen("goToLobbyButton");
 		game.Send("wait 5");
 	}
@@ -31,8 +32,9 @@ public class BattleTests
 		game.WaitForScreen("dlf_dialog_tournament_fight", 20);
 		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
 		Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 20));
+		// Past the tutorial the list's rows are copies of one prepared row (mElementPrefab(Clone)): each name holds its index twice.
 		for (int i = 0; i < dragons; i++)
-			game.Send("click " + Team + "mList/mGrid/mElementPrefab_" + i + "/mDragonInfo");
+			game.Send("click " + Team + "mList/mGrid/mElementPrefab_" + i + "_" + i + "/mDragonInfo");
 		game.Send("click " + Team + "mApplySelectedDragonsButton");
 		// Fewer dragons than the three a team holds: the player is asked to go on.
 		game.WaitForScreen("DialogYesNo(Clone)", 20);
@@ -254,7 +256,7 @@ public class BattleTests
 			game.WaitForScreen("DLFScreenMapTrainingCenter(Clone)", 10);
 			game.Send("click GuiManager/Screens/DLFScreenMapTrainingCenter(Clone)/mTrainButton/mButton");
 			Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 10));
-			game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mList/mGrid/mElementPrefab_0/mDragonInfo");
+			game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mList/mGrid/mElementPrefab_0_0/mDragonInfo");
 			game.Send("click GuiManager/Dialogs/DLFScreenTrainingSelectDragon(Clone)/mChooseButton");
 			// The dragon's skill slots: its fire bite in the first; picking that slot lists the fire claw to learn.
 			Assert.Contains("SkillName: \"fire_bite\"", game.WaitForScreen("0_DLFTrainingCenterSkillItem(Clone)", 20));

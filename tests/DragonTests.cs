@@ -16,9 +16,10 @@ public class DragonTests
 		}
 	}
 
-	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
+	/// <summary>Runs the start until the main screen is up, the daily rewards and the loading dialog closed.</summary>
 	static void Start(GameRun game)
 	{
+		game.CloseDailyRewards();
 		for (int i = 0; i < 90 && !(game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
 			game.Send("wait 1");
 	}
@@ -139,6 +140,8 @@ public class DragonTests
 			game.Send("tap habitat_water(Clone)");
 			game.Send("wait 1");
 			game.Send("click GuiManager/Screens/ScreenHabitat(Clone)/mSpeedUpButton/mButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 10);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			game.Send("wait 1");
 			game.Send("tap habitat_water(Clone)");
 			game.Send("wait 1");
