@@ -55,10 +55,22 @@ public class GuildTests
 		}
 	}
 
-	/// <summary>From the guilds dialog to the guild chat's incoming tab; waits for the card there.</summary>
+	/// <summary>
+	/// Other players' acts reach the player in the reply to the client's next batch: from the main screen, the friends
+	/// list, opened and closed, sends one (the count of friends in the game).
+	/// </summary>
+	static void SendABatch(GameRun game)
+	{
+		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mFriendsButton");
+		game.WaitForScreen("UserName: \"Friend\"", 30);
+		game.Send("click GuiManager/Dialogs/DialogFriends(Clone)/CloseButton");
+	}
+
+	/// <summary>From the guilds dialog to the guild chat's incoming tab, after a batch; waits for the card there.</summary>
 	static string OpenIncoming(GameRun game, string card)
 	{
 		BackToMainScreen(game);
+		SendABatch(game);
 		game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 		game.WaitForScreen("ScreenGuildChat(Clone)", 5);
 		game.Send("click " + Chat + "/btnIncomingTab");
@@ -153,6 +165,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			string screen = OpenGuildsDialog(game);
 			Assert.Contains("DialogGuilds(Clone)", screen);
 			Assert.Contains("_searchButton", screen);
@@ -168,6 +181,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			OpenGuildsDialog(game);
 			game.Send("type " + Search + "/_inputLabel Dra");
 			game.Send("click " + Search + "/_searchButton");
@@ -193,6 +207,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			game.WaitForScreen("mGuildChatButton");
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 			string screen = game.WaitForScreen("ScreenGuildChat(Clone)", 10);
@@ -207,6 +222,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			string screen = CreateGuild(game, "Wyverns");
 			Assert.Contains("Guild_CreateGuildCommand", game.Get("_debug/actions"));
 			Assert.Contains("_name: \"Wyverns\"", screen);
@@ -223,6 +239,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
@@ -252,6 +269,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			string screen = JoinDrakes(game);
 			Assert.Contains("Guild_JoinOpenGuildCommand", game.Get("_debug/actions"));
 			Assert.Contains("_name: \"Drakes\"", screen);
@@ -267,6 +285,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			JoinDrakes(game);
 			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
 			game.WaitForScreen("DialogYesNo(Clone)", 5);
@@ -291,6 +310,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			game.Send("type " + Dialog + "/_infoContent/GuildEventInput/Input Meet at noon");
 			game.Send("click " + Dialog + "/_infoContent/GuildEventInput/_enterButton");
@@ -306,6 +326,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			JoinDrakes(game);
 			string screen = game.WaitForScreen("GuildMemberScrollElementPrefab_1", 10);
 			// The head, Ann, ranks first, the player joined as a member second; the spinner is gone.
@@ -319,6 +340,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			OpenGuildsDialog(game);
 			game.Send("click " + Dialog + "/_createTab");
 			game.Send("click " + Create + "/_emblemEditButton");
@@ -343,6 +365,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
 			game.WaitForScreen("_changeButton", 5);
@@ -363,6 +386,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			string screen = WithSecondMember(game);
 			Assert.Contains("\"IncomerId\":\"" + Uid(game, "Friend") + "\"", game.Get("_debug/actions"));
 			Assert.Equal(2, ServerGuild(game, "Wyverns").GetProperty("Members").GetArrayLength());
@@ -375,6 +399,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			string ann = Uid(game, "Ann");
 			Act(game, ann, "Guild_ChangeCommand", "{\"Description\":\"Dragon riders\",\"GuildType\":1,\"MinimumEntryLevel\":1}");
 			OpenGuildsDialog(game);
@@ -403,6 +428,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			game.WaitForScreen("mGuildChatButton");
 			Act(game, Uid(game, "Ann"), "Guild_InviteCommand", "{\"InviteeId\":\"" + Uid(game) + "\"}");
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
@@ -420,6 +446,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			WithSecondMember(game);
 			game.Send("click " + SecondRow + "/_options");
 			game.WaitForScreen("change_role", 5);
@@ -438,6 +465,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			WithSecondMember(game);
 			game.Send("click " + SecondRow + "/_options");
 			game.WaitForScreen("\"mute\"", 5);
@@ -455,6 +483,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			WithSecondMember(game);
 			game.Send("click " + SecondRow + "/_options");
 			game.WaitForScreen("exclude", 5);
@@ -472,9 +501,11 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			WithSecondMember(game);
 			Act(game, Uid(game, "Friend"), "Guild_HelpRequestCommand", "{\"ItemId\":\"food\"}");
 			BackToMainScreen(game);
+			SendABatch(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 			Assert.Contains("progressLabel: \"0/100\"", game.WaitForScreen("HelpRequestMessage(Clone)", 20));
 			game.Send("click " + Chat + "/messagesRoot/HelpRequestMessage(Clone)/btnHelp");
@@ -490,6 +521,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			// The player joins Drakes and leaves it first: the help goes to the guild made after.
 			JoinDrakes(game);
 			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
@@ -504,6 +536,8 @@ public class GuildTests
 			game.Send("click " + Chat + "/btnHelpRequest");
 			game.WaitForScreen("DialogGuildHelpRequest(Clone)", 10);
 			game.Send("click GuiManager/Dialogs/DialogGuildHelpRequest(Clone)/_itemsGrid/DialogHelpRequestItem(Clone)<DorraLin.GarsaTia.Guild.HelpRequest.HelpRequestItemViewModel>/_requestButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			game.Send(Yes);
 			Assert.Contains("\"ItemId\":\"food\"", WaitForAction(game, "Guild_HelpRequestCommand"));
 			// The dialog closes; the request shows in the chat, none of it given yet.
 			string screen = game.WaitForScreen("HelpRequestMessage(Clone)", 10);
@@ -512,6 +546,7 @@ public class GuildTests
 			game.Send("click " + Chat + "/btnClose");
 			// The second member gives one donation: its pop-up shows, and the player takes the 10 food.
 			Act(game, Uid(game, "Friend"), "Guild_RespondHelpCommand", "{\"MessageId\":1000002}");
+			SendABatch(game);
 			Assert.Contains("GuildPopup(Clone)", game.WaitForScreen("GuildPopup(Clone)", 20));
 			WaitForAction(game, "Guild_RecieveHelpCommand");
 			Assert.Matches("mFoodLable\\s+mLabel: \"510\"", game.WaitForScreen("\"510\"", 10));
@@ -523,6 +558,7 @@ public class GuildTests
 	{
 		using (var game = new GameRun())
 		{
+			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			game.Send("click " + Dialog + "/_closeButton");
 			game.Send("tap guild_house(Clone)");

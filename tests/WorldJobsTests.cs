@@ -20,6 +20,7 @@ public class WorldJobsTests
 		using (var game = new GameRun())
 		{
 			game.WaitForScreen("ScreenMain");
+			game.CloseDailyRewards();
 			float before = ScreenX(game.Ask("world"), "basic_farm(Clone)");
 			// A finger on the ground in front of the buildings, moved to the left: the map follows it.
 			game.Send("drag 640 200 400 200");
@@ -31,11 +32,12 @@ public class WorldJobsTests
 
 	const string Market = "GuiManager/Dialogs/DialogMarket(Clone)/";
 
-	/// <summary>Runs the start until the main screen is up and the loading dialog has closed.</summary>
+	/// <summary>Runs the start until the main screen is up and the loading dialog has closed; closes the daily rewards.</summary>
 	static void Start(GameRun game)
 	{
 		for (int i = 0; i < 90 && !(game.Screen() is string s && s.Contains("ScreenMain") && !s.Contains("DialogLoading")); i++)
 			game.Send("wait 1");
+		game.CloseDailyRewards();
 	}
 
 	/// <summary>A fire egg bought in the market, hatched after its 30 s and placed in the fire habitat (4).</summary>
@@ -123,7 +125,7 @@ public class WorldJobsTests
 			Assert.Contains("mAmountLabel: \"30\"", game.WaitForScreen("DialogObstacleCleanDragonSelection", 10));
 			game.Send("click " + dialog + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab(Clone)/mSelectButton");
 			Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 10));
-			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 			Assert.Contains("mTypeLabel: \"Fire dragon\"", game.WaitForScreen("\"Fire dragon\"", 10));
 			game.Send("click " + dialog + "mStartButton");
 			Assert.Contains("mProgressLabel", game.WaitForScreen("mProgressLabel", 10));
@@ -159,7 +161,7 @@ public class WorldJobsTests
 			Assert.Contains("RewardElement(Clone)", dialog);
 			game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
 			game.WaitForScreen("mElementPrefab_0", 10);
-			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			game.Send("click " + select + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 			Assert.Contains("mDragonTypeLabel: \"Ember\"", game.WaitForScreen("\"Ember\"", 10));
 			game.Send("click " + task + "mStartButton");
 			// The quest runs: the cave's screen shows its timer, the server gets the dragon sent.
@@ -186,7 +188,7 @@ public class WorldJobsTests
 		inTheTask?.Invoke(game);
 		game.Send("click " + task + "mSelectDragonElements/DialogDragonTaskElement(Clone)/mSelectButton/mButton");
 		game.WaitForScreen("mElementPrefab_0", 10);
-		game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+		game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 		game.WaitForScreen("\"Ember\"", 10);
 		game.Send("click " + task + "mStartButton");
 		game.WaitForScreen("mProgressLabel", 10);
@@ -221,7 +223,7 @@ public class WorldJobsTests
 			game.WaitForScreen("DialogObstacleCleanDragonSelection", 10);
 			game.Send("click " + dialog2 + "mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab(Clone)/mSelectButton");
 			game.WaitForScreen("mElementPrefab_0", 10);
-			game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0/mDragonInfo");
+			game.Send("click GuiManager/Dialogs/DialogDragonSelection(Clone)/mListContainer/mListPrefab(Clone)/mGrid/mElementPrefab_0_0/mDragonInfo");
 			game.WaitForScreen("\"Fire dragon\"", 10);
 			game.Send("click " + dialog2 + "mStartButton");
 			Assert.Contains("\"name\":\"clean_obstacle_dragon\",\"params\":{\"item_id\":10,\"type_id\":\"rock_dragon\",\"clean_for_real\":false,\"id_1\":7", game.WaitForAction("clean_obstacle_dragon"));
@@ -243,6 +245,8 @@ public class WorldJobsTests
 			int crystals = Crystals(game.Screen());
 			// The cave's screen offers the speed-up while the quest runs: the quest's state is bought.
 			game.Send("click GuiManager/Screens/ScreenObstacle(Clone)/mSpeedUpButton/mButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			string actions = game.WaitForAction("buy_next_state");
 			Assert.Contains("\"name\":\"buy_next_state\",\"params\":{\"item_id\":9,\"state_id\":1,\"type_id\":\"quest_cave\"", actions);
 			Assert.Equal(crystals - 1, Crystals(game.Screen()));
@@ -265,6 +269,8 @@ public class WorldJobsTests
 			{
 				crystals = Crystals(g.Screen());
 				g.Send("click GuiManager/Dialogs/DialogDragonTask(Clone)/mRerandomButton");
+				g.WaitForScreen("DialogYesNo(Clone)", 5);
+				g.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 				Assert.Contains("\"name\":\"rerandom_reward_dragon_quest\",\"params\":{\"item_id\":9", g.WaitForAction("rerandom_reward_dragon_quest"));
 				Assert.Equal(crystals - 2, Crystals(g.Screen()));
 			});
