@@ -51,7 +51,7 @@ public class BuildingTests
 			string screen = game.Screen();
 			Assert.DoesNotContain("ScreenPlaceMapObject", screen);
 			Assert.Contains("\"900\"", screen);
-			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":10,\"y\":32}";
+			string buy = "\"name\":\"buy\",\"params\":{\"type_id\":\"habitat_fire\",\"coords\":{\"x\":22,\"y\":22}";
 			Assert.Contains(buy, game.WaitForAction(buy));
 
 			// The buildings: the forge opens at level 3; the market shows the level it needs, and its buy button does nothing.
@@ -125,7 +125,7 @@ public class BuildingTests
 			game.Send("click " + Place + "mConfirmButton/mButton");
 			game.Send("wait 1");
 			Assert.DoesNotContain("ScreenPlaceMapObject", game.Screen());
-			string move = "\"name\":\"move\",\"params\":{\"item_id\":12,\"coords\":{\"x\":19,\"y\":32}";
+			string move = "\"name\":\"move\",\"params\":{\"item_id\":12,\"coords\":{\"x\":31,\"y\":22}";
 			Assert.Contains(move, game.WaitForAction(move));
 		}
 	}
