@@ -15,6 +15,14 @@ public class GuildTests
 	const string SecondRow = Dialog + "/_infoContent/GuildMembersList/Grid/GuildMemberScrollElementPrefab_1<GuildMemberViewModel>";
 	const string Yes = "click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton";
 
+	/// <summary>The game started, its daily rewards closed.</summary>
+	static GameRun Start()
+	{
+		var game = new GameRun();
+		game.CloseDailyRewards();
+		return game;
+	}
+
 	/// <summary>A server user's hybrid id by name; the player is the last user (the world made at sign-in).</summary>
 	static string Uid(GameRun game, string name = null)
 	{
@@ -163,9 +171,8 @@ public class GuildTests
 	[Fact]
 	public void TheGuildHouseOpensTheGuildsDialogOnTheSearchOfAPlayerWithoutAGuild()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			string screen = OpenGuildsDialog(game);
 			Assert.Contains("DialogGuilds(Clone)", screen);
 			Assert.Contains("_searchButton", screen);
@@ -179,9 +186,8 @@ public class GuildTests
 	[Fact]
 	public void SearchingByNameSendsTheNameAndShowsTheGuildsFound()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			OpenGuildsDialog(game);
 			game.Send("type " + Search + "/_inputLabel Dra");
 			game.Send("click " + Search + "/_searchButton");
@@ -205,9 +211,8 @@ public class GuildTests
 	[Fact]
 	public void TheGuildChatButtonOpensTheGuildChat()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			game.WaitForScreen("mGuildChatButton");
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
 			string screen = game.WaitForScreen("ScreenGuildChat(Clone)", 10);
@@ -220,9 +225,8 @@ public class GuildTests
 	[Fact]
 	public void CreatingAGuildPaysItsCostAndOpensTheDialogOnTheNewGuildWithTheHeadsButtons()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			string screen = CreateGuild(game, "Wyverns");
 			Assert.Contains("Guild_CreateGuildCommand", game.Get("_debug/actions"));
 			Assert.Contains("_name: \"Wyverns\"", screen);
@@ -237,9 +241,8 @@ public class GuildTests
 	[Fact]
 	public void GuildChatMessagesGoThroughTheRelayBothWays()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			BackToMainScreen(game);
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
@@ -267,9 +270,8 @@ public class GuildTests
 	[Fact]
 	public void JoiningAnOpenGuildFromTheSearchMakesThePlayerItsSecondMember()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			string screen = JoinDrakes(game);
 			Assert.Contains("Guild_JoinOpenGuildCommand", game.Get("_debug/actions"));
 			Assert.Contains("_name: \"Drakes\"", screen);
@@ -283,9 +285,8 @@ public class GuildTests
 	[Fact]
 	public void LeavingAGuildAsksFirstThenTheDialogOpensOnTheSearchAgain()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			JoinDrakes(game);
 			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
 			game.WaitForScreen("DialogYesNo(Clone)", 5);
@@ -308,9 +309,8 @@ public class GuildTests
 	[Fact]
 	public void TheHeadsAnnouncementGoesToTheServerAndShowsInTheGuildsEvents()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			game.Send("type " + Dialog + "/_infoContent/GuildEventInput/Input Meet at noon");
 			game.Send("click " + Dialog + "/_infoContent/GuildEventInput/_enterButton");
@@ -324,9 +324,8 @@ public class GuildTests
 	[Fact]
 	public void TheGuildsInfoListsItsMembersWithTheirRolesHeadFirst()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			JoinDrakes(game);
 			string screen = game.WaitForScreen("GuildMemberScrollElementPrefab_1", 10);
 			// The head, Ann, ranks first, the player joined as a member second; the spinner is gone.
@@ -338,9 +337,8 @@ public class GuildTests
 	[Fact]
 	public void TheEmblemPickedInTheEmblemEditorGoesWithTheNewGuild()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			OpenGuildsDialog(game);
 			game.Send("click " + Dialog + "/_createTab");
 			game.Send("click " + Create + "/_emblemEditButton");
@@ -363,9 +361,8 @@ public class GuildTests
 	[Fact]
 	public void EditingTheGuildSendsItsDescriptionAndTypeAndShowsThemInItsInfo()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			game.Send("click " + Dialog + "/_infoContent/_editGuildButton");
 			game.WaitForScreen("_changeButton", 5);
@@ -384,9 +381,8 @@ public class GuildTests
 	[Fact]
 	public void AnotherPlayersEntryRequestAcceptedInTheIncomingTabMakesThemTheSecondMember()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			string screen = WithSecondMember(game);
 			Assert.Contains("\"IncomerId\":\"" + Uid(game, "Friend") + "\"", game.Get("_debug/actions"));
 			Assert.Equal(2, ServerGuild(game, "Wyverns").GetProperty("Members").GetArrayLength());
@@ -397,9 +393,8 @@ public class GuildTests
 	[Fact]
 	public void ARequestToEnterAByRequestGuildLetsThePlayerInOnceItsHeadAccepts()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			string ann = Uid(game, "Ann");
 			Act(game, ann, "Guild_ChangeCommand", "{\"Description\":\"Dragon riders\",\"GuildType\":1,\"MinimumEntryLevel\":1}");
 			OpenGuildsDialog(game);
@@ -426,9 +421,8 @@ public class GuildTests
 	[Fact]
 	public void AGuildHeadsInvitationAcceptedInTheIncomingTabJoinsThePlayer()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			game.WaitForScreen("mGuildChatButton");
 			Act(game, Uid(game, "Ann"), "Guild_InviteCommand", "{\"InviteeId\":\"" + Uid(game) + "\"}");
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mGuildChatButton");
@@ -444,9 +438,8 @@ public class GuildTests
 	[Fact]
 	public void TheHeadMakesTheSecondMemberAnElder()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			WithSecondMember(game);
 			game.Send("click " + SecondRow + "/_options");
 			game.WaitForScreen("change_role", 5);
@@ -463,9 +456,8 @@ public class GuildTests
 	[Fact]
 	public void MutingTheSecondMemberAsksFirstThenOffersToUnmute()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			WithSecondMember(game);
 			game.Send("click " + SecondRow + "/_options");
 			game.WaitForScreen("\"mute\"", 5);
@@ -481,9 +473,8 @@ public class GuildTests
 	[Fact]
 	public void KickingTheSecondMemberAsksFirstAndTakesThemOutOfTheGuild()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			WithSecondMember(game);
 			game.Send("click " + SecondRow + "/_options");
 			game.WaitForScreen("exclude", 5);
@@ -499,9 +490,8 @@ public class GuildTests
 	[Fact]
 	public void HelpingTheSecondMembersRequestInTheChatGivesFromThePlayersFood()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			WithSecondMember(game);
 			Act(game, Uid(game, "Friend"), "Guild_HelpRequestCommand", "{\"ItemId\":\"food\"}");
 			BackToMainScreen(game);
@@ -519,9 +509,8 @@ public class GuildTests
 	[Fact]
 	public void AskingTheGuildForHelpFromTheChatBringsTheSecondMembersDonation()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			// The player joins Drakes and leaves it first: the help goes to the guild made after.
 			JoinDrakes(game);
 			game.Send("click " + Dialog + "/_infoContent/_leaveGuildButton");
@@ -556,9 +545,8 @@ public class GuildTests
 	[Fact]
 	public void ThePlayersInvitationFromTheFriendsListWaitsForTheFriend()
 	{
-		using (var game = new GameRun())
+		using (var game = Start())
 		{
-			game.CloseDailyRewards();
 			CreateGuild(game, "Wyverns");
 			game.Send("click " + Dialog + "/_closeButton");
 			game.Send("tap guild_house(Clone)");

@@ -99,7 +99,7 @@ namespace GameServer
 				else if (pair.Value is JsonObject inner && data[pair.Key] is JsonObject under)
 					Overlay(under, inner);
 				else
-					data[pair.Key] = pair.Value?.DeepClone();
+					data[pair.Key] = pair.Value.DeepClone();
 			}
 		}
 
