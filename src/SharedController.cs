@@ -745,12 +745,12 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
         }
 
         var serverTime = options.GetProperty("server_time").AsNumber;
-        // The same server time is given to both the script environment and the client time
-        // provider, so both clocks agree.
-        _environment.SyncTime(serverTime);
-
-
+        // Both clocks get the same server time. The time provider goes first: the environment stamps the
+        // commands, and IsValidTime refuses an action while the provider is behind the last stamp.
         Container.Use<ITimeProvider>().SyncTime(serverTime);
+
+
+        _environment.SyncTime(serverTime);
 
         var serverSession = options.GetProperty("sq_session_id").AsString;
         DebugLogs.D.Log(Tags.SharedLogic, "Our session:" + (serverSession == null ? "null" : "received"));

@@ -309,8 +309,8 @@ public class SharedLogicTests
 		container.Use<IGameDataLoader>().StatusChanged += statuses.Add;
 		object response = haxe.Json.parse("{}");
 		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
-		loader.GetEnvironment().SyncTime(_env.Now);
 		container.Use<ITimeProvider>().SyncTime(_env.Now);
+		loader.GetEnvironment().SyncTime(_env.Now);
 		((SharedController)controller).UnconditionalDataSetToState(new HaxeFactory().CreateValue(response));
 
 		Assert.True(controller.OnAction("buy", new Dictionary<string, object> { { "type_id", "habitat_fire" },
