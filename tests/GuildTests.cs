@@ -525,13 +525,17 @@ public class GuildTests
 			game.Send("click " + Chat + "/btnHelpRequest");
 			game.WaitForScreen("DialogGuildHelpRequest(Clone)", 10);
 			game.Send("click GuiManager/Dialogs/DialogGuildHelpRequest(Clone)/_itemsGrid/DialogHelpRequestItem(Clone)<DorraLin.GarsaTia.Guild.HelpRequest.HelpRequestItemViewModel>/_requestButton");
-			game.WaitForScreen("DialogYesNo(Clone)", 5);
+			// The confirmation shows the request's cost, 1 crystal (paidby_quantity), and the request takes that much.
+			string confirm = game.WaitForScreen("DialogYesNo(Clone)", 5);
+			Assert.Contains("mCostValueLabel: \"1\"", confirm);
+			int crystals = int.Parse(Regex.Match(confirm, "mRealBalanceLable\\s+mLabel: \"([^\"]*)\"").Groups[1].Value);
 			game.Send(Yes);
 			Assert.Contains("\"ItemId\":\"food\"", WaitForAction(game, "Guild_HelpRequestCommand"));
 			// The dialog closes; the request shows in the chat, none of it given yet.
 			string screen = game.WaitForScreen("HelpRequestMessage(Clone)", 10);
 			Assert.DoesNotContain("DialogGuildHelpRequest", screen);
 			Assert.Contains("progressLabel: \"0/100\"", screen);
+			Assert.Matches("mRealBalanceLable\\s+mLabel: \"" + (crystals - 1) + "\"", screen);
 			game.Send("click " + Chat + "/btnClose");
 			// The second member gives one donation: its pop-up shows, and the player takes the 10 food.
 			Act(game, Uid(game, "Friend"), "Guild_RespondHelpCommand", "{\"MessageId\":1000002}");
