@@ -212,6 +212,8 @@ public class BattleTests
 			game.Send("click GuiManager/Dialogs/DLFDialogTournamentRewards(Clone)/mTakeButton");
 			game.Send("wait 3");
 			Assert.DoesNotContain("DialogYesNo(Clone)", game.Screen());
+			// No reward left: the league's deferred rewards counter is hidden with its panel.
+			Assert.DoesNotContain("mTournamentDeferredRewardsCounter", game.Screen());
 			// Then the tournament itself; its rewards tab shows the next reward of each kind, the rating reward among them.
 			game.Send("click " + League + "mTournamentButton");
 			game.WaitForScreen("mTournamentTabPrefab(Clone)", 20);
