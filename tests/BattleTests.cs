@@ -241,6 +241,21 @@ public class BattleTests
 			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":4", actions);
 			Assert.Contains("\"name\":\"DLFCollectTournamentRewardsCommand\",\"params\":{\"rewardId\":3", actions);
 			Assert.Contains("\"name\":\"DLFTournamentSetRankCommand\",\"params\":{\"rank\":3", actions);
+			// A forced attack on the first enemy, the first dragon its team: the battle's countdown shows the attack's
+			// bonus label, its lines made (its template label has its font).
+			game.Send("click " + Tournament + "mEnemiesTabToggle");
+			game.WaitForScreen("mForceAttackCost", 10);
+			game.Send("click " + Tournament + "mEnemiesTabRoot/mEnemiesTabPrefab(Clone)/mEnemyesGrid/DLFTournamentEnemyesSelectionListElement(Clone)<DLFEnemyesSelectionListElementViewModel>/mForceAttack");
+			game.WaitForScreen("mElementPrefab_0_0", 20);
+			game.Send("click " + Team + "mList/mGrid/mElementPrefab_0_0/mDragonInfo");
+			game.Send("click " + Team + "mApplySelectedDragonsButton");
+			game.WaitForScreen("DialogYesNo(Clone)", 20);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			Assert.Contains("_localizedLable", game.WaitForScreen("DLFScreenBattleCountDown(Clone)", 60));
+			game.WaitForScreen("0_Slot", 30);
+			// The battle's logging goes on meanwhile: the log is read under its lock.
+			lock (game.Log)
+				Assert.DoesNotContain("possible use binding Text for", game.Log.ToString());
 		}
 	}
 
