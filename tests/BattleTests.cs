@@ -146,7 +146,7 @@ public class BattleTests
 			StartBattle(game);
 			Assert.Contains("DLFDialogDragonNewRank(Clone)", Win(game));
 			// Its dragon's preview finds the preview settings in the battle scene.
-			Assert.DoesNotContain("PreviewLoader.Start", game.Log.ToString());
+			Assert.DoesNotContain("PreviewLoader.Start", game.Log);
 			game.Send("click GuiManager/Screens/DLFScreenWinner(Clone)/mButtonClose");
 			game.Send("click GuiManager/Dialogs/DLFDialogDragonNewRank(Clone)/mButtonClose");
 			// The league's one enemy beaten: the league is finished, its reward 100 coins.
@@ -220,7 +220,7 @@ public class BattleTests
 			game.Send("click " + Tournament + "mRewardsTabToggle");
 			string rewards = game.WaitForScreen("mRewardsTabPrefab(Clone)", 20).Replace("\r", "");
 			Assert.Matches("mRatingRewards\n\\s+mRewardsGrid\n\\s+TournamentRewardElement\\(Clone\\)(\n.*)*?\n\\s+mCountLabel: \"5\"", rewards);
-			Assert.DoesNotContain("DLFRewardsTabElementMediator.Refresh", game.Log.ToString());
+			Assert.DoesNotContain("DLFRewardsTabElementMediator.Refresh", game.Log);
 			// Its enemies tab: the server's opponents with their names, each once (the tournament was updated twice; the
 			// tab's template is not shown).
 			game.Send("click " + Tournament + "mEnemiesTabToggle");
@@ -229,7 +229,7 @@ public class BattleTests
 			Assert.Contains("mBattlePoints: \"70\"", enemies);
 			Assert.Contains("mName: \"Ulf\"", enemies);
 			// The enemies' rows, the league's islands and its member info have their emblems' sprites to colour.
-			Assert.DoesNotContain("possible use binding BackgroundColor", game.Log.ToString());
+			Assert.DoesNotContain("possible use binding BackgroundColor", game.Log);
 			// Its leaderboard (the server's tournament_top): Ann first with her points; the player third of three, its own row last.
 			game.Send("click " + Tournament + "mTopUsersTabToggle");
 			string top = game.WaitForScreen("DLFTournamentUserTopSelectionListElement_2", 20).Replace("\r", "");
@@ -255,9 +255,7 @@ public class BattleTests
 			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
 			Assert.Contains("_localizedLable", game.WaitForScreen("DLFScreenBattleCountDown(Clone)", 60));
 			game.WaitForScreen("0_Slot", 30);
-			// The battle's logging goes on meanwhile: the log is read under its lock.
-			lock (game.Log)
-				Assert.DoesNotContain("possible use binding Text for", game.Log.ToString());
+			Assert.DoesNotContain("possible use binding Text for", game.Log);
 		}
 	}
 
@@ -298,7 +296,7 @@ public class BattleTests
 			// The battle scene's loading screen is closed once the league map is up.
 			Assert.DoesNotContain("DLFScreenBattleLoading(Clone)", game.Screen());
 			// It has played its start and final clips.
-			Assert.DoesNotContain("PlayAnimation clip null", game.Log.ToString());
+			Assert.DoesNotContain("PlayAnimation clip null", game.Log);
 			// The tournament is updated too; the server's tournament service result comes back and is used: the player's
 			// place third, after Friend and Ann with as many battle points (none).
 			string actions = game.WaitForAction("\"service_id\":\"tournament\"");

@@ -134,7 +134,7 @@ public class BuildingScreensTests : IDisposable
 		Assert.Contains("\"name\":\"click\",\"params\":{\"item_id\":100", _game.WaitForAction("\"name\":\"click\",\"params\":{\"item_id\":100"));
 		// The parents are back: the water habitat, full of coins, ticks to its collecting state.
 		_game.Send("wait 2");
-		Assert.DoesNotContain("Catch on tick", _game.Log.ToString());
+		Assert.DoesNotContain("Catch on tick", _game.Log);
 	}
 
 	[Fact]

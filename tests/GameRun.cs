@@ -23,7 +23,9 @@ public sealed class GameRun : IDisposable
 	readonly BlockingCollection<string> _out = new BlockingCollection<string>();
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
 	public readonly int Port;
-	public readonly StringBuilder Log = new StringBuilder();
+	readonly StringBuilder _log = new StringBuilder();
+	/// <summary>The game's output so far, read under the lock its writers take (a read beside an append throws).</summary>
+	public string Log { get { lock (_log) return _log.ToString(); } }
 
 	/// <param name="state">A file under Assets/Server laid over the player state that the server ships (GAME_SERVER_STATE).</param>
 	/// <param name="assets">The server's data folder (its Server/gamedata.json is the player state); Assets by default.</param>
@@ -67,9 +69,9 @@ public sealed class GameRun : IDisposable
 		{
 			RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = Root
 		} };
-		p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (Log) Log.AppendLine(e.Data); };
+		p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (_log) _log.AppendLine(e.Data); };
 		if (dll.Contains("GameServer"))
-			p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Log) Log.AppendLine(e.Data); };
+			p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_log) _log.AppendLine(e.Data); };
 		return p;
 	}
 

@@ -204,7 +204,7 @@ public class GuildTests
 			game.WaitForScreen("DropDownButtonDialog", 5);
 			game.Send("click " + DropDown + "/_button");
 			Assert.Matches("_name: \"Drakes\"(.|\n)*_members: \"1/29\"", game.WaitForScreen("_members: \"1/29\"", 10));
-			Assert.DoesNotContain("DropDownGuildsScenario failed", game.Log.ToString());
+			Assert.DoesNotContain("DropDownGuildsScenario failed", game.Log);
 		}
 	}
 
@@ -566,7 +566,7 @@ public class GuildTests
 			// The invitation waits for the friend's next reply.
 			Assert.Matches("\"name\":\"Friend\".*?\"pending_services\":1", game.Get("_debug/users"));
 			// The guild's info and the friend's row have their emblems' sprites to colour.
-			Assert.DoesNotContain("possible use binding BackgroundColor", game.Log.ToString());
+			Assert.DoesNotContain("possible use binding BackgroundColor", game.Log);
 		}
 	}
 }

@@ -15,7 +15,7 @@ public class MapInputTests
 			string screen = game.WaitForScreen("\"1,050\"", 20);
 			Assert.Contains("\"1,050\"", screen);
 			// The sum flies up from the habitat in its effect's text.
-			Assert.DoesNotContain("Lost TextMesh", game.Log.ToString());
+			Assert.DoesNotContain("Lost TextMesh", game.Log);
 			// The click reaches the server with the next batch.
 			for (int i = 0; i < 30 && !(game.Get("_debug/actions") ?? "").Contains("\"name\":\"click\""); i++)
 			{

@@ -8,12 +8,6 @@ public class PlatformJobTests
 {
 	const string Options = "GuiManager/Dialogs/DialogAppOptions(Clone)/";
 
-	static string LogOf(GameRun game)
-	{
-		lock (game.Log)
-			return game.Log.ToString();
-	}
-
 	[Fact]
 	public void PauseSchedulesTheRemindersOnTheDeviceAndResumeClearsThem()
 	{
@@ -23,14 +17,14 @@ public class PlatformJobTests
 			game.CloseDailyRewards();
 			game.Send("pause");
 			game.Screen();
-			string log = LogOf(game);
+			string log = game.Log;
 			Assert.Matches("SEND .* DailyRewardReady", log);
 			Assert.Contains("LocalNotification.ScheduleNotification", log);
 			Assert.DoesNotContain("LocalNotification.CancelAllAlarms", log);
 
 			game.Send("resume");
 			game.Screen();
-			Assert.Contains("LocalNotification.CancelAllAlarms", LogOf(game));
+			Assert.Contains("LocalNotification.CancelAllAlarms", game.Log);
 		}
 	}
 
@@ -102,7 +96,7 @@ public class PlatformJobTests
 
 			game.Send("pause");
 			game.Screen();
-			string log = LogOf(game);
+			string log = game.Log;
 			Assert.Matches("INVALID .* DailyRewardReady", log);
 			Assert.Matches("SEND .* NONDISCONNECTABLE_REFERAL_MESSAGE", log);
 		}
@@ -152,9 +146,9 @@ public class PlatformJobTests
 			string screen = game.Screen();
 			Assert.DoesNotContain("DialogPurchaseWait", screen);
 			Assert.Contains("mRealBalanceLable\n        mLabel: \"" + before + "\"", screen.Replace("\r", ""));
-			Assert.Contains("purchaseFailedEvent", LogOf(game));
+			Assert.Contains("purchaseFailedEvent", game.Log);
 			// The wait screen was shown: its first text was looked up (past the tutorial no screen reports reach the server).
-			Assert.Contains("purchase_wait_1", LogOf(game));
+			Assert.Contains("purchase_wait_1", game.Log);
 			Assert.DoesNotContain("/payment", game.Get("_debug/requests"));
 		}
 	}
@@ -181,7 +175,7 @@ public class PlatformJobTests
 			// The next batch's reply carries the reward; opening the friends dialog makes one (its friends count).
 			game.Send("click GuiManager/Screens/ScreenMain(Clone)/mFriendsButton");
 			Assert.Contains("mLabel: \"1,050\"", game.WaitForScreen("\"1,050\"", 30));
-			Assert.Contains("ShowWindow - DialogAdReward", LogOf(game));
+			Assert.Contains("ShowWindow - DialogAdReward", game.Log);
 			// Its window waits behind the friends dialog: the reward's 50 gold, closed by its button.
 			game.Send("click GuiManager/Dialogs/DialogFriends(Clone)/CloseButton");
 			string dialog = game.WaitForScreen("DialogQuestComplete(Clone)", 10);
@@ -241,7 +235,7 @@ public class PlatformJobTests
 			string screen = game.WaitForScreen("_adTimerRoot", 15);
 			Assert.Matches(Energy + "8\"", screen);
 			Assert.Matches("_adWidget\\s+_blocker\\s+_rewardCountLabel: \"3\"\\s+_timeLabel: \"[0-9]+m [0-9]+s\"", screen);
-			Assert.Contains("Advertisement: ad video_energy shown to the end", LogOf(game));
+			Assert.Contains("Advertisement: ad video_energy shown to the end", game.Log);
 			// The batch goes out at home (the league map zoomed out, then closed).
 			game.Send("click GuiManager/Dialogs/DialogRestoreEnergy(Clone)/_closeButton");
 			game.Send("click " + League + "mHomeButton");
@@ -284,7 +278,7 @@ public class PlatformJobTests
 			}
 			Assert.Contains("cheat_give_resource", game.Get("_debug/actions"));
 			Assert.Contains("mLevelLabel: \"25\"", game.Screen());
-			Assert.DoesNotContain("Catch on cheat_set_level", LogOf(game));
+			Assert.DoesNotContain("Catch on cheat_set_level", game.Log);
 			for (int i = 0; i < 5 && game.Screen().Contains("DialogLevelUp(Clone)"); i++)
 			{
 				game.Send("click GuiManager/Dialogs/DialogLevelUp(Clone)/mCloseButton");
@@ -302,7 +296,7 @@ public class PlatformJobTests
 			game.Send("tap 4");
 			Assert.Contains("\"name\":\"create_claw\"", game.WaitForAction("create_claw"));
 			Assert.Contains("ClawTimerButton(Clone)", game.WaitForScreen("ClawTimerButton(Clone)", 10));
-			string log = LogOf(game);
+			string log = game.Log;
 			Assert.DoesNotContain("at DialogNewsViewModel.", log);
 			Assert.DoesNotContain("at ComplexLocalizedLabel.", log);
 		}

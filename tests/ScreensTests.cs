@@ -42,7 +42,7 @@ public class ScreensTests
 			string page = game.WaitForScreen("labelDragonName", 20);
 			Assert.Contains("labelDragonName: \"Fire dragon\"", page);
 			Assert.Contains("mItemTargetLabel: \"token_fire_pvp_rank_1\"", page);
-			string log = game.Log.ToString();
+			string log = game.Log;
 			Assert.DoesNotContain("\nException:", log);
 			Assert.DoesNotContain("[EXCEPTION", log);
 			Assert.DoesNotContain("at PageMediator.", log);
@@ -130,12 +130,12 @@ public class ScreensTests
 			string screen = game.WaitForScreen("DialogDragonInfo(Clone)", 20);
 			Assert.Contains("mDragonDefNameLabel: \"Fire dragon\"", screen);
 			Assert.Contains("mDragonGlowTimeLabel: \"dragon_grow_time 30s\"", screen);
-			Assert.DoesNotContain("at DialogDragonInfoMediator.", game.Log.ToString());
+			Assert.DoesNotContain("at DialogDragonInfoMediator.", game.Log);
 			// Closed, the dialog destroys its preview without exceptions.
 			game.Send("click " + Dialogs + "DialogDragonInfo(Clone)/mCloseButton");
 			Assert.DoesNotContain("DialogDragonInfo", game.WaitForScreen("  DialogMarket(Clone)\n", 20));
 			game.Send("wait 1");
-			Assert.DoesNotContain("at Creature.", game.Log.ToString());
+			Assert.DoesNotContain("at Creature.", game.Log);
 		}
 	}
 
@@ -157,7 +157,7 @@ public class ScreensTests
 				game.WaitForScreen(buy == 0 ? "\"800\"" : "DialogYesNo(Clone)", 20);
 			}
 			Assert.Contains("\"speed_up_title\"", game.WaitForScreen("\"speed_up_title\"", 20));
-			string log = game.Log.ToString();
+			string log = game.Log;
 			Assert.DoesNotContain("Resource not found: styles", log);
 			Assert.DoesNotContain("at StylePool", log);
 			// The message's lines are made from its template label, font and all.
@@ -181,7 +181,7 @@ public class ScreensTests
 			Assert.Contains("collect_quest_reward", game.WaitForAction("collect_quest_reward"));
 			game.Send("click " + LevelUp + "mCloseButton");
 			Assert.DoesNotContain("DialogLevelUp", game.WaitForScreen("  Dialogs\n  Loading", 20));
-			Assert.DoesNotContain("at DialogLevelUpMediator.", game.Log.ToString());
+			Assert.DoesNotContain("at DialogLevelUpMediator.", game.Log);
 		}
 	}
 
@@ -247,7 +247,7 @@ public class ScreensTests
 			game.Send("click " + Dialogs + "DialogRateUs(Clone)/mOkButton");
 			Assert.Contains("\"name\":\"gift_for_review_status_report\",\"params\":{\"status\":3,", game.WaitForAction("gift_for_review_status_report"));
 			Assert.DoesNotContain("DialogRateUs", game.Screen());
-			Assert.DoesNotContain("at Garsatia.SocialManagement.GpgService", game.Log.ToString());
+			Assert.DoesNotContain("at Garsatia.SocialManagement.GpgService", game.Log);
 		}
 	}
 

@@ -222,7 +222,7 @@ public class SocialTests
 			game.Send("click " + Dialog + "InviteFriendsButton");
 			game.Send("wait 1");
 			game.Screen();
-			Assert.Contains("PlayGameService.instance.inviteFriend", game.Log.ToString());
+			Assert.Contains("PlayGameService.instance.inviteFriend", game.Log);
 		}
 	}
 

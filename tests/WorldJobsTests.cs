@@ -83,7 +83,7 @@ public class WorldJobsTests
 			Assert.Contains("mDragonTypeLabel: \"Fire dragon\"", screen);
 			Assert.Matches("mDragonNameLabel: \"\\w+\"", screen);
 			// The habitat's camera points, the dragon's model and the screen's panels are all there.
-			Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
+			Assert.DoesNotContain("NullReferenceException", game.Log);
 		}
 	}
 
