@@ -32,6 +32,16 @@ public class BattleTests
 		game.WaitForScreen("dlf_dialog_tournament_fight", 20);
 		game.Send("click GuiManager/Dialogs/DropDownButtonDialog(Clone)<DropDownButtonDialogViewModel>/_button");
 		Assert.Contains("mName: \"Ember\"", game.WaitForScreen("mElementPrefab_0", 20));
+		PickTeam(game, dragons);
+		string screen = game.WaitForScreen("0_Slot", 60);
+		// The player's first turn comes once the battle's start has played.
+		game.Send("wait 3");
+		return screen;
+	}
+
+	/// <summary>The team dialog: the first dragons picked and applied, and the player, short of a full team, goes on.</summary>
+	static void PickTeam(GameRun game, int dragons)
+	{
 		// Past the tutorial the list's rows are copies of one prepared row (mElementPrefab(Clone)): each name holds its index twice.
 		for (int i = 0; i < dragons; i++)
 			game.Send("click " + Team + "mList/mGrid/mElementPrefab_" + i + "_" + i + "/mDragonInfo");
@@ -39,10 +49,6 @@ public class BattleTests
 		// Fewer dragons than the three a team holds: the player is asked to go on.
 		game.WaitForScreen("DialogYesNo(Clone)", 20);
 		game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
-		string screen = game.WaitForScreen("0_Slot", 60);
-		// The player's first turn comes once the battle's start has played.
-		game.Send("wait 3");
-		return screen;
 	}
 
 	/// <summary>The battle fought to the winner's screen: the healing super skill, then the skill each turn.</summary>
@@ -249,10 +255,7 @@ public class BattleTests
 			game.WaitForScreen("mForceAttackCost", 10);
 			game.Send("click " + Tournament + "mEnemiesTabRoot/mEnemiesTabPrefab(Clone)/mEnemyesGrid/DLFTournamentEnemyesSelectionListElement(Clone)<DLFEnemyesSelectionListElementViewModel>/mForceAttack");
 			game.WaitForScreen("mElementPrefab_0_0", 20);
-			game.Send("click " + Team + "mList/mGrid/mElementPrefab_0_0/mDragonInfo");
-			game.Send("click " + Team + "mApplySelectedDragonsButton");
-			game.WaitForScreen("DialogYesNo(Clone)", 20);
-			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mYesButton");
+			PickTeam(game, 1);
 			Assert.Contains("_localizedLable", game.WaitForScreen("DLFScreenBattleCountDown(Clone)", 60));
 			game.WaitForScreen("0_Slot", 30);
 			Assert.DoesNotContain("possible use binding Text for", game.Log);
