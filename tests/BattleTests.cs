@@ -209,6 +209,8 @@ public class BattleTests
 			game.Send("click " + Lobby);
 			game.WaitForScreen("mTournamentButton", 60);
 			game.Send("wait 3");
+			// The two rewards wait: the league's deferred rewards panel shows their count.
+			Assert.Contains("mTournamentDeferredRewardsCounter: \"2\"", game.WaitForScreen("mTournamentDeferredRewardsCounter: \"2\"", 10));
 			// The tournament's button gives the rewards first, one after the other; the second asks no room in the
 			// storage (100) for the essences of the first.
 			game.Send("click " + League + "mTournamentButton");
@@ -258,6 +260,10 @@ public class BattleTests
 			PickTeam(game, 1);
 			Assert.Contains("_localizedLable", game.WaitForScreen("DLFScreenBattleCountDown(Clone)", 60));
 			game.WaitForScreen("0_Slot", 30);
+			// Its hit does half again a plain hit's damage (about 32): the enemy (59) keeps 10.
+			game.Send("wait 3");
+			game.Send("click " + Hud + "mSkillBar/0_Slot");
+			Assert.Contains("mSliderLabel: \"10/59\"", game.WaitForScreen("mSliderLabel: \"10/59\"", 20));
 			Assert.DoesNotContain("possible use binding Text for", game.Log);
 		}
 	}

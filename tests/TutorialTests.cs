@@ -64,6 +64,15 @@ public class TutorialTests
 		using (var game = new GameRun(state: "tutorial.json"))
 		{
 			game.WaitForScreen("tutor_hello");
+			// In the tutorial the league shows neither the tournament's button nor its rewards panel; home, the tutorial starts again.
+			game.Send("click GuiManager/Screens/ScreenMain(Clone)/goToLobbyButton");
+			game.WaitForScreen("island_0", 60);
+			game.Send("wait 3");
+			string league = game.Screen();
+			Assert.DoesNotContain("mTournamentButton", league);
+			Assert.DoesNotContain("mTournamentDeferredRewardsPanel", league);
+			game.Send("click GuiManager/Screens/DLFScreenLeague(Clone)/mCancelButton");
+			game.WaitForScreen("tutor_hello", 60);
 			game.Send("click " + Npc + "mSkipButton");
 			Assert.Contains("\"name\":\"skip_tutorial\",\"params\":{\"quests\":[\"first_tutor_quest\",\"last_tutor_quest\"]", game.WaitForAction("skip_tutorial"));
 			game.WaitForScreen("DialogQuest(Clone)", 10);
