@@ -409,9 +409,10 @@ public class GuildTests
 			Assert.Contains("\"EntryGuildId\":\"g1\"", WaitForAction(game, "Guild_RequestEntryCommand"));
 			// Ann accepts the request (the first message of Drakes' chat) from her client.
 			Act(game, ann, "Guild_RespondRequestEntryCommand", "{\"MessageId\":1000001,\"State\":\"Accepted\",\"InvitingGuildId\":\"g1\",\"IncomerId\":\"" + Uid(game) + "\"}");
-			game.Send("click " + Dialog + "/_closeButton");
+			BackToMainScreen(game);
+			SendABatch(game);
 			WaitForAction(game, "Guild_UseGuildServiceResultCommand");
-			game.Send("click GuiManager/Screens/ScreenGuildHouse(Clone)/GuildButton");
+			OpenGuildsDialog(game);
 			string screen = game.WaitForScreen("_members: \"2/29\"", 20);
 			Assert.Contains("_name: \"Drakes\"", screen);
 			Assert.Contains("\"service_id\":\"guild_respondRequest\"", game.Get("_debug/actions"));
