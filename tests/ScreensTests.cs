@@ -256,7 +256,11 @@ public class ScreensTests
 	{
 		using (var game = new GameRun())
 		{
-			Assert.Contains("mHintLabel: \"Feed your dragons to make them grow.\"", game.WaitForScreen("make them grow", 30));
+			// The hint may be up for half a second only: the loading dialog is looked at every tenth of a second.
+			string loading = "";
+			for (int i = 0; i < 300 && !(loading = game.Screen()).Contains("make them grow") && !loading.Contains("ScreenMain(Clone)"); i++)
+				game.Send("wait 0.1");
+			Assert.Contains("mHintLabel: \"Feed your dragons to make them grow.\"", loading);
 			game.WaitForScreen("\"1,000\"");
 			game.CloseDailyRewards();
 			game.StopServer();
