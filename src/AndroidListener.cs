@@ -107,6 +107,8 @@ public class AndroidListener : MonoBehaviour, ICommonListener
 
 
 
+        if (mPluginAPI == null)
+            return;
         mPluginAPI.Call<string>("ShowOkDialog", title, message, yesButtonText);
 
 	}
@@ -131,6 +133,8 @@ public class AndroidListener : MonoBehaviour, ICommonListener
 
 
 
+		if (mPluginAPI == null)
+			return;
 		mPluginAPI.Call<string>("ShowYesNoDialog", title, message, yesButtonText, noButtonText);
 
 	}
@@ -163,6 +167,8 @@ public class AndroidListener : MonoBehaviour, ICommonListener
 
 
 
+		if (mPluginAPI == null)
+			return;
 		mPluginAPI.Call<string>("ShowRateUsdDialog", title, message, yesButton, neverButton, laterButton);
 
 	}
@@ -219,10 +225,11 @@ public class AndroidListener : MonoBehaviour, ICommonListener
 
 		{
 
-			DialogClosed(result);
+			Action<bool> callback = DialogClosed;
 
-			// Cleared after invoking, so each callback fires at most once.
+			// Cleared before invoking, so each callback fires at most once.
 			DialogClosed = null;
+			callback(result);
 
 		}
 

@@ -129,11 +129,12 @@ public class WpListener : ICommonListener
     public void OnDialogClosed(bool result)
     {
         D.Log("Todo Win10", "OnDialogClosed");
-        if (DialogClosed != null)
-        {
-            DialogClosed(result);
-        }
+        Action<bool> callback = DialogClosed;
         // Handlers fire once per dialog; each Show call must subscribe again.
         DialogClosed = null;
+        if (callback != null)
+        {
+            callback(result);
+        }
     }
 }
