@@ -68,12 +68,13 @@ public class ArmorSelectionListElementMediator : MonoBehaviour, ICarouselItem<Ar
     }
 
     /// <summary>
-    /// Called whenever the carousel rebinds the cell. Backgrounds follow the data's Selected flag,
-    /// not mSelected, so mSelected can differ from the data after a rebind.
+    /// Called whenever the carousel rebinds the cell. Backgrounds and mSelected both follow the
+    /// data's Selected flag.
     /// </summary>
     public void SetItem(ArmorListElementData item, bool isOptimizationCall = false)
     {
         ArmorData = item;
+        mSelected = item.Selected;
 
         mArmorName.text = Locale.Instance.GetString(item.mArmorDef.Name);
 
@@ -204,8 +205,21 @@ public class DLFArmorSelectCarousel : MonoBehaviour, IDisposable, ICarouselItemF
             }
         }
 
+        if (selectFirstAvailable)
+        {
+            foreach (var armor in sortedArmors)
+            {
+                if (armor != null)
+                {
+                    armor.Selected = true;
+                    mSelectedArmor = armor;
+                    break;
+                }
+            }
+        }
+
         mCarousel.SetItems(sortedArmors, true);
-        mCarousel.GotoElement(0, 0f, 0f);
+        mCarousel.GotoElement(showIndex, 0f, 0f);
     }
 
     public ArmorListElementData GetSelectedItem()

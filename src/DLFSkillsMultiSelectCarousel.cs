@@ -85,8 +85,10 @@ public class DLFSkillsMultiSelectCarousel : MonoBehaviour, IDisposable, ICarouse
 				}
 			}
 		}
+		if (selectFirstAvailable && items.Length > 0 && items[0] != null)
+			items[0].Data.Selected = true;
 		mCarousel.SetItems(items, true);
-		mCarousel.GotoElement(0, 0, 0);
+		mCarousel.GotoElement(showIndex, 0, 0);
 	}
 	
 	/// <summary>
