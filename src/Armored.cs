@@ -129,8 +129,9 @@ public class Armored : MonoBehaviour
         {
             for (int i = 0; i < mPoints.Length; i++)
             {
-                foreach (Transform tr in mPoints[i])
+                for (int j = mPoints[i].childCount - 1; j >= 0; j--)
                 {
+                    Transform tr = mPoints[i].GetChild(j);
                     if (Application.isPlaying)
                     {
                         UnityEngine.Object.Destroy(tr.gameObject);
