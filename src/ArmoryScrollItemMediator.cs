@@ -386,6 +386,7 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 		bool isEnabled = string.IsNullOrEmpty(mItem.DisableReason);
 		storeArmorScrollInfoMediator.HideButtons(isEnabled);
 		Enable(isEnabled);
+		SellButtonEnabled = isEnabled && data.Definition.SellCost != CostDefinition.ZERO_COST_DEFINITION;
 		if (mItemContext != null)
 		{
 			ToolHelper.DoSeq(mItemContext, ctx => ctx(new object[] { this }));
@@ -430,6 +431,7 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 	private void OnSellArmorClick()
 	{
 		ArmorDefinition item = (mItem as StoreArmorData).Definition;
+		ForgeItemData soldItem = mItem;
 
 		bool hasAmuletsInstalled = (mItem.Model as ArmorModel).HasAmuletsInstalled;
 
@@ -456,10 +458,10 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 			{
 				if (OnSellClick != null)
 				{
-					OnSellClick(mItem);
+					OnSellClick(soldItem);
 				}
 				// Listeners are told before the sell command is sent.
-				SharedLogicCommands.SellForgeItem(mItem.Model.ItemId);
+				SharedLogicCommands.SellForgeItem(soldItem.Model.ItemId);
 			};
 		}
 		else
@@ -480,9 +482,9 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 			{
 				if (OnSellClick != null)
 				{
-					OnSellClick(mItem);
+					OnSellClick(soldItem);
 				}
-				SharedLogicCommands.SellForgeItem(mItem.Model.ItemId);
+				SharedLogicCommands.SellForgeItem(soldItem.Model.ItemId);
 			};
 		}
 	}
@@ -517,14 +519,15 @@ public class ArmoryScrollItemMediator : MonoBehaviour, ICarouselItem<CarouselIte
 		        ScriptLocalization.no,
 		        true);
 
-		// The id is captured now, so the confirm sells this amulet even if the entry is rebound
-		// before it.
+		// The id and item are captured now, so the confirm sells and reports this amulet even if
+		// the entry is rebound before it.
 		var amuletId = mItem.Model.ItemId;
+		var soldItem = mItem;
 		dialog.OnConfirm += ( _obj ) =>
 			{
 				if (OnSellClick != null)
 				{
-					OnSellClick(mItem);
+					OnSellClick(soldItem);
 				}
 				SharedLogicCommands.SellForgeItem(amuletId);
 			};
