@@ -23,6 +23,10 @@ namespace Assets.Scripts.Common.Utility
             // kept.
             DialogClosed = onDialogClosed;
             IDialogYesNoMediator dialog = GetDialog();
+            if (dialog == null)
+            {
+                return;
+            }
             dialog.InitOK(title, message, yesButtonText, true);
             // Closing the OK dialog counts as cancel, and cancel reports true, so any dismissal
             // looks like acknowledgment.
@@ -35,6 +39,10 @@ namespace Assets.Scripts.Common.Utility
         {
             DialogClosed = onDialogClosed;
             IDialogYesNoMediator dialog = GetDialog();
+            if (dialog == null)
+            {
+                return;
+            }
             dialog.InitYesNo(title, message, yesButtonText, noButtonText);
             // In a yes/no dialog, cancel and close report false.
             dialog.OnCancel += () => onDialogClosed(false);
@@ -74,14 +82,13 @@ namespace Assets.Scripts.Common.Utility
                     };
 
                 mediator.CloseAsCancel = true;
+                mediator.gameObject.GetComponent<UIPanel>().depth = 10000;
             }
             else
             {
                 DebugLogs.D.LogError("Common", "Can't load Dialog");
             }
 
-            // If no mediator was created, this line throws after the error is logged.
-            mediator.gameObject.GetComponent<UIPanel>().depth = 10000;
             return mediator;
         }
 
