@@ -126,6 +126,9 @@ namespace Assets.Scripts.GameData.ViewModels
         public void Init(IPlayerModel player)
 	    {
 	        Player = player;
+	        if (Enemy != null)
+	            Enemy.OnDefeate -= OnEnemyDefeat;
+	        Enemy = null;
 	        IsPlayerIsland = true;
 
 	        // The player's own info is fetched through the same loader as rivals, keyed by the
