@@ -351,7 +351,7 @@ namespace Assets.Scripts.GameData.ViewModels
             {
                 Level++;
                 CurrentExp -= neededExp;
-                NextExp = neededExp;
+                NextExp = _sharedLogicQuery.Armors.CalculateRequiredXP(Level, Rarity);
             }
             else
             {
