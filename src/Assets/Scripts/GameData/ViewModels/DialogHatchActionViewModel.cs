@@ -103,8 +103,8 @@ namespace Assets.Scripts.GameData.ViewModels
 
         public bool CanSellDragon
         {
-            // Returns the dragon's blocked flag directly.
-            get { return _dragon.IsBlocked; }
+            // Returns the inverse of the dragon's blocked flag.
+            get { return !_dragon.IsBlocked; }
         }
 
         public bool NeedToShareStory { get; set; }
