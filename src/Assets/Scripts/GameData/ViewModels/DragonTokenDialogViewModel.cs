@@ -39,9 +39,9 @@ namespace Assets.Scripts.GameData.ViewModels
 		{
 			get
 			{
-				// The start is PageIndex × 23, while TryList steps by 24: on page 1, items 23 to
-				// 46 are returned.
-				var index = PageIndex * (ELEMENTS_ON_PAGE - 1);
+				// The start is PageIndex × 24, matching the step in TryList: on page 1, items 24 to
+				// 47 are returned.
+				var index = PageIndex * ELEMENTS_ON_PAGE;
 				var count = Mathf.Min(ELEMENTS_ON_PAGE, allDragonsIDFiltered.Count - index);
 				return allDragonsIDFiltered.GetRange(index, count);
 			}
