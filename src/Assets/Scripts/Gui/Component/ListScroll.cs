@@ -41,7 +41,7 @@ namespace Assets.Scripts.Gui.Component
 
         private void Update()
         {
-            if (_overflowed)
+            if (_overflowed && _arrowLeft != null && _arrowRight != null)
             {
                 Vector3 _currentLocalPosition = _scrollView.transform.localPosition;
                 _arrowLeft.isEnabled = _currentLocalPosition.x < _rightScrollBorder;
