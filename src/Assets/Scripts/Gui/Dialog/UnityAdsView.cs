@@ -36,9 +36,10 @@ namespace Assets.Scripts.Gui.Dialog
                 }
                 else if (!value && _waitDialog != null)
                 {
-                    // The held reference is not cleared after closing, so the getter still reports
-                    // the blocker as on.
+                    // The held reference is cleared after closing, so the getter reports
+                    // the blocker as off.
                     _waitDialog.Close();
+                    _waitDialog = null;
                 }
             }
         }
