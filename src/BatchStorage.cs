@@ -107,13 +107,14 @@ public sealed class BatchStorage : IDisposable
 		}
 
 		var array = new List<GameAction>();
-		// Rebuilds the list from the nodes after the boundary; the boundary ends on the old last
-		// node, which the new list does not contain.
+		// Rebuilds the list from the nodes after the boundary; the boundary is then cleared, as no
+		// batch is in flight.
 		while (_tempNode.Next != null) {
 			array.Add(_tempNode.Next.Value);
 			_tempNode = _tempNode.Next;
 		}
 		_list = new LinkedList<GameAction>(array);
+		_tempNode = null;
 		SetUpBatchToStore();
 	}
 
