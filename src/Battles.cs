@@ -42,9 +42,10 @@ public class Battles : IClearable
         else if (battleType == "battleTournament")
             BattleTournament = dlfBattleModel;
 
-        // The previous current battle is cleared even if it is still held in BattleLeague or
+        // The previous current battle is cleared unless it is still held in BattleLeague or
         // BattleTournament.
-        ClearCurrentBattle();
+        if (CurrentBattle != BattleLeague && CurrentBattle != BattleTournament)
+            ClearCurrentBattle();
         CurrentBattle = dlfBattleModel;
     }
 
