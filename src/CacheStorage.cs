@@ -105,9 +105,20 @@ public class CacheStorage<T> where T : class
 
     public void TryAddToCache(string _id, T _obj)
     {
+        // A value already stored under this id is replaced, so its id leaves the order list.
+        if (mCache.ContainsKey(_id))
+        {
+            if (mClearAction != null && !ReferenceEquals(mCache[_id], _obj))
+            {
+                mClearAction(mCache[_id] as T);
+            }
+
+            mCache.Remove(_id);
+        }
+        mCashIdStorage.Remove(_id);
+
         // Evicts from the front until fewer than CACHE_SIZE ids remain. For example, with size 3
-        // holding a, b, c, adding d evicts a. Adding an existing id replaces its value without the
-        // clear action and lists the id twice.
+        // holding a, b, c, adding d evicts a.
         while (mCashIdStorage.Count >= CACHE_SIZE)
         {
             var cacheId = mCashIdStorage[0];

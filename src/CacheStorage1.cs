@@ -112,6 +112,18 @@ public class CacheStorage1<T> where T : class
 
     public void TryAddToCache(string _id, T _obj)
     {
+        // A value already stored under this id is replaced, so its id leaves the order list.
+        if (mCache.ContainsKey(_id))
+        {
+            if (mClearAction != null && !ReferenceEquals(mCache[_id], _obj))
+            {
+                mClearAction(mCache[_id] as T);
+            }
+
+            mCache.Remove(_id);
+        }
+        mCashIdStorage.Remove(_id);
+
         // Evicts the oldest ids until there is room. With a size of 3 and ids a, b, c stored,
         // adding d evicts a.
         while (mCashIdStorage.Count >= CACHE_SIZE)
