@@ -99,9 +99,9 @@ public class CarouselElementList : MonoBehaviour {
 			if (mArrangement == UIGrid.Arrangement.Horizontal) {
 				// Centres the row on the origin. Example: width 40, gap 5, three sprites gives
 				// ((45*2)-5)/2 = 42 with integer division, so the row starts at x = -42.
-				result.x -= ((mDefaultSprite.width + ElementsGap) * (mSprites.Count - 1) - ElementsGap) / 2;
+				result.x -= ((mDefaultSprite.width + ElementsGap) * (mSprites.Count(s => Disabler.GetActive(s)) - 1) - ElementsGap) / 2;
 			} else {
-				result.y -= ((mDefaultSprite.height + ElementsGap) * (mSprites.Count - 1) - ElementsGap) / 2;
+				result.y -= ((mDefaultSprite.height + ElementsGap) * (mSprites.Count(s => Disabler.GetActive(s)) - 1) - ElementsGap) / 2;
 			}
 			return result;
 		}
