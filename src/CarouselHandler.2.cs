@@ -125,6 +125,7 @@ public class CarouselHandler<T> : IDisposable, IScrollerProvider
 
 
 		mItemsToShow = _items;
+		mVisibleItems.Clear();
 
 		mDraggablePanel.dampenStrength = SlowDownStrength;
 
@@ -688,7 +689,7 @@ public class CarouselHandler<T> : IDisposable, IScrollerProvider
 
 	private void GotoNearest()
 	{
-		GotoElement(Mathf.RoundToInt(CalcCurrentIndex()), CenterizeStrength);
+		GotoElement(Mathf.RoundToInt(CalcCurrentIndex()) * MaxPerLine, CenterizeStrength);
 	}
 
 	public float CalcCurrentIndex()
@@ -800,6 +801,9 @@ public class CarouselHandler<T> : IDisposable, IScrollerProvider
 		mElementsPool.Dispose();
 		UpdateEventProvider.Remove(OnMove);
 		UpdateEventProvider.Remove(UpdateOnManualDrag);
+		mDraggablePanel.onDragStarted -= OnDragStarted;
+		mDraggablePanel.onDragFinished -= OnDragFinished;
+		mDraggablePanel.onMomentumMove -= OnMove;
 		CenterOnItem = null;
 	}
 
