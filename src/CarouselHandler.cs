@@ -109,7 +109,7 @@ public class QuestBarMediator : ViewBaseForViewModel<QuestBarViewModel>, ICarous
         int maxVisibleQuestsCount = Mathf.FloorToInt(
             (Screen.height - 268) / mGrid.cellHeight);
         int scrollElementsCount = maxVisibleQuestsCount - 1;
-        bool fitsOnScreen = questCount <= maxVisibleQuestsCount;
+        bool fitsOnScreen = questCount <= scrollElementsCount;
         int visibleQuestsCount = Mathf.Min(questCount, scrollElementsCount);
 
         NGUITools.SetActive(mBack.gameObject, questCount > 0);
@@ -211,7 +211,7 @@ public class QuestBarMediator : ViewBaseForViewModel<QuestBarViewModel>, ICarous
         List<int> objects = DataCenter.ModelsPool.GetMapObjectsOfMapItemType("dragon_quest");
         int itemId = objects.Find(_itemId => {
             var model = DataCenter.ModelsPool.GetObjectModel(_itemId) as DragonQuestObstacleMapObjectModel;
-            var def = model.Definition as DragonQuestObstacleDefinition;
+            var def = model != null ? model.Definition as DragonQuestObstacleDefinition : null;
             return model != null && model.IsActive && def.QuestId == questId;
         });
         // List.Find returns 0 when nothing matches, so item id 0 reads as "no dragon quest".
@@ -432,7 +432,9 @@ public class RewardsElement : MonoBehaviour {
         Clear();
 
         GameObject obj = NGUITools.AddChild(mLayout.gameObject, mLabel.gameObject);
-        mLabel.text = label;
+        UILabel labelClone = obj.GetComponent<UILabel>();
+        labelClone.text = label;
+        mElements.Add(labelClone);
 
         List<IRewardData> items = CreateRewards(rewards);
         foreach (var item in items) {
@@ -491,7 +493,7 @@ public class RewardsElement : MonoBehaviour {
 
     private void Clear() {
         foreach (var mElem in mElements) {
-            Destroy(mElem);
+            Destroy(mElem.gameObject);
         }
         mElements.Clear();
     }
