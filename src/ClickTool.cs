@@ -85,6 +85,11 @@ public class ClickTool : AToolBase
             return;
         }
 
+        if (_targetView.Model == null)
+        {
+            return;
+        }
+
         // click params
         Dictionary<string, object> args = new Dictionary<string, object>
         {
