@@ -37,6 +37,11 @@ public class CollisionDisabler : MonoBehaviour
 
 	void OnTriggerEnter(Collider _other)
 	{
+		if (!enabled)
+		{
+			return;
+		}
+
 		if (
 				_other.gameObject.layer == LayerMask.NameToLayer("Island")
 				|| _other.gameObject.layer == LayerMask.NameToLayer("GUI")
