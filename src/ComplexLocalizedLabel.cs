@@ -188,14 +188,16 @@ public class ComplexLocalizedLabel : MonoBehaviour
                     index += ATRIBUTE_END_ID.Length;
 
                     int endId = block.IndexOf(END_ID);
-                    // Assumes the closing tag is present in the same block; without it endId is -1
-                    // and Substring throws.
+                    // Without a closing tag in the same block, the rest of the block is the styled
+                    // run.
+                    if (endId < 0)
+                        endId = block.Length;
                     result.Add(new LabelData(block.Substring(index, endId - index), GetStyle(style, _defaultStyle)));
 
                     index = endId + END_ID.Length;
                     // Text after the closing tag up to the next opening tag becomes a
                     // default-styled run.
-                    if (index != block.Length)
+                    if (index < block.Length)
                     {
                         result.Add(new LabelData(block.Substring(index), _defaultStyle));
                     }
