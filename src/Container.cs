@@ -87,7 +87,7 @@ public class Container : IServiceBase, IServiceContainer
 
 			// The replaced instance is disposed before removal; the new one is added and attached
 			// without a catch, unlike the first registration.
-			var disposable = _registredInstances[type] as IDisposable;
+			var disposable = _registredInstances[type].Single() as IDisposable;
 			if (disposable != null)
 				disposable.Dispose();
 
