@@ -155,8 +155,18 @@ public class ContextEventDispatcher : ServiceBase, IContextEventDispatcher
         _guiEventsAllowed = true;
         foreach (var @event in _tempEvents)
         {
-            ProcessEvent(@event);
-            this.Use<IConfig>().Factory.ReleaseObject(@event);
+            try
+            {
+                ProcessEvent(@event);
+            }
+            catch (Exception e)
+            {
+                DebugLogs.D.LogException("Common", e);
+            }
+            finally
+            {
+                this.Use<IConfig>().Factory.ReleaseObject(@event);
+            }
         }
         _tempEvents.Clear();
     }
