@@ -148,7 +148,10 @@ public class CostWidget : MonoBehaviour
     {
         Icon.mainTexture = _texture;
         NGUITools.SetActive(Icon.gameObject, true);
-        NGUITools.SetActive(Throbber.gameObject, false);
+        if (Throbber != null)
+        {
+            NGUITools.SetActive(Throbber.gameObject, false);
+        }
         // A button on the widget itself takes precedence over one on the icon.
         this.mResourceButton = gameObject.GetComponent<UIButton>() ?? Icon.gameObject.GetComponent<UIButton>();
         if (this.mResourceButton != null)
