@@ -30,8 +30,8 @@ public class CrashGenerator : MonoBehaviour
   public static void StartCoroutineOnNewObject(string objectName, IEnumerator coroutine)
   {
     GameObject go = new GameObject(objectName);
-    // Any MonoBehaviour can host the coroutine, and it dies with the GameObject that holds it.
-    MonoBehaviour mb = go.AddComponent<MonoBehaviour>();
+    // A concrete MonoBehaviour hosts the coroutine, and it dies with the GameObject that holds it.
+    MonoBehaviour mb = go.AddComponent<CrashGenerator>();
     mb.StartCoroutine(coroutine);
   }
 
