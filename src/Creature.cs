@@ -579,9 +579,9 @@ public class Creature : MonoBehaviour
 			var animations = CreatureAnimation.mAnimations.FindAll(_item => _item.mType == AnimationType.IDLE);
 			if(animations.Count != 0)
 			{
-				// The int overload excludes the upper bound, so index 0 is never chosen; with one
-				// idle animation this always gives 0.
-				var id = UnityEngine.Random.Range(1, animations.Count);
+				// The int overload excludes the upper bound, so any index from 0 to Count - 1 can
+				// be chosen; with one idle animation this always gives 0.
+				var id = UnityEngine.Random.Range(0, animations.Count);
 				
 				CreatureAnimation.mAnimationDone += RandomAnimationDoneHandler;
 				CreatureAnimation.PlayAnimation(animations[id]);
