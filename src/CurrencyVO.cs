@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CurrencyVO
 {
@@ -11,12 +12,12 @@ public class CurrencyVO
         // Missing keys leave members at 0 or null. Values that don't parse make Convert throw.
         if (data.ContainsKey("currency_exchange"))
         {
-            CurrencyExchange = Convert.ToSingle(data["currency_exchange"]);
+            CurrencyExchange = Convert.ToSingle(data["currency_exchange"], CultureInfo.InvariantCulture);
         }
 
         if (data.ContainsKey("currency_exchange_inverse"))
         {
-            CurrencyExchangeInverse = Convert.ToSingle(data["currency_exchange_inverse"]);
+            CurrencyExchangeInverse = Convert.ToSingle(data["currency_exchange_inverse"], CultureInfo.InvariantCulture);
         }
         
         if (data.ContainsKey("currency_offset"))
@@ -27,12 +28,12 @@ public class CurrencyVO
         
         if (data.ContainsKey("usd_exchange"))
         {
-            UsdExchange = Convert.ToSingle(data["usd_exchange"]);
+            UsdExchange = Convert.ToSingle(data["usd_exchange"], CultureInfo.InvariantCulture);
         }
         
         if (data.ContainsKey("usd_exchange_inverse"))
         {
-            UsdExchangeInverse = Convert.ToSingle(data["usd_exchange_inverse"]);
+            UsdExchangeInverse = Convert.ToSingle(data["usd_exchange_inverse"], CultureInfo.InvariantCulture);
         }
 
         if (data.ContainsKey("user_currency"))
