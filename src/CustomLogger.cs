@@ -66,7 +66,17 @@ public class CustomLogger
     private class ProducerConsumerQueue : System.IDisposable, IProducerConsumerQueue
     {
         private Thread worker;
-        public List<CustomLoggerLog> consoleLogs { get; private set; }
+        private List<CustomLoggerLog> consoleLogsList;
+        public List<CustomLoggerLog> consoleLogs
+        {
+            get
+            {
+                lock (locker)
+                {
+                    return consoleLogsList == null ? null : new List<CustomLoggerLog>(consoleLogsList);
+                }
+            }
+        }
 
         private EventWaitHandle wh = new AutoResetEvent(false);
         private object locker = new object();
@@ -117,7 +127,7 @@ public class CustomLogger
 
             tasksToWork = new Queue<CustomLoggerLog>();
             incomeTasks = new Queue<CustomLoggerLog>();
-            consoleLogs = new List<CustomLoggerLog>();
+            consoleLogsList = new List<CustomLoggerLog>();
             
             // The queues must exist before the worker starts, since DoWork reads them immediately.
             worker = new Thread(DoWork);
@@ -263,21 +273,24 @@ public class CustomLogger
         {
             // Once the list holds more than 5000 entries it is emptied completely, not trimmed, so
             // the console drops all earlier history at once.
-            if (consoleLogs.Count > MAX_LOGS_IN_CONSOLE)
+            lock (locker)
             {
-                consoleLogs.Clear();
-            }
+                if (consoleLogsList.Count > MAX_LOGS_IN_CONSOLE)
+                {
+                    consoleLogsList.Clear();
+                }
 
-            // Runs on the worker thread without taking the lock, while readers use ConsoleLogs
-            // from the main thread.
-            consoleLogs.Add(log);
+                // Runs on the worker thread under the lock, while readers use ConsoleLogs
+                // from the main thread.
+                consoleLogsList.Add(log);
+            }
         }
 
         public void ClearConsole()
         {
             lock (locker)
             {
-                consoleLogs.Clear();
+                consoleLogsList.Clear();
             }
         }
 
@@ -325,8 +338,8 @@ public class CustomLogger
     private static IProducerConsumerQueue tasksQueue;
 
     /// <summary>
-    /// Returns the live list that the worker appends to, not a copy; an empty list is returned
-    /// before the first log.
+    /// Returns a copy of the list that the worker appends to, taken under the queue lock; an empty
+    /// list is returned before the first log.
     /// </summary>
     public static List<CustomLoggerLog> ConsoleLogs
     {
