@@ -76,7 +76,7 @@ public class DLFLeagueDragonModel
 
 			if (!_league_dragon_Json.HasProperty("victory_count"))
 			{
-				_league_dragon_model.FeedCounter = DEFAULT_VICTORY_COUNT_VALUE;
+				_league_dragon_model.VictoryCount = DEFAULT_VICTORY_COUNT_VALUE;
 			}
 
 			return true;
