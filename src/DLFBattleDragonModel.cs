@@ -140,10 +140,13 @@ public class DLFBattleDragonModel : AContextEventHandler
         DLFBattleDragonModel dragonModel = Utils.JsonUtils.Deserialize<DLFBattleDragonModel>(value);
         dragonModel.mDragonDef = modelDef;
 
-        var nameData = value["name"].AsString;
-        // The name comes as Base64-encoded UTF-8 text.
-        byte[] nameByte = System.Convert.FromBase64String(nameData);
-        dragonModel.Dragonname = System.Text.Encoding.UTF8.GetString(nameByte);
+        if (value.HasProperty("name"))
+        {
+            var nameData = value["name"].AsString;
+            // The name comes as Base64-encoded UTF-8 text.
+            byte[] nameByte = System.Convert.FromBase64String(nameData);
+            dragonModel.Dragonname = System.Text.Encoding.UTF8.GetString(nameByte);
+        }
 
         if (value.HasProperty("armor"))
         {
