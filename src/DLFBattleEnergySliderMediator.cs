@@ -31,6 +31,7 @@ public class DLFBattleEnergySliderMediator : ViewBaseForViewModel<DLFBattleEnerg
     #region Private Members
     private GameObject _gameObject;
     private bool _isEnergyAnimated = false;
+    private Vector3? _energyLabelStartPosition;
     /// <summary>
     /// Toggled by clicking the progress bar to choose between showing the energy count first or the
     /// timer straight away.
@@ -260,7 +261,12 @@ public class DLFBattleEnergySliderMediator : ViewBaseForViewModel<DLFBattleEnerg
 
         NGUITools.SetActive(mEnergyChangingLabel.gameObject, true);
 
-        Vector3 pos = mEnergyChangingLabel.transform.localPosition;
+        if (!_energyLabelStartPosition.HasValue)
+        {
+            _energyLabelStartPosition = mEnergyChangingLabel.transform.localPosition;
+        }
+        mEnergyChangingLabel.transform.localPosition = _energyLabelStartPosition.Value;
+        Vector3 pos = _energyLabelStartPosition.Value;
 
         pos.y -= 50;
         param.Prop("localPosition", new Vector3(pos.x, pos.y, pos.z));
