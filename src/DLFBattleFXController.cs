@@ -81,7 +81,7 @@ public class DLFBattleFXController : ViewBaseForViewModel<ScillEffectViewModel>
 
     /// <summary>
     /// Overload for dragon switch effects: there are no dragon controllers, so the FX roots are not
-    /// tracked and the camera clip paths need an attacker controller.
+    /// tracked and the camera clips use the main battle camera.
     /// </summary>
     public void Setup(Action changeDragonCallback, Action finishCallback,Camera mainBattleCamera )
     {
@@ -182,7 +182,7 @@ public class DLFBattleFXController : ViewBaseForViewModel<ScillEffectViewModel>
         var result = false;
         if (clip != null)
         {
-            if (_attackerDragonController.TargetCamera != null)
+            if (_attackerDragonController != null && _attackerDragonController.TargetCamera != null)
             {
                 // isPlaying is true for any clip on that camera's Animation, not just this one.
                 if (_attackerDragonController.TargetCamera.GetComponent<Animation>().GetClip(clip.name) != null)
@@ -200,7 +200,7 @@ public class DLFBattleFXController : ViewBaseForViewModel<ScillEffectViewModel>
         {
             Animation cameraAnimation = null;
             Camera cameraToRemoveAnimation = null;
-            if (_attackerDragonController.TargetCamera != null)
+            if (_attackerDragonController != null && _attackerDragonController.TargetCamera != null)
             {
                 if (_attackerDragonController.TargetCamera.GetComponent<Animation>().GetClip(clip.name) != null)
                 {
@@ -308,7 +308,7 @@ public class DLFBattleFXController : ViewBaseForViewModel<ScillEffectViewModel>
         if (clip == null)
             return;
 
-        if (_attackerDragonController.TargetCamera != null)
+        if (_attackerDragonController != null && _attackerDragonController.TargetCamera != null)
         {
             if (_attackerDragonController.TargetCamera.GetComponent<Animation>().GetClip(clip.name) == null)
                 _attackerDragonController.TargetCamera.GetComponent<Animation>().AddClip(clip, clip.name);
