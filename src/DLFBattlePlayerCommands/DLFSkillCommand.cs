@@ -26,13 +26,14 @@ namespace DLFBattlePlayerCommands
             if (!battlePlayer.mDragons.ContainsKey(attackerId))
             {
                 DebugLogs.D.LogError("Common", "Attacker dragon with id= " + attackerId + " not instantiated in scene");
-                // Returning here never calls onPlayCommandCompleteEvent, so the command sequence
-                // waits on this command.
+                // Report completion so the command sequence does not wait on this command.
+                onPlayCommandCompleteEvent?.Invoke();
                 return;
             }
             if (!battlePlayer.mDragons.ContainsKey(damageTakenId))
             {
                 DebugLogs.D.LogError("Common", "Damage taken dragon with id= " + damageTakenId + " not instantiated in scene");
+                onPlayCommandCompleteEvent?.Invoke();
                 return;
             }
             string skillPrefab = string.Empty;
