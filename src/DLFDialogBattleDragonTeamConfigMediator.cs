@@ -171,6 +171,7 @@ public class DLFDialogBattleDragonTeamConfigMediator : ViewBase {
 				var drag = _team[i];
 				var tmp = new DLFDragonsConfigDragonSlot.ConfiguredDragon();
 				tmp.DragonDef = drag.mDragonDef;
+				tmp.Name = drag.Dragonname;
 				tmp.Level = drag.level;
 				tmp.Rang = drag.rang;
 				tmp.MaxHP = drag.max_hp;
