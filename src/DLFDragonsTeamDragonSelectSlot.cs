@@ -53,6 +53,9 @@ public class DLFDragonsTeamDragonSelectSlot : MonoBehaviour
             }
             else
             {
+                ClearReferencedMeshesFromDragonModel();
+                UnityEngine.Object.Destroy(mDragonInstance);
+                mDragonInstance = null;
                 mCurDragon = value;
                 mDraconLavelLable.text = mCurDragon.Level.ToString();
                 mDragonAvatarTexture.LoadTexture(mCurDragon.Icon, false);
