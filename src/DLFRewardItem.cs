@@ -125,7 +125,10 @@ public class DLFRewardItem : MonoBehaviour
                 mAccessoryInstance = NGUITools.AddChild(gameObject, mAccessoryPrefab);
             }
 
-            mAccessoryInstance.transform.localPosition = new Vector3(-43, 43, 0);
+            if (mAccessoryInstance != null)
+            {
+                mAccessoryInstance.transform.localPosition = new Vector3(-43, 43, 0);
+            }
             var accessoryComponent = mAccessoryInstance == null ? null : mAccessoryInstance.GetComponent<DLFRewardItemBuff>();
 
             DLFDragonBuffDefinition _def = _mDef as DLFDragonBuffDefinition;
