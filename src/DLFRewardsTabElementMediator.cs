@@ -93,10 +93,7 @@ public class DLFRewardsTabElementMediator : DLFTournamentTabBase<DLFRewardsVM>
 																  : Locator.Player.Tournament.Model.BattlePoints -
 																					prevReward.RequiredCount);
 			// At zero progress the foreground widget is hidden.
-			if (mBattleRewardSlider.value == 0)
-			{
-				NGUITools.SetActive(mBattleRewardSlider.foregroundWidget.gameObject, false);
-			}
+			NGUITools.SetActive(mBattleRewardSlider.foregroundWidget.gameObject, mBattleRewardSlider.value != 0);
 		}
 
 		// Past the top battle-points reward, or with no next reward, the slider is shown full with
@@ -108,6 +105,7 @@ public class DLFRewardsTabElementMediator : DLFTournamentTabBase<DLFRewardsVM>
 			NGUITools.SetActive(mBattleRewardLastCaption.gameObject, true);
 			mBattleRewardLabel.text = Locator.Player.Tournament.Config.GetMaxReward(EDLFTournamentRewardType.BATTLE_POINTS).RequiredCount.StringifyValue();
 			mBattleRewardSlider.value = 1;
+			NGUITools.SetActive(mBattleRewardSlider.foregroundWidget.gameObject, true);
 		}
 
 		nextReward = Locator.Player.Tournament.Config.GetCurRatingPointReward();
