@@ -20,9 +20,9 @@ public class DLFScreenBattleLoadingAnimations : MonoBehaviour {
     private Action OnAnimationPlayed = null;
 
     public void ChangeState(DLFScreenBattleLoadingMediator.ScreenState _initState, Action _callBack) {
-        // The callback is replaced on every call, so a clip already playing will invoke the newest
-        // callback, not the one given with its own call.
-        OnAnimationPlayed = _callBack;
+        // The callback is stored only while no clip is playing, so a clip already playing invokes
+        // the callback given with its own call.
+        if(!isAnimationPlaying) OnAnimationPlayed = _callBack;
 
         switch (_initState) {
             case DLFScreenBattleLoadingMediator.ScreenState.BEGIN_ANIMATION:
