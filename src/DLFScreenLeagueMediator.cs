@@ -1193,12 +1193,10 @@ public class DLFScreenLeagueMediator : ViewBaseForViewModel<DLFScreenLeagueViewM
 	{
 		if (mediator is DLFDialogTournamentMediator)
 		{
-			// Only the tournament dialog this screen opened is handled. Closing it also
-			// unsubscribes OnCloseDialog, which means a later league-finished dialog will no
-			// longer start the stage animation.
+			// Only the tournament dialog this screen opened is handled. OnCloseDialog stays
+			// subscribed until dispose, so the dialog can be opened again.
 			if (TournamentMediator != mediator)
 				return;
-			GuiManager.I.Dialog.OnCloseGuiMediator -= OnCloseDialog;
 			TournamentMediator.OnFightSelected -= OnFightSelectedHanlder;
 			TournamentMediator = null;
 			ViewModel.CloseTournamnet();
