@@ -49,6 +49,11 @@ public class DLFSkillsUpgradeCostDefinition : BaseDefinition
             def = UpgradeDefinitionForSkill(skill);
         }
 
+        if (def == null)
+        {
+            return null;
+        }
+
         // FirstOrDefault on a missing element yields null, so reading TypeId then throws.
         var essenceId = Locator.Def.Resources.EnumerateEssences().FirstOrDefault(e => e.Elements == skill.ElementType).TypeId;
 
