@@ -50,7 +50,11 @@ public class DLFTrainingArenaController : ViewBase
 
     public void InstantiateEnemy(GameObject _enemy)
     {
-        // The dummy is not destroyed first, so each call adds another enemy under the pivot.
+        // A previous dummy is destroyed first, so only one enemy sits under the pivot.
+        if (mDummyDragon != null)
+        {
+            Destroy(mDummyDragon);
+        }
         mDummyDragon = Instantiate(_enemy) as GameObject;
         mDummyDragon.transform.parent = mEnemyPivot.transform;
         mDummyDragon.transform.localPosition = Vector3.zero;
