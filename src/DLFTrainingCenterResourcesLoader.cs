@@ -22,6 +22,7 @@ public class DLFTrainingCenterResourcesLoader
     private GameObject mLoadedDummyDragon;
     private List<GameObject> mSkillsLoaded;
     private int mAllSkillsToLoadCount;
+    private bool mSkillLoadInFlight;
     /// <summary>
     /// Set by UnloadAssets. Every load callback checks it so that late results are discarded
     /// instead of stored.
@@ -66,6 +67,11 @@ public class DLFTrainingCenterResourcesLoader
     public void StartSkillFXLoading(DLFSkillDefiition _skill)
     {
         mFXSkillsNamesToLoad.Enqueue(_skill.ActionPrefab);
+        if (mSkillLoadInFlight)
+        {
+            mAllSkillsToLoadCount++;
+            return;
+        }
         LoadSkillResources();
     }
 
@@ -74,9 +80,10 @@ public class DLFTrainingCenterResourcesLoader
     /// </summary>
     void LoadSkillResources()
     {
-        // Total requested in this batch, used to detect when the batch is done.
-        mAllSkillsToLoadCount = mFXSkillsNamesToLoad.Count;
-        mSkillsLoaded = new List<GameObject>();
+        if (mSkillsLoaded == null)
+            mSkillsLoaded = new List<GameObject>();
+        // Total expected in the loaded list, used to detect when the batch is done.
+        mAllSkillsToLoadCount = mSkillsLoaded.Count + mFXSkillsNamesToLoad.Count;
         if (mFXSkillsNamesToLoad.Count == 0)
             OnAllSkillsLoaded();
         else
@@ -89,6 +96,7 @@ public class DLFTrainingCenterResourcesLoader
 
         if (!string.IsNullOrEmpty(nextPrefabName))
         {
+            mSkillLoadInFlight = true;
             ResourceStorage.Instance.GetUnsafe<GameObject>(nextPrefabName, OnSingleSkillLoaded);
         }
         else
@@ -100,6 +108,7 @@ public class DLFTrainingCenterResourcesLoader
 
     void OnSingleSkillLoaded(GameObject _loadedObject)
     {
+        mSkillLoadInFlight = false;
         // A null list means the assets were unloaded while a load was in flight.
         if (mSkillsLoaded == null)
             return;
@@ -129,6 +138,7 @@ public class DLFTrainingCenterResourcesLoader
         SkillFXLoaded = null;
         mReleased = true;
         mFXSkillsNamesToLoad.Clear();
+        mSkillLoadInFlight = false;
 
         if (mLoadedArena != null)
         {
