@@ -236,11 +236,14 @@ namespace DLResources.Loading
                 string.Format(
                     "Retrying ({0} of {1}) retry delay = {2} '{3}'", res.FailsCount, _maxFails, _retryPauses[res.FailsCount - 1], res.Resource.ResBundle));
 
-            // Data-corruption errors retry through the cache; all other errors retry without it.
+            // Data-corruption errors clean the cache and retry through it; empty or unspecified
+            // results retry through the cache; all other errors retry without it.
             switch (current.AWebRequest.ErrorCode)
             {
                 case LoaderErrorCode.CRC_MISMATCH:
                 case LoaderErrorCode.INVALID_BUNDLE:
+                    res.ReloadType = ReloadType.CachedAfterCleanCahe;
+                    break;
                 case LoaderErrorCode.NULL_BUNDLE:
                 case LoaderErrorCode.UNSPECIFIED:
                     res.ReloadType = ReloadType.Cached;
