@@ -228,7 +228,7 @@ namespace DebugLogs
 			if( dict == null )
 				return "null";
 			// Each entry is written as "[key]:value", joined by commas.
-			var array = dict.Cast<Pair<object, object>>().Select(p => "[" + p.Key + "]:" + (p.Data == null ? "null" : p.Data.ToString())).ToArray();
+			var array = dict.Keys.Cast<object>().Select(k => new DictionaryEntry(k, dict[k])).Select(p => "[" + p.Key + "]:" + (p.Value == null ? "null" : p.Value.ToString())).ToArray();
 			return "{" + string.Join(",", array) + "}";
 		}
 
