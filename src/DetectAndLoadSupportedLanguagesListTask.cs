@@ -31,10 +31,11 @@ public class DetectAndLoadSupportedLanguagesListTask : ContainerAsyncTask
             langPack,
             textAsset =>
             {
-                // A missing file logs an error and never completes, so the queue stalls here.
+                // A missing file logs an error and completes without loading languages.
                 if (textAsset == null)
                 {
                     DebugLogs.D.LogError("Resources", string.Format("No {0}.xml file in storage", langPack));
+                    CallComplete();
                     return;
                 }
 
