@@ -203,10 +203,11 @@ internal class DeviceBridgeBase : ServiceBase, IPluginInterface, IDeviceBridge, 
     {
         if (OnDialogClose != null)
         {
-            // Invoked once, then cleared, so repeated Accepted or Canceled calls do nothing; a
-            // callback set from inside the handler is cleared too.
-            OnDialogClose(result);
+            // Cleared, then invoked once, so repeated Accepted or Canceled calls do nothing; a
+            // callback set from inside the handler is kept.
+            Action<bool> callback = OnDialogClose;
             OnDialogClose = null;
+            callback(result);
         }
     }
 
