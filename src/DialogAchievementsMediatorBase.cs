@@ -120,8 +120,8 @@ public class DialogAchievementsMediatorBase : ViewBaseForViewModel<DialogAchieve
 	}
 
 	/// <summary>
-	/// Grey-out is applied by a fresh ColorEffectHelper each time; re-enabling rolls back only the
-	/// last one, and does nothing if the button was never disabled.
+	/// Grey-out is applied by a fresh ColorEffectHelper unless one is already applied; re-enabling
+	/// rolls it back, and does nothing if the button was never disabled.
 	/// </summary>
 	private void SetActiveCollectButton(bool isEnabled)
 	{
@@ -129,12 +129,16 @@ public class DialogAchievementsMediatorBase : ViewBaseForViewModel<DialogAchieve
 		col.enabled = isEnabled;
 		if (!isEnabled)
 		{
-			colorEffect = new ColorEffectHelper(ReceiveRewardButton,Color.gray);
-			colorEffect.SetColor(null);
+			if (colorEffect == null)
+			{
+				colorEffect = new ColorEffectHelper(ReceiveRewardButton,Color.gray);
+				colorEffect.SetColor(null);
+			}
 		}
 		else
 		{
 			colorEffect?.RollBackColor();
+			colorEffect = null;
 		}
 	}
 
