@@ -228,9 +228,11 @@ public class DialogArmorCraftProcessMediator : ViewBase, IInfoView
     private void OnSpeedUpComplete(ISpeedUpCompatible _model)
     {
         // Follow-up work waits for the state change that BuyNextState causes, then runs on the
-        // next tick. The handler is never unsubscribed.
-        mForgeMOP.OnStateIdChanged += _ =>
+        // next tick. The handler unsubscribes itself on the first change.
+        Action<ObjectModelStateChangedEvent> onStateIdChanged = null;
+        onStateIdChanged = _ =>
         {
+            mForgeMOP.OnStateIdChanged -= onStateIdChanged;
             ActionsForNextTick += () =>
             {
                 Close();
@@ -284,6 +286,7 @@ public class DialogArmorCraftProcessMediator : ViewBase, IInfoView
                 }
             };
         };
+        mForgeMOP.OnStateIdChanged += onStateIdChanged;
         // The handler above must be attached before this call changes the state.
         SharedLogicCommands.BuyNextState(mForgeMOP.ItemId, mForgeMOP.StateId, mForgeMOP.TypeId);
         ToolManager.ResetTarget();
