@@ -227,7 +227,7 @@ public class DialogArmoryMediator : GuiMediatorBase
         }
 
         InitCraftTabs(type, picker, filter, deactivateOtherTabs);
-        InitCommon(forge, type, selectedElement);
+        InitCommon(forge, type, selectedElement, picker, filter);
 
         return this;
     }

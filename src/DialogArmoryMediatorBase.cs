@@ -237,7 +237,7 @@ public class DialogArmoryMediatorBase : ViewBase
 			break;
 		}
 		InitCraftTabs(type, picker, filter, deactivateOtherTabs);
-		InitCommon(forge, type, selectedElement);
+		InitCommon(forge, type, selectedElement, picker, filter);
 		return this;
 	}
 
