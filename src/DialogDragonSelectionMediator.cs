@@ -158,7 +158,9 @@ public class DialogDragonSelectionMediator : ViewBaseForViewModel<DialogDragonSe
             // can be bought; otherwise it states the player level this element needs.
             if (_canBuyDragon || habitat == null)
             {
-                noDragonsText = Locale.Instance.GetString(existsBoughtableItem ? "filter_no_dragon" : needLevel);
+                noDragonsText = existsBoughtableItem
+                    ? Locale.Instance.GetString("filter_no_dragon")
+                    : (habitat == null ? needLevel : Locale.Instance.GetString(needLevel));
             }
             else
             {
