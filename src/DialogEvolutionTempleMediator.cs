@@ -59,6 +59,7 @@ public class DialogEvolutionTempleMediator : ViewBase {
 	#endregion Composition
 
 	private List<GameObject> mCostIcons;
+	private Vector3 mLayoutDefaultScale;
 
 	//item
 	private int mRealsPrice;
@@ -74,6 +75,7 @@ public class DialogEvolutionTempleMediator : ViewBase {
 	public void Init(EvolutionTempleMapObjectModel _item, DragonObjectModel _dragon = null)
 	{
 		mCostIcons = new List<GameObject>();
+		mLayoutDefaultScale = mResourcesWidgetLayout.gameObject.transform.localScale;
 		mItem = _item;
 		mDragonPanel.OnSelectChanged += OnDragonSelectionButtonClick;
 		if (_dragon == null) {
@@ -199,8 +201,9 @@ public class DialogEvolutionTempleMediator : ViewBase {
 		}
 
 		// More than five cost icons would not fit, so each icon is shrunk to 90% and the layout by
-		// 0.2 on each axis. Repeated selections shrink the layout further each time, since that
-		// scale is never restored.
+		// 0.2 on each axis. The layout scale is restored first, so repeated selections do not
+		// shrink it further.
+		mResourcesWidgetLayout.gameObject.transform.localScale = mLayoutDefaultScale;
 		if (mCostIcons.Count > 5)
 		{
 			foreach (var icon in mCostIcons)
