@@ -52,6 +52,11 @@ public class DialogFriendInviteMediator : ViewBaseForViewModel<DialogFriendInvit
 
     private void OnFriendsLoaded(List<IUserProfile> userProfiles)
     {
+        if (IsDisposed)
+        {
+            return;
+        }
+
         NGUITools.SetActive(throbber.gameObject, false);
         FillFriendsInfo(userProfiles);
     }
