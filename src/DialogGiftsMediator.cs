@@ -34,12 +34,13 @@ public class DialogGiftsMediator : ViewBase
     private GiftsDefinition.Gift _currentGift;
 
     /// <summary>
-    /// onlyWishes is accepted but not read; each call subscribes to OnSentGiftsUpdated again, and
-    /// OnDispose removes one subscription.
+    /// onlyWishes is accepted but not read; each call keeps a single subscription to
+    /// OnSentGiftsUpdated, which OnDispose removes.
     /// </summary>
     public void Init(bool onlyWishes = false)
     {
         mDialogTitle.text = Locale.Instance.GetString("gifts_request_dialog_title");
+        Locator.Player.OnSentGiftsUpdated -= UpdateSendGiftCount;
         Locator.Player.OnSentGiftsUpdated += UpdateSendGiftCount;
         // The label is filled in only through the OnSentGiftsUpdated callback this request
         // triggers, never directly here.
