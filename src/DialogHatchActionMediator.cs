@@ -158,7 +158,7 @@ public class DialogHatchActionMediator : ViewBaseForViewModel<DialogHatchActionV
 
     private void OnSellButtonClick()
     {
-        if (ViewModel.CanSellDragon)
+        if (!ViewModel.CanSellDragon)
         {
             ShowCantSellDragonDialog();
             return;
