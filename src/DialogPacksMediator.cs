@@ -93,8 +93,8 @@ public class DialogPacksMediator : ViewBaseForViewModel<DialogPacksViewModel>
         _packElements = new PackMediatorBase[3];
         for (var i = 0; i < _packElements.Length; i++)
         {
-            // Indexes items up to 2 directly, so a tab with fewer than three products throws here.
-            var item = items == null ? null : items[i];
+            // Slots beyond the tab's product count get no item.
+            var item = items == null || i >= items.Length ? null : items[i];
             _packElements[i] = CreatePackMediator(mElementsGrid.gameObject, item);
 
             // Puts each slot's widgets above this dialog's current depth so they draw on top.
