@@ -49,8 +49,7 @@ public class DialogSelectGiftMediator : ViewBase
 	private bool _wishSent;
 
 	/// <summary>
-	/// Opens with no target friend, yet the item setup and sort still read
-	/// _targetFriend.FriendInfo.
+	/// Opens with no target friend, so the item setup and sort skip the friend-specific checks.
 	/// </summary>
 	public void Init(Action<GiftsDefinition.Gift, bool> giftSelectedCallback, string selectGiftButtonText)
 	{
@@ -100,7 +99,7 @@ public class DialogSelectGiftMediator : ViewBase
 			HeaderTitleLabel.text = Locale.Instance.GetString("send_gift_dialog_title");
 			// Three gift states: friend can get a free gift now and the daily limit allows it,
 			// daily limit allows but this friend is on cooldown, or the daily limit is used up.
-			if (_targetFriend.FriendInfo.CanSendFreeGiftByTime() && flag)
+			if ((_targetFriend == null || _targetFriend.FriendInfo.CanSendFreeGiftByTime()) && flag)
 			{
 				FreeGiftsCountLabel.text = Locale.Instance.GetString("gifts_request_dialog_real_description_new");
 			}
@@ -139,6 +138,10 @@ public class DialogSelectGiftMediator : ViewBase
 
 	private bool IsFriendWish(string _gift_id)
 	{
+		if (_targetFriend == null)
+		{
+			return false;
+		}
 		FriendInfo friendInfo = _targetFriend.FriendInfo;
 		if (friendInfo.IncomingWishActive() && friendInfo.IncomingWishGiftId == _gift_id)
 		{
@@ -264,7 +267,7 @@ public class DialogSelectGiftMediator : ViewBase
 		{
 			return ((!gift.isBlocked) ? 2 : 8);
 		}
-		if (Locator.Def.GiftsDefinition.CanReceivedBy(_targetFriend, gift.GiftDef) && !gift.isBlocked)
+		if (_targetFriend != null && Locator.Def.GiftsDefinition.CanReceivedBy(_targetFriend, gift.GiftDef) && !gift.isBlocked)
 		{
 			return 3;
 		}

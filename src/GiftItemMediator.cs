@@ -236,7 +236,7 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 	{
 		this._giftDef = giftDef;
 		this._targetFriend = friendVo;
-		this._friendInfo = this._targetFriend.FriendInfo;
+		this._friendInfo = this._targetFriend != null ? this._targetFriend.FriendInfo : null;
 		this._openInWishMode = openInWishMode;
 		this._selectButtonText = selectButtonText;
 		this._giftSelectedCallback = giftSelectedCallback;
