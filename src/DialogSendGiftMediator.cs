@@ -69,7 +69,7 @@ public class DialogSendGiftMediator : ViewBase, ICarouselItemFactory<GiftItemMed
         // Any other id, or one that cannot be sent, falls back to the first cell created.
         if (selectedGiftId != string.Empty && Locator.Def.GiftsDefinition.CanSendGift(selectedGiftId))
         {
-            mCurrentSelectedGift = _giftItems.Find(x => x.GiftId == selectedGiftId);
+            mCurrentSelectedGift = _giftItems.Find(x => x.GiftId == selectedGiftId) ?? _giftItems[0];
         }
         else
         {
@@ -418,9 +418,9 @@ public class DialogSendGiftMediator : ViewBase, ICarouselItemFactory<GiftItemMed
     public ICarouselItem<GiftItemMediator.GiftItemVO> CreateElementMediator(GameObject _parent, GiftItemMediator.GiftItemVO item, GameObject _prefab = null)
     {
         GiftItemMediator giftItem = Use<IGuiManager>().CreateView<GiftItemMediator>(_parent, GiftItemPrefab);
-        // Each new cell takes its definition from giftDefs by creation count, and the count is
-        // never reset, so this factory relies on cells being created once each, in order.
-        giftItem.InitForWebSelect(giftDefs[GiftsCounter], OnSelectButtonClicked, Locale.Instance.GetString("send_gifts_1"));
+        // Each new cell takes its definition from its item. The creation count only names the
+        // cell and is never reset.
+        giftItem.InitForWebSelect(item.Def, OnSelectButtonClicked, Locale.Instance.GetString("send_gifts_1"));
 
         Transform tr = giftItem.gameObject.transform;
         tr.localRotation = Quaternion.identity;
