@@ -210,6 +210,10 @@ public class DialogUpgradeForEssencesMediator : ViewBase
                 long requiredGameBalance = playerNeedGameBalance - playerModel.GameBalance;
                 realBalance += DataCenter.Definitions.ExchangeRateTable.GetRealBalanceExchangeResult(requiredGameBalance, playerModel.Level);
             }
+            if(playerNeedRealBalance > 0)
+            {
+                realBalance += playerNeedRealBalance;
+            }
             // The price gets a real_balance entry only when something was added, so it can be
             // empty while the method still returns true.
             if(realBalance > 0)
