@@ -50,8 +50,8 @@ internal class Disabler {
                 }
             }
 
-            // Position is stored only on the first hide and is not cleared on show, so later moves
-            // of a visible object are lost on the next hide and show.
+            // Position is stored on hide and cleared on show, so each hide saves the position the
+            // object has at that moment.
             if (!value && d.Position == null) {
                 d.Position = gameObject.transform.localPosition;
             }
@@ -59,6 +59,7 @@ internal class Disabler {
             if (value) {
                 if (d.Position != null) {
                     gameObject.transform.localPosition = d.Position.Value;
+                    d.Position = null;
                 }
             } else {
                 // Only x is shifted, to 900001, far outside any view; y and z stay as they were.
