@@ -57,7 +57,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
 			/// Ids not listed here get index -1 and compare lowest, so under OrderByDescending they
 			/// come after all three.
 			/// </summary>
-			private readonly string[] _order = { "food", "game_balance", "energy" };
+			private readonly string[] _order = { "energy", "game_balance", "food" };
 
 			public int Compare(HelpRequestItemDefinition.Item x, HelpRequestItemDefinition.Item y)
 			{
