@@ -114,11 +114,11 @@ public class DoubleAnimation
             case EasingMode.Linear:
                 return t;
             case EasingMode.EaseIn:
-                return ExponentialFunction(-3, t);
-            case EasingMode.EaseOut:
                 return ExponentialFunction(2, t);
+            case EasingMode.EaseOut:
+                return ExponentialFunction(-3, t);
             case EasingMode.EaseInOut:
-                return ExponentialFunction(10, t);
+                return t < 0.5 ? 0.5 * ExponentialFunction(10, 2 * t) : 1 - 0.5 * ExponentialFunction(10, 2 - 2 * t);
             default:
                 throw new ArgumentOutOfRangeException();
         }
