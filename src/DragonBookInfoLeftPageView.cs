@@ -245,7 +245,7 @@ public class DragonBookInfoLeftPageView : ViewBaseForViewModel<DragonTokensScrol
     private void InitTokensView(List<TokenItemData> data)
     {
         // Existing token views are reused in order, and new ones are created only for the extra
-        // data. Surplus old views stay as they are.
+        // data. Surplus old views are hidden.
         var views = gridTokens.GetComponentsInChildren<DragonBookDecorInfoView>(true);
         for (int i = 0; i < data.Count; i++)
         {
@@ -253,6 +253,7 @@ public class DragonBookInfoLeftPageView : ViewBaseForViewModel<DragonTokensScrol
             if (views != null && i <= views.Length - 1)
             {
                 views[i].ViewModel.Data = tokenData;
+                views[i].gameObject.SetActive(true);
             }
             else
             {
@@ -260,6 +261,10 @@ public class DragonBookInfoLeftPageView : ViewBaseForViewModel<DragonTokensScrol
                 tokenVm.Data = tokenData;
                 Use<IGuiManager>().CreateView<DragonBookDecorInfoView>(gridTokens.gameObject, null, tokenVm);
             }
+        }
+        for (int i = data.Count; views != null && i < views.Length; i++)
+        {
+            views[i].gameObject.SetActive(false);
         }
         // Reposition lays out the grid again after views are added.
         gridTokens.Reposition();
