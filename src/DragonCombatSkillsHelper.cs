@@ -115,9 +115,9 @@ public class DragonCombatSkillsHelper
         double learnedDamage = CalculateSkillDamage(_dragon, _learnedItemId);
         double replacedDamage = CalculateSkillDamage(_dragon, _replacedItemId);
 
-        float speedUp = (float)(learnedDamage / replacedDamage - 1d);
+        float speedUp = (float)((learnedDamage - replacedDamage) * 100d / replacedDamage);
 
-        return Mathf.CeilToInt(speedUp * 100f);
+        return Mathf.CeilToInt(speedUp);
     }
 
     /// <summary>
