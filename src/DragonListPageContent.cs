@@ -26,8 +26,7 @@ public class DragonListPageContent : ViewBaseForViewModel<DragonListPageConentVi
     {
         get { return _dragons; }
         // Only the first ItemsOnPage ids are shown; with 12 per page and 15 ids, ids 12 to 14 are
-        // ignored. The loop never runs past value.Count, so the SetActive condition inside it is
-        // always true.
+        // ignored. Existing elements past value.Count are deactivated.
         set
         {
             _dragons = value;
@@ -37,6 +36,9 @@ public class DragonListPageContent : ViewBaseForViewModel<DragonListPageConentVi
             for (int i = 0; i < Math.Min(ViewModel.ItemsOnPage, value.Count); i++)
             {
                 FillViewDragonElement(value[i], i);
+            }
+            for (int i = 0; i < _dragonTokenViewItems.Count; i++)
+            {
                 NGUITools.SetActive(_dragonTokenViewItems[i].gameObject, i < value.Count);
             }
             grid.Reposition();
@@ -67,13 +69,14 @@ public class DragonListPageContent : ViewBaseForViewModel<DragonListPageConentVi
 
     /// <summary>
     /// The list is kept only when it already holds exactly ItemsOnPage elements; otherwise handlers
-    /// are detached and the list emptied. The game objects themselves are not destroyed here.
+    /// are detached, the game objects destroyed and the list emptied.
     /// </summary>
     private void TryClearTokens()
     {
         if (_dragonTokenViewItems.Count != ViewModel.ItemsOnPage)
         {
             _dragonTokenViewItems.ForEach(a => a.OnDragonClick -= DragonClick);
+            _dragonTokenViewItems.ForEach(a => UnityEngine.Object.Destroy(a.gameObject));
             _dragonTokenViewItems.Clear();
         }
     }
