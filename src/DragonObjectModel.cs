@@ -159,9 +159,10 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
             PerksAvailable = new List<PerkDefinition>();
             foreach (AJSValue perkVal in perksList)
             {
-                // The indexer expects every id to exist in the perk table; an unknown id throws
-                // here, whereas the "perks" list below skips unknown ids.
-                PerksAvailable.Add(Locator.Def.PerksTableDefinition.PerkDefinitions[perkVal.AsString]);
+                // Unknown ids are skipped, as in the "perks" list below.
+                PerkDefinition def;
+                if(Locator.Def.PerksTableDefinition.PerkDefinitions.TryGetValue(perkVal.AsString, out def))
+                    PerksAvailable.Add(def);
             }
         }
         
@@ -475,7 +476,9 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
                     PerksAvailable = new List<PerkDefinition>();
                     foreach (AJSValue perkVal in perksList)
                     {
-                        PerksAvailable.Add(Locator.Def.PerksTableDefinition.PerkDefinitions[perkVal.AsString]);
+                        PerkDefinition def;
+                        if (Locator.Def.PerksTableDefinition.PerkDefinitions.TryGetValue(perkVal.AsString, out def))
+                            PerksAvailable.Add(def);
                     }
 
                     // An empty list raises no event; a null value clears the pending choice
@@ -497,7 +500,9 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
                     Perks = new List<PerkDefinition>();
                     foreach (AJSValue perkVal in perksList)
                     {
-                        Perks.Add(Locator.Def.PerksTableDefinition.PerkDefinitions[perkVal.AsString]);
+                        PerkDefinition def;
+                        if (Locator.Def.PerksTableDefinition.PerkDefinitions.TryGetValue(perkVal.AsString, out def))
+                            Perks.Add(def);
                     }
 
                     if (OnPerksChanged != null)
