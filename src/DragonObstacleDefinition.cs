@@ -111,8 +111,8 @@ public class DragonObstacleDefinition : MapObjectDefinition
 
             if (hash.HasProperty("description"))
             {
-                // With no format arguments, a braces-free description passes through unchanged.
-                Description = String.Format(hash["description"].AsString);
+                // The description is stored exactly as configured.
+                Description = hash["description"].AsString;
             }
 
             if (hash.HasProperty("substitution_icon"))
