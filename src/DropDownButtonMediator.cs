@@ -99,7 +99,7 @@ public class DropDownButtonMediator : DropDownDialogMediatorBase<DropDownButtonD
 		if (ViewModel.DropDownSide != DropDownSide.Auto) _side = ViewModel.DropDownSide;
 		else
 		{
-			_side = widget.worldCenter.x > (_screenCorners[0].x + _screenCorners[1].x)/2 ? DropDownSide.Left : DropDownSide.Right;
+			_side = widget != null && widget.worldCenter.x > (_screenCorners[0].x + _screenCorners[1].x)/2 ? DropDownSide.Left : DropDownSide.Right;
 		}
 		SetAnchoresForSide();
 	}
