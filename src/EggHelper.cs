@@ -448,10 +448,10 @@ public class EggHelper : ServiceBase, IEggHelper
     private void NurseryUpgradeCompleteHandler(MapObjectModelEvent _event)
     {
         var archipelago = Use<INavigationService>();
-        var nursery = GetNurseryView(archipelago.CurrentArchipelago);
-        // The handler unsubscribes through the nursery found on the current archipelago, which is
-        // assumed to be the one upgraded.
-        nursery.Model.OnUpgradeComplete -= NurseryUpgradeCompleteHandler;
+        var nurseryModel = Use<IDataCenter>().ModelsPool.GetObjectModel(_nurceryId) as NurseryMapObjectModel;
+        // The handler unsubscribes through the nursery saved when the upgrade was confirmed.
+        if (nurseryModel != null)
+            nurseryModel.OnUpgradeComplete -= NurseryUpgradeCompleteHandler;
 
         var timer = Timer.Create<DummyTimer>();
         timer.OnTimeIsUp += OnTimerHandler;
