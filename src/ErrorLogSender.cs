@@ -14,13 +14,13 @@ public class ErrorLogSender : UserEventRequest
 	public ErrorLogSender(IServiceContainer container): base (container)
     {
         EndPoint = EndPoint + "err/";
-        // Replays an error that failed to send earlier. The stored value must contain a '%', and
-        // only its first two parts are used.
+        // Replays an error that failed to send earlier. Only the first two '%'-separated parts of
+        // the stored value are used; a missing second part is sent as empty.
         if (PlayerPrefs.HasKey("batch_error"))
         {
             string s = PlayerPrefs.GetString("batch_error");
             string[] p = s.Split('%');
-		    UserEventLog.LogEvent(UserEventType.error, null, p[0], p[1]);
+		    UserEventLog.LogEvent(UserEventType.error, null, p[0], p.Length > 1 ? p[1] : string.Empty);
         }
 	}
 
