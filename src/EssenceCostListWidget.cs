@@ -60,6 +60,7 @@ public class EssenceCostListWidget : MonoBehaviour, IDisposable
             if (i < _data.Count)
             {
                 EssenceCostVO _costVo = _data[i];
+                _costWidget.Enabled = true;
 
 				_costWidget.Data = _costVo;
 
