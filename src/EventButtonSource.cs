@@ -53,9 +53,8 @@ public class EventButtonSource : BaseButtonSource
         IsVisible = (eventDefinition != null);
         if (eventDefinition != null)
         {
-            // First throws if the event has no map item overrides, even when an explicit IconId
-            // would make the key unused.
-            var eventItemId = eventDefinition.MapItemOverrides.Keys.First();
+            // The key is null if the event has no map item overrides.
+            var eventItemId = eventDefinition.MapItemOverrides.Keys.FirstOrDefault();
             if (eventDefinition.IconId != null)
             {
                 IconKey = eventDefinition.IconId;
@@ -64,7 +63,7 @@ public class EventButtonSource : BaseButtonSource
             {
                 // Without an explicit IconId, the icon comes from the first overridden item's
                 // definition; other definition types leave the previous IconKey in place.
-                BaseDefinition baseDefinition = Locator.Def.GetDefinition(eventItemId);
+                BaseDefinition baseDefinition = eventItemId != null ? Locator.Def.GetDefinition(eventItemId) : null;
                 if (baseDefinition is DragonDefinition)
                 {
                     IconKey = (baseDefinition as DragonDefinition).IconNameId;

@@ -18,14 +18,14 @@ public class EventButtonViewModel : TimeRangedButtonViewModel
       {
         // The first map-item override key is read before the IconId check. That key supplies the
         // fallback icon from a dragon or object definition when the event has no IconId.
-        string key = firstActiveEventDefinition.MapItemOverrides.Keys.First();
+        string key = firstActiveEventDefinition.MapItemOverrides.Keys.FirstOrDefault();
         if (firstActiveEventDefinition.IconId != null)
         {
           return firstActiveEventDefinition.IconId;
         }
         else
         {
-          BaseDefinition itemDefinition = Locator.Def.GetDefinition(key);
+          BaseDefinition itemDefinition = key != null ? Locator.Def.GetDefinition(key) : null;
           if (itemDefinition is DragonDefinition)
             return (itemDefinition as DragonDefinition).IconNameId;
           else if (itemDefinition is ObjectDefinition)
