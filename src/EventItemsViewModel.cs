@@ -21,12 +21,12 @@ public class EventItemsViewModel : ViewModelBase
         FillList();
 
         var item = _eventItemsInfosList.FirstOrDefault();
+        // Clears CurrentItem when the new list is empty.
+        CurrentItem = item;
         if (item == null)
         {
             return;
         }
-        // Leaves the previous CurrentItem in place when the new list is empty.
-        CurrentItem = _eventItemsInfosList.FirstOrDefault();
         // Reschedules itself at the earliest expiry so the list drops expired events.
         var ev = ActiveEvents.OrderBy(e => e.ExpiresDate).FirstOrDefault();
         if (ev != null)
@@ -40,7 +40,7 @@ public class EventItemsViewModel : ViewModelBase
     {
         get
         {
-            return Locale.Get(CurrentItem.Definition.Name);
+            return CurrentItem != null ? Locale.Get(CurrentItem.Definition.Name) : string.Empty;
         }
     }
 
@@ -56,7 +56,7 @@ public class EventItemsViewModel : ViewModelBase
     {
         get
         {
-            var balance = CurrentItem.Definition.BuyCost.RealBalance;
+            var balance = CurrentItem != null ? CurrentItem.Definition.BuyCost.RealBalance : 0;
             // A zero base price would divide by zero, so no label is shown.
             if (balance == 0)
             {
@@ -71,7 +71,7 @@ public class EventItemsViewModel : ViewModelBase
     {
         get
         {
-            var balance = CurrentItem.Definition.BuyCost.RealBalance;
+            var balance = CurrentItem != null ? CurrentItem.Definition.BuyCost.RealBalance : 0;
             if (balance == 0)
             {
                 return false;
@@ -89,7 +89,7 @@ public class EventItemsViewModel : ViewModelBase
     {
         get
         {
-            return CurrentItem.Real.ToString();
+            return CurrentItem != null ? CurrentItem.Real.ToString() : string.Empty;
         }
     }
 
@@ -98,7 +98,7 @@ public class EventItemsViewModel : ViewModelBase
     {
         get
         {
-            return CurrentItem.Texture;
+            return CurrentItem != null ? CurrentItem.Texture : string.Empty;
         }
     }
 
