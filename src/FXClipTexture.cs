@@ -19,7 +19,7 @@ public class FXClipTexture : MonoBehaviour
         time += Time.deltaTime * speed;
 
         // With a 5x5 sheet and speed 1, time 7.3 gives frame 7.
-        index = (int) ( time % (rows * cols - 1) );
+        index = (int) ( time % (rows * cols) );
 
         currenSpriteX = (float) ( index % cols ) / cols;
         // Rows count down from the top. Frame 7 is column 2, row 1: x = 0.4 and y = 1 - 0.2*2 =
