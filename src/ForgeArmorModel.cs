@@ -65,9 +65,15 @@ public class CreateArmorScrollInfoMediator : MonoBehaviour
             isEnoughResources &= available >= c.Value;
             // Costs are shown in sorted order in the first widgets; a third resource would index
             // past the two-entry list.
+            Disabler.SetActive(CostWidgetsList[i].gameObject, true);
             SetResourceIcon(CostWidgetsList[i], c.Key, c.Value);
 
             i++;
+        }
+        for (; i < CostWidgetsList.Count; i++)
+        {
+            CostWidgetsList[i].onResourceClick = null;
+            Disabler.SetActive(CostWidgetsList[i].gameObject, false);
         }
 
         mCraftButton.GetComponentInChildren<UILabel>().text = Locale.Instance.GetString(LOCALE_CREATE);
