@@ -345,6 +345,7 @@ public class FriendItemMediator : ViewBaseForViewModel<FriendItemViewModel>, IAv
 
 		//process dispose of all states
 		Clear();
+		if (_states != null)
 		foreach (var state in _states)
 		{
 			var stateDispose = state as IDisposable;
