@@ -351,8 +351,10 @@ public class FriendListTabContent : TabContent<FriendVO>
         mCarouselHandler.SetItems(filtered.ToArray(), true);
         mCarouselHandler.GotoElement(0, 0);
 
-        // These handlers are added again on every rebuild that is not skipped, and OnDispose
-        // removes one pair each.
+        // These handlers are removed and added again on every rebuild that is not skipped, so
+        // only one pair is ever subscribed and OnDispose removes it.
+        mDraggablePanel.onDragStarted -= DragStarted;
+        mDraggablePanel.onDragFinished -= DragStopped;
         mDraggablePanel.onDragStarted += DragStarted;
         mDraggablePanel.onDragFinished += DragStopped;
         // Starts loading avatars for the rows that are visible before any drag happens.
