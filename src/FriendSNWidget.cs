@@ -148,16 +148,16 @@ public class FriendSNWidget : MonoBehaviour, IDisposable
     {
         var defaultAvatarNeeded = _texture == null;
 
-        // Active objects are left unchanged here, so a visible default avatar or user texture is
-        // not switched off by this call.
-        if (DefautlAvatar != null && !DefautlAvatar.gameObject.activeInHierarchy)
+        // Only objects whose active state differs are switched, so the default avatar and user
+        // texture always match the texture passed in.
+        if (DefautlAvatar != null && DefautlAvatar.activeSelf != defaultAvatarNeeded)
         {
             DefautlAvatar.SetActive(defaultAvatarNeeded);
         }
 
         if (UserAvatar != null && UserAvatar.gameObject != null)
         {
-            if (!UserAvatar.gameObject.activeInHierarchy)
+            if (UserAvatar.gameObject.activeSelf == defaultAvatarNeeded)
             {
                 UserAvatar.gameObject.SetActive(!defaultAvatarNeeded);
             }
