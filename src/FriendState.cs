@@ -201,6 +201,9 @@ public class FriendState : ViewBaseForViewModel<FriendStateViewModel>, IDisposab
 				}
 				
                 _selected = new KeyValuePair<FriendState, FriendVO>(this, _vO);
+                NGUITools.SetActive(GiftPopupState, false);
+                NGUITools.SetActive(DefaultState, false);
+                NGUITools.SetActive(ActionsState, true);
                 FriendItemMediator.CreateDropDown();
                 UpdateGiftBlock();                
 				
