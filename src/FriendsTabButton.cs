@@ -44,6 +44,7 @@ public class FriendsTabButton : CountButton
         if (IsEnabled == true)
         {
             EventDelegate.Add(mToggle.onChange, OnTabChange);
+            mToggle.enabled = true;
         }
         else
         {
