@@ -41,8 +41,8 @@ public class FriendsTabGroup : ViewBaseForViewModel<FriendsTabGroupViewModel>
 	}
 
 	/// <summary>
-	/// Selects the tab first and then locks, so this selection goes through and later ones are
-	/// ignored until Init.
+	/// Selects the tab first and then locks if lockSwitching is set, so this selection goes through
+	/// and later ones are ignored until Init.
 	/// </summary>
 	public void SetAutomaticSelection(int tabId, bool lockSwitching = false)
 	{
@@ -50,7 +50,7 @@ public class FriendsTabGroup : ViewBaseForViewModel<FriendsTabGroupViewModel>
 
 		SelectionChangeHandler(_but);
 
-		TabSwitchingLocked = true;
+		TabSwitchingLocked = lockSwitching;
 	}
 
 	public void SelectionChangeHandler(FriendsTabButton tab = null)
