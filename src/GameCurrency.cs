@@ -217,13 +217,13 @@ public class GameCurrency : IEnumerable, IEnumerable<KeyValuePair<string, long>>
     /// <returns></returns>
     private static bool CompareEach(GameCurrency _left, GameCurrency _right, GameCurrenceComparer _comparer)
     {
-        //resource types present in both
+        //resource types of the right bundle (the cost, where the player's values are compared
+        //with one); a type missing on the left counts as 0
         var allResources = new HashSet<string>(_right.mResources.Keys);
-        allResources.IntersectWith(_left.mResources.Keys);
 
         if (allResources.Count == 0)
         {
-            return false;
+            return _comparer(0, 0);
         }
 
         bool result = true;
