@@ -295,10 +295,10 @@ public class GameDataLoader : ServiceBase, IViewService, IResettable, IGameDataL
 		}
 		else
 		{
-			// A request that could not be built counts as a failed send; OnServerRequestFail with
-			// null throws here, so the status call after it does not run.
+			// A request that could not be built counts as a failed send; the upload flag is cleared
+			// and the error status is reported.
 			OnSendActionsFailed(null);
-			OnServerRequestFail(null);
+			_uploadInProgress = false;
 			SendStatus(errorMessage, MessageStatus.ERROR);
 		}
 
