@@ -279,9 +279,9 @@ public class GameObjectsMediator : ServiceBase, IGameObjectsMediator
     private void LocationChangedHandler(GameModelEvent e)
     {
         var viewModel = this.Use<IMapView>().GetView(e.Model.ItemId);
-        if (viewModel == null && e.Args != null)
+        if (viewModel == null)
         {
-            if (e.Args.ContainsKey("model") &&
+            if (e.Args != null && e.Args.ContainsKey("model") &&
                 e.Args["model"] is DragonObjectModel)
             {
                 TryAddView(
