@@ -55,7 +55,7 @@ public class GameObjectsModel : AContextEventHandler, IGameObjectsModel
                     // Takes the first indexed id for each island type, so only one island per type
                     // is reported; the cast yields null when that id has no island model.
                     var model = GetObjectModel(GetItemsIdByType(island.TypeId)[0]) as IslandObjectModel;
-                    if (model.StateId == 2)
+                    if (model != null && model.StateId == 2)
                     {
                         arr.Add(model);
                     }
