@@ -60,7 +60,7 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
                 .Where(islandDef => HasItemOfType(islandDef.TypeId))
                 .Select(islandDef => GetObjectModel(GetItemsIdByType(islandDef.TypeId)[0]))
                 .Select(objectModel => objectModel as IslandObjectModel)
-                .Where(model => model.StateId == (int)IslandObjectModel.States.Completed).ToArray();
+                .Where(model => model != null && model.StateId == (int)IslandObjectModel.States.Completed).ToArray();
         }
     }
 
@@ -383,9 +383,10 @@ public class GameObjectsPool : AContextEventHandler, IDataCenterModel, IClearabl
         else
         {
             model = Use<IObjectModelFactory>().Create((ObjectDefinition)definition, propertyValue);
-            // Keyed by the model's own id; if the factory returned null, this line throws before
-            // the null check below runs.
-            _items.Add(model.ItemId, model);
+            // Keyed by the model's own id; if the factory returned null, nothing is added and the
+            // null check below reports it.
+            if (model != null)
+                _items.Add(model.ItemId, model);
         }
 
         if (model == null)
