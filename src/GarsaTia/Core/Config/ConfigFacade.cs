@@ -722,7 +722,7 @@ namespace Garsatia.Core.Config
 
     public string GetLanguageShortcut()
     {
-      if (IsBuildTypeInternational(_jsonConfig.buildType))
+      if (IsIntVersion)
       {
         return string.IsNullOrEmpty(_jsonConfig.currentLocaleINT) ? "na" : _jsonConfig.currentLocaleINT;
       }
@@ -747,8 +747,8 @@ namespace Garsatia.Core.Config
 
     private bool IsBuildTypeInternational(BuildType buildType)
     {
-      // Works from the enum member names. Renaming a member changes which locale
-      // GetLanguageShortcut picks.
+      // Works from the enum member names. Renaming a member changes which build types
+      // count as international here.
       return buildType.ToString().Contains("INT") || buildType.ToString().Contains("Web");
     }
 
