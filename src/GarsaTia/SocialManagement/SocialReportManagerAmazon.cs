@@ -114,12 +114,16 @@ namespace Garsatia.SocialManagement
                 System.Action<AGSUpdateAchievementResponse> onUpdateAchievementComplete = null;
                 onUpdateAchievementComplete = (AGSUpdateAchievementResponse _response) =>
                 {
+                    if (_response.achievementId != Storage.GetAchievementId(_achievementID))
+                    {
+                        return;
+                    }
                     if (_response.IsError())
                     {
                         DebugLogs.D.LogError("Social", "Achievment error : " + _response.error + " \n " + _response.ToString() + "; achievement id : " + _achievementID + "; progress : " + _progress);
                     }
-                    // The handler is removed after the first completion, even if that response
-                    // belongs to a different achievement.
+                    // The handler is removed after the first completion that belongs to its
+                    // achievement.
                     AGSAchievementsClient.UpdateAchievementCompleted -= onUpdateAchievementComplete;
                     // The confirmation is only passed on for completed achievements, matching the
                     // records that the base saves.
