@@ -386,6 +386,7 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 			this.mTimer = null;
 		}
 		this.mGift = null;
+		Locator.Player.OnLastFreeGiftTimeChanged -= new Action<UserId>(this.HandleOnLastFreeGiftTimeChanged);
 		if (this.GiftIcon != null)
 		{
 			NGUITools.SetActive(this.GiftIcon.gameObject, false);
@@ -627,7 +628,7 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 		}
 		this.GiftIcon.LoadTexture(this.mGift.GiftIcon, false);
 		NGUITools.SetActive(this.GiftIcon.gameObject, true);
-		// This subscription is added on every SetItem call and is never removed in the code shown.
+		// This subscription is added on every SetItem call and removed again in CleanUp.
 		Locator.Player.OnLastFreeGiftTimeChanged += new Action<UserId>(this.HandleOnLastFreeGiftTimeChanged);
 	}
 
