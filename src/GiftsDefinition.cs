@@ -106,9 +106,9 @@ public class GiftsDefinition : BaseDefinition
 
 		foreach (var type in giftPack.Groups.Keys)
 		{
-			// Only groups the player has already sent at least once are considered; a group never
-			// sent is skipped.
-			if (Locator.Player.SentGifts.ContainsKey(type) && Locator.Player.SentGifts[type] < giftPack.Groups[type])
+			// A group the player has never sent counts as zero sent.
+			var sentAmount = Locator.Player.SentGifts.ContainsKey(type) ? Locator.Player.SentGifts[type] : 0;
+			if (sentAmount < giftPack.Groups[type])
 			{
 				// Returns the first gift listed in the group; an empty group list throws.
 				return Gifts[GiftsEssencesGroup[type][0]];
