@@ -385,7 +385,7 @@ public class GuildInfoViewModel : ViewModelBase, IEmblemHolder
 
     public bool CantJoinByLevel
     {
-        get { return !IsMyGuild && GuildInfo != null && GuildInfo.MinimumEntryLevel > PlayerLevel; }
+        get { return GuildInfo != null && !IsMyGuild && GuildInfo.MinimumEntryLevel > PlayerLevel; }
     }
 
     public string LeftButtonText
@@ -408,7 +408,7 @@ public class GuildInfoViewModel : ViewModelBase, IEmblemHolder
 
     public bool IsHead
     {
-        get { return IsMyGuild && Use<IDataCenter>().Guild.PlayerGuildMember.GuildRole == Guilds.Models.GuildRole.Head; }
+        get { return IsMyGuild && PlayerGuildMember != null && PlayerGuildMember.GuildRole == Guilds.Models.GuildRole.Head; }
     }
 
     public Guilds.Models.Services.ErrorCode CanJoin
