@@ -161,8 +161,10 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 		// The arrow is hidden while the confirmation is open and shown again on cancel.
 		Locator.GlobalModel.TutorialModel.TutorialHelper.SwitchArrowVisibility(false);
 		DialogYesNoMediator confirmationDialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
+		bool skipping = false;
 		confirmationDialog.OnConfirm += delegate
 		{
+			skipping = true;
 			SkipTutor();
 		};
 		confirmationDialog.OnCancel += delegate
@@ -174,7 +176,10 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 		};
 		confirmationDialog.CloseHandler += delegate
 		{
-			Use<IGuiManager>().UguiScreenInput = false;
+			if (!skipping)
+			{
+				Use<IGuiManager>().UguiScreenInput = false;
+			}
 		};
 		confirmationDialog.InitYesNo(Locale.Instance.GetString("skip_tutorial_confirmation_caption"), Locale.Instance.GetString("skip_tutorial_confirmation_text"), "yes", "no");
 		// Yes and No must be enabled as tutorial objects, or the disabled UI input would swallow
@@ -201,6 +206,11 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 		Use<IGuiManager>().Dialog.CloseAll(true);
 		// Undoes the lock set at the start of Scenario().
 		Use<IGuiManager>().LockBackButton = false;
+		ScreenMainMediatorBase mainScreen = Use<IGuiManager>().Screen.Current as ScreenMainMediatorBase;
+		if (mainScreen != null)
+		{
+			mainScreen.DragBlocked = false;
+		}
 	}
 
 	public void CommonUguiTutorStep(GameObject go, Orientation orientation, string hint, Vector2 hintOffset)
