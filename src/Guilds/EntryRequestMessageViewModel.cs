@@ -47,10 +47,11 @@ namespace Guilds
 
             base.Init(_data);
 
-            // BlockButtons isn't raised here, so a recycled card can keep the blocked state from
-            // an earlier message.
+            // A recycled card starts unanswered for its new message, so BlockButtons is raised too.
+            _blockOnAnswer = false;
             PropertyChanged(() => UserId);
             PropertyChanged(() => MessageText);
+            PropertyChanged(() => BlockButtons);
         }
 
         public void Accept()
