@@ -35,12 +35,13 @@ namespace Guilds
 
         protected override void Init(uGUI.Carousel.IData _data)
         {
-            // Same data is a no-op; blockButtons isn't reset for new data, so a recycled card can
-            // stay blocked.
+            // Same data is a no-op; new data unblocks the buttons so a recycled card can be
+            // answered.
             if (_data == data)
                 return;
 
             base.Init(_data);
+            BlockButtons = false;
             PropertyChanged(() => UserId);
         }
 
