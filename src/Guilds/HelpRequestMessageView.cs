@@ -142,9 +142,10 @@ namespace Guilds
         public void ResetAnimation()
         {
             isHide = false;
-            // Kills tweens targeting this view before the transform and color are reset, so a
-            // running tween can't overwrite the reset.
-            HOTween.Kill(this);
+            // Kills tweens targeting this view's transform and background before the transform and
+            // color are reset, so a running tween can't overwrite the reset.
+            HOTween.Kill(this.gameObject.transform);
+            HOTween.Kill(background);
             background.color = activeColor;
             RectTransform rectTransform = this.gameObject.transform as RectTransform;
             rectTransform.localScale = Vector3.one;
@@ -153,7 +154,8 @@ namespace Guilds
         public void StartShowAnimation()
         {
             isHide = false;
-            HOTween.Kill(this);
+            HOTween.Kill(this.gameObject.transform);
+            HOTween.Kill(background);
             background.color = activeColor;
             RectTransform rectTransform = this.gameObject.transform as RectTransform;
             rectTransform.pivot = new Vector2(0.5f, 0.5f);
@@ -166,7 +168,8 @@ namespace Guilds
         public void StartHideAnimation()
         {
             isHide = true;
-            HOTween.Kill(this);
+            HOTween.Kill(this.gameObject.transform);
+            HOTween.Kill(background);
             RectTransform rectTransform = this.gameObject.transform as RectTransform;
             rectTransform.pivot = new Vector2(0.5f, 0.5f);
             // Two tweens run together: the scale shrinks after 0.15 s while the color fades at
