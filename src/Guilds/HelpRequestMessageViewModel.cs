@@ -107,6 +107,7 @@ namespace Guilds
             }
 
             base.Init(_data);
+            BlockButtons = false;
 
             PropertyChanged(() => UserId);
             PropertyChanged(() => RecourceIconName);
