@@ -14,8 +14,8 @@ namespace Guilds
     public class InvitationRequestMessageViewModel : GuildMessageBaseViewModel<InvitationRequestMessage>
     {
         /// <summary>
-        /// Set once an answer has been sent, so this item cannot send a second one. Nothing in this
-        /// class resets it.
+        /// Set once an answer has been sent, so this item cannot send a second one. Init clears it
+        /// when a different message is bound.
         /// </summary>
         bool _blockOnAnswer;
 
@@ -115,6 +115,7 @@ namespace Guilds
             {
                 return;
             }
+            this._blockOnAnswer = false;
             base.Init(_data);
 			// Raised before the guild request starts, and again from
 			// NotifyPropertyChangedOnGuildLoaded when it finishes.
