@@ -292,14 +292,15 @@ public abstract class HardwareInfoBase : ServiceBase, IHardwareInfo, IPluginInte
     }
 
     /// <summary>
-    /// The callback is cleared after it is invoked, so each dialog reports its result at most once.
+    /// The callback is cleared before it is invoked, so each dialog reports its result at most once.
     /// </summary>
     private void OnDialogClosed(bool result)
     {
         if (OnDialogClose != null)
         {
-            OnDialogClose(result);
+            Action<bool> callback = OnDialogClose;
             OnDialogClose = null;
+            callback(result);
         }
     }
 

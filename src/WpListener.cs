@@ -117,20 +117,22 @@ public class WpListener : ICommonListener
     public void CloseClicked(bool result)
     {
         D.Log("Todo Win10", "CloseClicked");
-        if (MCloseClicked != null)
-        {
-            MCloseClicked(result);
-        }
-        // Close listeners are dropped after one call, so later close events reach only listeners
-        // added after this.
+        // Close listeners are dropped before the call, so one added by a listener stays for the
+        // next close event.
+        Action<bool> closeCallback = MCloseClicked;
         MCloseClicked = null;
+        if (closeCallback != null)
+        {
+            closeCallback(result);
+        }
     }
 
     public void OnDialogClosed(bool result)
     {
         D.Log("Todo Win10", "OnDialogClosed");
+        // Handlers fire once per dialog; they are cleared before the call, so a Show made by a
+        // handler keeps its new subscription.
         Action<bool> callback = DialogClosed;
-        // Handlers fire once per dialog; each Show call must subscribe again.
         DialogClosed = null;
         if (callback != null)
         {
