@@ -29,8 +29,8 @@ public class HintManager : ServiceBase, IHintManager {
     }
 
     /// <summary>
-    /// A hint with System platform is never stored. Rebinding the same data object keeps the entry,
-    /// so Add throws on the duplicate key.
+    /// A hint with System platform is never stored. Rebinding the same data object keeps the entry
+    /// and its visible hint.
     /// </summary>
     public void BindHint(Component _element, HintData _data) {
         if (_data.Platform == HintPlatform.System)
@@ -40,14 +40,14 @@ public class HintManager : ServiceBase, IHintManager {
         HintData hintData;
         _dataDict.TryGetValue(_element, out hintData);
         // Different data for an already bound element is removed first, hiding its visible hint,
-        // so the Add below does not meet an existing key.
+        // before the new data is stored below.
         if (hintData != null && hintData != _data)
         {
             UnbindHint(_element);
         }
         if (_data != null)
         {
-            _dataDict.Add(_element, _data);
+            _dataDict[_element] = _data;
         }
     }
 
