@@ -86,7 +86,7 @@ public class HintsView : MonoBehaviour {
 
     void RemoveCurrentHint() {
         EventDelegate.Remove(mTweener.onFinished, RemoveCurrentHint);
-        Disabler.SetActive(mCurrentHintGO, false);
+        Disabler.SetActive(mCurrentHintGO != null ? mCurrentHintGO : mCurrentHintView.Content, false);
         mCurrentHintGO = null;
         mCurrentHintView = null;
         mCurrentHintData = null;
@@ -109,8 +109,8 @@ public class HintsView : MonoBehaviour {
             mViewDict[hintType] = view;
         }
 
-        // A hint that is still fading out is dropped at once before the new one is shown.
-        if (mCurrentHintGO != null)
+        // The current hint, shown or still fading out, is dropped at once before the new one is shown.
+        if (mCurrentHintGO != null || mCurrentHintView != null)
         {
             RemoveCurrentHint();
         }
