@@ -596,10 +596,9 @@ public class InfoLoadingService : ServiceBase, IInfoLoadingService
 		var result = new List<DelayedLoadableUserWithTexture>();
 		foreach (var user in users)
 		{
-			// Each call returns a new wrapper, but only the first wrapper per user enters the
-			// queue. Later wrappers for a user that is already queued are never filled by the
-			// callbacks.
-			var userWithAvatarLoading = new DelayedLoadableUserWithTexture(null, user, false);
+			// A user that is already queued gets the queued wrapper back, so every caller holds
+			// the one wrapper that the callbacks fill.
+			var userWithAvatarLoading = _loadAvatarsQueue.ContainsKey(user.UserId) ? _loadAvatarsQueue[user.UserId] : new DelayedLoadableUserWithTexture(null, user, false);
 			if (!_loadAvatarsQueue.ContainsKey(user.UserId))
 			{
 				_loadAvatarsQueue.Add(user.UserId, userWithAvatarLoading);
