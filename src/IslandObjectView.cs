@@ -31,11 +31,11 @@ public class IslandObjectView : ObjectView<IslandObjectModel>, IGameCameraMover
     {
         base.CreateGameView(() =>
         {
-            // If there is no instance or no IslandDefinition, done is never called, so callers
-            // waiting on it stay pending.
-            if (GameInstance == null) return;
+            // If there is no instance or no IslandDefinition, nothing is positioned and done is
+            // still called.
+            if (GameInstance == null) { done(); return; }
             var def = _model.DefinitionBase as IslandDefinition;
-            if (def == null) return;
+            if (def == null) { done(); return; }
             GameInstance.transform.position = new Vector3(def.Position.x, 0.0f, def.Position.y);
             done();
         });
