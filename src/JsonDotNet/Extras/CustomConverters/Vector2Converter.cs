@@ -16,7 +16,8 @@ namespace JsonDotNet.Extras.CustomConverters
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
       // Tokens that are not objects are written unchanged, without the Keys array.
-      JToken t = JToken.FromObject(value);
+      UnityEngine.Vector2 v = (UnityEngine.Vector2)value;
+      JToken t = new JObject(new JProperty("x", v.x), new JProperty("y", v.y));
 
       if (t.Type != JTokenType.Object)
       {
