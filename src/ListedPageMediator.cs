@@ -101,9 +101,9 @@ public class ListedPageMediator : MonoBehaviour {
             CurrentTweenProgress += (1 / flipDuration) * Time.deltaTime;
 
             transform.localRotation = Quaternion.Lerp(startRotation, endRotation, moveCurve.Evaluate(CurrentTweenProgress));
-            // Compares world rotation with a local target, so this end check holds only while the
-            // parent adds no rotation.
-            if(Quaternion.Angle (transform.rotation, endRotation) < 0.001f)
+            // Compares local rotation with the local target, so the parent's rotation does not
+            // affect the end check.
+            if(Quaternion.Angle (transform.localRotation, endRotation) < 0.001f)
             {
                 EndMove ();
             }
