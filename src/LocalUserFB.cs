@@ -84,7 +84,7 @@ public class LocalUserFB : LocalUser
 		IFrameFacebookProvider.Instance.Authenticate((success, mixed) => {
 			if (success)
 			{
-				LoadFacebookAvatar();
+				Container.Use<CoroutineDispatcher>().StartCoroutine(LoadFacebookAvatar());
 			}
 			// The same success value is passed as both callback arguments.
 			callback(success, success);
