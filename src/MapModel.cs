@@ -175,9 +175,12 @@ public class MapModel : AContextEventHandler, IMapModel
         //Send OnObjectCreated events for all items
         foreach (MapObjectModel objectModel in mItems.Values)
         {
-            // Unlike the live path this raises an event for every stored item, whatever its
-            // archipelago, and throws if nobody is subscribed.
-            OnObjectCreated(new GameModelEvent(objectModel.ItemId));
+            // Like the live path this skips items outside the current archipelago, except
+            // dragon-quest obstacles, but it throws if nobody is subscribed.
+            if (mArchipelagosIndex.HasItem(_navigationService.CurrentArchipelago, objectModel.ItemId) || objectModel is DragonQuestObstacleMapObjectModel)
+            {
+                OnObjectCreated(new GameModelEvent(objectModel.ItemId));
+            }
         }
     }
 
