@@ -507,7 +507,7 @@ public class MapObjectView : ObjectView, IGameCameraMover
 			// copy effects to the new view
 			Transform targetEffectPoint = GameView.transform.Find("EffectPoint");
 
-			// Only the first count children are visited; reparenting inside the loop changes the
+			// The first child is taken each time, since reparenting inside the loop shifts the
 			// indices of what remains.
 			if (effectPoint != null && targetEffectPoint != null)
 			{
@@ -515,7 +515,7 @@ public class MapObjectView : ObjectView, IGameCameraMover
 
 				for (int childIndex = 0; childIndex < count; childIndex++)
 				{
-					Transform effect = effectPoint.GetChild(childIndex);
+					Transform effect = effectPoint.GetChild(0);
 					effect.position = targetEffectPoint.transform.position;
 					effect.parent = targetEffectPoint.transform;
 				}
@@ -553,10 +553,10 @@ public class MapObjectView : ObjectView, IGameCameraMover
 		Transform effectPoint = GameView.transform.Find("EffectPoint");
 		Transform oldEffectPoint = badObject.transform.Find("EffectPoint");
 
-		// Reparenting removes each child from effectPoint, so the loop skips every other effect.
-		for (int childIndex = 0; childIndex < effectPoint.childCount; childIndex++)
+		// Reparenting removes each child from effectPoint, so the first child is taken until none remain.
+		while (effectPoint.childCount > 0)
 		{
-			Transform effect = effectPoint.GetChild(childIndex);
+			Transform effect = effectPoint.GetChild(0);
 			effect.position = oldEffectPoint.transform.position;
 			effect.parent = oldEffectPoint.transform;
 		}
