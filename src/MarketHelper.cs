@@ -49,7 +49,7 @@ public class MarketHelper : ServiceBase, IMarketHelper
             // MaxBuilds is used instead, when it has one.
             if (maxObjectCount == -1)
             {
-                if (mapDef.Restrictions.MaxBuilds != null)
+                if (mapDef.Restrictions != null && mapDef.Restrictions.MaxBuilds != null)
                 {
                     maxObjectCount = (int) mapDef.Restrictions.MaxBuilds;
                 }
@@ -283,11 +283,11 @@ public class MarketHelper : ServiceBase, IMarketHelper
             }
         }
 
-        // A count failure for a definition without restrictions only sets the message and still
-        // returns No.
+        // A count failure for a definition without restrictions reports the cap as reached.
         if (!restrictionCount)
         {
             description = Locale.Instance.GetString("max_map_item_type_count_reached");
+            res = DisableCode.MaxElementCountReached;
         }
 
         // Island checks run last, so a MoveItem result replaces an earlier Other result.
