@@ -194,10 +194,10 @@ public class MarketInitializer : ServiceBase, IViewService, IMarketInitializer
                 var limited1 = Array.IndexOf(lables1, "limited") > -1;
                 var limited2 = Array.IndexOf(lables2, "limited") > -1;
 
-                // This returns -1 as soon as def1 is limited, even when def2 is limited too, so a
-                // pair of limited items is not ordered consistently.
-                if (limited1) return -1;
-                if (limited2) return 1;
+                // Limited items come before the rest; a pair of limited items falls through to the
+                // checks below.
+                if (limited1 && !limited2) return -1;
+                if (!limited1 && limited2) return 1;
 
                 var shouldAddNewLable1 = Use<IMarketHelper>().ShouldAddNewLable(def1);
                 var shouldAddNewLable2 = Use<IMarketHelper>().ShouldAddNewLable(def2);
