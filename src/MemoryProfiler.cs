@@ -72,6 +72,14 @@ public class MemoryProfiler : ServiceBase, IMemoryProfiler
             dictFirstCount[type] = _oldSnapshot[type].Count;
         }
 
+        foreach (var typeNew in _newSnapshot.Keys)
+        {
+            if (!_oldSnapshot.ContainsKey(typeNew))
+            {
+                _oldSnapshot[typeNew] = new HashSet<TreeNode>();
+            }
+        }
+
         foreach (var typeOld in _oldSnapshot.Keys)
         {
             // Nodes hold weak references, so objects collected since the old snapshot are dead
@@ -89,10 +97,9 @@ public class MemoryProfiler : ServiceBase, IMemoryProfiler
             dictShare[typeOld] = 0;
             dictAdds[typeOld] = 0;
 
-            foreach (var d in deadsOld)
-            {
-                _oldSnapshot[typeOld].Remove(d);
-            }
+            var liveOld = _oldSnapshot[typeOld].Where(a => a.Object.IsAlive).ToList();
+            _oldSnapshot[typeOld].Clear();
+            _oldSnapshot[typeOld].UnionWith(liveOld);
 
             foreach (var newNode in _newSnapshot[typeOld])
             {
