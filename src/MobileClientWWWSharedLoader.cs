@@ -33,7 +33,11 @@ internal class MobileClientWWWSharedLoader : WWWSharedLoader
                 }
             }
 
-            if (wwwAcceptor != null)
+            if (fail)
+            {
+                this.mToLoad[_item.url].Clear();
+            }
+            else if (wwwAcceptor != null)
             {
                 this.mToLoad[_item.url].Remove(wwwAcceptor);
             }
