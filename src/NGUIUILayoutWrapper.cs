@@ -88,6 +88,7 @@ internal abstract class NGUIUILayoutWrapper<T, UI>
         if (CurrentElementId > 0)
         {
             result = NGUITools.AddChild(Container.gameObject, Component.gameObject).GetComponent<T>();
+            result.gameObject.SetActive(true);
         }
         else
         {
