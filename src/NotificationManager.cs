@@ -140,11 +140,11 @@ public abstract class NotificationManager : ServiceBaseMonoBehaviour, IGuiDrawer
     }
 
     /// <summary>
-    /// Negative delays pass through untouched so the caller can read them as a removal.
+    /// Zero and negative delays pass through untouched so the caller can read them as a removal.
     /// </summary>
     private double CoerceTime(double time)
     {
-        if (time < 0)
+        if (time <= 0)
         {
             return time;
         }
@@ -157,7 +157,7 @@ public abstract class NotificationManager : ServiceBaseMonoBehaviour, IGuiDrawer
             return time;
         }
 
-        return GetNextEvening(now);
+        return (notificationTime.Date.AddHours(9.0) - now).TotalMilliseconds;
     }
 
     private double GetNextEvening(DateTime now)
