@@ -64,7 +64,7 @@ public class OWWrapContent : MonoBehaviour {
 		if(!this.CacheScrollView())
 			return 1;
 
-		float itemsRealSize = this.panel.baseClipRegion.w;
+		float itemsRealSize = this.horizontal ? this.panel.baseClipRegion.z : this.panel.baseClipRegion.w;
 		float k = this.ItemsSizeSum == 0 ? 1 : itemsRealSize/this.ItemsSizeSum;
 
 		return k;
@@ -377,7 +377,7 @@ public class OWWrapContent : MonoBehaviour {
 		if (first)
 		{
 			for (int n = 0; n < childrensPosition.Count; n++) {
-				if (childrensPosition [n] < (horizontal ? corners [2].x : corners [2].y)) {
+				if (horizontal ? childrensPosition [n] > corners [0].x : childrensPosition [n] < corners [2].y) {
 					nNew = n - 1;
 					break;
 				}
@@ -397,7 +397,7 @@ public class OWWrapContent : MonoBehaviour {
 		}
 		else {
 			for (int n = childrensPosition.Count - 1; n >= 0; n--) {
-				if (childrensPosition [n] > (horizontal ? corners [0].x : corners [0].y)) {
+				if (horizontal ? childrensPosition [n] < corners [2].x : childrensPosition [n] > corners [0].y) {
 					nNew = n + 1;
 					break;
 				}
