@@ -345,6 +345,12 @@ public class ObjectView
 			if (string.IsNullOrEmpty(prefabId))
 			{
 				// return empty object
+				if (mGameObject != null)
+				{
+					mGameObject.SetActive(false);
+				}
+				DestroyPreview();
+				mPrefabId = prefabId;
 				mViewInitialized = true;
 				_done();
 				return;

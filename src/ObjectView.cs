@@ -380,10 +380,15 @@ public class ObjectView<T> : IObjectView where T : IObjectModel
                 return;
             }
 
-            // An empty prefab id counts as initialized with no instance; GameInstance stays as it
-            // was.
+            // An empty prefab id counts as initialized with no visual; the old instance is hidden.
             if (String.IsNullOrEmpty(prefabId))
             {
+                if (_gameObject != null)
+                {
+                    _gameObject.SetActive(false);
+                }
+                DestroyPreview();
+                _prefabId = prefabId;
                 _viewInitialized = true;
                 done();
                 return;
