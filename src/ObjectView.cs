@@ -232,12 +232,13 @@ public class ObjectView<T> : IObjectView where T : IObjectModel
 
     protected void PrefabInstantiated()
     {
-        if (OnPrefabInstantiated != null)
-        {
-            OnPrefabInstantiated();
-        }
-
+        // Cleared before firing: a queued TryRecreateView calls this again when it completes at once.
+        var handler = OnPrefabInstantiated;
         OnPrefabInstantiated = null;
+        if (handler != null)
+        {
+            handler();
+        }
     }
 
 	// Получение всех скриптов манагеров, тут надо переопределять и добавлять новые
@@ -341,6 +342,7 @@ public class ObjectView<T> : IObjectView where T : IObjectModel
             {
                 CreateGameViewEffects();
             }
+            PrefabInstantiated();
         });
     }
 
