@@ -154,6 +154,12 @@ public class OptScroller : MonoBehaviour, IDisposable
     {
         mData = _dataList;
         mMaxLines = CalculateLines();
+        float shift = mCurrentLine * ItemSize;
+        Renderers.ForEach(r =>
+        {
+            var p = r.transform.localPosition;
+            r.transform.localPosition = new Vector3(p.x, p.y + shift, p.z);
+        });
         mCurrentLine = 0;
         for (int i = 0; i < Renderers.Count; ++i)
         {
