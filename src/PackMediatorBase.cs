@@ -23,6 +23,7 @@ public abstract class PackMediatorBase : ViewBaseForViewModel<PackMediatorBaseVi
     protected string _productId;
     protected ObjectDefinition _packItemDef;
     protected string _priceId;
+    private string _currency;
 
     private static readonly string[] BACKGROUND_BOTTOM = {"bg_exclusive_offers_beige", "bg_exclusive_offers_gold" };
     private static readonly string[] BACKGROUND_TOP = {"bg_item", "bg_item_gold"};
@@ -50,6 +51,7 @@ public abstract class PackMediatorBase : ViewBaseForViewModel<PackMediatorBaseVi
         ClearListeners();
 
         _productId = productId;
+        _currency = currency;
         // These hook the button delegates again on every call and are not removed by
         // ClearListeners.
         EventDelegate.Add(mBuyButton.onClick, BuyClick);
@@ -146,8 +148,8 @@ public abstract class PackMediatorBase : ViewBaseForViewModel<PackMediatorBaseVi
     }
 
     /// <summary>
-    /// Unlike SetItem, this applies the claw factor for any claw model, active or not, whatever the
-    /// currency.
+    /// Like SetItem, this applies the claw factor only to real_balance packs while a claw event is
+    /// active.
     /// </summary>
     public void Notify(NotificationCenter.Notification notification)
     {
@@ -157,9 +159,12 @@ public abstract class PackMediatorBase : ViewBaseForViewModel<PackMediatorBaseVi
         {
             long rewardAmount = definition.GetReward(DataCenter.PlayerModel.Level);
             
-            ClawEventModel clawModel = ViewModel.AnyClawModel;
-            if (clawModel != null)
-                rewardAmount = System.Convert.ToInt64(rewardAmount * clawModel.Definition.ClawFactor);
+            if (_currency == "real_balance")
+            {
+                ClawEventModel clawModel = ViewModel.ActiveClawModel;
+                if (clawModel != null)
+                    rewardAmount = System.Convert.ToInt64(rewardAmount * clawModel.Definition.ClawFactor);
+            }
 
             string value = ToolHelper.StringifyValue(rewardAmount, "pack_offer_iap_amount");
             mProductPrice.Init(value);
