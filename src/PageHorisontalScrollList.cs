@@ -88,8 +88,8 @@ public class PageHorisontalScrollList : MonoBehaviour
 	{
 		if (instantly)
 		{
-			// Moves relative to the current position, not to startingScrollPosition.
-			scrollView.MoveRelative(-target);
+			// Moves by the offset from the current position to the target measured from startingScrollPosition.
+			scrollView.MoveRelative(startingScrollPosition - target - scrollView.panel.cachedTransform.localPosition);
 		}
 		else
 		{
