@@ -277,7 +277,7 @@ public class PlayerModel : AContextEventHandler, ITickableParametersSource, IDat
                     }
                     if (partOfFriendInfoName == "confirmed")
                     {
-                        OnFriendConfirmed(propertyValue, friend);
+                        friend.Confirmed = propertyValue.AsBool;
                     }
                     if (partOfFriendInfoName == "last_wish_time")
                     {
