@@ -159,9 +159,8 @@ public class PlayerNameProvider : ServiceBase, IPlayerNameProvider
             _callback.Invoke(authResult);
             if (authResult)
             {
-                // Goes through the Facebook entry point, so the game-center name is stored as the
-                // Facebook name and takes its priority.
-                _nameProvider.OnAuthenticatedInFacebook(Prime31.PlayGameServices.getLocalPlayerInfo().name);
+                // Goes through the game-center entry point, so the name is stored as the game-center name.
+                _nameProvider.OnAuthenticatedInGc(Prime31.PlayGameServices.getLocalPlayerInfo().name);
             }
         }
     }
@@ -185,7 +184,7 @@ public class PlayerNameProvider : ServiceBase, IPlayerNameProvider
             _callback.Invoke(authResult);
             if (authResult)
             {
-                _nameProvider.OnAuthenticatedInFacebook(userName);
+                _nameProvider.OnAuthenticatedInGc(userName);
             }
         }
     }
