@@ -66,6 +66,10 @@ public class FBProduct {
     } 
 
     if (HasPrice("USD")) {
+      // Without a format for the user currency, the USD price is shown as it is.
+      if (!HasPrice(fbCurrency.UserCurrency)) {
+        return GetPrice("USD", mPriceValues["USD"][priceType]);
+      }
       // Converts the USD value and rounds to 1/CurrencyOffset, e.g. offset 100 rounds to cents:
       // 4.987 becomes 4.99.
       float oChangedPrice = (UnityEngine.Mathf.Round(mPriceValues["USD"][priceType] * fbCurrency.UsdExchangeInverse * fbCurrency.CurrencyOffset) / fbCurrency.CurrencyOffset); 
