@@ -64,6 +64,7 @@ public class ProgressBar : ViewStateEffectManager {
         mTimeLeft = _timeLeft;
         // Elapsed and left are in milliseconds, matching the millisecond clock used in Update.
         mTimeTotal = mTimeElapsed + mTimeLeft;
+        mPrevPct = 0;
 
         var renderers = EffectObject.GetComponentsInChildren<Renderer>(true);
         if (renderers.Length > 0) {
