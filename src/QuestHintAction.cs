@@ -776,17 +776,17 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
     {
         var allCaves = Use<IDataCenter>().ModelsPool.GetObjects<BreedingPlaceMapObjectModel>(x => x.Definition.MapItemType == "breed");
         // Only caves in the Wait state count as free. With none free, the breeding choice dialog
-        // opens instead.
+        // opens instead, unless a breeding dragon is to be finished.
         var readyCaves = allCaves.Where(x => x.StateId == (int)MapObject.State.Wait);
 
-        if (!readyCaves.Any())
+        if (!readyCaves.Any() && !(_finishBreed && elementTypeMask != 0))
         {
             Use<IGuiManager>().CreateView<DialogChooseBreedingView>(null, null, null);
             return;
         }
 
         // Finishing looks up a dragon already breeding whose element bits include every bit of the
-        // mask. First() throws if no such dragon exists.
+        // mask. Without such a dragon, the usual cave choice follows.
         if (_finishBreed && elementTypeMask != 0)
         {
             // Finish breed dragon in special element
@@ -794,14 +794,24 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
 
             // ID cave
             var dragonInCave = dragonList.Where(x => (x.Definition.ElementTypes & elementTypeMask) == elementTypeMask);
-            int caveId = dragonInCave.First().ActivityLocationId;
-
-            Use<INavigationService>().AskAboutArchipelagAndTransferToMapObject(caveId, () =>
+            var breedingDragon = dragonInCave.FirstOrDefault();
+            if (breedingDragon != null)
             {
-                Use<INavigationService>().SelectObject(caveId, SPEED_UP_BUTTON_NAME);
-            });
+                int caveId = breedingDragon.ActivityLocationId;
 
-            return;
+                Use<INavigationService>().AskAboutArchipelagAndTransferToMapObject(caveId, () =>
+                {
+                    Use<INavigationService>().SelectObject(caveId, SPEED_UP_BUTTON_NAME);
+                });
+
+                return;
+            }
+
+            if (!readyCaves.Any())
+            {
+                Use<IGuiManager>().CreateView<DialogChooseBreedingView>(null, null, null);
+                return;
+            }
         }
 
 
