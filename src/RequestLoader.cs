@@ -108,6 +108,7 @@ public abstract class RequestLoader
         // request's handlers subscribed.
         Close();
         _request = request;
+        _rawData = string.Empty;
         _request.OnDone += LoaderOnDone;
         _request.OnError += LoaderOnError;
         _actionName = actionName;
