@@ -12,6 +12,8 @@ public class ResetFX : MonoBehaviour {
 	
 	#endregion
     public GameObject FX;
+	private GameObject fxInstance;
+	private bool started;
 	#region ResetFX Methods
 
 	private void Start() {
@@ -27,7 +29,15 @@ public class ResetFX : MonoBehaviour {
 		// Before parenting, the local values equal world values. Assigning parent keeps that world
 		// pose.
 		inst.transform.parent        = this.transform;
+		fxInstance = inst;
+		started = true;
         
+	}
+
+	private void OnEnable()
+	{
+		if (started && fxInstance == null)
+			Start();
 	}
 	
 	
@@ -36,7 +46,9 @@ public class ResetFX : MonoBehaviour {
 	
     private void OnDisable()
     {
-        Destroy(FX);
+        if (fxInstance != null)
+            Destroy(fxInstance);
+        fxInstance = null;
     }
 	#endregion
     
