@@ -149,7 +149,7 @@ public class ResourceSnapshot : IDifference
 				// Type exists only in the previous snapshot, so everything it had counts as
 				// removed, e.g. 5 objects become -5.
 				TotalDifferentObjects = -second.Count;
-				DifferentNames = second.GetCountByNameDictionary();
+				DifferentNames = second.GetCountByNameDictionary().ToDictionary(a => a.Key, b => new MemCount() - b.Value);
                 DiffSize = -second.FullSize;
 				return;
 			}
@@ -404,11 +404,19 @@ public class ObjectCounter : ICounter, IDifference
 	{
 		int width = texture.width;
 		int height = texture.height;
-		// Reads from the currently active render target into this texture, replacing its pixels
-		// before encoding.
-		texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
-		texture.Apply();
-		var bytes = texture.EncodeToPNG();
+		// Copies the texture through a temporary render target into a separate texture, leaving
+		// the original pixels untouched, before encoding.
+		var rt = RenderTexture.GetTemporary(width, height);
+		Graphics.Blit(texture, rt);
+		var prevActive = RenderTexture.active;
+		RenderTexture.active = rt;
+		var copy = new Texture2D(width, height, TextureFormat.RGBA32, false);
+		copy.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+		copy.Apply();
+		RenderTexture.active = prevActive;
+		RenderTexture.ReleaseTemporary(rt);
+		var bytes = copy.EncodeToPNG();
+		Object.DestroyImmediate(copy);
 	    // Files go one folder above the data path, numbered from 1.
 	    File.WriteAllBytes(Application.dataPath + string.Format("/../SavedScreen{0}.png",++i), bytes);
         Debug.Log(Application.dataPath + string.Format("/../SavedScreen{0}.png", i));

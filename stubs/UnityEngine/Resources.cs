@@ -302,6 +302,8 @@ namespace UnityEngine
 			pixels = new Color32[width * height];
 		}
 
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
 		// Reads the size from a PNG or JPEG header; the pixels stay blank (no decoder here).
 		public bool LoadImage(byte[] data)
 		{
@@ -359,6 +361,21 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
+
+		// The render target that ReadPixels reads from (null: the screen); no renderer draws here.
+		public static RenderTexture active { get; set; }
+
+		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
+
+		public static void ReleaseTemporary(RenderTexture texture) { }
+	}
+
+	public enum TextureFormat { RGBA32 }
+
+	// The renderer's copy between textures: no renderer here, so nothing is drawn.
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest) { }
 	}
 
 	public class Sprite : Object
