@@ -85,6 +85,7 @@ public class ScreensManager : IGuiMediatorManager
 				if (_closePermanent)
 				{
 					this.CloseScreen(viewBase);
+					this.mPermanentScreens.RemoveAt(i);
 				}
 				else
 				{
@@ -114,6 +115,10 @@ public class ScreensManager : IGuiMediatorManager
 			// permanent; in that case it is closed and built fresh.
 			if (!this.RecreateScreenAvailable || permanent)
 			{
+				if (viewBase == this.mSuspendedScreen as ViewBase)
+				{
+					this.CloseScreen(this.mCurrentScreen);
+				}
 				return this.OpenScreen(viewBase);
 			}
 			this.CloseScreen(viewBase);
@@ -145,6 +150,10 @@ public class ScreensManager : IGuiMediatorManager
 			{
 				suspendableScreenMediator.OnSuspend();
 				this.mCurrentScreen.gameObject.SetActive(false);
+				if (this.mSuspendedScreen != null)
+				{
+					this.CloseScreen(this.mSuspendedScreen as ViewBase);
+				}
 				this.mSuspendedScreen = suspendableScreenMediator;
 				this.mCurrentScreen = viewBase;
 			}
