@@ -398,19 +398,18 @@ public class ServiceExecutor : ServiceBase, IServiceExecutor
 				}
 				else if (links.ContainsKey(SocialNetwork.GC.ToString()))
 				{
-					// Every branch stores the id with SocialNetwork.FB regardless of the key it
-					// was read from.
-					userInfo.SocialLinkId = new SocialLinkId(links[SocialNetwork.GC.ToString()], SocialNetwork.FB);
+					// Every branch stores the id with the network of the key it was read from.
+					userInfo.SocialLinkId = new SocialLinkId(links[SocialNetwork.GC.ToString()], SocialNetwork.GC);
 					userInfo.SocialNetwork = userInfo.SocialLinkId.SocialNetwork;
 				}
 				else if (links.ContainsKey(SocialNetwork.GGS.ToString()))
 				{
-					userInfo.SocialLinkId = new SocialLinkId(links[SocialNetwork.GGS.ToString()], SocialNetwork.FB);
+					userInfo.SocialLinkId = new SocialLinkId(links[SocialNetwork.GGS.ToString()], SocialNetwork.GGS);
 					userInfo.SocialNetwork = userInfo.SocialLinkId.SocialNetwork;
 				}
                 else if (links.ContainsKey(SocialNetwork.DEV.ToString()))
                 {
-                    userInfo.SocialLinkId = new SocialLinkId(links[SocialNetwork.DEV.ToString()], SocialNetwork.FB);
+                    userInfo.SocialLinkId = new SocialLinkId(links[SocialNetwork.DEV.ToString()], SocialNetwork.DEV);
                     userInfo.SocialNetwork = userInfo.SocialLinkId.SocialNetwork;
                 }
             }
