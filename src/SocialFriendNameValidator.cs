@@ -31,9 +31,8 @@ public class SocialFriendNameValidator
         //   "\UXXXXXXXX"
         var returnString = _nameWithUTF32;
 
-        // Matches "\U" plus any four characters, for example "\U0001" from "\U0001F600"; the rest
-        // of a longer code stays in the text.
-        var regex = new Regex(@"\\U.{4}");
+        // Matches "\U" plus any eight characters, for example "\U0001F600".
+        var regex = new Regex(@"\\U.{8}");
 
         var matches = regex.Matches(returnString);
 
