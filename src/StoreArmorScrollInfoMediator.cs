@@ -87,7 +87,7 @@ public class StoreArmorScrollInfoMediator : MonoBehaviour, IStoreScrollInfoMedia
         int itemId = _data.GetItemId(0);
         mArmorModel = Locator.GlobalModel.ForgeStorage.Items[itemId] as ArmorModel;
         // Armor data comes from the first id in the stack only.
-        ArmorDefinition d = Locator.GlobalModel.Definitions.Armors.GetArmor(mArmorModel.TypeId);
+        ArmorDefinition d = mArmorModel == null ? null : Locator.GlobalModel.Definitions.Armors.GetArmor(mArmorModel.TypeId);
 
         if (mArmorModel != null)
         {
