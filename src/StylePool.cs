@@ -151,9 +151,9 @@ public class StylePool
     private float? ParceFloat(string _data)
     {
         if (_data == null) return null;
-        // float.Parse uses the current culture, so a decimal point may be read differently on some
-        // locales.
-        return float.Parse(_data);
+        // The value is read with the invariant culture, so a decimal point is the separator on every
+        // locale.
+        return float.Parse(_data, CultureInfo.InvariantCulture);
     }
 	
 	private Color? ParceColor(string _color)
