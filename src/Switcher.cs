@@ -81,6 +81,7 @@ public class Switcher : EventController
 			}
 			else
 			{
+				Events.Unmap(tween.onFinished, OnFinishTween);
 				// An instant switch to OFF rewinds the tween so a later animated ON starts from
 				// the beginning.
 				if (!activate)
