@@ -43,7 +43,7 @@ public class TabGroupMediator : MonoBehaviour
 
         float width = w / amount;
 
-        Vector3 center = bounds.center - new Vector3(bounds.size.x / 2 + mBoundsGaps.left, 0);
+        Vector3 center = bounds.center - new Vector3(bounds.size.x / 2 - mBoundsGaps.left, 0);
 
         // A single tab is hidden, since one tab leaves nothing to choose between; the check comes
         // after the bounds math, but nothing computed is used.
