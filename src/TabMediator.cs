@@ -104,13 +104,13 @@ public class TabMediator : MonoBehaviour
 
     /// <summary>
     /// Raises a flag meant to skip the next change event, so selecting the tab from code does not
-    /// raise OnTabSelected. If setting the value already fires the change event before the flag is
-    /// set, the flag will instead swallow the next change the user makes.
+    /// raise OnTabSelected. The flag is raised before the value is set, so the change event it
+    /// fires (at once, or at the toggle's Start) is the one skipped.
     /// </summary>
     public void Select()
     {
-        mToggle.value = true;
         _ignoreNextEvent = true;
+        mToggle.value = true;
     }
 
     protected void OnToggleChange()
