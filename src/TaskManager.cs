@@ -143,7 +143,7 @@ public class TaskManager
 
             // Once the cap is reached, a task that has just been dequeued and entered waits for
             // the next frame to execute.
-            if (currentFinishedTasksCount >= maxFinishedTasksOnUpdate)
+            if (exceptionOnEnter == null && currentFinishedTasksCount >= maxFinishedTasksOnUpdate)
                 break;
 
             Exception exceptionOnExecute = null;
@@ -216,6 +216,8 @@ public class TaskManager
             RunningTask = null;
             currentFinishedTasksCount++;
         }
+
+        CalculateProgress(this, EventArgs.Empty);
 
         // If the measured progress has grown by less than half a point, a timer runs; after one
         // second of that, the task's progress is bumped by 2 every frame so the loading bar keeps
