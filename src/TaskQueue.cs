@@ -101,6 +101,8 @@ public class TaskQueue : IGuiDrawable
             throw new ArgumentNullException("task");
         }
 		
+		_removeManualTasks.Remove(task);
+		
 		if (_queuedTasks.Remove(task))
 		{
 			return;
