@@ -43,18 +43,26 @@ public class TaskScheduler : ServiceBaseMonoBehaviour, ITaskScheduler
 	    var item = mTasks.First;
 		var now = Use<ITimeProvider>().GetTime();
 	    
+	    var due = new List<LinkedListNode<Pair>>();
 	    while (item != null)
 	    {
 	        if (item.Value.Date > now)
 	        {
 	            break;
 	        }
+
+	        due.Add(item);
+	        item = item.Next;
+	    }
+
+	    foreach (var next in due)
+	    {
+	        if (GetNode(next.Value.Task) != next)
+	            continue;
             
             // The node is unlinked before Start, so the task can schedule itself again from inside
             // Start without a duplicate key in _hash.
-            var task = item.Value.Task;
-	        var next = item;
-	        item = item.Next;
+            var task = next.Value.Task;
 	        RemoveNode(next);
 
 	        task.Start();
