@@ -42,6 +42,7 @@ public class TextReadWriteEditor
 	
 	public void WriteJson(string jsonText)
 	{
+        fullPath = Directory.GetCurrentDirectory() + this.relativePath + this.file;
         try
         {
             // Create an instance of StreamWriter to write to a file.
