@@ -135,6 +135,7 @@ public class TextureLoaderMediator : ViewBaseForViewModel<TextureLoaderMediatorM
         // Drops the subscription for the previous id before mTextureId is overwritten; in the
         // other order the old id could never be unsubscribed.
         Unsubscribe();
+        ReleaseTexture();
         if (mIcon != null)
         {
             mIcon.mainTexture = null;
@@ -172,6 +173,13 @@ public class TextureLoaderMediator : ViewBaseForViewModel<TextureLoaderMediatorM
         {
             DebugLogs.D.LogError("Common", "Can not load texture. mTexture or mLoadignElement is null");
             return;
+        }
+
+        if (mTextureId != null)
+        {
+            Unload();
+            mTextureId = null;
+            _texture = null;
         }
 
         AvatarLoader loader = AvatarLoader.CreateCustom(url);
