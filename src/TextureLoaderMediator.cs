@@ -45,7 +45,7 @@ internal abstract class WWWSharedLoader
 		TryLoad();
 	}
 
-	public void CancelLoad(String _url, IWWWAcceptor acceptor)
+	public virtual void CancelLoad(String _url, IWWWAcceptor acceptor)
 	{
 		if (_url == null)
 			return;
@@ -175,6 +175,11 @@ internal class WebClientWWWSharedLoader : WWWSharedLoader
 		base.Load(_url, _acceptor);
 	}
 
+	public override void CancelLoad(string _url, IWWWAcceptor acceptor)
+	{
+		base.CancelLoad(_url == null ? null : _url + "&redirect=false", acceptor);
+	}
+
 	protected override Boolean HandleWWWLoaded (WWWData _item)
 	{
 		var _hasError = _item.loader.error != null;
@@ -201,8 +206,11 @@ internal class WebClientWWWSharedLoader : WWWSharedLoader
 					UnityEngine.Debug.Log(_item.loader.url);
 					UnityEngine.Debug.Log(_item.loader.texture);
 					DebugLogs.D.LogError("Common", _item.url + " " + _item.loader.text);
-					// Rethrown after the headers and body are logged.
-					throw e;
+					// Reported to the acceptors as an error after the headers and body are logged.
+					mToLoad[_item.url].ForEach(_acceptor => _acceptor.ErrorHandler());
+					mToLoad.Remove(_item.url);
+					mPool.Remove(_item);
+					return true;
 				}
 				var _data = _jsonDock["data"] as Dictionary <String, System.Object>;
 				_item.redirectUrl = (String)_data["url"];
