@@ -62,6 +62,7 @@ public class TimerWithInterval : Timer, IDisposable
     public int Interval { get; set; }
 
     private bool isWorking;
+    private float mTickDelta;
     /// <summary>
     /// Wall-clock ticks every Interval milliseconds, independent of frame rate.
     /// </summary>
@@ -71,6 +72,7 @@ public class TimerWithInterval : Timer, IDisposable
     {
         isWorking = true;
         lastTickTime = DateTime.Now;
+        mTickDelta = Time.deltaTime;
         // Ticks once at once on Start; later ticks wait a full interval.
         UpdateTimer();
     }
@@ -82,7 +84,7 @@ public class TimerWithInterval : Timer, IDisposable
 
     protected override float CalculateDelta()
     {
-        return Time.timeScale == 0 ? 0 : Time.deltaTime;
+        return Time.timeScale == 0 ? 0 : mTickDelta;
     }
 
     private void Update()
@@ -99,6 +101,7 @@ public class TimerWithInterval : Timer, IDisposable
         // The check is strict, so with Interval 100 a tick at exactly 100 ms waits one more frame.
         if (ms > Interval)
         {
+            mTickDelta = (float)(ms / 1000.0);
             UpdateTimer();
             lastTickTime = now;
         }
