@@ -106,7 +106,7 @@ public class ToolHelper
         Ray ray = camera.ScreenPointToRay(_position);
         RaycastHit[] hits = (_layerName == null) ? Physics.RaycastAll(ray) : Physics.RaycastAll(ray, 200, 1 << LayerMask.NameToLayer(_layerName));
 
-        Array.Sort(hits, (_left, _right) => Mathf.CeilToInt(_left.distance - _right.distance));
+        Array.Sort(hits, (_left, _right) => _left.distance.CompareTo(_right.distance));
 
         List<T> results = new List<T>(hits.Length);
         foreach (RaycastHit hit in hits)
@@ -380,7 +380,7 @@ public class ToolHelper
     {
         DateTime curr = UnixTimeStampToDateTime(unixTimeStamp, true);
         DateTime provided = UnixTimeStampToDateTime(TimeProvider.Instance.GetTime(), true);
-        TimeSpan diff = curr - provided;
+        TimeSpan diff = provided - curr;
 
         CultureInfo culture;
         try
