@@ -175,8 +175,8 @@ public class TrainingCenterScreenLauncher : ITrainingCenterDragonSelectionInitia
         }
         container.Use<ICameraMoverSwitcher>().EnableCurrentScreenInput();
 
-        // Clearing the references lets the next selection wait for fresh loads, though
-        // mDialogShown stays set.
+        // Clearing the references and mDialogShown lets the next selection wait for fresh loads.
+        mDialogShown = false;
         mLoadedArena = null;
         mLoadedDragon = null;
         mLoadedDummyDragon = null;
