@@ -137,10 +137,10 @@ public class TutorialArrowElement : MonoBehaviour
         Bounds bounds = new Bounds();
         Vector3[] worldSpaceCorners = new Vector3[4];
         _child.GetWorldCorners(worldSpaceCorners);
-        // Corners run bottom-left, top-left, top-right, bottom-right, so corners 1 and 3 give
-        // opposite corners of the rect.
-        bounds.min = worldSpaceCorners[1];
-        bounds.max = worldSpaceCorners[3];
+        // Corners run bottom-left, top-left, top-right, bottom-right, so corners 0 and 2 give
+        // the min and max corners of the rect.
+        bounds.min = worldSpaceCorners[0];
+        bounds.max = worldSpaceCorners[2];
         Matrix4x4 worldToLocal = _root.worldToLocalMatrix;
         bounds.min = worldToLocal.MultiplyPoint3x4(bounds.min);
         bounds.max = worldToLocal.MultiplyPoint3x4(bounds.max);
