@@ -43,6 +43,12 @@ public class DragonTests
 			Wait(game, 31);
 			game.Send("click GuiManager/Screens/ScreenNursery(Clone)/mLayout/mEggButtonPrefab(Clone)/mButton");
 			game.WaitForScreen("DialogHatchAction", 10);
+			// The new dragon is free: its sell button asks to sell it for its 50 gold; "no" keeps it.
+			game.Send("click GuiManager/Dialogs/DialogHatchAction(Clone)/mSellButton");
+			string sell = game.WaitForScreen("DialogYesNo", 10);
+			Assert.Contains("sell_map_object_title", sell);
+			Assert.Contains("mCostValueLabel: \"50\"", sell);
+			game.Send("click GuiManager/Dialogs/DialogYesNo(Clone)/mNoButton");
 			game.Send("click GuiManager/Dialogs/DialogHatchAction(Clone)/mPlaceButton");
 			Assert.Contains("ScreenPlaceMapObject", game.WaitForScreen("ScreenPlaceMapObject", 10));
 			Wait(game, 2);
