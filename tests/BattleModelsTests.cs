@@ -43,6 +43,14 @@ public class BattleModelsTests
 		Assert.Equal(BattleStatus.Victory, battle.BattleStatus);
 		Assert.Equal("me$4", battle.mCurPlayerDragon);
 		Assert.Equal(2, battle.super_skills_cooldown["7"].coolDown);
+
+		// The league battle, then the tournament one: the league model still hears its log.
+		var container = NewContainer();
+		var battles = new Battles(container);
+		battles.Parse(new[] { "player", "battles", "battleLeague" }, Json("{\"battle_type\":\"custom_battle\",\"log\":[]}"));
+		battles.Parse(new[] { "player", "battles", "battleTournament" }, Json("{\"battle_type\":\"tournament_battle_simple\",\"log\":[]}"));
+		container.Use<IContextEventDispatcher>().DispatchStorageEvents(Json("[{\"name\":\"player.battles.battleLeague.log\",\"newValue\":[{\"type\":\"ACTION\",\"turn\":1}]}]"));
+		Assert.Single(battles.BattleLeague.GetBattleLogQueue());
 	}
 
 	[Fact]
