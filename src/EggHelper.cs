@@ -447,7 +447,6 @@ public class EggHelper : ServiceBase, IEggHelper
 
     private void NurseryUpgradeCompleteHandler(MapObjectModelEvent _event)
     {
-        var archipelago = Use<INavigationService>();
         var nurseryModel = Use<IDataCenter>().ModelsPool.GetObjectModel(_nurceryId) as NurseryMapObjectModel;
         // The handler unsubscribes through the nursery saved when the upgrade was confirmed.
         if (nurseryModel != null)

@@ -160,19 +160,6 @@ public abstract class NotificationManager : ServiceBaseMonoBehaviour, IGuiDrawer
         return (notificationTime.Date.AddHours(9.0) - now).TotalMilliseconds;
     }
 
-    private double GetNextEvening(DateTime now)
-    {
-        // Today's 09:00, or tomorrow's if it has passed. Example: at 02:00 the result is 7 hours
-        // in milliseconds.
-        var evening = DateTime.Now.Date.AddHours(9.0);
-        if (evening < now)
-        {
-            evening = evening.AddDays(1.0);
-        }
-
-        return (evening - now).TotalMilliseconds;
-    }
-
     private void GetNotificationPref()
     {
         _isNotificationsAvailable = PlayerPreferences.PushNotifications == 1;

@@ -616,8 +616,7 @@ namespace Garsatia.Core.Config
     {
       get
       {
-        // Amazon and Web count as international here, but IsBuildTypeInternational decides by name
-        // and so sees only the INT and Web types.
+        // Amazon and Web count as international too.
         return BuildTypeId == BuildType.Wp_INT
           || BuildTypeId == BuildType.Android_INT
           || BuildTypeId == BuildType.iOS_INT
@@ -744,13 +743,6 @@ namespace Garsatia.Core.Config
     }
 
     #endregion
-
-    private bool IsBuildTypeInternational(BuildType buildType)
-    {
-      // Works from the enum member names. Renaming a member changes which build types
-      // count as international here.
-      return buildType.ToString().Contains("INT") || buildType.ToString().Contains("Web");
-    }
 
     private string GetVerticaKey()
     {
