@@ -73,7 +73,7 @@ public class TutorialGUIManager
 
     public bool IsTutorialEnabled(GameObject _go)
     {
-        return _go.layer == mGUILayer;
+        return _go.layer == mTutorialLayer;
     }
 
     public bool IsBubbleEnabled
