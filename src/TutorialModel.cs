@@ -246,15 +246,20 @@ public class TutorialModel : QuestModel, IResettable
 	}
 
 	/// <summary>
-	/// Does not check bounds: calling this while already on the last stage indexes past the end of
-	/// TutorialStages and throws.
+	/// Calling this while already on the last stage only resets the stage state and keeps the
+	/// current stage id.
 	/// </summary>
 	private void SetNextStage()
 	{
 		DebugLogs.D.Log("Common", "Tutorial next stage");
 		UninitTutorialState();
 		List<TutorialStageDefinition> tutorialStages = CurrentQuest.Definition.TutorialStages;
-		int num = ++CurrentStageId;
+		int num = CurrentStageId + 1;
+		if (num >= tutorialStages.Count)
+		{
+			return;
+		}
+		CurrentStageId = num;
 		TutorialStageDefinition stage = tutorialStages[num];
 		InitTutorialStage(stage);
 	}
