@@ -32,7 +32,9 @@ public class TweenFillAmount : UITweener
 
     override protected void OnUpdate(float factor, bool isFinished)
     {
-        mToFilling = Mathf.Lerp(from, to, factor) % 1;
+        float value = Mathf.Lerp(from, to, factor);
+        mToFilling = value % 1;
+        if (mToFilling == 0 && value > 0) mToFilling = 1;
         // Example: a lerp of 1.3 wraps to 0.3, and -0.2 becomes 0.8, so the fill loops round.
         fillAmount = mToFilling < 0 ? 1 + mToFilling : mToFilling;
     }
