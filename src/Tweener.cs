@@ -107,7 +107,10 @@ public class Tweener : IDisposable
         // Stop also fires Complete and disposes, so the tweener cannot be started again once every
         // tween has finished.
         if (tweens.Count == 0)
+        {
+            Completed = true;
             Stop();
+        }
     }
 
     /// <summary>
@@ -193,7 +196,7 @@ public class Tweener : IDisposable
         else if (paramValue is float)
             SetParamValue(tween.param, Mathf.Lerp((float)tween.from, (float)tween.to, frac));
         else if (paramValue is int)
-            SetParamValue(tween.param, (int)Mathf.Lerp((float)tween.from, (float)tween.to, frac));
+            SetParamValue(tween.param, (int)Mathf.Lerp((int)tween.from, (int)tween.to, frac));
         else if (paramValue is Color)
             LerpColor(tween, frac);
         else if (paramValue is Rect)
