@@ -174,11 +174,11 @@ namespace UWP
             return attributeProvider.GetCustomAttributes(true).Any(p => p is T);
         }
         /// <summary>
-        /// The attr and interit arguments are not passed on; all attributes of type are returned.
+        /// Returns the attributes of type that are of type attr, searching ancestors when interit is true.
         /// </summary>
         public static IEnumerable<Attribute> GetCustomAttributes(this System.Type type, System.Type attr, bool interit)
         {
-            return Attribute.GetCustomAttributes(type);
+            return Attribute.GetCustomAttributes(type, attr, interit);
         }
 
         public static System.Globalization.CultureInfo GetCurrentCulture()
