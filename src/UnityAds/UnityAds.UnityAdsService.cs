@@ -144,8 +144,22 @@ namespace UnityAds
             {
                 ShowAd(adDefinition);
             }
+            else if (canShow == CantShowReason.AlreadyShowing)
+            {
+                // The pending ad is left untouched; only this request is reported as refused.
+                if (AdShown != null)
+                {
+                    AdShown(new AdShowResult
+                    {
+                        AdDefinition = adDefinition,
+                        UnityShowResult = default(ShowResult),
+                        CantShowReason = canShow
+                    });
+                }
+            }
             else
             {
+                CurrentShowingAdDefinition = adDefinition;
                 AfterAdShown(canShow, default(ShowResult));
             }
             return canShow;
