@@ -125,7 +125,9 @@ namespace UnityEngine.UI {
                     float childSize = Mathf.Lerp(min, preferred, minMaxLerp);
                     childSize += flexible * scaleFactor;
 
-                    SetChildAlongAxis(child, axis, pos, childSize);
+                    float unscaledSize = childScale != 0 ? childSize / childScale : 0;
+                    float pivot = axis == 0 ? child.pivot.x : 1f - child.pivot.y;
+                    SetChildAlongAxis(child, axis, pos - (unscaledSize - childSize) * pivot, unscaledSize);
                     pos += childSize + spacing;
                 }
             }
