@@ -36,6 +36,7 @@ public class UpgradeList : MonoBehaviour
             if(_upgrades.Count > i)
             {
                 widget.Text = Locale.Instance.GetString(_upgrades[i]);
+                NGUITools.SetActive(widget.gameObject, true);
             }
             else
             {
