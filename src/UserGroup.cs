@@ -113,7 +113,14 @@ public class UserGroup : ServiceBase, IUserGroup
 	private void UnregisterTask(ATask task)
 	{
 		task.OnComplete -= HandlTaskComplete;
+		task.OnComplete -= UnregisterTask;
+		task.OnCancel -= HandleTaskCancel;
 		task.OnCancel -= UnregisterTask;
+
+		if (_task == task)
+		{
+			_task = null;
+		}
 	}
 
 	public void Reset()
