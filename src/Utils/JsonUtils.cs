@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using DebugLogs;
 using Scripts.Common.Helpers;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 using Guilds.Parsing;
 
@@ -111,8 +112,8 @@ namespace Utils
 
                 if (basicValue is double || basicValue is float)
                 {
-                    double val = Convert.ToDouble(value);
-                    string str = val.ToString("0.0000");
+                    double val = Convert.ToDouble(basicValue, CultureInfo.InvariantCulture);
+                    string str = val.ToString("0.0000", CultureInfo.InvariantCulture);
                     writer.WriteRawValue(str);
                 } else
                 {
@@ -175,8 +176,8 @@ namespace Utils
                 JsonWriter writer, object value, JsonSerializer serializer
             )
             {
-                double val = Convert.ToDouble(value);
-                string str = val.ToString("0.0000");
+                double val = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                string str = val.ToString("0.0000", CultureInfo.InvariantCulture);
                 writer.WriteRawValue(str);
             }
 
