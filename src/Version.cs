@@ -89,11 +89,19 @@ public class Version :
     }
 
     /// <summary>
-    /// Uses reference hashing, so versions equal by value can hash differently in dictionaries.
+    /// Hashes the count and values, so versions equal by value hash alike in dictionaries.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked
+        {
+            int hash = mVersion.Length;
+            for (int i = 0; i < mVersion.Length; i++)
+            {
+                hash = hash * 31 + mVersion[i];
+            }
+            return hash;
+        }
     }
 
     #region IEquatable
