@@ -34,7 +34,7 @@ public class VertexAnim : MonoBehaviour {
 
         if (_frame < 2f) {
             return (mUseInterpolation)
-                ? new Vector4(Mathf.Lerp(1f, 0f, _frame), Mathf.Lerp(0f, 1f, _frame), 0f, 0f)
+                ? new Vector4(Mathf.Lerp(1f, 0f, _frame - 1f), Mathf.Lerp(0f, 1f, _frame - 1f), 0f, 0f)
                 : new Vector4(1f, 0, 0f, 0f);
         }
 
