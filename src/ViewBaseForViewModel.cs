@@ -311,9 +311,8 @@ public abstract class ViewBaseForViewModel<T> : ViewBase, IView where T : class,
     }
 
     /// <summary>
-    /// Static per closed generic type T, keyed by member name only. View setters are cached by
-    /// name, so a later view subclass with the same T and a same-named property reuses the setter
-    /// found first.
+    /// Static per closed generic type T. View-model getters are keyed by member name; view setters
+    /// are keyed by view type and member name.
     /// </summary>
     private static Dictionary<string, Getter> _cachedOpenVmGetters = new Dictionary<string, Getter>();
     private static Dictionary<string, Setter> _cachedOpenViewSetters = new Dictionary<string, Setter>();
@@ -392,7 +391,8 @@ public abstract class ViewBaseForViewModel<T> : ViewBase, IView where T : class,
     private Setter ViewSetterForProperty(string name)
     {
         Setter prop;
-        if (!_cachedOpenViewSetters.TryGetValue(name, out prop))
+        var cacheKey = GetType().AssemblyQualifiedName + ":" + name;
+        if (!_cachedOpenViewSetters.TryGetValue(cacheKey, out prop))
         {
             var propInfo = TryGetProp(GetType(), name);
             if (!propInfo.CanWrite)
@@ -407,7 +407,7 @@ public abstract class ViewBaseForViewModel<T> : ViewBase, IView where T : class,
             //build closed setter
             prop = (target, value) => openSetterDelegate.Method().Invoke(target, new[] { value });
 
-            _cachedOpenViewSetters.Add(name, prop);
+            _cachedOpenViewSetters.Add(cacheKey, prop);
         }
 
         return prop;
