@@ -89,8 +89,7 @@ public class DialogPerkInfoMediator : ViewBaseForViewModel<DialogPerkInfoViewMod
             NGUITools.SetActive(mNoPerksLabel.gameObject, perks.Count == 0);
         }
 
-        // Subscribed on every call with no unsubscribe first, so repeated Init calls add FixJitter
-        // again.
+        mElementsLayout.OnReposition -= FixJitter;
         mElementsLayout.OnReposition += FixJitter;
         mElementsLayout.Reposition(true);
 

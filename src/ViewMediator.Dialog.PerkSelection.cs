@@ -42,6 +42,7 @@ public class DialogPerkSelectionMediator : DialogPerkInfoMediator
             {
                 var perk = DragonObjectModel.PerksAvailable[i];
                 elem.Init(PerkViewInfo.FromPerkDefinition((PerkDefinition) perk, 1), true);
+                elem.OnSelect -= OnSelectPerk;
                 elem.OnSelect += OnSelectPerk;
                 RegisterTutorialObject(string.Format("Perk_{0}", i), elem.transform.FindChild("SelectBtn").gameObject);
             }
@@ -52,6 +53,7 @@ public class DialogPerkSelectionMediator : DialogPerkInfoMediator
             }
         }
 
+        mElementsLayout.OnReposition -= OnElementsReposition;
         mElementsLayout.OnReposition += OnElementsReposition;
     }
 
