@@ -7,7 +7,7 @@ using Garsatia.Gui;
 using UnityEngine;
 
 
-[PlatformSpecificView(RunPlatform.Web, typeof (WebDialogEssencesStorageMediator), "DialogEssencesStorage")]
+[PlatformSpecificView(RunPlatform.Web, typeof (DialogEssencesStorageMediatorBase), "DialogEssencesStorage")]
 public class WebDialogEssencesStorageMediator : DialogEssencesStorageMediatorBase
 {
 	[SerializeField] private UIProgressBar mProgressBar;
