@@ -123,7 +123,10 @@ class WebDialogPlayersTopMediator : DialogPlayersTopMediatorBase
     {
         // Pending avatar requests are cancelled during a drag, because the rows they were started
         // for may scroll out of view.
-        _avatarController.StopLoading();
+        if (_avatarController != null)
+        {
+            _avatarController.StopLoading();
+        }
     }
 
     private void OnDragStopped()
