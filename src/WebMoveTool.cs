@@ -67,6 +67,10 @@ public class WebMoveTool : MoveTool
         }
         if (_targetView == null)
         {
+            if (evt.TargetView == null)
+            {
+                return;
+            }
             MapObjectDefinition targetDefinition = evt.TargetView.Model.Definition;
             if (!IsMovable(targetDefinition))
             {

@@ -17,6 +17,10 @@ public class WebSellTool : SellTool
 
     public override void OnClick(MouseProxyEvent e)
     {
+        if (e.TargetView == null)
+        {
+            return;
+        }
         IMapObjectModel model = e.TargetView.Model;
 
         if (model.Definition.Sellable)
