@@ -86,7 +86,7 @@ public class WebSellTool : SellTool
         // The blocked message is a locale key, formatted with the object's name.
         var message = string.Format(Locale.Instance.GetString(blockedMesssage), name);
 
-        DialogYesNoMediator dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
+        DialogYesNoMediator dialog = MarketController.CreateYesNoDialog(Cancel, Cancel, false);
         dialog.InitOK(title, message, "close", false);
     }
 
