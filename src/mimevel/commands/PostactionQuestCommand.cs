@@ -177,12 +177,12 @@ namespace mimevel.commands {
                 while ((_g < activeQuests.length)) {
                     string questId = global::haxe.lang.Runtime.toString(activeQuests[_g]);
                     _g++;
-                    // An accepted quest that is no longer available is failed, but its conditions
-                    // are still evaluated below, because there is no continue on this branch. A
-                    // ready quest that is unavailable is just skipped.
+                    // An accepted quest that is no longer available is failed and its conditions
+                    // are not evaluated. A ready quest that is unavailable is just skipped.
                     if ((! (global::haxe.root.globals.context.events.isQuestAvailable(questId, time)))) {
                         if (string.Equals(questStatus, ((string) ("accepted") ))) {
                             global::haxe.root.globals.context.quest.fail_quest(questId);
+                            continue;
                         }
                         else {
                             continue;
