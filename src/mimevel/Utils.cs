@@ -467,7 +467,7 @@ namespace mimevel.commands {
 		}
 		
 		public virtual void execute(object args) {
-			// time is optional in the type check, but the check after it still requires time to be
+			// time is optional; when present, the check after the type check requires it to be
 			// greater than 0.
 			bool has_time = ((bool) (global::haxe.root.Reflect.hasField(args, "time")) );
 			bool not_number = false;
@@ -482,7 +482,7 @@ namespace mimevel.commands {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(@"args.time: Значение должно быть числом", default(global::System.String)));
 			}
 			
-			if (( global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(args, "time", 1291635725, true)) ), ((object) (0) )) <= 0 )) {
+			if (( has_time && global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(args, "time", 1291635725, true)) ), ((object) (0) )) <= 0 )) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(@"args.time: Значение должно быть больше 0", default(global::System.String)));
 			}
 			

@@ -136,8 +136,8 @@ namespace mimevel.commands
 			if (( global::haxe.lang.Runtime.compare(((int) (global::haxe.lang.Runtime.getField_f(((object) (args) ), "item_id", 1602280135, true)) ), ((int) (0) )) <= 0 )) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.item_id: Значение должно быть больше 0", default(string)));
 			}
-			// time is optional when only the type is checked. However, the positivity check below
-			// reads it whether or not it exists, so a missing time reaches compare with no value.
+			// time is optional. Both the type check and the positivity check below run only when it
+			// exists, so a missing time never reaches compare.
 			bool condition7 = global::haxe.root.Reflect.hasField(((object) (args) ), "time");
 			bool condition8 = false;
 			if (condition7) {
@@ -151,7 +151,7 @@ namespace mimevel.commands
 			if (condition11) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
-			if (( global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(((object) (args) ), "time", 1291635725, true)) ), ((int) (0) )) <= 0 )) {
+			if (( condition7 && global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(((object) (args) ), "time", 1291635725, true)) ), ((int) (0) )) <= 0 )) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}
 			// This fails here for an unknown item, before any friend data is read or written.

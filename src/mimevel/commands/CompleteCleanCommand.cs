@@ -130,7 +130,7 @@ namespace mimevel.commands
             {
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
             }
-            if (((global::haxe.lang.Runtime.compare(((object)(global::haxe.lang.Runtime.getField(((object)(args)), "time", 1291635725, true))), ((int)(0))) <= 0)))
+            if ((condition7 && (global::haxe.lang.Runtime.compare(((object)(global::haxe.lang.Runtime.getField(((object)(args)), "time", 1291635725, true))), ((int)(0))) <= 0)))
             {
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
             }

@@ -84,8 +84,8 @@ namespace mimevel.commands
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.skip_tutorial: Значение должно быть булевым", default(string)));
 			}
 			
-			// time is type-checked only when present, yet the comparison below always runs, so a
-			// missing time reaches Runtime.compare as null.
+			// time is type-checked and compared with 0 only when present, so a missing time never
+			// reaches Runtime.compare.
 			bool __temp_stmt578 = global::haxe.root.Reflect.hasField(args, "time");
 			bool __temp_stmt579 = default(bool);
 			if (__temp_stmt578)
@@ -101,7 +101,7 @@ namespace mimevel.commands
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0 ))
+			if (( __temp_stmt578 && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0 ))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}

@@ -93,9 +93,8 @@ namespace mimevel.commands
 					
 				}
 				
-				// This runs even when time is absent, so a missing time is compared against 0 and
-				// is rejected here rather than being skipped as optional.
-				if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ))
+				// This runs only when time is present, so a missing time is skipped as optional.
+				if (( global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ))
 				{
 					throw haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 				}

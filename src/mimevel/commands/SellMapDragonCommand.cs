@@ -81,9 +81,9 @@ namespace mimevel.commands
 					
 				}
 				
-				// Evaluated even without a time field, so time is effectively required and must be
-				// positive.
-				if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ))
+				// Evaluated only when a time field is present, so time stays optional but must be
+				// positive when given.
+				if (( global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ))
 				{
 					throw haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 				}

@@ -82,8 +82,8 @@ namespace mimevel.commands
 					
 				}
 				
-				// Runs even if time is absent, which makes time required and positive.
-				if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ))
+				// Runs only if time is present, so time stays optional but must be positive when given.
+				if (( global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ))
 				{
 					throw haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 				}

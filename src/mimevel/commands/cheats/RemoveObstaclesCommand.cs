@@ -55,10 +55,9 @@ namespace mimevel.commands.cheats {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			// This check runs even when "time" was absent, so a missing time only gets through if
-			// the runtime compare treats null as greater than zero. Otherwise it is rejected here
-			// as well.
-			if ( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true), ((object) (0) )) <= 0 ) {
+			// This check runs only when "time" is present, so a missing time gets through as
+			// optional.
+			if ( cond && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true), ((object) (0) )) <= 0 ) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}
 			
@@ -279,9 +278,9 @@ namespace mimevel.commands.cheats {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			// Same time rule as RemoveObstaclesCommand: it has to be numeric and greater than
-			// zero. This compare also runs when "time" is absent.
-			if ( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true), ((object) (0) )) <= 0 ) {
+			// Same time rule as RemoveObstaclesCommand: when present it has to be numeric and
+			// greater than zero. This compare runs only when "time" is present.
+			if ( cond1 && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true), ((object) (0) )) <= 0 ) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}
 			

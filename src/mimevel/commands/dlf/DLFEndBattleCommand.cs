@@ -57,8 +57,8 @@ namespace mimevel.commands.dlf{
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.battle_type: Значение должно быть строкой", default(string)));
                 }
                 
-                // time is type-checked only when present, but the "> 0" check below reads it
-                // regardless, so a missing time is compared as null and fails there.
+                // time is type-checked only when present, and the "> 0" check below likewise runs only
+                // when it is present, so a missing time passes.
                 bool b = global::haxe.root.Reflect.hasField(args, "time");
                 bool b1 = false;
                 if (b) {
@@ -72,7 +72,7 @@ namespace mimevel.commands.dlf{
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
                 }
                 
-                if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
+                if (( b && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
                 }
                 

@@ -42,9 +42,9 @@ namespace mimevel.commands.dlf{
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
                 }
                 
-                // time is only type-checked when present; this comparison also rejects a missing
-                // or null time.
-                if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
+                // time is only type-checked when present; this comparison likewise runs only when
+                // time is present.
+                if (( b && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
                 }
                 

@@ -28,7 +28,7 @@ namespace mimevel.commands.dlf{
         
         
         /// <summary>
-        /// All fields are required except time, and time still has to pass the "&gt; 0" check. The
+        /// All fields are required except time, and a present time has to pass the "&gt; 0" check. The
         /// checks run in a fixed order, so the first bad field decides which error is thrown.
         /// </summary>
         public virtual void execute( object args ){
@@ -170,9 +170,9 @@ namespace mimevel.commands.dlf{
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
                 }
                 
-                // A missing time fails here, since the type check above is skipped when the field
-                // is absent.
-                if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
+                // Like the type check above, this runs only when the field is present, so a missing
+                // time passes.
+                if (( b28 && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
                 }
                 

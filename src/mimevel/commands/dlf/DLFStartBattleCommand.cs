@@ -50,9 +50,9 @@ namespace mimevel.commands.dlf {
 					throw global::haxe.lang.HaxeException.wrap ( new global::haxe.root.Error ( "args.time: Значение должно быть числом", ((string) ( null ) ) ) );
 				}
 			}
-			// The time check runs even when "time" is absent, so a missing field is rejected here
-			// as not greater than 0 rather than passing as optional.
-			if ( global::haxe.lang.Runtime.compare ( global::haxe.lang.Runtime.getField ( args, "time", 1291635725, true ), ((object) ( 0 ) ) ) <= 0 ) {
+			// The time check runs only when "time" is present, so a missing field passes as
+			// optional.
+			if ( global::haxe.root.Reflect.hasField ( args, "time" ) && global::haxe.lang.Runtime.compare ( global::haxe.lang.Runtime.getField ( args, "time", 1291635725, true ), ((object) ( 0 ) ) ) <= 0 ) {
 				throw global::haxe.lang.HaxeException.wrap ( new global::haxe.root.Error ( "args.time: Значение должно быть больше 0", ((string) ( null ) ) ) );
 			}
 			// Energy is charged before the battle is created; if createBattle or anything after it

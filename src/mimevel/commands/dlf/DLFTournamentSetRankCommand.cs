@@ -36,9 +36,9 @@ namespace mimevel.commands.dlf {
 					throw global::haxe.lang.HaxeException.wrap ( new global::haxe.root.Error ( "args.time: Значение должно быть числом", ((string) ( null ) ) ) );
 				}
 			}
-			// As in the battle command, a missing "time" fails here because it is compared with 0,
-			// even though the type check above treats it as optional.
-			if ( global::haxe.lang.Runtime.compare ( global::haxe.lang.Runtime.getField ( args, "time", 1291635725, true ), ((object) ( 0 ) ) ) <= 0 ) {
+			// As in the battle command, "time" is compared with 0 only when present, as the type
+			// check above treats it as optional.
+			if ( global::haxe.root.Reflect.hasField ( args, "time" ) && global::haxe.lang.Runtime.compare ( global::haxe.lang.Runtime.getField ( args, "time", 1291635725, true ), ((object) ( 0 ) ) ) <= 0 ) {
 				throw global::haxe.lang.HaxeException.wrap ( new global::haxe.root.Error ( "args.time: Значение должно быть больше 0", ((string) ( null ) ) ) );
 			}
 			// The tournament, its model and its config must all exist in storage before the rank

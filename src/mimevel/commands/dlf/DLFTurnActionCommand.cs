@@ -101,10 +101,9 @@ namespace mimevel.commands.dlf
                 {
                     throw haxe.lang.HaxeException.wrap((new haxe.root.Error("args.time: Значение должно быть числом", default(string))));
                 }
-                // This runs even when "time" is absent, so a missing time field compares as not
-                // greater than zero and is rejected; the field is optional in the type check above
-                // but effectively required here.
-                if (((global::haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
+                // This runs only when "time" is present, so the field stays optional here, as in the
+                // type check above.
+                if ((j && (global::haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
                 {
                     throw haxe.lang.HaxeException.wrap((new haxe.root.Error("args.time: Значение должно быть больше 0", default(string))));
                 }

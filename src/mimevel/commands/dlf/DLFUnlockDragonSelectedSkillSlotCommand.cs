@@ -102,9 +102,9 @@ namespace mimevel.commands.dlf {
                 throw haxe.lang.HaxeException.wrap(new haxe.root.Error("args.time: Значение должно быть числом", default(string)));
             }
             
-            // This check runs even when time is absent, so a missing time reaches the comparison
-            // as null. Whether that throws depends on how Runtime.compare orders null against 0.
-            if ((haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)) {
+            // This check runs only when time is present, so a missing time never reaches the
+            // comparison.
+            if ((cond8 && haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)) {
                 throw haxe.lang.HaxeException.wrap(new haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
             }
             

@@ -44,9 +44,8 @@ namespace mimevel.commands.dlf {
                 if (invalidTime) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
                 }
-                // This comparison runs even when "time" is absent, so how a missing time fares
-                // depends on how Runtime.compare treats a null against 0.
-                if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
+                // This comparison runs only when "time" is present.
+                if (( hasTime && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
                 }
                 // The tournament, its model and its config all have to be stored before any state

@@ -151,9 +151,9 @@ namespace mimevel.commands.first_line{
                 throw HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
             }
             
-            // The comparison with 0 runs whether or not time exists, so a missing or non-positive
-            // time throws here; time must be strictly greater than zero.
-            if ((Runtime.compare(Runtime.getField(args, "time", 1291635725, true), 0) <= 0)){
+            // The comparison with 0 runs only when time exists, so a non-positive time throws here;
+            // a present time must be strictly greater than zero.
+            if ((__temp_hx_has4377 && Runtime.compare(Runtime.getField(args, "time", 1291635725, true), 0) <= 0)){
                 throw HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
             }
             

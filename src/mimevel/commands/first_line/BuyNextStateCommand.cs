@@ -76,9 +76,9 @@ namespace mimevel.commands.first_line{
                 throw HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
             }
             
-            // A missing time compares against 0 here and throws, so time is in effect required and
-            // positive.
-            if ((Runtime.compare(Runtime.getField(args, "time", 1291635725, true), 0) <= 0)){
+            // time is compared against 0 only when present, so it stays optional but must be
+            // positive when given.
+            if ((__temp_hx_has17666 && Runtime.compare(Runtime.getField(args, "time", 1291635725, true), 0) <= 0)){
                 throw HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
             }
             

@@ -36,8 +36,8 @@ namespace mimevel.commands.first_line {
         
         
         /// <summary>
-        /// A time field that is absent passes the type check but then meets the positive-value
-        /// check below, whose outcome depends on how the runtime compares a missing value with 0.
+        /// A time field that is absent passes the type check and skips the positive-value check
+        /// below.
         /// </summary>
         public virtual void execute(object args) {
             unchecked {
@@ -47,9 +47,8 @@ namespace mimevel.commands.first_line {
                     throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)))))) );
                 }
                 
-                // Zero and negative times are rejected, so cleanClaws only ever receives a
-                // strictly positive time.
-                if ((global::haxe.lang.Runtime.compare(global::haxe.root.Reflect.field(args, "time"), ((object) (0) )) <= 0)) {
+                // Zero and negative times are rejected; a missing time skips this check.
+                if ((global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.root.Reflect.field(args, "time"), ((object) (0) )) <= 0)) {
                     throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)))))) );
                 }
                 

@@ -71,7 +71,7 @@ namespace mimevel.commands.first_line {
                 
                 // Zero and negative times are rejected. The same time is later passed to
                 // changeMapItemState.
-                if ((global::haxe.lang.Runtime.compare(global::haxe.root.Reflect.field(args, "time"), ((object) (0) )) <= 0)) {
+                if ((global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.root.Reflect.field(args, "time"), ((object) (0) )) <= 0)) {
                     throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)))))) );
                 }
                 

@@ -209,9 +209,9 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			// This runs even when time is absent, so time is in effect required: a missing field
-			// fails the compare, not the type check.
-			if ( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ){
+			// This runs only when time is present, so time stays optional: a missing field skips
+			// both the type check and the compare.
+			if ( has_time && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0 ){
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}
 			

@@ -214,10 +214,9 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			// This check also runs when "time" is absent; the comparison then involves a missing
-			// value, so callers should always send a positive number for time even though the
-			// earlier check treats it as optional.
-			if (((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ( (int) (0) ))) <= 0)) {
+			// This check runs only when "time" is present, matching the earlier check that treats
+			// it as optional.
+			if ((hasTime && (int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ( (int) (0) ))) <= 0)) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}
 			

@@ -73,9 +73,8 @@ namespace mimevel.commands.first_line
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			// This comparison runs even when "time" is absent, so in practice the check requires a
-			// positive time.
-			if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)
+			// This comparison runs only when "time" is present, so a missing time is accepted.
+			if (a && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}

@@ -100,9 +100,8 @@ namespace mimevel.commands.first_line {
 				throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", null))) );
 			}
 			
-			// This comparison still runs when time is absent, so whether a request without time
-			// passes depends on how Runtime.compare treats a missing field against 0.
-			if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0 )) {
+			// This comparison runs only when time is present, so a request without time passes.
+			if (( _g7 && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0 )) {
 				throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))) );
 			}
 			

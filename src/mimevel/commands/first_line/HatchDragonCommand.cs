@@ -136,9 +136,8 @@ namespace mimevel.commands.first_line
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			// A missing time is still read and compared with 0 here, so this check decides whether
-			// an absent time gets through.
-			if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)
+			// This check runs only when time is present, so an absent time gets through.
+			if (hx_18_is5 && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}

@@ -33,7 +33,7 @@ namespace mimevel.commands.first_line
 		
 		
 		/// <summary>
-		/// time is the only argument. It is optional at the type check but must still pass the
+		/// time is the only argument. It is optional, but when present it must pass the
 		/// positive comparison below.
 		/// </summary>
 		public virtual   void execute(object args)
@@ -53,7 +53,7 @@ namespace mimevel.commands.first_line
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
 			}
 			
-			if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)
+			if (hx_1_is2 && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
 			}

@@ -84,7 +84,7 @@ namespace mimevel.commands.first_line{
 			}
 			// time must be above 0. It is read again below as a Null<double>, and its value is
 			// passed to each habitat and dragon update.
-			if (( global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true)) ), ((object) (((int) (0) ))) ) <= 0 )){
+			if (( global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true)) ), ((object) (((int) (0) ))) ) <= 0 )){
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null) )));
 			}
 			int dragonItemId = ((int) (global::haxe.lang.Runtime.getField_f(args, "item_id", ((int) (1602280135) ), true)) );

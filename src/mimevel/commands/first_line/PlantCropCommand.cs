@@ -59,7 +59,7 @@ namespace mimevel.commands.first_line{
 				}
 			}
 			// time must compare above 0, so 0 and negative values throw.
-			if (( global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true)) ), ((object) (((int) (0) ))) ) <= 0 )){
+			if (( global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField(args, "time", ((int) (1291635725) ), true)) ), ((object) (((int) (0) ))) ) <= 0 )){
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null) )));
 			}
 			if (( ! (global::haxe.root.Reflect.hasField(args, "type_id")) )){

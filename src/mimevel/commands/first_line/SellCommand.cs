@@ -62,8 +62,8 @@ namespace mimevel.commands.first_line {
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.item_id: Значение должно быть больше 0", null));
             }
             
-            // "time" is optional for the type check, yet the comparison below still runs when it
-            // is absent, so a missing time is judged by how Runtime.compare orders it against 0.
+            // "time" is optional: the type check and the comparison below run only when it is
+            // present.
             if (global::haxe.root.Reflect.hasField(args, "time")) {
                 object timeField = global::haxe.lang.Runtime.getField(args, "time", 1291635725, true);
                 bool isNumber = timeField is double || timeField is int || timeField is uint;
@@ -73,7 +73,7 @@ namespace mimevel.commands.first_line {
             }
             
             // Zero and negative times are rejected.
-            if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0) {
+            if (global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0) {
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null));
             }
             

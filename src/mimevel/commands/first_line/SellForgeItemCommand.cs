@@ -51,8 +51,8 @@ namespace mimevel.commands.first_line {
                 }
             }
             
-            // Rejects zero and negative times; a missing time is judged by Runtime.compare.
-            if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0) {
+            // Rejects zero and negative times; a missing time is skipped.
+            if (global::haxe.root.Reflect.hasField(args, "time") && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0) {
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null));
             }
             

@@ -55,7 +55,7 @@ namespace mimevel.commands.first_line{
 			}
 			
 			// A present "time" that is not double, int or uint is rejected here. An absent "time"
-			// passes this step and is caught by the greater-than-zero comparison below.
+			// passes this step and skips the greater-than-zero comparison below.
 			bool hasField = global::haxe.root.Reflect.hasField(args, "time");
 			bool hasField1 = false;
 			if (hasField){
@@ -78,7 +78,7 @@ namespace mimevel.commands.first_line{
 			
 			// Rejects zero and negative times, so later cooldown sums such as last time plus regen
 			// time compare against a positive moment.
-			if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0){
+			if (hasField && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0){
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((global::System.String) (null) )));
 			}
 			

@@ -30,8 +30,8 @@ namespace mimevel.commands.first_line{
         public virtual  void execute(object args){
             bool hasTime = global::haxe.root.Reflect.hasField(args, "time");
             bool timeIsNotNumber = false;
-            // A missing time field is not rejected here. It reaches the comparison with 0 below,
-            // which throws when the runtime treats the value as not greater than 0.
+            // A missing time field is not rejected here, nor by the comparison with 0 below, which
+            // runs only when time is present.
             if (hasTime){
                 bool isNumber = false;
                 object timeValue = global::haxe.lang.Runtime.getField(args, "time", 1291635725, true);
@@ -47,9 +47,9 @@ namespace mimevel.commands.first_line{
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", null));
             }
             
-            // This runs after the type check, so the comparison only sees numbers or a missing
-            // field. Zero and negative values are rejected.
-            if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0){
+            // This runs after the type check and only when time is present, so the comparison only
+            // sees numbers. Zero and negative values are rejected.
+            if (hasTime && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0){
                 throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null));
             }
             

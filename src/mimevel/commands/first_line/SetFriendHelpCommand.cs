@@ -48,8 +48,8 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.habitat_ids: Отсутствует обязательное поле : habitat_ids", ((string) (null))));
 			}
 			
-			// time may be absent for the type check, but the positivity check below still reads
-			// it, so an absent time is compared against 0 rather than skipped.
+			// time may be absent for the type check, and the positivity check below reads it only
+			// when present, so an absent time is skipped.
 			bool cond = global::haxe.root.Reflect.hasField(args, "time");
 			bool cond2 = false;
 			if (cond)
@@ -68,7 +68,7 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null))));
 			}
 			
-			if (((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
+			if ((cond && (int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null))));
 			}

@@ -47,8 +47,7 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.is_first_time: Значение должно быть булевым", ((string) (null))));
 			}
 			
-			// An absent time passes the type check, but the comparison below still runs against
-			// the missing value.
+			// An absent time passes the type check, and the comparison below is skipped for it.
 			bool cond = global::haxe.root.Reflect.hasField(args, "time");
 			bool cond2 = false;
 			if (cond)
@@ -66,7 +65,7 @@ namespace mimevel.commands.first_line{
 			}
 			
 			// time must be strictly positive, so 0 is rejected as well as negatives.
-			if (((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
+			if ((cond && (int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null))));
 			}

@@ -54,8 +54,8 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.quests: Отсутствует обязательное поле : quests", default(global::System.String)));
 			}
 			
-			// Time is only type-checked when present. It is still required, because the positive
-			// check below and every later step read it.
+			// Time is only type-checked and compared with 0 when present; every later step reads
+			// it.
 			bool hasTime = global::haxe.root.Reflect.hasField(args, "time");
 			bool notNumber = false;
 			if (hasTime) {
@@ -72,7 +72,7 @@ namespace mimevel.commands.first_line {
 			
 			// Time must be strictly positive. For example, time = 0 is rejected here even though
 			// it passed the number check above.
-			if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((global::System.Double) (0) )) <= 0 )) {
+			if (( hasTime && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((global::System.Double) (0) )) <= 0 )) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(global::System.String)));
 			}
 			

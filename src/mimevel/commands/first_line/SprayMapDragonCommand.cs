@@ -97,9 +97,9 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null) )));
 			}
 			
-			// This runs even when time is absent, so comparing a missing value with 0 decides
-			// whether the call fails. In practice time must be present and greater than 0.
-			if ( (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)) {
+			// This runs only when time is present, so a missing time passes; a present time must be
+			// greater than 0.
+			if ( (hasTime && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null) )));
 			}
 			

@@ -81,9 +81,8 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null) )));
 			}
 			
-			// This runs even when time is absent, so a missing time also ends up here in the
-			// compare with 0.
-			if ( (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)) {
+			// This runs only when time is present, so a missing time skips the compare with 0.
+			if ( (hasTime && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0)) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null) )));
 			}
 			

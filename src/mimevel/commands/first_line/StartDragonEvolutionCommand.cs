@@ -105,8 +105,8 @@ namespace mimevel.commands.first_line {
 				
 			}
 			
-			// The type check on time applies only when the field exists; an absent time then
-			// reaches the positive-value check below.
+			// The type check on time applies only when the field exists, and so does the
+			// positive-value check below.
 			bool s = ( global::haxe.root.Reflect.hasField(((object) (args) ), "time") );
 			bool t = false;
 			if (s) {
@@ -121,7 +121,7 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(((object) (new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null) ))) ));
 			}
 			
-			if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(((object) (args) ), "time", 1291635725, true), ((object) (((int)(0))) )) <= 0 )) {
+			if (( s && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(((object) (args) ), "time", 1291635725, true), ((object) (((int)(0))) )) <= 0 )) {
 				throw global::haxe.lang.HaxeException.wrap(((object) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null) ))) ));
 			}
 			

@@ -48,8 +48,7 @@ namespace mimevel.commands.first_line
                 throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.parameter_name: Значение должно быть строкой", ((string) (null)))) ));
             }
             
-            // The type check only fires when time is present; an absent time is caught instead by
-            // the positive-value check below.
+            // The type check and the positive-value check below only fire when time is present.
             bool __temp_p3_1074 = global::haxe.root.Reflect.hasField(args, "time");
             bool __temp_p4_1075 = false;
             if (__temp_p3_1074)
@@ -66,9 +65,8 @@ namespace mimevel.commands.first_line
                 throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null)))) ));
             }
             
-            // A missing or non-positive time is rejected here, so both tick calls below receive a
-            // time greater than 0.
-            if (haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0)
+            // A present non-positive time is rejected here; a missing time is skipped.
+            if (__temp_p3_1074 && haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0)
             {
                 throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null)))) ));
             }

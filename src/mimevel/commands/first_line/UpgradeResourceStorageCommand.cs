@@ -49,7 +49,7 @@ namespace mimevel.commands.first_line
             }
             
             // time is validated but never passed on; upgradeResourceStorage takes no arguments.
-            if (haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0)
+            if (__temp_p2_1172 && haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((object) (0) )) <= 0)
             {
                 throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null)))) ));
             }

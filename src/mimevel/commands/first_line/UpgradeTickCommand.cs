@@ -29,7 +29,7 @@ namespace mimevel.commands.first_line
 		}
 
 		/// <summary>
-		/// Requires a whole item_id above 0 and a numeric time above 0. Each failed check throws a
+		/// Requires a whole item_id above 0 and, when given, a numeric time above 0. Each failed check throws a
 		/// wrapped haxe Error naming the field, so storage is not touched until every check has
 		/// passed.
 		/// </summary>
@@ -108,7 +108,7 @@ namespace mimevel.commands.first_line
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть числом", null))));
 				}
 				
-				if (((global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
+				if ((hasTime && (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
 				{
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))));
 				}

@@ -28,7 +28,7 @@ namespace mimevel.commands.first_line
 		}
 
 		/// <summary>
-		/// Requires a string archipelago_id, a whole item_id above 0 and a numeric time above 0.
+		/// Requires a string archipelago_id, a whole item_id above 0 and, when given, a numeric time above 0.
 		/// coords and name are optional, but they are checked when present.
 		/// </summary>
 		public virtual void execute(object args)
@@ -213,7 +213,7 @@ namespace mimevel.commands.first_line
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть числом", null))));
 				}
 				
-				if (((global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
+				if ((hasTime && (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
 				{
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))));
 				}

@@ -69,7 +69,7 @@ namespace mimevel.commands.first_line
 
 		/// <summary>
 		/// Requires client_params, a whole operation_id, a result object, a string service_id and a
-		/// numeric time above 0. executor_error_code, result.expires_date and result.type_id are
+		/// numeric time above 0 when given. executor_error_code, result.expires_date and result.type_id are
 		/// optional but are type-checked when present.
 		/// </summary>
 		public virtual void execute(object args)
@@ -222,7 +222,7 @@ namespace mimevel.commands.first_line
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть числом", null))));
 				}
 				
-				if (((global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
+				if ((hasTime && (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
 				{
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))));
 				}

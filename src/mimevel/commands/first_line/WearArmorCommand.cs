@@ -27,7 +27,7 @@ namespace mimevel.commands.first_line
 		}
 
 		/// <summary>
-		/// Requires a whole armor_id, a whole dragon_id and a numeric time above 0. The ids are not
+		/// Requires a whole armor_id, a whole dragon_id and, when given, a numeric time above 0. The ids are not
 		/// checked for sign, so 0 and negative values reach wearArmor.
 		/// </summary>
 		public virtual void execute(object args)
@@ -141,7 +141,7 @@ namespace mimevel.commands.first_line
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть числом", null))));
 				}
 				
-				if (((global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
+				if ((hasTime && (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true),   ((int)(0)))) <= (0)))
 				{
 					throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error)(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))));
 				}

@@ -76,8 +76,8 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(((object) (new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null) ))) ));
 			}
 			
-			// time must be positive; an absent time is also rejected here.
-			if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(((object) (args) ), "time", 1291635725, true), ((object) (((int)(0))) )) <= 0 )) {
+			// time must be positive when present; an absent time is skipped.
+			if (( j && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(((object) (args) ), "time", 1291635725, true), ((object) (((int)(0))) )) <= 0 )) {
 				throw global::haxe.lang.HaxeException.wrap(((object) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null) ))) ));
 			}
 			
