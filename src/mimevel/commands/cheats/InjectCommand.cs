@@ -57,7 +57,7 @@ namespace mimevel.commands.cheats {
                 throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)))) );
             }
 
-            global::mimevel.core.Context ctx = global::haxe.root.globals.context;
+            object ctx = global::haxe.root.globals.context;
             {
                 // Each segment steps one field deeper, e.g. "player.resources" reaches
                 // context.player.resources; an empty path leaves the context itself.
@@ -66,9 +66,8 @@ namespace mimevel.commands.cheats {
                 while (( index < parts.length )) {
                     string part = global::haxe.lang.Runtime.toString(parts[index]);
                     index = ( index + 1 );
-                    // Each step is cast to Context, so an intermediate object of another type
-                    // throws InvalidCastException.
-                    ctx = ((global::mimevel.core.Context) (global::haxe.root.Reflect.@field(ctx, part)) );
+                    // Each step keeps the object as found, whatever its type.
+                    ctx = global::haxe.root.Reflect.@field(ctx, part);
                 }
 
             }
