@@ -49,7 +49,7 @@ namespace mimevel.commands.dlf {
             }
             
             // time is optional, but when given it must be greater than 0.
-            if ((haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0)) {
+            if (( cond && ( haxe.lang.Runtime.compare(haxe.lang.Runtime.getField(args, "time", 1291635725, true), ((int) (0) )) <= 0 ) )) {
                 throw haxe.lang.HaxeException.wrap(new haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
             }
             
