@@ -43,8 +43,8 @@ namespace mimevel.commands.first_line {
                 if (invalidTime) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", default(string)));
                 }
-                // This comparison runs even when "time" is absent.
-                if (( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 )) {
+                // This comparison runs only when "time" is present.
+                if (( hasTime && ( global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0) <= 0 ) )) {
                     throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", default(string)));
                 }
                 if (! ( (global::haxe.root.Reflect.hasField(args, "type_id")) )) {
