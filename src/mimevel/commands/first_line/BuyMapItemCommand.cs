@@ -78,7 +78,7 @@ namespace mimevel.commands.first_line{
                 if (__temp_float_or_int43126){
                     // The whole-number test runs only when the value is numeric; a string or null
                     // therefore fails the check and throws.
-                    __temp__int_valuedouble39123 = (Runtime.toInt(Runtime.getField(Runtime.getField(args, "coords", 1216652318, true), "x", 120, true)) % 1) == 0;
+                    __temp__int_valuedouble39123 = (Runtime.toDouble(Runtime.getField(Runtime.getField(args, "coords", 1216652318, true), "x", 120, true)) % 1) == 0;
                 }
                 
                 bool __temp_int_value43123 = ( __temp_float_or_int43126 && __temp__int_valuedouble39123 );
@@ -101,7 +101,7 @@ namespace mimevel.commands.first_line{
                 bool __temp_float_or_int43133 = ( ( coord_y is double ) || ( coord_y is int ) || ( coord_y is uint ) );
                 bool __temp__int_valuedouble39130 = default(bool);
                 if (__temp_float_or_int43133){
-                    __temp__int_valuedouble39130 = (Runtime.toInt(Runtime.getField(Runtime.getField(args, "coords", 1216652318, true), "y", 121, true)) % 1) == 0;
+                    __temp__int_valuedouble39130 = (Runtime.toDouble(Runtime.getField(Runtime.getField(args, "coords", 1216652318, true), "y", 121, true)) % 1) == 0;
                 }
                 
                 bool __temp_int_value43130 = ( __temp_float_or_int43133 && __temp__int_valuedouble39130 );
@@ -124,7 +124,7 @@ namespace mimevel.commands.first_line{
                 bool __temp_float_or_int43140 = ( ( rotation is double ) || ( rotation is int ) || ( rotation is uint ) );
                 bool __temp__int_valuedouble39137 = default(bool);
                 if (__temp_float_or_int43140){
-                    __temp__int_valuedouble39137 = (Runtime.toInt(Runtime.getField(args, "rotation", 143015230, true)) % 1) == 0;
+                    __temp__int_valuedouble39137 = (Runtime.toDouble(Runtime.getField(args, "rotation", 143015230, true)) % 1) == 0;
                 }
                 
                 bool __temp_int_value43137 = ( __temp_float_or_int43140 && __temp__int_valuedouble39137 );
