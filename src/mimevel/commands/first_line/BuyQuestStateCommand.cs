@@ -61,7 +61,7 @@ namespace mimevel.commands.first_line {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("args.time", ": Значение должно быть числом"), null));
 			}
 			
-			if (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", (int) (1291635725), true), 0) <= 0) {
+			if (tmp && global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", (int) (1291635725), true), 0) <= 0) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("args.time", ": Значение должно быть больше 0"), null));
 			}
 			
