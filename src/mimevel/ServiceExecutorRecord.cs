@@ -70,9 +70,9 @@ namespace mimevel
 						bool _g3;
 						if (_g2)
 						{
-							// The value passes through toInt first, so this remainder is always 0
-							// and any double passes; only non-numeric values set error.
-							_g3 = ( (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(result, "expires_date", 1330554329, true)) % 1) == 0 );
+							// The remainder is taken on the double value, so a fractional double sets
+							// error, as does a non-numeric value.
+							_g3 = ( (global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(result, "expires_date", 1330554329, true)) % 1) == 0 );
 						}
 						else
 						{

@@ -113,7 +113,7 @@ namespace mimevel.commands
 			bool condition = false;
 			object tmp = ((object) (global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) );
 			// item_id counts as whole if it is already an integer, or if it is a number whose
-			// toInt value leaves no remainder mod 1. Any other kind of value throws the "must be
+			// double value leaves no remainder mod 1. Any other kind of value throws the "must be
 			// whole" error.
 			condition = (((tmp is global::System.Int32)) || ((tmp is global::System.UInt32)) || (global::haxe.lang.Runtime.isInt(tmp)));
 			bool condition1 = ( ! (condition) );
@@ -124,7 +124,7 @@ namespace mimevel.commands
 				condition3 = (((tmp1 is global::System.Double)) || (((tmp1 is global::System.Int32)) || ((tmp1 is global::System.UInt32))));
 				bool condition4 = false;
 				if (condition3) {
-					condition4 = (( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) % 1 ) == 0);
+					condition4 = (( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) % 1 ) == 0);
 				}
 				bool condition5 = ( condition3 && condition4 );
 				condition2 = ( ! (condition5) );

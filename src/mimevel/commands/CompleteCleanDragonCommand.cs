@@ -104,7 +104,7 @@ namespace mimevel.commands
 				bool condition4 = false;
 				if (condition3)
 				{
-					condition4 = ((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(((object)(args)), "item_id", 1602280135, true)) % 1) == 0);
+					condition4 = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(((object)(args)), "item_id", 1602280135, true)) % 1) == 0);
 				}
 				bool condition5 = ( condition3 && condition4 );
 				condition2 = ( ! (condition5) );

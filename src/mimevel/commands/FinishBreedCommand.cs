@@ -62,9 +62,9 @@ namespace mimevel.commands
 			{
 				bool __temp_stmt576 = default(bool);
 				object __temp_expr577 = global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true);
-				// toInt truncates before the modulo, so "% 1 == 0" holds for any truncated value
-				// and a double such as 2.5 is accepted here and read as 2 below.
-				__temp_stmt576 = ( ( (( (__temp_expr577 is global::System.Double) || ((__temp_expr577 is global::System.Int32||__temp_expr577 is global::System.UInt32)) ))) && ((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 == 0)) );
+				// The modulo is taken on the double value, so "% 1 == 0" holds only for whole
+				// numbers and a double such as 2.5 is rejected here.
+				__temp_stmt576 = ( ( (( (__temp_expr577 is global::System.Double) || ((__temp_expr577 is global::System.Int32||__temp_expr577 is global::System.UInt32)) ))) && ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 == 0)) );
 				__temp_stmt575 = ( ! (__temp_stmt576) );
 			}
 			

@@ -48,9 +48,9 @@ namespace mimevel.commands
 			{
 				bool __temp_stmt588 = default(bool);
 				object __temp_expr589 = global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true);
-				// The whole-number test runs on the truncated value, so a fractional double passes
-				// and is then used as its integer part.
-				__temp_stmt588 = ( ( (( (__temp_expr589 is global::System.Double) || ((__temp_expr589 is global::System.Int32||__temp_expr589 is global::System.UInt32)) ))) && ((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 == 0)) );
+				// The whole-number test runs on the double value, so a fractional double fails
+				// here.
+				__temp_stmt588 = ( ( (( (__temp_expr589 is global::System.Double) || ((__temp_expr589 is global::System.Int32||__temp_expr589 is global::System.UInt32)) ))) && ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 == 0)) );
 				__temp_stmt587 = ( ! (__temp_stmt588) );
 			}
 			

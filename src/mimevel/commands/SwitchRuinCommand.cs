@@ -50,9 +50,9 @@ namespace mimevel.commands {
                 isNumber = item_id_value is double || (item_id_value is int || item_id_value is uint);
                 bool whole = false;
                 if (isNumber) {
-                    // The value is cast to int before the modulo, so any number passes here, e.g.
-                    // 3.5 becomes 3 and 3 % 1 == 0.
-                    whole = global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", (int)(1602280135), true)) % 1 == 0;
+                    // The modulo is taken on the double value, so only whole numbers pass here, e.g.
+                    // 3.5 % 1 is 0.5 and fails.
+                    whole = global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", (int)(1602280135), true)) % 1 == 0;
                 }
 
                 notWhole = !(isNumber && whole);

@@ -37,9 +37,9 @@ namespace mimevel.commands.cheats {
                 isNumber = amount_value is double || (amount_value is int || amount_value is uint);
                 bool whole = false;
                 if (isNumber) {
-                    // Truncated to int before the modulo, so fractional amounts like 2.5 still
-                    // pass as whole.
-                    whole = global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "amount", (int)(1426264536), true)) % 1 == 0;
+                    // The modulo is taken on the double value, so fractional amounts like 2.5
+                    // fail as not whole.
+                    whole = global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "amount", (int)(1426264536), true)) % 1 == 0;
                 }
 
                 notWhole = !(isNumber && whole);

@@ -241,9 +241,8 @@ namespace mimevel.commands.cheats {
 			
 			object levelValue = global::haxe.lang.Runtime.getField(args, "level", ((int) (1919096196) ), true);
 			// A value that is not an int is still accepted when it is a number that passes the
-			// whole-number test. That test converts to int first, so toInt(x) % 1 is always 0 and
-			// any double gets through. For example, 3.7 reaches the lookup below, where it is
-			// truncated.
+			// whole-number test. That test takes % 1 on the double value, so a fraction such as
+			// 3.7 is rejected before the lookup below.
 			bool tmp = ( ( ( levelValue is int ) || ( levelValue is uint ) ) || global::haxe.lang.Runtime.isInt(levelValue) );
 			bool cond = ( ! ( tmp ) );
 			bool condResult = false;
@@ -253,7 +252,7 @@ namespace mimevel.commands.cheats {
 				bool isNumber = ( ( levelNumber is double ) || ( ( levelNumber is int ) || ( levelNumber is uint ) ) );
 				bool isWholeResult = false;
 				if ( isNumber ) {
-					isWholeResult = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "level", ((int) (1919096196) ), true)) % 1 == 0 );
+					isWholeResult = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "level", ((int) (1919096196) ), true)) % 1 == 0 );
 				}
 				
 				tmp1 = isNumber && isWholeResult;

@@ -32,8 +32,8 @@ namespace mimevel.commands.dlf {
 			}
 			
 			object rewardIdValue = global::haxe.lang.Runtime.getField(args, "rewardId", ((int) (443241770) ), true);
-			// Like SetLevelCommand, a non-integral double passes the whole-number check because it
-			// is converted to int first. The id is truncated wherever it is used below.
+			// Like SetLevelCommand, a non-integral double fails the whole-number check, which takes
+			// % 1 on the double value, so the int casts below lose no fraction.
 			bool tmp = ( ( ( rewardIdValue is int ) || ( rewardIdValue is uint ) ) || global::haxe.lang.Runtime.isInt(rewardIdValue) );
 			bool cond = ( ! ( tmp ) );
 			bool condResult = false;
@@ -43,7 +43,7 @@ namespace mimevel.commands.dlf {
 				bool isNumber = ( ( rewardIdNumber is double ) || ( ( rewardIdNumber is int ) || ( rewardIdNumber is uint ) ) );
 				bool isWholeResult = false;
 				if ( isNumber ) {
-					isWholeResult = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "rewardId", ((int) (443241770) ), true)) % 1 == 0 );
+					isWholeResult = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "rewardId", ((int) (443241770) ), true)) % 1 == 0 );
 				}
 				
 				tmp1 = isNumber && isWholeResult;

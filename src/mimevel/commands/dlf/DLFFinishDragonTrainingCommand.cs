@@ -66,10 +66,9 @@ namespace mimevel.commands.dlf{
                     c1 = ( (( v2 is global::System.Double )) || (( (( v2 is global::System.Int32 )) || (( v2 is global::System.UInt32 )) )) );
                     bool b6 = false;
                     if (c1) {
-                        // Because the value is converted to int before "% 1", this test is always
-                        // 0 for numbers, so any Double passes as integral and is truncated by the
-                        // cast below.
-                        b6 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "training_center_id", 1226491296, true)) % 1 ) == 0 );
+                        // "% 1" is taken on the double value, so a fractional Double fails here
+                        // before the cast below.
+                        b6 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "training_center_id", 1226491296, true)) % 1 ) == 0 );
                     }
                     
                     bool b7 = ( c1 && b6 );

@@ -58,10 +58,9 @@ namespace mimevel.commands.dlf{
                     c = ( (( v1 is global::System.Double )) || (( (( v1 is global::System.Int32 )) || (( v1 is global::System.UInt32 )) )) );
                     bool b4 = false;
                     if (c) {
-                        // The value is converted to int before "% 1", so this is always true for
-                        // numbers; any Double passes as integral and is truncated later by the int
-                        // cast.
-                        b4 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % 1 ) == 0 );
+                        // "% 1" is taken on the double value, so a fractional Double fails here
+                        // before the int cast below.
+                        b4 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % 1 ) == 0 );
                     }
                     
                     bool b5 = ( c && b4 );
@@ -89,7 +88,7 @@ namespace mimevel.commands.dlf{
                     c1 = ( (( v3 is global::System.Double )) || (( (( v3 is global::System.Int32 )) || (( v3 is global::System.UInt32 )) )) );
                     bool b11 = false;
                     if (c1) {
-                        b11 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "learn_item_id", 270502348, true)) % 1 ) == 0 );
+                        b11 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "learn_item_id", 270502348, true)) % 1 ) == 0 );
                     }
                     
                     bool b12 = ( c1 && b11 );
@@ -117,7 +116,7 @@ namespace mimevel.commands.dlf{
                     c2 = ( (( v5 is global::System.Double )) || (( (( v5 is global::System.Int32 )) || (( v5 is global::System.UInt32 )) )) );
                     bool b18 = false;
                     if (c2) {
-                        b18 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "replace_item_id", 1794297980, true)) % 1 ) == 0 );
+                        b18 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "replace_item_id", 1794297980, true)) % 1 ) == 0 );
                     }
                     
                     bool b19 = ( c2 && b18 );
@@ -145,7 +144,7 @@ namespace mimevel.commands.dlf{
                     c3 = ( (( v7 is global::System.Double )) || (( (( v7 is global::System.Int32 )) || (( v7 is global::System.UInt32 )) )) );
                     bool b25 = false;
                     if (c3) {
-                        b25 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "slot_id", 320792252, true)) % 1 ) == 0 );
+                        b25 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "slot_id", 320792252, true)) % 1 ) == 0 );
                     }
                     
                     bool b26 = ( c3 && b25 );
@@ -192,7 +191,7 @@ namespace mimevel.commands.dlf{
                     c5 = ( (( v10 is global::System.Double )) || (( (( v10 is global::System.Int32 )) || (( v10 is global::System.UInt32 )) )) );
                     bool b34 = false;
                     if (c5) {
-                        b34 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "training_center_id", 1226491296, true)) % 1 ) == 0 );
+                        b34 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "training_center_id", 1226491296, true)) % 1 ) == 0 );
                     }
                     
                     bool b35 = ( c5 && b34 );

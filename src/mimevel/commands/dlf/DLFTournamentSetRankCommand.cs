@@ -25,9 +25,9 @@ namespace mimevel.commands.dlf {
 			}
 			object rank = global::haxe.lang.Runtime.getField ( args, "rank", 1269058988, true );
 			// A value passes if it is an int or uint, or if the runtime treats it as an integer;
-			// otherwise a double is also accepted because toInt(...) % 1 is always 0, so the final
-			// check does not reject fractions.
-			if ( ( ! ( rank is int  ||  rank is uint  ||  global::haxe.lang.Runtime.isInt ( rank ) ) )  &&  ( ! ( ( rank is double  ||  rank is int  ||  rank is uint )  &&  global::haxe.lang.Runtime.toInt ( global::haxe.lang.Runtime.getField ( args, "rank", 1269058988, true ) ) % 1 == 0 ) ) ) {
+			// otherwise a double is accepted only when toDouble(...) % 1 is 0, so the final
+			// check rejects fractions.
+			if ( ( ! ( rank is int  ||  rank is uint  ||  global::haxe.lang.Runtime.isInt ( rank ) ) )  &&  ( ! ( ( rank is double  ||  rank is int  ||  rank is uint )  &&  global::haxe.lang.Runtime.toDouble ( global::haxe.lang.Runtime.getField ( args, "rank", 1269058988, true ) ) % 1 == 0 ) ) ) {
 				throw global::haxe.lang.HaxeException.wrap ( new global::haxe.root.Error ( "args.rank: Значение должно быть целым", ((string) ( null ) ) ) );
 			}
 			if ( global::haxe.root.Reflect.hasField ( args, "time" ) ) {
@@ -55,8 +55,8 @@ namespace mimevel.commands.dlf {
 			// While a rank reward is pending the command does nothing and does not throw, so the
 			// caller gets no sign that the rank was not stored.
 			if ( ! ( global::haxe.lang.Runtime.toBool ( global::haxe.root.globals.context.storage.getProperty ( "player.tournament.model.has_rank_reward", true ) ) ) ) {
-				// The rank is cast to int when stored, so a double that passed the check above
-				// loses its fraction, e.g. 3.7 becomes 3.
+				// The rank is cast to int when stored; a double that passed the check above
+				// is whole, e.g. 3.0 becomes 3.
 				global::haxe.root.globals.context.storage.set_property ( "player.tournament.model.rank", ((object) ( ((int) ( global::haxe.lang.Runtime.getField_f ( args, "rank", 1269058988, true ) ) ) ) ) ) ;
 			}
 		}

@@ -59,9 +59,8 @@ namespace mimevel.commands.dlf
                     if (e)
                     {
                         // Only reached when command_state is not an int; a double passes only if
-                        // its integer part leaves no remainder mod 1, which toInt makes true for
-                        // any numeric value, so in practice any number is accepted here.
-                        g = ((global::haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "command_state", 2035595485, true)) % 1) == 0);
+                        // it leaves no remainder mod 1, that is, when it has no fractional part.
+                        g = ((global::haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "command_state", 2035595485, true)) % 1) == 0);
                     }
                     bool h = ((bool)(e && g));
                     d = ((bool)(!(h)));

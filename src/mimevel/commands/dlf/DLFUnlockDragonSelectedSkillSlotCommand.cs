@@ -46,10 +46,9 @@ namespace mimevel.commands.dlf {
                 arg1 = ( val1 is double || ( val1 is int || val1 is uint ) );
                 bool cond = false;
                 if (arg1) {
-                    // The value is truncated to int before the modulo, so this test is true for
-                    // any number that converts. A fractional value such as 7.5 is not rejected
-                    // here.
-                    cond = ((double) (((int) (haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true))) )) % ((double) (1)) == ((double) (0)));
+                    // The modulo is taken on the double value, so this test is true only for
+                    // whole numbers. A fractional value such as 7.5 is rejected here.
+                    cond = ((double) (((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true))) )) % ((double) (1)) == ((double) (0)));
                 }
                 
                 bool arg2 = ( arg1 && cond );
@@ -76,7 +75,7 @@ namespace mimevel.commands.dlf {
                 arg4 = ( val3 is double || ( val3 is int || val3 is uint ) );
                 bool cond6 = false;
                 if (arg4) {
-                    cond6 = ((double) (((int) (haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "locked_slot_id", 974741319, true))) )) % ((double) (1)) == ((double) (0)));
+                    cond6 = ((double) (((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "locked_slot_id", 974741319, true))) )) % ((double) (1)) == ((double) (0)));
                 }
                 
                 bool arg5 = ( arg4 && cond6 );

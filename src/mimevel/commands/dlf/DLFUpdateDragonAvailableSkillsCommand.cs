@@ -45,7 +45,7 @@ namespace mimevel.commands.dlf {
                 arg1 = ( val1 is double || ( val1 is int || val1 is uint ) );
                 bool cond = false;
                 if (arg1) {
-                    cond = ((double) (((int) (haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true))) )) % ((double) (1)) == ((double) (0)));
+                    cond = ((double) (((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true))) )) % ((double) (1)) == ((double) (0)));
                 }
                 
                 bool arg2 = ( arg1 && cond );
@@ -63,7 +63,7 @@ namespace mimevel.commands.dlf {
                 bool arg3 = false;
                 object val2 = haxe.lang.Runtime.getField(args, "locked_slot_id", 974741319, true);
                 // The same whole-number test as for dragon_id: a native int passes, and a double
-                // passes after truncation.
+                // passes only when it has no fractional part.
                 arg3 = ( ( val2 is int || val2 is uint ) || haxe.lang.Runtime.isInt(val2) );
                 bool cond6 = ! (arg3);
                 bool cond7 = false;
@@ -73,7 +73,7 @@ namespace mimevel.commands.dlf {
                     arg4 = ( val3 is double || ( val3 is int || val3 is uint ) );
                     bool cond8 = false;
                     if (arg4) {
-                        cond8 = ((double) (((int) (haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "locked_slot_id", 974741319, true))) )) % ((double) (1)) == ((double) (0)));
+                        cond8 = ((double) (((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "locked_slot_id", 974741319, true))) )) % ((double) (1)) == ((double) (0)));
                     }
                     
                     bool arg5 = ( arg4 && cond8 );

@@ -46,9 +46,9 @@ namespace mimevel.commands.first_line {
                     targetIsNumber = ( ( targetValue is double ) || ( ( targetValue is int ) || ( targetValue is uint ) ) );
                     bool targetIsWhole = false;
                     if (targetIsNumber) {
-                        // The value is turned into an int before the % 1, so any number gives 0
-                        // here, and 3.5 passes this test as well.
-                        targetIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "target_id", 1765779273, true)) % 1 ) == 0 );
+                        // The % 1 is taken on the double value, so 3.5 gives 0.5
+                        // here and fails this test.
+                        targetIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "target_id", 1765779273, true)) % 1 ) == 0 );
                     }
                     bool targetWholeNumber = (targetIsNumber && targetIsWhole);
                     targetNotWhole = !(targetWholeNumber);

@@ -43,9 +43,9 @@ namespace mimevel.commands.first_line {
                     firstIsNumber = ( ( firstValue is double ) || ( ( firstValue is int ) || ( firstValue is uint ) ) );
                     bool firstIsWhole = false;
                     if (firstIsNumber) {
-                        // Because of the toInt conversion, % 1 is always 0 here, so a number such
-                        // as 2.5 is not rejected at this step.
-                        firstIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "id_1", 1169398669, true)) % 1 ) == 0 );
+                        // % 1 is taken on the double value here, so a number such
+                        // as 2.5 is rejected at this step.
+                        firstIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "id_1", 1169398669, true)) % 1 ) == 0 );
                     }
                     bool firstWholeNumber = (firstIsNumber && firstIsWhole);
                     firstNotWhole = !(firstWholeNumber);
@@ -68,7 +68,7 @@ namespace mimevel.commands.first_line {
                     secondIsNumber = ( ( secondValue is double ) || ( ( secondValue is int ) || ( secondValue is uint ) ) );
                     bool secondIsWhole = false;
                     if (secondIsNumber) {
-                        secondIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "id_2", 1169398670, true)) % 1 ) == 0 );
+                        secondIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "id_2", 1169398670, true)) % 1 ) == 0 );
                     }
                     bool secondWholeNumber = (secondIsNumber && secondIsWhole);
                     secondNotWhole = !(secondWholeNumber);
@@ -91,7 +91,7 @@ namespace mimevel.commands.first_line {
                     itemIsNumber = ( ( itemValue is double ) || ( ( itemValue is int ) || ( itemValue is uint ) ) );
                     bool itemIsWhole = false;
                     if (itemIsNumber) {
-                        itemIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
+                        itemIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
                     }
                     bool itemWholeNumber = (itemIsNumber && itemIsWhole);
                     itemNotWhole = !(itemWholeNumber);

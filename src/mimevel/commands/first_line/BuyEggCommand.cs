@@ -35,15 +35,15 @@ namespace mimevel.commands.first_line {
                 nurseryIsInt = ( ( nurseryId is int ) || ( nurseryId is uint ) || global::haxe.lang.Runtime.isInt(nurseryId) );
                 bool nurseryNotInt = !(nurseryIsInt);
                 bool nurseryNotWhole = false;
-                // A nursery_id that isn't an int is accepted if it is numeric, since the
-                // whole-number test after toInt cannot fail.
+                // A nursery_id that isn't an int is accepted if it is numeric and passes the
+                // whole-number test on its double value.
                 if (nurseryNotInt) {
                     bool nurseryIsNumber = false;
                     object nurseryValue = global::haxe.lang.Runtime.getField(args, "nursery_id", 82608086, true);
                     nurseryIsNumber = ( ( nurseryValue is double ) || ( ( nurseryValue is int ) || ( nurseryValue is uint ) ) );
                     bool nurseryIsWhole = false;
                     if (nurseryIsNumber) {
-                        nurseryIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "nursery_id", 82608086, true)) % 1 ) == 0 );
+                        nurseryIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "nursery_id", 82608086, true)) % 1 ) == 0 );
                     }
                     bool nurseryWholeNumber = (nurseryIsNumber && nurseryIsWhole);
                     nurseryNotWhole = !(nurseryWholeNumber);

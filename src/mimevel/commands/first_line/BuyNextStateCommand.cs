@@ -46,7 +46,7 @@ namespace mimevel.commands.first_line{
                 bool __temp_float_or_int24500 = ( ( item_id_value is double ) || ( item_id_value is int ) || ( item_id_value is uint ) );
                 bool __temp__int_valuedouble24497 = default(bool);
                 if (__temp_float_or_int24500){
-                    __temp__int_valuedouble24497 = (Runtime.toInt(Runtime.getField(args, "item_id", 1602280135, true)) % 1) == 0;
+                    __temp__int_valuedouble24497 = (Runtime.toDouble(Runtime.getField(args, "item_id", 1602280135, true)) % 1) == 0;
                 }
                 
                 bool __temp_int_value24497 = ( __temp_float_or_int24500 && __temp__int_valuedouble24497 );

@@ -44,9 +44,9 @@ namespace mimevel.commands.first_line {
                 bool notInteger = false;
                 if ((!(isInt))) {
                     bool isNumber = ((itemId is double) || ((itemId is int) || (itemId is uint)));
-                    // This applies % 1 after toInt, so any numeric value passes here. Non-numeric
+                    // This applies % 1 to the numeric value, so only whole numbers pass here. Non-numeric
                     // values are still rejected.
-                    bool isWhole = (isNumber && ((global::haxe.lang.Runtime.toInt(itemId) % 1) == 0));
+                    bool isWhole = (isNumber && ((global::haxe.lang.Runtime.toDouble(itemId) % 1) == 0));
                     notInteger = !(isWhole);
                 }
                 

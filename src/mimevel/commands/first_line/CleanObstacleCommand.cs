@@ -49,9 +49,9 @@ namespace mimevel.commands.first_line {
                 bool notInteger = false;
                 if ((!(isInt))) {
                     bool isNumber = ((itemId is double) || ((itemId is int) || (itemId is uint)));
-                    // toInt already truncates, so % 1 is always 0 and any number passes as whole.
-                    // Only non-numbers fail here.
-                    bool isWhole = (isNumber && ((global::haxe.lang.Runtime.toInt(itemId) % 1) == 0));
+                    // % 1 is taken on the double value, so only whole numbers pass as whole.
+                    // Non-numbers fail here as well.
+                    bool isWhole = (isNumber && ((global::haxe.lang.Runtime.toDouble(itemId) % 1) == 0));
                     notInteger = !(isWhole);
                 }
                 

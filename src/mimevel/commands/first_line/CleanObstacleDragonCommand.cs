@@ -53,10 +53,9 @@ namespace mimevel.commands.first_line{
 				 bool id1_whole = default(bool);
 				
 				if (id1_is_number){
-					// Whatever toInt returns is already whole, so % 1 is always 0. The whole test
-					// therefore passes for any double, and fractional ids reach later code
-					// truncated.
-					id1_whole = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "id_1", 1169398669, true)) % 1 ) == 0;
+					// % 1 is taken on the double value, so the whole test fails for a
+					// fractional id.
+					id1_whole = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "id_1", 1169398669, true)) % 1 ) == 0;
 				}
 				
 				 bool id1_whole_number = ( id1_is_number && id1_whole );
@@ -95,7 +94,7 @@ namespace mimevel.commands.first_line{
 					 bool id2_whole = default(bool);
 					
 					if (id2_is_number){
-						id2_whole = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "id_2", 1169398670, true)) % 1 ) == 0;
+						id2_whole = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "id_2", 1169398670, true)) % 1 ) == 0;
 					}
 					
 					 bool id2_whole_number = ( id2_is_number && id2_whole );
@@ -135,7 +134,7 @@ namespace mimevel.commands.first_line{
 					 bool id3_whole = default(bool);
 					
 					if (id3_is_number){
-						id3_whole = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "id_3", 1169398671, true)) % 1 ) == 0;
+						id3_whole = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "id_3", 1169398671, true)) % 1 ) == 0;
 					}
 					
 					 bool id3_whole_number = ( id3_is_number && id3_whole );
@@ -174,7 +173,7 @@ namespace mimevel.commands.first_line{
 				 bool item_id_whole = default(bool);
 				
 				if (item_id_is_number){
-					item_id_whole = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0;
+					item_id_whole = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0;
 				}
 				
 				 bool item_id_whole_number = ( item_id_is_number && item_id_whole );

@@ -49,7 +49,7 @@ namespace mimevel.commands.first_line
 				bool cond_mod_1 = false;
 				if (cond_type_5)
 				{
-					cond_mod_1 = ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 == 0 );
+					cond_mod_1 = ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 == 0 );
 				}
 				
 				bool cond_all_0 = ( cond_type_5 && cond_mod_1 );

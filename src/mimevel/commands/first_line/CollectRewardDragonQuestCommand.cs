@@ -57,7 +57,7 @@ namespace mimevel.commands.first_line
 				
 				if (d)
 				{
-					f = ( ( ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) ) % 1 ) == 0 ) );
+					f = ( ( ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) ) % 1 ) == 0 ) );
 				}
 				bool g = ( d && f );
 				c = !(g);

@@ -56,7 +56,7 @@ namespace mimevel.commands.first_line {
 				
 				bool _g4 = false;
 				if (_g3) {
-					_g4 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "status", 100394802, true)) % 1 ) == 0 );
+					_g4 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "status", 100394802, true)) % 1 ) == 0 );
 				}
 				
 				bool _g5 = ( _g3 && _g4 );
@@ -92,7 +92,7 @@ namespace mimevel.commands.first_line {
 				throw ((global::System.Exception) (global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", null))) );
 			}
 			
-			// The cast truncates a float status, so 2.7 would be handled as 2.
+			// The status was shown whole above, so the cast loses no fraction.
 			int _g11 = ((int) (global::haxe.lang.Runtime.getField_f(args, "status", 100394802, true)) );
 			switch (_g11) {
 				// Status 2 claims the gift at the given time, with no check on the stored status.

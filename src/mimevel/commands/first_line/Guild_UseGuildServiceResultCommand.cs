@@ -86,7 +86,7 @@ namespace mimevel.commands.first_line {
 				
 				bool _g4 = false;
 				if (_g3) {
-					_g4 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "operation_id", 1643757619, true)) % 1 ) == 0 );
+					_g4 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "operation_id", 1643757619, true)) % 1 ) == 0 );
 				}
 				
 				bool _g5 = ( _g3 && _g4 );
@@ -131,7 +131,7 @@ namespace mimevel.commands.first_line {
 					
 					bool _g13 = false;
 					if (_g12) {
-						_g13 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "result", 142895325, true), "expires_date", 1330554329, true)) % 1 ) == 0 );
+						_g13 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "result", 142895325, true), "expires_date", 1330554329, true)) % 1 ) == 0 );
 					}
 					
 					bool _g14 = ( _g12 && _g13 );

@@ -63,9 +63,9 @@ namespace mimevel.commands.first_line
 				bool hx_0_mod3 = false;
 				if (hx_3_is3)
 				{
-					// A value cast to int always leaves remainder 0 mod 1, so this fallback
-					// accepts any double, e.g. 3.7 passes and later truncates to 3.
-					hx_0_mod3 = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true))) % 1) == 0;
+					// The remainder mod 1 is taken on the double value, so this fallback
+					// accepts only whole doubles, e.g. 3.7 fails.
+					hx_0_mod3 = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true))) % 1) == 0;
 				}
 				
 				bool hx_7_and3 = (hx_3_is3 && hx_0_mod3);
@@ -101,7 +101,7 @@ namespace mimevel.commands.first_line
 				bool hx_8_mod4 = false;
 				if (hx_11_is4)
 				{
-					hx_8_mod4 = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "location_id", 54727397, true))) % 1) == 0;
+					hx_8_mod4 = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "location_id", 54727397, true))) % 1) == 0;
 				}
 				
 				bool hx_15_and4 = (hx_11_is4 && hx_8_mod4);

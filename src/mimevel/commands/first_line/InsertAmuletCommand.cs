@@ -57,9 +57,9 @@ namespace mimevel.commands.first_line
 				bool hx_0_mod = false;
 				if (hx_3_is)
 				{
-					// Casting to int makes the remainder always 0, so any double passes here and
-					// is truncated when passed to insertAmulet.
-					hx_0_mod = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "amulet_id", 1815832520, true))) % 1) == 0;
+					// The remainder is taken on the double value, so only a whole double passes
+					// here before it is passed to insertAmulet.
+					hx_0_mod = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "amulet_id", 1815832520, true))) % 1) == 0;
 				}
 				
 				bool hx_7_and = (hx_3_is && hx_0_mod);
@@ -89,7 +89,7 @@ namespace mimevel.commands.first_line
 				bool hx_8_mod = false;
 				if (hx_11_is)
 				{
-					hx_8_mod = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "armor_id", 2058329307, true))) % 1) == 0;
+					hx_8_mod = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "armor_id", 2058329307, true))) % 1) == 0;
 				}
 				
 				bool hx_15_and = (hx_11_is && hx_8_mod);
@@ -121,7 +121,7 @@ namespace mimevel.commands.first_line
 				bool hx_16_mod = false;
 				if (hx_19_is)
 				{
-					hx_16_mod = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "slot", 1280695806, true))) % 1) == 0;
+					hx_16_mod = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "slot", 1280695806, true))) % 1) == 0;
 				}
 				
 				bool hx_23_and = (hx_19_is && hx_16_mod);

@@ -56,7 +56,7 @@ namespace mimevel.commands.first_line
 				bool hx_0_mod3 = false;
 				if (hx_3_is3)
 				{
-					hx_0_mod3 = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true))) % 1) == 0;
+					hx_0_mod3 = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true))) % 1) == 0;
 				}
 				
 				bool hx_7_and3 = (hx_3_is3 && hx_0_mod3);

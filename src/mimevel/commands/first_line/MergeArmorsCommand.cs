@@ -55,7 +55,7 @@ namespace mimevel.commands.first_line
 				bool hx_0_mod = false;
 				if (hx_3_is)
 				{
-					hx_0_mod = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "armor1_id", 1082802280, true))) % 1) == 0;
+					hx_0_mod = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "armor1_id", 1082802280, true))) % 1) == 0;
 				}
 				
 				bool hx_7_and = (hx_3_is && hx_0_mod);
@@ -85,7 +85,7 @@ namespace mimevel.commands.first_line
 				bool hx_8_mod = false;
 				if (hx_11_is)
 				{
-					hx_8_mod = ((int) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "armor2_id", 1093891847, true))) % 1) == 0;
+					hx_8_mod = ((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "armor2_id", 1093891847, true))) % 1) == 0;
 				}
 				
 				bool hx_15_and = (hx_11_is && hx_8_mod);

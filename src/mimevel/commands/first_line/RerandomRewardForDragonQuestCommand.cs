@@ -50,10 +50,9 @@ namespace mimevel.commands.first_line
 				bool itemIdIsNumber = ( ( itemIdNumber is double ) || ( ( itemIdNumber is int ) || ( itemIdNumber is uint ) ) );
 				bool itemIdIsWhole = false;
 				if (itemIdIsNumber) {
-					// The value is converted to int before taking % 1, so this test is true for
-					// every number; a fractional id such as 5.5 is not rejected here and becomes 5
-					// wherever it is read as int later.
-					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
+					// % 1 is taken on the double value, so this test is true only for whole
+					// numbers; a fractional id such as 5.5 is rejected here.
+					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				itemIdNotWhole = ( ! (( itemIdIsNumber && itemIdIsWhole )) );
 			}

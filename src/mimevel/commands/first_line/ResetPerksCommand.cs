@@ -44,9 +44,9 @@ namespace mimevel.commands.first_line
 				bool itemIdIsNumber = ( ( itemIdNumber is double ) || ( ( itemIdNumber is int ) || ( itemIdNumber is uint ) ) );
 				bool itemIdIsWhole = false;
 				if (itemIdIsNumber) {
-					// The value is converted to int before % 1, so this check never rejects a
+					// % 1 is taken on the double value, so this check rejects a
 					// fractional value.
-					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
+					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				itemIdNotWhole = ( ! (( itemIdIsNumber && itemIdIsWhole )) );
 			}

@@ -41,7 +41,7 @@ namespace mimevel.commands.first_line
 				bool itemIdIsNumber = ( ( itemIdNumber is double ) || ( ( itemIdNumber is int ) || ( itemIdNumber is uint ) ) );
 				bool itemIdIsWhole = false;
 				if (itemIdIsNumber) {
-					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
+					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				itemIdNotWhole = ( ! (( itemIdIsNumber && itemIdIsWhole )) );
 			}

@@ -62,7 +62,7 @@ namespace mimevel.commands.first_line{
 				bool cond5 = false;
 				if (cond4)
 				{
-					cond5 = ((((double) (global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "network_id", 1692487180, true))) ) % ((double) (1) )) == 0);
+					cond5 = ((((double) (global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "network_id", 1692487180, true))) ) % ((double) (1) )) == 0);
 				}
 				
 				bool cond6 = (cond4 && cond5);

@@ -46,10 +46,9 @@ namespace mimevel.commands.first_line {
 				bool dragonIdIsNumber = ( ( dragonIdValue is double ) || ( dragonIdValue is int ) || ( dragonIdValue is uint ) );
 				bool dragonIdIsWhole = false;
 				if (dragonIdIsNumber) {
-					// The value is converted to int before the % 1, so the remainder is always 0
-					// and any number passes as whole. Only non-numbers are rejected, and a value
-					// like 3.7 is truncated to 3 later.
-					dragonIdIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % 1 ) == 0 );
+					// The % 1 is taken on the double value, so only whole numbers pass; a value
+					// like 3.7 is rejected, as are non-numbers.
+					dragonIdIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % 1 ) == 0 );
 				}
 				
 				dragonIdNotWhole = ! (( dragonIdIsNumber && dragonIdIsWhole ));
@@ -70,7 +69,7 @@ namespace mimevel.commands.first_line {
 				bool itemIdIsNumber = ( ( itemIdValue is double ) || ( itemIdValue is int ) || ( itemIdValue is uint ) );
 				bool itemIdIsWhole = false;
 				if (itemIdIsNumber) {
-					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
+					itemIdIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				
 				itemIdNotWhole = ! (( itemIdIsNumber && itemIdIsWhole ));

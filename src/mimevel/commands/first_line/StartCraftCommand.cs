@@ -50,9 +50,9 @@ namespace mimevel.commands.first_line {
 				bool forgeIdIsNumber = ( ( forgeIdValue is double ) || ( forgeIdValue is int ) || ( forgeIdValue is uint ) );
 				bool forgeIdIsWhole = false;
 				if (forgeIdIsNumber) {
-					// Converting to int before % 1 means every number counts as whole. A
-					// fractional forge_id is truncated when it is passed to startCraft.
-					forgeIdIsWhole = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "forge_id", 2011682547, true)) % 1 ) == 0 );
+					// % 1 is taken on the double value, so only whole numbers count as whole. A
+					// fractional forge_id is rejected before it is passed to startCraft.
+					forgeIdIsWhole = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "forge_id", 2011682547, true)) % 1 ) == 0 );
 				}
 				
 				forgeIdNotWhole = ! (( forgeIdIsNumber && forgeIdIsWhole ));

@@ -40,7 +40,7 @@ namespace mimevel.commands.first_line {
 			bool a = false;
 			object b = global::haxe.lang.Runtime.getField(((object) (args) ), "dragon_id", 27282887, true);
 			// An integer-typed value passes at once; otherwise the branch below also accepts a
-			// numeric value whose int conversion has no remainder.
+			// numeric value with no fractional part.
 			a = ( ( b is int || b is uint ) || global::haxe.lang.Runtime.isInt(b) );
 			bool c = ( ! (( a )) );
 			bool d = false;
@@ -50,9 +50,9 @@ namespace mimevel.commands.first_line {
 				e = ( ( f is double || f is int || f is uint ) );
 				bool g = false;
 				if (e) {
-					// toInt already truncates, so this modulo is 0 for any number; in effect any
-					// double is accepted here.
-					g = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(((object) (args) ), "dragon_id", 27282887, true)) % 1 ) == 0 );
+					// The modulo is taken on the double value, so only a whole double is
+					// accepted here.
+					g = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(((object) (args) ), "dragon_id", 27282887, true)) % 1 ) == 0 );
 				}
 				
 				bool h = ( ( e ) && ( g ) );
@@ -79,7 +79,7 @@ namespace mimevel.commands.first_line {
 				n = ( ( o is double || o is int || o is uint ) );
 				bool p = false;
 				if (n) {
-					p = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) % 1 ) == 0 );
+					p = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				
 				bool q = ( ( n ) && ( p ) );

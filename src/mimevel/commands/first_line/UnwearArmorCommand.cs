@@ -51,9 +51,9 @@ namespace mimevel.commands.first_line
                 bool __temp_p7_1088 = false;
                 if (__temp_p6_1086)
                 {
-                    // The value is converted to int before taking % 1, so this test always passes
-                    // for any numeric value; a fractional double is therefore not rejected here.
-                    __temp_p7_1088 = ((haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % 1) == 0);
+                    // % 1 is taken on the double value, so this test passes only for whole
+                    // numbers; a fractional double is rejected here.
+                    __temp_p7_1088 = ((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % 1) == 0);
                 }
                 
                 bool __temp_p8_1091 = ((__temp_p6_1086 && __temp_p7_1088));
@@ -90,8 +90,8 @@ namespace mimevel.commands.first_line
                 throw haxe.lang.HaxeException.wrap(((global::haxe.root.Error) (new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null)))) ));
             }
             
-            // dragon_id is read as an int here, so a fractional double that passed validation is
-            // truncated.
+            // dragon_id is read as an int here; validation has shown it whole, so no fraction is
+            // lost.
             global::haxe.root.globals.context.map.dragons.armors.unwearArmor(((int) (haxe.lang.Runtime.getField_f(args, "dragon_id", 27282887, true)) ), haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "time", 1291635725, true)));
         }
         

@@ -74,9 +74,9 @@ namespace mimevel.commands.first_line
                 bool __temp_p11_1123 = false;
                 if (__temp_p10_1121)
                 {
-                    // The int conversion happens before % 1, so this check cannot reject a
+                    // % 1 is taken on the double value, so this check rejects a
                     // fractional value.
-                    __temp_p11_1123 = ((haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "x", 120, true)) % 1) == 0);
+                    __temp_p11_1123 = ((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "x", 120, true)) % 1) == 0);
                 }
                 
                 bool __temp_p12_1126 = ((__temp_p10_1121 && __temp_p11_1123));
@@ -107,7 +107,7 @@ namespace mimevel.commands.first_line
                 bool __temp_p10_1140 = false;
                 if (__temp_p9_1138)
                 {
-                    __temp_p10_1140 = ((haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "y", 121, true)) % 1) == 0);
+                    __temp_p10_1140 = ((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "y", 121, true)) % 1) == 0);
                 }
                 
                 bool __temp_p11_1143 = ((__temp_p9_1138 && __temp_p10_1140));
@@ -138,7 +138,7 @@ namespace mimevel.commands.first_line
                 bool __temp_p15_1156 = false;
                 if (__temp_p14_1154)
                 {
-                    __temp_p15_1156 = ((haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1) == 0);
+                    __temp_p15_1156 = ((haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1) == 0);
                 }
                 
                 bool __temp_p16_1159 = ((__temp_p14_1154 && __temp_p15_1156));

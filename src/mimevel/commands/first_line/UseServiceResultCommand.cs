@@ -115,7 +115,7 @@ namespace mimevel.commands.first_line
 					
 					if (operationIdIsNumber)
 					{
-						operationIdWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "operation_id", 1643757619, true)) % ((int)(1)))) == (0));
+						operationIdWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "operation_id", 1643757619, true)) % ((double)(1)))) == (0));
 					}
 					
 					bool operationIdIsWholeNumber = (((operationIdIsNumber && operationIdWhole)));
@@ -164,7 +164,7 @@ namespace mimevel.commands.first_line
 						
 						if (expiresDateIsNumber)
 						{
-							expiresDateWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "result", 142895325, true), "expires_date", 1330554329, true)) % ((int)(1)))) == (0));
+							expiresDateWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "result", 142895325, true), "expires_date", 1330554329, true)) % ((double)(1)))) == (0));
 						}
 						
 						bool expiresDateIsWholeNumber = (((expiresDateIsNumber && expiresDateWhole)));

@@ -33,9 +33,9 @@ namespace mimevel.commands.services {
                 tmp4 = (false || (tmp5 is double || (tmp5 is int || tmp5 is uint)));
                 bool tmp6 = false;
                 if (tmp4) {
-                    // The value is converted to int before "% 1", so any number that reaches this
-                    // line gives 0 and passes; a non-numeric value still fails through tmp4.
-                    tmp6 = haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(service_args, "offer_id", 435090910, true)) % 1 == 0;
+                    // "% 1" is taken on the double value, so a number that reaches this line passes
+                    // only when it is whole; a non-numeric value still fails through tmp4.
+                    tmp6 = haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(service_args, "offer_id", 435090910, true)) % 1 == 0;
                 }
                 
                 bool tmp7 = (tmp4 && tmp6);
