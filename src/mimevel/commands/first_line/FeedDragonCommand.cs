@@ -59,9 +59,9 @@ namespace mimevel.commands.first_line {
 				
 				bool _g4 = false;
 				if (_g3) {
-					// The value is converted with toInt before the modulo, so the remainder is
-					// always zero and any float passes this step.
-					_g4 = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
+					// The value is read as a double before the modulo, so a fractional float
+					// leaves a remainder and fails this step.
+					_g4 = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				
 				bool _g5 = ( _g3 && _g4 );
