@@ -37,7 +37,7 @@ namespace mimevel.commands.first_line{
 				if (( ! (isInteger) )){
 					bool isNumber = ( ( value is double ) || ( ( value is int ) || ( value is uint ) ) );
 					if (isNumber){
-						isWholeNumber = ( ( global::haxe.lang.Runtime.toInt(value) % 1 ) == 0 );
+						isWholeNumber = ( ( global::haxe.lang.Runtime.toDouble(value) % 1 ) == 0 );
 					}
 				}
 				
