@@ -48,9 +48,8 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null))));
 			}
 			
-			// This check runs even when time is absent, so it depends on how the runtime compares
-			// a missing value with 0.
-			if (((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
+			// This check runs only when time is present.
+			if (cond && ((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null))));
 			}
