@@ -42,7 +42,7 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.quest_id: Значение должно быть строкой", ((string) (null))));
 			}
 			
-			// time is optional for the type check but still goes through the positivity comparison
+			// time is optional; when present it also goes through the positivity comparison
 			// below.
 			bool cond = global::haxe.root.Reflect.hasField(args, "time");
 			bool cond2 = false;
@@ -60,7 +60,7 @@ namespace mimevel.commands.first_line{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть числом", ((string) (null))));
 			}
 			
-			if (((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
+			if (cond && ((int) (global::haxe.lang.Runtime.compare(global::haxe.lang.Runtime.getField(args, "time", 1291635725, true), 0)) <= 0))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("args.time: Значение должно быть больше 0", ((string) (null))));
 			}
