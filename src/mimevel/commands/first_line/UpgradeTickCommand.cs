@@ -65,7 +65,7 @@ namespace mimevel.commands.first_line
 					
 					if (itemIdIsNumber)
 					{
-						itemIdWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % ((int)(1)))) == (0));
+						itemIdWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % ((double)(1)))) == (0));
 					}
 					
 					bool itemIdIsWholeNumber = (((itemIdIsNumber && itemIdWhole)));
