@@ -74,7 +74,7 @@ namespace mimevel.commands.first_line
 					
 					if (xIsNumber)
 					{
-						xWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "x", 120, true)) % ((int)(1)))) == (0));
+						xWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "x", 120, true)) % ((double)(1)))) == (0));
 					}
 					
 					bool xIsWholeNumber = (((xIsNumber && xWhole)));
@@ -118,7 +118,7 @@ namespace mimevel.commands.first_line
 					
 					if (yIsNumber)
 					{
-						yWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "y", 121, true)) % ((int)(1)))) == (0));
+						yWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(args, "coords", 1216652318, true), "y", 121, true)) % ((double)(1)))) == (0));
 					}
 					
 					bool yIsWholeNumber = (((yIsNumber && yWhole)));
@@ -164,7 +164,7 @@ namespace mimevel.commands.first_line
 					
 					if (itemIdIsNumber)
 					{
-						itemIdWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % ((int)(1)))) == (0));
+						itemIdWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "item_id", 1602280135, true)) % ((double)(1)))) == (0));
 					}
 					
 					bool itemIdIsWholeNumber = (((itemIdIsNumber && itemIdWhole)));
