@@ -60,7 +60,7 @@ namespace mimevel.commands.first_line
 					
 					if (armorIdIsNumber)
 					{
-						armorIdWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "armor_id", 2058329307, true)) % ((int)(1)))) == (0));
+						armorIdWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "armor_id", 2058329307, true)) % ((double)(1)))) == (0.0));
 					}
 					
 					bool armorIdIsWholeNumber = (((armorIdIsNumber && armorIdWhole)));
@@ -104,7 +104,7 @@ namespace mimevel.commands.first_line
 					
 					if (dragonIdIsNumber)
 					{
-						dragonIdWhole = (((global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % ((int)(1)))) == (0));
+						dragonIdWhole = (((global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(args, "dragon_id", 27282887, true)) % ((double)(1)))) == (0.0));
 					}
 					
 					bool dragonIdIsWholeNumber = (((dragonIdIsNumber && dragonIdWhole)));
