@@ -45,7 +45,7 @@ namespace mimevel.commands.first_line {
 				e = ( ( f is double || f is int || f is uint ) );
 				bool g = false;
 				if (e) {
-					g = ( ( global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) % 1 ) == 0 );
+					g = ( ( global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(((object) (args) ), "item_id", 1602280135, true)) % 1 ) == 0 );
 				}
 				
 				bool h = ( ( e ) && ( g ) );
