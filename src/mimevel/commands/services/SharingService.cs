@@ -38,9 +38,9 @@ namespace mimevel.commands.services {
                         tmp6 = (false || (tmp7 is double || (tmp7 is int || tmp7 is uint)));
                         bool tmp8 = false;
                         if (tmp6) {
-                            // As in the offer check, the int conversion makes "% 1" always 0, so
-                            // any number that reaches it passes.
-                            tmp8 = haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "energy", 2067310792, true)) % 1 == 0;
+                            // "% 1" is taken on the double value, so any number that reaches it
+                            // passes only when it has no fractional part.
+                            tmp8 = haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "energy", 2067310792, true)) % 1 == 0;
                         }
                         
                         bool tmp9 = (tmp6 && tmp8);
@@ -73,7 +73,7 @@ namespace mimevel.commands.services {
                         tmp18 = (false || (tmp19 is double || (tmp19 is int || tmp19 is uint)));
                         bool tmp20 = false;
                         if (tmp18) {
-                            tmp20 = haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "food", 1136680606, true)) % 1 == 0;
+                            tmp20 = haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "food", 1136680606, true)) % 1 == 0;
                         }
                         
                         bool tmp21 = (tmp18 && tmp20);
@@ -106,7 +106,7 @@ namespace mimevel.commands.services {
                         tmp30 = (false || (tmp31 is double || (tmp31 is int || tmp31 is uint)));
                         bool tmp32 = false;
                         if (tmp30) {
-                            tmp32 = haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "game_balance", 1048915087, true)) % 1 == 0;
+                            tmp32 = haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "game_balance", 1048915087, true)) % 1 == 0;
                         }
                         
                         bool tmp33 = (tmp30 && tmp32);
@@ -139,7 +139,7 @@ namespace mimevel.commands.services {
                         tmp42 = (false || (tmp43 is double || (tmp43 is int || tmp43 is uint)));
                         bool tmp44 = false;
                         if (tmp42) {
-                            tmp44 = haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "real_balance", 1448398843, true)) % 1 == 0;
+                            tmp44 = haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "real_balance", 1448398843, true)) % 1 == 0;
                         }
                         
                         bool tmp45 = (tmp42 && tmp44);
@@ -172,7 +172,7 @@ namespace mimevel.commands.services {
                         tmp54 = (false || (tmp55 is double || (tmp55 is int || tmp55 is uint)));
                         bool tmp56 = false;
                         if (tmp54) {
-                            tmp56 = haxe.lang.Runtime.toInt(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "xp", 26872, true)) % 1 == 0;
+                            tmp56 = haxe.lang.Runtime.toDouble(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(haxe.lang.Runtime.getField(service_args, "data", 1113806378, true), "reward", 186260335, true), "xp", 26872, true)) % 1 == 0;
                         }
                         
                         bool tmp57 = (tmp54 && tmp56);
