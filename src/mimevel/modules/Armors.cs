@@ -253,7 +253,7 @@ namespace mimevel.modules
 			
 			int availableSlots = this.getAvailableSlot(armorId);
 			// Slots are numbered from zero, so a valid slot is 0 to availableSlots − 1.
-			if ((slot >= availableSlots))
+			if (((slot < 0) || (slot >= availableSlots)))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("Нельзя вставить амулет - нет такого слота ", global::haxe.lang.Runtime.toString(slot)), " (всего "), global::haxe.lang.Runtime.toString(availableSlots)), ")"), default(global::haxe.lang.Null<object>)));
 			}
@@ -607,6 +607,11 @@ namespace mimevel.modules
 			if ((!global::haxe.root.globals.context.map.items.hasMapItemOfType("smeltery")))
 			{
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error("Отсутствует плавильня", default(global::haxe.lang.Null<object>)));
+			}
+			
+			if ((armorId1 == armorId2))
+			{
+				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("Нельзя производить слияние доспеха с самим собой: ", global::haxe.lang.Runtime.toString(armorId1)), default(global::haxe.lang.Null<object>)));
 			}
 			
 			object armor1 = global::haxe.root.globals.context.storage.getProperty(global::haxe.lang.Runtime.concat("forge_storage.items.", global::haxe.lang.Runtime.toString(armorId1)), true);
