@@ -133,7 +133,9 @@ namespace mimevel.modules {
 						// A token applies only when the dragonsID array of its group lists this
 						// type. A token whose dragonGroupID has no group entry, or whose group has
 						// no dragonsID array, has no list to search.
-						if (( ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(global::haxe.root.Reflect.@field(groupDefs, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(global::haxe.root.Reflect.@field(tokenDefs, ((string) (tokenTypeID) )), "dragonGroupID", 391048967, true))), "dragonsID", 28270299, true)))) )).indexOf(dragonTypeId, default(global::haxe.lang.Null<int>)) == -1 )) {
+						object groupDefinition = global::haxe.root.Reflect.@field(groupDefs, global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(tokenDefinition, "dragonGroupID", 391048967, true)));
+						global::haxe.root.Array<object> groupDragons = ( ( groupDefinition == null ) ? default(global::haxe.root.Array<object>) : ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(groupDefinition, "dragonsID", 28270299, true)))) )) );
+						if (( ( groupDragons == null ) || ( groupDragons.indexOf(dragonTypeId, default(global::haxe.lang.Null<int>)) == -1 ) )) {
 							continue;
 						}
 						

@@ -556,7 +556,9 @@ namespace mimevel.modules {
 					int _g2 = _g++;
 					object token = haxe.root.Reflect.field(((object) (tokens) ), tokenId);
 					// Only tokens whose group contains this dragon type are considered.
-					if (( ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(haxe.root.Reflect.field(((object) (dragonGroups) ), haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(((object) (token) ), "dragonGroupID", 391048967, true))), "dragonsID", 28270299, true)) )) )).indexOf(((object) (dragonTypeId) ), default(haxe.lang.Null<int>)) == - 1 )) {
+					object tokenGroup = haxe.root.Reflect.field(((object) (dragonGroups) ), haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(((object) (token) ), "dragonGroupID", 391048967, true)));
+					haxe.root.Array< object > groupDragons = ( ( tokenGroup == null ) ? default(haxe.root.Array<object>) : ((haxe.root.Array<object>) (haxe.root.Array<object>.__hx_cast<object>(((haxe.root.Array) (haxe.lang.Runtime.getField(((object) (tokenGroup) ), "dragonsID", 28270299, true)) )) )) );
+					if (( ( groupDragons == null ) || ( groupDragons.indexOf(((object) (dragonTypeId) ), default(haxe.lang.Null<int>)) == - 1 ) )) {
 						continue;
 					}
 					

@@ -573,6 +573,10 @@ namespace mimevel.commands.first_line{
         /// </summary>
         public virtual  global::haxe.root.Array<object> getPlayerDragonsByGroupId(object groupDef, global::haxe.root.Array<object> playerDragons){
             global::haxe.root.Array<object> playerDragonGroup = new global::haxe.root.Array<object>(new object[]{});
+            if (( ( groupDef == null ) || ( global::haxe.lang.Runtime.getField(groupDef, "dragonsID", 28270299, true) == null ) )){
+                return playerDragonGroup;
+            }
+            
             int dragonIndex = 0;
             while (( dragonIndex < playerDragons.length )){
                 string dragon = global::haxe.lang.Runtime.toString(playerDragons[dragonIndex]);
