@@ -703,14 +703,15 @@ namespace mimevel.modules
         /// <summary>
         /// Writes the new feed counter. If the level changed, it updates rate, xp, feed cost, skill
         /// slots, team power and tokens. The cap is checked against the level before the change, so
-        /// the last feed that crosses the max level is still accepted, and only further feeds throw
-        /// max_feed_reached.
+        /// the feed that reaches the max level is still accepted, and further feeds that raise the
+        /// counter throw max_feed_reached.
         /// </summary>
         public virtual void change_feed(int id, double time, int new_feed)
         {
             var dragon = context.storage.getProperty(Runtime.concat("map.dragons.", Runtime.toString(id)), true);
             var lvl = this.get_level(dragon);
-            if (lvl <= this.get_max_dragon_level(dragon))
+            var oldFeed = Reflect.hasField(dragon, "feed_counter") ? (int) Runtime.getField_f(dragon, "feed_counter", 616977883, true) : 0;
+            if (lvl < this.get_max_dragon_level(dragon) || new_feed <= oldFeed)
             {
                 context.storage.set_property(Runtime.concat(Runtime.concat("map.dragons.", Runtime.toString(id)), ".feed_counter"), new_feed);
             }
