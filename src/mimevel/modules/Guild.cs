@@ -1542,7 +1542,7 @@ namespace mimevel.modules {
 			unassignedHelp = new global::haxe.lang.DynamicObject(new int[]{935129193, 1823289609}, new object[]{str, userId}, new int[]{1100446977}, new double[]{((double) (amount2GetByResource) )});
 			string requesterId = global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(request, "RequesterId", 1439963223, true));
 			if (global::haxe.root.Reflect.hasField(global::haxe.root.globals.context.storage.getProperty("guild.GuildMembers", true), requesterId)) {
-				global::haxe.root.globals.context.storage.set_property(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("guild.GuildMembers.", requesterId), ".UnassignedHelp."), global::haxe.lang.Runtime.toString(((object) (this.getNextId()) ))), unassignedHelp);
+				global::haxe.root.globals.context.storage.set_property(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("guild.GuildMembers.", requesterId), ".UnassignedHelp."), global::haxe.lang.Runtime.toString(((object) (this.getNextSharedId()) ))), unassignedHelp);
 			}
 			
 			int givenAmount = ((int) (global::haxe.lang.Runtime.getField_f(request, "GivenAmount", 1345905429, true)) ) + amount2GetByResource;
@@ -1690,7 +1690,7 @@ namespace mimevel.modules {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(" | Can't release cooldown with waitTime <= 0! cooldown.start: ", global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.getField_f(cd, "TimeStart", 1523525877, true)) ))), ",\r\n             duration: "), global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)) ))), ", time: "), global::haxe.lang.Runtime.toString(((object) (this.getTime()) ))), ", waitTime: "), global::haxe.lang.Runtime.toString(((object) (this.cooldownWaitTime(cd)) ))), "wait_time_is_over"));
 			}
 			
-			int k = global::haxe.root.Math.round(((price * ((global::haxe.lang.Runtime.getField_f(global::haxe.lang.Runtime.getField(guild_local, "HelpCooldown", 301182892, true), "TimeStart", 1523525877, true) + global::haxe.lang.Runtime.getField_f(global::haxe.lang.Runtime.getField(guild_local, "HelpCooldown", 301182892, true), "Duration", 1849674612, true)) - global::haxe.lang.Runtime.getField_f(args, "Time", 936769581, true))) / global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)));
+			int k = global::haxe.root.Math.round(((price * ((global::haxe.lang.Runtime.getField_f(cd, "TimeStart", 1523525877, true) + global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)) - global::haxe.lang.Runtime.getField_f(args, "Time", 936769581, true))) / global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)));
 			if (k == 0) {
 				k = 1;
 			}
@@ -1710,7 +1710,7 @@ namespace mimevel.modules {
 			if (global::haxe.lang.Runtime.toBool(global::haxe.lang.Runtime.getField(args, "ReleaseRequest", 912223336, true))) {
 				object def = global::haxe.lang.Runtime.getField(this.getDef_GuildHelpRequest(), "help_request", 1959433361, true);
 				price = ((int) (global::haxe.lang.Runtime.getField_f(def, "cooldown_skip_price", 1342550237, true)) );
-				int k = price;
+				int k = this.proratedPrice(price, global::haxe.lang.Runtime.getField(guild_local, "HelpCooldown", 301182892, true), args);
 				global::haxe.root.globals.context.player.reduce_real_balance(k, global::mimevel.modules._Reason.Reason_Impl_.GuildHelp_ReleaseHelpCooldown());
 				global::haxe.root.globals.context.storage.set_property("guild_local.HelpCooldown.Duration", ((object) (-1) ));
 			}
@@ -1720,11 +1720,21 @@ namespace mimevel.modules {
 				int k = price;
 				object def1 = global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(this.getDef_GuildHelpRequest(), "request_items", 1158264784, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(args, "ItemId", 1033774062, true)));
 				object obj = global::haxe.root.Reflect.field(global::haxe.lang.Runtime.getField(guild_local, "ResourceCooldowns", 1343824794, true), global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def1, "resource_type", 472942347, true)));
-				global::haxe.root.globals.context.player.reduce_real_balance(k, global::mimevel.modules._Reason.Reason_Impl_.GuildHelp_ReleaseResourceCooldown(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def1, "resource_id", 695437804, true))));
+				global::haxe.root.globals.context.player.reduce_real_balance(this.proratedPrice(k, obj, args), global::mimevel.modules._Reason.Reason_Impl_.GuildHelp_ReleaseResourceCooldown(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def1, "resource_id", 695437804, true))));
 				((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(obj, "Excluded", 2061892714, true)) ))) ).push(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def1, "resource_id", 695437804, true)));
 				global::haxe.root.globals.context.storage.set_property(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat("guild_local.ResourceCooldowns.", global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.getField(def1, "resource_type", 472942347, true))), ".Excluded"), ((global::haxe.root.Array<object>) (global::haxe.root.Array<object>.__hx_cast<object>(((global::haxe.root.Array) (global::haxe.lang.Runtime.getField(obj, "Excluded", 2061892714, true)) ))) ));
 			}
 			
+		}
+		
+		
+		private int proratedPrice(int price, object cd, object args) {
+			int k = global::haxe.root.Math.round(((price * ((global::haxe.lang.Runtime.getField_f(cd, "TimeStart", 1523525877, true) + global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)) - global::haxe.lang.Runtime.getField_f(args, "Time", 936769581, true))) / global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)));
+			if (k == 0) {
+				k = 1;
+			}
+			
+			return k;
 		}
 		
 		
