@@ -170,6 +170,10 @@ namespace mimevel.modules
 					}
 					
 					object global_event = ((object) (CopyObject.copyObject<object>(((object) (haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{((string) ("hidden_events") ), ((object) (global::haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(player_event, "type_id", ((int) (2027188096) ), true))) )}))))) ));
+					if (global_event == null)
+					{
+						continue;
+					}
 					if (string.Equals(global::haxe.lang.Runtime.toString(haxe.lang.Runtime.getField(global_event, "condition", ((int) (2083776923) ), true)), ((string) ("claw") )) && (global::haxe.lang.Runtime.compare(((object) (time) ), ((object) (global::haxe.lang.Runtime.getField_f(global_event, "start_date", ((int) (2120079979) ), true)) )) >= 0) && (global::haxe.lang.Runtime.compare(((object) (global::haxe.lang.Runtime.getField_f(global_event, "expires_date", ((int) (1330554329) ), true)) ), ((object) (time) )) > 0))
 					{
 						// An event def with no claw_duration never counts as current.
