@@ -837,7 +837,7 @@ namespace mimevel.modules {
 			// counts as elapsed.
 			double timeLeftToRegen = ( _time - ( global::haxe.root.globals.context.storage.has_property("player.last_energy_update_time") ? (global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.last_energy_update_time", true))) : 0.0) );
 			if (( _time == ((double) (10000) ) )) {
-				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat("!!!!! ", global::haxe.root.Std.@string(((object) (timeToRegen) ))), ((string) (null) )));
+				global::haxe.root.globals.context.env.log(global::haxe.lang.Runtime.toString(global::haxe.lang.Runtime.concat("!!!!! ", global::haxe.root.Std.@string(((object) (timeToRegen) )))));
 			}
 			
 			// Whole energy points earned since the last update. Example: base regen 1 and a
