@@ -8,8 +8,8 @@ namespace mimevel.modules {
 		
 		
 		public override   double __hx_invoke2_f(double __fn_float1, object __fn_dyn1, double __fn_float2, object __fn_dyn2) {
-			object b = ( (( __fn_dyn1 == ((object) (global::haxe.lang.Runtime.undefined) )) ) ? ((object) (__fn_float1) ) : __fn_dyn1);
-			object a = ( (( __fn_dyn2 == ((object) (global::haxe.lang.Runtime.undefined) )) ) ? ((object) (__fn_float2) ) : __fn_dyn2);
+			object a = ( (( __fn_dyn1 == ((object) (global::haxe.lang.Runtime.undefined) )) ) ? ((object) (__fn_float1) ) : __fn_dyn1);
+			object b = ( (( __fn_dyn2 == ((object) (global::haxe.lang.Runtime.undefined) )) ) ? ((object) (__fn_float2) ) : __fn_dyn2);
 			// Returns level(b) minus level(a), the reverse of the usual order, so a sort using
 			// this comparator puts the highest-level dragon first.
 			return (global::haxe.root.globals.context.map.dragons.get_level(b) - global::haxe.root.globals.context.map.dragons.get_level(a));
