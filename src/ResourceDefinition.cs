@@ -57,8 +57,8 @@ public abstract class ResourceDefinition : BaseDefinition, IObjectDefinitionDesc
     public CostDefinition GetSellCost(int level)
     {
         // Level is 1-based and capped at the last entry: with 4 costs, level 9 gives cost 4; level
-        // 0 or an empty list throws.
-        return mSellCosts[Math.Min(level, mSellCosts.Length) - 1];
+        // 0 gives cost 1; an empty list throws.
+        return mSellCosts[Math.Max(Math.Min(level, mSellCosts.Length) - 1, 0)];
     }
 
 	public string RewardIconKey { get {return IconId;} }

@@ -181,9 +181,9 @@ namespace mimevel.modules {
         public virtual object calculateOneResourceSellCost(string resourceId, int amount, global::haxe.lang.Null<int> level) {
             global::haxe.lang.Null<int> _g = (level).hasValue ? (level) : new global::haxe.lang.Null<int>(global::haxe.root.globals.context.storage.has_property("player.level") ? global::haxe.lang.Runtime.toInt(((object) (global::haxe.root.globals.context.storage.getProperty("player.level", true))) ) : 0, true);
             // Player levels start at 1 while sell_costs is indexed from 0, so level 1 reads entry
-            // 0. A stored level of 0 (the default when player.level is absent) becomes -1 here and
-            // is not clamped below.
-            _g = new global::haxe.lang.Null<int>(( ((global::haxe.lang.Null<int>) (_g) ).value - 1 ), true);
+            // 0. A stored level of 0 (the default when player.level is absent) is clamped to
+            // entry 0.
+            _g = new global::haxe.lang.Null<int>(global::System.Math.Max(( ((global::haxe.lang.Null<int>) (_g) ).value - 1 ), 0), true);
             // The definition is copied before use, so later steps cannot alter the shared
             // definitions data.
             object resource = global::haxe.root.CopyObject.copyObject<object>(global::haxe.root.globals.context.defs.searchProperty(new global::haxe.root.Array<object>(new object[]{"resources", resourceId})));
