@@ -275,6 +275,8 @@ public class SharedLogicTests
 		Ok("buy", "{\"type_id\":\"forge\",\"coords\":{\"x\":0,\"y\":0},\"rotation\":0," + Home + ",\"buy_for_real_balance\":false}");
 		Ok("cheat_craft_item", "{\"item_type\":\"armor\",\"type_id\":\"armor_water_1\"," + Home + "}");
 		Assert.Equal("armor_water_1", haxe.lang.Runtime.toString(Get("forge_storage.items.1.type_id")));
+		Ok("cheat_inject", "{\"path\":\"quest\",\"method\":\"fail_quest\",\"params\":[\"quest_clean_tree\"]," + Home + "}");
+		Assert.NotNull(Get("quests.failed.quest_clean_tree"));
 		_env.Env = "production";
 		Assert.NotNull(Run("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}"));
 		Assert.Equal(600, Number("player.food"));
