@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -18,7 +19,8 @@ public class SharedLogicTests
 		public readonly List<string> Used = new List<string>();
 		public void useService(string service_id, object args) { Used.Add(service_id); }
 		public readonly List<string> Services = new List<string>();
-		public void createService(string service_id, object args) { Services.Add(service_id); }
+		public readonly List<object> ServiceArgs = new List<object>();
+		public void createService(string service_id, object args) { Services.Add(service_id); ServiceArgs.Add(args); }
 		public void log(string message) { }
 		public void commit() { }
 		public void rollback() { }
@@ -251,6 +253,12 @@ public class SharedLogicTests
 	{
 		Ok("session_start", "{" + Home + "}");
 		int dragon = GrownDragon("habitat_fire", "dragon_fire", 0);
+		// With no team picked yet, a session start proposes its fighters highest level first: the level-6 one before the two of level 4.
+		Ok("cheat_give_resource", "{\"name\":\"food\",\"amount\":1000," + Home + "}");
+		GrownDragon("habitat_fire", "dragon_fire", 32, 20);
+		Ok("session_start", "{" + Home + "}");
+		var team = (haxe.root.Array<object>)haxe.root.Reflect.field(_env.ServiceArgs[_env.Services.LastIndexOf("league_team")], "team");
+		Assert.Equal(new[] { 20.0, 12.0, 12.0 }, new[] { team[0], team[1], team[2] }.Select(d => haxe.lang.Runtime.toDouble(haxe.root.Reflect.field(d, "feed_counter"))));
 		Ok("DLFUpdateDragonTeam", "{\"selectedDragons\":[" + dragon + "]," + Home + "}");
 		double energy = Number("player.energy");
 		Ok("DLFStartBattle", "{\"field_type\":\"air\",\"battle_type\":\"custom_battle\",\"enemy_ids\":[\"enemy_1\"]," + Home + "}");
