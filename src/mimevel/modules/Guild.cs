@@ -1690,11 +1690,7 @@ namespace mimevel.modules {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(" | Can't release cooldown with waitTime <= 0! cooldown.start: ", global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.getField_f(cd, "TimeStart", 1523525877, true)) ))), ",\r\n             duration: "), global::haxe.lang.Runtime.toString(((object) (global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)) ))), ", time: "), global::haxe.lang.Runtime.toString(((object) (this.getTime()) ))), ", waitTime: "), global::haxe.lang.Runtime.toString(((object) (this.cooldownWaitTime(cd)) ))), "wait_time_is_over"));
 			}
 			
-			int k = global::haxe.root.Math.round(((price * ((global::haxe.lang.Runtime.getField_f(cd, "TimeStart", 1523525877, true) + global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)) - global::haxe.lang.Runtime.getField_f(args, "Time", 936769581, true))) / global::haxe.lang.Runtime.getField_f(cd, "Duration", 1849674612, true)));
-			if (k == 0) {
-				k = 1;
-			}
-			
+			int k = this.proratedPrice(price, cd, args);
 			double balance = global::haxe.lang.Runtime.toDouble(global::haxe.root.globals.context.storage.getProperty("player.real_balance", true));
 			if (balance < k) {
 				throw global::haxe.lang.HaxeException.wrap(new global::haxe.root.Error(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(global::haxe.lang.Runtime.concat(" | Not enough crystals for cooldown release! ", global::haxe.lang.Runtime.toString(((object) (balance) ))), " < "), global::haxe.lang.Runtime.toString(((object) (k) ))), "not_enough_resources"));
