@@ -397,7 +397,7 @@ namespace GameServer
 			{
 				var result = new JsonObject();
 				foreach (var pair in _chat)
-					result[pair.Key] = new JsonArray(pair.Value.Select(m => (JsonNode)m.DeepClone()).ToArray());
+					result[pair.Key] = new JsonArray(pair.Value.Select(m => m.DeepClone()).ToArray());
 				return result;
 			}
 		}
