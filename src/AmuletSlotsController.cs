@@ -27,7 +27,7 @@ internal class AmuletSlotsController
   {
     if (this.Amulets.ContainsKey(slot))
       return this._dataCenter.ForgeStorage.Items[this.Amulets[slot]] as AmuletModel;
-    return (AmuletModel) null;
+    return null;
   }
 
   public void Add(int slot, int itemId, bool userSelected)
@@ -63,7 +63,7 @@ internal class AmuletSlotsController
 
   public List<string> GetAmulestDefTypes()
   {
-    return this.Amulets.Select<KeyValuePair<int, int>, string>((Func<KeyValuePair<int, int>, string>) (slot => this.GetAmulet(slot.Key).TypeId)).ToList<string>();
+    return this.Amulets.Select<KeyValuePair<int, int>, string>(slot => this.GetAmulet(slot.Key).TypeId).ToList<string>();
   }
 
   public Dictionary<int, string> GetAmuletSlots()
@@ -80,13 +80,13 @@ internal class AmuletSlotsController
 
   public List<int> GetAmulestIds()
   {
-    return this.Amulets.Select<KeyValuePair<int, int>, int>((Func<KeyValuePair<int, int>, int>) (slot => this.GetAmulet(slot.Key).ItemId)).ToList<int>();
+    return this.Amulets.Select<KeyValuePair<int, int>, int>(slot => this.GetAmulet(slot.Key).ItemId).ToList<int>();
   }
 
   public GameCurrency GetAmuletsInsertGameMoneyCost()
   {
     // Starts from an empty GameCurrency, so no charms gives zero cost.
-    return this.Amulets.Select<KeyValuePair<int, int>, CostDefinition>((Func<KeyValuePair<int, int>, CostDefinition>) (amulet => this.GetAmulet(amulet.Key).Definition.InsertCost)).Aggregate<CostDefinition, GameCurrency>(new GameCurrency(), (Func<GameCurrency, CostDefinition, GameCurrency>) ((current, cd) => current + (cd.Cost + cd.Resources)));
+    return this.Amulets.Select<KeyValuePair<int, int>, CostDefinition>(amulet => this.GetAmulet(amulet.Key).Definition.InsertCost).Aggregate<CostDefinition, GameCurrency>(new GameCurrency(), (current, cd) => current + (cd.Cost + cd.Resources));
   }
 
   public int GetAmuletsInsertRealsCost()
@@ -95,7 +95,7 @@ internal class AmuletSlotsController
     // apart from a zero premium cost.
     if (this.Amulets.Count == 0)
       return -1;
-    IEnumerable<AmuletDefinition> amuletDefinitions = this.Amulets.Select<KeyValuePair<int, int>, AmuletDefinition>((Func<KeyValuePair<int, int>, AmuletDefinition>) (pair => this.GetAmulet(pair.Key).Definition));
+    IEnumerable<AmuletDefinition> amuletDefinitions = this.Amulets.Select<KeyValuePair<int, int>, AmuletDefinition>(pair => this.GetAmulet(pair.Key).Definition);
     int num = 0;
     foreach (AmuletDefinition amuletDefinition in amuletDefinitions)
     {
@@ -109,7 +109,7 @@ internal class AmuletSlotsController
   {
     // def must be an AmuletDefinition whenever any charm is placed.
     AmuletDefinition aDef = def as AmuletDefinition;
-    return this.Amulets.Aggregate<KeyValuePair<int, int>, int>(0, (Func<int, KeyValuePair<int, int>, int>) ((acc, amulet) => acc + (aDef.TypeId == this.GetAmulet(amulet.Key).Definition.TypeId ? 1 : 0)));
+    return this.Amulets.Aggregate<KeyValuePair<int, int>, int>(0, (acc, amulet) => acc + (aDef.TypeId == this.GetAmulet(amulet.Key).Definition.TypeId ? 1 : 0));
   }
 
 }

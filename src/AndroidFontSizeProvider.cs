@@ -16,6 +16,6 @@ public class AndroidFontSizeProvider : IFontSizeProvider
 	/// </summary>
 	public int GetActualFontSize(string _fontName, int _defaultSize)
 	{
-		return (int)Mathf.Round((float)_defaultSize * mSizeModifier);
+		return (int)Mathf.Round(_defaultSize * mSizeModifier);
 	}
 }

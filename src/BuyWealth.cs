@@ -47,7 +47,7 @@ public class BuyWealth : ServiceBase, IBuyWealth
 
 			if (OnFinished != null)
 			{
-                OnFinished((IBuyWealth)this);
+                OnFinished(this);
 			}
 		 
 			_lastTypeId = string.Empty;
@@ -67,7 +67,7 @@ public class BuyWealth : ServiceBase, IBuyWealth
 				
 				if (OnFinished != null)
 				{
-					OnFinished((IBuyWealth)this);
+					OnFinished(this);
 				}
 			} 
 		}

@@ -258,7 +258,7 @@ public class QuestBarMediator : ViewBaseForViewModel<QuestBarViewModel>, ICarous
             }
 
             if(isNewQuest && data.Quest.Definition.NpcDialogs.Length > 0) {
-                this.Use<IGuiManager>().ShowDialog<DialogQuestNpcMediator>().Init((QuestModel.Quest)data.Quest);
+                this.Use<IGuiManager>().ShowDialog<DialogQuestNpcMediator>().Init(data.Quest);
             } else {
                 var dialogModel = ViewModel.CreateChildViewModel<DialogQuestViewModel>();
                 // First throws if the dialog's quest list has no entry for this quest.

@@ -72,7 +72,7 @@ namespace Assets.Scripts.GameData.ViewModels
         {
             // Every tab event shares the Fight_tournament type and the "window" key; only the tab
             // string differs.
-            UserEventLog.LogEvent(UserEventType.Fight_tournament, (float?)null, WINDOW, tabType);
+            UserEventLog.LogEvent(UserEventType.Fight_tournament, null, WINDOW, tabType);
         }
 
         bool IsOpenTournamentWindowMainTab { get { return Use<IGameStateService>().OpenBattleSceneWindowType == EventOnBattleSceneStart.OPEN_TOURNAMENT_WINDOW_MAIN_TAB; } }

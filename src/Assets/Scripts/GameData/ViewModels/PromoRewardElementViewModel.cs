@@ -49,7 +49,7 @@ namespace Assets.Scripts.GameData.ViewModels
 
             // A zero or negative amount shows no text; a fractional amount is cut to a whole
             // number first.
-            AmmountText = recievedReward.Amount > 0 ? ToolHelper.StringifyValue((long)recievedReward.Amount, null) : string.Empty;
+            AmmountText = recievedReward.Amount > 0 ? ToolHelper.StringifyValue(recievedReward.Amount, null) : string.Empty;
 
             RecievedReward = recievedReward;
             Size = GetSize(recievedReward);

@@ -282,7 +282,7 @@ namespace Assets.Scripts.Infrastracture.Services
             loader.OnComplete += l => onSuccess(l.RawData);
             loader.OnError += l =>
             {
-                DebugLogs.D.Log("CrossPromo", (object)("request failed: " + fields["action"]));
+                DebugLogs.D.Log("CrossPromo", "request failed: " + fields["action"]);
                 if (onError != null)
                 {
                     onError();
