@@ -105,8 +105,7 @@ public class AdModel : AContextEventHandler, IDisposable, ITimeLimited, ITimeRan
 
     public TimeSpan GetTimePass()
     {
-        var timeX = TimeProvider.Instance.GetTime() - LastUpdateTime;
-        return TimeSpan.FromMilliseconds(timeX);
+        return TimeSpan.FromMilliseconds(TimeProvider.Instance.GetTime() - LastUpdateTime);
     }
 
     public float GetProgress()

@@ -23,8 +23,7 @@ public class ArchipelagoGlobalObstaclesDefinition : BaseDefinition
         {
             var hashRow = hash[row];
             var dict = new Dictionary<int, int>();
-            var p = hashRow.GetPropertyNames();
-            foreach (string property in p)
+            foreach (string property in hashRow.GetPropertyNames())
             {
                 // Add throws on a duplicate column key within a row.
                 dict.Add(Convert.ToInt32(property), hashRow[property].AsInt);

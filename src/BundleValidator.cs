@@ -18,7 +18,6 @@ public class BundleValidator
 
     private static Object ValidateDragon(Creature _creature)
     {
-        var _body = _creature.gameObject;
-        return _body;
+        return _creature.gameObject;
     }
 }

@@ -29,8 +29,7 @@ namespace Assets.Scripts.FX
             get
             {
                 string archName = Use<INavigationService>().CurrentArchipelago;
-                ArchipelagoDefinition myDef = Use<IDataCenter>().Definitions.Archipelagos[archName];
-                return myDef;
+                return Use<IDataCenter>().Definitions.Archipelagos[archName];
             }
         }
 

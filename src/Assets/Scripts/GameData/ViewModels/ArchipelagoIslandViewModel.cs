@@ -214,8 +214,7 @@ namespace Assets.Scripts.GameData.ViewModels
 		{
 			get
 			{
-				bool res = IsAtHome && !IsTransferMode && IsIslandWaitingForSummonFinish;
-				return res;
+				return IsAtHome && !IsTransferMode && IsIslandWaitingForSummonFinish;
 			}
 		}
 

@@ -51,8 +51,7 @@ namespace Assets.Scripts.GameData.ViewModels
             {
                 ITimeProvider timeProvider = _container.Use<ITimeProvider>();
                 // Time left is the state expiry minus now, which is negative once it has passed.
-                var num = Model.StateExpiresDate - timeProvider.GetTime();
-                return ToolHelper.StringifyTime(num);
+                return ToolHelper.StringifyTime(Model.StateExpiresDate - timeProvider.GetTime());
             }
         }
 

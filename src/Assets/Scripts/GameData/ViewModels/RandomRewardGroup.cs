@@ -34,8 +34,7 @@ namespace Assets.Scripts.GameData.ViewModels
             Rewards = new List<RewardViewItem>();
             foreach (var item in _dragonQuestObstacleDef.Rewards)
             {
-                var list = CreateRewards(item.Key, item.Value);
-                foreach (var viewItem in list)
+                foreach (var viewItem in CreateRewards(item.Key, item.Value))
                 {
                     Rewards.Add(viewItem);
                 }
@@ -58,8 +57,7 @@ namespace Assets.Scripts.GameData.ViewModels
         private IList<RewardViewItem> CreateRewards(string id, RewardDefinition rewardDef)
         {
             var rewards = _container.Use<IRewardsHelper>().FromRewardDefinition(rewardDef).Rewards;
-            var list = rewards.Select(p => CreateReward(id, p)).ToList();
-            return list;
+            return rewards.Select(p => CreateReward(id, p)).ToList();
         }
 
         private RewardViewItem CreateReward(string id, RecievedReward recievedReward)

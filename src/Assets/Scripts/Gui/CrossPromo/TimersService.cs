@@ -24,8 +24,7 @@ namespace Assets.Scripts.Gui.CrossPromo {
 
             public override string ToString() {
                 var s = (Method.Target) + "=>" + Method.Method + " " + Interval + " " + TickTime;
-                var r = Removed ? "REMOVED " : string.Empty;
-                return r + s;
+                return (Removed ? "REMOVED " : string.Empty) + s;
             }
         }
 
