@@ -76,14 +76,14 @@ public class AmazonLoginReceiver : MonoBehaviour, ISocialReceiver
 		{
 			// A missing "id", "name" or "token" key throws here and is reported as a failed login
 			// by the catch below.
-			Dictionary<string, string> dictionary = JsonUtils.Deserialize<Dictionary<string, string>>(_result);
+			Dictionary<string, string> loginFields = JsonUtils.Deserialize<Dictionary<string, string>>(_result);
 			if (OnLoginDataRecieved != null)
 			{
 				OnLoginDataRecieved(new LoginData
 				{
-					UserID = dictionary["id"],
-					UserName = dictionary["name"],
-					AccessToken = dictionary["token"]
+					UserID = loginFields["id"],
+					UserName = loginFields["name"],
+					AccessToken = loginFields["token"]
 				});
 			}
 			// The second flag is always false in this receiver.

@@ -96,13 +96,13 @@ internal class AmuletSlotsController
     if (this.Amulets.Count == 0)
       return -1;
     IEnumerable<AmuletDefinition> amuletDefinitions = this.Amulets.Select<KeyValuePair<int, int>, AmuletDefinition>(pair => this.GetAmulet(pair.Key).Definition);
-    int num = 0;
+    int totalRealsCost = 0;
     foreach (AmuletDefinition amuletDefinition in amuletDefinitions)
     {
       int balanceRealsCost = SharedLogicQuery.Instance.CalculateMissingResourcesRealBalanceCost(amuletDefinition.InsertCost);
-      num += balanceRealsCost;
+      totalRealsCost += balanceRealsCost;
     }
-    return num;
+    return totalRealsCost;
   }
 
   public int CountAmuletsOfDef(ObjectDefinition def)

@@ -32,8 +32,8 @@ public class AndroidBasedNotificationService : RemoteNotificationServiceBase
     {
         // Creates the alarm bridge once if the scene lacks it, so NotificationManagerAndroid has
         // an Instance.
-        var obj = UnityEngine.Object.FindObjectOfType(typeof(AndroidAlarmNotificationService)) as AndroidAlarmNotificationService;
-        if (obj == null)
+        var alarmService = UnityEngine.Object.FindObjectOfType(typeof(AndroidAlarmNotificationService)) as AndroidAlarmNotificationService;
+        if (alarmService == null)
         {
             var go = new GameObject("AndroidAlarmNotification");
             go.AddComponent<PersistentObject>();

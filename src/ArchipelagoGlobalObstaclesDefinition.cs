@@ -17,9 +17,9 @@ public class ArchipelagoGlobalObstaclesDefinition : BaseDefinition
 
     private void Parse(AJSValue hash)
     {
-        var list = hash.GetPropertyNames();
-        var tmp = new Dictionary<int, Dictionary<int, int>>();
-        foreach (string row in list)
+        var rowNames = hash.GetPropertyNames();
+        var parsedRows = new Dictionary<int, Dictionary<int, int>>();
+        foreach (string row in rowNames)
         {
             var hashRow = hash[row];
             var dict = new Dictionary<int, int>();
@@ -28,11 +28,11 @@ public class ArchipelagoGlobalObstaclesDefinition : BaseDefinition
                 // Add throws on a duplicate column key within a row.
                 dict.Add(Convert.ToInt32(property), hashRow[property].AsInt);
             }
-            tmp.Add(Convert.ToInt32(row), dict);
+            parsedRows.Add(Convert.ToInt32(row), dict);
         }
 
         // Rows is only replaced after the whole hash parses, so a failure leaves the earlier empty
         // map.
-        Rows = tmp;
+        Rows = parsedRows;
     }
 }

@@ -66,19 +66,19 @@ public sealed class BatchStorage : IDisposable
 	/// </summary>
 	public List<GameAction> getNewActions()
 	{
-		var list = new List<GameAction>();
+		var newActions = new List<GameAction>();
 		var node = _tempNode;
 		if (node == null) {
-			return list;
+			return newActions;
 		}
 
 		while (node.Next != null) {
-			list.Add(node.Next.Value);
+			newActions.Add(node.Next.Value);
 			node = node.Next;
 		}
 
 		_tempNode = _list.Last;
-		return list;
+		return newActions;
 	}
 
 	List<GameAction> formSavedActionsArray()
@@ -106,14 +106,14 @@ public sealed class BatchStorage : IDisposable
 			return;
 		}
 
-		var array = new List<GameAction>();
+		var laterActions = new List<GameAction>();
 		// Rebuilds the list from the nodes after the boundary; the boundary is then cleared, as no
 		// batch is in flight.
 		while (_tempNode.Next != null) {
-			array.Add(_tempNode.Next.Value);
+			laterActions.Add(_tempNode.Next.Value);
 			_tempNode = _tempNode.Next;
 		}
-		_list = new LinkedList<GameAction>(array);
+		_list = new LinkedList<GameAction>(laterActions);
 		_tempNode = null;
 		SetUpBatchToStore();
 	}

@@ -94,11 +94,11 @@ public class CacheStorage<T> where T : class
 
     public bool TryGetFromCache(string _id, out T _obj)
     {
-        object obj = null;
-        bool inCache = mCache.TryGetValue(_id, out obj);
+        object cached = null;
+        bool inCache = mCache.TryGetValue(_id, out cached);
 
         // A stored null reports true with a null result.
-        _obj = inCache ? obj as T : null;
+        _obj = inCache ? cached as T : null;
 
         return inCache;
     }

@@ -65,17 +65,17 @@ public class CacheStorage1<T> where T : class
 	public bool ClearOtherCachedItems(List<string> _itemIds)
 	{
         // Keys are collected first because removing from a dictionary while enumerating it throws.
-        var list = new List<string>();
+        var staleIds = new List<string>();
 		
 		foreach (var pair in mCache)
 		{
 			if (_itemIds.Contains(pair.Key) == false)
 			{
-				list.Add(pair.Key);
+				staleIds.Add(pair.Key);
 			}
 		}
 		
-		foreach (var id in list)
+		foreach (var id in staleIds)
 		{
             if (mCache.ContainsKey(id))
             {
@@ -94,7 +94,7 @@ public class CacheStorage1<T> where T : class
         }
 
 		// True when at least one item was removed.
-		return list.Count > 0;
+		return staleIds.Count > 0;
 	}
 
     /// <summary>

@@ -80,9 +80,9 @@ public class QuestBarMediator : ViewBaseForViewModel<QuestBarViewModel>, ICarous
 
     public ICarouselItem<QuestWrapper> CreateElementMediator(GameObject parent, QuestWrapper item, GameObject pref = null) {
         GameObject prefab = ResourceStorage.Instance.Get<GameObject>("QuestButtonElement");
-        GameObject obj = NGUITools.AddChild(parent, prefab);
+        GameObject buttonObject = NGUITools.AddChild(parent, prefab);
 
-        QuestButtonElementMediator result = obj.GetComponent<QuestButtonElementMediator>();
+        QuestButtonElementMediator result = buttonObject.GetComponent<QuestButtonElementMediator>();
 
         result.Clicked += CurrentQuestClickHandler;
         result.Hovered += OnHoverItemHandler;
@@ -431,22 +431,22 @@ public class RewardsElement : MonoBehaviour {
     public void Init(RewardDefinition rewards, string label = "") {
         Clear();
 
-        GameObject obj = NGUITools.AddChild(mLayout.gameObject, mLabel.gameObject);
-        UILabel labelClone = obj.GetComponent<UILabel>();
+        GameObject child = NGUITools.AddChild(mLayout.gameObject, mLabel.gameObject);
+        UILabel labelClone = child.GetComponent<UILabel>();
         labelClone.text = label;
         mElements.Add(labelClone);
 
         List<IRewardData> items = CreateRewards(rewards);
         foreach (var item in items) {
 
-            obj = NGUITools.AddChild(mLayout.gameObject, mRewardPrefab);
-            NGuiRewardLabel script = obj.GetComponent<NGuiRewardLabel>();
+            child = NGUITools.AddChild(mLayout.gameObject, mRewardPrefab);
+            NGuiRewardLabel script = child.GetComponent<NGuiRewardLabel>();
             mElements.Add(script);
             script.RewardData = item;
-            NGUITools.AdjustDepth(obj, NGUITools.CalculateNextDepth(gameObject));
+            NGUITools.AdjustDepth(child, NGUITools.CalculateNextDepth(gameObject));
 
             if (mLayout != null) {
-                mLayout.AddLast(obj.transform);
+                mLayout.AddLast(child.transform);
             }
         }
         if (mLayout != null) {

@@ -203,24 +203,24 @@ namespace Assets.Scripts.Rewards
             if (reward == null)
                 return receivedRewardsData;
 
-            DLFTournamentRewardValue val = reward.RewardValue;
+            DLFTournamentRewardValue rewardValue = reward.RewardValue;
 
             // Energy and battle points are checked with != 0, so negative values are added too.
             // The cost-based amounts below are added only when they are above zero.
-            if (val.Energy != 0)
+            if (rewardValue.Energy != 0)
             {
                 var simpleResourceDef = GetSimpleResourceDefinition(RewardType.ENERGY);
-                rewardsList.Add(new RecievedReward(RewardType.ENERGY, val.Energy, simpleResourceDef));
+                rewardsList.Add(new RecievedReward(RewardType.ENERGY, rewardValue.Energy, simpleResourceDef));
             }
 
-            if (val.BattlePointsBonus != 0)
+            if (rewardValue.BattlePointsBonus != 0)
             {
                 var simpleResourceDef = GetSimpleResourceDefinition(RewardType.BATTLE_POINTS);
-                rewardsList.Add(new RecievedReward(RewardType.BATTLE_POINTS, val.BattlePointsBonus, simpleResourceDef));
+                rewardsList.Add(new RecievedReward(RewardType.BATTLE_POINTS, rewardValue.BattlePointsBonus, simpleResourceDef));
             }
 
             CostDefinition resRates;
-            resRates = val.RewardsList;
+            resRates = rewardValue.RewardsList;
             if (resRates.Exp > 0)
             {
                 var simpleResourceDef = GetSimpleResourceDefinition(RewardType.EXPERIENCE);
@@ -247,9 +247,9 @@ namespace Assets.Scripts.Rewards
             // Only the first map item is used, always with an amount of 1, so any further entries
             // are not shown. The reward is added even when its definition is not found. The error
             // is logged afterwards.
-            if (val.MapItems.Count > 0)
+            if (rewardValue.MapItems.Count > 0)
             {
-                var itemTypeId = val.MapItems.First();
+                var itemTypeId = rewardValue.MapItems.First();
                 var ogDef = dc.Definitions.GetDefinition(itemTypeId);
                 rewardsList.Add(new RecievedReward(RewardType.ITEM, 1, ogDef));
                 if (ogDef == null)
@@ -259,18 +259,18 @@ namespace Assets.Scripts.Rewards
             }
 
             // As with map items, only the first forge item is shown, with an amount of 1.
-            if (val.ForgeItems.Count > 0)
+            if (rewardValue.ForgeItems.Count > 0)
             {
-                var itemTypeId = val.ForgeItems.First().TypeId;
+                var itemTypeId = rewardValue.ForgeItems.First().TypeId;
                 var ogDef = dc.Definitions.GetDefinition(itemTypeId);
                 rewardsList.Add(new RecievedReward(RewardType.ITEM, 1, ogDef));
             }
 
             // Only the first buffed dragon is shown. Its definition comes from the dragon buff
             // table, not the general definitions.
-            if (val.BuffedDragons.Count > 0)
+            if (rewardValue.BuffedDragons.Count > 0)
             {
-                var id = val.BuffedDragons.First();
+                var id = rewardValue.BuffedDragons.First();
                 var ddbDef = dc.Definitions.DLFDragonBuffsDefinition.GetDefinitionById(id);
                 rewardsList.Add(new RecievedReward(RewardType.ITEM, 1, ddbDef));
             }

@@ -41,9 +41,9 @@ namespace Assets.Scripts.GameData.ViewModels
                 {
                     // Empty slots still yield a pair with a null amulet so the view can draw an
                     // empty socket at index i.
-                    ArmorModel.InsertedAmulet val = null;
-                    CurrentArmor.Slots.TryGetValue(i, out val);
-                    yield return new KeyValuePair<ArmorModel.InsertedAmulet, int>(val, i);
+                    ArmorModel.InsertedAmulet insertedAmulet = null;
+                    CurrentArmor.Slots.TryGetValue(i, out insertedAmulet);
+                    yield return new KeyValuePair<ArmorModel.InsertedAmulet, int>(insertedAmulet, i);
                 }
             }
         }
