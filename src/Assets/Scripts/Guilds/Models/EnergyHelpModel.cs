@@ -26,18 +26,18 @@ namespace Assets.Scripts.Guilds.Models
             _guild = guild;
 
             // Lambda Expression: p => p.EnergyModel
-            var parm = Expression.Parameter(typeof (IPlayerModel), "p");
-            var lambda = Expression.Lambda<Func<IPlayerModel, DLFEnergyModel>>(Expression.Property(parm, typeof (IPlayerModel).GetMethod("get_EnergyModel")), parm);
+            var playerParam = Expression.Parameter(typeof (IPlayerModel), "p");
+            var energyModelExpression = Expression.Lambda<Func<IPlayerModel, DLFEnergyModel>>(Expression.Property(playerParam, typeof (IPlayerModel).GetMethod("get_EnergyModel")), playerParam);
 
             // When the player's energy model is replaced, the energy subscription moves from the
             // old model to the new one.
-            Binder.BindProperty(Use<IDataCenter>().PlayerModel, lambda, OnEnergyModelChanged);
+            Binder.BindProperty(Use<IDataCenter>().PlayerModel, energyModelExpression, OnEnergyModelChanged);
 
             // Lambda Expression: c => c.ChatMessages
-            var parm1 = Expression.Parameter(typeof(Chat), "c");
-            var lambda1 = Expression.Lambda<Func<Chat, Dictionary<int, global::Guilds.Models.Messages.Message>>>(Expression.Property(parm1, typeof(global::Guilds.Models.Chat).GetMethod("get_ChatMessages")), parm1);
+            var chatParam = Expression.Parameter(typeof(Chat), "c");
+            var chatMessagesExpression = Expression.Lambda<Func<Chat, Dictionary<int, global::Guilds.Models.Messages.Message>>>(Expression.Property(chatParam, typeof(global::Guilds.Models.Chat).GetMethod("get_ChatMessages")), chatParam);
 
-            Binder.BindDictionary(_guild.Chat, lambda1, ChatMessagesChanged);
+            Binder.BindDictionary(_guild.Chat, chatMessagesExpression, ChatMessagesChanged);
         }
 
         private void OnEnergyModelChanged(DLFEnergyModel oldValue, DLFEnergyModel newValue)
