@@ -63,12 +63,11 @@ namespace Assets.Scripts.GameData.ViewModels
 		{
 			get
 			{
-				bool res = !PlayerHasIsland &&
-				           !IsLockedByPreviousIsland &&
-				           !IslandLockedByLevel &&
-				           !IslandLockedByDef &&
-				           !IslandIsSummoning;
-				return res;
+				return !PlayerHasIsland &&
+				       !IsLockedByPreviousIsland &&
+				       !IslandLockedByLevel &&
+				       !IslandLockedByDef &&
+				       !IslandIsSummoning;
 			}
 		}
 
@@ -93,10 +92,9 @@ namespace Assets.Scripts.GameData.ViewModels
 		{
 			get
 			{
-				bool res = (IslandLockedByDef || IslandLockedByLevel || IsLockedByPreviousIsland) &&
-				           (IsAtHome && !IsTransferMode) &&
-				           !PlayerHasIsland;
-				return res;
+				return (IslandLockedByDef || IslandLockedByLevel || IsLockedByPreviousIsland) &&
+				       (IsAtHome && !IsTransferMode) &&
+				       !PlayerHasIsland;
 			}
 		}
 

@@ -21,9 +21,7 @@ namespace Assets.Scripts.GameData.ViewModels
 
 		public List<PerkViewInfo> GetPerkItems()
 		{
-			var test = _dragonObjectModel.GetPerkViewInfos(_perkType);
-
-			return test;
+			return _dragonObjectModel.GetPerkViewInfos(_perkType);
 		}
 
 		public void ResetPerks(int dragonId)
