@@ -26,38 +26,38 @@ public class Context : GameScript, ISharedContext
 
   public bool IsDelayedCommand(string name)
   {
-    AJSValue ajsValue = this._scriptObject.Invoke("isDelayedCommand", this._container.Use<IConfig>().Factory.CreateValue((object) name));
+    AJSValue ajsValue = this._scriptObject.Invoke("isDelayedCommand", this._container.Use<IConfig>().Factory.CreateValue(name));
     return ajsValue.AsBool;
   }
 
   public bool IsSkippableCommand(string name)
   {
-    AJSValue ajsValue = this._scriptObject.Invoke("isSkippableCommand", this._container.Use<IConfig>().Factory.CreateValue((object) name));
+    AJSValue ajsValue = this._scriptObject.Invoke("isSkippableCommand", this._container.Use<IConfig>().Factory.CreateValue(name));
     return ajsValue.AsBool;
   }
 
   public bool IsSkippableService(string serviceId)
   {
-    AJSValue ajsValue = this._scriptObject.Invoke("isSkippableService", this._container.Use<IConfig>().Factory.CreateValue((object) serviceId));
+    AJSValue ajsValue = this._scriptObject.Invoke("isSkippableService", this._container.Use<IConfig>().Factory.CreateValue(serviceId));
     return ajsValue.AsBool;
   }
 
   public bool IsImmediateCommand(string name)
   {
-    AJSValue ajsValue = this._scriptObject.Invoke("isImmediateCommand", this._container.Use<IConfig>().Factory.CreateValue((object) name));
+    AJSValue ajsValue = this._scriptObject.Invoke("isImmediateCommand", this._container.Use<IConfig>().Factory.CreateValue(name));
     return ajsValue.AsBool;
   }
 
   public string GetUseServiceCommandName(string serviceId)
   {
-    AJSValue ajsValue = this._scriptObject.Invoke("getUseServiceCommandName", this._container.Use<IConfig>().Factory.CreateValue((object) serviceId));
+    AJSValue ajsValue = this._scriptObject.Invoke("getUseServiceCommandName", this._container.Use<IConfig>().Factory.CreateValue(serviceId));
     return ajsValue.AsString;
   }
 
   public ExecuteResult Execute(string name, AJSValue _params)
   {
     double time = this._container.Use<ITimeProvider>().GetTime();
-    AJSValue thisObj = this._scriptObject.Invoke("execute", this._container.Use<IConfig>().Factory.CreateValue((object) name), _params, this._container.Use<IConfig>().Factory.CreateValue((object) null));
+    AJSValue thisObj = this._scriptObject.Invoke("execute", this._container.Use<IConfig>().Factory.CreateValue(name), _params, this._container.Use<IConfig>().Factory.CreateValue(null));
     // Taken before the result is checked, so the duration is recorded even when the call below
     // throws. Units are whatever ITimeProvider.GetTime returns.
     Context.LastCommandDuration = this._container.Use<ITimeProvider>().GetTime() - time;
@@ -74,7 +74,7 @@ public class Context : GameScript, ISharedContext
   /// </summary>
   public ExecuteResult TryExecute(string name, AJSValue @params)
   {
-    AJSValue thisObj = this._scriptObject.Invoke("tryExecute", this._container.Use<IConfig>().Factory.CreateValue((object) name), @params, this._container.Use<IConfig>().Factory.CreateValue((object) null));
+    AJSValue thisObj = this._scriptObject.Invoke("tryExecute", this._container.Use<IConfig>().Factory.CreateValue(name), @params, this._container.Use<IConfig>().Factory.CreateValue(null));
     this._container.Use<IConfig>().Factory.ProtectObject(thisObj);
     if (thisObj == null || thisObj.IsNull || !thisObj.IsObject)
       throw new Exception("Something wrong happened in js");
@@ -86,7 +86,7 @@ public class Context : GameScript, ISharedContext
   /// </summary>
   public AJSValue Query(string name, AJSValue args)
   {
-    AJSValue thisObj = this._scriptObject.Invoke("query", this._container.Use<IConfig>().Factory.CreateValue((object) name), args);
+    AJSValue thisObj = this._scriptObject.Invoke("query", this._container.Use<IConfig>().Factory.CreateValue(name), args);
     this._container.Use<IConfig>().Factory.ProtectObject(thisObj);
     return thisObj;
   }
@@ -108,6 +108,6 @@ public class Context : GameScript, ISharedContext
 
   public void SetGroup(string group)
   {
-    this._scriptObject.Invoke("setGroup", this._container.Use<IConfig>().Factory.CreateValue((object) group));
+    this._scriptObject.Invoke("setGroup", this._container.Use<IConfig>().Factory.CreateValue(group));
   }
 }

@@ -42,19 +42,19 @@ public class CostDefinition : BaseDefinition
         if (hash.HasProperty("game_balance"))
         {
             // A non-numeric or unconvertible value becomes 0 here instead of failing the load.
-            rawCurrency.Add("game_balance", (long)ConvertToNullable<int>(hash.GetProperty("game_balance")).GetValueOrDefault());
+            rawCurrency.Add("game_balance", ConvertToNullable<int>(hash.GetProperty("game_balance")).GetValueOrDefault());
         }
         if (hash.HasProperty("real_balance"))
         {
-            rawCurrency.Add("real_balance", (long)ConvertToNullable<int>(hash.GetProperty("real_balance")).GetValueOrDefault());
+            rawCurrency.Add("real_balance", ConvertToNullable<int>(hash.GetProperty("real_balance")).GetValueOrDefault());
         }
         if (hash.HasProperty("food"))
         {
-            rawCurrency.Add("food", (long)ConvertToNullable<int>(hash.GetProperty("food")).GetValueOrDefault());
+            rawCurrency.Add("food", ConvertToNullable<int>(hash.GetProperty("food")).GetValueOrDefault());
         }
         if (hash.HasProperty("xp"))
         {
-            rawCurrency.Add("xp", (long)ConvertToNullable<int>(hash.GetProperty("xp")).GetValueOrDefault());
+            rawCurrency.Add("xp", ConvertToNullable<int>(hash.GetProperty("xp")).GetValueOrDefault());
         }
         // Each resource goes into both bundles, so Cost includes the resources as well as the
         // balances. A resource named like a balance key throws on the duplicate Add.

@@ -66,7 +66,7 @@ public class CrossPromoTask : ContainerAsyncTask
 		{
 			if (Container.Use<ICrossPromo>().HasOffersToShow)
 			{
-				PlayerPreferences.OfferShownDate = (double?)TimeProvider.Instance.GetTime();
+				PlayerPreferences.OfferShownDate = TimeProvider.Instance.GetTime();
 				IGuiManager guiManager = Container.Use<IGuiManager>();
 				guiManager.ShowDialog<PromoOffersDialogMediator>(null, null, ShowMethod.Queued, null);
 			}

@@ -99,7 +99,7 @@ public class DialogCloakRoomMediator : ViewBase
 		Events.Map(mButtonSelect.onClick, OnSelect);
 		UIWidget component = mListContainer.GetComponent<UIWidget>();
 		mList = NGUITools.AddChild(mListContainer, mListPrefab).GetComponent<DragonSelectionListMediator>();
-		mList.SetSize((int)component.width, (int)component.height);
+		mList.SetSize(component.width, component.height);
 		mList.SetIsRankLabelVisible(true);
 		mList.OnElementSelectChanged += ElementSelectChangedHandler;
 		// Depth is raised by 13 so the list renders above the dialog's other widgets.

@@ -61,7 +61,7 @@ public class DialogDeferredRewardsMediator : ViewBaseForViewModel<DialogDeferred
                 dragonModel = DataCenter.ModelsPool.GetObjectModel(Convert.ToInt32(dataItem.TypeId)) as DragonObjectModel;
                 // A dragon model that is missing is skipped and gets no row.
                 if (dragonModel == null) continue;
-                _itemsHash[(ObjectDefinition)dragonModel.Definition] = dataItem;
+                _itemsHash[dragonModel.Definition] = dataItem;
             }
             else
             {

@@ -571,7 +571,7 @@ public struct DragonSelectionFilter
         {
             // With dragon ids given, the element mask comes from the first id's definition and
             // replaces the one the obstacle set.
-            selectionFilter.Elements = (int) Locator.Def.GetDragonDefinition(filter.DragonIds[0]).ElementTypes;
+            selectionFilter.Elements = Locator.Def.GetDragonDefinition(filter.DragonIds[0]).ElementTypes;
         }
 
         return selectionFilter;

@@ -121,7 +121,7 @@ namespace DLResources.Loading
             this._manifestLoader = new RawLoader();
             this._manifestLoader.OnComplete += ProcessInitialLoading;
             this._manifestLoader.OnError += ManifestLoaderOnError;
-            this._manifestLoader.Load(req, "manifest", (float) timeToStart);
+            this._manifestLoader.Load(req, "manifest", timeToStart);
         }
 
         private void ManifestLoaderOnError(RequestLoader requestLoader)
