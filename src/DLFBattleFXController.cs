@@ -155,7 +155,7 @@ public class DLFBattleFXController : ViewBaseForViewModel<ScillEffectViewModel>
         yield return new WaitForSeconds(waitTime);
         if (!string.IsNullOrEmpty(mSoundClipName) && FxSoundManager.Instance != null)
         {
-            ((ISoundManager)FxSoundManager.Instance.SoundManager).Play(mSoundClipName, null, false, false, false);
+            FxSoundManager.Instance.SoundManager.Play(mSoundClipName, null, false, false, false);
         }
     }
 

@@ -302,7 +302,7 @@ public class DLFBattleManagerViewController : DLFBehaviour
 		GameObject previewSettings = ResourceStorage.Instance.Get<GameObject>("ObjectPreviewSettings");
 		if (previewSettings != null)
 		{
-			mDragonPreview = Instantiate(previewSettings) as GameObject;
+			mDragonPreview = Instantiate(previewSettings);
 		}
 		else
 		{

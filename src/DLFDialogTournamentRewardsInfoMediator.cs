@@ -237,7 +237,7 @@ public class DLFDialogTournamentRewardsInfoMediator : ViewBase, ICarouselItemFac
         // Rank is cast to int before it is formatted for display.
         if (_type == EDLFTournamentRewardType.RATING_POINTS)
         {
-            mPlaceInTournament.text = ToolHelper.StringifyValue((int) Locator.Player.Tournament.Model.Rank);
+            mPlaceInTournament.text = ToolHelper.StringifyValue(Locator.Player.Tournament.Model.Rank);
         }
 
         // The progress bar is only built for battle points and relies on mCellsCount, which
@@ -428,7 +428,7 @@ public class DLFDialogTournamentRewardsInfoMediator : ViewBase, ICarouselItemFac
             }
 
             // Shows the points still needed for the next tier.
-            var val = ToolHelper.StringifyValue(nextRequiredCount - (int)Locator.Player.Tournament.Model.BattlePoints);
+            var val = ToolHelper.StringifyValue(nextRequiredCount - Locator.Player.Tournament.Model.BattlePoints);
 
             mBattleScoresValue.text = val.ToString();
             mBattleScoresDescription.text = Locale.Instance.GetString("dlf_battle_scores_rewards_description", string.Empty);

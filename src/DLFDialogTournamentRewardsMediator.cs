@@ -333,7 +333,7 @@ public class DLFDialogTournamentRewardsMediator : ViewBase, IBackButtonHandler
             }
         }
 
-        UserEventLog.LogEvent(UserEventType.tournament, (float?) 1,
+        UserEventLog.LogEvent(UserEventType.tournament, 1,
             "tournament_reward", Enum.GetName(typeof(EDLFTournamentRewardType), mCurCollectedReward.Type),
             mCurCollectedReward.Name.ToString());
 

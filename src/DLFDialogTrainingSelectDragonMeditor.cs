@@ -51,7 +51,7 @@ public class DLFDialogTrainingSelectDragonMeditor : ViewBase {
 		mFiler = new TrainingFilter(DataCenter.Definitions.DLFCommonDefinition.DragonLevelForTrainingRequire);
 
 		mList.OnElementSelectChanged += OnDragonSelectionChanged;
-		mList.SetSize((int) mListContainer.width, (int) mListContainer.height);
+		mList.SetSize(mListContainer.width, mListContainer.height);
 
 		mList.SetIsRankLabelVisible(true);
 

@@ -106,7 +106,7 @@ public class DLFDragonsTeamDragonSelectSlot : MonoBehaviour
             }
             return;
         }
-        mDragonInstance = (GameObject)UnityEngine.Object.Instantiate(_loadedPrefab);
+        mDragonInstance = UnityEngine.Object.Instantiate(_loadedPrefab);
         SetArmor();
 
         // Model sits at the slot origin with reset position and rotation, shrunk to 70% of its

@@ -112,7 +112,7 @@ public class DLFMemberInfoMediator : ViewBaseForViewModel<DLFMemberInfoViewModel
 			this.rotTmp = this.mLoadLable.transform.localRotation.eulerAngles;
 			// Turns the loader in steps of 30 degrees, ten steps per second, so it ticks rather
 			// than spins smoothly. At Time.time = 1.26, RoundToInt(12.6) = 13 and z = -390.
-			this.rotTmp.z = (float)(-30 * Mathf.RoundToInt(Time.time * 10f));
+			this.rotTmp.z = -30 * Mathf.RoundToInt(Time.time * 10f);
 			this.mLoadLable.transform.localRotation = Quaternion.Euler(this.rotTmp);
 		}
 	}
@@ -242,7 +242,7 @@ public class DLFMemberInfoMediator : ViewBaseForViewModel<DLFMemberInfoViewModel
 		// Adds half the background height before clamping, so a taller card (275 vs 217) reaches
 		// the 120 cap sooner. Because RefreshGuildInfo sets that height, it must run before this
 		// method.
-		localPosition.y += (float)this.mBackground.height * 0.5f;
+		localPosition.y += this.mBackground.height * 0.5f;
 		// When clamped the card no longer sits right above the island, so no arrow is shown.
 		// Otherwise the bottom arrow points down at it.
 		if (localPosition.y > 120f)

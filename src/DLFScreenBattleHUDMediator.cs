@@ -124,7 +124,7 @@ public class DLFScreenBattleHUDMediator : ViewBaseForViewModel<DLFScreenBattleHU
     private void SetupDragonInfo(string curDragonId, DLFTeamContainer teamContainer, DLFDragonInfo dragonInfo, bool initBattle = false)
     {
         DLFBattleModel battleModel = Locator.GlobalModel.PlayerModel.Battles.CurrentBattle;
-        DLFBattleDragonModel playerDragon = battleModel.Dragons[curDragonId] as DLFBattleDragonModel;
+        DLFBattleDragonModel playerDragon = battleModel.Dragons[curDragonId];
         if (playerDragon == null)
         {
             throw new Exception("SetPlayerDragonsGameParamSlots not finded player dragon with " + curDragonId.ToString());

@@ -614,7 +614,7 @@ public class DLFScreenLeagueMediator : ViewBaseForViewModel<DLFScreenLeagueViewM
     {   
         var backgroundPrefab = Use<IResourceStorage>().Get<GameObject>(LeagueBackgroundPrefabName);
 
-        var background = Instantiate(backgroundPrefab) as GameObject;
+        var background = Instantiate(backgroundPrefab);
         
         var leagueBackground = background.GetComponent<LeagueBackgroundMediator>();
 
@@ -802,7 +802,7 @@ public class DLFScreenLeagueMediator : ViewBaseForViewModel<DLFScreenLeagueViewM
 	private void AddSource(RecievedReward recievedReward)
 	{
 		var resource = Use<IResourceStorage>().Get<GameObject>("RewardElement");
-		var gameObject = Instantiate(resource) as GameObject;
+		var gameObject = Instantiate(resource);
 		mDataContainerWidget.AddLast(gameObject.transform);
 		var t = gameObject.transform;
 		t.localPosition = Vector3.zero;

@@ -42,7 +42,7 @@ public class DLFTrainingArenaController : ViewBase
         // one is parented.
         DeleteDragon();
 
-        mDragon = Instantiate(_dragonModel) as GameObject;
+        mDragon = Instantiate(_dragonModel);
         mDragon.transform.parent = mPlayerPivot.transform;
         mDragon.transform.localEulerAngles = Vector3.zero;
         mDragon.transform.localPosition = Vector3.zero;
@@ -55,7 +55,7 @@ public class DLFTrainingArenaController : ViewBase
         {
             Destroy(mDummyDragon);
         }
-        mDummyDragon = Instantiate(_enemy) as GameObject;
+        mDummyDragon = Instantiate(_enemy);
         mDummyDragon.transform.parent = mEnemyPivot.transform;
         mDummyDragon.transform.localPosition = Vector3.zero;
     }

@@ -189,7 +189,7 @@ public class DLFTrainingCenterSkillItem : DLFSkillItemMediator
 	{
 		if(InfoButton != null)
 		{
-			(InfoButton as UIButton).enabled = _active;
+			InfoButton.enabled = _active;
 		}
 	}
 

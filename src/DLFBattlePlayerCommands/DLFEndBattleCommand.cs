@@ -86,11 +86,11 @@ namespace DLFBattlePlayerCommands
                 switch (battle_status)
                 {
                     case EBattleResult.WIN:
-                        ((ISoundManager)FxSoundManager.Instance.SoundManager).Play("battle_win", null, false, false, false);
+                        FxSoundManager.Instance.SoundManager.Play("battle_win", null, false, false, false);
                         GuiManager.I.ShowScreen<DLFScreenWinnerMediator>();
                         break;
                     case EBattleResult.DEFEAT:
-                        ((ISoundManager)FxSoundManager.Instance.SoundManager).Play("battle_defeat", null, false, false, false);
+                        FxSoundManager.Instance.SoundManager.Play("battle_defeat", null, false, false, false);
                         GuiManager.I.ShowScreen<DLFScreenLoserMediator>();
                         break;
                     // Active and both surrender results reach here and show the loser screen with
