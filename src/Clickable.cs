@@ -76,8 +76,7 @@ public class Clickable : ViewBaseForViewModel<ClickableViewModel>
 	{
 		materialsForReplaceShader = new List<Material>();
 		materialsForReplaceGroundTexture = new List<Material>();
-		Renderer[] array = mRenderes;
-		foreach (Renderer renderer in array)
+		foreach (Renderer renderer in mRenderes)
 		{
 			// Renderer.materials yields per-renderer instances, so shader swaps affect only this
 			// building.
@@ -91,8 +90,7 @@ public class Clickable : ViewBaseForViewModel<ClickableViewModel>
 		// Materials from mRenderes that also have _GroundTex may be added twice; setting the same
 		// texture twice is harmless.
 		Renderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<Renderer>(true);
-		Renderer[] array2 = componentsInChildren;
-		foreach (Renderer renderer2 in array2)
+		foreach (Renderer renderer2 in componentsInChildren)
 		{
 			Material[] materials2 = renderer2.materials;
 			foreach (Material material in materials2)

@@ -119,8 +119,7 @@ public class DLFBattlePlayer : DLFBehaviour
 		// Throws KeyNotFoundException if the id is not among the current battle's dragons.
 		DLFBattleDragonModel dLFBattleDragonModel = Locator.GlobalModel.PlayerModel.Battles.CurrentBattle.Dragons[_id];
 		string prefabName = dLFBattleDragonModel.mDragonDef.DragonPrefabName;
-		GameObject gameObject = null;
-		gameObject = ResourceStorage.Instance.Get<GameObject>(prefabName);
+		GameObject gameObject = ResourceStorage.Instance.Get<GameObject>(prefabName);
 		// A missing prefab is only logged here. Instantiate on the next line still receives the
 		// null.
 		if (gameObject == null)

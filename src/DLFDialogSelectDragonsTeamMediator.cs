@@ -76,8 +76,7 @@ public class DLFDialogSelectDragonsTeamMediator : ViewBaseForViewModel<DLFDialog
 	{
 		get
 		{
-			var ret = mSelectedDragonsSlot.Select(a=>a.mDragon).ToList();
-			return ret;
+			return mSelectedDragonsSlot.Select(a=>a.mDragon).ToList();
 		}
 		set
 		{

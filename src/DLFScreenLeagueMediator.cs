@@ -516,8 +516,7 @@ public class DLFScreenLeagueMediator : ViewBaseForViewModel<DLFScreenLeagueViewM
 			// The size is the total kept from earlier pinches minus the live delta, clamped to
 			// MinZoom..MaxZoom. For example, a total of 1.0 and a delta of 0.3 gives 0.7, which is
 			// clamped to 0.8.
-			var res = Mathf.Clamp(TotalZoomSize - CurrentZoomDelta, MinZoom, MaxZoom);
-			return res;
+			return Mathf.Clamp(TotalZoomSize - CurrentZoomDelta, MinZoom, MaxZoom);
 		}
 	}
 

@@ -59,9 +59,7 @@ public class DefGenerator : ServiceBase, IDefGenerator, IServiceBase
 				pars = new object[] { typeId, hash, this };
 			}
 
-			T val = Activator.CreateInstance(typeof(T), pars) as T;
-
-			return val;
+			return Activator.CreateInstance(typeof(T), pars) as T;
 		}
 		catch (Exception e)
 		{

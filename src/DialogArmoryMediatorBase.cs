@@ -493,15 +493,12 @@ public class DialogArmoryMediatorBase : ViewBase
 		{
 		case Mode.Craft:
 		{
-			ForgeItemPicker forgeItemPicker2 = mPicker;
-			ForgeItemFilter forgeItemFilter2 = mItemFilter;
-			dialogArmoryMediatorBase.InitCraft(forge, forgeItemType, 0, false, forgeItemPicker2, forgeItemFilter2);
+			dialogArmoryMediatorBase.InitCraft(forge, forgeItemType, 0, false, mPicker, mItemFilter);
 			break;
 		}
 		case Mode.Storage:
 		{
-			ForgeItemPicker forgeItemPicker = mPicker;
-			dialogArmoryMediatorBase.InitStorage(forge, forgeItemType, 0, forgeItemPicker, mItemFilter);
+			dialogArmoryMediatorBase.InitStorage(forge, forgeItemType, 0, mPicker, mItemFilter);
 			break;
 		}
 		case Mode.PickArmor:
@@ -555,8 +552,7 @@ public class DialogArmoryMediatorBase : ViewBase
 		// the fill alone cannot show overflow.
 		if (base.DataCenter.ForgeStorage.Items.Count > forgeCapacity)
 		{
-			string text = base.DataCenter.ForgeStorage.Items.Count + "/" + forgeCapacity;
-			mCapacityIndicator.SetText(text);
+			mCapacityIndicator.SetText(base.DataCenter.ForgeStorage.Items.Count + "/" + forgeCapacity);
 		}
 	}
 

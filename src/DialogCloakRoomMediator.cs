@@ -167,8 +167,7 @@ public class DialogCloakRoomMediator : ViewBase
 		{
 			return base.DataCenter.ModelsPool.Dragons.ToList();
 		}
-		List<DragonObjectModel> list = base.DataCenter.ModelsPool.AllOwnedDragonsOfElements(elements);
-		return list;
+		return base.DataCenter.ModelsPool.AllOwnedDragonsOfElements(elements);
 	}
 
 	private void InitDragonsList(int _elementType)
