@@ -49,10 +49,10 @@ public class Clickable : ViewBaseForViewModel<ClickableViewModel>
 	public override void OnCreate()
 	{
 		base.OnCreate();
-		Collider component = base.gameObject.GetComponent<Collider>();
-		if (component != null)
+		Collider clickCollider = base.gameObject.GetComponent<Collider>();
+		if (clickCollider != null)
 		{
-			component.isTrigger = true;
+			clickCollider.isTrigger = true;
 		}
 		// Blank inspector fields fall back to the default shader names; a null field is not
 		// replaced.
@@ -89,11 +89,11 @@ public class Clickable : ViewBaseForViewModel<ClickableViewModel>
 		}
 		// Materials from mRenderes that also have _GroundTex may be added twice; setting the same
 		// texture twice is harmless.
-		Renderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<Renderer>(true);
-		foreach (Renderer renderer2 in componentsInChildren)
+		Renderer[] childRenderers = base.gameObject.GetComponentsInChildren<Renderer>(true);
+		foreach (Renderer childRenderer in childRenderers)
 		{
-			Material[] materials2 = renderer2.materials;
-			foreach (Material material in materials2)
+			Material[] childMaterials = childRenderer.materials;
+			foreach (Material material in childMaterials)
 			{
 				if (material.HasProperty("_GroundTex"))
 				{

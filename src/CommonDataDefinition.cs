@@ -80,10 +80,10 @@ public class CommonDataDefinition : BaseDefinition
         FriendInviteInterval = hash.HasProperty(FRIEND_INVITE_INTERVAL_PROPERTY_NAME) ? hash[FRIEND_INVITE_INTERVAL_PROPERTY_NAME].AsInt : 0;
 
         // "resource_storage_levels" is required; the array order gives the storage levels.
-        List<AJSValue> levelsData2 = hash[RESOURCE_STORAGE_LEVELS_PROPERTY_NAME].ToList();
-        ResourceStorageLevels = new ResourceStorageLevel[levelsData2.Count];
+        List<AJSValue> storageLevelsData = hash[RESOURCE_STORAGE_LEVELS_PROPERTY_NAME].ToList();
+        ResourceStorageLevels = new ResourceStorageLevel[storageLevelsData.Count];
         int index = 0;
-        foreach (var levelData in levelsData2)
+        foreach (var levelData in storageLevelsData)
         {
             ResourceStorageLevels[index] = new ResourceStorageLevel(null, levelData, this._defGenerator);
             index++;

@@ -117,12 +117,12 @@ public class ComplexLocalizedLabel : MonoBehaviour
             Layout layout;
             // Empty template object used as the prefab for each line container; destroyed once all
             // lines are built.
-            GameObject result = new GameObject();
-            foreach (string text in lines)
+            GameObject lineTemplate = new GameObject();
+            foreach (string lineText in lines)
             {
-                List<LabelData> labelsDatas = PrepareLineLabelData(text, defStyle);
+                List<LabelData> labelsDatas = PrepareLineLabelData(lineText, defStyle);
 
-                GameObject line = NGUITools.AddChild(_container, result);
+                GameObject line = NGUITools.AddChild(_container, lineTemplate);
                 // One counter numbers both containers and labels, so names stay unique across the
                 // whole text.
                 line.name = "CONTAINER" + index++;
@@ -144,7 +144,7 @@ public class ComplexLocalizedLabel : MonoBehaviour
                 linesLayout.AddChild(layout);
             }
 
-            Object.DestroyImmediate(result);
+            Object.DestroyImmediate(lineTemplate);
             
             // Runs after every line is registered so the outer vertical layout accounts for all of
             // them.
@@ -220,9 +220,9 @@ public class ComplexLocalizedLabel : MonoBehaviour
 
         private UILabel CreateLabel(GameObject _prefab, GameObject _parent)
         {
-            GameObject obj = NGUITools.AddChild(_parent, _prefab);
-            NGUITools.AdjustDepth(obj, NGUITools.CalculateNextDepth(_parent));
-            return obj.GetComponent<UILabel>();
+            GameObject labelObject = NGUITools.AddChild(_parent, _prefab);
+            NGUITools.AdjustDepth(labelObject, NGUITools.CalculateNextDepth(_parent));
+            return labelObject.GetComponent<UILabel>();
         }
 
         private void UpdateLabelStyle(UILabel _label, LabelData _data)

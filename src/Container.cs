@@ -52,10 +52,10 @@ public class Container : IServiceBase, IServiceContainer
 	/// Регистрация любого объекта, необходимо реализовывать IServiceBase
 	/// добавляет объект для указанного типа, заменяет имеющийся
 	/// </summary>
-	public void RegisterInstance<T>(T obj) where T : class, IServiceBase
+	public void RegisterInstance<T>(T instance) where T : class, IServiceBase
 	{
 		Type type = typeof (T);
-		if (obj == null)
+		if (instance == null)
 		{
 			DebugLogs.D.LogError("Common", string.Format("Try Set Service {0} as null", type.Name));
 			return;
@@ -63,9 +63,9 @@ public class Container : IServiceBase, IServiceContainer
 
 		if (_registredInstances.ContainsAny(type) == false)
 		{
-			_registredInstances.Add(obj);
+			_registredInstances.Add(instance);
 
-			var serviceBase = obj as IServiceBase;
+			var serviceBase = instance as IServiceBase;
 			try
 			{
 				serviceBase.SetContainer(this);
@@ -93,9 +93,9 @@ public class Container : IServiceBase, IServiceContainer
 
 			// Single throws if more than one instance is stored under this type.
 			_registredInstances.Remove(_registredInstances[type].Single());
-			_registredInstances.Add(obj);
+			_registredInstances.Add(instance);
 
-			obj.SetContainer(this);
+			instance.SetContainer(this);
 		}
 	}
 
@@ -228,22 +228,22 @@ public class Container : IServiceBase, IServiceContainer
 
 			// An existing scene object with this name is reused, and a component already on it is
 			// taken as the service instead of adding a second one.
-			GameObject obj = GameObject.Find(objectName);
-			if (obj == null)
+			GameObject hostObject = GameObject.Find(objectName);
+			if (hostObject == null)
 			{
-				obj = new GameObject();
-				obj.name = objectName;
+				hostObject = new GameObject();
+				hostObject.name = objectName;
 			}
 
-			Component component = obj.GetComponent(instanceType);
+			Component component = hostObject.GetComponent(instanceType);
 			if (component == null)
 			{
-				component = obj.AddComponent(instanceType);
+				component = hostObject.AddComponent(instanceType);
 			}
 
 			if (attr.DontDestroyOnLoad)
 			{
-				UnityEngine.Object.DontDestroyOnLoad(obj);
+				UnityEngine.Object.DontDestroyOnLoad(hostObject);
 			}
 
 			result = component;

@@ -65,26 +65,26 @@ public class ContinueInitializeBattleSceneTask : ContainerAsyncTask
 	/// </summary>
 	private void CreateLeagueManager()
 	{
-		DLFLeagueVeiwManagerController dLFLeagueVeiwManagerController = Container.Use<DLFLeagueVeiwManagerController>();
-		if (dLFLeagueVeiwManagerController == null)
+		DLFLeagueVeiwManagerController leagueManager = Container.Use<DLFLeagueVeiwManagerController>();
+		if (leagueManager == null)
 		{
-			GameObject gameObject = Container.Use<IResourceStorage>().Get<GameObject>("DLFLeagueManager");
-			if (gameObject == null)
+			GameObject prefab = Container.Use<IResourceStorage>().Get<GameObject>("DLFLeagueManager");
+			if (prefab == null)
 			{
 				DebugLogs.D.LogError("Resources", "Can't load DLFLeagueManager");
 				// Returns without Init when the prefab cannot be loaded; only an error is logged.
 				return;
 			}
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-			if (gameObject2 != null)
+			GameObject leagueManagerObject = UnityEngine.Object.Instantiate(prefab);
+			if (leagueManagerObject != null)
 			{
-				dLFLeagueVeiwManagerController = gameObject2.GetComponent<DLFLeagueVeiwManagerController>();
-				Container.RegisterInstance(dLFLeagueVeiwManagerController);
+				leagueManager = leagueManagerObject.GetComponent<DLFLeagueVeiwManagerController>();
+				Container.RegisterInstance(leagueManager);
 			}
 		}
-		if (dLFLeagueVeiwManagerController != null)
+		if (leagueManager != null)
 		{
-			dLFLeagueVeiwManagerController.Init();
+			leagueManager.Init();
 		}
 	}
 
@@ -93,20 +93,20 @@ public class ContinueInitializeBattleSceneTask : ContainerAsyncTask
 	/// </summary>
 	private void CreateBattleManager()
 	{
-		DLFBattleManagerViewController dLFBattleManagerViewController = Container.Use<DLFBattleManagerViewController>();
-		if (dLFBattleManagerViewController == null)
+		DLFBattleManagerViewController battleManager = Container.Use<DLFBattleManagerViewController>();
+		if (battleManager == null)
 		{
-			GameObject gameObject = Container.Use<IResourceStorage>().Get<GameObject>("DLFBattleManagerView");
-			if (gameObject == null)
+			GameObject prefab = Container.Use<IResourceStorage>().Get<GameObject>("DLFBattleManagerView");
+			if (prefab == null)
 			{
 				DebugLogs.D.LogError("Resources", "Can't load DLFBattleManagerView");
 				return;
 			}
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-			if (gameObject2 != null)
+			GameObject battleManagerObject = UnityEngine.Object.Instantiate(prefab);
+			if (battleManagerObject != null)
 			{
-				dLFBattleManagerViewController = gameObject2.GetComponent<DLFBattleManagerViewController>();
-				Container.RegisterInstance(dLFBattleManagerViewController);
+				battleManager = battleManagerObject.GetComponent<DLFBattleManagerViewController>();
+				Container.RegisterInstance(battleManager);
 			}
 		}
 	}

@@ -135,12 +135,12 @@ public class ContinueInitializingTask : ContainerTask
 
 		foreach (string type in marketController.MarketElementsTypeIds)
 		{
-			var obj = dataCenter.Definitions.GetDefinition<ObjectDefinition>(type);
-			if (obj != null)
+			var definition = dataCenter.Definitions.GetDefinition<ObjectDefinition>(type);
+			if (definition != null)
 			{
-				if (Container.Use<IDataCenter>().Definitions.IsDefMinLevelRestrict(obj) <= Locator.Player.Level)
+				if (Container.Use<IDataCenter>().Definitions.IsDefMinLevelRestrict(definition) <= Locator.Player.Level)
 				{
-					Container.Use<IMarketNewLabelHandler>().MarkElementKnown(obj);
+					Container.Use<IMarketNewLabelHandler>().MarkElementKnown(definition);
 				}
 			}
 			else

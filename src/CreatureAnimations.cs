@@ -201,20 +201,20 @@ public class CreatureAnimation : MonoBehaviour
 			total_weight += anim.mWeight;
 		}
 
-		// Weighted pick. With weights 1 and 3 and val 2.5, the first clip is skipped (val becomes
+		// Weighted pick. With weights 1 and 3 and roll 2.5, the first clip is skipped (roll becomes
 		// 1.5) and the second is chosen.
-		float val = UnityEngine.Random.Range(0, total_weight);
+		float roll = UnityEngine.Random.Range(0, total_weight);
 
 		foreach (var anim in newAnims)
 		{
-			if (anim.mWeight >= val)
+			if (anim.mWeight >= roll)
 			{
 				PlayAnimation(anim);
 				return;
 			}
 			else
 			{
-				val -= anim.mWeight;
+				roll -= anim.mWeight;
 			}
 		}
 

@@ -47,11 +47,11 @@ public class CrossPromoTask : ContainerAsyncTask
 				SetTimeAndShow();
 				return;
 			}
-			DateTime dateTime = ToolHelper.UnixTimeStampToDateTime(offerShownDate.Value, true);
-			DateTime dateTime2 = ToolHelper.UnixTimeStampToDateTime(TimeProvider.Instance.GetTime(), true);
+			DateTime shownAt = ToolHelper.UnixTimeStampToDateTime(offerShownDate.Value, true);
+			DateTime now = ToolHelper.UnixTimeStampToDateTime(TimeProvider.Instance.GetTime(), true);
 			// Compares calendar dates of the last show and now, so offers appear at most once per
 			// day, not once per 24 hours.
-			if (dateTime.Date != dateTime2.Date)
+			if (shownAt.Date != now.Date)
 			{
 				SetTimeAndShow();
 			}

@@ -771,8 +771,8 @@ public class CustomLogger
         // Reads the reply in 256-character chunks until the stream is empty.
         while (count > 0)
         {
-            string str = new string(read, 0, count);
-            Out += str;
+            string chunk = new string(read, 0, count);
+            Out += chunk;
             count = sr.Read(read, 0, 256);
         }
         return Out;
