@@ -53,54 +53,54 @@ public class DLFEnemyModel
 	 */
 	public static DLFEnemyModel Parse(string ID, AJSValue Value)
 	{
-		DLFEnemyModel temp = new DLFEnemyModel();
+		DLFEnemyModel enemy = new DLFEnemyModel();
 		// PlayerID comes from the ID argument, not from the JSON body.
-		temp.PlayerID = new UserId(ID);
+		enemy.PlayerID = new UserId(ID);
 
 		if (Value.GetPropertyNames().Contains("bot"))
-			temp.IsBot = Value["bot"].AsBool;
+			enemy.IsBot = Value["bot"].AsBool;
 		else
-			temp.IsBot = false;
+			enemy.IsBot = false;
 
 		// The filter is read as an integer and kept as its decimal text, so 3 becomes "3".
-		temp.Filter = Value["filter"].AsInt.ToString();
+		enemy.Filter = Value["filter"].AsInt.ToString();
 
-		temp.DragonTeam = new Dictionary<int, DLFLeagueDragonModel>();
+		enemy.DragonTeam = new Dictionary<int, DLFLeagueDragonModel>();
 		AJSValue DragonTeam = Value["dragons"];
 
 		// Every key must parse as an integer: a non-numeric key throws in Convert.ToInt32, and a
 		// repeated key throws in Dictionary.Add.
 		foreach (string key in DragonTeam.GetPropertyNames())
 		{
-			temp.DragonTeam.Add(Convert.ToInt32(key), DLFLeagueDragonModel.Parse(key, DragonTeam[key]));
+			enemy.DragonTeam.Add(Convert.ToInt32(key), DLFLeagueDragonModel.Parse(key, DragonTeam[key]));
 		}
 
 		// The raw integer is cast without a range check, so values other than 1 or 2 are kept as
 		// unnamed enum values.
-		temp.mStatus = (DLFEnemyStatus)Value["status"].AsInt;
-		temp.Level = Value["level"].AsInt;
+		enemy.mStatus = (DLFEnemyStatus)Value["status"].AsInt;
+		enemy.Level = Value["level"].AsInt;
 
 		if (Value.GetPropertyNames().Contains("island_id"))
-			temp.IslandId = Value["island_id"].AsString;
+			enemy.IslandId = Value["island_id"].AsString;
 		else
-			temp.IslandId = string.Empty;
+			enemy.IslandId = string.Empty;
 
 		// Only bots get a name here; for players Name stays null.
-		if (temp.IsBot)
+		if (enemy.IsBot)
 		{
 			string[] NickNames = new string[] {
 				"Alex.", "John.", "Nikita.", "Jerry.", "Arthur.", "Reymond.", "Mandy.", "Sindy.", "Nathalie.", "Marie.", "Liza.", "Ginger."};
 
 			// Range with int bounds excludes the upper bound, so the index runs 0..11 and always
 			// hits an entry.
-			temp.Name = NickNames[UnityEngine.Random.Range(0, NickNames.Length)];
+			enemy.Name = NickNames[UnityEngine.Random.Range(0, NickNames.Length)];
 		}
 
 		// Runs after all reads so its defaults overwrite whatever was read for absent keys; its
 		// return value is ignored.
-		Validator.Validate_Data(temp, Value);
+		Validator.Validate_Data(enemy, Value);
 
-		return temp;
+		return enemy;
 	}
 
 	/*!

@@ -22,11 +22,11 @@ public class DLFLeagueDragonModel
 	 */
 	public static DLFLeagueDragonModel Parse(string dragonID, AJSValue Value)
 	{
-		DLFLeagueDragonModel temp = new DLFLeagueDragonModel();
-		temp.TypeID = Value["type_id"].AsString;
-		temp.FeedCounter = Value["feed_counter"].AsInt;
+		DLFLeagueDragonModel dragon = new DLFLeagueDragonModel();
+		dragon.TypeID = Value["type_id"].AsString;
+		dragon.FeedCounter = Value["feed_counter"].AsInt;
 		// A missing victory_count gives 1 here.
-		temp.VictoryCount = Value.HasProperty("victory_count") ? Value["victory_count"].AsInt : 1;
+		dragon.VictoryCount = Value.HasProperty("victory_count") ? Value["victory_count"].AsInt : 1;
 
 		string NameBase64 = Value["name"].AsString;
 		// The name must be valid Base64, otherwise FromBase64String throws FormatException and the
@@ -34,20 +34,20 @@ public class DLFLeagueDragonModel
 		byte[] NameArray = System.Convert.FromBase64String(NameBase64);
 
 		// The decoded bytes are read as UTF-8 text.
-		temp.Name = System.Text.Encoding.UTF8.GetString(NameArray);
+		dragon.Name = System.Text.Encoding.UTF8.GetString(NameArray);
 		
 		if (Value.HasProperty("selected_skill_ids"))
 		{
 			// Skill ids are appended in the order the server sends them, duplicates included.
 			foreach (AJSValue skillID in Value["selected_skill_ids"].ToList())
-				temp.SelectedSkillsId.Add(skillID.AsInt);
+				dragon.SelectedSkillsId.Add(skillID.AsInt);
 		}
 		
 		// Runs after the reads so defaults replace values read for missing keys; its result is
 		// ignored.
-		Validator.Validate_Data(temp, Value);
+		Validator.Validate_Data(dragon, Value);
 
-		return temp;
+		return dragon;
 	}
 
 	/*!

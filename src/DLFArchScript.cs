@@ -154,15 +154,15 @@ public class DLFArchScript : MonoBehaviour
 		
 		CancelTweeners();
 		
-		int value = Mathf.RoundToInt(Mathf.Lerp(uiWidget.leftAnchor.absolute, uiWidget.leftAnchor.absolute + _x, 1.0f - Time.deltaTime));
-		int value2 = Mathf.RoundToInt(Mathf.Lerp(uiWidget.rightAnchor.absolute, uiWidget.rightAnchor.absolute + _x, 1.0f - Time.deltaTime));
+		int newLeft = Mathf.RoundToInt(Mathf.Lerp(uiWidget.leftAnchor.absolute, uiWidget.leftAnchor.absolute + _x, 1.0f - Time.deltaTime));
+		int newRight = Mathf.RoundToInt(Mathf.Lerp(uiWidget.rightAnchor.absolute, uiWidget.rightAnchor.absolute + _x, 1.0f - Time.deltaTime));
 
 		lastX = _x;
 		// Sign is the reverse of the move: a positive _x gives a negative value here. Only the
 		// zero test above reads it.
-		lastDeltaX = uiWidget.leftAnchor.absolute - value;
-		uiWidget.leftAnchor.absolute = value;
-		uiWidget.rightAnchor.absolute = value2;
+		lastDeltaX = uiWidget.leftAnchor.absolute - newLeft;
+		uiWidget.leftAnchor.absolute = newLeft;
+		uiWidget.rightAnchor.absolute = newRight;
 	}
 
     public void MoveY(float _y, float _deltaToStartSlowdown, float maxDelta)
@@ -226,13 +226,13 @@ public class DLFArchScript : MonoBehaviour
 		
 		CancelTweeners();
 		
-		int value = Mathf.RoundToInt(Mathf.Lerp(uiWidget.topAnchor.absolute, uiWidget.topAnchor.absolute + _y, 1.0f - Time.deltaTime));
-		int value2 = Mathf.RoundToInt(Mathf.Lerp(uiWidget.bottomAnchor.absolute, uiWidget.bottomAnchor.absolute + _y, 1.0f - Time.deltaTime));
+		int newTop = Mathf.RoundToInt(Mathf.Lerp(uiWidget.topAnchor.absolute, uiWidget.topAnchor.absolute + _y, 1.0f - Time.deltaTime));
+		int newBottom = Mathf.RoundToInt(Mathf.Lerp(uiWidget.bottomAnchor.absolute, uiWidget.bottomAnchor.absolute + _y, 1.0f - Time.deltaTime));
 		
 		lastY = _y;
-		lastDeltaY = uiWidget.topAnchor.absolute - value;
-		uiWidget.topAnchor.absolute = value;
-		uiWidget.bottomAnchor.absolute = value2;
+		lastDeltaY = uiWidget.topAnchor.absolute - newTop;
+		uiWidget.topAnchor.absolute = newTop;
+		uiWidget.bottomAnchor.absolute = newBottom;
 	}
 	
 	/// <summary>

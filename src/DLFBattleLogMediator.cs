@@ -62,12 +62,12 @@ public class DLFBattleLogMediator : ViewBase
 
 	public void checkPosition(bool _isDialogOpened)
 	{
-		UIAnchor component = GetComponent<UIAnchor>();
-		component.pixelOffset = new Vector2(0f, _isDialogOpened ? changedOffsetX : normalOffsetX);
-		component.enabled = true;
+		UIAnchor anchor = GetComponent<UIAnchor>();
+		anchor.pixelOffset = new Vector2(0f, _isDialogOpened ? changedOffsetX : normalOffsetX);
+		anchor.enabled = true;
 		// Sends Update so the anchor applies the new offset right away instead of waiting for the
 		// next frame.
-		component.SendMessage("Update", SendMessageOptions.DontRequireReceiver);
+		anchor.SendMessage("Update", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void Add(string log_message)

@@ -357,16 +357,16 @@ public class DLFBattleManagerViewController : DLFBehaviour
 		Locator.Player.Battles.ClearCurrentBattle();
 	}
 
-	private void DestroyChildObjects(GameObject obj)
+	private void DestroyChildObjects(GameObject root)
 	{
-		if (obj == null)
+		if (root == null)
 			return;
 		// GetComponentsInChildren includes the root's own Transform, so the root is skipped to
 		// keep the pivot itself alive.
-		Transform[] childs = obj.GetComponentsInChildren<Transform>();
+		Transform[] childs = root.GetComponentsInChildren<Transform>();
 		foreach (var child in childs)
 		{
-			if (child == obj.transform)
+			if (child == root.transform)
 				continue;
 
 			Destroy(child.gameObject);

@@ -117,26 +117,26 @@ public class DLFBattlePlayer : DLFBehaviour
 	public void AddDragonToDictionary(string _id, Transform _pivot)
 	{
 		// Throws KeyNotFoundException if the id is not among the current battle's dragons.
-		DLFBattleDragonModel dLFBattleDragonModel = Locator.GlobalModel.PlayerModel.Battles.CurrentBattle.Dragons[_id];
-		string prefabName = dLFBattleDragonModel.mDragonDef.DragonPrefabName;
-		GameObject gameObject = ResourceStorage.Instance.Get<GameObject>(prefabName);
+		DLFBattleDragonModel battleDragon = Locator.GlobalModel.PlayerModel.Battles.CurrentBattle.Dragons[_id];
+		string prefabName = battleDragon.mDragonDef.DragonPrefabName;
+		GameObject dragonPrefab = ResourceStorage.Instance.Get<GameObject>(prefabName);
 		// A missing prefab is only logged here. Instantiate on the next line still receives the
 		// null.
-		if (gameObject == null)
+		if (dragonPrefab == null)
 		{
 			DebugLogs.D.LogError("Common", "DLFBattlePlayer AddDragonToDictionary not loaded prefab name:" + prefabName);
 		}
-		GameObject obj = UnityEngine.Object.Instantiate(gameObject);
-		DLFUtility.SetGOParent(_pivot, obj.transform, DLFUtility.EResetTransformFlags.LOCAL_POSITION | DLFUtility.EResetTransformFlags.LOCAL_ROTATION);
-		DLFDragonController component = obj.GetComponent<DLFDragonController>();
-		component.Init(mBattleView.MainBattleCamera);
-		mDragons.Add(_id, component);
+		GameObject dragonObject = UnityEngine.Object.Instantiate(dragonPrefab);
+		DLFUtility.SetGOParent(_pivot, dragonObject.transform, DLFUtility.EResetTransformFlags.LOCAL_POSITION | DLFUtility.EResetTransformFlags.LOCAL_ROTATION);
+		DLFDragonController dragonController = dragonObject.GetComponent<DLFDragonController>();
+		dragonController.Init(mBattleView.MainBattleCamera);
+		mDragons.Add(_id, dragonController);
 		// Armor is applied only when the player preference is on and the dragon has a non-empty
 		// armor type id.
-		if (PlayerPreferences.ShowArmor && dLFBattleDragonModel.armor != null && !string.IsNullOrEmpty(dLFBattleDragonModel.armor.type_id))
+		if (PlayerPreferences.ShowArmor && battleDragon.armor != null && !string.IsNullOrEmpty(battleDragon.armor.type_id))
 		{
-			ArmorDefinition armor = Locator.GlobalModel.Definitions.Armors.GetArmor(dLFBattleDragonModel.armor.type_id);
-			component.SetArmor(armor.SetUrl);
+			ArmorDefinition armor = Locator.GlobalModel.Definitions.Armors.GetArmor(battleDragon.armor.type_id);
+			dragonController.SetArmor(armor.SetUrl);
 		}
 	}
 
@@ -218,17 +218,17 @@ public class DLFBattlePlayer : DLFBehaviour
 
 	private void CreateCommandObject(Type _sourceType, AJSValue _commandData)
 	{
-		DLFCommandsBase dLFCommandsBase = null;
+		DLFCommandsBase command = null;
 		if (_commandData == null)
 		{
 			// Commands without data are built with their parameterless constructor.
-			dLFCommandsBase = (Activator.CreateInstance(_sourceType) as DLFCommandsBase);
+			command = (Activator.CreateInstance(_sourceType) as DLFCommandsBase);
 		}
 		else
 		{
 			try
 			{
-				dLFCommandsBase = (DLFCommandsBase)this.Use<IModelParser>().Parse(_sourceType, _commandData);
+				command = (DLFCommandsBase)this.Use<IModelParser>().Parse(_sourceType, _commandData);
 			}
 			catch (Exception ex)
 			{
@@ -239,8 +239,8 @@ public class DLFBattlePlayer : DLFBehaviour
 		}
 		// The current command is set before PlayCommand because the command may call back
 		// synchronously and clear it again.
-		mCurCommandInstance = dLFCommandsBase;
-		dLFCommandsBase.PlayCommand(this, mBattleView, OnPlayCommandComplete, base.Container);
+		mCurCommandInstance = command;
+		command.PlayCommand(this, mBattleView, OnPlayCommandComplete, base.Container);
 	}
 
 	private string GetDragonNameByBattleId(string _dragon_Id)

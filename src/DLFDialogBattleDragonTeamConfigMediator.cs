@@ -117,8 +117,8 @@ public class DLFDialogBattleDragonTeamConfigMediator : ViewBase {
 	}
 
 	private void UpdateListElements(int _elemFilter) {
-		var val = Use<Scripts.Common.Helpers.IDragonFiltrationHelper>().GetDragonDatasListFromDefinitions(_elemFilter);
-		mDragonsList.Init(val.ToArray(), 0L, 0, false);
+		var dragonsData = Use<Scripts.Common.Helpers.IDragonFiltrationHelper>().GetDragonDatasListFromDefinitions(_elemFilter);
+		mDragonsList.Init(dragonsData.ToArray(), 0L, 0, false);
 		UpdateTrainingDragonSelection();
 	}
 
@@ -169,25 +169,25 @@ public class DLFDialogBattleDragonTeamConfigMediator : ViewBase {
 			if (_team != null && _team.Count > i)
 			{
 				var drag = _team[i];
-				var tmp = new DLFDragonsConfigDragonSlot.ConfiguredDragon();
-				tmp.DragonDef = drag.mDragonDef;
-				tmp.Name = drag.Dragonname;
-				tmp.Level = drag.level;
-				tmp.Rang = drag.rang;
-				tmp.MaxHP = drag.max_hp;
+				var configuredDragon = new DLFDragonsConfigDragonSlot.ConfiguredDragon();
+				configuredDragon.DragonDef = drag.mDragonDef;
+				configuredDragon.Name = drag.Dragonname;
+				configuredDragon.Level = drag.level;
+				configuredDragon.Rang = drag.rang;
+				configuredDragon.MaxHP = drag.max_hp;
 				// Armor is looked up again by type_id, so only its type survives the round trip.
-				tmp.Armor = drag.armor != null ? Locator.GlobalModel.Definitions.Armors.GetArmor(drag.armor.type_id) : null;
-				tmp.selectedSkills = new List<DLFSkillDefiition>();
+				configuredDragon.Armor = drag.armor != null ? Locator.GlobalModel.Definitions.Armors.GetArmor(drag.armor.type_id) : null;
+				configuredDragon.selectedSkills = new List<DLFSkillDefiition>();
 				
 				foreach (var selSkill in drag.selected_skill_ids)
 				{
 					// First throws if a saved skill id has no definition.
-					var temp = Locator.Def.DLFSkillsDefinition.Skills.First(skill => skill.Value.SkillId == selSkill.Value.id).Value;
-					tmp.selectedSkills.Add(temp);
+					var skillDef = Locator.Def.DLFSkillsDefinition.Skills.First(skill => skill.Value.SkillId == selSkill.Value.id).Value;
+					configuredDragon.selectedSkills.Add(skillDef);
 				}
 				
 				NGUITools.SetActive(mAddDragonButton[i].gameObject, false);
-				mSelectedDragonsSlot[i].mDragon = tmp;
+				mSelectedDragonsSlot[i].mDragon = configuredDragon;
 			}
 		}
 		
@@ -366,28 +366,28 @@ public class DLFDialogBattleDragonTeamConfigMediator : ViewBase {
 				return;
 			}
 
-			var temp = new DLFDragonsConfigDragonSlot.ConfiguredDragon();
-			temp.DragonDef = (DragonDefinition)Locator.Def.GetDefinition(mDragonsList.SelectedElement.TypeId);
+			var configuredDragon = new DLFDragonsConfigDragonSlot.ConfiguredDragon();
+			configuredDragon.DragonDef = (DragonDefinition)Locator.Def.GetDefinition(mDragonsList.SelectedElement.TypeId);
 			
 			int level = Mathf.FloorToInt(Mathf.Lerp(MIN_LEVEL, MAX_LEVEL, mInputLevel.value));
-			temp.Level = level;
+			configuredDragon.Level = level;
 
-			temp.Name = string.IsNullOrEmpty(mInputName.value) ? mInputName.defaultText : mInputName.value;
+			configuredDragon.Name = string.IsNullOrEmpty(mInputName.value) ? mInputName.defaultText : mInputName.value;
 			
-			temp.Rang = Mathf.FloorToInt(Mathf.Lerp(MIN_RANG, MAX_RANG, mInputRank.value));
+			configuredDragon.Rang = Mathf.FloorToInt(Mathf.Lerp(MIN_RANG, MAX_RANG, mInputRank.value));
 			// MaxHP is parsed from the label, so UpdateHP must have run for the current level,
 			// rank and dragon before adding.
-			temp.MaxHP = int.Parse(mLableHP.text);
-			temp.selectedSkills = new List<DLFSkillDefiition>();
+			configuredDragon.MaxHP = int.Parse(mLableHP.text);
+			configuredDragon.selectedSkills = new List<DLFSkillDefiition>();
 			
 			for(int i = 0; i < selectedSkills.Count; i++)
 			{
-				temp.selectedSkills.Add(selectedSkills[i].mSkillDef);
+				configuredDragon.selectedSkills.Add(selectedSkills[i].mSkillDef);
 			}
 			
-			temp.Armor = mArmorsList.GetSelectedItem() != null ? mArmorsList.GetSelectedItem().mArmorDef : null;
+			configuredDragon.Armor = mArmorsList.GetSelectedItem() != null ? mArmorsList.GetSelectedItem().mArmorDef : null;
 			
-			mSelectedDragonsSlot[_slotIdx].mDragon = temp;
+			mSelectedDragonsSlot[_slotIdx].mDragon = configuredDragon;
 			
 			NGUITools.SetActive(mAddDragonButton[_slotIdx].gameObject, false);
 		}

@@ -428,9 +428,9 @@ public class DLFDialogTournamentRewardsInfoMediator : ViewBase, ICarouselItemFac
             }
 
             // Shows the points still needed for the next tier.
-            var val = ToolHelper.StringifyValue(nextRequiredCount - Locator.Player.Tournament.Model.BattlePoints);
+            var pointsNeededText = ToolHelper.StringifyValue(nextRequiredCount - Locator.Player.Tournament.Model.BattlePoints);
 
-            mBattleScoresValue.text = val.ToString();
+            mBattleScoresValue.text = pointsNeededText.ToString();
             mBattleScoresDescription.text = Locale.Instance.GetString("dlf_battle_scores_rewards_description", string.Empty);
 
             NGUITools.SetActive(mLabelHasAllRewards.gameObject, false);

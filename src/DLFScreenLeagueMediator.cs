@@ -801,15 +801,15 @@ public class DLFScreenLeagueMediator : ViewBaseForViewModel<DLFScreenLeagueViewM
 	private void AddSource(RecievedReward recievedReward)
 	{
 		var resource = Use<IResourceStorage>().Get<GameObject>("RewardElement");
-		var gameObject = Instantiate(resource);
-		mDataContainerWidget.AddLast(gameObject.transform);
-		var t = gameObject.transform;
+		var rewardObject = Instantiate(resource);
+		mDataContainerWidget.AddLast(rewardObject.transform);
+		var t = rewardObject.transform;
 		t.localPosition = Vector3.zero;
 		t.localRotation = Quaternion.identity;
 		t.localScale = Vector3.one;
-		gameObject.layer = mDataContainerWidget.gameObject.layer;
-		mTableItems.Add(gameObject);
-		var itemMediator = gameObject.GetComponent<RewardElementMediator>();
+		rewardObject.layer = mDataContainerWidget.gameObject.layer;
+		mTableItems.Add(rewardObject);
+		var itemMediator = rewardObject.GetComponent<RewardElementMediator>();
 		itemMediator.SetItemBackground(DefaultItemBackgroundName);
 		SetTitleColor(itemMediator);
 		itemMediator.Init(recievedReward, false, false);

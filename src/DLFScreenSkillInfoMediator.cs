@@ -65,25 +65,25 @@ public class DLFScreenSkillInfoMediator : ViewBase
 			Locale.Instance.GetString(mSkillDef.SkillName));
 		mSkillDescription.text = Locale.Instance.GetString(mSkillDef.SkillDescription);
 		// Damage depends on a rank derived from the dragon's victory count, not just its level.
-		int num = DLFUtils.DLFUtility.CalcRang(mDragon.VictoryCount);
-		mSkillDamage.text = SharedLogicQuery.Instance.Dragons.CalculateBaseSkillDamage(mDragon.TypeId, mSkillDef.SkillId, mDragon.Level, num).ToString();
+		int rank = DLFUtils.DLFUtility.CalcRang(mDragon.VictoryCount);
+		mSkillDamage.text = SharedLogicQuery.Instance.Dragons.CalculateBaseSkillDamage(mDragon.TypeId, mSkillDef.SkillId, mDragon.Level, rank).ToString();
 		mSkillIcon.LoadTexture(mSkillDef.IconId);
 		ElementsDefinition elementByMask = ElementsHelper.GetElementByMask(mSkillDef.ElementType);
 		// ElementType 0 means no element, so the localized "none" is shown instead of the element
 		// name.
 		mSkillElement.text = ((mSkillDef.ElementType != 0) ? elementByMask.Name : Locale.Instance.GetString("none"));
-		string text = "skill_element_info";
-		mSkillLevelLabel.Init(Locale.Instance.GetString("dlf_elements_caption") + " " + string.Format(Locale.Instance.GetString(text), mSkillElement.text + " - " + mSkillDef.SkillLevel + " " + Locale.Instance.GetString("dlf_skill_caption")));
-		int num2 = mSkillDef.CoolDown;
+		string infoFormatKey = "skill_element_info";
+		mSkillLevelLabel.Init(Locale.Instance.GetString("dlf_elements_caption") + " " + string.Format(Locale.Instance.GetString(infoFormatKey), mSkillElement.text + " - " + mSkillDef.SkillLevel + " " + Locale.Instance.GetString("dlf_skill_caption")));
+		int pluralCount = mSkillDef.CoolDown;
 		// Only for the plural form, values above 20 are reduced to their last digit, e.g. 23 gives
 		// 3; the label still shows the full 23.
-		if (num2 > 20)
+		if (pluralCount > 20)
 		{
-			num2 %= 10;
+			pluralCount %= 10;
 		}
-		string cooldownStringEnd = DragonCombatSkillsHelper.GetCooldownStringEnd(num2);
+		string cooldownStringEnd = DragonCombatSkillsHelper.GetCooldownStringEnd(pluralCount);
 		// A cooldown of zero or less is shown as "immediately" instead of a number.
-		mSkillCooldownLabel.Init(Locale.Instance.GetString("dlf_cooldown_time", string.Empty) + ((mSkillDef.CoolDown > 0) ? string.Format(Locale.Instance.GetString(text), mSkillDef.CoolDown + " " + Locale.Instance.GetString(cooldownStringEnd)) : string.Format(Locale.Instance.GetString(text), Locale.Instance.GetString("dlf_immediately"))));
+		mSkillCooldownLabel.Init(Locale.Instance.GetString("dlf_cooldown_time", string.Empty) + ((mSkillDef.CoolDown > 0) ? string.Format(Locale.Instance.GetString(infoFormatKey), mSkillDef.CoolDown + " " + Locale.Instance.GetString(cooldownStringEnd)) : string.Format(Locale.Instance.GetString(infoFormatKey), Locale.Instance.GetString("dlf_immediately"))));
 		if (mElementIcon != null)
 		{
 			mElementIcon.spriteName = elementByMask.GetIconByType(ElementIconType.SelectorIcon);
@@ -110,9 +110,9 @@ public class DLFScreenSkillInfoMediator : ViewBase
 		{
 			LogFunnelEvent();
 		}
-		DLFScreenSkillParamsMediator dLFScreenSkillParamsMediator = GuiManager.I.ShowDialog<DLFScreenSkillParamsMediator>();
+		DLFScreenSkillParamsMediator paramsScreen = GuiManager.I.ShowDialog<DLFScreenSkillParamsMediator>();
 		// The parameters screen reuses the skill name from the caption as its own title.
-		dLFScreenSkillParamsMediator.SetWindowCaption(mCaptionSkillName.text);
+		paramsScreen.SetWindowCaption(mCaptionSkillName.text);
 	}
 
 	protected override void OnDispose()

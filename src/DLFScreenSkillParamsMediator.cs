@@ -39,20 +39,20 @@ public class DLFScreenSkillParamsMediator : ViewBase
 
 	private void Start()
 	{
-		int num = 0;
+		int offsetY = 0;
 		for (int i = 0; i < names.Length; i++)
 		{
 			// Each group is a copy of the mLabelGroup template, stacked downward below the groups
 			// already placed.
-			GameObject gameObject = Object.Instantiate(mLabelGroup);
-			gameObject.transform.parent = mMovingPanel.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.GetComponent<SkillLabelGroupMediator>().SetNameAndDescription(Locale.Instance.GetString(names[i]), Locale.Instance.GetString(descriptions[i]));
-			gameObject.transform.localPosition -= new Vector3(0f, num);
+			GameObject groupObject = Object.Instantiate(mLabelGroup);
+			groupObject.transform.parent = mMovingPanel.transform;
+			groupObject.transform.localScale = Vector3.one;
+			groupObject.transform.localPosition = Vector3.zero;
+			groupObject.GetComponent<SkillLabelGroupMediator>().SetNameAndDescription(Locale.Instance.GetString(names[i]), Locale.Instance.GetString(descriptions[i]));
+			groupObject.transform.localPosition -= new Vector3(0f, offsetY);
 			// The offset grows by each group's height plus a 15-pixel gap, e.g. heights 40 and 60
 			// put the third group at y = -130.
-			num += gameObject.GetComponent<SkillLabelGroupMediator>().GetHeight() + HEIGHT_SPACE;
+			offsetY += groupObject.GetComponent<SkillLabelGroupMediator>().GetHeight() + HEIGHT_SPACE;
 		}
 		// Collider and scrollbars are refreshed after every group is placed so the scroll area
 		// covers the full stacked height.
@@ -60,9 +60,9 @@ public class DLFScreenSkillParamsMediator : ViewBase
 		mScrollView.UpdateScrollbars();
 	}
 
-	public void SetWindowCaption(string str)
+	public void SetWindowCaption(string caption)
 	{
-		mCaption.text = str;
+		mCaption.text = caption;
 	}
 
 	private void OnButtonCloseClick()

@@ -13,7 +13,7 @@ public static class DLFSharedLogicCommands
 		{
 			return;
 		}
-		Dictionary<string, object> dictionary = new Dictionary<string, object>
+		Dictionary<string, object> data = new Dictionary<string, object>
 		{
 			{
 				"training_center_id",
@@ -40,7 +40,7 @@ public static class DLFSharedLogicCommands
 				_buyForRealCost
 			}
 		};
-		Locator.SharedController.OnAction("DLFInitiateDragonTraining", dictionary);
+		Locator.SharedController.OnAction("DLFInitiateDragonTraining", data);
 	}
 
 	public static void FinishDragonTraining(int _trainingCenterId)

@@ -274,16 +274,16 @@ public class DLFSkillSelectionPanelMediator : MonoBehaviour
 					{
 						var arrowedItem = AddObjectAsChild(column.DraggableScrollView.gameObject, mSkillItems);
 						arrowedItem.name = columnCount + "_" + skillItem.name;
-						var skillSelectionPanelItem1 = arrowedItem.GetComponent<DLFTraningSkillSelectionItem>();
-						skillSelectionPanelItem1.SetSkill(matrixColumn[i].Skill);
-						skillSelectionPanelItem1.SetLayout(checkState);
+						var arrowedSelectionItem = arrowedItem.GetComponent<DLFTraningSkillSelectionItem>();
+						arrowedSelectionItem.SetSkill(matrixColumn[i].Skill);
+						arrowedSelectionItem.SetLayout(checkState);
 
 						if (i == matrixColumn.Count - 1)
 						{
-							skillSelectionPanelItem1.ShowArrow(false);
+							arrowedSelectionItem.ShowArrow(false);
 						}
 						
-						DLFTrainingCenterSkillItem skillItemObj = skillSelectionPanelItem1.GetSkillItem();
+						DLFTrainingCenterSkillItem skillItemObj = arrowedSelectionItem.GetSkillItem();
 						mCreatedItems.Add(skillItemObj);
 
 						switch (checkState)
@@ -296,16 +296,16 @@ public class DLFSkillSelectionPanelMediator : MonoBehaviour
 							
 							// Records how far to scroll so the row sits at the column bottom.
 							// Later rows overwrite the value, so the last row of each state wins.
-							arrowsOnlyShiftValue = -yBefore + skillSelectionPanelItem1.GetHeight() * 0.5f;
+							arrowsOnlyShiftValue = -yBefore + arrowedSelectionItem.GetHeight() * 0.5f;
 							column.SetColumnDiff(checkState, arrowsOnlyShiftValue);
 							break;
 						case TCMatrixComposer.SkillMatrixState.Unlocked:
 							skillItemObj.EnableInfoButtonCollider(true);
-							UIEventListener.Get(skillItemObj.InfoButton.gameObject).onClick += (_gameObject) => _onInfoClick(skillSelectionPanelItem1.GetSkillItem());
+							UIEventListener.Get(skillItemObj.InfoButton.gameObject).onClick += (_gameObject) => _onInfoClick(arrowedSelectionItem.GetSkillItem());
 							UIEventListener.Get(skillItemObj.gameObject).onClick += (_gameObject) => _onClick(skillItemObj.gameObject);
 							skillItemObj.gameObject.GetComponent<UIButton>().enabled = true;
 							
-							arrowsOnlyShiftValue = -yBefore + skillSelectionPanelItem1.GetHeight() * 0.5f;
+							arrowsOnlyShiftValue = -yBefore + arrowedSelectionItem.GetHeight() * 0.5f;
 														column.SetColumnDiff(checkState, arrowsOnlyShiftValue);
 							break;
 						case TCMatrixComposer.SkillMatrixState.Locked:
@@ -313,14 +313,14 @@ public class DLFSkillSelectionPanelMediator : MonoBehaviour
 							skillItemObj.EnableInfoButtonCollider(false);
 							skillItemObj.gameObject.GetComponent<UIButton>().enabled = false;
 							
-							arrowsOnlyShiftValue = -yBefore + skillSelectionPanelItem1.GetHeight() * 0.5f;
+							arrowsOnlyShiftValue = -yBefore + arrowedSelectionItem.GetHeight() * 0.5f;
 														column.SetColumnDiff(checkState, arrowsOnlyShiftValue);
 							break;
 						default:
 							break;
 						}
 
-						var height = skillSelectionPanelItem1.GetHeight();
+						var height = arrowedSelectionItem.GetHeight();
 						
 						// The -5 overlap offsets the +5 added to the first yBefore, so arrowed
 						// rows sit closer together than level rows.

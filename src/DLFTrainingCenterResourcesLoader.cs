@@ -189,60 +189,60 @@ public class DLFTrainingCenterResourcesLoader
 
 	#region Callbacks
 
-    protected virtual void OnDummyDragonLoaded(GameObject obj)
+    protected virtual void OnDummyDragonLoaded(GameObject dummyDragon)
 	{
         if(mReleased)
         {
-            if (obj != null)
+            if (dummyDragon != null)
             {
                 // Without a name the object cannot be unloaded by key, so it is only logged.
-                if (string.IsNullOrEmpty(obj.name))
+                if (string.IsNullOrEmpty(dummyDragon.name))
                 {
                     DebugLogs.D.LogError(DebugLogs.Category.Resources, string.Format("some dragon in {0} have no name", DUMMY_DRAGON_NAME));
                     return;
                 }
-                ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
-                ResourceStorage.Instance.Unload(obj.name);
+                ResourceStorage.Instance.RemoveCallBacks(dummyDragon.name, null);
+                ResourceStorage.Instance.Unload(dummyDragon.name);
             }
             return;
         }
         
-        if (obj != null)
-            mLoadedDummyDragon = obj;
+        if (dummyDragon != null)
+            mLoadedDummyDragon = dummyDragon;
         if (DummyDragonLoaded != null)
 		{
-			DummyDragonLoaded(obj);
+			DummyDragonLoaded(dummyDragon);
 		}
 	}	
 	
-	protected virtual void OnArenaObjectLoaded(GameObject obj)
+	protected virtual void OnArenaObjectLoaded(GameObject arena)
 	{
         if (mReleased)
         {
-            if (obj != null)
+            if (arena != null)
             {
-                ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
-                ResourceStorage.Instance.Unload(obj.name);
+                ResourceStorage.Instance.RemoveCallBacks(arena.name, null);
+                ResourceStorage.Instance.Unload(arena.name);
             }
             return;
         }
 
-        if (obj != null)
-            mLoadedArena = obj;
+        if (arena != null)
+            mLoadedArena = arena;
         if (ArenaObjectLoaded != null)
 		{
-			ArenaObjectLoaded(obj);
+			ArenaObjectLoaded(arena);
 		}
 	}
 	
-	protected virtual void OnDragonObjectLoaded(GameObject obj)
+	protected virtual void OnDragonObjectLoaded(GameObject dragon)
 	{
         if (mReleased)
         {
-            if (obj != null)
+            if (dragon != null)
             {
-                ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
-                ResourceStorage.Instance.Unload(obj.name);
+                ResourceStorage.Instance.RemoveCallBacks(dragon.name, null);
+                ResourceStorage.Instance.Unload(dragon.name);
             }
             return;
         }
@@ -251,11 +251,11 @@ public class DLFTrainingCenterResourcesLoader
             mLoadedDragons = new List<GameObject>();
         
         // Contains keeps the same prefab from being listed twice, so it is unloaded only once.
-        if (obj != null && mLoadedDragons != null && !mLoadedDragons.Contains(obj))
-            mLoadedDragons.Add(obj);
+        if (dragon != null && mLoadedDragons != null && !mLoadedDragons.Contains(dragon))
+            mLoadedDragons.Add(dragon);
         if (DragonObjectLoaded != null)
 		{
-			DragonObjectLoaded(obj);
+			DragonObjectLoaded(dragon);
 		}
 	}
 
@@ -265,12 +265,12 @@ public class DLFTrainingCenterResourcesLoader
         {
             if (fxObjects != null)
             {
-                foreach (GameObject obj in fxObjects)
+                foreach (GameObject fxObject in fxObjects)
                 {
-                    if (obj != null)
+                    if (fxObject != null)
                     {
-                        ResourceStorage.Instance.RemoveCallBacks(obj.name, null);
-                        ResourceStorage.Instance.Unload(obj.name);
+                        ResourceStorage.Instance.RemoveCallBacks(fxObject.name, null);
+                        ResourceStorage.Instance.Unload(fxObject.name);
                     }
                 }
             }
@@ -281,10 +281,10 @@ public class DLFTrainingCenterResourcesLoader
             mSkillsLoaded = new List<GameObject>();
         
         // fxObjects can only be null when the assets were released, and that case returns above.
-        foreach (GameObject obj in fxObjects)
+        foreach (GameObject fxObject in fxObjects)
         {
-            if (obj != null && mSkillsLoaded != null && !mSkillsLoaded.Contains(obj))
-                mSkillsLoaded.Add(obj);
+            if (fxObject != null && mSkillsLoaded != null && !mSkillsLoaded.Contains(fxObject))
+                mSkillsLoaded.Add(fxObject);
         }
         if (SkillFXLoaded != null)
 		{

@@ -31,8 +31,8 @@ public class DLFWinStreakElementMediator : MonoBehaviour
 			if(mLabelWSTimeLeft==null){return;}
 			// TimeSpan is converted to milliseconds, the unit StringifyTime is given elsewhere in
 			// these screens.
-			var text=ToolHelper.StringifyTime(mWSTimeleft.TotalMilliseconds,ToolHelper.SHORT_TIME_SCHEMA,(int)ToolHelper.SHORT_TIME_ACCURANCE.SECONDS);
-			mLabelWSTimeLeft.text=String.Format(Locale.Instance.GetString("dlf_winstreak_timeleft_caption"),text);
+			var timeLeftText=ToolHelper.StringifyTime(mWSTimeleft.TotalMilliseconds,ToolHelper.SHORT_TIME_SCHEMA,(int)ToolHelper.SHORT_TIME_ACCURANCE.SECONDS);
+			mLabelWSTimeLeft.text=String.Format(Locale.Instance.GetString("dlf_winstreak_timeleft_caption"),timeLeftText);
 		}
 	}
 

@@ -288,15 +288,15 @@ namespace DLResources.Loading
                 return;
             }
 
-            string text = textAssset.text;
-            if (String.IsNullOrEmpty(text))
+            string manifestJson = textAssset.text;
+            if (String.IsNullOrEmpty(manifestJson))
             {
                 return;
             }
 
             try
             {
-                this.Manifest.AddBundles(Utils.JsonUtils.Deserialize<Dictionary<string, Bundle>>(text), false);
+                this.Manifest.AddBundles(Utils.JsonUtils.Deserialize<Dictionary<string, Bundle>>(manifestJson), false);
             }
             catch (Exception e)
             {
