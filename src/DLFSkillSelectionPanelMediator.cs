@@ -186,11 +186,10 @@ public class DLFSkillSelectionPanelMediator : MonoBehaviour
 		{
 			var column = CreateColumn().GetComponent<DLFTrainingCenterItemsColumn>();
 			column.gameObject.name = columnCount + "_column";
-			var column1 = matrixColumn;
 			var skillItem = AddObjectAsChild(column.DraggableScrollView.gameObject, mSkillItems);
 
 			skillItem.name = columnCount + "_" + skillItem.name;
-			var item = column1.First();
+			var item = matrixColumn.First();
 			var skillSelectionItem = skillItem.GetComponent<DLFTraningSkillSelectionItem>();
 			skillSelectionItem.SetSkill(item.Skill);
 			skillSelectionItem.SetLayout(item.State);
