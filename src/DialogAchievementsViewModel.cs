@@ -70,7 +70,7 @@ public class DialogAchievementsViewModel : ViewModelBase
 		PropertyChanged(()=>DontCollectedRewardCount);
 	}
 
-	private void OnAchievementConditionChanged(QuestModel.Quest arg1, string arg2)
+	private void OnAchievementConditionChanged(QuestModel.Quest achievement, string conditionId)
 	{
 		UpdateButtonState();
 		PropertyChanged(() => DontCollectedAchivmentCount);

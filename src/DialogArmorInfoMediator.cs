@@ -184,9 +184,9 @@ public class DialogArmorInfoMediator : ViewBaseForViewModel<DialogArmorInfoViewM
 		// cannot leave the bar off by a few points.
 		endAnimationAction = () =>
 		{
-			ExpData currentData1 = ViewModel.NewExpData;
-			mProgressLabel.text = currentData1.ProgressText;
-			SetProgress(currentData1.CurrentExp, currentData1.NextExp);
+			ExpData newData = ViewModel.NewExpData;
+			mProgressLabel.text = newData.ProgressText;
+			SetProgress(newData.CurrentExp, newData.NextExp);
 		};
 
 		RegisterAnimation(duration, 0, ViewModel.GetExperienceDelta(), EasingMode.EaseOut, endAnimationAction, (a, t, v, s) =>

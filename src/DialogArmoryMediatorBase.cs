@@ -302,13 +302,13 @@ public class DialogArmoryMediatorBase : ViewBase
 		mMode = Mode.PickArmor;
 		mForge = forge;
 		mDragonModel = dragonModel;
-		int num = dragonModel.Definition.ElementTypes;
+		int elementTypes = dragonModel.Definition.ElementTypes;
 		mStrategy = new PickArmorArmoryStrategy(base.DataCenter, this, forge, dragonModel);
 		// SetFilter runs again at the end of InitCommon with the element filter's selection. The
 		// value chosen there wins.
-		mStrategy.SetFilter(num);
+		mStrategy.SetFilter(elementTypes);
 		InitCraftTabs(ForgeItemTypes.Armor, null, null, true);
-		InitCommon(forge, ForgeItemTypes.Armor, num);
+		InitCommon(forge, ForgeItemTypes.Armor, elementTypes);
 		return this;
 	}
 

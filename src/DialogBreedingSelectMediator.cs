@@ -157,8 +157,8 @@ public class DialogBreedingSelectMediator : ViewBase
 		}
 		this.Use<IMarketInitializer>().UpdateMapOverrideItems();
 
-		var nullCheck1 = dragons.FindAll((x) => x == null);
-		if (nullCheck1.Count > 0)
+		var nullDragons = dragons.FindAll((x) => x == null);
+		if (nullDragons.Count > 0)
 		{
 			throw new System.Exception("Found NULL dragon element data in sort list!!! Need check!");
 		}

@@ -97,9 +97,9 @@ public class DialogCloakRoomMediator : ViewBase
 	{
 		Events.Map(mCloseButton.onClick, Close);
 		Events.Map(mButtonSelect.onClick, OnSelect);
-		UIWidget component = mListContainer.GetComponent<UIWidget>();
+		UIWidget listContainerWidget = mListContainer.GetComponent<UIWidget>();
 		mList = NGUITools.AddChild(mListContainer, mListPrefab).GetComponent<DragonSelectionListMediator>();
-		mList.SetSize(component.width, component.height);
+		mList.SetSize(listContainerWidget.width, listContainerWidget.height);
 		mList.SetIsRankLabelVisible(true);
 		mList.OnElementSelectChanged += ElementSelectChangedHandler;
 		// Depth is raised by 13 so the list renders above the dialog's other widgets.

@@ -250,17 +250,17 @@ public class DialogDragonBookView : ViewBaseForViewModel<DialogDragonBookViewMod
 			BookSpreadViewModel nextSpread;
 			if (!ViewModel.IsDragonInfo)
 			{
-				DragonListPageContent dragonListPageContent = CreateDragonsPageContent(BookInputManager.Direction.Left);
-				DragonListPageContent dragonListPageContent2 = CreateDragonsPageContent(BookInputManager.Direction.Right);
-				nextSpread = new BookSpreadViewModel(dragonListPageContent.GetComponent<PageContent>(), dragonListPageContent2.GetComponent<PageContent>());
+				DragonListPageContent leftPageContent = CreateDragonsPageContent(BookInputManager.Direction.Left);
+				DragonListPageContent rightPageContent = CreateDragonsPageContent(BookInputManager.Direction.Right);
+				nextSpread = new BookSpreadViewModel(leftPageContent.GetComponent<PageContent>(), rightPageContent.GetComponent<PageContent>());
 			}
 			else
 			{
 				// Both info pages share one view model.
 				DragonTokensScrollViewModel vm = ViewModel.CreateDragonInfoPageContentViewModel();
-				DragonBookInfoLeftPageView view = Use<IGuiManager>().CreateView<DragonBookInfoLeftPageView>(base.gameObject, null, vm);
-				DragonBookInfoRightPageView view2 = Use<IGuiManager>().CreateView<DragonBookInfoRightPageView>(base.gameObject, null, vm);
-				nextSpread = new BookSpreadViewModel(view.GetComponent<PageContent>(), view2.GetComponent<PageContent>());
+				DragonBookInfoLeftPageView leftPageView = Use<IGuiManager>().CreateView<DragonBookInfoLeftPageView>(base.gameObject, null, vm);
+				DragonBookInfoRightPageView rightPageView = Use<IGuiManager>().CreateView<DragonBookInfoRightPageView>(base.gameObject, null, vm);
+				nextSpread = new BookSpreadViewModel(leftPageView.GetComponent<PageContent>(), rightPageView.GetComponent<PageContent>());
 			}
 			book.Flip(nextSpread, listDirection);
 		}

@@ -284,12 +284,12 @@ public class DialogDragonBookViewModel : ViewModelBase
         // Filter 0 with the owned-only flag gives the owned dragons across all elements, whatever
         // the current filter.
         var existDragons = Use<IDragonFiltrationHelper>().GetDragonsFilteredList(Use<IDataCenter>(), 0, true);
-        bool flag = false;
+        bool found = false;
         for (var i = 0; i < FilteredDragonsViewSpreads.Count; i++)
         {
             // Stops at the first spread holding an owned dragon. The right page is still scanned
             // for that spread, but it sets the same index.
-            if (flag)
+            if (found)
             {
                 break;
             }
@@ -299,7 +299,7 @@ public class DialogDragonBookViewModel : ViewModelBase
             {
                 if (existDragons.Contains(itemId))
                 {
-                    flag = true;
+                    found = true;
                     this.CurrentPageIndex = i;
                     break;
                 }
@@ -309,7 +309,7 @@ public class DialogDragonBookViewModel : ViewModelBase
             {
                 if (existDragons.Contains(itemId))
                 {
-                    flag = true;
+                    found = true;
                     this.CurrentPageIndex = i;
                     break;
                 }

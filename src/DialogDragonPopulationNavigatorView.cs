@@ -55,9 +55,9 @@ public class DialogDragonPopulationNavigatorView : ViewBaseForViewModel<DialogDr
         Close();
     }
 
-    private void OnClickGotoButton(DragonSelectionListElementMediator obj)
+    private void OnClickGotoButton(DragonSelectionListElementMediator element)
     {
-        IDragonElementData dragon = obj.DragonData;
+        IDragonElementData dragon = element.DragonData;
         // The book and this dialog close, and the camera moves, only after the navigation prompt
         // for the dragon's current location runs its callback.
         Use<INavigationService>().AskAboutArchipelagAndTransferToMapObject( dragon.CurrentLocationId, () =>

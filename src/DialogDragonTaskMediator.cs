@@ -125,16 +125,16 @@ public class DialogDragonTaskMediator : ViewBaseForViewModel<DialogDragonTaskVie
 
     private void AddDragonElement(IDragonSlotData dragonSlot)
     {
-        GameObject gameObject = Use<IResourceStorage>().Get<GameObject>("DialogDragonTaskElement");
-        GameObject item = NGUITools.AddChild(mSelectDragonElements.gameObject, gameObject);
-        DialogDragonTaskElementMediator component = item.GetComponent<DialogDragonTaskElementMediator>();
-        component.Init(dragonSlot);
-        component.ListenSelectButton(Events, delegate
+        GameObject prefab = Use<IResourceStorage>().Get<GameObject>("DialogDragonTaskElement");
+        GameObject item = NGUITools.AddChild(mSelectDragonElements.gameObject, prefab);
+        DialogDragonTaskElementMediator taskElement = item.GetComponent<DialogDragonTaskElementMediator>();
+        taskElement.Init(dragonSlot);
+        taskElement.ListenSelectButton(Events, delegate
         {
             OnSelectButtonClick(dragonSlot);
         });
         mSelectDragonElements.AddLast(item.transform);
-        dragonSlots.Add(component);
+        dragonSlots.Add(taskElement);
         // Each slot change re-evaluates whether the start button is enabled.
         dragonSlot.Changed += UpdateStartButton;
     }

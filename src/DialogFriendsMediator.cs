@@ -171,16 +171,16 @@ public class DialogFriendsMediator : ViewBaseForViewModel<DialogFriendsViewModel
 			}
 			else
 			{
-				string text;
+				string hint;
 				if(_container.Use<ISocialUser>().SocialCode == SocialNetwork.GGS)
 				{
-					text = Locale.Instance.GetString("connect_gc_hint_google_game_services");
+					hint = Locale.Instance.GetString("connect_gc_hint_google_game_services");
 				}
 				else
 				{
-					text = Locale.Instance.GetString("connect_gc_hint");
+					hint = Locale.Instance.GetString("connect_gc_hint");
 				}
-				ShowConnectSocialDialog(text);
+				ShowConnectSocialDialog(hint);
 			}
 		}
 	}
@@ -197,33 +197,33 @@ public class DialogFriendsMediator : ViewBaseForViewModel<DialogFriendsViewModel
 	/// </summary>
 	private void InviteFriendsButtonHandler()
 	{
-		string str = null;
+		string hint = null;
 		if(!_container.Use<ISocialUser>().AuthenticatedInFacebook)
 		{
 			if(_container.Use<ISocialUser>().SocialCode == SocialNetwork.AMAZON)
 			{
-				str = Locale.Instance.GetString("invite_friends_hint_amazon");
+				hint = Locale.Instance.GetString("invite_friends_hint_amazon");
 			}
 			else if(!_container.Use<ISocialUser>().AuthenticatedInGameCenter)
 			{
 				if(_container.Use<ISocialUser>().SocialCode == SocialNetwork.GGS)
 				{
-					str = Locale.Instance.GetString("invite_friends_hint_google_game_services");
+					hint = Locale.Instance.GetString("invite_friends_hint_google_game_services");
 				}
 				else
 				{
-					str = Locale.Instance.GetString("invite_friends_hint");
+					hint = Locale.Instance.GetString("invite_friends_hint");
 				}
 			}
 		}
 
-		if(str == null)
+		if(hint == null)
 		{
 			_container.Use<ISocialUser>().InviteFriends();
 		}
 		else
 		{
-			ShowConnectSocialDialog(str);
+			ShowConnectSocialDialog(hint);
 		}
 	}
 
@@ -395,7 +395,7 @@ public class DialogFriendsMediator : ViewBaseForViewModel<DialogFriendsViewModel
 		UpdateRequestsCount(Guilds.Models.UserId.Empty);
 	}
 
-	private void UpdateRequestsCount(Guilds.Models.UserId temp)
+	private void UpdateRequestsCount(Guilds.Models.UserId userId)
 	{
 		// update requests count
 		var incomingRequests = new List<FriendInfo>(Locator.Player.FriendInfos.Values.Where(_info => _info.IncomingWishActive()));

@@ -151,24 +151,24 @@ namespace DebugLogs
 
 		public static void LogUiPath(GameObject gameObject)
 		{
-			string str;
+			string message;
 
 			// ReferenceEquals catches a true null. Unity's == also equals null for destroyed
 			// objects, which the next branch reports.
 			if (ReferenceEquals(gameObject, null))
 			{
-				str = "gameObject is null";
+				message = "gameObject is null";
 			}
 			else if (gameObject == null)
 			{
-				str = "gameObject is dead";
+				message = "gameObject is dead";
 			}
 			else
 			{
-				str = gameObject.GetUiPath();
+				message = gameObject.GetUiPath();
 			}
 
-			Log("Common", str);
+			Log("Common", message);
 		}
 
 		private static void ScanChildrenOfGameObject(StringBuilder sb, string name)
@@ -219,8 +219,8 @@ namespace DebugLogs
 				return "null";
 
 			// Null elements print as "null": a list of 1 and null gives "{1,null}".
-			var array = list.Cast<object>().Select(p => p == null ? "null" : p.ToString()).ToArray();
-			return "{" + string.Join(",", array) + "}";
+			var items = list.Cast<object>().Select(p => p == null ? "null" : p.ToString()).ToArray();
+			return "{" + string.Join(",", items) + "}";
 		}
 
 		public static string DictionaryToString(IDictionary dict)
@@ -228,8 +228,8 @@ namespace DebugLogs
 			if( dict == null )
 				return "null";
 			// Each entry is written as "[key]:value", joined by commas.
-			var array = dict.Keys.Cast<object>().Select(k => new DictionaryEntry(k, dict[k])).Select(p => "[" + p.Key + "]:" + (p.Value == null ? "null" : p.Value.ToString())).ToArray();
-			return "{" + string.Join(",", array) + "}";
+			var entries = dict.Keys.Cast<object>().Select(k => new DictionaryEntry(k, dict[k])).Select(p => "[" + p.Key + "]:" + (p.Value == null ? "null" : p.Value.ToString())).ToArray();
+			return "{" + string.Join(",", entries) + "}";
 		}
 
 		private static string GetStackTrace()
