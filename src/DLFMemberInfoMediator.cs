@@ -112,7 +112,7 @@ public class DLFMemberInfoMediator : ViewBaseForViewModel<DLFMemberInfoViewModel
 			this.rotTmp = this.mLoadLable.transform.localRotation.eulerAngles;
 			// Turns the loader in steps of 30 degrees, ten steps per second, so it ticks rather
 			// than spins smoothly. At Time.time = 1.26, RoundToInt(12.6) = 13 and z = -390.
-			this.rotTmp.z = -30 * Mathf.RoundToInt(Time.time * 10f);
+			this.rotTmp.z = LOADER_ROTATION_ANGLE * Mathf.RoundToInt(Time.time * LOADER_ROTATION_SPEED);
 			this.mLoadLable.transform.localRotation = Quaternion.Euler(this.rotTmp);
 		}
 	}

@@ -69,11 +69,11 @@ public class DLFScreenMapTrainingCenterMediator : ScreenMapObjectMediator
 	{
 		// State 4 means training is finished, so the button offers to finish. The button shows
 		// only in state 2 and above.
-		var prj = mMapObjectModel.StateId == 4;
+		var prj = mMapObjectModel.StateId == TrainingCenterState.LEARNING_COMPLETED_STATE;
 
 		mTrainButton.Label.text = prj ? Locale.Instance.GetString("dlf_training_center_finish_training") : Locale.Instance.GetString("dlf_map_screen_training_center_open_button");
 
-		NGUITools.SetActive(mTrainButton.gameObject, Model.StateId >= 2);
+		NGUITools.SetActive(mTrainButton.gameObject, Model.StateId >= TrainingCenterState.IDLE_STATE);
 	}
 
 	protected override void CheckSpeedUpButton()
@@ -87,7 +87,7 @@ public class DLFScreenMapTrainingCenterMediator : ScreenMapObjectMediator
 	private bool CanSpeedUp()
 	{
 		// Speed-up is offered only in state 3.
-		return mMapObjectModel.StateId == 3;
+		return mMapObjectModel.StateId == TrainingCenterState.LEARNING_STATE;
 	}
 
 	private void OnTrainingClick()
@@ -99,12 +99,12 @@ public class DLFScreenMapTrainingCenterMediator : ScreenMapObjectMediator
 		// State 3 reopens the launcher with the trained dragon, which is null if absent from
 		// BattleDragons. State 4 shows the learned skill and finishes training. Other states pick
 		// a dragon. The screen always closes afterwards.
-		if (mMapObjectModel.StateId == 3)
+		if (mMapObjectModel.StateId == TrainingCenterState.LEARNING_STATE)
 		{
 			var dragon = DataCenter.ModelsPool.BattleDragons.FirstOrDefault(x => x.ItemId == Model.TrainedDragonId);
 			launcher.OnDragonSelected(dragon);
 		}
-		else if (mMapObjectModel.StateId == 4)
+		else if (mMapObjectModel.StateId == TrainingCenterState.LEARNING_COMPLETED_STATE)
 		{
 			GuiManager.I.ShowDialog<DLFScreenTrainingStudySkillMediator>().Init(Model.TrainedDragonId, Model.LearnItemId, Model.ReplaceItemId);
 			DLFSharedLogicCommands.FinishDragonTraining(mView.ViewId);

@@ -13,7 +13,7 @@ public class DLFTrainingCenterObjectView : DragonLocationView<DLFTrainingCenterM
 	/// </summary>
 	public override void ShowScreen()
 	{
-		if (Model.StateId == 4)
+		if (Model.StateId == TrainingCenterState.LEARNING_COMPLETED_STATE)
 		{
 			DLFSharedLogicCommands.FinishDragonTraining(ViewId);
 

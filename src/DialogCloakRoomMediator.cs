@@ -103,7 +103,7 @@ public class DialogCloakRoomMediator : ViewBase
 		mList.SetIsRankLabelVisible(true);
 		mList.OnElementSelectChanged += ElementSelectChangedHandler;
 		// Depth is raised by 13 so the list renders above the dialog's other widgets.
-		NGUITools.AdjustDepth(mList.gameObject, 13);
+		NGUITools.AdjustDepth(mList.gameObject, mDepthForDragonsList);
 	}
 
 	/// <summary>
@@ -175,7 +175,7 @@ public class DialogCloakRoomMediator : ViewBase
 		List<DragonObjectModel> value = AllOwnedDragonsOfElements(_elementType);
 		// Only dragons whose StateId is 2 are listed.
 		List<IDragonElementData> list = (from x in value.Select((DragonObjectModel dragon) => new DragonElementFromModel(dragon, mFilter, null))
-						where x.StateId == 2
+						where x.StateId == DragonObjectModel.DRAGON_NORMAL_STATE
 						select x).OfType<IDragonElementData>().ToList();
 		list.Sort(DragonElementSortingHelper.WearArmorDragonSort);
 		mList.Init(list.ToArray(), 0L, 0, true);
