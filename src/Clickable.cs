@@ -171,29 +171,29 @@ public class Clickable : ViewBaseForViewModel<ClickableViewModel>
 		{
 			return;
 		}
-		LinkedListNode<string> linkedListNode = mNowPlaying.First;
-		while (linkedListNode != null)
+		LinkedListNode<string> node = mNowPlaying.First;
+		while (node != null)
 		{
-			if (mClickAnimation[linkedListNode.Value].wrapMode == WrapMode.Loop)
+			if (mClickAnimation[node.Value].wrapMode == WrapMode.Loop)
 			{
-				mClickAnimation[linkedListNode.Value].time += Time.deltaTime;
+				mClickAnimation[node.Value].time += Time.deltaTime;
 				mClickAnimation.Sample();
 				// A looping clip is dropped from the queue only when a later clip exists, so the
 				// newest loop keeps running.
-				LinkedListNode<string> linkedListNode2 = linkedListNode;
-				linkedListNode = linkedListNode.Next;
-				if (linkedListNode != null)
+				LinkedListNode<string> loopedNode = node;
+				node = node.Next;
+				if (node != null)
 				{
-					mNowPlaying.Remove(linkedListNode2);
+					mNowPlaying.Remove(loopedNode);
 				}
 			}
-			else if (mClickAnimation[linkedListNode.Value].time + Time.deltaTime >= mClickAnimation[linkedListNode.Value].length)
+			else if (mClickAnimation[node.Value].time + Time.deltaTime >= mClickAnimation[node.Value].length)
 			{
-				mClickAnimation[linkedListNode.Value].time = mClickAnimation[linkedListNode.Value].length;
+				mClickAnimation[node.Value].time = mClickAnimation[node.Value].length;
 				mClickAnimation.Sample();
-				LinkedListNode<string> linkedListNode3 = linkedListNode;
-				linkedListNode = linkedListNode.Next;
-				mNowPlaying.Remove(linkedListNode3);
+				LinkedListNode<string> finishedNode = node;
+				node = node.Next;
+				mNowPlaying.Remove(finishedNode);
 				// The unselected shader is restored only after the last clip ends, so deselect
 				// animations finish with the highlight.
 				if (!Selected && mNowPlaying.Count == 0)
@@ -203,14 +203,14 @@ public class Clickable : ViewBaseForViewModel<ClickableViewModel>
 			}
 			else
 			{
-				mClickAnimation[linkedListNode.Value].time += Time.deltaTime;
+				mClickAnimation[node.Value].time += Time.deltaTime;
 				mClickAnimation.Sample();
 			}
 			// After a removal the cursor already points to the next node, so this extra step skips
 			// that node for one frame.
-			if (linkedListNode != null)
+			if (node != null)
 			{
-				linkedListNode = linkedListNode.Next;
+				node = node.Next;
 			}
 		}
 	}

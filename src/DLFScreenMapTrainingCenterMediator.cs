@@ -69,9 +69,9 @@ public class DLFScreenMapTrainingCenterMediator : ScreenMapObjectMediator
 	{
 		// State 4 means training is finished, so the button offers to finish. The button shows
 		// only in state 2 and above.
-		var prj = mMapObjectModel.StateId == TrainingCenterState.LEARNING_COMPLETED_STATE;
+		var isTrainingFinished = mMapObjectModel.StateId == TrainingCenterState.LEARNING_COMPLETED_STATE;
 
-		mTrainButton.Label.text = prj ? Locale.Instance.GetString("dlf_training_center_finish_training") : Locale.Instance.GetString("dlf_map_screen_training_center_open_button");
+		mTrainButton.Label.text = isTrainingFinished ? Locale.Instance.GetString("dlf_training_center_finish_training") : Locale.Instance.GetString("dlf_map_screen_training_center_open_button");
 
 		NGUITools.SetActive(mTrainButton.gameObject, Model.StateId >= TrainingCenterState.IDLE_STATE);
 	}
