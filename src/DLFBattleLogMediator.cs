@@ -15,13 +15,13 @@ public class DLFBattleLogMediator : ViewBase
 
 	private List<string> mLogMessageConteiner = new List<string>();
 
-	private float normalOffsetX = 160f;
+	private float normalOffsetY = 160f;
 
 	/// <summary>
-	/// Despite its X in the name, this value is used as a vertical offset. 76 applies when a dialog
+	/// This value is used as a vertical offset. 76 applies when a dialog
 	/// is open and 160 otherwise.
 	/// </summary>
-	private float changedOffsetX = 76f;
+	private float changedOffsetY = 76f;
 
 	public override ViewType ViewType => ViewType.ChildComponent;
 
@@ -63,7 +63,7 @@ public class DLFBattleLogMediator : ViewBase
 	public void checkPosition(bool _isDialogOpened)
 	{
 		UIAnchor anchor = GetComponent<UIAnchor>();
-		anchor.pixelOffset = new Vector2(0f, _isDialogOpened ? changedOffsetX : normalOffsetX);
+		anchor.pixelOffset = new Vector2(0f, _isDialogOpened ? changedOffsetY : normalOffsetY);
 		anchor.enabled = true;
 		// Sends Update so the anchor applies the new offset right away instead of waiting for the
 		// next frame.

@@ -367,7 +367,7 @@ public class DLFScreenBattleHUDMediator : ViewBaseForViewModel<DLFScreenBattleHU
     public void UpdateDragonXp(string dragonId, int resultXp)
     {
         DLFBattleModel battleModel = Locator.GlobalModel.PlayerModel.Battles.CurrentBattle;
-        DLFBattleDragonModel playerStartDragonModel = battleModel.Dragons[dragonId];
+        DLFBattleDragonModel dragonModel = battleModel.Dragons[dragonId];
         DLFDragonInfo dragonInfo = null;
         if (mDragonInfoTeam1.mId == dragonId)
         {
@@ -378,9 +378,9 @@ public class DLFScreenBattleHUDMediator : ViewBaseForViewModel<DLFScreenBattleHU
             dragonInfo = mDragonInfoTeam2;
         }
 
-        dragonInfo.DragonExpSlider.SetValue((float)resultXp / (float)playerStartDragonModel.max_hp);
+        dragonInfo.DragonExpSlider.SetValue((float)resultXp / (float)dragonModel.max_hp);
 
-        dragonInfo.DragonExpSlider.SetText(resultXp, playerStartDragonModel.max_hp);
+        dragonInfo.DragonExpSlider.SetText(resultXp, dragonModel.max_hp);
     }
 
     /// <summary>
