@@ -299,7 +299,7 @@ public class DialogMapObjectInfoMediator : ViewBase, IInfoView
         mResourcePerIntervalIconLoader.LoadTexture(resourceIconId);
         
         mResourcePerIntervalNumberLabel.text = "+" + amplifierDef.CollectReward.Resources.Get(resourceName).StringifyValue();
-        mResourcePerIntervalTimeLabel.text = ToolHelper.StringifyTime((double)mDef.States[goldIntervalState].Duration.Value, ToolHelper.SHORT_TIME_SCHEMA, 2);
+        mResourcePerIntervalTimeLabel.text = ToolHelper.StringifyTime(mDef.States[goldIntervalState].Duration.Value, ToolHelper.SHORT_TIME_SCHEMA, 2);
         mResourcePerIntervalLayout.Reposition(true, 1);
     }
 

@@ -148,7 +148,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		// The bottom bar is shown in the category state only on screens taller than 2:3. For
 		// example, 1080x1920 gives 1.78 and shows it, while 1920x1080 gives 0.56 and hides it. On
 		// tall screens the category grid moves up 50 units to make room.
-		mShowBottomBar = (float)Screen.height / (float)Screen.width > 0.6666667f;
+		mShowBottomBar = (float)Screen.height / Screen.width > 0.6666667f;
 		if (mShowBottomBar)
 		{
 			Vector3 localPosition = mCategoryGrid.gameObject.transform.localPosition;
@@ -158,7 +158,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		Vector4 baseClipRegion = panel.baseClipRegion;
 		// Widens the scroller clip to the full screen width in UI units. For example, with a width
 		// of 1920 px and a YRate of 1.5, the clip width becomes 1280.
-		baseClipRegion.z = (float)Screen.width / GuiManager.I.YRate;
+		baseClipRegion.z = Screen.width / GuiManager.I.YRate;
 		panel.baseClipRegion = baseClipRegion;
 		for (int j = 0; j < mData.Length; j++)
 		{
@@ -380,7 +380,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 	private void UpdateBalance()
 	{
 		mGameBalance.mLabel.text = ToolHelper.StringifyValue(Locator.GlobalModel.PlayerModel.GameBalance, null);
-		mRealBalance.mLabel.text = ToolHelper.StringifyValue((long)Locator.GlobalModel.PlayerModel.RealBalance, null);
+		mRealBalance.mLabel.text = ToolHelper.StringifyValue(Locator.GlobalModel.PlayerModel.RealBalance, null);
 		mFoodBalance.mLabel.text = ToolHelper.StringifyValue(Locator.GlobalModel.PlayerModel.Food, null);
 	}
 

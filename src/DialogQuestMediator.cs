@@ -339,7 +339,7 @@ public class DialogQuestViewModel : ViewModelBase
 			return null;
 
 		return Use<IDataCenter>().ModelsPool.GetObjects<FarmMapObjectModel>(a => a.CropId == 0 &&
-			((FarmDefinition)a.Definition).CropIds.Contains(def.TypeId)).FirstOrDefault() as FarmMapObjectModel;
+			((FarmDefinition)a.Definition).CropIds.Contains(def.TypeId)).FirstOrDefault();
 	}
 
 	public void DeleteChildren(IEnumerable<IViewModel> vms)

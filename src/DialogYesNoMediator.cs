@@ -262,7 +262,7 @@ public class DialogYesNoMediator : ViewBase, IDialogYesNoMediator, IBackButtonHa
 				// balance is zero or less.
 				bool useRealBalance = _currency.Get( "real_balance" ) > 0;
 				InitYesNo( _title, _simpleText, _costTitle
-                    , (long) ( useRealBalance ? _currency.Get( "real_balance" ) : _currency.Get( "game_balance" ) )
+                    , useRealBalance ? _currency.Get( "real_balance" ) : _currency.Get( "game_balance" )
                     , useRealBalance ? CostType.RealBalance : CostType.GameBalance
                     , _dontAskLabel, _dontAskValue, _yesLabel, _noLabel, _requareQuestionLabel );
 		}

@@ -73,7 +73,7 @@ public class DragonArmorPicture : MonoBehaviour
 		Vector3 localEulerAngles = loaderTransform.localRotation.eulerAngles;
 		// The spinner rotates in discrete steps of LoaderAngleStep rather than smoothly. With the
 		// defaults it moves -30 degrees 10 times per second.
-		localEulerAngles.z = LoaderAngleStep * (float)Mathf.RoundToInt(Time.time * LoaderRotationSpeed);
+		localEulerAngles.z = LoaderAngleStep * Mathf.RoundToInt(Time.time * LoaderRotationSpeed);
 		loaderTransform.localRotation = Quaternion.Euler(localEulerAngles);
 	}
 

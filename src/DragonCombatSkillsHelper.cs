@@ -153,7 +153,7 @@ public class DragonCombatSkillsHelper
                 return sk;
             }
 
-            return (int) skillA.SkillLevel.CompareTo(skillB.SkillLevel);
+            return skillA.SkillLevel.CompareTo(skillB.SkillLevel);
         });
 
         return skills;

@@ -253,7 +253,7 @@ public class DragonObjectView : ObjectView<DragonObjectModel>
 
         // Replays both handlers once the prefab is loaded, so the creature starts at the current
         // size and evolution.
-        var modelEvent = new GameModelEvent((IObjectModel) _model, null);
+        var modelEvent = new GameModelEvent(_model, null);
         FeedCounterChangedHandler(modelEvent);
         HandleEvolutionCounterChanged(modelEvent);
     }

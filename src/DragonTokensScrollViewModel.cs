@@ -531,7 +531,7 @@ public class DragonTokensScrollViewModel : ViewModelBase
 
     public DialogDragonPopulationNavigatorViewModel CreateDragonListNavigatorVm()
     {
-        DialogDragonPopulationNavigatorViewModel vm = CreateChildViewModel<DialogDragonPopulationNavigatorViewModel>() as DialogDragonPopulationNavigatorViewModel;
+        DialogDragonPopulationNavigatorViewModel vm = CreateChildViewModel<DialogDragonPopulationNavigatorViewModel>();
         vm.DragonDef = _dragonDef;
         return vm;
     }

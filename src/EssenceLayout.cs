@@ -62,7 +62,7 @@ public class EssenceLayout : MonoBehaviour {
 		if (currentList.Count<=oneRowElements) {
 			elementRows.Add (currentList);
 		} else {
-			int numInOneRow = (int) Math.Ceiling((float)currentList.Count/(float)numRows);
+			int numInOneRow = (int) Math.Ceiling((float)currentList.Count/numRows);
 			var rowList = new List<Transform>();
 			elementRows.Add(rowList);
 			foreach (var child in currentList) {

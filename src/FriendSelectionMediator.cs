@@ -186,7 +186,7 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
                         item.disabled = new FriendSelectionElementMediator.DisabledType
                         {
                             Reason = Locale.Instance.GetString("web_send_gift_unavailable_hint",
-                                ToolHelper.StringifyTime((double)RemainingTime(item, inWishes), ToolHelper.SHORT_TIME_SCHEMA, 2)),
+                                ToolHelper.StringifyTime(RemainingTime(item, inWishes), ToolHelper.SHORT_TIME_SCHEMA, 2)),
                             Type = FriendSelectionElementMediator.DisabledType.type.waiting
                         };
                     }
@@ -247,7 +247,7 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
                         item.disabled = new FriendSelectionElementMediator.DisabledType
                         {
                             Reason = Locale.Instance.GetString("web_send_gift_unavailable_hint",
-                                ToolHelper.StringifyTime((double)RemainingTime(item, inWishes), ToolHelper.SHORT_TIME_SCHEMA, 2)),
+                                ToolHelper.StringifyTime(RemainingTime(item, inWishes), ToolHelper.SHORT_TIME_SCHEMA, 2)),
                             Type = FriendSelectionElementMediator.DisabledType.type.waiting
                         };
                     }
@@ -261,7 +261,7 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
                     item.disabled = new FriendSelectionElementMediator.DisabledType
                     {
                         Reason = Locale.Instance.GetString("web_send_gift_unavailable_hint",
-                                ToolHelper.StringifyTime((double)RemainingTime(item, inWishes), ToolHelper.SHORT_TIME_SCHEMA, 2)),
+                                ToolHelper.StringifyTime(RemainingTime(item, inWishes), ToolHelper.SHORT_TIME_SCHEMA, 2)),
                         Type = FriendSelectionElementMediator.DisabledType.type.waiting
                     };
                 }

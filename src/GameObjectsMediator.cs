@@ -33,7 +33,7 @@ public class GameObjectsMediator : ServiceBase, IGameObjectsMediator
             {
                 if (done != null)
                 {
-                    done((IObjectView) dragonView);
+                    done(dragonView);
                 }
             });
 

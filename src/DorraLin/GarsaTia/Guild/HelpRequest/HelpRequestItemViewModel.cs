@@ -187,7 +187,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
         /// With no active cooldown there is nothing to skip, so the price is zero; otherwise the
         /// definition price is rounded to the nearest whole number.
         /// </summary>
-        internal int SpeedUpPrice { get { return Cooldown == null ? 0 : Mathf.RoundToInt((float)_item.CooldownSkipPrice); } }
+        internal int SpeedUpPrice { get { return Cooldown == null ? 0 : Mathf.RoundToInt(_item.CooldownSkipPrice); } }
 
         private Dictionary<string, SimpleResourceDefinition> SimpleResources { get { return Use<IDataCenter>().Definitions.SimpleResources.Resources; } }
         private Dictionary<string, ResourceDefinition> Resources { get { return Use<IDataCenter>().Definitions.Resources.Resources; } }
