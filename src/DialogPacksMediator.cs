@@ -232,8 +232,7 @@ public class DialogPacksMediator : ViewBaseForViewModel<DialogPacksViewModel>
     {
         var prefab = Use<IResourceStorage>().Get<GameObject>("IconTab");
         var child = NGUITools.AddChild(mTabGroup.gameObject, prefab);
-        var result = child.GetComponent<TabMediator>();
-        return result;
+        return child.GetComponent<TabMediator>();
     }
     #endregion
 }

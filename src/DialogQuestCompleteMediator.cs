@@ -264,8 +264,7 @@ public class DialogQuestCompleteMediator : ViewBaseForViewModel<DialogQuestCompl
             return;
         }
 
-        var obj = NGUITools.AddChild(mRewardContainer.gameObject, mRewardElementPrefab);
-        var item = obj.GetComponent<RewardElementMediator>();
+        var item = NGUITools.AddChild(mRewardContainer.gameObject, mRewardElementPrefab).GetComponent<RewardElementMediator>();
         item.Init(recievedReward, false, false);
     }
 	

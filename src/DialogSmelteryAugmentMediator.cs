@@ -160,8 +160,7 @@ public class DialogSmelteryAugmentMediator : ViewBase
     /// </summary>
     private bool IsItemInAnySlot(IStackable item)
     {
-        var result = (!ToolHelper.Reduce(mSlot.Values, delegate(bool acc, ArmorSlot slot) { return !slot.IsSet() ? acc : (acc && !item.ContainsId(slot.ArmorItemId)); }, true));
-        return result;
+        return !ToolHelper.Reduce(mSlot.Values, delegate(bool acc, ArmorSlot slot) { return !slot.IsSet() ? acc : (acc && !item.ContainsId(slot.ArmorItemId)); }, true);
     }
 
     public int CountInstalledItemsOfDef(ObjectDefinition def)

@@ -56,8 +56,7 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
         get {
             // While any activity is set, the activity's location wins over the home location; the
             // item shown for selection (ItemToSelectId) still uses LocationId.
-            int ret = ActivityType != null ? ActivityLocationId : LocationId;
-            return ret;
+            return ActivityType != null ? ActivityLocationId : LocationId;
         }
     }
 
@@ -249,8 +248,7 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
     {
         Dictionary<string, DragonGroupDefinition> dragonGroupsDef = Use<IDataCenter>().Definitions.DragonGroups;
         var values = from pair in dragonGroupsDef where pair.Value.dragonsID.Contains(TypeId) select pair.Key;
-        var res = values.ToList();
-        return res;
+        return values.ToList();
     }
 
     private List<string> GetReceivedTokensIds()

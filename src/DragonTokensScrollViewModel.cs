@@ -200,8 +200,7 @@ public class DragonTokensScrollViewModel : ViewModelBase
 	{
 		get
 		{
-			var availParams = Use<IDataCenter>().PlayerModel.Level;
-			return availParams >= DragonMinLevel;
+			return Use<IDataCenter>().PlayerModel.Level >= DragonMinLevel;
 		}
 	}
 

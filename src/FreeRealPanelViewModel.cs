@@ -31,8 +31,7 @@ public class FreeRealPanelViewModel : FreeResourcePanelViewModel
             if (!Visible)
                 return 0;
 
-            var x = AvailableInMarket.Min(p => p.TimeToWait);
-            return x;
+            return AvailableInMarket.Min(p => p.TimeToWait);
         } 
     }
 }

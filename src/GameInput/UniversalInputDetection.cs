@@ -20,8 +20,7 @@ namespace GameInput
             var movements = detections.Select(p => p.Detect(input)).ToList();
             // With no seed, this needs at least one detector; the two movements are added with
             // Movement's + operator.
-            var agg = movements.Aggregate((a, b) => a + b);
-            return agg;
+            return movements.Aggregate((a, b) => a + b);
         }
 
         public void Reset()

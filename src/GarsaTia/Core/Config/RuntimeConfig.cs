@@ -99,11 +99,7 @@ namespace Garsatia.Core.Config
     }
 
     private void CreateFactory() {
-      IFactory result = null;
-
-      result = new HaxeFactory();
-
-      Factory = result;
+      Factory = new HaxeFactory();
     }
 
     private Network.WebRequestBridge.WebRequests WebRequestOptionConverter(int option)

@@ -135,8 +135,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
         {
             get
             {
-                var result = Use<IDataCenter>().PlayerModel.Level >= _item.MinimumLevelAvailable;
-                return result;
+                return Use<IDataCenter>().PlayerModel.Level >= _item.MinimumLevelAvailable;
             }
         }
 
@@ -167,8 +166,7 @@ namespace DorraLin.GarsaTia.Guild.HelpRequest
             {
                 // A StorageFull error is ignored while the level requirement is unmet, so the
                 // entry reports the level reason rather than storage.
-                var result = _canRequestHelpResult.Error.ErrorCode != ErrorCode.StorageFull || Use<IDataCenter>().PlayerModel.Level < _item.MinimumLevelAvailable;
-                return result;
+                return _canRequestHelpResult.Error.ErrorCode != ErrorCode.StorageFull || Use<IDataCenter>().PlayerModel.Level < _item.MinimumLevelAvailable;
             }
         }
 
