@@ -194,9 +194,9 @@ public class DialogMarketMediatorBase : ViewBaseForViewModel<DialogMarketViewMod
 		NGUITools.SetActive(mBottomBar.gameObject, ShowBottomBar || state == MarketState.ChooseProduct);
 	}
 
-	protected virtual void GotoElement(BaseDefinition item, float str)
+	protected virtual void GotoElement(BaseDefinition item, float strength)
 	{
-		_carouselHandler.GotoElement(item, str);
+		_carouselHandler.GotoElement(item, strength);
 	}
 
 	protected string GetCellElementId(string prefix, string id)

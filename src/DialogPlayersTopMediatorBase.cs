@@ -350,9 +350,9 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 
 	private void RedrawButtons()
 	{
-		bool flag = _currentUserSet == UserSet.GLOBAL;
-		mGlobalButtonBackground.spriteName = (flag ? "inset_1" : "inset_0");
-		mFriendsButtonBackground.spriteName = ((!flag) ? "inset_1" : "inset_0");
+		bool isGlobal = _currentUserSet == UserSet.GLOBAL;
+		mGlobalButtonBackground.spriteName = (isGlobal ? "inset_1" : "inset_0");
+		mFriendsButtonBackground.spriteName = ((!isGlobal) ? "inset_1" : "inset_0");
 		UpdateButtonColor(mExpButtonBackground, mExpButtonReflection, mExpButton, UserFilter.EXP);
 		UpdateButtonColor(mDragonsButtonBackground, mDragonsButtonReflection, mDragonsButton, UserFilter.TOKENS);
 		UpdateButtonColor(_guildsButtonBackground, _guildsButtonReflection, _guildsButton, UserFilter.Guild);
@@ -360,12 +360,12 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 
 	protected virtual void UpdateButtonColor(UISprite btnBackground, UISprite btnReflect, UIButton button, UserFilter filterToHighlight)
 	{
-		bool flag = _currentUserFilter == filterToHighlight;
-		string spriteName = (!flag) ? "button_green" : "button_orange";
+		bool isHighlighted = _currentUserFilter == filterToHighlight;
+		string spriteName = (!isHighlighted) ? "button_green" : "button_orange";
 		ChangeButtonSprite(button, btnBackground, spriteName);
 		if (btnReflect != null)
 		{
-			btnReflect.spriteName = ((!flag) ? "button_reflection_green" : "button_reflection_orange");
+			btnReflect.spriteName = ((!isHighlighted) ? "button_reflection_green" : "button_reflection_orange");
 		}
 	}
 
@@ -481,9 +481,9 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 	{
 		Func<UserInfo, int> getIndex = delegate(UserInfo info)
 		{
-			string text = info.UserName.ToLower();
+			string userName = info.UserName.ToLower();
 			string value = searchText.ToLower();
-			return text.IndexOf(value);
+			return userName.IndexOf(value);
 		};
 		List<UserInfo> searchedLeaders = new List<UserInfo>();
 		if (!string.IsNullOrEmpty(searchText))
@@ -494,24 +494,24 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 			searchedLeaders = leaders.FindAll((UserInfo info) => getIndex(info) > -1);
 			searchedLeaders.Sort(delegate(UserInfo info1, UserInfo info2)
 			{
-				int num = getIndex(info1);
-				int num2 = getIndex(info2);
-				if (num == num2)
+				int index1 = getIndex(info1);
+				int index2 = getIndex(info2);
+				if (index1 == index2)
 				{
 					return 0;
 				}
-				return (num >= num2) ? 1 : (-1);
+				return (index1 >= index2) ? 1 : (-1);
 			});
 		}
 		List<PlayersTopListElementMediator.Data> list = new List<PlayersTopListElementMediator.Data>();
 		for (int i = 0; i < leaders.Count; i++)
 		{
-			UserInfo info2 = leaders[i];
+			UserInfo leader = leaders[i];
 			// Matches are found by UserId, so rows are linked to search hits by identity and not
 			// by name.
-			if (string.IsNullOrEmpty(searchText) || searchedLeaders.Find((UserInfo x) => x.UserId.Equals(info2.UserId)) != null)
+			if (string.IsNullOrEmpty(searchText) || searchedLeaders.Find((UserInfo x) => x.UserId.Equals(leader.UserId)) != null)
 			{
-				list.Add(new PlayersTopListElementMediator.Data(i + 1, info2, _currentUserFilter));
+				list.Add(new PlayersTopListElementMediator.Data(i + 1, leader, _currentUserFilter));
 			}
 		}
 		return list;
@@ -524,10 +524,10 @@ internal class DialogPlayersTopMediatorBase : ViewBaseForViewModel<DorraLin.Gars
 	public ICarouselItem<PlayersTopListElementMediator.Data> CreateElementMediator(GameObject parent, PlayersTopListElementMediator.Data item, GameObject pref = null)
 	{
 		PlayersTopListElementMediator playersTopListElementMediator = this.Use<IGuiManager>().CreateView<PlayersTopListElementMediator>(parent, null);
-		PlayersTopListElementMediator component = playersTopListElementMediator.GetComponent<PlayersTopListElementMediator>();
-		component.SetContainer(_container);
-		_listElements.Add(component);
-		return component;
+		PlayersTopListElementMediator element = playersTopListElementMediator.GetComponent<PlayersTopListElementMediator>();
+		element.SetContainer(_container);
+		_listElements.Add(element);
+		return element;
 	}
 
 	/// <summary>

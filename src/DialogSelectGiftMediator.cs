@@ -93,17 +93,17 @@ public class DialogSelectGiftMediator : ViewBase
 	private void InitDialogTexts(bool _for_wish)
 	{
 		FreeGiftsCountLabel.text = GetNumericRemainingGiftsText(SharedLogicQuery.Instance.Player.GetFreeGiftsCount());
-		bool flag = Locator.Def.GiftsDefinition.CanSendFreeGiftToDay();
+		bool canSendFreeGiftToday = Locator.Def.GiftsDefinition.CanSendFreeGiftToDay();
 		if (!_for_wish)
 		{
 			HeaderTitleLabel.text = Locale.Instance.GetString("send_gift_dialog_title");
 			// Three gift states: friend can get a free gift now and the daily limit allows it,
 			// daily limit allows but this friend is on cooldown, or the daily limit is used up.
-			if ((_targetFriend == null || _targetFriend.FriendInfo.CanSendFreeGiftByTime()) && flag)
+			if ((_targetFriend == null || _targetFriend.FriendInfo.CanSendFreeGiftByTime()) && canSendFreeGiftToday)
 			{
 				FreeGiftsCountLabel.text = Locale.Instance.GetString("gifts_request_dialog_real_description_new");
 			}
-			else if (flag)
+			else if (canSendFreeGiftToday)
 			{
 				FreeGiftsCountLabel.text = Locale.Instance.GetString("gift_sent_to_friend");
 			}
@@ -170,10 +170,10 @@ public class DialogSelectGiftMediator : ViewBase
 			{
 				continue;
 			}
-			List<string> list = giftsEssencesGroup[group.Key];
-			foreach (string item2 in list)
+			List<string> giftIds = giftsEssencesGroup[group.Key];
+			foreach (string giftId in giftIds)
 			{
-				GiftsDefinition.Gift gift = Locator.Def.GiftsDefinition.Gifts[item2];
+				GiftsDefinition.Gift gift = Locator.Def.GiftsDefinition.Gifts[giftId];
 				if (!gift.Locked)
 				{
 					giftDefs.Add(gift);
@@ -191,9 +191,9 @@ public class DialogSelectGiftMediator : ViewBase
 	{
 		Dictionary<string, EssenceDefinition> essences = Locator.Def.Resources.EnumerateEssences().ToDictionary((EssenceDefinition def) => def.TypeId);
 		// Maps each element type to its first habitat, so only elements that have a habitat count.
-		Dictionary<int, HabitatDefinition> dictionary = (from h in Locator.Def.Habitats
+		Dictionary<int, HabitatDefinition> firstHabitatByElement = (from h in Locator.Def.Habitats
 			group h by h.ElementType).ToDictionary((IGrouping<int, HabitatDefinition> g) => g.Key, (IGrouping<int, HabitatDefinition> g) => g.First());
-		int num = 1;
+		int itemNumber = 1;
 		foreach (GiftsDefinition.Gift giftDef in giftDefs)
 		{
 			EssenceDefinition essenceDefinition = null;
@@ -202,7 +202,7 @@ public class DialogSelectGiftMediator : ViewBase
 				essenceDefinition = essences[giftDef.GiftItemType];
 				// Essence gifts whose element has no habitat get no item; non-essence gifts are
 				// always shown.
-				if (!dictionary.ContainsKey(essenceDefinition.Elements))
+				if (!firstHabitatByElement.ContainsKey(essenceDefinition.Elements))
 				{
 					continue;
 				}
@@ -210,31 +210,31 @@ public class DialogSelectGiftMediator : ViewBase
 			// The friend's wished gift is marked only when sending a gift, not when choosing a
 			// wish.
 			bool isWishMode = IsFriendWish(giftDef.GiftItemType) && !forWish;
-			GiftItemMediator component = UnityEngine.Object.Instantiate(GiftItemPrefab).GetComponent<GiftItemMediator>();
-			component.InitForSelect(giftDef, _targetFriend, isWishMode, OnSelectButtonClicked, _selectGiftButtonText, forWish);
-			component.TryBlockToGift(false);
-			_giftItems.Add(component);
+			GiftItemMediator giftItem = UnityEngine.Object.Instantiate(GiftItemPrefab).GetComponent<GiftItemMediator>();
+			giftItem.InitForSelect(giftDef, _targetFriend, isWishMode, OnSelectButtonClicked, _selectGiftButtonText, forWish);
+			giftItem.TryBlockToGift(false);
+			_giftItems.Add(giftItem);
 		}
 		// Sorts by rank from GetPredicateValue; ties between two essences go higher required level
 		// first, or if both need level 1, higher Elements value first.
 		_giftItems.Sort(delegate(GiftItemMediator a, GiftItemMediator b)
 		{
-			int predicateValue = GetPredicateValue(a);
-			int predicateValue2 = GetPredicateValue(b);
-			int num2 = predicateValue.CompareTo(predicateValue2);
-			if (num2 == 0)
+			int predicateA = GetPredicateValue(a);
+			int predicateB = GetPredicateValue(b);
+			int comparison = predicateA.CompareTo(predicateB);
+			if (comparison == 0)
 			{
 				if (!essences.ContainsKey(a.GiftItemType) || !essences.ContainsKey(b.GiftItemType))
 				{
 					return 0;
 				}
-				EssenceDefinition essenceDefinition2 = essences[a.GiftItemType];
-				EssenceDefinition essenceDefinition3 = essences[b.GiftItemType];
-				int neededPlayerLevelByGiftItemType = Locator.Def.GiftsDefinition.GetNeededPlayerLevelByGiftItemType(a.GiftDef, true);
-				int neededPlayerLevelByGiftItemType2 = Locator.Def.GiftsDefinition.GetNeededPlayerLevelByGiftItemType(b.GiftDef, true);
-				num2 = ((neededPlayerLevelByGiftItemType != 1 || neededPlayerLevelByGiftItemType2 != 1) ? neededPlayerLevelByGiftItemType2.CompareTo(neededPlayerLevelByGiftItemType) : essenceDefinition3.Elements.CompareTo(essenceDefinition2.Elements));
+				EssenceDefinition essenceA = essences[a.GiftItemType];
+				EssenceDefinition essenceB = essences[b.GiftItemType];
+				int neededLevelA = Locator.Def.GiftsDefinition.GetNeededPlayerLevelByGiftItemType(a.GiftDef, true);
+				int neededLevelB = Locator.Def.GiftsDefinition.GetNeededPlayerLevelByGiftItemType(b.GiftDef, true);
+				comparison = ((neededLevelA != 1 || neededLevelB != 1) ? neededLevelB.CompareTo(neededLevelA) : essenceB.Elements.CompareTo(essenceA.Elements));
 			}
-			return num2;
+			return comparison;
 		});
 		for (int i = 0; i < _giftItems.Count; i++)
 		{
@@ -247,9 +247,9 @@ public class DialogSelectGiftMediator : ViewBase
 			giftItemMediator.gameObject.layer = GiftsTable.gameObject.layer;
 			// Two-digit zero padding, e.g. 7 -> "07_item", 12 -> "12_item", keeps name order equal
 			// to sort order up to 99 items.
-			string str = ((num >= 10) ? num.ToString() : ("0" + num));
-			giftItemMediator.gameObject.name = str + "_item";
-			num++;
+			string numberText = ((itemNumber >= 10) ? itemNumber.ToString() : ("0" + itemNumber));
+			giftItemMediator.gameObject.name = numberText + "_item";
+			itemNumber++;
 		}
 	}
 
@@ -318,8 +318,8 @@ public class DialogSelectGiftMediator : ViewBase
 
 	private void OnInfoButtonClick()
 	{
-		string text = (_openInWishMode ? "send_wish" : "send_gift_dialog_title");
-		GuiManager.I.ShowDialog<DialogHelperInfoMediator>(this).Init(_openInWishMode ? "wish_gift_dialog_description" : "gifts_helper_dialog_text", text);
+		string titleKey = (_openInWishMode ? "send_wish" : "send_gift_dialog_title");
+		GuiManager.I.ShowDialog<DialogHelperInfoMediator>(this).Init(_openInWishMode ? "wish_gift_dialog_description" : "gifts_helper_dialog_text", titleKey);
 	}
 
 	private void OnCloseButtonClick()

@@ -203,7 +203,7 @@ public class DialogSendGiftMediator : ViewBase, ICarouselItemFactory<GiftItemMed
             return;
         }
 
-        List<FriendSelectionElementMediator.ItemData> array = new List<FriendSelectionElementMediator.ItemData>();
+        List<FriendSelectionElementMediator.ItemData> items = new List<FriendSelectionElementMediator.ItemData>();
         foreach (UserInfo userInfo in _container.Use<ISocialUser>().Friends.Values)
         {
             // Only friends who play the game can be picked.
@@ -211,7 +211,7 @@ public class DialogSendGiftMediator : ViewBase, ICarouselItemFactory<GiftItemMed
             {
                 continue;
             }
-            array.Add(new FriendSelectionElementMediator.ItemData
+            items.Add(new FriendSelectionElementMediator.ItemData
             {
                 selected = false,
                 user = userInfo,
@@ -219,7 +219,7 @@ public class DialogSendGiftMediator : ViewBase, ICarouselItemFactory<GiftItemMed
             });
         }
 
-        friendSelection.Init(array, _isWishes);
+        friendSelection.Init(items, _isWishes);
         friendSelection.OnSelectionChanged += UpdateDialogTexts;
     }
 

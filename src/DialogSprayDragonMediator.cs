@@ -88,10 +88,10 @@ public class DialogSprayDragonMediator : ViewBase
 
 	private DialogSprayDragonEssenceElementMediator CreateEssenceElement(ResourceDefinition _essenceDef)
 	{
-		DialogSprayDragonEssenceElementMediator component = NGUITools.AddChild(mEssenceLayout.gameObject, mEssencePrefab).GetComponent<DialogSprayDragonEssenceElementMediator>();
-		NGUITools.SetActive(component.gameObject, state: true);
-		component.Init(_essenceDef);
-		return component;
+		DialogSprayDragonEssenceElementMediator element = NGUITools.AddChild(mEssenceLayout.gameObject, mEssencePrefab).GetComponent<DialogSprayDragonEssenceElementMediator>();
+		NGUITools.SetActive(element.gameObject, state: true);
+		element.Init(_essenceDef);
+		return element;
 	}
 
 	private void OnSprayButtonClick()

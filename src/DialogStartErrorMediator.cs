@@ -72,9 +72,9 @@ public class DialogStartErrorMediator : ViewBase, IDisposable, IDialogYesNoMedia
 		SetButtonActive(mNoButton, _isActive: false);
 		// The "ok_button" label or _useGreenOk makes the yes button tween itself; otherwise it
 		// tweens the no button's look.
-		bool flag = _okLabel == "ok_button" || _useGreenOk;
+		bool yesTweensItself = _okLabel == "ok_button" || _useGreenOk;
 		mYesLabel.text = Locale.Instance.GetString(_okLabel);
-		mYesButton.tweenTarget = (flag ? mYesButton.gameObject : mNoButton.gameObject);
+		mYesButton.tweenTarget = (yesTweensItself ? mYesButton.gameObject : mNoButton.gameObject);
 		// With a single button the yes button moves to the horizontal centre.
 		mYesButton.transform.localPosition = new Vector3(0f, mYesButton.transform.localPosition.y, mYesButton.transform.localPosition.z);
 		UpdateLayout();

@@ -37,11 +37,11 @@ public class DialogTutorialInfoMediator : ViewBase
 		// Adds to the anchors each time, so offsets accumulate rather than replace.
 		set
 		{
-			UISprite componentInChildren = GetComponentInChildren<UISprite>();
-			componentInChildren.topAnchor.absolute += (int)value.y;
-			componentInChildren.bottomAnchor.absolute += (int)value.y;
-			componentInChildren.leftAnchor.absolute += (int)value.x;
-			componentInChildren.rightAnchor.absolute += (int)value.x;
+			UISprite sprite = GetComponentInChildren<UISprite>();
+			sprite.topAnchor.absolute += (int)value.y;
+			sprite.bottomAnchor.absolute += (int)value.y;
+			sprite.leftAnchor.absolute += (int)value.x;
+			sprite.rightAnchor.absolute += (int)value.x;
 		}
 	}
 
