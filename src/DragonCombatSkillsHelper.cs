@@ -9,23 +9,23 @@ public class DragonCombatSkillsHelper
 {
     public static string GetCooldownStringEnd(int _cooldown)
     {
-        string str = string.Empty;
+        string cooldownKey = string.Empty;
 
         // Cooldown 0 or 1 gives key 1, 2 to 4 gives key 2, 5 and above gives key 3.
         if (_cooldown < 2)
         {
-            str = "dlf_skill_cooldown_1";
+            cooldownKey = "dlf_skill_cooldown_1";
         }
         else if (_cooldown < 5)
         {
-            str = "dlf_skill_cooldown_2";
+            cooldownKey = "dlf_skill_cooldown_2";
         }
         else
         {
-            str = "dlf_skill_cooldown_3";
+            cooldownKey = "dlf_skill_cooldown_3";
         }
 
-        return str;
+        return cooldownKey;
     }
 
     /// <summary>

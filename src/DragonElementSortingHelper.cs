@@ -157,13 +157,13 @@ public class DragonElementSortingHelper
 		// The comparer is chosen from the runtime type of A's value only, so each selector must
 		// return the same type for every creature. A null value from A (for example a null Name)
 		// throws here.
-		object obj = property.Prpoperty(dataA);
-		object obj2 = property.Prpoperty(dataB);
-		Type type = obj.GetType();
+		object valueA = property.Prpoperty(dataA);
+		object valueB = property.Prpoperty(dataB);
+		Type type = valueA.GetType();
 		IComparer comparer = GetComparer(type);
 		// A descending entry negates the result. Example: Rank 3 vs 5 compares as -1, then becomes
 		// 1, so the higher rank comes first.
-		return comparer.Compare(obj, obj2) * ((!property.Ascending) ? (-1) : 1);
+		return comparer.Compare(valueA, valueB) * ((!property.Ascending) ? (-1) : 1);
 	}
 
 	/// <summary>

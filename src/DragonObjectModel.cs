@@ -178,9 +178,9 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
         }
 
         if (hash.HasProperty("amplifier")) {
-            var val = hash ["amplifier"];
-            AmplifierUpValue = val.HasProperty ("amplifier_up") ? val["amplifier_up"].AsInt : 0;
-            AmplifierDownValue = val.HasProperty("amplifier_down") ? val["amplifier_down"].AsInt : 0;
+            var amplifierHash = hash ["amplifier"];
+            AmplifierUpValue = amplifierHash.HasProperty ("amplifier_up") ? amplifierHash["amplifier_up"].AsInt : 0;
+            AmplifierDownValue = amplifierHash.HasProperty("amplifier_down") ? amplifierHash["amplifier_down"].AsInt : 0;
         }
 
         if (hash.HasProperty("victory_count"))
@@ -682,15 +682,15 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
     {
         // Base essence count comes from element count and evolution rank; each "essence_bonus"
         // perk adds one more, so duplicates stack.
-        int num = mCommonDataDefinition.EvolutionSprayEssences.GetSprayEssencesNumber(this._definition.ElementCount, this.EvolutionCounter);
+        int essencesCount = mCommonDataDefinition.EvolutionSprayEssences.GetSprayEssencesNumber(this._definition.ElementCount, this.EvolutionCounter);
         
         for (int i = 0; i < Perks.Count; i++)
         {
             if (Perks[i].Id == "essence_bonus")
-                num++;
+                essencesCount++;
         }
 
-        return num;
+        return essencesCount;
     }
 
 
@@ -704,15 +704,15 @@ public class DragonObjectModel : ObjectModel<DragonDefinition>, ITickable, IName
 
     public int GetPerkCount(string perkId)
     {
-        int num = 0;
+        int count = 0;
         foreach (var perk in Perks)
         {
             if (perk.Id == perkId)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
     
     public double ResultSkillDamage(DLFSkillDefiition skillDef)

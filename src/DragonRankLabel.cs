@@ -61,14 +61,14 @@ public class DragonRankLabel : MonoBehaviour, IDisposable
 
 	public void Setup(DragonObjectModel _dragon)
 	{
-		int num = DLFUtility.CalcRang(_dragon.VictoryCount);
+		int dragonRank = DLFUtility.CalcRang(_dragon.VictoryCount);
 		DLFDragonRanksDefinition rangDef = DLFUtility.GetRangDef(_dragon.VictoryCount);
-		Setup(num);
+		Setup(dragonRank);
 		if (mCurrentElement != null)
 		{
 			// Replaces the plain rank hint from Setup(int). Style tags are removed from the
 			// localized text, and the coefficient is shown as a percentage, so 0.15 appears as 15.
-			HintManagerExtentions.BindHint(HintManager.Instance, mRankSprite, Locale.Instance.GetString("dlf_dragon_view_rank") + ": " + num + " \n" + string.Format(Regex.Replace(Locale.Instance.GetString("dlf_to_force_attack_and_health"), "</?style.*?>", string.Empty), rangDef.power_bonus_coef * 100f));
+			HintManagerExtentions.BindHint(HintManager.Instance, mRankSprite, Locale.Instance.GetString("dlf_dragon_view_rank") + ": " + dragonRank + " \n" + string.Format(Regex.Replace(Locale.Instance.GetString("dlf_to_force_attack_and_health"), "</?style.*?>", string.Empty), rangDef.power_bonus_coef * 100f));
 		}
 	}
 

@@ -161,9 +161,9 @@ public class EffectManager : ServiceBaseMonoBehaviour, IDisposable
             return;
         }
 
-	    var gameObject = Use<Instantiator>().InstantiateAtRoot(resource, effectPoint, Quaternion.identity);
+	    var effectObject = Use<Instantiator>().InstantiateAtRoot(resource, effectPoint, Quaternion.identity);
 
-	    var effectParameters = gameObject.GetComponent<EffectParameters>();
+	    var effectParameters = effectObject.GetComponent<EffectParameters>();
 	    if (effectParameters != null)
 	    {
 	        effectParameters.Values.Add("texture", texture);
@@ -175,19 +175,19 @@ public class EffectManager : ServiceBaseMonoBehaviour, IDisposable
 	    if (goodsNumber > 0)
 	    {
 	        string numberText = string.Format("+ {0:n0}", goodsNumber);
-	        var componentInChildren = gameObject.GetComponentInChildren<TextMesh>();
-	        if (componentInChildren == null)
+	        var numberMesh = effectObject.GetComponentInChildren<TextMesh>();
+	        if (numberMesh == null)
 	        {
 	            throw new Exception("Lost TextMesh component in \"" + effectId + "\".prefab");
 	        }
-	        componentInChildren.text = numberText;
+	        numberMesh.text = numberText;
 	    }
 
 	    if (texture != null)
 	    {
 	        // An icon is set only when the prefab has an "Icon" child; without one the texture is
 	        // ignored.
-	        var iconNode = gameObject.transform.FindChild("Icon");
+	        var iconNode = effectObject.transform.FindChild("Icon");
 	        if (iconNode != null)
 	        {
 	            var frontIconMesh = iconNode.GetComponentInChildren<MeshRenderer>();

@@ -185,11 +185,11 @@ public class EggHelper : ServiceBase, IEggHelper
 
         if (ruinNursceryId != null)
         {
-            var obj = Use<IDataCenter>().ModelsPool.GetObjectModel(ruinNursceryId.Value);
+            var ruinNursery = Use<IDataCenter>().ModelsPool.GetObjectModel(ruinNursceryId.Value);
 
             // A ruin already being processed can only be sped up; an idle one is offered for
             // restoring.
-            if (obj.IsProcessing())
+            if (ruinNursery.IsProcessing())
                 AskNeedSpeedUpNurcery(ruinNursceryId.Value);
             else
                 AskNeedBuildNursery();

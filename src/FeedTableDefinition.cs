@@ -21,10 +21,10 @@ public class FeedTableDefinition : BaseDefinition
         var feedTableHash = hash.ToList();
         foreach (var feedHash in feedTableHash)
         {
-            var num = this.ConvertToNullable<int>(feedHash);
-            if (num != null)
+            var feedValue = this.ConvertToNullable<int>(feedHash);
+            if (feedValue != null)
             {
-                FeedTable.Add(num.Value);
+                FeedTable.Add(feedValue.Value);
             }
         }
     }

@@ -121,12 +121,12 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
 
     private void OnSearchChange()
     {
-        bool flag = string.IsNullOrEmpty(this.searchInput.value);
+        bool isSearchEmpty = string.IsNullOrEmpty(this.searchInput.value);
         // Repeated changes that leave the field empty are skipped. Only the first change to empty,
         // and every non-empty change, filters the list again.
-        if (!(flag && this.mIsSearchEmpty))
+        if (!(isSearchEmpty && this.mIsSearchEmpty))
         {
-            this.mIsSearchEmpty = flag;
+            this.mIsSearchEmpty = isSearchEmpty;
             this.ApplySearch(this.searchInput.value);
         }
     }
@@ -460,11 +460,11 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
 
     public ICarouselItem<FriendSelectionElementMediator.ItemData> CreateElementMediator(GameObject _parent, FriendSelectionElementMediator.ItemData item, GameObject _prefab = null)
     {
-        GameObject gameObject = NGUITools.AddChild(_parent, elementPrefab);
-        FriendSelectionElementMediator componentInChildren = gameObject.GetComponent<FriendSelectionElementMediator>();
+        GameObject elementObject = NGUITools.AddChild(_parent, elementPrefab);
+        FriendSelectionElementMediator selectionElement = elementObject.GetComponent<FriendSelectionElementMediator>();
         // Each created element sends its clicks to OnElementSelected.
-        componentInChildren.Selected += OnElementSelected;
-        return componentInChildren;
+        selectionElement.Selected += OnElementSelected;
+        return selectionElement;
     }
 
     private void FixedUpdate()

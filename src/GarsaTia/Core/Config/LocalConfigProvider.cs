@@ -68,9 +68,9 @@ namespace Garsatia.Core.Config
         // The int cast limits the file to about 2 GB, and a single Read call is assumed to fill
         // the whole buffer.
         int length = (int)sourceStream.Length;
-        byte[] array = new byte[length];
-        sourceStream.Read(array, 0, length);
-        using (MemoryStream stream = new MemoryStream(array)) {
+        byte[] fileBytes = new byte[length];
+        sourceStream.Read(fileBytes, 0, length);
+        using (MemoryStream stream = new MemoryStream(fileBytes)) {
           using (StreamReader reader = new StreamReader(stream)) {
             var value = reader.ReadToEnd();
             fileContents = value;
