@@ -345,9 +345,9 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		GotoElement(item, strength);
 	}
 
-	private void ElementPresentClick(BaseDefinition obj)
+	private void ElementPresentClick(BaseDefinition definition)
 	{
-		MarketItemDefinition marketItemDefinition = obj as MarketItemDefinition;
+		MarketItemDefinition marketItemDefinition = definition as MarketItemDefinition;
 		GuiManager.I.Dialog.ShowDialog<DialogPacksMediator>(null, ShowMethod.AddFront, null).Init(marketItemDefinition.Filter);
 	}
 
@@ -372,7 +372,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 			// The lambda captures a variable declared outside the loop, so the match has to be
 			// used within the same iteration. First throws if a mediator's category is no longer
 			// in mData.
-			MarketCategoryData marketCategoryData = mData.First((MarketCategoryData obj) => obj.CategoryId == categoryMediator.CategoryId);
+			MarketCategoryData marketCategoryData = mData.First((MarketCategoryData data) => data.CategoryId == categoryMediator.CategoryId);
 			categoryMediator.SetupCounter(string.Empty, GetNewCounter(marketCategoryData));
 		}
 	}
@@ -485,11 +485,11 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		SelectTab(MarketCategoriesFilters.Food);
 	}
 
-	private void OnTabClick(TabMediator obj)
+	private void OnTabClick(TabMediator tab)
 	{
 		if (!IsDisposed)
 		{
-			SelectTab(obj.TabId);
+			SelectTab(tab.TabId);
 		}
 	}
 
@@ -532,10 +532,10 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		UpdateClawUi();
 	}
 
-	private void OnCategoryClick(MarketCategoryMediator obj)
+	private void OnCategoryClick(MarketCategoryMediator category)
 	{
-		TutorialLogger.Instance.LogEvent(GetCategoryEventId(obj.CategoryId));
-		SelectCategory(obj.CategoryId);
+		TutorialLogger.Instance.LogEvent(GetCategoryEventId(category.CategoryId));
+		SelectCategory(category.CategoryId);
 		SelectTab();
 	}
 
@@ -559,7 +559,7 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 			// SetState(ChooseProduct) leaves mCurrentCategory alone, so it must come before
 			// mCurrentCategory is set here. In the ChooseCategory state, SetState would clear it.
 			SetState(MarketState.ChooseProduct);
-			MarketCategoryData marketCategoryData = mData.First((MarketCategoryData obj) => obj.CategoryId == _categoryId);
+			MarketCategoryData marketCategoryData = mData.First((MarketCategoryData data) => data.CategoryId == _categoryId);
 			string templateName = "IconTab";
 			mCurrentCategory = marketCategoryData;
 			mCurrentTab = null;
@@ -755,9 +755,9 @@ public class DialogMarketMediator : GuiMediatorBaseVM<DialogMarketViewModel>, IN
 		}
 	}
 
-	private void GotoElement(BaseDefinition _item, float _str)
+	private void GotoElement(BaseDefinition _item, float _strength)
 	{
-		mCarouselHandler.GotoElement(_item, _str);
+		mCarouselHandler.GotoElement(_item, _strength);
 	}
 
 	public void Notify(NotificationCenter.Notification notification)

@@ -128,10 +128,10 @@ public class FriendsPanelViewModel : ViewModelBase
         get { return _container; }
     }
 
-    private void OnHelpFriend(HelpFriendEvent obj)
+    private void OnHelpFriend(HelpFriendEvent helpEvent)
     {
         // Only help given to the friend currently visited changes the shown count.
-        if (Locator.VisitUserHybridId != obj.FriendId)
+        if (Locator.VisitUserHybridId != helpEvent.FriendId)
             return;
 
         PropertyChanged(() => AvailableHelpCount);
