@@ -64,7 +64,7 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
 
     public void Init(List<FriendSelectionElementMediator.ItemData> _friends)
     {
-        this.mMaxSelectableFriends = 50;
+        this.mMaxSelectableFriends = MAX_SELECTABLE_FRIENDS;
         this.ContinueInit(_friends);
     }
 
@@ -72,7 +72,7 @@ public class FriendSelectionMediator : ViewBaseForViewModel<FriendSelectionViewM
     {
         // The cap is whichever is smaller, the player's remaining wishes or free gifts, or 50.
         // With 3 gifts left the cap is 3. With 0 left nothing can be selected.
-        this.mMaxSelectableFriends = Math.Min(this.GetMaxFriendsToSelect(inWishes), 50);
+        this.mMaxSelectableFriends = Math.Min(this.GetMaxFriendsToSelect(inWishes), MAX_SELECTABLE_FRIENDS);
         this.ContinueInit(_friends);
         this.UpdateFriendsItemsState(inWishes);
     }
