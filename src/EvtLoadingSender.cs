@@ -68,8 +68,8 @@ public class EvtLoadingSender : UserEventRequest
         // "s" values do not line up with the other senders.
         string userId = null;
         userId = _container.Use<IHardwareInfo>().Odin;
-        bool isAppleDevice = _container.Use<IHardwareInfo>().OperatingSystemVersion == 7;
-        if (isAppleDevice)
+        bool isIOS7 = _container.Use<IHardwareInfo>().OperatingSystemVersion == 7;
+        if (isIOS7)
         {
             userId = _container.Use<IHardwareInfo>().Idfa;
         }
