@@ -401,7 +401,7 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 	{
 		long timeLeft = this.mGift.FriendInfo.TimeTillNextGift();
 		string progressText = ToolHelper.MsToTime(timeLeft, false);
-		this.ProgressBar.Progress = ((float)(FriendInfo.FreeGiftInterval - timeLeft) / (float)FriendInfo.FreeGiftInterval);
+		this.ProgressBar.Progress = ((float)(FriendInfo.FreeGiftInterval - timeLeft) / FriendInfo.FreeGiftInterval);
 		this.ProgressBar.SetText(progressText);
 	}
 
@@ -451,18 +451,18 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 			DialogYesNoMediator dialogYesNoMediator = GuiManager.I.ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront);
 			dialogYesNoMediator.OnConfirm += delegate(bool _result)
 			{
-				if (Locator.Player.RealBalance >= (long)giftToSend.GetGiftCost())
+				if (Locator.Player.RealBalance >= giftToSend.GetGiftCost())
 				{
 					this.SendGiftBackFinally(giftToSend, forReal);
 				}
 				else
 				{
 					DialogYesNoMediator dialogYesNoMediator2 = GuiManager.I.ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront);
-					dialogYesNoMediator2.InitNotEnoughResource(GameCurrency.FromRealBalance((long)giftToSend.GetGiftCost()), string.Empty);
+					dialogYesNoMediator2.InitNotEnoughResource(GameCurrency.FromRealBalance(giftToSend.GetGiftCost()), string.Empty);
 					dialogYesNoMediator2.OnConfirm += new Action<bool>(this.OnBuyRealConfirm);
 				}
 			};
-			dialogYesNoMediator.InitYesNo(Locale.Instance.GetString("send_gift_dialog_title"), Locale.Instance.GetString("friend_invite_send"), Locale.Instance.GetString("send_gift_for_real"), (long)giftToSend.GetGiftCost(), DialogYesNoMediator.CostType.RealBalance, Locale.Instance.GetString("confirmation_ask_description"), false, "yes", "no", true);
+			dialogYesNoMediator.InitYesNo(Locale.Instance.GetString("send_gift_dialog_title"), Locale.Instance.GetString("friend_invite_send"), Locale.Instance.GetString("send_gift_for_real"), giftToSend.GetGiftCost(), DialogYesNoMediator.CostType.RealBalance, Locale.Instance.GetString("confirmation_ask_description"), false, "yes", "no", true);
 		}
 		else
 		{

@@ -34,7 +34,7 @@ public class GiftsForReviewHelper : ServiceBase
 
   public void ShowGiftDialog()
   {
-    GuiManager.I.ShowDialog<DialogRateUsMediator>((ViewBase) null, null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitDialogForGift));
+    GuiManager.I.ShowDialog<DialogRateUsMediator>(null, null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitDialogForGift));
   }
 
   public bool ShouldShowRateUsDialog()
@@ -44,7 +44,7 @@ public class GiftsForReviewHelper : ServiceBase
 
   public void ShowRateUsDialog()
   {
-    this.Use<IGuiManager>().ShowDialog<DialogRateUsMediator>((ViewBase) null, null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitRateUsDialog));
+    this.Use<IGuiManager>().ShowDialog<DialogRateUsMediator>(null, null, ShowMethod.Queued, new Action<DialogRateUsMediator>(this.InitRateUsDialog));
   }
 
   /// <summary>
@@ -81,21 +81,21 @@ public class GiftsForReviewHelper : ServiceBase
     }
     else
     {
-      DialogYesNoMediator infoDialog = this.Use<IGuiManager>().ShowDialog<DialogYesNoMediator>((ViewBase) null, null, ShowMethod.AddFront, (System.Action<DialogYesNoMediator>) null);
-      Action<IGuiMediatorManager, ViewBase> closeAction = (Action<IGuiMediatorManager, ViewBase>) null;
+      DialogYesNoMediator infoDialog = this.Use<IGuiManager>().ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront, null);
+      Action<IGuiMediatorManager, ViewBase> closeAction = null;
       // The lambda refers to itself through closeAction so it can unsubscribe once it has run.
-      closeAction = (Action<IGuiMediatorManager, ViewBase>) ((arg1, arg2) =>
+      closeAction = (arg1, arg2) =>
       {
         // Closing any other dialog on the same manager must be ignored, so only the info dialog's
         // own close continues.
-        if (!((UnityEngine.Object) arg2 == (UnityEngine.Object) infoDialog))
+        if (!(arg2 == infoDialog))
           return;
         arg1.OnCloseGuiMediator -= closeAction;
         SharedLogicCommands.ActionStatusReport(GiftForReviewModel.Status.GetGift);
         // GetGift is still reported after the dialog closes, and the storage item is highlighted
         // to show where the gift went.
         GuiManager.I.GetTutorialObject("ScreenMain", "ItemStorage", new Action<GameObject>(this.CreateHightlight));
-      });
+      };
       this.Use<IGuiManager>().Dialog.OnCloseGuiMediator += closeAction;
       infoDialog.InitOK(Locale.Instance.GetString("place_to_storage_dialog_title"), Locale.Instance.GetString("place_to_storage_dialog_message"), "close", false);
     }
@@ -106,16 +106,16 @@ public class GiftsForReviewHelper : ServiceBase
   /// </summary>
   private void CreateHightlight(GameObject go)
   {
-    Action<IGuiMediatorManager, ViewBase> action = (Action<IGuiMediatorManager, ViewBase>) null;
+    Action<IGuiMediatorManager, ViewBase> action = null;
     WidgetBlinker wb = NGUIHelper.Highlight(go);
-    action = (Action<IGuiMediatorManager, ViewBase>) ((param0, param1) =>
+    action = (param0, param1) =>
     {
       this.Use<IGuiManager>().Screen.OnOpenGuiMediator -= action;
       this.Use<IGuiManager>().Dialog.OnOpenGuiMediator -= action;
       // Both subscriptions are removed before the blinker is destroyed, so the handler runs only
       // once.
-      UnityEngine.Object.Destroy((UnityEngine.Object) wb);
-    });
+      UnityEngine.Object.Destroy(wb);
+    };
     this.Use<IGuiManager>().Screen.OnOpenGuiMediator += action;
     this.Use<IGuiManager>().Dialog.OnOpenGuiMediator += action;
   }
@@ -131,11 +131,11 @@ public class GiftsForReviewHelper : ServiceBase
 
   private void HandleCloseGuiMediator(IGuiMediatorManager source, ViewBase d)
   {
-    if ((UnityEngine.Object) d == (UnityEngine.Object) null)
+    if (d == null)
       throw new ArgumentNullException("d");
     DialogRateUsMediator dialogRateUsMediator = d as DialogRateUsMediator;
     // Close events for non-rate-us views are ignored.
-    if (!((UnityEngine.Object) dialogRateUsMediator != (UnityEngine.Object) null))
+    if (!(dialogRateUsMediator != null))
       return;
     this.UninitRateUsDialog(dialogRateUsMediator);
     SharedLogicCommands.ActionStatusReport(GiftForReviewModel.Status.DontWantRateUs);

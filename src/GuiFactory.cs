@@ -52,7 +52,7 @@ public class GuiFactory: ServiceBase, IViewService, IGuiFactory {
     void CallOnCreateRecursive(ViewBase mediator, string prefabName) {
         // Includes inactive children, so hidden nested views are set up too, along with the root
         // view itself.
-        var childrens = (((MonoBehaviour)mediator).GetComponentsInChildren<MonoBehaviour>(true)).OfType<ViewBase>().ToList();
+        var childrens = (mediator.GetComponentsInChildren<MonoBehaviour>(true)).OfType<ViewBase>().ToList();
         foreach ( ViewBase child in childrens )
         {
             child.PrefabName = prefabName;

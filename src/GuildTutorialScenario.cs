@@ -15,7 +15,7 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 		Vector2 vector = new Vector2(90f, 9f);
 		// Anchored at 90% of screen width and 9% of height; a 1920x1080 screen gives screen point
 		// (1728, 97.2) before conversion to world space.
-		Vector3 position = GuiManager.Camera.ScreenToWorldPoint(new Vector3((float)Screen.width / 100f * vector.x, (float)Screen.height / 100f * vector.y));
+		Vector3 position = GuiManager.Camera.ScreenToWorldPoint(new Vector3(Screen.width / 100f * vector.x, Screen.height / 100f * vector.y));
 		gameObject.gameObject.transform.position = position;
 		gameObject.GetComponent<UIPanel>().depth = 3030;
 		GameObject gameObject2 = ExtendedGameObject.Init(new GameObject("skip_button", typeof(UILabel), typeof(ColoredButton), typeof(BoxCollider)), gameObject);

@@ -77,7 +77,7 @@ namespace GuildChat
 
 		public void Disconnect()
 		{
-			Use<IModelTimersService>().TryRelease((Action)Poll);
+			Use<IModelTimersService>().TryRelease(Poll);
 			SetConnected(false);
 		}
 
