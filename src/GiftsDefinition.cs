@@ -209,15 +209,13 @@ public class GiftsDefinition : BaseDefinition
         // pack allows 0.
         var maxGifts = _Group.Equals("real_balance") ? giftPack.RealBalance : (giftPack.Groups.ContainsKey(_Group)?giftPack.Groups[_Group] : 0);
         // Throws when no pack covers the player's level, because giftPack is null.
-        bool res = (maxGifts - giftsAmount > 0) ? true : false;
-        return res;
+        return (maxGifts - giftsAmount > 0) ? true : false;
     }
 		
     public bool CanSendFreeGiftToDay()
     {
 		int freeLeft = _container.Use<SharedLogicQuery>().Player.GetFreeGiftsLeft();
-		bool res = (freeLeft > 0) ? true : false;
-		return res;
+		return (freeLeft > 0) ? true : false;
     }
 
     /// <summary>

@@ -17,9 +17,7 @@ public class GlobalObstaclesDefinition
 
     private void Parse(AJSValue hash, string typeId, IDefGenerator IDefGenerator)
     {
-        var list = hash.GetPropertyNames();
-
-        foreach (var item in list)
+        foreach (var item in hash.GetPropertyNames())
         {
             var topPanelHach = hash.GetProperty(item);
             var name = typeId + "_" + item;

@@ -215,15 +215,13 @@ public class GuildMemberViewModel : ViewModelBase {
 	}
 
     RoleChangingArguments GetRoleChangingArgumentsArguments(GuildRole role) {
-        RoleChangingArguments arg = new RoleChangingArguments () { UserId = _mem.UserInfo.UserId, GuildRole = role };
-        return arg;
+        return new RoleChangingArguments () { UserId = _mem.UserInfo.UserId, GuildRole = role };
     }
 
 	KickingArguments GetKickingArguments() {
 		// Reads CurrentGuild without a check, so this must only be reached while the player is in
 		// a guild.
-		KickingArguments arg = new KickingArguments () { KickedId = _mem.UserInfo.UserId, SeizedById = Use<IDataCenter>().Guild.PlayerId, GuildId = Use<IDataCenter>().Guild.CurrentGuild.GuildId};
-		return arg;
+		return new KickingArguments () { KickedId = _mem.UserInfo.UserId, SeizedById = Use<IDataCenter>().Guild.PlayerId, GuildId = Use<IDataCenter>().Guild.CurrentGuild.GuildId};
 	}
 
 	public void Mute() {

@@ -291,11 +291,10 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 			// camera pitch.
 			float f = Vector3.Angle(gameCamera.Camera.transform.forward, vector);
 			vector.Normalize();
-			Vector3 vector2 = vector;
 			float num = (float)Math.Tan(f * Math.PI / 180.0);
 			// The offset along horizontal forward is (effect height + 2) / tan(pitch). At 45° with
 			// y=1 this gives 3 units.
-			gameCamera.MoveTo(EffectPoint.transform.position + vector2 * (EffectPoint.transform.position.y + 2f) / num, 2f);
+			gameCamera.MoveTo(EffectPoint.transform.position + vector * (EffectPoint.transform.position.y + 2f) / num, 2f);
 		}
 	}
 }

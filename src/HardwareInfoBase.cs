@@ -359,8 +359,7 @@ public abstract class HardwareInfoBase : ServiceBase, IHardwareInfo, IPluginInte
 
 	public virtual bool RunFullTest()
 	{
-		bool testRun = CheckInternetConnection();
-		return testRun;
+		return CheckInternetConnection();
 	}
 
     private void InvokeApplicationNeedReload()

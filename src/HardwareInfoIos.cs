@@ -120,8 +120,7 @@ public class HardwareInfoIos : HardwareInfoBase
 			Locator.DialogManager.ActionListener.ShowOkDialog(string.Empty, "Sorry, this device is not supported. The game will be closed.", "Ok", _okPressed => Application.Quit());
 			return false;
 		}
-		bool testRun = CheckInternetConnection();
-		return testRun;
+		return CheckInternetConnection();
 	}
 
 	private bool HardwareIsSupported
