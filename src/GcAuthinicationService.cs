@@ -37,9 +37,9 @@ public class GcAuthinicationService : ServiceBase, IGcAuthinicateionService
   private void TryAuthGC()
 	{
     if(Container.Use<IConfig>().PlatformId != RunPlatform.iOS)
-      Use<ISocialUser>().AuthenticateInGameCenter((_b) =>
+      Use<ISocialUser>().AuthenticateInGameCenter((signedIn) =>
       {
-        if(_b)
+        if(signedIn)
           Locator.Updater.ReloadApp(ReloadResaon.GCConnectedFromFriendsGUI);
       });
     else
@@ -95,7 +95,7 @@ public class GcAuthinicationService : ServiceBase, IGcAuthinicateionService
 	/// <summary>
 	/// The reload reason is AmazonLogOut on every platform that reaches here, including Wp.
 	/// </summary>
-	private void OnLogoutConfirm(bool flag)
+	private void OnLogoutConfirm(bool dontAskAgain)
 	{
     DestroyDialog();
 		

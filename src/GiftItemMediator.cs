@@ -397,7 +397,7 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 	/// The bar fills as the cooldown runs down. For example, with an interval of 1000 and timeLeft
 	/// of 250, progress is 0.75.
 	/// </summary>
-	private void UpdateProgress(Timer arg1, float arg2)
+	private void UpdateProgress(Timer timer, float deltaTime)
 	{
 		long timeLeft = this.mGift.FriendInfo.TimeTillNextGift();
 		string progressText = ToolHelper.MsToTime(timeLeft, false);

@@ -86,11 +86,11 @@ public class GiftsDefinition : BaseDefinition
     public GiftPack GetGiftPack(int playerLevel)
     {
         GiftPack pack = null;
-        foreach (var obj in GiftsPacks.Values)
+        foreach (var candidate in GiftsPacks.Values)
         {
-            if (playerLevel >= obj.MinLevel && playerLevel <= obj.MaxLevel)
+            if (playerLevel >= candidate.MinLevel && playerLevel <= candidate.MaxLevel)
             {
-                pack = obj;
+                pack = candidate;
                 break;
             }
         }

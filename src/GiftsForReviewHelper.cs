@@ -84,13 +84,13 @@ public class GiftsForReviewHelper : ServiceBase
       DialogYesNoMediator infoDialog = this.Use<IGuiManager>().ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront, null);
       Action<IGuiMediatorManager, ViewBase> closeAction = null;
       // The lambda refers to itself through closeAction so it can unsubscribe once it has run.
-      closeAction = (arg1, arg2) =>
+      closeAction = (manager, closedView) =>
       {
         // Closing any other dialog on the same manager must be ignored, so only the info dialog's
         // own close continues.
-        if (!(arg2 == infoDialog))
+        if (!(closedView == infoDialog))
           return;
-        arg1.OnCloseGuiMediator -= closeAction;
+        manager.OnCloseGuiMediator -= closeAction;
         SharedLogicCommands.ActionStatusReport(GiftForReviewModel.Status.GetGift);
         // GetGift is still reported after the dialog closes, and the storage item is highlighted
         // to show where the gift went.
@@ -108,7 +108,7 @@ public class GiftsForReviewHelper : ServiceBase
   {
     Action<IGuiMediatorManager, ViewBase> action = null;
     WidgetBlinker wb = NGUIHelper.Highlight(go);
-    action = (param0, param1) =>
+    action = (manager, openedView) =>
     {
       this.Use<IGuiManager>().Screen.OnOpenGuiMediator -= action;
       this.Use<IGuiManager>().Dialog.OnOpenGuiMediator -= action;

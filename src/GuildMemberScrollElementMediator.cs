@@ -71,12 +71,12 @@ public class GuildMemberScrollElementMediator : ViewBaseForViewModel<GuildMember
         }
     }
 
-    private void MuteUser(bool obj)
+    private void MuteUser(bool dontAskAgain)
     {
         ViewModel.Mute();
     }
 
-    private void KikUser(bool obj)
+    private void KikUser(bool dontAskAgain)
     {
         ViewModel.Kick();
     }

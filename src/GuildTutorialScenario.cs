@@ -10,23 +10,23 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 
 	private void CreateSkipButton(string spriteName, GameObject parent)
 	{
-		GameObject gameObject = ExtendedGameObject.Init(new GameObject("panel", typeof(UIPanel)), parent);
-		_skipButton = gameObject.gameObject;
-		Vector2 vector = new Vector2(90f, 9f);
+		GameObject panelObject = ExtendedGameObject.Init(new GameObject("panel", typeof(UIPanel)), parent);
+		_skipButton = panelObject.gameObject;
+		Vector2 screenPercent = new Vector2(90f, 9f);
 		// Anchored at 90% of screen width and 9% of height; a 1920x1080 screen gives screen point
 		// (1728, 97.2) before conversion to world space.
-		Vector3 position = GuiManager.Camera.ScreenToWorldPoint(new Vector3(Screen.width / 100f * vector.x, Screen.height / 100f * vector.y));
-		gameObject.gameObject.transform.position = position;
-		gameObject.GetComponent<UIPanel>().depth = 3030;
-		GameObject gameObject2 = ExtendedGameObject.Init(new GameObject("skip_button", typeof(UILabel), typeof(ColoredButton), typeof(BoxCollider)), gameObject);
-		GameObject gameObject3 = ExtendedGameObject.Init(new GameObject("backGround", typeof(UISprite)), gameObject2);
-		gameObject2.transform.position = position;
-		gameObject2.GetComponent<ColoredButton>().onClick.Add(new EventDelegate(Skip));
-		gameObject2.GetComponent<ColoredButton>().tweenTarget = gameObject3;
-		gameObject2.GetComponent<ColoredButton>().CurrentColor = ColoredButton.ButtonColors.GREEN;
-		gameObject2.GetComponent<ColoredButton>().UpdateImmidiate();
-		gameObject2.GetComponent<BoxCollider>().size = new Vector3(150f, 55f);
-		UISprite background = gameObject3.GetComponent<UISprite>();
+		Vector3 position = GuiManager.Camera.ScreenToWorldPoint(new Vector3(Screen.width / 100f * screenPercent.x, Screen.height / 100f * screenPercent.y));
+		panelObject.gameObject.transform.position = position;
+		panelObject.GetComponent<UIPanel>().depth = 3030;
+		GameObject buttonObject = ExtendedGameObject.Init(new GameObject("skip_button", typeof(UILabel), typeof(ColoredButton), typeof(BoxCollider)), panelObject);
+		GameObject backgroundObject = ExtendedGameObject.Init(new GameObject("backGround", typeof(UISprite)), buttonObject);
+		buttonObject.transform.position = position;
+		buttonObject.GetComponent<ColoredButton>().onClick.Add(new EventDelegate(Skip));
+		buttonObject.GetComponent<ColoredButton>().tweenTarget = backgroundObject;
+		buttonObject.GetComponent<ColoredButton>().CurrentColor = ColoredButton.ButtonColors.GREEN;
+		buttonObject.GetComponent<ColoredButton>().UpdateImmidiate();
+		buttonObject.GetComponent<BoxCollider>().size = new Vector3(150f, 55f);
+		UISprite background = backgroundObject.GetComponent<UISprite>();
 		background.width = 150;
 		background.height = 55;
 		// Background depth 35 sits under the label's depth 40, so the text is drawn over the
@@ -40,9 +40,9 @@ public class GuildTutorialScenario : ScenarioBase<GuildTutorialScenarioViewModel
 			background.spriteName = spriteName;
 			background.type = UIBasicSprite.Type.Sliced;
 		});
-		gameObject2.GetComponent<UILabel>().trueTypeFont = Font.CreateDynamicFontFromOSFont("NeoSansProBold", 23);
-		gameObject2.GetComponent<UILabel>().text = Locale.Get("skip_tutorial_button");
-		gameObject2.GetComponent<UILabel>().depth = 40;
+		buttonObject.GetComponent<UILabel>().trueTypeFont = Font.CreateDynamicFontFromOSFont("NeoSansProBold", 23);
+		buttonObject.GetComponent<UILabel>().text = Locale.Get("skip_tutorial_button");
+		buttonObject.GetComponent<UILabel>().depth = 40;
 		// Tutorial steps switch off all UI input and then enable only chosen objects. The skip
 		// button has to be enabled here and again in every step, or it stops taking clicks.
 		Use<IGuiManager>().TutorGUI.EnableTutorialObject(_skipButton.gameObject);

@@ -73,11 +73,11 @@ public class GuildsListViewModel : ViewModelBase
         Binder.BindProperty(bindingEntity, enityIsReadyFlag, OnInitialFlagChanged<TEntity>);
     }
 
-    private void OnInitialFlagChanged<TEntity>(bool o, bool n) where TEntity : INotifyingEntity 
+    private void OnInitialFlagChanged<TEntity>(bool oldValue, bool newValue) where TEntity : INotifyingEntity 
     {
         // Only a change to true refreshes; a flag dropping back to false leaves the shown list as
         // it is.
-        if (n)
+        if (newValue)
         {
             PropertyChanged(()=>FoundGuilds); 
         }

@@ -53,12 +53,12 @@ public class HTTPRequest
 	
 	protected virtual List<IHTTPField> FormParamsArray()
 	{
-		var array = new List<IHTTPField>();
+		var fields = new List<IHTTPField>();
 		foreach (IHTTPField field in _requestFields)
 		{
-			array.Add(field);
+			fields.Add(field);
 		}
-		return array;
+		return fields;
 	}
 
 	public void AddField(IHTTPField field)

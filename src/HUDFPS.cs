@@ -42,20 +42,20 @@ public class HUDFPS : ServiceBaseMonoBehaviour
 		if (timeleft <= 0.0)
 		{
             // Averages the per-frame rates. For example, 25 frames summing to 1250 give 50.
-            float num = accum / frames;
-            Fps = num;
+            float averageFps = accum / frames;
+            Fps = averageFps;
 
             if (mGuiText != null)
             {
-                string text = string.Format("{0:F2} FPS", num);
+                string text = string.Format("{0:F2} FPS", averageFps);
                 GetComponent<GUIText>().text = text;
 
                 // Below 10 is shown red, 10 to under 30 yellow, and 30 or more green.
-                if (num < 10)
+                if (averageFps < 10)
                 {
                     GetComponent<GUIText>().material.color = Color.red;
                 }
-                else if (num < 30)
+                else if (averageFps < 30)
                 {
                     GetComponent<GUIText>().material.color = Color.yellow;
                 }

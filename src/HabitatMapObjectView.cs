@@ -65,20 +65,20 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 			throw new Exception("No breedId for BreedCaveDragonType");
 		}
 		// "dragonId" must hold a boxed int, or this cast throws.
-		int num = (int)value;
+		int dragonId = (int)value;
 		HabitatMapObjectModel model = Model;
-		if (!model.DragonsId.Contains(num))
+		if (!model.DragonsId.Contains(dragonId))
 		{
 			return;
 		}
-		DragonObjectView dragonObjectView = Use<IMapView>().GetView(num) as DragonObjectView;
+		DragonObjectView dragonObjectView = Use<IMapView>().GetView(dragonId) as DragonObjectView;
 		if (dragonObjectView == null)
 		{
-			throw new Exception("Habitat error: dragon view is null viewId " + num);
+			throw new Exception("Habitat error: dragon view is null viewId " + dragonId);
 		}
 		if (dragonObjectView.GameInstance != null)
 		{
-			GuiManager.I.ShowScreen<ScreenDragonMediator>().Init(num);
+			GuiManager.I.ShowScreen<ScreenDragonMediator>().Init(dragonId);
 		}
 		else
 		{
@@ -187,14 +187,14 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 			int childCount = _tempDragons.transform.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
-				Creature component = _tempDragons.transform.GetChild(i).GetComponent<Creature>();
-				if (component != null)
+				Creature creature = _tempDragons.transform.GetChild(i).GetComponent<Creature>();
+				if (creature != null)
 				{
-					Transform transform = component.transform;
+					Transform transform = creature.transform;
 					// The position is stored as a fraction of the habitat rect. For example, x=3
 					// with mSize.x=1 and width=4 gives 0.5.
-					_relativePos.Add(component, new Vector2((transform.localPosition.x - Habitat.mSize.x) / Habitat.mSize.width, (transform.localPosition.z - Habitat.mSize.y) / Habitat.mSize.height));
-					component.ShouldSaveAnimation(true);
+					_relativePos.Add(creature, new Vector2((transform.localPosition.x - Habitat.mSize.x) / Habitat.mSize.width, (transform.localPosition.z - Habitat.mSize.y) / Habitat.mSize.height));
+					creature.ShouldSaveAnimation(true);
 				}
 			}
 		}
@@ -285,16 +285,16 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 			CreateEffect("FX_Kogot");
 			FxSoundManager.Instance.SoundManager.Play("claw");
 			IGameCamera gameCamera = Use<IGameCamera>();
-			Vector3 vector = gameCamera.Camera.transform.forward;
-			vector.y = 0f;
+			Vector3 horizontalForward = gameCamera.Camera.transform.forward;
+			horizontalForward.y = 0f;
 			// Angle between the camera's forward and its horizontal projection, which is the
 			// camera pitch.
-			float f = Vector3.Angle(gameCamera.Camera.transform.forward, vector);
-			vector.Normalize();
-			float num = (float)Math.Tan(f * Math.PI / 180.0);
+			float pitch = Vector3.Angle(gameCamera.Camera.transform.forward, horizontalForward);
+			horizontalForward.Normalize();
+			float tanPitch = (float)Math.Tan(pitch * Math.PI / 180.0);
 			// The offset along horizontal forward is (effect height + 2) / tan(pitch). At 45° with
 			// y=1 this gives 3 units.
-			gameCamera.MoveTo(EffectPoint.transform.position + vector * (EffectPoint.transform.position.y + 2f) / num, 2f);
+			gameCamera.MoveTo(EffectPoint.transform.position + horizontalForward * (EffectPoint.transform.position.y + 2f) / tanPitch, 2f);
 		}
 	}
 }

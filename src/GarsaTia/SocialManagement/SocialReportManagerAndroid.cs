@@ -31,27 +31,27 @@ namespace Garsatia.SocialManagement
             return id;
         }
 
-        private void GpgManagerOnUnlockAchievementSucceededEvent(string s, bool b)
+        private void GpgManagerOnUnlockAchievementSucceededEvent(string achievementId, bool newlyUnlocked)
         {
             // The plugin returns the platform id; it is mapped back to the game's achievement id
             // before the server record is deleted.
-            OnGameCenterRecievedAchievementReport(true, Storage.GetAchievementById(s));
+            OnGameCenterRecievedAchievementReport(true, Storage.GetAchievementById(achievementId));
         }
 
-        private void GpgManagerOnUnlockAchievementFailedEvent(string s, string s1)
+        private void GpgManagerOnUnlockAchievementFailedEvent(string achievementId, string error)
         {
-            OnGameCenterRecievedAchievementReport(false, Storage.GetAchievementById(s));
+            OnGameCenterRecievedAchievementReport(false, Storage.GetAchievementById(achievementId));
         }
 
-        private void GpgManagerOnSubmitScoreSucceededEvent(string s, System.Collections.Generic.Dictionary<string, object> dictionary)
+        private void GpgManagerOnSubmitScoreSucceededEvent(string leaderboardId, System.Collections.Generic.Dictionary<string, object> dictionary)
         {
-            DebugLogs.D.Log("Social", "Report result Succeeded for experience - " + s);
+            DebugLogs.D.Log("Social", "Report result Succeeded for experience - " + leaderboardId);
         }
 
 
-        private void GpgManagerOnSubmitScoreFailedEvent(string s, string s1)
+        private void GpgManagerOnSubmitScoreFailedEvent(string leaderboardId, string error)
         {
-            DebugLogs.D.Log("Social", "Report result Failed for experience - " + s + " Reason:" + s1);
+            DebugLogs.D.Log("Social", "Report result Failed for experience - " + leaderboardId + " Reason:" + error);
         }
         #endregion
 
