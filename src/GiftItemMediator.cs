@@ -457,9 +457,9 @@ public class GiftItemMediator : ViewBaseForViewModel<GiftItemViewModel>, ICarous
 				}
 				else
 				{
-					DialogYesNoMediator dialogYesNoMediator2 = GuiManager.I.ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront);
-					dialogYesNoMediator2.InitNotEnoughResource(GameCurrency.FromRealBalance(giftToSend.GetGiftCost()), string.Empty);
-					dialogYesNoMediator2.OnConfirm += new Action<bool>(this.OnBuyRealConfirm);
+					DialogYesNoMediator notEnoughDialog = GuiManager.I.ShowDialog<DialogYesNoMediator>(null, null, ShowMethod.AddFront);
+					notEnoughDialog.InitNotEnoughResource(GameCurrency.FromRealBalance(giftToSend.GetGiftCost()), string.Empty);
+					notEnoughDialog.OnConfirm += new Action<bool>(this.OnBuyRealConfirm);
 				}
 			};
 			dialogYesNoMediator.InitYesNo(Locale.Instance.GetString("send_gift_dialog_title"), Locale.Instance.GetString("friend_invite_send"), Locale.Instance.GetString("send_gift_for_real"), giftToSend.GetGiftCost(), DialogYesNoMediator.CostType.RealBalance, Locale.Instance.GetString("confirmation_ask_description"), false, "yes", "no", true);

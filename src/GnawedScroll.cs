@@ -123,15 +123,15 @@ public class GnawedScroll : MonoBehaviour
 
     public void UpdateSize()
     {
-        Vector3 v3 = mBottomSprite.transform.localPosition;
+        Vector3 localPosition = mBottomSprite.transform.localPosition;
         // Pins the bottom sprite to the lower edge and the top sprite to the upper edge before
         // heights are recomputed.
-        v3.y = -mParent.height / 2;
-        mBottomSprite.transform.localPosition = v3;
+        localPosition.y = -mParent.height / 2;
+        mBottomSprite.transform.localPosition = localPosition;
 
-        v3 = mTopSprite.transform.localPosition;
-        v3.y = mParent.height / 2;
-        mTopSprite.transform.localPosition = v3;
+        localPosition = mTopSprite.transform.localPosition;
+        localPosition.y = mParent.height / 2;
+        mTopSprite.transform.localPosition = localPosition;
 
         SetSize(mSize);
     }

@@ -212,15 +212,15 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 			_tempDragons.transform.localPosition = Vector3.zero;
 			foreach (KeyValuePair<Creature, Vector2> item in _relativePos)
 			{
-				Creature key = item.Key;
-				if (key != null)
+				Creature creature = item.Key;
+				if (creature != null)
 				{
-					Transform transform = key.transform;
+					Transform transform = creature.transform;
 					Vector2 value = item.Value;
 					// This is the inverse of ExtractDragons. A fraction of 0.5 with a new
 					// mSize.x=2 and width=8 gives x=6. The height (y) is kept.
 					transform.localPosition = new Vector3(Habitat.mSize.x + value.x * Habitat.mSize.width, transform.localPosition.y, Habitat.mSize.y + value.y * Habitat.mSize.height);
-					DragonLocationTools.SetDragonRelative(Habitat, key);
+					DragonLocationTools.SetDragonRelative(Habitat, creature);
 				}
 			}
 		}
@@ -262,13 +262,13 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 		if (model.StateId == 3 && SocialManager.Instance.MapState == MapSocialState.LOCAL_MAP)
 		{
 			IActiveEventsHolder activeEventsHolder = Use<IActiveEventsHolder>();
-			ClawEventModel[] source = activeEventsHolder.ActiveHiddenModels.OfType<ClawEventModel>().ToArray();
-			ClawEventModel clawEventModel = source.FirstOrDefault();
-			source = activeEventsHolder.InactiveHiddenModels.OfType<ClawEventModel>().ToArray();
-			ClawEventModel clawEventModel2 = source.FirstOrDefault();
+			ClawEventModel[] clawModels = activeEventsHolder.ActiveHiddenModels.OfType<ClawEventModel>().ToArray();
+			ClawEventModel activeClawModel = clawModels.FirstOrDefault();
+			clawModels = activeEventsHolder.InactiveHiddenModels.OfType<ClawEventModel>().ToArray();
+			ClawEventModel inactiveClawModel = clawModels.FirstOrDefault();
 			// A claw is only tried when hidden events exist and no claw event model is active or
 			// inactive.
-			if (Use<IActiveEventsHolder>().ActiveHiddenEvents.Count > 0 && clawEventModel == null && clawEventModel2 == null)
+			if (Use<IActiveEventsHolder>().ActiveHiddenEvents.Count > 0 && activeClawModel == null && inactiveClawModel == null)
 			{
 				CheckClaw();
 			}
