@@ -251,7 +251,7 @@ public class GiftsDefinition : BaseDefinition
     /// </summary>
     private int getMaxEssenceByLevel(int _level)
     {
-        int _maxLevel = 0;
+        int _maxEssence = 0;
         HabitatDefinition _def = null;
 
         var habitats = Locator.Def.MapItemTypes["habitat"];
@@ -265,10 +265,10 @@ public class GiftsDefinition : BaseDefinition
 
             if (_level_min <= _level)
             {
-                if (_def.ElementType > _maxLevel) _maxLevel = _def.ElementType;
+                if (_def.ElementType > _maxEssence) _maxEssence = _def.ElementType;
             }
         }
-        return _maxLevel;
+        return _maxEssence;
     }
 
     private void Parse(AJSValue _hash)

@@ -149,8 +149,8 @@ public class HabitatMapObjectView : DragonLocationView<HabitatMapObjectModel>
 		{
 			if (!_viewEffects.ContainsKey("FriendMoneyEffect"))
 			{
-				GameObject gameObject = CreateEffect("FriendMoneyEffect");
-				_viewEffects.Add("FriendMoneyEffect", gameObject.GetComponent<ViewStateEffectManager>());
+				GameObject effectObject = CreateEffect("FriendMoneyEffect");
+				_viewEffects.Add("FriendMoneyEffect", effectObject.GetComponent<ViewStateEffectManager>());
 			}
 		});
 	}
