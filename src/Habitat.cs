@@ -124,7 +124,7 @@ public class Habitat : MonoBehaviour
 		_creature.transform.position = DragonViewPointObject.transform.position;
 		_creature.transform.rotation = DragonViewPointObject.transform.rotation;
 		_creature.SetState(Creature.MoveState.IDLE);
-		_creature.Show(1f, 0f);
+		_creature.Show(SHOW_TIME, 0f);
 		// Only the shown creature stays active; ShowAllCreature reactivates the others.
 		foreach (Transform item in DragonsParentObject)
 		{
