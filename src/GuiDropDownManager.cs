@@ -25,9 +25,9 @@ public class GuiDropDownManager : ServiceBaseMonoBehaviour, IViewService, IGuiDr
     public T TryCreateView<T>(GameObject parent = null, GameObject prefab = null, IViewModel viewModel = null, bool forceCreate = false, int sourceId = 0) where T : ViewBase
     {
         var viewTypeToCreate = typeof(T);
-        var t = Use<IGuiManager>().GetViewTypeByView(viewTypeToCreate);
+        var viewType = Use<IGuiManager>().GetViewTypeByView(viewTypeToCreate);
 
-        if (t != ViewType.DropDownDialog)
+        if (viewType != ViewType.DropDownDialog)
         {
             DebugLogs.D.LogError("UI", "can't create view with type other than ViewType.DropDownDialog using TryCreateView()");
             return null;

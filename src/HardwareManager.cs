@@ -77,8 +77,8 @@ public class HardwareManager : ServiceBase, IHardwareManager
         get
         {
             // Only the first run of digits counts: "OS 8.1.2" gives 8; no digits gives 0.
-            var fff = Regex.Matches(SystemInfo.operatingSystem, @"\d+");
-            return fff.Count==0? 0 : int.Parse(fff[0].Value);
+            var digitRuns = Regex.Matches(SystemInfo.operatingSystem, @"\d+");
+            return digitRuns.Count==0? 0 : int.Parse(digitRuns[0].Value);
         }
     }
 

@@ -50,20 +50,20 @@ namespace Guilds.Models
 
         public override void HandleContextEvent(string[] splitPropertyName, AJSValue propertyValue)
         {
-            var ss = new List<string>(splitPropertyName);
+            var pathSegments = new List<string>(splitPropertyName);
 
             // The first path segment picks the target property, and the parser receives the rest
             // of the path.
-            if (ss[0] == "guild")
+            if (pathSegments[0] == "guild")
             {
-                ss.RemoveAt(0);
-                Use<IModelParser>().ParseProperty(this, p => p.CurrentGuild, propertyValue, ss);
+                pathSegments.RemoveAt(0);
+                Use<IModelParser>().ParseProperty(this, p => p.CurrentGuild, propertyValue, pathSegments);
             }
 
-            else if (ss[0] == "guild_local")
+            else if (pathSegments[0] == "guild_local")
             {
-                ss.RemoveAt(0);
-                Use<IModelParser>().ParseProperty(this, p => p.Local, propertyValue, ss);
+                pathSegments.RemoveAt(0);
+                Use<IModelParser>().ParseProperty(this, p => p.Local, propertyValue, pathSegments);
             }
 
         }
