@@ -45,7 +45,7 @@ public class IFrameFacebookProvider : ServiceBase, IiFrameFacebookProvider
 			}
 			int year;
 			string last = _loginData.Birthday.Split('/').Last();
-			return last.Length == 4 && int.TryParse(last, out year) ? year : (int?)null;
+			return last.Length == 4 && int.TryParse(last, out year) ? year : null;
 		}
 	}
 

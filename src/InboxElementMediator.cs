@@ -283,7 +283,7 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 				}
 				else
 				{
-					string arg = ToolHelper.StringifyTime((double)friendInfo.TimeTillNextGift());
+					string arg = ToolHelper.StringifyTime(friendInfo.TimeTillNextGift());
 					labelKey = string.Format(Locale.Instance.GetString("send_gifts_after_timeout"), arg);
 					num = this.GreenButtonTimeoutWidth;
 					localize = false;
@@ -291,7 +291,7 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 			}
 			else
 			{
-				string arg2 = ToolHelper.StringifyTime((double)Locator.Player.TimeTillNextFreeGift);
+				string arg2 = ToolHelper.StringifyTime(Locator.Player.TimeTillNextFreeGift);
 				labelKey = string.Format(Locale.Instance.GetString("send_gifts_after_timeout"), arg2);
 				num = this.GreenButtonTimeoutWidth;
 				localize = false;

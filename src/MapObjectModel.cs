@@ -242,8 +242,8 @@ public class MapObjectModel : ObjectModel<MapObjectDefinition>, ITickable, IMapO
         // these branches, which it matches none of.
         if (command == "coords")
         {
-            int x = (int)propertyValue["x"].AsInt;
-            int y = (int)propertyValue["y"].AsInt;
+            int x = propertyValue["x"].AsInt;
+            int y = propertyValue["y"].AsInt;
 
             mGridX = x;
             mGridY = y;

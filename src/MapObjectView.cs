@@ -413,7 +413,7 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 	public Vector3? GetEffectPointPosition()
 	{
 		Transform efPoint = EffectPoint;
-		return efPoint != null ? (Vector3?)efPoint.transform.position : null;
+		return efPoint != null ? efPoint.transform.position : null;
 	}
 
     /// <summary>

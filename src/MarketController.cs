@@ -425,7 +425,7 @@ public class MarketController : ServiceBase, IViewService, IMarketController
         if (!view.IsUpgradedSizeSame())
         {
             GuiManager.I.ShowScreen<ScreenPlaceMapObjectMediator>(false)
-                .Init(ToolButton.CONFIRM | ToolButton.CANCEL, (ObjectDefinition)model.Definition);
+                .Init(ToolButton.CONFIRM | ToolButton.CANCEL, model.Definition);
         }
         else
         {
@@ -536,7 +536,7 @@ public class MarketController : ServiceBase, IViewService, IMarketController
         toolManager.SetTarget(def.TypeId);
 
         GuiManager.I.ShowScreen<ScreenPlaceMapObjectMediator>(false)
-            .Init(ToolButton.CONFIRM | ToolButton.CANCEL | ToolButton.ROTATE, (ObjectDefinition)def);
+            .Init(ToolButton.CONFIRM | ToolButton.CANCEL | ToolButton.ROTATE, def);
     }
 
     private void BuyIsland(IslandDefinition def)

@@ -32,7 +32,7 @@ public class ObjectDefinition : BaseDefinition, IBaseDefinition, IObjectDefiniti
 
     public IBaseDefinition InfoDefinition
     {
-        get { return (IBaseDefinition)this; }
+        get { return this; }
     }
 
     public bool Buyable { get; private set; }

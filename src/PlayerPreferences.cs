@@ -199,7 +199,7 @@ public static class PlayerPreferences
 		{
 			double value;
 			string text = GetString("OfferShownDate", null);
-			return text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : (double?)null;
+			return text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : null;
 		}
 		set { SetString("OfferShownDate", value.HasValue ? value.Value.ToString("R", CultureInfo.InvariantCulture) : null); }
 	}
