@@ -197,8 +197,7 @@ public class IFrameFacebookReceiver : ServiceBaseMonoBehaviour, IiFrameFacebookR
         var arrayDict = JsonUtils.Deserialize<Dictionary<string, object>[]>(inputString);
         if (arrayDict != null) {
             for (var i = 0; i < arrayDict.Length; i++) {
-                var dict = arrayDict[i];
-                var entries = (System.Collections.IDictionary) dict;
+                var entries = (System.Collections.IDictionary) arrayDict[i];
                 var socialId = (string) entries["id"];
                 var userName = (string) entries["name"];
                 var avatarUrl = string.Empty;

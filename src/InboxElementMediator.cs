@@ -276,8 +276,7 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 			FriendInfo friendInfo = Locator.Player.GetFriendInfo(this.Item.Sender.UserId);
 			if (Locator.Player.TotalGiftsRemaining > 0)
 			{
-				bool flag = friendInfo.CanSendFreeGiftByTime();
-				if (flag)
+				if (friendInfo.CanSendFreeGiftByTime())
 				{
 					labelKey = "send_back_1";
 				}

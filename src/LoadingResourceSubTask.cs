@@ -13,8 +13,7 @@ public class LoadingResourceSubTask : ContainerAsyncTask
     public override string ToString()
     {
         // The resource name is appended in parentheses for logs.
-        string str = base.ToString() + string.Format(" ({0})", Name);
-        return str;
+        return base.ToString() + string.Format(" ({0})", Name);
     }
 
     public override void Stop()

@@ -343,16 +343,14 @@ public class MarketHelper : ServiceBase, IMarketHelper
 	{
 		if (definition is MapObjectDefinition)
 		{
-		    var mm = Use<IDataCenter>().ModelsPool;
-			int numOfObjects = mm.NumObjectsOfMapType(definition.TypeId);
+			int numOfObjects = Use<IDataCenter>().ModelsPool.NumObjectsOfMapType(definition.TypeId);
 			// A count of -1 skips the level cap, and the method falls through to the island check.
 			if (numOfObjects > -1)
 			{
 			    var def = Use<IDataCenter>().Definitions;
 				int maxAmount = def.LevelItemsCount.MaxAmount((definition as MapObjectDefinition).MapItemType, Use<IDataCenter>().PlayerModel.Level);
 				// A MaxAmount of -1 means no limit at this level.
-				bool maxCount = (maxAmount == -1 || numOfObjects < maxAmount);
-			    return maxCount;
+			    return maxAmount == -1 || numOfObjects < maxAmount;
 			}
 		}
 

@@ -187,14 +187,12 @@ public class MemoryProfiler : ServiceBase, IMemoryProfiler
     public TreeNode Find(object o, bool isnew = true)
     {
         var dict = isnew ? _newSnapshot : _oldSnapshot;
-        var firstOrDefault = dict[o.GetType()].FirstOrDefault(a => a.Object.IsAlive && object.Equals(a.Object.Target, o));
-        return firstOrDefault;
+        return dict[o.GetType()].FirstOrDefault(a => a.Object.IsAlive && object.Equals(a.Object.Target, o));
     }
 
     public List<object> GetBySize(IEnumerable<TreeNode> treeNodes)
     {
-        var list = treeNodes.OrderByDescending(a => a.StringLength).Cast<object>().ToList();
-        return list;
+        return treeNodes.OrderByDescending(a => a.StringLength).Cast<object>().ToList();
     }
 
     private void CreateTree(List<object> roots, TreeNode parent)
@@ -355,8 +353,7 @@ public class MemoryProfiler : ServiceBase, IMemoryProfiler
             // The stack pops root first, so the path reads from root down to this node.
             while (pathToRoot.Any())
             {
-                var p = pathToRoot.Pop();
-                sb.Append(p);
+                sb.Append(pathToRoot.Pop());
                 if (pathToRoot.Any())
                 {
                     sb.Append("=>");

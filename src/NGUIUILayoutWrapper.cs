@@ -66,10 +66,9 @@ internal abstract class NGUIUILayoutWrapper<T, UI>
         //copy to array. The layout's list changes while elements are removed
         var transforms = componentsInLayout.ToArray();
 
-        Transform[] array = transforms;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < transforms.Length; i++)
         {
-            Transform t = array[i];
+            Transform t = transforms[i];
             T element = t.GetComponent<T>();
             if (element != null) RemoveElement(element);
         }

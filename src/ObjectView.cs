@@ -578,8 +578,7 @@ public class ObjectView<T> : IObjectView where T : IObjectModel
         }
 		// Instances are spawned far off at x = 100000 so the old and new states are never visible
 		// together before repositioning.
-		GameObject go = Use<Instantiator>().InstantiateAtRoot(prefab, new Vector3(100000f, 0f, 0f), Quaternion.identity);
-        GameObject prefabGameObject = go;
+		GameObject prefabGameObject = Use<Instantiator>().InstantiateAtRoot(prefab, new Vector3(100000f, 0f, 0f), Quaternion.identity);
 
         if (prefabGameObject == null)
         {

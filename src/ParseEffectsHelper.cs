@@ -151,8 +151,7 @@ public struct ValueEffect
             {
                 return new List<ChanceEffect>();
             }
-            var list = effects.GetProperty(effectType).ToList();
-            return list.Select(value => 
+            return effects.GetProperty(effectType).ToList().Select(value => 
                 new ChanceEffect(value.GetProperty("chance").AsNumber, value.GetProperty("value").AsNumber, effectType + "_amulet_effect", chanceModificator, valueModificator)).ToList();
         }
     }

@@ -223,8 +223,7 @@ namespace MonthDailyReward
 
             // Time left until the next local midnight.
             var time = rewards.Date.AddDays(1);
-            var res = time - rewards;
-            return res;
+            return time - rewards;
         }
 
         //Является ли пак первым
