@@ -145,9 +145,9 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 			FriendInfo friendInfo = Locator.Player.GetFriendInfo(this.Item.Sender.UserId);
 			// Both the global gift allowance and the per-friend cooldown must allow it; otherwise
 			// the click does nothing and the button keeps showing the wait time.
-			bool flag = Locator.Player.TotalGiftsRemaining > 0;
-			bool flag2 = friendInfo.CanSendFreeGiftByTime();
-			if (flag && flag2)
+			bool hasGiftsLeft = Locator.Player.TotalGiftsRemaining > 0;
+			bool friendCooldownOver = friendInfo.CanSendFreeGiftByTime();
+			if (hasGiftsLeft && friendCooldownOver)
 			{
 				// The flag is set and the entry redrawn before the callback fires, so the green
 				// button hides and the blue "gift_sent" button shows even if the handler is slow.
@@ -232,15 +232,15 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 		else
 		{
 			this.RefreshButtons();
-			bool flag = this.Item.State == InboxDataState.Gift || this.Item.State == InboxDataState.Wish;
-			Disabler.SetActive(this.icon.gameObject, flag);
-			bool flag2 = !flag && this.Item.Sender != null;
-			Disabler.SetActive(this.userIcon.gameObject, flag2);
-			if (flag2)
+			bool showGiftIcon = this.Item.State == InboxDataState.Gift || this.Item.State == InboxDataState.Wish;
+			Disabler.SetActive(this.icon.gameObject, showGiftIcon);
+			bool showUserIcon = !showGiftIcon && this.Item.Sender != null;
+			Disabler.SetActive(this.userIcon.gameObject, showUserIcon);
+			if (showUserIcon)
 			{
 				HintManager.Instance.BindHint(this.userIcon, this.Item.Sender.UserName, TextHintData.Align.Auto, null);
 			}
-			else if (flag)
+			else if (showGiftIcon)
 			{
 				if (this.Item.State == InboxDataState.Gift)
 				{
@@ -267,7 +267,7 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 	{
 		bool active = true;
 		bool localize = true;
-		int num = this.GreenButtonNormalWidth;
+		int buttonWidth = this.GreenButtonNormalWidth;
 		string labelKey;
 		// For wishes the label is a formatted countdown, so it is passed unlocalized and the wider
 		// sprite width is used to fit it.
@@ -282,17 +282,17 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 				}
 				else
 				{
-					string arg = ToolHelper.StringifyTime(friendInfo.TimeTillNextGift());
-					labelKey = string.Format(Locale.Instance.GetString("send_gifts_after_timeout"), arg);
-					num = this.GreenButtonTimeoutWidth;
+					string timeLeft = ToolHelper.StringifyTime(friendInfo.TimeTillNextGift());
+					labelKey = string.Format(Locale.Instance.GetString("send_gifts_after_timeout"), timeLeft);
+					buttonWidth = this.GreenButtonTimeoutWidth;
 					localize = false;
 				}
 			}
 			else
 			{
-				string arg2 = ToolHelper.StringifyTime(Locator.Player.TimeTillNextFreeGift);
-				labelKey = string.Format(Locale.Instance.GetString("send_gifts_after_timeout"), arg2);
-				num = this.GreenButtonTimeoutWidth;
+				string timeLeft = ToolHelper.StringifyTime(Locator.Player.TimeTillNextFreeGift);
+				labelKey = string.Format(Locale.Instance.GetString("send_gifts_after_timeout"), timeLeft);
+				buttonWidth = this.GreenButtonTimeoutWidth;
 				localize = false;
 			}
 			// Once the wished gift is sent, the green button stays hidden whatever the cooldown
@@ -303,7 +303,7 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 		{
 			labelKey = ((this.Item.State != InboxDataState.NewPlayer) ? "accept" : "goto_friend");
 		}
-		this.greedButton.GetComponent<UISprite>().width = num;
+		this.greedButton.GetComponent<UISprite>().width = buttonWidth;
 		this.SetButton(this.greedButton, active, labelKey, localize);
 	}
 
@@ -318,23 +318,23 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 
 	private void RefreshBlueButton()
 	{
-		bool flag = false;
+		bool blueButtonActive = false;
 		string labelKey = string.Empty;
 		if (this.Item.State == InboxDataState.Gift)
 		{
-			flag = this.CanSendGiftToSender();
+			blueButtonActive = this.CanSendGiftToSender();
 			labelKey = "gift_accept_and_send";
 		}
 		if (this.Item.State == InboxDataState.Wish)
 		{
-			flag = this.Item.WishedGiftSent;
+			blueButtonActive = this.Item.WishedGiftSent;
 			labelKey = "gift_sent";
 		}
 		// Set the disabled-state hint before the button is enabled or disabled, so it matches the
 		// current cooldown.
-		this.UpdateBlueButtonHint(flag);
-		NGUIHelper.ButtonEnable(this.blueButton.Button, flag, false);
-		this.SetButton(this.blueButton, flag, labelKey, true);
+		this.UpdateBlueButtonHint(blueButtonActive);
+		NGUIHelper.ButtonEnable(this.blueButton.Button, blueButtonActive, false);
+		this.SetButton(this.blueButton, blueButtonActive, labelKey, true);
 	}
 
 	private void UpdateBlueButtonHint(bool blueButtonActive)
@@ -343,9 +343,9 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 		{
 			// For a wish entry this is always false, because CanSendGift requires the Gift state,
 			// so the "already sent" overlay and hint show.
-			bool flag = this.CanSendGiftToSender();
-			NGUITools.SetActive(this.blueButton.DisabledWidget.gameObject, !flag);
-			if (!flag)
+			bool canSendGift = this.CanSendGiftToSender();
+			NGUITools.SetActive(this.blueButton.DisabledWidget.gameObject, !canSendGift);
+			if (!canSendGift)
 			{
 				HintManager.Instance.BindHint(this.blueButton.DisabledWidget, Locale.Instance.GetString("gift_already_sent"), TextHintData.Align.Auto, null);
 			}

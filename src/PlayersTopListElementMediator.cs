@@ -126,18 +126,18 @@ internal class PlayersTopListElementMediator : ViewBaseForViewModel<PlayersTopLi
 		}
 		// The real avatar shows only when there is a user and a texture. Otherwise the default
 		// sprite shows, and the throbber is always hidden.
-		bool flag = UserInfo != null && !forceUninit && tex != null;
+		bool showAvatar = UserInfo != null && !forceUninit && tex != null;
 		if ((bool)_userAvatarTexture)
 		{
-			NGUITools.SetActive(_userAvatarTexture.gameObject, flag);
-			if (flag)
+			NGUITools.SetActive(_userAvatarTexture.gameObject, showAvatar);
+			if (showAvatar)
 			{
 				_userAvatarTexture.mainTexture = tex;
 			}
 		}
 		if ((bool)_userDefaultAvatar)
 		{
-			NGUITools.SetActive(_userDefaultAvatar.gameObject, !flag);
+			NGUITools.SetActive(_userDefaultAvatar.gameObject, !showAvatar);
 		}
 	}
 
@@ -168,9 +168,9 @@ internal class PlayersTopListElementMediator : ViewBaseForViewModel<PlayersTopLi
 	private void RedrawUserData()
 	{
 		UserInfo user = PlayerData.User;
-		string text = user.UserName;
+		string userName = user.UserName;
 		// An empty name falls back to a localized placeholder.
-		_userNameLabel.text = ((!string.IsNullOrEmpty(text)) ? SocialFriendNameValidator.RemoveSurrogateSymbols(text) : Locale.Instance.GetString("player"));
+		_userNameLabel.text = ((!string.IsNullOrEmpty(userName)) ? SocialFriendNameValidator.RemoveSurrogateSymbols(userName) : Locale.Instance.GetString("player"));
 		_userLevelLabel.text = user.Level.ToString();
 		Guilds.Models.GuildInfo guildInfo = user.GuildInfo;
 		_guildInfoPanel.SetActive(guildInfo != null);
@@ -216,11 +216,11 @@ internal class PlayersTopListElementMediator : ViewBaseForViewModel<PlayersTopLi
 	{
 		// Places 1 to 3 use a cup sprite named by place (for example "icon_cup_2") instead of the
 		// number label.
-		bool flag = placeInTop <= 3;
-		_cupIcon.spriteName = (flag ? ("icon_cup_" + placeInTop) : null);
-		NGUITools.SetActive(_placeInTopLabel.gameObject, !flag);
-		NGUITools.SetActive(_placeInTopBackground.gameObject, !flag);
-		if (!flag)
+		bool hasCup = placeInTop <= 3;
+		_cupIcon.spriteName = (hasCup ? ("icon_cup_" + placeInTop) : null);
+		NGUITools.SetActive(_placeInTopLabel.gameObject, !hasCup);
+		NGUITools.SetActive(_placeInTopBackground.gameObject, !hasCup);
+		if (!hasCup)
 		{
 			_placeInTopLabel.text = placeInTop.ToString();
 		}
