@@ -123,9 +123,9 @@ public class IFrameFacebookReceiver : ServiceBaseMonoBehaviour, IiFrameFacebookR
     /// PrepareOnFriendsInviteCallback; any other reply passes null.
     /// </summary>
     public void InvokeFriendsInviteCallback(string responseJson) {
-        var obj = JsonUtils.Deserialize<Dictionary<string, object>>(responseJson);
+        var response = JsonUtils.Deserialize<Dictionary<string, object>>(responseJson);
         string[] result = null;
-        if (obj.ContainsKey("to") && obj.ContainsKey("request")) {
+        if (response.ContainsKey("to") && response.ContainsKey("request")) {
             result = InvitedFriendsIds;
         }
         if (null != OnFriendsInviteCallback) {

@@ -27,18 +27,18 @@ public abstract class KeyValueConverter<T> : JsonConverter where T : struct
 	
 	public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
 	{
-		var val = (T) value;
-		writer.WriteValue(_keysMap[val]);
+		var typedValue = (T) value;
+		writer.WriteValue(_keysMap[typedValue]);
 	}
 	
 	public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
 		JsonSerializer serializer)
 	{
 		var str = (string) reader.Value;
-		T val;
-		if (_valuesMap.TryGetValue(str, out val))
+		T mapped;
+		if (_valuesMap.TryGetValue(str, out mapped))
 		{
-			return val;
+			return mapped;
 		}
 		// A string missing from the map fails deserialization instead of falling back to a
 		// default.

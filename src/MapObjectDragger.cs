@@ -153,21 +153,21 @@ public class MapObjectDragger : ServiceBaseMonoBehaviour, IMapObjectDragger
                 continue;
             }
 
-            var obj = view.Clickable;
-            newHighlightedObjects.Add(obj);
+            var clickable = view.Clickable;
+            newHighlightedObjects.Add(clickable);
 
-            if (!obj.Selected)
+            if (!clickable.Selected)
             {
-                obj.Select();
+                clickable.Select();
             }
         }
 
         // Objects highlighted on the previous pass that no longer intersect are deselected.
-        foreach (var obj in _highlightedObjects)
+        foreach (var clickable in _highlightedObjects)
         {
-            if (!newHighlightedObjects.Contains(obj))
+            if (!newHighlightedObjects.Contains(clickable))
             {
-                obj.Deselect();
+                clickable.Deselect();
             }
         }
 
@@ -176,9 +176,9 @@ public class MapObjectDragger : ServiceBaseMonoBehaviour, IMapObjectDragger
 
     public void DestroyHighlights()
     {
-        foreach (var obj in _highlightedObjects)
+        foreach (var clickable in _highlightedObjects)
         {
-            obj.Deselect();
+            clickable.Deselect();
         }
 
         _highlightedObjects.Clear();

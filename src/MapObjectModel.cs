@@ -83,9 +83,9 @@ public class MapObjectModel : ObjectModel<MapObjectDefinition>, ITickable, IMapO
 
         if (hash.HasProperty("coords"))
         {
-            AJSValue val = hash["coords"];
-            mGridX = val.HasProperty("x") ? val["x"].AsInt : 0;
-            mGridY = val.HasProperty("y") ? val["y"].AsInt : 0;
+            AJSValue coords = hash["coords"];
+            mGridX = coords.HasProperty("x") ? coords["x"].AsInt : 0;
+            mGridY = coords.HasProperty("y") ? coords["y"].AsInt : 0;
 
             // A new position makes any free-space results cached per archipelago stale.
             _foundFreeSpace.Clear();
@@ -98,9 +98,9 @@ public class MapObjectModel : ObjectModel<MapObjectDefinition>, ITickable, IMapO
 
         if (hash.HasProperty("upgrade"))
         {
-            AJSValue val = hash["upgrade"];
-            mUpgradeStartDate = val.HasProperty("upgrade_start_date") ? (long)val["upgrade_start_date"].AsNumber : 0;
-            mUpgradeExpiresDate = val.HasProperty("upgrade_expires_date") ? (long)val["upgrade_expires_date"].AsNumber : 0;
+            AJSValue upgrade = hash["upgrade"];
+            mUpgradeStartDate = upgrade.HasProperty("upgrade_start_date") ? (long)upgrade["upgrade_start_date"].AsNumber : 0;
+            mUpgradeExpiresDate = upgrade.HasProperty("upgrade_expires_date") ? (long)upgrade["upgrade_expires_date"].AsNumber : 0;
         }
 
         Use<IContextEventDispatcher>().AddHandler("map.items." + mItemId, this, true);

@@ -608,10 +608,10 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 
     public override GameObject CreateEffect(string effectId)
     {
-        GameObject obj = base.CreateEffect(effectId);
-        if (obj == null)
+        GameObject effect = base.CreateEffect(effectId);
+        if (effect == null)
             return null;
-        Clickable clickable = obj.GetComponent<Clickable>();
+        Clickable clickable = effect.GetComponent<Clickable>();
         if (clickable != null)
         {
             clickable.OnClick -= ClickHandler;
@@ -620,7 +620,7 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
             clickable.OnRelease -= ReleaseHandler;
             clickable.OnRelease += ReleaseHandler;
         }
-        return obj;
+        return effect;
     }
 
 	public void ResetUpgradeViewLoaded()

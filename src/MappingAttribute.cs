@@ -44,15 +44,15 @@ public class MappingAttribute : Attribute {
         foreach(var prop in props) {
             String map = GetMapping(prop);
 
-            object val = prop.GetValue(obj, null);
-            if(val == null) {
+            object value = prop.GetValue(obj, null);
+            if(value == null) {
                 // Null values become an empty string so every mapped key is always present in the
                 // result.
-                val = String.Empty;
+                value = String.Empty;
             }
             // Two properties with the same MapTo overwrite each other; the later one in reflection
             // order wins.
-            results[map] = val;
+            results[map] = value;
         }
 
         return results;

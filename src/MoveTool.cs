@@ -104,15 +104,15 @@ public class MoveTool : AMapToolBase
             // The JS value is only needed to build the model and is released straight after.
             _container.Use<IConfig>().Factory.ReleaseObject(data);
 
-            DragonLocationModel tmp1 = model as DragonLocationModel;
-            DragonLocationModel tmp2 = _targetModel as DragonLocationModel;
+            DragonLocationModel originalLocation = model as DragonLocationModel;
+            DragonLocationModel copiedLocation = _targetModel as DragonLocationModel;
 
             // The copied dragon location is marked fake and keeps the original's dragon list, so
             // it shows the same occupants.
-            if (tmp1 != null && tmp2 != null)
+            if (originalLocation != null && copiedLocation != null)
             {
-                tmp2.IsFake = true;
-                tmp2.DragonsId.AddRange(tmp1.DragonsId);
+                copiedLocation.IsFake = true;
+                copiedLocation.DragonsId.AddRange(originalLocation.DragonsId);
             }
             
             IMapObjectView newView = factory.CreateView(_targetModel) as IMapObjectView;
@@ -122,13 +122,13 @@ public class MoveTool : AMapToolBase
 
             // Captures the definition at this moment; the init callback below compares against it
             // to detect that the tool has since switched targets.
-            var tmpTargetModel = _targetDefinition;
+            var startDefinition = _targetDefinition;
 
             _targetView.Init(v =>
             {
                 // The view loads asynchronously, so the callback is skipped if the tool has moved
                 // to another target or lost its dragger.
-                if (_targetView != newView || _targetDefinition != tmpTargetModel || _dragger == null)
+                if (_targetView != newView || _targetDefinition != startDefinition || _dragger == null)
                 {
                     return;
                 }

@@ -8,97 +8,97 @@ public class ObjectModelFactory : ServiceBase, IObjectModelFactory
     }
 
     /// <summary>
-    /// The first three checks are separate ifs, and the chain below replaces obj whenever a map
+    /// The first three checks are separate ifs, and the chain below replaces model whenever a map
     /// definition matches. The plain MapObjectModel is used only when nothing matched yet.
     /// </summary>
     public IObjectModel Create(ObjectDefinition def, AJSValue value)
     {
-        IObjectModel obj = null;
+        IObjectModel model = null;
         if (def is DragonDefinition)
         {
-            obj = new DragonObjectModel(def as DragonDefinition, Container, value);
+            model = new DragonObjectModel(def as DragonDefinition, Container, value);
         }
 
         if (def is CropDefinition)
         {
-            obj = new CropObjectModel(def as CropDefinition, Container, value);
+            model = new CropObjectModel(def as CropDefinition, Container, value);
         }
 
         if (def is IslandDefinition)
         {
-            obj = new IslandObjectModel(def as IslandDefinition, Container, value);
+            model = new IslandObjectModel(def as IslandDefinition, Container, value);
         }
 
         MapObjectDefinition mapObjectDefinition = def as MapObjectDefinition;
         if (mapObjectDefinition is StorageDefinition)
         {
-            obj = new StorageMapObjectModel(mapObjectDefinition, Container, value);
+            model = new StorageMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is HabitatDefinition)
         {
-            obj = new HabitatMapObjectModel(mapObjectDefinition, Container, value);
+            model = new HabitatMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is BreedingPlaceDefinition)
         {
-            obj = new BreedingPlaceMapObjectModel(mapObjectDefinition, Container, value);
+            model = new BreedingPlaceMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is FarmDefinition)
         {
-            obj = new FarmMapObjectModel(mapObjectDefinition, Container, value);
+            model = new FarmMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is NurseryDefinition)
         {
-            obj = new NurseryMapObjectModel(mapObjectDefinition, Container, value);
+            model = new NurseryMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is DragonQuestObstacleDefinition)
         {
-            obj = new DragonQuestObstacleMapObjectModel(mapObjectDefinition, Container, value);
+            model = new DragonQuestObstacleMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is ObstacleDefinition)
         {
-            obj = new ObstacleMapObjectModel(mapObjectDefinition, Container, value);
+            model = new ObstacleMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is DragonObstacleDefinition)
         {
-            obj = new DragonObstacleMapObjectModel(mapObjectDefinition, Container, value);
+            model = new DragonObstacleMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is AmplifierDefinition)
         {
-            obj = new AmplifierMapObjectModel(mapObjectDefinition, Container, value);
+            model = new AmplifierMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is MagicLabDefinition)
         {
-            obj = new MagicLabMapObjectModel(mapObjectDefinition, Container, value);
+            model = new MagicLabMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is GuildHouseDefinition)
         {
-            obj = new GuildHouseMapObjectModel(mapObjectDefinition, Container, value);
+            model = new GuildHouseMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is DLFTrainingCenterDefinition)
         {
-            obj = new DLFTrainingCenterMapObjectModel(mapObjectDefinition, Container, value);
+            model = new DLFTrainingCenterMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is EvolutionTempleDefinition)
         {
-            obj = new EvolutionTempleMapObjectModel(mapObjectDefinition, Container, value);
+            model = new EvolutionTempleMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is ForgeDefinition)
         {
-            obj = new ForgeMapObjectModel(mapObjectDefinition, Container, value);
+            model = new ForgeMapObjectModel(mapObjectDefinition, Container, value);
         }
         else if (mapObjectDefinition is SmelteryDefinition)
         {
-            obj = new SmelteryMapObjectModel(mapObjectDefinition, Container, value);
+            model = new SmelteryMapObjectModel(mapObjectDefinition, Container, value);
         }
-        else if (obj == null && mapObjectDefinition != null)
+        else if (model == null && mapObjectDefinition != null)
         {
-            obj = new MapObjectModel(mapObjectDefinition, Container, value);
+            model = new MapObjectModel(mapObjectDefinition, Container, value);
         }
 
-        // An unknown definition type leaves obj null and throws here. Parse runs again after the
+        // An unknown definition type leaves model null and throws here. Parse runs again after the
         // constructors, which are also passed the value.
-        obj.Parse(value);
+        model.Parse(value);
 
-        return obj;
+        return model;
     }
 }

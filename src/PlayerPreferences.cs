@@ -198,8 +198,8 @@ public static class PlayerPreferences
 		get
 		{
 			double value;
-			string text = GetString("OfferShownDate", null);
-			return text != null && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : null;
+			string stored = GetString("OfferShownDate", null);
+			return stored != null && double.TryParse(stored, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : null;
 		}
 		set { SetString("OfferShownDate", value.HasValue ? value.Value.ToString("R", CultureInfo.InvariantCulture) : null); }
 	}
@@ -562,13 +562,13 @@ public static class PlayerPreferences
 	public static ClawPreference GetClawPreference(ISocialUser user)
 	{
 		string key = ClawPreferenceKey + (user != null ? user.SocialLinkId.Id : string.Empty);
-		string text = GetString(key, null);
+		string json = GetString(key, null);
 		ClawPreference preference = null;
-		if (!string.IsNullOrEmpty(text))
+		if (!string.IsNullOrEmpty(json))
 		{
 			try
 			{
-				preference = JsonConvert.DeserializeObject<ClawPreference>(text);
+				preference = JsonConvert.DeserializeObject<ClawPreference>(json);
 			}
 			catch (Exception e)
 			{
