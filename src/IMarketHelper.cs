@@ -11,7 +11,7 @@ public interface IMarketHelper : IServiceBase
 
 	bool CheckForNeedBuildings(ObjectDefinition definition, out string description, out string firstElementNeed);
 
-	bool NeedToMoveBuildingsToBuy(ObjectDefinition definitions, out string buildingName);
+	bool NeedToMoveBuildingsToBuy(ObjectDefinition definition, out string buildingName);
 
 	IEnumerable<int> GetNeedToMoveBuildings();
 

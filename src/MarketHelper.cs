@@ -117,10 +117,10 @@ public class MarketHelper : ServiceBase, IMarketHelper
         return this.Use<IDataCenter>().ModelsPool.IsMapItemType(type) ? this.Use<IDataCenter>().ModelsPool.GetMapObjectsOfMapItemType(type) : this.Use<IDataCenter>().ModelsPool.GetItemsIdByType(type);
     }
 
-    public bool NeedToMoveBuildingsToBuy(ObjectDefinition definitions, out string buildingName)
+    public bool NeedToMoveBuildingsToBuy(ObjectDefinition definition, out string buildingName)
     {
         buildingName = string.Empty;
-        var islandDef = definitions as IIslandDefinition;
+        var islandDef = definition as IIslandDefinition;
         // Only this island type can be blocked by buildings that still stand on the other island.
         if (islandDef == null || islandDef.TypeId != "a2_island1")
         {
@@ -188,11 +188,11 @@ public class MarketHelper : ServiceBase, IMarketHelper
     /// </summary>
     private int? GetUpgradeLineMaxBuilds(string typeId)
     {
-        var def = Use<IDataCenter>().Definitions;
-        int? res = GetSingleDefMaxBuilds(def.GetDefinition<ObjectDefinition>(typeId));
-        if (!res.HasValue && def.MapItemUpgrades.ContainsKey(typeId))
+        var definitions = Use<IDataCenter>().Definitions;
+        int? res = GetSingleDefMaxBuilds(definitions.GetDefinition<ObjectDefinition>(typeId));
+        if (!res.HasValue && definitions.MapItemUpgrades.ContainsKey(typeId))
         {
-            foreach (var item in def.MapItemUpgrades[typeId])
+            foreach (var item in definitions.MapItemUpgrades[typeId])
             {
                 if (item == typeId)
                 {
@@ -200,7 +200,7 @@ public class MarketHelper : ServiceBase, IMarketHelper
                 }
 
                 // skipping itself
-                res = GetSingleDefMaxBuilds(def.GetDefinition<ObjectDefinition>(item));
+                res = GetSingleDefMaxBuilds(definitions.GetDefinition<ObjectDefinition>(item));
                 if (res != null)
                 {
                     break;
@@ -216,12 +216,12 @@ public class MarketHelper : ServiceBase, IMarketHelper
     /// </summary>
     private int GetUpgradeLineObjectCount(string typeId)
     {
-        var def = Use<IDataCenter>().Definitions;
+        var definitions = Use<IDataCenter>().Definitions;
         var poll = Use<IDataCenter>().ModelsPool;
         int res = poll.GetItemsIdByType(typeId).Count;
-        if (def.MapItemUpgrades.ContainsKey(typeId))
+        if (definitions.MapItemUpgrades.ContainsKey(typeId))
         {
-            foreach (var item in def.MapItemUpgrades[typeId])
+            foreach (var item in definitions.MapItemUpgrades[typeId])
             {
                 if (item != typeId)
                 {
@@ -347,8 +347,8 @@ public class MarketHelper : ServiceBase, IMarketHelper
 			// A count of -1 skips the level cap, and the method falls through to the island check.
 			if (numOfObjects > -1)
 			{
-			    var def = Use<IDataCenter>().Definitions;
-				int maxAmount = def.LevelItemsCount.MaxAmount((definition as MapObjectDefinition).MapItemType, Use<IDataCenter>().PlayerModel.Level);
+			    var definitions = Use<IDataCenter>().Definitions;
+				int maxAmount = definitions.LevelItemsCount.MaxAmount((definition as MapObjectDefinition).MapItemType, Use<IDataCenter>().PlayerModel.Level);
 				// A MaxAmount of -1 means no limit at this level.
 			    return maxAmount == -1 || numOfObjects < maxAmount;
 			}

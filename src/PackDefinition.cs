@@ -22,9 +22,9 @@ public class PackDefinition : BaseDefinition, ITimeLimited, ITimeRanged, IObject
         IapInfos = new Dictionary<string, Dictionary<string, PackItem>>();
         if (hash.HasProperty("pack_iap_ids"))
         {
-            var enu = hash["pack_iap_ids"].GetPropertyNames();
+            var currencies = hash["pack_iap_ids"].GetPropertyNames();
 
-            foreach (var currency in enu)
+            foreach (var currency in currencies)
             {
                 // Non-object currency entries are skipped silently.
                 if (!hash["pack_iap_ids"][currency].IsObject)
