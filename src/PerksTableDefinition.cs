@@ -11,25 +11,25 @@ public class PerksTableDefinition : BaseDefinition
 	{
 		PerkDefinitions = new Dictionary<string, PerkDefinition>();
 		List<string> propertyNames = hash.GetPropertyNames();
-		foreach (string text in propertyNames)
+		foreach (string perkId in propertyNames)
 		{
-			List<string> list = new List<string>();
-			AJSValue aJSValue = hash[text];
-			if (aJSValue.HasProperty("types"))
+			List<string> types = new List<string>();
+			AJSValue perkHash = hash[perkId];
+			if (perkHash.HasProperty("types"))
 			{
-				foreach (AJSValue item in aJSValue["types"].ToList())
+				foreach (AJSValue item in perkHash["types"].ToList())
 				{
-					list.Add(item.AsString);
+					types.Add(item.AsString);
 				}
 			}
 			// Without a short description, the "{0}" format shows only the inserted value.
 			string shortDescription = "{0}";
-			if (aJSValue.HasProperty("short_left_panel_description"))
+			if (perkHash.HasProperty("short_left_panel_description"))
 			{
-				shortDescription = aJSValue["short_left_panel_description"].AsString;
+				shortDescription = perkHash["short_left_panel_description"].AsString;
 			}
 			// "icon_id", "info", "description" and "value" are required for each perk.
-			PerkDefinitions.Add(text, new PerkDefinition(text, aJSValue["icon_id"].AsString, aJSValue["info"].AsString, aJSValue["description"].AsString, (float)aJSValue["value"].AsNumber, list.ToArray(), shortDescription));
+			PerkDefinitions.Add(perkId, new PerkDefinition(perkId, perkHash["icon_id"].AsString, perkHash["info"].AsString, perkHash["description"].AsString, (float)perkHash["value"].AsNumber, types.ToArray(), shortDescription));
 		}
 	}
 }
