@@ -38,9 +38,9 @@ public class IslandButtonSource : BaseButtonSource
             if (_islandModel != null)
             {
                 // State 0 shows the countdown, state 1 a summon label; other states show nothing.
-                if (_islandModel.StateId == 0)
+                if (_islandModel.StateId == IslandState.GROWING)
                     return ToolHelper.StringifyTime(Convert.ToInt64(_islandModel.GetTimeLeft().TotalMilliseconds), ToolHelper.SHORT_TIME_SCHEMA, 2);
-                if (_islandModel.StateId == 1)
+                if (_islandModel.StateId == IslandState.READY)
                     return Locale.Instance.GetString("summon");
             }
             return null;
@@ -74,12 +74,12 @@ public class IslandButtonSource : BaseButtonSource
     {
         if (_islandModel == null) return;
         // State 0 opens the market on this island type; state 1 buys it directly.
-        if (_islandModel.StateId == 0)
+        if (_islandModel.StateId == IslandState.GROWING)
         {
             var view = GuiManager.I.Dialog.ShowDialog<DialogMarketMediatorBase>(null, ShowMethod.AddFront);
             view.Init(null, null, _islandModel.TypeId, true, true, null);
         }
-        else if (_islandModel.StateId == 1)
+        else if (_islandModel.StateId == IslandState.READY)
         {
             MarketController.I.BuyItem(_islandModel.TypeId);
         }
@@ -118,8 +118,8 @@ public class IslandButtonSource : BaseButtonSource
                     IslandObjectModel islandModel = (IslandObjectModel) gameObjectsModel.GetObjectModel(list.First());
                     if (islandModel != null)
                     {
-                        if (islandModel.StateId == 0
-                            || islandModel.StateId == 1)
+                        if (islandModel.StateId == IslandState.GROWING
+                            || islandModel.StateId == IslandState.READY)
                         {
                             return islandModel;
                         }

@@ -117,7 +117,7 @@ public class IslandDefinition : ObjectDefinition, IIslandDefinition
 
         var islandModel = (IslandObjectModel) gameObjectProxy.GetObjectModel(itemsId.First());
         // Only state ids 0 and 1 count as summoning; a null model or any other state gives false.
-        if (islandModel == null || (islandModel.StateId != 0 && islandModel.StateId != 1)) return false;
+        if (islandModel == null || (islandModel.StateId != IslandState.GROWING && islandModel.StateId != IslandState.READY)) return false;
         Debug.Log("Summoning Item StateId=" + islandModel.StateId + ", ItemId=" + islandModel.ItemId + ", Def=" + islandModel.DefType);
         return true;
     }

@@ -31,13 +31,13 @@ public class IslandTimerButtonViewModel : TimerButtonViewModel
 			var islandModel = GetIslandModel();
 			if (islandModel != null)
 			{
-				if (islandModel.StateId == 0)
+				if (islandModel.StateId == IslandState.GROWING)
 				{
 					// State 0 shows the remaining build time, converted to milliseconds before
 					// formatting.
 					return islandModel.GetTimeLeft().TotalMilliseconds.StringifyTime(ToolHelper.SHORT_TIME_SCHEMA,2);
 				}
-				if (islandModel.StateId == 1)
+				if (islandModel.StateId == IslandState.READY)
 				{
 					return Locale.Instance.GetString("summon");
 				}
@@ -79,7 +79,7 @@ public class IslandTimerButtonViewModel : TimerButtonViewModel
 	{
 		get
 		{
-			return GetIslandModel().StateId == 1;
+			return GetIslandModel().StateId == IslandState.READY;
 		}
 	}
 
@@ -100,7 +100,7 @@ public class IslandTimerButtonViewModel : TimerButtonViewModel
 					var model = (IslandObjectModel)objPull.GetObjectModel(itemIds.First());
 					if (model != null)
 					{
-						if (model.StateId == 0 || model.StateId == 1)
+						if (model.StateId == IslandState.GROWING || model.StateId == IslandState.READY)
 						{
 							return model;
 						}

@@ -549,7 +549,7 @@ public class MarketController : ServiceBase, IViewService, IMarketController
     {
         // State 0 is a paid landing. The price is one real-balance unit per started hour, so 2h10m
         // left costs 3.
-        if (model.StateId == 0)
+        if (model.StateId == IslandState.GROWING)
         {   // paid landing
             TimeSpan timeLeft = model.GetTimeLeft();
             int speedUpCost = Mathf.CeilToInt((float)timeLeft.TotalHours);
