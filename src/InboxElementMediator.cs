@@ -118,7 +118,7 @@ public class InboxElementMediator : EventController, IAvatarCarouselItem, ICarou
 		// once every 5 seconds, rather than every frame.
 		if (this.Item != null && this.Item.State == InboxDataState.Wish && Time.time > this.mNextUpdateTime)
 		{
-			this.mNextUpdateTime = Time.time + 5f;
+			this.mNextUpdateTime = Time.time + UpdateInterval;
 			this.RefreshButtons();
 		}
 	}

@@ -131,8 +131,8 @@ public class MapExpansionsModel : AContextEventHandler
             DebugLogs.D.LogError("Common", string.Format("Invalid squre at the map expandions '{0}'", square));
         }
         // For example, "2x3" gives the rectangle at (64, 96), sized 31 by 31.
-        var x = int.Parse(SquareCoords[0]) * 32;
-        var y = int.Parse(SquareCoords[1]) * 32;
+        var x = int.Parse(SquareCoords[0]) * RegionWidth;
+        var y = int.Parse(SquareCoords[1]) * RegionHeight;
         // Add throws on a duplicate name; callers check mSquares first.
         mSquaresRects.Add(square, new MapRect(x, y, 31, 31));
     }

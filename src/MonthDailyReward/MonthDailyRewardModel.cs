@@ -120,7 +120,7 @@ namespace MonthDailyReward
                 (timeToNewReward - now).TotalMilliseconds);
 
             // Status 0 schedules that reminder; any other status passes -1 as the delay.
-            double timeToReward = CheckCurrentRewardStatus() == 0
+            double timeToReward = CheckCurrentRewardStatus() == RewardStatus.Ready
                 ? (moment - now).TotalMilliseconds
                 : -1;
 
