@@ -120,14 +120,14 @@ internal class PlayersTopListElementMediator : ViewBaseForViewModel<PlayersTopLi
 
 	public void SetAvatar(Texture tex, bool forceUninit = false)
 	{
-		if ((bool)_avatarThrobber)
+		if (_avatarThrobber)
 		{
 			NGUITools.SetActive(_avatarThrobber.gameObject, false);
 		}
 		// The real avatar shows only when there is a user and a texture. Otherwise the default
 		// sprite shows, and the throbber is always hidden.
 		bool showAvatar = UserInfo != null && !forceUninit && tex != null;
-		if ((bool)_userAvatarTexture)
+		if (_userAvatarTexture)
 		{
 			NGUITools.SetActive(_userAvatarTexture.gameObject, showAvatar);
 			if (showAvatar)
@@ -135,7 +135,7 @@ internal class PlayersTopListElementMediator : ViewBaseForViewModel<PlayersTopLi
 				_userAvatarTexture.mainTexture = tex;
 			}
 		}
-		if ((bool)_userDefaultAvatar)
+		if (_userDefaultAvatar)
 		{
 			NGUITools.SetActive(_userDefaultAvatar.gameObject, !showAvatar);
 		}
