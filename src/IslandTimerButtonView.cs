@@ -13,13 +13,13 @@ internal class IslandTimerButtonView : GridTimerButtonMediator<IslandTimerButton
     {
         // While the island is being built, the market opens with the tutorial discount for this
         // island type; otherwise the island is bought directly.
-        var loc = ViewModel.IslandType;
+        var islandType = ViewModel.IslandType;
         if (ViewModel.IslandBeingBuilt)
             Use<IGuiManager>()
                 .ShowDialog<DialogMarketMediatorBase>()
-                .Init(null, null, loc);
+                .Init(null, null, islandType);
         else
-            MarketController.I.BuyItem(loc);
+            MarketController.I.BuyItem(islandType);
     }
 
     #endregion
