@@ -126,8 +126,7 @@ public class InitializeSharedControllerTask : ContainerAsyncTask
         // method does nothing more.
         if (socialManager.MapState != MapSocialState.LOCAL_MAP) return;
 
-        var iad = Container.Use<IAdReward>();
-		iad.GetReward();
+        Container.Use<IAdReward>().GetReward();
 
 		ISharedLogicQuery logicQuery = Container.Use<ISharedLogicQuery>();
 		// Any status except NotReady opens the daily rewards tab in front of other dialogs.

@@ -24,8 +24,7 @@ public class PackMediatorBaseViewModel : ViewModelBase
     {
         get
         {
-            var edms = Use<IActiveEventsHolder>().ActiveHiddenModels;
-            return edms.OfType<ClawEventModel>().FirstOrDefault();
+            return Use<IActiveEventsHolder>().ActiveHiddenModels.OfType<ClawEventModel>().FirstOrDefault();
         }
     }
 }
