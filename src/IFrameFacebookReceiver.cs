@@ -145,14 +145,14 @@ public class IFrameFacebookReceiver : ServiceBaseMonoBehaviour, IiFrameFacebookR
     }
 
     public void OnAuthenticationComplete(string resultJSON) {
-        var desObjRes = JsonUtils.Deserialize(resultJSON);
-        if (desObjRes == null) {
+        var deserialized = JsonUtils.Deserialize(resultJSON);
+        if (deserialized == null) {
             // Unlike the success path, this call has no null check, so a listener must be set
             // before a null result arrives.
             OnAuthenticatePlayerComplete(false, false);
             return;
         }
-        var currDict = (Dictionary<string, object>) desObjRes;
+        var currDict = (Dictionary<string, object>) deserialized;
         // Optional profile fields get defaults so the casts below only fail on the required keys
         // userID, accessToken, name and locale.
         if (!currDict.ContainsKey("gender")) {

@@ -62,19 +62,19 @@ public class IMGuiDrawingService : ServiceBaseMonoBehaviour, IIMGuiDrawingServic
                 GUILayout.BeginArea(rect);
                 // Disposed or null drawers are filtered each frame but stay in the list until
                 // unsubscribed.
-                var lst = _drawers.Where(p => (p != null && !p.IsDisposed)).ToList();
-                if (lst.Count > 0) {
-                    string[] names = lst.Select(p => p.GetType().Name).ToArray();
+                var liveDrawers = _drawers.Where(p => (p != null && !p.IsDisposed)).ToList();
+                if (liveDrawers.Count > 0) {
+                    string[] names = liveDrawers.Select(p => p.GetType().Name).ToArray();
 
                     // Clamps the tab after drawers disappear, e.g. with tab 3 and two live drawers
                     // it becomes 1, so indexing below stays in range.
-                    _selectedTab = Mathf.Min(_selectedTab, lst.Count - 1);
+                    _selectedTab = Mathf.Min(_selectedTab, liveDrawers.Count - 1);
 
                     _selectedTab = GUILayout.Toolbar(_selectedTab, names);
 
                     GUILayout.Space(10);
 
-                    IGuiDrawer iGuiDrawer = lst[_selectedTab];
+                    IGuiDrawer iGuiDrawer = liveDrawers[_selectedTab];
                     GUILayout.BeginVertical();
                     iGuiDrawer.OnGui();
                     GUILayout.EndVertical();

@@ -157,10 +157,10 @@ public sealed class LoggerEx : LoggerExBase
     {
         DebugLogs.D.Log("Common", "Compress logs");
         // Overwrites the same logs.gz on each call and returns its path.
-        var gz = Application.persistentDataPath + "/logs.gz";
+        var gzPath = Application.persistentDataPath + "/logs.gz";
         var zipName = "debug_log.txt";
-        Container.Use<IZipService>().CompressStringToFile(ReadLogs(), zipName, gz);
-        return gz;
+        Container.Use<IZipService>().CompressStringToFile(ReadLogs(), zipName, gzPath);
+        return gzPath;
     }
 
     void IncreaseLogFileIndex()

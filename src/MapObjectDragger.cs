@@ -366,15 +366,15 @@ public class MapObjectDragger : ServiceBaseMonoBehaviour, IMapObjectDragger
             return;
         }
 
-        var prigid = _draggingView.CurrentInstance.GetComponent<Rigidbody>();
-        if (prigid == null)
+        var draggedBody = _draggingView.CurrentInstance.GetComponent<Rigidbody>();
+        if (draggedBody == null)
         {
-            prigid = _draggingView.CurrentInstance.AddComponent<Rigidbody>();
+            draggedBody = _draggingView.CurrentInstance.AddComponent<Rigidbody>();
             // A kinematic, fully frozen rigidbody is added only when none exists, and is removed
             // in StopDrag.
-            prigid.constraints = RigidbodyConstraints.FreezeAll;
-            prigid.isKinematic = true;
-            prigid.useGravity = false;
+            draggedBody.constraints = RigidbodyConstraints.FreezeAll;
+            draggedBody.isKinematic = true;
+            draggedBody.useGravity = false;
         }
     }
 

@@ -251,13 +251,13 @@ public class MarketHelper : ServiceBase, IMarketHelper
             bool restrictionNeed = CheckForNeedBuildings(definition, out description, out firstElementNeed);
 
             // upgrades
-            var mb = GetUpgradeLineMaxBuilds(definition.TypeId);
-            if (mb != null)
+            var lineMaxBuilds = GetUpgradeLineMaxBuilds(definition.TypeId);
+            if (lineMaxBuilds != null)
             {
-                int oc = GetUpgradeLineObjectCount(definition.TypeId);
+                int lineObjectCount = GetUpgradeLineObjectCount(definition.TypeId);
                 // Blocked once the whole upgrade line has reached the cap; for example cap 3 with
                 // 3 placed gives false.
-                restrictionMaxBuildsRes = mb.Value > oc;
+                restrictionMaxBuildsRes = lineMaxBuilds.Value > lineObjectCount;
             }
 
             int minLevelForBuild = Locator.Def.IsDefMinLevelRestrict(definition);

@@ -60,9 +60,9 @@ public class NurseryMapObjectModel : DragonLocationModel
     {
         get
         {
-            var dc = _container.Use<IDataCenter>();
+            var dataCenter = _container.Use<IDataCenter>();
 
-            return dc.ModelsPool
+            return dataCenter.ModelsPool
                 .GetObjects<DragonObjectModel>(x => x.IsEgg && x.LocationId == this.ItemId)
                 .ToArray();
         }
@@ -72,9 +72,9 @@ public class NurseryMapObjectModel : DragonLocationModel
     {
         get
         {
-            var dc = _container.Use<IDataCenter>();
+            var dataCenter = _container.Use<IDataCenter>();
 
-            return dc.ModelsPool
+            return dataCenter.ModelsPool
                 .GetObjects<DragonObjectModel>(x => x.IsEggInProgress && !x.IsRewardDragon && x.LocationId == this.ItemId)
                 .ToArray();
         }

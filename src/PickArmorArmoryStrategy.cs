@@ -24,9 +24,9 @@ public class PickArmorArmoryStrategy : StorageArmoryStrategy
 		var availableStorageItems = mDataCenter.ForgeStorage.Items;
 
 		var availableStorageArmors = new List<ForgeArmorItemData>();
-		foreach (var iter in availableStorageItems.Keys)
+		foreach (var key in availableStorageItems.Keys)
 		{
-			var armorModel = availableStorageItems[iter] as ArmorModel;
+			var armorModel = availableStorageItems[key] as ArmorModel;
 			if (armorModel == null)
 			{
 				continue; //только доспехи!! не фильтруется
