@@ -777,7 +777,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
         var allCaves = Use<IDataCenter>().ModelsPool.GetObjects<BreedingPlaceMapObjectModel>(x => x.Definition.MapItemType == "breed");
         // Only caves in the Wait state count as free. With none free, the breeding choice dialog
         // opens instead, unless a breeding dragon is to be finished.
-        var readyCaves = allCaves.Where(x => x.StateId == (int)MapObject.State.Wait);
+        var readyCaves = allCaves.Where(x => x.StateId == MapObject.State.Wait);
 
         if (!readyCaves.Any() && !(_finishBreed && elementTypeMask != 0))
         {
@@ -965,7 +965,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
         var nearestObj = Pool.GetNearestView(obj.Result);
         int stateId = nearestObj.Model.StateId;
 
-        if (stateId == (int)MapObject.State.ReadyForBuilding)
+        if (stateId == MapObject.State.ReadyForBuilding)
         {
             Pool.ShowMapObjectView(new List<IObjectView>() { nearestObj }, true, SPEED_UP_BUTTON_NAME);
         }

@@ -19,7 +19,7 @@ public class ResetFX : MonoBehaviour {
 	private void Start() {
         
 		// The spawned copy sits at this object's world position.
-		GameObject inst = Instantiate(FX, gameObject.transform.position, Quaternion.identity) as GameObject;
+		GameObject inst = Instantiate(FX, gameObject.transform.position, Quaternion.identity);
 		
 		
 		inst.transform.localPosition = transform.position;

@@ -171,7 +171,7 @@ public class ResourceStorage : ServiceBase, IResourceStorage
 		{
 			return null;
 		}
-		var instance = (GameObject)Object.Instantiate(prefab);
+		var instance = Object.Instantiate(prefab);
 		instance.name = prefab.name;
 		var component = instance.GetComponent<T>();
 		return component != null ? component : instance.AddComponent<T>();

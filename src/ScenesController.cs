@@ -115,7 +115,7 @@ public class ScenesController : ServiceBaseMonoBehaviour, IGuiDrawer, IScenesCon
 
 	private void ClearExtraUIRoots()
 	{
-		List<UIRoot> list = Enumerable.ToList<UIRoot>((IEnumerable<UIRoot>)UnityEngine.Object.FindObjectsOfType<UIRoot>());
+		List<UIRoot> list = Enumerable.ToList<UIRoot>(UnityEngine.Object.FindObjectsOfType<UIRoot>());
 		list.ForEach(delegate(UIRoot root)
 		{
 			if (root.gameObject.GetComponentInChildren<GuiManager>() == null)

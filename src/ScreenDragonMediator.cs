@@ -804,7 +804,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
     /// </summary>
     void OnDragonRateChanged(GameModelEvent _event = null)
     {
-        mRateLabel.text = ToolHelper.StringifyValue((long)(_dragon.CurrentRate * 60));
+        mRateLabel.text = ToolHelper.StringifyValue(_dragon.CurrentRate * 60);
         NGUITools.SetActive(mAmplifierUp, _dragon.AmplifierChange > 0);
         NGUITools.SetActive(mAmplifierDown, _dragon.AmplifierChange < 0);
     }

@@ -61,7 +61,7 @@ public class ScreenDragonStorageMediator : ScreenMapObjectMediator
 		// The capacity text fills the localised format with the stored dragon count and the
 		// storage limit.
 		string content = string.Format( Locale.Instance.GetString( "dragon_storage_capacity" ), 
-		                               (int)Model.DragonsId.Count, Def.DragonCapacity );
+		                               Model.DragonsId.Count, Def.DragonCapacity );
 
         DialogDragonSelectionMediator dialog = GuiManager.I.ShowDialog<DialogDragonSelectionMediator>(this);
         dialog.SetHelperDecription("helper_dragons_storage_description", "dragon_storage_name");

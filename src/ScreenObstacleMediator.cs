@@ -66,7 +66,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 
 	private void OnRemoveQuestObstacleClick ()
 	{
-        var dialog = GuiManager.I.ShowDialog<DialogDragonTaskMediator> (this) as DialogDragonTaskMediator;
+        var dialog = GuiManager.I.ShowDialog<DialogDragonTaskMediator> (this);
 		dialog.Init (mMapObjectModel as DragonQuestObstacleMapObjectModel);
 	}
 
@@ -81,7 +81,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 		if (def.Restrictions != null && def.Restrictions.MinAvailableLevel > DataCenter.PlayerModel.Level) {
 			string title = Locale.Instance.GetString ("clean_title");
 			string message = string.Format (Locale.Instance.GetString ("clean_obstacle_need_level"), def.Restrictions.MinAvailableLevel, def.Name);;
-			var yesNoDialog = GuiManager.I.ShowDialog<DialogYesNoMediator> (this) as DialogYesNoMediator;
+			var yesNoDialog = GuiManager.I.ShowDialog<DialogYesNoMediator> (this);
 
             yesNoDialog.InitOK(title, message, "close");
 		}
@@ -108,12 +108,12 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 		if (def.Restrictions != null && def.Restrictions.MinAvailableLevel > DataCenter.PlayerModel.Level) {
 			string title = Locale.Instance.GetString ("clean_title");
 			string message = string.Format (Locale.Instance.GetString ("clean_obstacle_need_level"), def.Restrictions.MinAvailableLevel, def.Name);;
-			var yesNoDialog = GuiManager.I.ShowDialog<DialogYesNoMediator> (this) as DialogYesNoMediator;
+			var yesNoDialog = GuiManager.I.ShowDialog<DialogYesNoMediator> (this);
 
             yesNoDialog.InitOK(title, message, "close");
 		}
 		else {
-			var dialog = GuiManager.I.ShowDialog<DialogObstacleCleanDragonSelectionMediator> (this) as DialogObstacleCleanDragonSelectionMediator;
+			var dialog = GuiManager.I.ShowDialog<DialogObstacleCleanDragonSelectionMediator> (this);
 			dialog.Init (mMapObjectModel as DragonObstacleMapObjectModel);
 		}
 
@@ -153,7 +153,7 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 
 	private void OnConfirmBuyResources(string costType)
 	{
-		var coinsMarket = GuiManager.I.ShowDialog<DialogMarketMediatorBase>() as DialogMarketMediatorBase;
+		var coinsMarket = GuiManager.I.ShowDialog<DialogMarketMediatorBase>();
 		coinsMarket.Init(MarketCategories.Treasures, costType);
 	}
 

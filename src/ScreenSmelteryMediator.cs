@@ -56,7 +56,7 @@ public class ScreenSmelteryMediator : ScreenMapObjectMediator
 
 	void OnIncrustationClick()
 	{
-		var dialog = GuiManager.I.ShowDialog<DialogAmuletInsertMediator>() as DialogAmuletInsertMediator;
+		var dialog = GuiManager.I.ShowDialog<DialogAmuletInsertMediator>();
         dialog.InitEmpty();
 
     }
@@ -64,7 +64,7 @@ public class ScreenSmelteryMediator : ScreenMapObjectMediator
 
     void OnAugmentButtonClick()
 	{
-		var dialog = GuiManager.I.ShowDialog<DialogSmelteryAugmentMediator>() as DialogSmelteryAugmentMediator;
+		var dialog = GuiManager.I.ShowDialog<DialogSmelteryAugmentMediator>();
 		
 		dialog.Init(this.mMapObjectModel as SmelteryMapObjectModel);
     }
@@ -75,11 +75,11 @@ public class ScreenSmelteryMediator : ScreenMapObjectMediator
 		// dialog opens.
 		if(this.DataCenter.Definitions.DLFCommonDefinition.ArmorMergeEnabled == false)
 		{
-			var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>() as DialogYesNoMediator;
+			var dialog = GuiManager.I.ShowDialog<DialogYesNoMediator>();
 			dialog.InitOK(Locale.Get("conflict_text"), Locale.Get("feature_will_be_available_in_next_update"), "close", false);
 			return;
 		}
-		var dialog1 = GuiManager.I.ShowDialog<DialogSmelteryMergeMediator>() as DialogSmelteryMergeMediator;
+		var dialog1 = GuiManager.I.ShowDialog<DialogSmelteryMergeMediator>();
 		dialog1.Init(mMapObjectView);
 	}
 
