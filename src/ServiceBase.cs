@@ -18,7 +18,7 @@ public class ServiceBase : IDisposable, IServiceBase
 	public void SetContainer(IServiceContainer container)
 	{
 		this.Container = container;
-		DebugLogs.D.Log("ContainerService", (object)("ServiceCreated:" + this.GetType().Name));
+		DebugLogs.D.Log("ContainerService", "ServiceCreated:" + this.GetType().Name);
 		OnContainerSet();
 	}
 
@@ -42,7 +42,7 @@ public class ServiceBase : IDisposable, IServiceBase
 	{
 		if (IsDisposed)
 			return;
-		DebugLogs.D.Log("ContainerService", (object)("ServiceDisposed:" + this.GetType().Name));
+		DebugLogs.D.Log("ContainerService", "ServiceDisposed:" + this.GetType().Name);
 		OnDispose();
 		// Set after OnDispose, so an exception there leaves IsDisposed false and a later Dispose
 		// runs it again.

@@ -24,7 +24,7 @@ public class ServiceBaseMonoBehaviour : MonoBehaviour, IServiceBase, IDisposable
 	public void SetContainer(IServiceContainer container)
 	{
 		this.Container = container;
-		DebugLogs.D.Log("ContainerService", (object)("ServiceCreated:" + this.GetType().Name));
+		DebugLogs.D.Log("ContainerService", "ServiceCreated:" + this.GetType().Name);
 		OnContainerSet();
 	}
 
@@ -51,7 +51,7 @@ public class ServiceBaseMonoBehaviour : MonoBehaviour, IServiceBase, IDisposable
 	{
 		if (IsDisposed)
 			return;
-		DebugLogs.D.Log("ContainerService", (object)("ServiceDisposed:" + this.GetType().Name));
+		DebugLogs.D.Log("ContainerService", "ServiceDisposed:" + this.GetType().Name);
 		OnDispose();
 		IsDisposed = true;
 	}

@@ -42,7 +42,7 @@ public class SimpleLineChart : ServiceBaseMonoBehaviour, IMemoryDebugInfo
     /// </summary>
     private Vector2 ToViewport(Vector2 value)
     {
-        return new Vector2(value.x / Screen.width, ((float)Screen.height - value.y) / Screen.height);
+        return new Vector2(value.x / Screen.width, (Screen.height - value.y) / Screen.height);
     }
 
     private void Recalc()

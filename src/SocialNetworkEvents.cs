@@ -69,7 +69,7 @@ public class StreamPost : PublishDefinition
   {
     // mPicture is a format string; PictureParam must be set before this call or the placeholder is
     // filled with an empty value.
-    string str = string.Format(this.mPicture, (object) this.PictureParam);
+    string str = string.Format(this.mPicture, this.PictureParam);
     int resVersion = Locator.ResLoader.GetResVersion(str);
     // A version of -1 means the resource is unknown, so version 1 is used instead.
     if (resVersion == -1)

@@ -61,7 +61,7 @@ public class UITokentsCounter : MonoBehaviour
 
 			for (var i = 0; i < maxViewTokens; i++)
 			{
-				var item = Instantiate(prefabUITokenElement) as UITokenItem;
+				var item = Instantiate(prefabUITokenElement);
 				item.transform.parent = transform;
 				item.transform.localScale = Vector3.one;
 				uiTokens.Add(item);

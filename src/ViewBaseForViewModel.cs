@@ -244,7 +244,7 @@ public abstract class ViewBaseForViewModel<T> : ViewBase, IView where T : class,
             }
         }
 
-        var subViews = ((Component)transform).GetComponentsInChildren<IView>(true)
+        var subViews = transform.GetComponentsInChildren<IView>(true)
             .Where(p => !p.IsDisposed)
             .OfType<Component>()
             .Where(p => p != null && !ReferenceEquals(p.gameObject, gameObject))

@@ -41,7 +41,7 @@ public class DialogPerkSelectionMediator : DialogPerkInfoMediator
             if (i < perksCount)
             {
                 var perk = DragonObjectModel.PerksAvailable[i];
-                elem.Init(PerkViewInfo.FromPerkDefinition((PerkDefinition) perk, 1), true);
+                elem.Init(PerkViewInfo.FromPerkDefinition(perk, 1), true);
                 elem.OnSelect -= OnSelectPerk;
                 elem.OnSelect += OnSelectPerk;
                 RegisterTutorialObject(string.Format("Perk_{0}", i), elem.transform.FindChild("SelectBtn").gameObject);

@@ -107,7 +107,7 @@ public class ViewModelBase : IDisposable, IListNotifier, IPropertyChanged, IActi
             // IViewModel parent gives null here and a NullReferenceException on the next line.
             var viewmodelBase = parent as ViewModelBase;
 
-            viewmodel = (T)viewmodelBase.FindParent<T>();
+            viewmodel = viewmodelBase.FindParent<T>();
 
             if (viewmodel != null)
             {

@@ -26,7 +26,7 @@ namespace _MetaType
 		
 		public static T Create<T>(string metaType, T obj)
 		{
-			global::_MetaType.MetaType_Impl_.Set(((object) (obj) ), metaType);
+			global::_MetaType.MetaType_Impl_.Set(obj, metaType);
 			return obj;
 		}
 		

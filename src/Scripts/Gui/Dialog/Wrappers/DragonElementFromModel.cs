@@ -62,7 +62,7 @@ namespace Scripts.Gui.Dialog.Wrappers {
         public override DragonAvailability Availability {
             // The filter's result is cast straight to DragonAvailability, so its values must line
             // up with that enum.
-            get { return Filter == null ? DragonAvailability.Available : (DragonAvailability) Filter.CheckDragon(_dragon); }
+            get { return Filter == null ? DragonAvailability.Available : Filter.CheckDragon(_dragon); }
         }
 
         public override bool HasPerksToShow {
