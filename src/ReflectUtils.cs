@@ -129,8 +129,7 @@ public static class ReflectUtils
     {
         var allses = obj.GetType().GetAllBaseTypes();
         var enumerable = allses.SelectMany(a => GetRefs(obj, a)).Distinct();
-        var list = enumerable.ToList();
-        return list;
+        return enumerable.ToList();
     }
 
     public static List<Type> GetAllBaseTypes(this Type type)

@@ -40,8 +40,7 @@ public class SceneUpdater : ServiceBaseMonoBehaviour, ISceneUpdater
 			// registered, so new messages do not mix into that saved report.
 			if (Assets.Scripts.Core.UncaughtExceptionReporter.HasCrashInfo)
 			{
-				string s = Use<ILoggerEx>().ReadLogs();
-				Assets.Scripts.Core.UncaughtExceptionReporter.SaveLog(s);
+				Assets.Scripts.Core.UncaughtExceptionReporter.SaveLog(Use<ILoggerEx>().ReadLogs());
 			}
 
 			RegisterLogHandler();

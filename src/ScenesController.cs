@@ -115,8 +115,7 @@ public class ScenesController : ServiceBaseMonoBehaviour, IGuiDrawer, IScenesCon
 
 	private void ClearExtraUIRoots()
 	{
-		List<UIRoot> list = Enumerable.ToList<UIRoot>(UnityEngine.Object.FindObjectsOfType<UIRoot>());
-		list.ForEach(delegate(UIRoot root)
+		Enumerable.ToList<UIRoot>(UnityEngine.Object.FindObjectsOfType<UIRoot>()).ForEach(delegate(UIRoot root)
 		{
 			if (root.gameObject.GetComponentInChildren<GuiManager>() == null)
 			{

@@ -125,8 +125,7 @@ public class SharedLogicQuery : ServiceBase, ISharedLogicQuery
         foreach (string property in value.GetPropertyNames())
         {
             Debug.Log(property);
-            AJSValue v = value[property];
-            result[property] = v.AsString;
+            result[property] = value[property].AsString;
         }
 
         return result;

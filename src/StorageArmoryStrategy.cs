@@ -172,8 +172,7 @@ public class StorageArmoryStrategy : BaseArmoryStrategy
 		{
 			// With no owned dragon of a matching element, the player is sent to buy one instead of
 			// to the cloak room.
-			var res = Locator.GlobalModel.ModelsPool.DoWeOwnDragonsOfElements(element);
-			if (res)
+			if (Locator.GlobalModel.ModelsPool.DoWeOwnDragonsOfElements(element))
 				GuiManager.I.ShowDialog<DialogCloakRoomMediator>().Init(item.Model.ItemId, _defaultElement: ToolHelper.GetFirstBit(element));
 			else
 				DialogYesNoBuyAbsentItem.Init(MarketCategories.Dragons, element, new DragonCanWearArmoMarketFilter());

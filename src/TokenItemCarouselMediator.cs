@@ -48,8 +48,7 @@ public class TokenItemCarouselMediator : MonoBehaviour, ICarouselItemFactory<Car
     {
         // Falls back to the serialized prefab when no prefab is given; the prefab must have a
         // TokenInfoElementMediator.
-        var ret = NGUITools.AddChild(_parent, _prefab == null ? mItemElementPrefab : _prefab).GetComponent<TokenInfoElementMediator>();
-        return ret;
+        return NGUITools.AddChild(_parent, _prefab == null ? mItemElementPrefab : _prefab).GetComponent<TokenInfoElementMediator>();
     }
 
     public void Dispose()

@@ -142,8 +142,7 @@ public class TokensModel : AContextEventHandler, IDataCenterModel, IClearable
                 List<string> tokenIds = new List<string>();
 
                 var tokenList = tokensList[dragonId];
-                List<AJSValue> list = tokenList.ToList();
-                foreach (var value in list)
+                foreach (var value in tokenList.ToList())
                 {
                     if (value.IsString)
                         tokenIds.Add(value.AsString);

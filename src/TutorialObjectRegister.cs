@@ -82,8 +82,7 @@ public class TutorialObjectRegister
 	private void RemovePrefix<T>(Dictionary<string, T> _dictionary, string _prefix)
 	{
 		// Keys are copied first because removing from a dictionary while enumerating it throws.
-		List<string> list = new List<string>(_dictionary.Keys);
-		foreach (string text in list)
+		foreach (string text in new List<string>(_dictionary.Keys))
 		{
 			if (text.StartsWith(_prefix, StringComparison.InvariantCultureIgnoreCase))
 			{

@@ -21,8 +21,7 @@ namespace Tools
 				// object up to the root.
 				if (o != null && o.transform != null && o.transform.parent != null && o.transform.parent.gameObject != null)
 				{
-					var res2 = new List<GameObject>{o.transform.parent.gameObject};
-					return res2;
+					return new List<GameObject>{o.transform.parent.gameObject};
 				}
 				return Enumerable.Empty<GameObject>();
 			}).Select<GameObject,string>(a=>a.name);
@@ -68,8 +67,7 @@ namespace Tools
 		{
 			// Snapshots the sequence first, so the action may modify the source collection without
 			// breaking the loop.
-			List<T> tmp = all.ToList();
-			foreach (var o in tmp)
+			foreach (var o in all.ToList())
 			{
 				action(o);
 			}

@@ -113,8 +113,7 @@ namespace Utils
                 if (basicValue is double || basicValue is float)
                 {
                     double val = Convert.ToDouble(basicValue, CultureInfo.InvariantCulture);
-                    string str = val.ToString("0.0000", CultureInfo.InvariantCulture);
-                    writer.WriteRawValue(str);
+                    writer.WriteRawValue(val.ToString("0.0000", CultureInfo.InvariantCulture));
                 } else
                 {
                     writer.WriteValue(basicValue);
@@ -157,8 +156,7 @@ namespace Utils
             {
                 // Receives only the current token's raw value, so this suits types stored as a
                 // single primitive.
-                object obj = ModelParser.FromBasic(objectType, reader.Value);
-                return obj;
+                return ModelParser.FromBasic(objectType, reader.Value);
             }
 
             public override bool CanRead { get { return true; } }
@@ -177,8 +175,7 @@ namespace Utils
             )
             {
                 double val = Convert.ToDouble(value, CultureInfo.InvariantCulture);
-                string str = val.ToString("0.0000", CultureInfo.InvariantCulture);
-                writer.WriteRawValue(str);
+                writer.WriteRawValue(val.ToString("0.0000", CultureInfo.InvariantCulture));
             }
 
             public override object ReadJson(
@@ -203,8 +200,7 @@ namespace Utils
 
         public static T Deserialize<T>(AJSValue value)
         {
-            string str = JsHelper.JSON.ToString(value);
-            return Deserialize<T>(str);
+            return Deserialize<T>(JsHelper.JSON.ToString(value));
         }
 
         public static T Deserialize<T>(string value)
@@ -238,8 +234,7 @@ namespace Utils
                 throw new Exception("JsonUtils: Try deserialized spaces string \"" + value + "\"");
 
                 JToken token = JToken.Parse(value);
-                object obj = ToObject(token);
-                return obj;
+                return ToObject(token);
         }
 
         public static string Serialize(object value, Formatting options = Formatting.None)
