@@ -90,25 +90,25 @@ public class ReceivedGiftsTabContent : TabContent<GiftItemMediator.GiftItemVO>
 		{
 			return;
 		}
-		List<GiftItemMediator.GiftItemVO> list = new List<GiftItemMediator.GiftItemVO>();
+		List<GiftItemMediator.GiftItemVO> giftItems = new List<GiftItemMediator.GiftItemVO>();
 		foreach (UnusedGiftInfo unusedGiftInfo in this._player.UnusedGifts)
 		{
 			if (unusedGiftInfo != null)
 			{
 				UserInfo userInfo = this._container.Use<ISocialUser>().Friends.Values.FirstOrDefault((UserInfo _info) => _info != null && _info.UserId == unusedGiftInfo.UserId);
-				bool flag = userInfo != null && this.ContainsText(userInfo.UserName, searchText);
+				bool friendNameMatches = userInfo != null && this.ContainsText(userInfo.UserName, searchText);
 				// Senders who are not friends are labelled with the localized "player" name and
 				// are matched by that text.
-				bool flag2 = userInfo == null && this.ContainsText(Locale.Instance.GetString("player"), searchText);
-				if (flag || flag2)
+				bool nonFriendNameMatches = userInfo == null && this.ContainsText(Locale.Instance.GetString("player"), searchText);
+				if (friendNameMatches || nonFriendNameMatches)
 				{
 					GiftItemMediator.GiftItemVO item = this.CreateGiftItem(unusedGiftInfo);
-					list.Add(item);
+					giftItems.Add(item);
 				}
 			}
 		}
 		this.CreateCarousel(4, ScrollType.Vertical, true);
-		this.mCarouselHandler.SetItems(list.ToArray(), true);
+		this.mCarouselHandler.SetItems(giftItems.ToArray(), true);
 		this.mCarouselHandler.GotoElement(0, 0f, 0f);
 		this.LastSearchPattern = searchText;
 		this._canSetVisible = true;
@@ -179,9 +179,9 @@ public class ReceivedGiftsTabContent : TabContent<GiftItemMediator.GiftItemVO>
 	/// </summary>
 	private void UpdateView(bool resumed = false)
 	{
-		bool flag = this._player.UnusedGifts.Count > 0;
-		this.NoGiftLabel.gameObject.SetActive(!flag);
-		if (flag)
+		bool hasGifts = this._player.UnusedGifts.Count > 0;
+		this.NoGiftLabel.gameObject.SetActive(!hasGifts);
+		if (hasGifts)
 		{
 			this.ApplySearch(resumed ? this.LastSearchPattern : string.Empty);
 		}

@@ -186,12 +186,12 @@ public class ScreensManager : IGuiMediatorManager
 		}
 		// The main screen stays visible only for types it does not exclude; for excluded types it
 		// prepares its content before being hidden.
-		bool flag = !this.mainScreen.IsExcludedScreen(type);
-		if (!flag)
+		bool isMainScreenVisible = !this.mainScreen.IsExcludedScreen(type);
+		if (!isMainScreenVisible)
 		{
 			this.mainScreen.PrepareContentToNextOpening();
 		}
-		this.mainScreen.gameObject.SetActive(flag);
+		this.mainScreen.gameObject.SetActive(isMainScreenVisible);
 	}
 
 	private ViewBase OpenScreen(ViewBase screen)

@@ -30,10 +30,10 @@ public class SkillLabelGroupMediator : ViewBase
 	{
 		label.text = name;
 		int width = label.width;
-		float num = 5f;
+		float pixelsPerSpace = 5f;
 		StringBuilder stringBuilder = new StringBuilder();
-		// width / num is float division, so a 52-pixel label gets 11 spaces.
-		for (int i = 0; i < width / num; i++)
+		// width / pixelsPerSpace is float division, so a 52-pixel label gets 11 spaces.
+		for (int i = 0; i < width / pixelsPerSpace; i++)
 		{
 			stringBuilder.Append(' ');
 		}
