@@ -254,13 +254,13 @@ public class TutorialModel : QuestModel, IResettable
 		DebugLogs.D.Log("Common", "Tutorial next stage");
 		UninitTutorialState();
 		List<TutorialStageDefinition> tutorialStages = CurrentQuest.Definition.TutorialStages;
-		int num = CurrentStageId + 1;
-		if (num >= tutorialStages.Count)
+		int nextStageId = CurrentStageId + 1;
+		if (nextStageId >= tutorialStages.Count)
 		{
 			return;
 		}
-		CurrentStageId = num;
-		TutorialStageDefinition stage = tutorialStages[num];
+		CurrentStageId = nextStageId;
+		TutorialStageDefinition stage = tutorialStages[nextStageId];
 		InitTutorialStage(stage);
 	}
 
@@ -553,21 +553,21 @@ public class TutorialModel : QuestModel, IResettable
 		{
 			foreach (KeyValuePair<string, List<TutorialStageDefinition.GuiHighlightParams>> item in stage.HighlightGui)
 			{
-				foreach (TutorialStageDefinition.GuiHighlightParams item2 in item.Value)
+				foreach (TutorialStageDefinition.GuiHighlightParams highlightParams in item.Value)
 				{
-					this.TutorialHelper.AddTutorialElement(item.Key, item2);
+					this.TutorialHelper.AddTutorialElement(item.Key, highlightParams);
 				}
 			}
 		}
 		if (stage.DisableGui != null)
 		{
-			foreach (KeyValuePair<string, Dictionary<string, bool>> item3 in stage.DisableGui)
+			foreach (KeyValuePair<string, Dictionary<string, bool>> windowElements in stage.DisableGui)
 			{
-				foreach (KeyValuePair<string, bool> item4 in item3.Value)
+				foreach (KeyValuePair<string, bool> element in windowElements.Value)
 				{
-					if (item4.Value)
+					if (element.Value)
 					{
-						this.TutorialHelper.DisableUiElements(item3.Key, item4.Key);
+						this.TutorialHelper.DisableUiElements(windowElements.Key, element.Key);
 					}
 				}
 			}
@@ -581,12 +581,12 @@ public class TutorialModel : QuestModel, IResettable
 		}
 		if (stage.Dialogs != null)
 		{
-			string[] array = new string[stage.Dialogs.Count];
-			for (int i = 0; i < array.Length; i++)
+			string[] dialogTexts = new string[stage.Dialogs.Count];
+			for (int i = 0; i < dialogTexts.Length; i++)
 			{
-				array[i] = Locale.Instance.GetString(stage.Dialogs[i]);
+				dialogTexts[i] = Locale.Instance.GetString(stage.Dialogs[i]);
 			}
-			this.TutorialHelper.ShowNpcDialog(CurrentQuest.Definition, false, array);
+			this.TutorialHelper.ShowNpcDialog(CurrentQuest.Definition, false, dialogTexts);
 		}
 		if (stage.CompleteButtonClicked.HasValue)
 		{
@@ -627,13 +627,13 @@ public class TutorialModel : QuestModel, IResettable
 			});
 			return;
 		}
-		string text = splitPropertyName[2];
-		if (this.Use<IDataCenter>().Definitions.GetDefinition<QuestDefinition>(text).Type == QuestDefinition.QuestType.TUTORIAL)
+		string questId = splitPropertyName[2];
+		if (this.Use<IDataCenter>().Definitions.GetDefinition<QuestDefinition>(questId).Type == QuestDefinition.QuestType.TUTORIAL)
 		{
 			HandleQuestData(splitPropertyName, propertyValue);
 			// When server data shows the final quest done, tutorial mode ends; the completion
 			// callback fires only if completion was not already handled.
-			if (text == "last_tutor_quest" && IsQuestDone("last_tutor_quest"))
+			if (questId == "last_tutor_quest" && IsQuestDone("last_tutor_quest"))
 			{
 				TutorialModel.InTutorialOld = false;
 				if (_shouldFireEventOnComplete)

@@ -21,19 +21,19 @@ public class TutorialObjectRegister
 
 	public void RegisterObject(string _prefix, string _key, GameObject _go)
 	{
-		string text = this.GenerateId(_prefix, _key);
+		string id = this.GenerateId(_prefix, _key);
 		// Re-registering an id replaces the stored object; queued callbacks run only once and are
 		// then dropped.
-		this.mRegister[text] = _go;
-		if (!this.mCallbacks.ContainsKey(text))
+		this.mRegister[id] = _go;
+		if (!this.mCallbacks.ContainsKey(id))
 		{
 			return;
 		}
-		foreach (Action<GameObject> action in this.mCallbacks[text])
+		foreach (Action<GameObject> action in this.mCallbacks[id])
 		{
 			action(_go);
 		}
-		this.mCallbacks.Remove(text);
+		this.mCallbacks.Remove(id);
 	}
 
 	public void UnregisterObject(string _prefix, string _key)
@@ -50,9 +50,9 @@ public class TutorialObjectRegister
 		}
 		// Builds "prefix." so a prefix such as "a" does not also remove ids under "ab". Matching
 		// ignores case.
-		string text = this.GenerateId(_prefix, string.Empty);
-		this.RemovePrefix<GameObject>(this.mRegister, text);
-		this.RemovePrefix<List<Action<GameObject>>>(this.mCallbacks, text);
+		string idPrefix = this.GenerateId(_prefix, string.Empty);
+		this.RemovePrefix<GameObject>(this.mRegister, idPrefix);
+		this.RemovePrefix<List<Action<GameObject>>>(this.mCallbacks, idPrefix);
 	}
 
 	public void ClearCallbacks()
@@ -82,11 +82,11 @@ public class TutorialObjectRegister
 	private void RemovePrefix<T>(Dictionary<string, T> _dictionary, string _prefix)
 	{
 		// Keys are copied first because removing from a dictionary while enumerating it throws.
-		foreach (string text in new List<string>(_dictionary.Keys))
+		foreach (string key in new List<string>(_dictionary.Keys))
 		{
-			if (text.StartsWith(_prefix, StringComparison.InvariantCultureIgnoreCase))
+			if (key.StartsWith(_prefix, StringComparison.InvariantCultureIgnoreCase))
 			{
-				_dictionary.Remove(text);
+				_dictionary.Remove(key);
 			}
 		}
 	}

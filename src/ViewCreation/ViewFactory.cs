@@ -64,10 +64,10 @@ namespace ViewCreation
 			// falling back to SceneObjectView.
 			if (viewPrefab != null && type == null)
 			{
-				ViewBase component = viewPrefab.GetComponent<ViewBase>();
-				if (component != null)
+				ViewBase prefabView = viewPrefab.GetComponent<ViewBase>();
+				if (prefabView != null)
 				{
-					type = component.GetType();
+					type = prefabView.GetType();
 				}
 				else
 				{
@@ -76,29 +76,29 @@ namespace ViewCreation
 			}
 			// The GUI map may replace the requested type with a mediator type; without a mapping
 			// the type is used as is.
-			Type type2 = base.Use<IGuiMap>().GetMediatorType(type);
-			if (type2 == null)
+			Type mediatorType = base.Use<IGuiMap>().GetMediatorType(type);
+			if (mediatorType == null)
 			{
-				type2 = type;
+				mediatorType = type;
 			}
-			string text = string.Empty;
+			string prefabName = string.Empty;
 			// The prefab name is looked up from the requested type, not the mapped mediator type.
 			if (viewPrefab == null && creationOptions.HasFlag(CreationOptions.CreateGameObject))
 			{
-				text = base.Use<IGuiMap>().GetPrefabName(type);
-				if (text == null)
+				prefabName = base.Use<IGuiMap>().GetPrefabName(type);
+				if (prefabName == null)
 				{
 					throw new NullReferenceException(string.Format("Undefined prefab for mediator: {0}!", type));
 				}
-				PlayerPreferences.SaveRecentGui(text, this.Container);
-				viewPrefab = ResourceStorage.Instance.Get<GameObject>(text);
+				PlayerPreferences.SaveRecentGui(prefabName, this.Container);
+				viewPrefab = ResourceStorage.Instance.Get<GameObject>(prefabName);
 			}
-			ViewBase viewBase = this.CreateInternal(parent, viewPrefab, viewModel, type2, text, creationOptions);
+			ViewBase viewBase = this.CreateInternal(parent, viewPrefab, viewModel, mediatorType, prefabName, creationOptions);
 			if (viewBase == null)
 			{
-				throw new NullReferenceException(string.Format("Mediator {0} and asset {1} not link in prefab script!", type2, text));
+				throw new NullReferenceException(string.Format("Mediator {0} and asset {1} not link in prefab script!", mediatorType, prefabName));
 			}
-			this.CallOnCreateRecursive(viewBase, text);
+			this.CallOnCreateRecursive(viewBase, prefabName);
 			return viewBase;
 		}
 
@@ -152,8 +152,8 @@ namespace ViewCreation
 			else
 			{
 				// With no prefab, a bare "template" object carries the component.
-				GameObject gameObject2 = new GameObject("template");
-				viewBase = (ViewBase)gameObject2.AddComponent(type);
+				GameObject templateObject = new GameObject("template");
+				viewBase = (ViewBase)templateObject.AddComponent(type);
 			}
 			if (viewBase != null)
 			{
