@@ -287,12 +287,12 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             throw new Exception("No type id for MakeBuildingHintAction");
         }
 
-        var obj = new ObjectViewQuery();
-        obj.GetMapObjects().WithTypeId(typeId).WithStates(MapObject.State.HasRequirements, MapObject.State.ReadyForBuilding);
+        var query = new ObjectViewQuery();
+        query.GetMapObjects().WithTypeId(typeId).WithStates(MapObject.State.HasRequirements, MapObject.State.ReadyForBuilding);
 
-        if (obj.Result.Count > 0)
+        if (query.Result.Count > 0)
         {
-            Pool.ShowMapObjectView(obj.Result, true);
+            Pool.ShowMapObjectView(query.Result, true);
         }
         else
         {
@@ -309,25 +309,25 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             throw new Exception("No type id for UpgradeBuildingHintAction");
         }
 
-        var obj = new ObjectViewQuery();
+        var query = new ObjectViewQuery();
         // The query targets the upgraded type first: an upgrade already placed but unfinished is
         // shown before the current building's upgrade button.
-        string upgradeTypeId = obj.Definitions.GetDefinition<MapObjectDefinition>(typeId).UpgradeTypeId;
-        obj.GetMapObjects().WithTypeId(upgradeTypeId).WithStates(MapObject.State.HasRequirements, MapObject.State.ReadyForBuilding);
+        string upgradeTypeId = query.Definitions.GetDefinition<MapObjectDefinition>(typeId).UpgradeTypeId;
+        query.GetMapObjects().WithTypeId(upgradeTypeId).WithStates(MapObject.State.HasRequirements, MapObject.State.ReadyForBuilding);
 
 
-        if (obj.Result.Count > 0)
+        if (query.Result.Count > 0)
         {
-            Pool.ShowMapObjectView(obj.Result, true);
+            Pool.ShowMapObjectView(query.Result, true);
         }
         else
         {
             // Falls back to the current building, but only the first result is checked with
             // CanUpgrade. When that fails, the market is opened at the upgraded type.
-            obj.GetMapObjects().WithTypeId(typeId);
-            if (obj.Result.Count > 0 && ModelHelper.CanUpgrade(obj.Result[0].Model as MapObjectModel))
+            query.GetMapObjects().WithTypeId(typeId);
+            if (query.Result.Count > 0 && ModelHelper.CanUpgrade(query.Result[0].Model as MapObjectModel))
             {
-                Pool.ShowMapObjectView(obj.Result, true, UPGRADE_BUTTON_NAME);
+                Pool.ShowMapObjectView(query.Result, true, UPGRADE_BUTTON_NAME);
             }
             else
             {
@@ -400,7 +400,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             throw new Exception("No type id for MakeBuildingHintAction");
         }
 
-        var obj = new ObjectViewQuery();
+        var query = new ObjectViewQuery();
 
         string currentArch = Use<INavigationService>().CurrentArchipelago;
         // When the obstacle type lives on another archipelago, the island and selection are set
@@ -426,28 +426,28 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             return;
         }
 
-        obj.GetMapObjects().WithTypeId(typeId);
+        query.GetMapObjects().WithTypeId(typeId);
 
-        if (obj.Result.Count > 0)
+        if (query.Result.Count > 0)
         {
-            Pool.ShowMapObjectView(obj.Result, true);
+            Pool.ShowMapObjectView(query.Result, true);
         }
     }
 
     private void CollectMoneyHintAction(Dictionary<string, string> _params)
     {
-        var obj = new ObjectViewQuery();
+        var query = new ObjectViewQuery();
         // Habitats ready for collection come first; otherwise habitats still waiting that hold
         // dragons are shown. ShowMapObjectView is called even when both queries are empty.
-        obj.GetMapObjects().WithMapItemType("habitat").WithStates(MapObject.State.Ready);
+        query.GetMapObjects().WithMapItemType("habitat").WithStates(MapObject.State.Ready);
         
-        if (obj.Result.Count == 0)
+        if (query.Result.Count == 0)
         {
             //dragon in cave
-            obj.GetMapObjects().WithMapItemType("habitat").WithStates(MapObject.State.Wait).WithDragons();
+            query.GetMapObjects().WithMapItemType("habitat").WithStates(MapObject.State.Wait).WithDragons();
         }
 
-        Pool.ShowMapObjectView(obj.Result, true);
+        Pool.ShowMapObjectView(query.Result, true);
     }
 
     private void FeedDragonHintAction(Dictionary<string, string> _params)
@@ -554,7 +554,7 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
 
     private void CleanDragonObstacleHintAction(Dictionary<string, string> _params)
     {
-        var obj = new ObjectViewQuery();
+        var query = new ObjectViewQuery();
 
         string typeId;
         if (!_params.TryGetValue(TYPE_ID_PARAM_NAME, out typeId))
@@ -565,16 +565,16 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
 
         // Only dragon obstacles that still have requirements are matched, and the map item type is
         // set to null; the type id filter is added only when the parameter is present.
-        obj.GetMapObjects().WithTypeOf<DragonObstacleMapObjectView>().WithStates(MapObject.State.HasRequirements).WithMapItemType(null);
+        query.GetMapObjects().WithTypeOf<DragonObstacleMapObjectView>().WithStates(MapObject.State.HasRequirements).WithMapItemType(null);
 
         if (typeId != null)
         {
-            obj.WithTypeId(typeId);
+            query.WithTypeId(typeId);
         }
 
-        if (obj.Result.Count > 0)
+        if (query.Result.Count > 0)
         {
-            Pool.ShowMapObjectView(obj.Result, true);
+            Pool.ShowMapObjectView(query.Result, true);
         }
     }
 
@@ -650,25 +650,25 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             throw new Exception("No element types for BreedCaveDragonElementHintAction");
         }
 
-        var obj = new ObjectViewQuery();
+        var query = new ObjectViewQuery();
 
         int itemId = 0;
 
         // Get all element dragonts
-        obj.GetGameObjects().WithElementTypes(elementType);
+        query.GetGameObjects().WithElementTypes(elementType);
 
         // With no dragon of this element, the dragon market opens filtered by the element number.
-        if (obj.Result.Count == 0)
+        if (query.Result.Count == 0)
         {
             Pool.GoToMarket(MarketCategories.Dragons, elementType.ToString());
             return;
         }
 
-        var allDragon = new List<IObjectView>(obj.Result);
+        var allDragon = new List<IObjectView>(query.Result);
         // Get dragon level in range breed min and max
-        obj.WithLevel(MIN_BREED_LEVEL, -1);
+        query.WithLevel(MIN_BREED_LEVEL, -1);
 
-        if (obj.Result.Count == 0)
+        if (query.Result.Count == 0)
         {
             // Не все драконы выращены
             foreach (var d in allDragon)
@@ -692,8 +692,8 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
         else
         {
             // Выбираем дракона уровня >= min  для разведения или из пещеры
-            itemId = obj.Result[0].Model.ItemId;
-            foreach (var d in obj.Result)
+            itemId = query.Result[0].Model.ItemId;
+            foreach (var d in query.Result)
             {
                 var dragonModel = d.Model as DragonObjectModel;
                 if (dragonModel != null)
@@ -895,17 +895,17 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             throw new Exception("No element for BreedElementDragonHintAction");
         }
 
-        var obj = new ObjectViewQuery();
-        obj.GetGameObjects().WithElementTypes(elementType).WithStates((MapObject.State.HasRequirements), (MapObject.State.ReadyForBuilding));
+        var query = new ObjectViewQuery();
+        query.GetGameObjects().WithElementTypes(elementType).WithStates((MapObject.State.HasRequirements), (MapObject.State.ReadyForBuilding));
 
 
         // Without a matching dragon the market opens, but the empty result is still passed to
         // ShowMapObjectView afterwards.
-        if (obj.Result.Count == 0)
+        if (query.Result.Count == 0)
         {
             Pool.GoToMarket(MarketCategories.Dragons, elementType.ToString());
         }
-        Pool.ShowMapObjectView(obj.Result, true);
+        Pool.ShowMapObjectView(query.Result, true);
     }
 
     private void MakeCategoryBuildingHintAction(Dictionary<string, string> _params)
@@ -924,17 +924,17 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             count = 1;
         }
 
-        var obj = new ObjectViewQuery();
-        obj.GetMapObjects().WithCategory(category);
+        var query = new ObjectViewQuery();
+        query.GetMapObjects().WithCategory(category);
 
         // The market opens only when fewer buildings of the category exist than count. Otherwise
         // only the ones still under construction are shown, and nothing when none are.
-        if (obj.Result.Count >= count)
+        if (query.Result.Count >= count)
         {
-            obj.WithStates(MapObject.State.HasRequirements, MapObject.State.ReadyForBuilding);
-            if (obj.Result.Count != 0)
+            query.WithStates(MapObject.State.HasRequirements, MapObject.State.ReadyForBuilding);
+            if (query.Result.Count != 0)
             {
-                Pool.ShowMapObjectView(obj.Result, true);
+                Pool.ShowMapObjectView(query.Result, true);
             }
         }
         else
@@ -951,18 +951,18 @@ public class QuestHintAction : ServiceBase, IQuestHintAction
             throw new Exception("No type id for FinishCleanObstacleHintAction");
         }
 
-        var obj = new ObjectViewQuery();
+        var query = new ObjectViewQuery();
 
-        obj.GetMapObjects().WithTypeId(typeId);
+        query.GetMapObjects().WithTypeId(typeId);
 
-        if (obj.Result.Count == 0)
+        if (query.Result.Count == 0)
         {
             return;
         }
 
         // Only the nearest obstacle is shown. The speed-up button is targeted when that obstacle
         // is in the ReadyForBuilding state.
-        var nearestObj = Pool.GetNearestView(obj.Result);
+        var nearestObj = Pool.GetNearestView(query.Result);
         int stateId = nearestObj.Model.StateId;
 
         if (stateId == MapObject.State.ReadyForBuilding)

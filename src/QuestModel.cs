@@ -338,9 +338,9 @@ public class QuestModel : AContextEventHandler, IDataCenterModel, IClearable
 			// quest named by the path segment.
 			if (splitPropertyName.Length == 2 && !propertyValue.IsNull)
 			{
-				foreach (AJSValue val in propertyValue.ToList())
+				foreach (AJSValue doneQuestId in propertyValue.ToList())
 				{
-					this._doneQuestIds.Add(val.AsString);
+					this._doneQuestIds.Add(doneQuestId.AsString);
 					RemoveActiveQuest(questId);
 				}
 			}

@@ -110,11 +110,11 @@ public static class ReflectUtils
             // elements become direct children.
             if (field != null && field is IEnumerable)
             {
-                foreach (var obj1 in (IEnumerable) field)
+                foreach (var element in (IEnumerable) field)
                 {
-                    if (obj1 != null && UWPWrapper.IsClass(obj1.GetType()))
+                    if (element != null && UWPWrapper.IsClass(element.GetType()))
                     {
-                        objs.Add(obj1);
+                        objs.Add(element);
                     }
                 }
             }
@@ -127,8 +127,8 @@ public static class ReflectUtils
 
     public static List<object> GetAllFieldValues(object obj)
     {
-        var allses = obj.GetType().GetAllBaseTypes();
-        var enumerable = allses.SelectMany(a => GetRefs(obj, a)).Distinct();
+        var baseTypes = obj.GetType().GetAllBaseTypes();
+        var enumerable = baseTypes.SelectMany(a => GetRefs(obj, a)).Distinct();
         return enumerable.ToList();
     }
 

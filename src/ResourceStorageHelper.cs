@@ -97,9 +97,9 @@ public class ResourceStorageHelper
     {
         long sum = 0;
         var dictionaryCurrency = _currency.GetResources();
-        foreach (var val in dictionaryCurrency)
+        foreach (var resource in dictionaryCurrency)
         {
-            sum += val.Value;
+            sum += resource.Value;
         }
 
         return sum;

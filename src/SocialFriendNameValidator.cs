@@ -51,15 +51,15 @@ public class SocialFriendNameValidator
         {
             if (mCodesAndValues[code] == string.Empty)
             {
-                var tmpStr = code;
-                tmpStr = tmpStr.Replace("U", string.Empty);
-                tmpStr = tmpStr.Replace("\"", string.Empty);
-                tmpStr = tmpStr.Replace("\\", string.Empty);
+                var hexCode = code;
+                hexCode = hexCode.Replace("U", string.Empty);
+                hexCode = hexCode.Replace("\"", string.Empty);
+                hexCode = hexCode.Replace("\\", string.Empty);
 
                 try
                 {
-                    var val = int.Parse(tmpStr, NumberStyles.HexNumber);
-                    mCodesAndValues[code] = char.ConvertFromUtf32(val);
+                    var codePoint = int.Parse(hexCode, NumberStyles.HexNumber);
+                    mCodesAndValues[code] = char.ConvertFromUtf32(codePoint);
                 }
                 catch (Exception)
                 {

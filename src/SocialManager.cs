@@ -790,9 +790,9 @@ public class SocialManager : ServiceBase, IResettable, IServiceBase, IModelServi
             _tournamentLeaderboards.Hybrid = new Dictionary<string, DLFTournamentTopUserHybridId>();
             foreach (var socialId in jsValue["hybrid"].GetPropertyNames())
             {
-                DLFTournamentTopUserHybridId val =
+                DLFTournamentTopUserHybridId hybridIds =
                     JsonUtils.Deserialize<DLFTournamentTopUserHybridId>(jsValue["hybrid"][socialId]);
-                _tournamentLeaderboards.Hybrid.Add(socialId, val);
+                _tournamentLeaderboards.Hybrid.Add(socialId, hybridIds);
             }
         }
         
