@@ -775,7 +775,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
         int minStatus = (int)status;
         var evolutionTemples = DataCenter.ModelsPool.GetMapObjectsOfMapItemType(MapItemType.evolution.ToString());
         EvolutionTempleMapObjectModel tempTempleModel = null;
-        EvolutionTempleMapObjectModel t = null;
+        EvolutionTempleMapObjectModel selectedTemple = null;
         foreach (var templeModelId in evolutionTemples)
         {
             tempTempleModel = DataCenter.ModelsPool.GetObjectModel(templeModelId) as EvolutionTempleMapObjectModel;
@@ -789,7 +789,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
             if (newStatus >= minStatus)
             {
                 minStatus = newStatus;
-                t = tempTempleModel;
+                selectedTemple = tempTempleModel;
                 status = (EvolutionTempleStatus)minStatus;
             }
 			if (status == EvolutionTempleStatus.OK)
@@ -797,7 +797,7 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
                 return tempTempleModel;
             }
         }
-        return t;
+        return selectedTemple;
     }
     /// <summary>
     /// CurrentRate is multiplied by 60 before display. For example, a rate of 0.5 shows as 30.

@@ -74,11 +74,11 @@ public class StorageAmuletStrategy : BaseArmoryStrategy
 
 	public override ForgeAmuletItemData[] SortAmulets(List<ForgeAmuletItemData> dataList)
 	{
-		var array = dataList.ToArray();
+		var sortedAmulets = dataList.ToArray();
 		var L_R = -1;
 		var R_L = -L_R;
 		// Order: amulets in armor first, then higher rarity, then element table order, then name.
-		System.Array.Sort(array, (a, b) =>
+		System.Array.Sort(sortedAmulets, (a, b) =>
 		{
 			var aArmorId = (a is StoreAmuletData) ?
 				((a as StoreAmuletData).Model as AmuletModel).ArmorId : null;
@@ -127,7 +127,7 @@ public class StorageAmuletStrategy : BaseArmoryStrategy
 			}
 			return rarityComparison;
 		});
-		return array;
+		return sortedAmulets;
 	}
 
 	public override void OnItemAction(ForgeItemData item)

@@ -73,10 +73,10 @@ public class StorageArmoryStrategy : BaseArmoryStrategy
 	/// </summary>
 	public override ForgeArmorItemData[] SortArmors(List<ForgeArmorItemData> dataList)
 	{
-		var array = dataList.ToArray();
+		var sortedArmors = dataList.ToArray();
 		int L_R = -1;
 		int R_L = -L_R;
-		System.Array.Sort(array, (a, b) =>
+		System.Array.Sort(sortedArmors, (a, b) =>
 		{
 			int? aDragonId = null;
 			int? bDragonId = null;
@@ -155,7 +155,7 @@ public class StorageArmoryStrategy : BaseArmoryStrategy
 			}
 			return accessibleComparison;
 		});
-		return array;
+		return sortedArmors;
 	}
 
 	public override void OnItemAction(ForgeItemData item)

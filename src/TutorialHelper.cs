@@ -612,11 +612,11 @@ public class TutorialHelper : ServiceBase, ITutorialService
     /// <summary>
     /// Returns the first element of type T in array order, or null.
     /// </summary>
-    private T GetComponent<T>(Component[] array) where T : Component
+    private T GetComponent<T>(Component[] components) where T : Component
     {
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < components.Length; i++)
         {
-            var component = array[i] as T;
+            var component = components[i] as T;
             if (component != null)
                 return component;
         }

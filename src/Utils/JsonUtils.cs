@@ -112,8 +112,8 @@ namespace Utils
 
                 if (basicValue is double || basicValue is float)
                 {
-                    double val = Convert.ToDouble(basicValue, CultureInfo.InvariantCulture);
-                    writer.WriteRawValue(val.ToString("0.0000", CultureInfo.InvariantCulture));
+                    double number = Convert.ToDouble(basicValue, CultureInfo.InvariantCulture);
+                    writer.WriteRawValue(number.ToString("0.0000", CultureInfo.InvariantCulture));
                 } else
                 {
                     writer.WriteValue(basicValue);
@@ -174,8 +174,8 @@ namespace Utils
                 JsonWriter writer, object value, JsonSerializer serializer
             )
             {
-                double val = Convert.ToDouble(value, CultureInfo.InvariantCulture);
-                writer.WriteRawValue(val.ToString("0.0000", CultureInfo.InvariantCulture));
+                double number = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                writer.WriteRawValue(number.ToString("0.0000", CultureInfo.InvariantCulture));
             }
 
             public override object ReadJson(
