@@ -21,8 +21,8 @@ public class PrepareBattleSceneTask : ContainerTask
 		Container.RegisterInstance<IGuiManager>(GuiManager.I);
 		Container.Use<ICameraMoverSwitcher>().DisableCurrentScreenInput();
 		SimpleLineChart simpleLineChart = UnityEngine.Object.FindObjectOfType<SimpleLineChart>();
-		HUDFPS hUDFPS = UnityEngine.Object.FindObjectOfType<HUDFPS>();
-		Container.RegisterInstance(hUDFPS);
+		HUDFPS hudFps = UnityEngine.Object.FindObjectOfType<HUDFPS>();
+		Container.RegisterInstance(hudFps);
 		Container.RegisterInstance(simpleLineChart);
 		DLFBattleResourcesLoader instance = new DLFBattleResourcesLoader();
 		Container.RegisterInstance(instance);

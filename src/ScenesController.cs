@@ -223,12 +223,12 @@ public class ScenesController : ServiceBaseMonoBehaviour, IGuiDrawer, IScenesCon
 
 	private void RequestSwitchToBattle()
 	{
-		DLFScreenBattleLoadingMediator dLFScreenBattleLoadingMediator = this.Use<IGuiManager>().CreateLoadingDialog<DLFScreenBattleLoadingMediator>();
-		string self = this.Use<IDataCenter>().PlayerModel.Name;
+		DLFScreenBattleLoadingMediator loadingScreen = this.Use<IGuiManager>().CreateLoadingDialog<DLFScreenBattleLoadingMediator>();
+		string playerName = this.Use<IDataCenter>().PlayerModel.Name;
 		IStartBattleProxy startBattleProxy = this.Use<IStartBattleProxy>();
 		// The battle request is only recorded once the loading screen's begin animation calls
 		// back. Until then, Update keeps polling FinishLoading for the current scene.
-		dLFScreenBattleLoadingMediator.Init(self, startBattleProxy.EnemyName, startBattleProxy.PlayerAvatar, startBattleProxy.EnemyAvatar, DLFScreenBattleLoadingMediator.ScreenState.BEGIN_ANIMATION, delegate
+		loadingScreen.Init(playerName, startBattleProxy.EnemyName, startBattleProxy.PlayerAvatar, startBattleProxy.EnemyAvatar, DLFScreenBattleLoadingMediator.ScreenState.BEGIN_ANIMATION, delegate
 		{
 			this._sceneToLoad = GameScene.Battle;
 		});

@@ -69,14 +69,14 @@ public class StreamPost : PublishDefinition
   {
     // mPicture is a format string; PictureParam must be set before this call or the placeholder is
     // filled with an empty value.
-    string str = string.Format(this.mPicture, this.PictureParam);
-    int resVersion = Locator.ResLoader.GetResVersion(str);
+    string picturePath = string.Format(this.mPicture, this.PictureParam);
+    int resVersion = Locator.ResLoader.GetResVersion(picturePath);
     // A version of -1 means the resource is unknown, so version 1 is used instead.
     if (resVersion == -1)
       resVersion = 1;
     // Inserts the version before a three-character extension, e.g. "a/b.png" with version 3
     // becomes "a/b.3.png". Names without such an extension are left unchanged.
-    return this._defGenerator.CdnURL + System.Text.RegularExpressions.Regex.Replace(str, "\\.\\w{3}$", "." + resVersion.ToString() + "${0}");
+    return this._defGenerator.CdnURL + System.Text.RegularExpressions.Regex.Replace(picturePath, "\\.\\w{3}$", "." + resVersion.ToString() + "${0}");
   }
 
   public class AttachedStory

@@ -103,11 +103,11 @@ public class StartBattleProxy : ServiceBase, IStartBattleProxy
 
 	private void EnterBattle()
 	{
-		DLFBattleManagerViewController dLFBattleManagerViewController = Container.Use<DLFBattleManagerViewController>();
+		DLFBattleManagerViewController battleManager = Container.Use<DLFBattleManagerViewController>();
 		DLFBattleResourcesLoader resourceLoader = Container.Use<DLFBattleResourcesLoader>();
 		// PlayerAvatar and the zoom flag are not passed here; the zoom flag is read through
 		// LeagueZoomMode.
-		dLFBattleManagerViewController.StartInitBattle(BattleType, EnemyLeagueId, EnemyName, EnemyAvatar, resourceLoader);
+		battleManager.StartInitBattle(BattleType, EnemyLeagueId, EnemyName, EnemyAvatar, resourceLoader);
 		// Cleared only after the start call, so if StartInitBattle throws the battle stays
 		// pending.
 		BattleEnqueued = false;
