@@ -839,11 +839,11 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
 
     void CreateElement(PerkViewInfo perkViewInfo)
     {
-        var isePerkElementGameObject = NGUITools.AddChild(mPerkGrid.gameObject, mPerkBaseElement);
+        var perkElementObject = NGUITools.AddChild(mPerkGrid.gameObject, mPerkBaseElement);
 
-        NGUITools.SetActive(isePerkElementGameObject.gameObject, true);
+        NGUITools.SetActive(perkElementObject.gameObject, true);
 
-        var perkElement = isePerkElementGameObject.GetComponent<ScreenDragonPerkElement>();
+        var perkElement = perkElementObject.GetComponent<ScreenDragonPerkElement>();
 
         Events.Map(perkElement.onClick, OnPerkElementClick);
 

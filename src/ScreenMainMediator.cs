@@ -185,14 +185,14 @@ public class ScreenMainMediator : ScreenMainMediatorBase, IBackButtonHandler,
 
 	private void CurrentQuestClickHandler(QuestWrapper data)
 	{
-		int? questobs = CheckDragonQuest(data.Quest.Id);
+		int? questObstacleId = CheckDragonQuest(data.Quest.Id);
 
 		TutorialLogger.Instance.LogEvent(TutorialLogger.GetEventId("select_quest_{0}", data.Quest.Definition));
 
-		if (questobs != null)
+		if (questObstacleId != null)
 		{
 
-			IMapObjectView mapObject = MapView.GetView((int)questobs) as IMapObjectView;
+			IMapObjectView mapObject = MapView.GetView((int)questObstacleId) as IMapObjectView;
 
 			if (mapObject != null)
 			{
@@ -291,8 +291,8 @@ public class ScreenMainMediator : ScreenMainMediatorBase, IBackButtonHandler,
 
 	private void ItemStorageButtonClickedHandler()
 	{
-		DialogDeferredRewardsMediator dialogdrmediator = GuiManager.I.ShowDialog<DialogDeferredRewardsMediator>();
-		dialogdrmediator.Init(Locator.Player.StorageItems);
+		DialogDeferredRewardsMediator deferredRewardsDialog = GuiManager.I.ShowDialog<DialogDeferredRewardsMediator>();
+		deferredRewardsDialog.Init(Locator.Player.StorageItems);
 	}
 
 	private void OnRoomChanged()

@@ -89,9 +89,9 @@ public class ScreenObstacleMediator : ScreenMapObjectMediator
 		{
 			// Obstacles with a resource cost go through the essences dialog, which removes the
 			// obstacle itself on a successful purchase; the currency check below is then skipped.
-			var ingMed = GuiManager.I.ShowDialog<DialogBuyForEssencesMediator> (this);
-			ingMed.OnBuySuccess += RemoveObstacle;
-			ingMed.Init(def);
+			var buyDialog = GuiManager.I.ShowDialog<DialogBuyForEssencesMediator> (this);
+			buyDialog.OnBuySuccess += RemoveObstacle;
+			buyDialog.Init(def);
         }
 		else if (!DataCenter.PlayerModel.CanBuy (requirement)) {
 			ShowNotEnoughCurrencyDialog (requirement);

@@ -166,9 +166,9 @@ public class UserGroup : ServiceBase, IUserGroup
 								{"sq_session_id", sessionId}
 						   };
 
-			var priv = _container.Use<IConfig>().GetRouteURL(_container.Use<IConfig>().GroupRoute);
+			var groupRouteUrl = _container.Use<IConfig>().GetRouteURL(_container.Use<IConfig>().GroupRoute);
 
-			HTTPRequest newReq = new JsonGameRequest(priv, formData, _container);
+			HTTPRequest newReq = new JsonGameRequest(groupRouteUrl, formData, _container);
 
 			_request = newReq.ToWebRequest();
 		}
