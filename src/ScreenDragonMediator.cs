@@ -1416,8 +1416,8 @@ public class ScreenDragonMediator : ViewBaseForViewModel<ScreenDragonViewModel>
         int delta = parent.height / 2 - subLink;
         Go.transform.localPosition = new Vector3(0, delta - _buttonSize * i);
         Go.GetComponent<UIButton>().onClick.Add(new EventDelegate(click.Invoke));
-        // The collider is sized with literal values that match _buttonSize.
-        Go.GetComponent<BoxCollider>().size = new Vector3(85, 85);
+        // The collider is sized to _buttonSize.
+        Go.GetComponent<BoxCollider>().size = new Vector3(_buttonSize, _buttonSize);
         UISprite sprite = Go.GetComponent<UISprite>();
         sprite.width = _buttonSize;
         sprite.height = _buttonSize;

@@ -75,7 +75,7 @@ public class TrackAppSender : UserEventRequest
         // by the UTC offset.
         DateTime Jan1st1970 = new DateTime(1970, 1, 1, 0, 0, 0);
         // 10,000 ticks make a millisecond, so 1 s after the epoch gives "1000".
-        long currentTimeMillis = (DateTime.Now.Ticks - Jan1st1970.Ticks) / 10000;
+        long currentTimeMillis = (DateTime.Now.Ticks - Jan1st1970.Ticks) / TimeSpan.TicksPerMillisecond;
         PlayerPreferences.AppFirstStart = currentTimeMillis.ToString();
 
         TrackAppStart(true, PlayerPreferences.AppFirstStart, sendId);
