@@ -312,11 +312,11 @@ public class ScreenMapObjectMediatorViewModel<T> :
     /// </summary>
     private void OnSpeedUpComplete(ISpeedUpCompatible speedUpComparable)
     {
-        IObjectModel iObjectModel = speedUpComparable as IObjectModel;
-        int speedUpPrice = iObjectModel.BuyNextStateCost;
+        IObjectModel objectModel = speedUpComparable as IObjectModel;
+        int speedUpPrice = objectModel.BuyNextStateCost;
 
-        SharedLogicCommands.BuyNextState(iObjectModel.ItemId, iObjectModel.StateId, iObjectModel.TypeId);
-        SpeedUpLogging(speedUpPrice, iObjectModel.TypeId);
+        SharedLogicCommands.BuyNextState(objectModel.ItemId, objectModel.StateId, objectModel.TypeId);
+        SpeedUpLogging(speedUpPrice, objectModel.TypeId);
         this.ToolManager.ResetTarget();
         GuiManager.I.Screen.ShowMainScreen();
     }

@@ -219,16 +219,16 @@ public class ServerLoaderTask : AFinalizableTask
 
                     break;
             }
-            var text = errorCode;
+            var errorText = errorCode;
             
 
             // The server message, when present, is appended on a new line after the code.
             if (_loader.Data.HasProperty("message"))
             {
-                text = text + "\n" + _loader.Data.GetProperty("message").AsString;
+                errorText = errorText + "\n" + _loader.Data.GetProperty("message").AsString;
             }
 
-            var message = "Server error on \"" + _actionName + "\" command processing: " + text;
+            var message = "Server error on \"" + _actionName + "\" command processing: " + errorText;
 
             // Session and version errors, and command failures sent with the short hash, are only
             // warnings. Everything else is logged as an error.
