@@ -32,15 +32,15 @@ internal abstract class WWWSharedLoader
 
 	public virtual void Load (String _url, IWWWAcceptor _acceptor)
 	{
-        List<IWWWAcceptor> _temp;
+        List<IWWWAcceptor> _acceptors;
         
-		if (!mToLoad.TryGetValue(_url, out _temp))
+		if (!mToLoad.TryGetValue(_url, out _acceptors))
 		{
-			_temp = new List<IWWWAcceptor>();
-			mToLoad.Add(_url, _temp);
+			_acceptors = new List<IWWWAcceptor>();
+			mToLoad.Add(_url, _acceptors);
 		}
 
-		_temp.Add(_acceptor);
+		_acceptors.Add(_acceptor);
 		
 		TryLoad();
 	}
@@ -49,13 +49,13 @@ internal abstract class WWWSharedLoader
 	{
 		if (_url == null)
 			return;
-		var _temp = null as List<IWWWAcceptor>;
-		if (mToLoad.TryGetValue(_url, out _temp))
+		var _acceptors = null as List<IWWWAcceptor>;
+		if (mToLoad.TryGetValue(_url, out _acceptors))
 		{
-			_temp.Remove(acceptor);
+			_acceptors.Remove(acceptor);
 			// When the last acceptor leaves, the url is dropped from the queue and from the
 			// running pool.
-			if (_temp.Count == 0)
+			if (_acceptors.Count == 0)
 			{
 				mToLoad.Remove(_url);
 				for (var _i = 0; _i < mPool.Count; _i++)
