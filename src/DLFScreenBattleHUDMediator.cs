@@ -361,10 +361,10 @@ public class DLFScreenBattleHUDMediator : ViewBaseForViewModel<DLFScreenBattleHU
     }
 
     /// <summary>
-    /// Despite the name, resultXp is shown as health against max_hp. The dragon must be shown in
+    /// The hp is shown against max_hp. The dragon must be shown in
     /// one of the two panels.
     /// </summary>
-    public void UpdateDragonXp(string dragonId, int resultXp)
+    public void UpdateDragonHp(string dragonId, int hp)
     {
         DLFBattleModel battleModel = Locator.GlobalModel.PlayerModel.Battles.CurrentBattle;
         DLFBattleDragonModel dragonModel = battleModel.Dragons[dragonId];
@@ -378,9 +378,9 @@ public class DLFScreenBattleHUDMediator : ViewBaseForViewModel<DLFScreenBattleHU
             dragonInfo = mDragonInfoTeam2;
         }
 
-        dragonInfo.DragonExpSlider.SetValue((float)resultXp / (float)dragonModel.max_hp);
+        dragonInfo.DragonExpSlider.SetValue((float)hp / (float)dragonModel.max_hp);
 
-        dragonInfo.DragonExpSlider.SetText(resultXp, dragonModel.max_hp);
+        dragonInfo.DragonExpSlider.SetText(hp, dragonModel.max_hp);
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ public class GameCamera : ServiceBaseMonoBehaviour, IGameCamera, IViewService
         base.OnDispose();
     }
 
-    void OnSceneWasLoaded(UnityEngine.SceneManagement.Scene arg0, LoadSceneMode arg1)
+    void OnSceneWasLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
     {
         // Looked up again on each load because every scene brings its own main camera.
         Camera = Camera.main;

@@ -90,7 +90,7 @@ public class ScenesController : ServiceBaseMonoBehaviour, IGuiDrawer, IScenesCon
 		base.OnDispose();
 	}
 
-	private void OnSceneWasLoaded(Scene arg0, LoadSceneMode arg1)
+	private void OnSceneWasLoaded(Scene scene, LoadSceneMode mode)
 	{
 		this.State = LoadingSceneSate.Loading;
 		DebugLogs.D.Log("Loading", "Enter new scene: " + this.CurrentScene);

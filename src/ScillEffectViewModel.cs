@@ -22,7 +22,7 @@ public class ScillEffectViewModel : ViewModelBase
         Changes.Where(a => a.param_name == DLFSkillDefiition.ChangedState.HP).ForEach(a =>
             {
                 // A negative HP is shown as 0.
-                this.Use<DLFBattleManagerViewController>().mDLFScreenBattleHUDMediator.UpdateDragonXp(DamageTakenDragonId, Math.Max(a.new_value, 0));
+                this.Use<DLFBattleManagerViewController>().mDLFScreenBattleHUDMediator.UpdateDragonHp(DamageTakenDragonId, Math.Max(a.new_value, 0));
             }
         );
         return true;

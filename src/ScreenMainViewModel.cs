@@ -595,7 +595,7 @@ public event Action<IObjectModel, TransferType> OnTransferInProgress = delegate 
 		SharedLogicCommands.InitMonthDailyReward();
 	}
 
-	private void OnAchievementConditionChanged(QuestModel.Quest arg1, string arg2)
+	private void OnAchievementConditionChanged(QuestModel.Quest achievement, string conditionId)
 	{
 		PropertyChanged(() => ActiveCountAchievements);
 	}

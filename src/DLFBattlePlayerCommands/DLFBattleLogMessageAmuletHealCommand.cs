@@ -19,7 +19,7 @@ namespace DLFBattlePlayerCommands
 
 			battlePlayer.mDragons[dragon_id].ShowAmuletHeal(dragonName, healed_hp);
 
-			battleView.mDLFScreenBattleHUDMediator.UpdateDragonXp(dragon_id, new_hp);
+			battleView.mDLFScreenBattleHUDMediator.UpdateDragonHp(dragon_id, new_hp);
 
 			base.PlayCommand(battlePlayer, battleView, onPlayCommandCompleteEvent, container);
 		}
