@@ -1,82 +1,24 @@
-using System;
-
 /// <summary>
-/// Defaults that report nothing: zero sizes, false flags, ShouldUse false. Platform subclasses
-/// override what they can measure.
+/// Утилита с методами для получения информации о системных ресурсах
 /// </summary>
-public abstract class BaseResourceUsageUtility : ServiceBase, IResourcesUsageUtility
+public interface IResourcesUsageUtility : IServiceBase
 {
-    protected BaseResourceUsageUtility()
-    {
-    }
-
-    public virtual bool ShouldUse
-    {
-        get { return false; }
-    }
-
-    public virtual long GetTotalStorageSpace()
-    {
-        return 0;
-    }
-
-    public virtual long GetFreeStorageSpace()
-    {
-        return 0;
-    }
-
-    public virtual bool IsStorageAvailable()
-    {
-        return false;
-    }
-
-    public virtual long GetAvailableMemory()
-    {
-        return 0;
-    }
-
-    public virtual long GetPssMemory()
-    {
-        return 0;
-    }
-
-    public virtual long GetMemoryThreshold()
-    {
-        return 0;
-    }
-
-    public virtual bool IsLowMemory()
-    {
-        return false;
-    }
-
-    public virtual long GetRuntimeTotalMemory()
-    {
-        return 0;
-    }
-
-    public virtual long GetRuntimeFreeMemory()
-    {
-        return 0;
-    }
-
-    public virtual long GetRuntimMaxMemory()
-    {
-        return 0;
-    }
-
     /// <summary>
-    /// The one real figure: managed heap bytes from the GC, read without forcing a collection.
+    /// Check this before relying on the memory and storage values below.
     /// </summary>
-    public virtual double GetHeapAllocatedSize()
-    {
-        return GC.GetTotalMemory(false);
-    }
-}
-
-/// <summary>
-/// Uses every default unchanged.
-/// </summary>
-public class ResourceUsageUtilityEmpty : BaseResourceUsageUtility
-{
+    bool ShouldUse { get; }
+    long GetTotalStorageSpace();
+    long GetFreeStorageSpace();
+    bool IsStorageAvailable();
+    long GetAvailableMemory();
+    long GetPssMemory();
+    long GetMemoryThreshold();
+    bool IsLowMemory();
+    long GetRuntimeTotalMemory();
+    long GetRuntimeFreeMemory();
+    long GetRuntimMaxMemory();
+    /// <summary>
+    /// Returns a double, unlike the long getters above.
+    /// </summary>
+    double GetHeapAllocatedSize();
 }

@@ -1,52 +1,57 @@
-using System.Collections.Generic;
 using System;
+using System.Linq;
 using UnityEngine;
+using System.Collections.Generic;
 
-
-public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
-	where T: IMapObjectModel
+// Base class for map objects images, sprites or whatever
+// controls current visual state and appearance
+public class MapObjectView : ObjectView, IGameCameraMover
 {
-	private const float ROTATION_SPEED = 360f;  //SPEED OF ROTATION. DEGREES PER SECOND
+	/// <summary>
+	/// Degrees per second for animated turns, so a 90 degree step takes a quarter of a second.
+	/// </summary>
+	private const float ROTATION_SPEED = 360;
 
+	protected MapObjectModel mModel;
 	protected Clickable mClickable;
 	protected int mRotation;
-	public event Action<IMapObjectView> RotationCompleted;
+	protected bool mInUpgradeViewState;
+	protected bool mUpgradeViewLoadStarted;
+	private bool mSendOnPrefabLoad;
+	private bool rotating;
+	private Quaternion currentRotation;
 
-	public MapObjectView(MapObjectModel model, IServiceContainer container) : base(model, container)
+	public MapObjectView(MapObjectModel _model) : base(_model)
 	{
-		mRotation = Model.Rotation;
-		currentRotation = Quaternion.Euler(0, mRotation * 90f, 0);
-		TargetModelPosition = Model.Position;
-		
-		Model.OnCoordsChanged += OnCoordsChangedHandler;
-		Model.OnRotationChanged += OnRotationChangedHandler;
-		Model.OnUpgradeStarted += OnUpgradeStartedHandler;
-	}
-
-	IMapObjectModel IMapObjectView.Model
-	{
-		get
+		if (_model == null)
 		{
-			return Model;
+			throw new ArgumentNullException("_model");
 		}
+
+		mModel = _model;
+
+		mRotation = mModel.Rotation;
+		// Rotation is a quarter-turn index; 0..3 maps to 0, 90, 180 and 270 degrees about Y.
+		currentRotation = Quaternion.Euler(0f, mRotation * 90, 0f);
+		TargetModelPosition = mModel.Position;
+
+		mModel.OnCoordsChanged += OnCoordsChangedHandler;
+		mModel.OnRotationChanged += OnRotationChangedHandler;
+		mModel.OnUpgradeStarted += OnUpgradeStartedHandler;
 	}
 
-	protected override void InitDone()
-	{
-		base.InitDone();
-
-		RestoreIslandTexture();
-	}
+	public event Action<MapObjectView> RotationCompleted;
 
 	public override void Destroy()
 	{
-		// A running rotation must be taken out of UpdateEventProvider, or Update would keep being
-		// called after destroy.
+		// if unloaded while rotating
 		if (rotating)
 		{
 			StopRotate();
 		}
 
+		// Cleared before base.Destroy so no listener hears about a rotation on a view being torn
+		// down.
 		RotationCompleted = null;
 
 		base.Destroy();
@@ -54,8 +59,15 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 		mClickable = null;
 	}
 
-	public virtual void ShowScreen()
+	public virtual void ShowScreen() { }
+
+	// Readonly model fields
+	public MapObjectModel Model
 	{
+		get
+		{
+			return mModel;
+		}
 	}
 
 	public Vector3 Position
@@ -78,109 +90,111 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 	{
 		get
 		{
-			// An upgrade in progress (UpgradeStartDate non-zero) replaces the view-state prefab
-			// with the upgrade prefab.
-			string stateUri = Model.Definition.ViewStates[Model.ViewStateId].Uri;
+			string resultResourcePath = Model.Definition.ViewStates[Model.ViewStateId].Uri;
+			// A nonzero upgrade start date means an upgrade is under way, so the upgrade prefab
+			// replaces the view-state prefab.
 			if (Model.UpgradeStartDate != 0)
 			{
-				stateUri = Model.Definition.UpgradePrefab;
+				resultResourcePath = Model.Definition.UpgradePrefab;
 			}
 
-			return stateUri;
+			return resultResourcePath;
 		}
 	}
 
 	protected override void CreatePreview()
 	{
-		if (PreviewInstance != null)
+		if (PreviewObject != null)
 		{
 			return;
 		}
 
-		var loadingPrefab = ResourceStorage.Instance.Get<GameObject>("Loading_Object");
-		if (loadingPrefab == null)
-		{
-			throw new Exception("Error creating loading object. Bad internal bundles!");
-		}
+		GameObject previewObjectPrefab = ResourceStorage.Instance.Get<GameObject>("Loading_Object");
+		PreviewObject = CreateGameViewFromPrefab(previewObjectPrefab);
+		GetScripts(PreviewObject);
 
-		PreviewInstance = CreateInstanceFromPrefab(loadingPrefab);
-		GetScripts(PreviewInstance);
+		// In upgrade view state the cube always takes the upgraded footprint; otherwise the
+		// footprint follows whether an upgrade has started.
+		Vector3 objectSize = (mInUpgradeViewState) ? GetUpgradedSize() : 
+			(mModel.UpgradeStartDate == 0 ? GetNormalSize() : GetUpgradedSize());
 
-		// The preview uses the upgraded footprint during an upgrade or an upgrade view, and the
-		// normal one otherwise.
-		Vector3 previewScale = mInUpgradeViewState ? GetUpgradedSize() : Model.UpgradeStartDate == 0 ? GetNormalSize() : GetUpgradedSize();
-		Vector3 previewPos = CalcViewPosition();
+		Vector3 objectPosition = CalcViewPosition();
 
-		// Height is made the larger horizontal side, so a flat footprint still gets a visible
-		// loading box.
-		PreviewInstance.transform.localScale = new Vector3(previewScale.x, System.Math.Max(previewScale.x, previewScale.z), previewScale.z);
-		PreviewInstance.transform.position = previewPos;
+		// Cube height is the larger of width and depth, so a 2x4 footprint gives a 2x4x4 cube.
+		PreviewObject.transform.localScale = new Vector3(objectSize.x, Math.Max(objectSize.x, objectSize.z), objectSize.z);
+		PreviewObject.transform.position = objectPosition;
 	}
 
 	public override bool Initialized
 	{
-		get
-		{
-			// The view counts as not ready while the upgraded look is shown.
-			return base.Initialized && !mInUpgradeViewState;
-		}
+		get { return base.Initialized && !mInUpgradeViewState; }
 	}
-	
+
 	protected override void CreateGameViewEffects()
 	{
 		base.CreateGameViewEffects();
 
-		if (SocialManager.Instance.MapState != MapSocialState.LOCAL_MAP)
+		if (SocialManager.Instance.MapState != MapState.User)
 		{
 			return;
 		}
 
-		if ((Model.UpgradeExpiresDate > Model.UpgradeStartDate
-			&& Model.UpgradeStartDate != 0))
-		{
-			// Server times from TimeProvider are mapped onto local DateTime.Now, so elapsed and
-			// remains are measured in milliseconds against the provider clock.
-			DateTime t = DateTime.Now;
-			double now = TimeProvider.Instance.GetTime();
-			DateTime start = t.AddMilliseconds(-(now - Model.UpgradeStartDate));
-			DateTime end = t.AddMilliseconds(-(now - Model.UpgradeExpiresDate));
-			double elapsed = (t - start).TotalMilliseconds;
-			double remains = (end - t).TotalMilliseconds;
+		MapObjectModel sObjectModel = mModel;
 
-			if (remains > 0)
+		if (sObjectModel.UpgradeExpiresDate > sObjectModel.UpgradeStartDate && sObjectModel.UpgradeStartDate != 0)
+		{
+			DateTime now = DateTime.Now;
+			double timeFromServer = TimeProvider.Instance.GetTime();
+			// Server timestamps are in milliseconds; the offsets turn them into local DateTimes so
+			// elapsed and remaining time use the local clock.
+			DateTime objectPassedTime = now.AddMilliseconds(-(timeFromServer - sObjectModel.UpgradeStartDate));
+			DateTime objectRemainedTime = now.AddMilliseconds(-(timeFromServer - sObjectModel.UpgradeExpiresDate));
+			double passedTime = (now - objectPassedTime).TotalMilliseconds;
+			double remainedTime = (objectRemainedTime - now).TotalMilliseconds;
+
+			// Only a running upgrade gets a progress bar; an expired one is skipped.
+			if (remainedTime > 0)
 			{
-				UnityEngine.Object progressBarPrefab = ResourceStorage.Instance.Get<UnityEngine.Object>("ProgressBarEffect");
-				if (progressBarPrefab == null)
+				// no effect in library
+				UnityEngine.Object effectPrefab = ResourceStorage.Instance.Get<UnityEngine.Object>("ProgressBarEffect");
+				if (effectPrefab == null)
 				{
 					throw new Exception("No prefab \"ProgressBarEffect\" in storage");
 				}
-				GameObject progressBar = Use<Instantiator>().InstantiateAtParent(EffectPoint, progressBarPrefab);
-				ViewStateEffectManager viewStateEffectManager = progressBar.GetComponent<ViewStateEffectManager>();
-				_viewEffects.Add("ProgressBarEffect", viewStateEffectManager);
-				viewStateEffectManager.EnableEffect(elapsed, remains);
+
+				GameObject effect = UnityEngine.Object.Instantiate(effectPrefab, EffectPoint.position, Quaternion.identity) as GameObject;
+				ViewStateEffectManager sScript = effect.GetComponent<ViewStateEffectManager>();
+				// Add throws if the key is already there, so this must not run twice without the
+				// dictionary being rebuilt.
+				mViewEffects.Add("ProgressBarEffect", sScript);
+
+				effect.transform.parent = EffectPoint;
+				effect.transform.localPosition = Vector3.zero;
+				sScript.EnableEffect(passedTime, remainedTime);
 			}
 		}
 	}
 
-	protected override GameObject CreateInstanceFromPrefab(UnityEngine.Object prefab)
+	protected override GameObject CreateGameViewFromPrefab(UnityEngine.Object _prefab)
 	{
-		if (prefab == null)
+		if (_prefab == null)
 		{
-			throw new ArgumentNullException("prefab");
+			throw new ArgumentNullException("_prefab");
 		}
 
-		Vector3 position = CalcViewPosition();
-		var instance = Use<Instantiator>()
-			.Instantiate("gameObjects", prefab, position, Quaternion.Euler(0, Rotation * 90, 0));
+		Vector3 objectPosition = CalcViewPosition();
 
-		if (instance == null)
+		// Instantiated already turned to the current quarter-turn; the position is computed from
+		// the same rotation.
+		GameObject gameObject = Instantiator.Instance.Instantiate(INSTANTIATOR_BUNDLE, _prefab, objectPosition, Quaternion.Euler(0, Rotation * 90, 0));
+		if (gameObject == null)
 		{
-			throw new Exception("Can't create a game object from prefab \"" + prefab.name + "\"");
+			throw new Exception("Can't create a game object from prefab \"" + _prefab.name + "\"");
 		}
 
-		_effectManager = instance.GetComponent<EffectAnimationManager>();
+		mEffectManager = gameObject.GetComponent<EffectAnimationManager>();
 
-		return instance;
+		return gameObject;
 	}
 
 	protected virtual void ClickHandler(GameInput.InputEvent _event)
@@ -195,556 +209,542 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 
 	protected void OnCoordsChangedHandler(MapObjectModelEvent _event)
 	{
-		SetPosition(((MapObjectModel) _event.Model).Position);
+		// Goes through SetPosition so an unchanged position does not move the view.
+		SetPosition(((MapObjectModel)(object)_event.mModel).Position);
 	}
 
 	protected void OnRotationChangedHandler(MapObjectModelEvent _event)
 	{
-		int rotation = ((MapObjectModel)_event.Model).Rotation;
-		mRotation = rotation;
-		currentRotation = Quaternion.Euler(0, mRotation * 90f, 0);
+		int newRotationValue = ((MapObjectModel)(object)_event.mModel).Rotation;
+		mRotation = newRotationValue;
+		// Stores the new rotation without animating or moving the view; RotateTo and SetRotation
+		// handle visible turns.
+		currentRotation = Quaternion.Euler(0f, mRotation * 90, 0f);
 	}
 
+	// when an object is upgraded, we need to reload its view
 	protected void OnUpgradeStartedHandler(MapObjectModelEvent _event)
 	{
-		// The view is rebuilt only once it exists, so StatePrefabId can pick the upgrade prefab.
-		WhenInstantiated(
-			() =>
-			{
-				this.DestroyTemp();
-				this.TryRecreateView();
-			});
+		// Waits until the current load finishes so the swap does not race an earlier async prefab
+		// load.
+		InitWithModel(() => {
+			// destroy the previous view
+			DestroyTemp();
+			// load the new one;
+			TryRecreateView();
+		});
 	}
 
-	//Model position is not updated instantly when rotating. This is target for rotate animation and isn't equal to model position during animation
+	#region Rotation stuff
+
 	public Vector3 TargetModelPosition { get; protected set; }
 
-	//set model position and move view to new position
-	public void SetPosition(Vector3 pos)
+	public void SetPosition(Vector3 _pos)
 	{
-		// Matching positions are skipped so a repeated coordinate event does nothing.
-		if (TargetModelPosition == pos)
-		{ //no move needed, exit handler
-			return;
+		if (TargetModelPosition == _pos)
+		{
+			return; //position is the same, no use to recalculate anything and update view
 		}
 
-		TargetModelPosition = pos;
-		
-		UpdateViewPosition();
-	}
-	
-	//set model rotation and move view to new position
-	public void SetRotation(int rotation)
-	{	
-		// SetRotation applies at once with no animation, and CurrentInstance must exist.
-		TargetModelPosition = TranslatePivot(TargetModelPosition, mRotation, rotation);
-		mRotation = rotation;
-		currentRotation = Quaternion.Euler(0, Rotation * 90f, 0);
-		CurrentInstance.transform.rotation = currentRotation;
+		TargetModelPosition = _pos;
 		UpdateViewPosition();
 	}
 
+	public void SetRotation(int _rotation)
+	{
+		// The pivot must move before mRotation changes, since TranslatePivot compares the old and
+		// new rotations.
+		TargetModelPosition = TranslatePivot(TargetModelPosition, mRotation, _rotation);
+		mRotation = _rotation;
+		currentRotation = Quaternion.Euler(0f, Rotation * 90, 0f);
+		// CurrentView must exist here; StopRotate checks it before calling.
+		CurrentView.transform.rotation = currentRotation;
+		UpdateViewPosition();
+	}
+
+	/// <summary>
+	/// Setups object position and vertical rotation. View position calculates from model position
+	/// </summary>
 	private void UpdateViewPosition()
 	{
-		Vector3 viewPos = CalcViewPosition();
-		{ //object to move
-			if(CurrentInstance)
-				CurrentInstance.transform.position = viewPos;
-			if (PreviewInstance)
-				PreviewInstance.transform.position = viewPos;
+		Vector3 viewPosition = CalcViewPosition();
+
+		if (CurrentView)
+		{
+			CurrentView.transform.position = viewPosition;
+		}
+
+		if (PreviewObject)
+		{
+			PreviewObject.transform.position = viewPosition;
 		}
 	}
 
-	#region ROTATION STUFF
-
-	//start rotation process
-	public void RotateTo(int rotation)
+	public void RotateTo(int _rotation)
 	{
-		if (mRotation == rotation)
-		{ //no rotation needed, exit handler
-			return;
+		if (mRotation == _rotation)
+		{
+			return; //already rotated
 		}
 
-		//translate position to compensate shifting of pivot point
-		TargetModelPosition = TranslatePivot(TargetModelPosition, mRotation, rotation);
-		
-		mRotation = rotation;
+		// The target changes right away; the frame loop then animates toward it.
+		TargetModelPosition = TranslatePivot(TargetModelPosition, mRotation, _rotation);
+		mRotation = _rotation;
 
-		// Update is called once at once so the turn starts this frame. It is registered only once,
-		// and later RotateTo calls just move the target.
 		if (!rotating)
 		{
+			// Runs one step immediately, then subscribes; the rotating flag stops a second
+			// subscription when RotateTo is called mid-turn.
 			Update();
 			UpdateEventProvider.Add(Update);
 			rotating = true;
 		}
 	}
 
-	//compensate shifting position of pivot point
-	private Vector3 TranslatePivot(Vector3 modelPosition, int oldRotation, int newRotation)
+	private Vector3 TranslatePivot(Vector3 _modelPosition, int _oldRotation, int _newRotation)
 	{
-        var size = GetSize();
-        int delta = Mathf.RoundToInt(size.x - size.z);
-        if (Mathf.Abs(oldRotation - newRotation) % 2 == 1 
-			&& delta >= 1)
+		Vector3 objSize = GetSize();
+
+		// Difference between unrotated width and depth, rounded; a square footprint yields 0 and
+		// the pivot stays put.
+		int size = Mathf.RoundToInt(objSize.x - objSize.z);
+
+		// Only odd quarter-turn changes swap the footprint axes and need the pivot moved.
+		if ((Mathf.Abs(_oldRotation - _newRotation) % 2 == 1) && size >= 1)
 		{
-			bool shift = newRotation % 2 == 1;
-
-            var d = new Vector3(delta / 2, 0, -delta / 2);
-            if (shift)
-            {
-                return modelPosition + d;
-            }
-            else
-            {
-                return modelPosition - d;
-            }
+			bool invertDirection = (_newRotation % 2 == 1);
+			// Integer division: a 3x1 object gives size 2 and delta (1,0,-1); a 2x1 gives size 1
+			// and delta zero.
+			Vector3 delta = new Vector3(size / 2, 0, -size / 2);
+			if (invertDirection)
+			{
+				return _modelPosition + delta;
+			}
+			else
+			{
+				return _modelPosition - delta;
+			}
 		}
-        else
-        {
-            return modelPosition;
-        }
-    }
+		return _modelPosition;
+	}
 
-	//flag for rotation animation process
-	private bool rotating = false;
-	//current rotation of object
-	private Quaternion currentRotation;
-
-	void Update()
+	private void Update()
 	{
-		// The instance can be destroyed while a rotation is still registered for updates. This
-		// stops the loop instead of touching a missing transform.
-		if (!CurrentInstance || !CurrentInstance.transform)
-		{ //someone forgot to stop rotation process
+		if (!CurrentView || !CurrentView.transform)
+		{
 			StopRotate();
 			return;
 		}
+		float targetRotation = Rotation * 90;
+		float currentRotation = this.currentRotation.eulerAngles.y;
 
-		float newRotation = Rotation * 90f;
-		float oldRotation = currentRotation.eulerAngles.y;
-
-        // eulerAngles.y lies in [0, 360), so moving from 270 to 0 would take the long way round.
-        // Taking 360 off the larger side keeps the turn within 180 degrees, so 270 becomes -90 and
-        // the object turns 90 degrees forward.
-        if (System.Math.Abs(oldRotation - newRotation) > 180f)
-        {//compensate rotation on small angles(because of RotateTowards don't work properly on angles greater than 180)
-            oldRotation = oldRotation > newRotation ? oldRotation - ROTATION_SPEED : oldRotation + ROTATION_SPEED;
-        }
-
-        int direction = newRotation - oldRotation >= 0 ? 1 : -1;
-
-        float delta = direction * ROTATION_SPEED * Time.deltaTime; //delta in degrees for this iteration
-
-        Vector3 center = CalcViewCenter(); //center of object axe
-        //flag every time delta changes direction - last itaration
-        bool last = direction * (newRotation - oldRotation) <= direction * delta;
-
-		if (last)
-		{//because of round error on last iteration we get some visual anomalies
-			delta = newRotation - oldRotation;
+		// A gap over 180 degrees means the short way crosses 0/360, so one angle is shifted by a
+		// full turn. Example: current 350, target 0 becomes current -10.
+		if (Math.Abs(currentRotation - targetRotation) > 180)
+		{
+			currentRotation = (currentRotation > targetRotation) ? currentRotation - ROTATION_SPEED : currentRotation + ROTATION_SPEED;
 		}
 
-		// The object turns about its footprint center, not its pivot corner, so its footprint
-		// stays in place while it turns.
-		CurrentInstance.transform.RotateAround(
-			center,
-			CurrentInstance.transform.up.normalized, 
-			delta
-			);
-		// currentRotation is read back from the transform, so CalcViewPosition follows the
-		// animated angle frame by frame.
-		currentRotation = CurrentInstance.transform.localRotation;
+		int sign = (targetRotation - currentRotation >= 0) ? 1 : -1;
+		float deltaAngle = sign * ROTATION_SPEED * Time.deltaTime;
 
-		if (last)
-		{ //fix temporarily visual anomalies from rotation process
+		Vector3 center = CalcViewCenter();
+
+		// True when the remaining angle fits in this frame's step; the last step is clamped so it
+		// does not overshoot.
+		bool finish = sign * (targetRotation - currentRotation) <= sign * deltaAngle;
+
+		if (finish)
+		{
+			deltaAngle = targetRotation - currentRotation;
+		}
+		// Turning about the footprint centre keeps the object over its cells while it spins.
+		CurrentView.transform.RotateAround(center, CurrentView.transform.up.normalized, deltaAngle);
+
+		this.currentRotation = CurrentView.transform.localRotation;
+		if (finish)
+		{
 			StopRotate();
 		}
 	}
 
-	/// <summary>
-	/// This resets the exact transform through SetRotation, which also moves TargetModelPosition
-	/// again, and then raises RotationCompleted. It runs both on normal finish and when the
-	/// instance has disappeared.
-	/// </summary>
 	private void StopRotate()
 	{
 		UpdateEventProvider.Remove(Update);
 		rotating = false;
-		if (CurrentInstance)
+
+		if (CurrentView)
 		{
-			this.SetRotation(Rotation);
+			// Snaps to the exact quarter-turn and recomputes position, removing float drift from
+			// the frame steps.
+			SetRotation(Rotation); //force rotation to be as expected
 		}
+
 		if (RotationCompleted != null)
 		{
 			RotationCompleted(this);
 		}
 	}
 
-	#endregion
-
-	/// <summary>
-	/// For odd rotations width and height swap. For example, a 4x2 object at rotation 1 has its
-	/// center at +(1,0,2).
-	/// </summary>
+	/*
+	 * Calculates view's center according to mesh center located at [0,0,z] and model position
+	 */
 	public Vector3 CalcViewCenter()
 	{
-        var size = GetSize();
-        if (mRotation % 2 == 0)
-        {
-            return TargetModelPosition + new Vector3(size.x / 2f, 0, size.z / 2f);
-        }
-        else
-        {
-            return TargetModelPosition + new Vector3(size.z / 2f, 0, size.x / 2f);
-        }
+		// get unrotated size
+		Vector3 size = GetSize();
+		// Odd rotations swap the axes; for a 2x4 object at rotation 1 the centre is position plus
+		// (2,0,1).
+		if (mRotation % 2 == 0)
+		{
+			return (TargetModelPosition + new Vector3(size.x / 2f, 0f, size.z / 2f));
+		}
+		else
+		{
+			return (TargetModelPosition + new Vector3(size.z / 2f, 0f, size.x / 2f));
+		}
 	}
 
-    //caclulate position(in Unity coordinates) of upper left corner
+	/*
+	 * Calculates view object position according to model position and current view rotation 
+	 */
 	private Vector3 CalcViewPosition()
 	{
-        var size = GetSize();
-        Vector3 center = CalcViewCenter();
-        var posToRotCenter = new Vector3(-size.x / 2f, 0, -size.z / 2f);
-        Vector3 viewPos = center + currentRotation * posToRotCenter;
-        return viewPos;
+		Vector3 size = GetSize(); // get unrotated size
+
+		Vector3 center = CalcViewCenter();
+
+		Vector3 baseOffset = new Vector3(-size.x / 2f, 0.0f, -size.z / 2f);
+		// Mesh origin sits at the unrotated corner, so the half-size offset is turned by the
+		// current rotation and added to the centre.
+		Vector3 position = center + currentRotation * baseOffset;
+
+		return position;
 	}
 
-	public Vector3? GetEffectPointPosition()
+	#endregion
+
+	/*
+	 * Returns object occupied rectangle in grid coordinates
+	 */
+	public MapRect GetGridBounds()
 	{
-		Transform efPoint = EffectPoint;
-		return efPoint != null ? efPoint.transform.position : null;
+		MapRect rect = new MapRect();
+		Vector3 size = GetSize();
+
+		bool rotated = (Rotation % 2 == 1);
+		// Width and height are the footprint on the grid after rotation, rounded to whole cells.
+		int width = Mathf.RoundToInt(rotated ? size.z : size.x);
+		int height = Mathf.RoundToInt(rotated ? size.x : size.z);
+
+		rect.X = Mathf.RoundToInt(TargetModelPosition.x);
+		rect.Y = Mathf.RoundToInt(TargetModelPosition.z);
+
+		rect.Width = width;
+		rect.Height = height;
+
+		return rect;
 	}
 
-    /// <summary>
-    /// Cells are taken from the target position, so during an animated turn they already reflect
-    /// the final rotation.
-    /// </summary>
-    public MapRect GetGridBounds()
-    {
-        var bounds = new MapRect();
-        Vector3 size = GetSize();
+	public void LoadUpgradeView(Action _onLoadDone)
+	{
+		// Bounds are taken before and after the state change because GetSize changes once
+		// mInUpgradeViewState is set.
+		MapRect firstInitGrid = GetGridBounds();
 
-        var rotated90 = this.Rotation % 2 == 1;
+		// change the view
+		mViewInitialized = false;
+		mInUpgradeViewState = true;
 
-        var width = Mathf.RoundToInt(rotated90 ? size.z : size.x);
-        var height = Mathf.RoundToInt(rotated90 ? size.x : size.z);
+		// recalc bounds and position
+		MapRect secondInitGrid = GetGridBounds();
+		CreatePreview();
+		// Half the size growth in each axis, truncated toward zero; from 2x2 to 4x4 the object
+		// shifts by (-1,-1) so it stays centred.
+		int offsetX = (int)((secondInitGrid.Width - firstInitGrid.Width) / 2f);
+		int offsetZ = (int)((secondInitGrid.Height - firstInitGrid.Height) / 2f);
+		if (offsetX != 0 || offsetZ != 0)
+		{
+			TargetModelPosition = new Vector3(firstInitGrid.X - offsetX, 0, firstInitGrid.Y - offsetZ);
+			CurrentView.transform.position = CalcViewPosition();
+		}
 
-        bounds.X = Mathf.RoundToInt(this.TargetModelPosition.x);
-        bounds.Y = Mathf.RoundToInt(this.TargetModelPosition.z);
-        bounds.Width = width;
-        bounds.Height = height;
+		// save old state object's effect point to create child objects for the new view
+		Transform effectPoint = CurrentView.transform.Find("EffectPoint");
 
-        return bounds;
-    }
-    
-    protected bool mInUpgradeViewState = false;
-    protected bool mUpgradeViewLoadStarted = false;
-    /// <summary>
-    /// nowGridBounds is read before mInUpgradeViewState is set, because GetSize changes to the
-    /// upgraded size once that flag is true. The grow offset is then split evenly around the old
-    /// footprint.
-    /// </summary>
-    public void LoadUpgradeView(Action onLoadDone)
-    {
-        var nowGridBounds = GetGridBounds();
+		string uriToGet = mModel.Definition.UpgradePrefab;
 
-        _viewInitialized = false;
-        mInUpgradeViewState = true;
+		mUpgradeViewLoadStarted = true;
+		// The upgrade prefab loads async; both flags are checked again in the callback because a
+		// cancel or reset can happen while it loads.
+		GetGameViewPrefab(uriToGet, (UnityEngine.Object _prefab) =>
+		{
+			// do nothing if canceled
+			if (!mUpgradeViewLoadStarted)
+			{
+				return;
+			}
 
-        var upgradedGridBounds = GetGridBounds();
+			// special case if the object was told to send event when it's ready
+			// but then a new upgrade immediately started
+			if (!mInUpgradeViewState)
+			{
+				if (mSendOnPrefabLoad)
+				{
+					SendLoadDoneEvent(this);
+					mSendOnPrefabLoad = false;
+				}
+				return;
+			}
 
-        CreatePreview();
+			// create the new view
+			SetGameView(CreateGameViewFromPrefab(_prefab));
+			mViewInitialized = true;
 
-        // For example, a width going from 2 to 4 gives offset 1, so the origin moves one cell back
-        // and the building stays centered. An odd difference is truncated toward zero.
-        int addedOffsetX = (int)((upgradedGridBounds.Width - nowGridBounds.Width) / 2.0f);
-        int addedOffsetZ = (int)((upgradedGridBounds.Height - nowGridBounds.Height) / 2.0f);
+			// destroy the preview - our game view has finished loading
+			DestroyPreview();
 
-        if (addedOffsetX != 0 || addedOffsetZ != 0)
-        {
-            TargetModelPosition = new Vector3(nowGridBounds.X - addedOffsetX, 0, nowGridBounds.Y - addedOffsetZ);
-            CurrentInstance.transform.position = CalcViewPosition();
-        }
+			// copy effects to the new view
+			Transform targetEffectPoint = GameView.transform.Find("EffectPoint");
 
-        Transform effectPoint = CurrentInstance.transform.Find("EffectPoint");
-        string prefabId = Model.Definition.UpgradePrefab;
-        mUpgradeViewLoadStarted = true;
-        GetGameViewPrefab(prefabId, _prefab =>
-        {
-            // The load can finish after UnloadUpgradeView or after a second request. These flags
-            // drop a stale result and still send the pending PrefabInstantiated if
-            // PrepareForUpgrade asked for it.
-            if (!mUpgradeViewLoadStarted)
-                return;
-            if (!mInUpgradeViewState)
-            {
-                if (mSendOnPrefabLoad)
-                {
-                    PrefabInstantiated();
-                    mSendOnPrefabLoad = false;
-                }
-                return;
-            }
-            this.SetGameInstance(CreateInstanceFromPrefab(_prefab));
-            _viewInitialized = true;
-            DestroyPreview();
-            Transform realEffectPoint = GameInstance.transform.Find("EffectPoint");
-            if (effectPoint != null && realEffectPoint != null)
-            {
-                // GetChild(0) is used on every pass because re-parenting takes each child out of
-                // effectPoint, so the indices shift.
-                var childCount = effectPoint.childCount;
-                for (int ch = 0; ch < childCount; ++ch)
-                {
-                    var effect = effectPoint.GetChild(0);
-                    effect.position = realEffectPoint.transform.position;
-                    effect.parent = realEffectPoint.transform;
-                }
-            }
-            PrefabInstantiated();
-            onLoadDone();
-            mUpgradeViewLoadStarted = false;
-        });
-    }
+			// The first child is taken each time, since reparenting inside the loop shifts the
+			// indices of what remains.
+			if (effectPoint != null && targetEffectPoint != null)
+			{
+				int count = effectPoint.childCount;
 
-    bool mSendOnPrefabLoad = false;
-    public void PrepareForUpgrade()
-    {
-        mSendOnPrefabLoad = true;
-    }
+				for (int childIndex = 0; childIndex < count; childIndex++)
+				{
+					Transform effect = effectPoint.GetChild(0);
+					effect.position = targetEffectPoint.transform.position;
+					effect.parent = targetEffectPoint.transform;
+				}
+			}
 
-    public virtual void UnloadUpgradeView()
-    {
-        mInUpgradeViewState = false;
-        // When the upgraded prefab loaded, the old view stayed in _tempGameObject. Otherwise the
-        // original is still _gameObject and is only hidden.
-        GameObject viewObject = _viewInitialized ? _tempGameObject : _gameObject;
-        Transform realEffectPoint = GameInstance.transform.Find("EffectPoint");
+			SendLoadDoneEvent(this);
+			_onLoadDone();
+			// Cleared last so a cancel flag raised during the callbacks is not overwritten before
+			// they finish.
+			mUpgradeViewLoadStarted = false;
+		});
+	}
 
-        Transform effectPoint = viewObject.transform.Find("EffectPoint");
-        var childCount = realEffectPoint.childCount;
-        for (int ch = 0; ch < childCount; ++ch)
-        {
-            var effect = realEffectPoint.GetChild(0);
-            effect.position = effectPoint.transform.position;
-            effect.parent = effectPoint.transform;
-        }
-        
-        if (_viewInitialized)
-        {
-            _tempGameObject = null;
-            this.SetGameInstance(viewObject);
-        }
-        else
-        {
-            this.RecoverHiddenView();
-        }
-        _viewInitialized = true;
+	// this is to handle the situation when upgrade is initiated while
+	// the last click is being handled. our View.Init call which generated
+	// this click returns only after LoadUpgradeView
+	// we need to tell our view to send the load done event after
+	// async prefab loading
+	public void PrepareForUpgrade()
+	{
+		mSendOnPrefabLoad = true;
+	}
 
-        DestroyPreview();
-        DestroyTemp();
+	/// <summary>
+	/// Unloads upgrade view and swap original game object and temporary created for it.
+	/// </summary>
+	public virtual void UnloadUpgradeView()
+	{
+		mInUpgradeViewState = false;
 
-        PrefabInstantiated();
-    }
+		// When the upgrade view is in place the original sits in mTempGameObject; otherwise the
+		// current object is still the original, hidden by the preview.
+		GameObject badObject = mViewInitialized ? mTempGameObject : mGameObject;
+		// copy effects
+		Transform effectPoint = GameView.transform.Find("EffectPoint");
+		Transform oldEffectPoint = badObject.transform.Find("EffectPoint");
 
-    private Vector3 GetNormalSize()
-    {
-        // A missing Width or Height counts as 0.
-        Vector3 normalSize = new Vector3(Model.Definition.Width ?? 0, 1, Model.Definition.Height ?? 0);
+		// Reparenting removes each child from effectPoint, so the first child is taken until none remain.
+		while (effectPoint.childCount > 0)
+		{
+			Transform effect = effectPoint.GetChild(0);
+			effect.position = oldEffectPoint.transform.position;
+			effect.parent = oldEffectPoint.transform;
+		}
 
-        return normalSize;
-    }
+		if (mViewInitialized)
+		{
+			mTempGameObject = null;
+			SetGameView(badObject);
+		}
+		else
+		{
+			// The original was never swapped out, only lifted out of sight by the preview setter,
+			// so it is moved back down.
+			RecoverHiddenView();
+		}
 
-    private Vector3 GetUpgradedSize()
-    {
-        Vector3 upgradedSize = new Vector3(Model.Definition.UpgradeTypeDef.Width ?? 0, 1, Model.Definition.UpgradeTypeDef.Height ?? 0);
+		mViewInitialized = true;
 
-        return upgradedSize;
-    }
+		// remove the preview - we no longer need it
+		DestroyPreview();
+		// remove the upgrade view
+		DestroyTemp();
 
-    public Vector3 GetSize()
-    {
-        return Model.UpgradeStartDate == 0 && !mInUpgradeViewState ? GetNormalSize() : GetUpgradedSize();
-    }
+		SendLoadDoneEvent(this);
+	}
 
-    protected override void GetScripts(GameObject obj)
-    {
-        // Handlers come off the previous Clickable first, so swapping instances never leaves two
-        // subscriptions.
-        if (null != mClickable)
-        {
-            mClickable.OnClick -= ClickHandler;
-            mClickable.OnRelease -= ReleaseHandler;
-        }
+	private Vector3 GetNormalSize()
+	{
+		int objWidth = mModel.Definition.Width.GetValueOrDefault();
+		int objHeight = mModel.Definition.Height.GetValueOrDefault();
 
-        if (null == obj)
-        {
-            return;
-        }
+		return new Vector3(objWidth, 1f, objHeight);
+	}
 
-        mClickable = obj.GetComponentInChildren<Clickable>();
+	private Vector3 GetUpgradedSize()
+	{
+		int objUpgradeWidth = mModel.Definition.UpgradeTypeDef.Width.GetValueOrDefault();
+		int objUpgradeHeight = mModel.Definition.UpgradeTypeDef.Height.GetValueOrDefault();	
 
-        if (null == mClickable)
-        {
-            return;
-        }
+		return new Vector3(objUpgradeWidth, 1f, objUpgradeHeight);
+	}
 
-        HintManager.Instance.BindHint(this);
+	public Vector3 GetSize()
+	{
+		// Upgraded size is used both while an upgrade runs and while its view is shown.
+		if (mModel.UpgradeStartDate != 0 || mInUpgradeViewState)
+		{
+			return GetUpgradedSize();
+		}
 
-        if (this.Use<ISocialManager>().MapState == MapSocialState.LOCAL_MAP)
-        {
-            this.Use<ICursorManager>().BindObject(this);
-        }
-        this.Use<IMapRectDrawer>().Bind(this);
+		return GetNormalSize();
+	}
 
-        // Removing a handler before adding it keeps one subscription even if this runs twice on
-        // the same Clickable.
-        mClickable.OnClick -= ClickHandler;
-        mClickable.OnClick += ClickHandler;
-        mClickable.OnRelease -= ReleaseHandler;
-        mClickable.OnRelease += ReleaseHandler;
-    }
+	// enables or disables the game view clickability
+	protected override void GetScripts(GameObject _object)
+	{
+		// Unsubscribes from the old Clickable first so handlers never stay on an object that is no
+		// longer shown.
+		if (mClickable != null)
+		{
+			mClickable.OnClick -= ClickHandler;
+			mClickable.OnRelease -= ReleaseHandler;
+		}
+		if (_object == null)
+		{
+			return;
+		}
 
-    public override GameObject CreateEffect(string effectId)
-    {
-        GameObject effect = base.CreateEffect(effectId);
-        if (effect == null)
-            return null;
-        Clickable clickable = effect.GetComponent<Clickable>();
-        if (clickable != null)
-        {
-            clickable.OnClick -= ClickHandler;
-            clickable.OnClick += ClickHandler;
+		mClickable = _object.GetComponentInChildren<Clickable>();
+		if (mClickable == null)
+		{
+			return;
+		}
+		HintManager.Instance.BindHint(this);
 
-            clickable.OnRelease -= ReleaseHandler;
-            clickable.OnRelease += ReleaseHandler;
-        }
-        return effect;
-    }
+		// Removing before adding keeps a single subscription when the same object is passed twice.
+		mClickable.OnClick -= ClickHandler;
+		mClickable.OnClick += ClickHandler;
+		mClickable.OnRelease -= ReleaseHandler;
+		mClickable.OnRelease += ReleaseHandler;
+	}
+
+	public override GameObject CreateEffect(string _effectId)
+	{
+		GameObject effect = base.CreateEffect(_effectId);
+
+		if (effect == null)
+		{
+			return null;
+		}
+
+		Clickable clickable = effect.GetComponent<Clickable>();
+		if (clickable != null)
+		{
+			clickable.OnClick -= ClickHandler;
+			clickable.OnClick += ClickHandler;
+			clickable.OnRelease -= ReleaseHandler;
+			clickable.OnRelease += ReleaseHandler;
+		}
+
+		return effect;
+	}
 
 	public void ResetUpgradeViewLoaded()
 	{
 		mInUpgradeViewState = false;
-        if (_viewInitialized)
-            PrefabInstantiated();
+		if (mViewInitialized)
+		{
+			SendLoadDoneEvent(this);
+		}
 	}
 
-    public virtual Clickable Clickable
-    {
-        get
-        {
-            return mClickable;
-        }
-    }
+	public virtual Clickable Clickable
+	{
+		get
+		{
+			return mClickable;
+		}
+	}
 
-    public bool IsUpgradedSizeSame()
-    {
-        if (Model.Definition.Upgradable &&
-            Model.Definition.UpgradeTypeDef != null)
-        {
-            if (Model.Definition.UpgradeTypeDef.Width == Model.Definition.Width
-                && Model.Definition.UpgradeTypeDef.Height == Model.Definition.Height)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
+	public bool IsUpgradedSizeSame()
+	{
+		// Upgrade sizes are compared only when the definition is upgradable and has an upgrade
+		// type.
+		if (mModel.Definition.Upgradable == false || mModel.Definition.UpgradeTypeDef == null)
+		{
+			return false;
+		}
 
-    public virtual void SetTutorHighlight(bool enabled)
-    {
-        WhenInstantiated(() => 
-        {
-            if (mClickable == null) return;
-            if (enabled)
-            {
-                mClickable.EnableTutorHighlight();
-            }
-        });
-    }
+		return mModel.Definition.UpgradeTypeDef.Width == mModel.Definition.Width
+			&& mModel.Definition.UpgradeTypeDef.Height == mModel.Definition.Height;
+	}
 
-    public void RestoreIslandTexture()
-    {
-        WhenInstantiated(() =>
-        {
-            if (Clickable == null || !Model.IsVisible)
-            {
-                return;
-            }
-        });
-    }
+	public virtual void SetTutorHighlight(bool _enabled)
+	{
+		if (mClickable == null)
+		{
+			return;
+		}
 
-    public void MoveCamera(IGameCamera gameCamera)
-    {
-        Vector3 center = Vector3.zero;
-        // With no instance, the center comes from the model position and the unrotated definition
-        // size.
-        if (GameInstance == null)
-        {
-            MapObjectDefinition model = Model.Definition;
-            center = Model.Position +
-                new Vector3((model.Width ?? 0) / 2.0f, 0.0f, (model.Height ?? 0) / 2.0f);
-        } 
-        else
-        {
-            center = CalcViewCenter();
-        }
-        gameCamera.MoveTo(center);
-    }
+		if (_enabled)
+		{
+			mClickable.EnableTutorHighlight();
+		}
+	}
 
-    public void AddTutorialViewEffect(string prefabId)
-    {
-        WhenInstantiated(()=> 
-        {
-            Transform effectPoint = GameInstance.transform.FindChild("EffectPoint");
-            if (effectPoint == null)
-                return;
+	#region IGameCameraMover
 
-            GameObject prefab = Use<IResourceStorage>().Get<GameObject>(prefabId);
-            GameObject effectInstance = Use<Instantiator>().InstantiateAtParent(effectPoint, prefab);
-            effectInstance.name = "TutorEffect";
-        });
-    }
+	public void SwitchIslandTexture()
+	{
+		if (this.Clickable == null)
+		{
+			return;
+		}
 
-    public void RemoveTutorialViewEffects()
-    {
-        WhenInstantiated(() =>
-        {
-            Transform effectPoint = GameInstance.transform.FindChild("EffectPoint");
-            if (effectPoint == null)
-                return;
+		MapRect rect = GetGridBounds();
 
-            Transform tempEffect = effectPoint.FindChild("TutorEffect");
-            // Each match is detached before Destroy, because Destroy only takes effect at the end
-            // of the frame and the next FindChild would otherwise find it again.
-            while (tempEffect != null)
-            {
-                tempEffect.parent = null;
-                UnityEngine.Object.Destroy(tempEffect.gameObject);
-                tempEffect = effectPoint.FindChild("TutorEffect");
-            }
-        });
-    }
+		// Raycast starts 100 units above the footprint centre.
+		Vector3 pointPos = new Vector3(rect.X + rect.Width / 2f, 100f, rect.Y + rect.Height / 2f);
 
-    public override void GetEffectPoint(Action<Vector3?> done)
-    {
-        WhenInstantiated(() =>
-            {
-                if (GameInstance == null)
-                {
-                    done(null);
-                    return;
-                }
-                Transform effectPoint = GameInstance.transform.Find("EffectPoint");
-                if (effectPoint != null)
-                {
-                    done(effectPoint.position);
-                }
-                else
-                {
-                    done(null);
-                }
-            });
-    }
+		this.Clickable.TrySetIslandTextureByRaycast(pointPos);
+	}
+
+	
+	#endregion
+
+	#region IGameCameraMover impl
+
+	public void MoveCamera(GameCamera gameCamera)
+	{
+		Vector3 position = Vector3.zero;
+		// Without a view the centre comes straight from the model and the unrotated definition
+		// size.
+		if (GameView == null)
+		{
+			MapObjectDefinition definition = Model.Definition;
+
+			position = Model.Position + 
+				new Vector3(definition.Width.GetValueOrDefault()/2f,
+				0f, 
+				definition.Height.GetValueOrDefault()/2f);
+		}
+		else
+		{
+			position = CalcViewCenter(); 
+		}
+		gameCamera.MoveTo(position, 5f);
+	}
+
+	#endregion
 }

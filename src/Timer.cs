@@ -1,116 +1,149 @@
 using UnityEngine;
 using System;
 
-public class DummyTimer : Timer
-{
-    private void Update()
-    {
-        var deltaTime = UnityEngine.Time.deltaTime;
-        // A paused frame with zero delta does not advance the timer.
-        if (deltaTime != 0)
-        {
-            UpdateTimer();
-        }
-    }
-
-    protected override float CalculateDelta()
-    {
-        // Scaled time: while timeScale is 0 the timer does not advance.
-        return Time.timeScale == 0 ? 0 : Time.deltaTime;
-    }
-}
-
 /// <summary>
-/// Uses real time, so it keeps running while timeScale is 0.
+/// Subclasses supply the delta for each step and call UpdateTimer, which fires OnTick and, for
+/// countdowns, OnTimeIsUp.
 /// </summary>
-public class RealTimeTimer : Timer
+public abstract class Timer : MonoBehaviour
 {
-    private float mLastTime;
-    private float mLastDeltaTime;
+    private static GameObject timer;
+    public const string TimerName = "Timer";
+    private bool endless;
+    private float timeCounter;
+    private float time;
 
-    private void Awake()
+    public static T Create<T>() where T : Timer
     {
-        mLastTime = Time.realtimeSinceStartup;
-    }
-
-    private void OnEnable()
-    {
-        // Reset on enable so the time spent disabled is not counted as one large delta.
-        mLastTime = Time.realtimeSinceStartup;
-    }
-
-    private void Update()
-    {
-        var now = Time.realtimeSinceStartup;
-        mLastDeltaTime = now - mLastTime;
-        mLastTime = now;
-
-        if (mLastDeltaTime > 0)
+        // Timers created without a target share one GameObject.
+        if (timer == null)
         {
-            UpdateTimer();
+            timer = new GameObject(Timer.TimerName);
         }
+		
+        return timer.AddComponent<T>();
     }
 
-    protected override float CalculateDelta()
+    public static T Create<T>(GameObject go) where T : Timer
     {
-        return mLastDeltaTime;
+        return go.AddComponent<T>();
     }
-}
-
-public class TimerWithInterval : Timer, IDisposable
-{
-    public int Interval { get; set; }
-
-    private bool isWorking;
-    private float mTickDelta;
-    /// <summary>
-    /// Wall-clock ticks every Interval milliseconds, independent of frame rate.
-    /// </summary>
-    private DateTime lastTickTime = DateTime.Now;
-
-    public void Start()
+	
+    public void SetTime(float time, float rate = 0)
     {
-        isWorking = true;
-        lastTickTime = DateTime.Now;
-        mTickDelta = Time.deltaTime;
-        // Ticks once at once on Start; later ticks wait a full interval.
-        UpdateTimer();
-    }
+        this.endless = false;
+        this.time = time;
 
-    public override void Stop()
-    {
-        isWorking = false;
-    }
-
-    protected override float CalculateDelta()
-    {
-        return Time.timeScale == 0 ? 0 : mTickDelta;
-    }
-
-    private void Update()
-    {
-        if (!isWorking)
+        // An out-of-range rate leaves the counter unchanged. For example, time 10 with rate 0.3
+        // gives a counter of 7, so 70% remains.
+        if (rate < 0 || rate > 1)
+        {
             return;
+        }
 
-        var now = DateTime.Now;
-        // If the clock moved backwards the base is clamped, which stops the elapsed time going
-        // negative.
-        if (lastTickTime > now)
-            lastTickTime = now;
-        var ms = now.Subtract(lastTickTime).TotalMilliseconds;
-        // The check is strict, so with Interval 100 a tick at exactly 100 ms waits one more frame.
-        if (ms > Interval)
+        this.timeCounter = (1 - rate) * time;
+    }
+
+    public void SetTimerEndless()
+    {
+        endless = true;
+    }
+
+    public void Pause(bool pause)
+    {
+        this.enabled = !pause;
+    }
+	
+    public virtual void Stop()
+    {
+        // Compares a GameObject's ID with this component's ID. These never match, so only the
+        // component is destroyed.
+        if ((timer != null) && (timer.GetInstanceID() == GetInstanceID()))
         {
-            mTickDelta = (float)(ms / 1000.0);
-            UpdateTimer();
-            lastTickTime = now;
+            UnityEngine.Object.Destroy(base.gameObject);
+        } else
+        {
+            UnityEngine.Object.Destroy(this);
         }
     }
 
-    public void Dispose()
+    protected void UpdateTimer()
     {
-        Stop();
-        // Destroys the whole GameObject, not only this component.
-        Destroy(this.gameObject);
+        if (this.deltaTimeValue == 0f)
+        {
+            return;
+        }
+
+        if (this.endless)
+        {
+            if (this.OnTick != null)
+            {
+                this.OnTick(this, this.deltaTimeValue);
+            }
+        } else
+        {
+            this.timeCounter -= this.deltaTimeValue;
+
+            if (this.OnTick != null)
+            {
+                this.OnTick(this, this.deltaTimeValue);
+            }
+
+            // A time of 0 ticks but never fires OnTimeIsUp.
+            if (this.time == 0f)
+            {
+                return;
+            }
+            if (this.timeCounter > 0f)
+            {
+                return;
+            }
+            if (this.OnTimeIsUp != null)
+            {
+                this.OnTimeIsUp(this);
+            }
+
+            // The timer restarts from the full time, so it repeats. Any overshoot below zero is
+            // dropped.
+            this.timeCounter = this.time;
+        }
     }
+
+    protected abstract float CalculateDelta();
+
+    public float timeValue
+    {
+        get
+        {
+            return time;
+        }
+    }
+
+    public float rate
+    {
+        get
+        {
+            // Time 0 divides by zero, and the clamp then gives 0 or 1 instead of a valid fraction.
+            return Mathf.Clamp((1 - (this.timeCounter / this.time)), 0f, 1f);
+        }
+    }
+
+    private float deltaTimeValue
+    {
+        get
+        {
+            return this.CalculateDelta();
+        }
+    }
+
+    public float timeCounted
+    {
+        get
+        {
+            return this.time - this.timeCounter;
+        }
+    }
+
+    public event Action<Timer, float> OnTick;
+    public event Action<Timer> OnTimeIsUp;
 }
