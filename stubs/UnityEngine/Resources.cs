@@ -217,13 +217,13 @@ namespace UnityEngine
 				Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : generic ? f.FieldType.GetGenericArguments()[0] : typeof(Transform);
 				if (element == typeof(Transform))
 				{
-					f.SetValue(c, f.FieldType.IsArray ? (object)list.ToArray() : list);
+					f.SetValue(c, f.FieldType.IsArray ? list.ToArray() : list);
 					return;
 				}
 				// An array of components (or objects) of the children at those paths.
 				Array items = Array.CreateInstance(element, list.Count);
 				for (int i = 0; i < list.Count; i++)
-					items.SetValue(element == typeof(GameObject) ? list[i].gameObject : (object)(list[i].GetComponent(element) ?? list[i].gameObject.AddComponent(element)), i);
+					items.SetValue(element == typeof(GameObject) ? list[i].gameObject : list[i].GetComponent(element) ?? list[i].gameObject.AddComponent(element), i);
 				f.SetValue(c, generic ? Activator.CreateInstance(f.FieldType, items) : items);
 				return;
 			}

@@ -19,7 +19,7 @@ namespace haxe.lang
 
 		protected static object Arg(double f, object d)
 		{
-			return d == Runtime.undefined ? (object) f : d;
+			return d == Runtime.undefined ? f : d;
 		}
 
 		static double ArgF(object a)
@@ -43,19 +43,19 @@ namespace haxe.lang
 			switch (n)
 			{
 				case 0:
-					return __hx_type == 1 ? (object) __hx_invoke0_f() : __hx_invoke0_o();
+					return __hx_type == 1 ? __hx_invoke0_f() : __hx_invoke0_o();
 				case 1:
-					return __hx_type == 1 ? (object) __hx_invoke1_f(ArgF(a[0]), ArgD(a[0])) : __hx_invoke1_o(ArgF(a[0]), ArgD(a[0]));
+					return __hx_type == 1 ? __hx_invoke1_f(ArgF(a[0]), ArgD(a[0])) : __hx_invoke1_o(ArgF(a[0]), ArgD(a[0]));
 				case 2:
-					return __hx_type == 1 ? (object) __hx_invoke2_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1])) : __hx_invoke2_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]));
+					return __hx_type == 1 ? __hx_invoke2_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1])) : __hx_invoke2_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]));
 				case 3:
-					return __hx_type == 1 ? (object) __hx_invoke3_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2])) : __hx_invoke3_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]));
+					return __hx_type == 1 ? __hx_invoke3_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2])) : __hx_invoke3_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]));
 				case 4:
-					return __hx_type == 1 ? (object) __hx_invoke4_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3])) : __hx_invoke4_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]));
+					return __hx_type == 1 ? __hx_invoke4_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3])) : __hx_invoke4_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]));
 				case 5:
-					return __hx_type == 1 ? (object) __hx_invoke5_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4])) : __hx_invoke5_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4]));
+					return __hx_type == 1 ? __hx_invoke5_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4])) : __hx_invoke5_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4]));
 				case 6:
-					return __hx_type == 1 ? (object) __hx_invoke6_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4]), ArgF(a[5]), ArgD(a[5])) : __hx_invoke6_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4]), ArgF(a[5]), ArgD(a[5]));
+					return __hx_type == 1 ? __hx_invoke6_f(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4]), ArgF(a[5]), ArgD(a[5])) : __hx_invoke6_o(ArgF(a[0]), ArgD(a[0]), ArgF(a[1]), ArgD(a[1]), ArgF(a[2]), ArgD(a[2]), ArgF(a[3]), ArgD(a[3]), ArgF(a[4]), ArgD(a[4]), ArgF(a[5]), ArgD(a[5]));
 				default:
 					throw HaxeException.wrap("Too many arguments");
 			}

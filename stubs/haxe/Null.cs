@@ -26,7 +26,7 @@ namespace haxe.lang
 
 		public object toDynamic()
 		{
-			return hasValue ? (object) value : null;
+			return hasValue ? value : null;
 		}
 
 		public override string ToString()
