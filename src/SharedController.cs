@@ -328,6 +328,7 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
                     LogError(name, _params, result.Error);
                     SendErrorToVertica(isDelayedCommand, result.IsCritical, name, _params, result.Error.Message, result.Error);
                 }
+                _environment.Rollback();
                 // A non-critical failure of a delayed command is shown as a conflict. Critical
                 // failures are only logged.
                 if (isDelayedCommand && !result.IsCritical)
@@ -424,7 +425,7 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
     {
         // Builds a log entry that has the message, the script line when positive, and the
         // serialized parameters. Warnings are used for non-critical shared commands and errors
-        // otherwise. The environment is then rolled back.
+        // otherwise.
         string castToLog = string.Format("Catch on{0} {1}", isSharedCommand ? " shared" : string.Empty, name);
         var errorMessage = new StringBuilder();
         errorMessage.AppendLine(message);
@@ -443,8 +444,6 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
         {
             DebugLogs.D.LogError(Tags.SharedLogic, castToLog + errorMessage);
         }
-
-        _environment.Rollback();
     }
 
     static void RunGameDataReload()
