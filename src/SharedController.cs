@@ -969,6 +969,7 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
         var result = ExecuteScript(action.Name, action.Params);
 
         CommitChanges(result, action.Name, action.Params);
+        result.Release(Use<IConfig>().Factory);
 
         _conflictCount = 0;
     }
