@@ -12,9 +12,9 @@ public class JSCoreFactory : IFactory
 	
 	public JSCoreFactory()
 	{
-		// The context is retained here and released in the finalizer. Because the field is static,
-		// creating a factory swaps the context seen by all existing wrappers.
-		_context = JSCore.JSGlobalContextRetain(JSCore.JSGlobalContextCreate(IntPtr.Zero));
+		// The first factory creates the context; each factory retains it here and releases it in the
+		// finalizer, so a later factory shares it with the wrappers already in use.
+		_context = JSCore.JSGlobalContextRetain(_context != IntPtr.Zero ? _context : JSCore.JSGlobalContextCreate(IntPtr.Zero));
 	}
 	
 	~JSCoreFactory()
