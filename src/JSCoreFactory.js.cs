@@ -218,7 +218,7 @@ public class JSCoreFactory : IFactory
 				try
 				{
 					// Model types are first reduced to a basic value, then matched below. A type
-					// matching none of the branches leaves _object as IntPtr.Zero.
+					// matching none of the branches is rejected.
 					if(ModelParser.CanToBasic(obj.GetType()))
 					{
 						var t = ModelParser.ToBasic(obj);
@@ -253,6 +253,10 @@ public class JSCoreFactory : IFactory
 					else if(obj is bool)
 					{
 						_object = JSCore.JSValueMakeBoolean(_context, (bool)obj);
+					}
+					else
+					{
+						throw new NotSupportedException(obj.GetType().FullName);
 					}
 				}
 				catch(Exception e)
