@@ -53,10 +53,8 @@ public class ThreadQueue
             }
             catch (Exception e)
             {
-                // The exception is logged and then rethrown, which ends this worker thread; the
-                // other workers keep running.
+                // The exception is logged and this worker goes on with the next task.
                 Debug.LogException(e);
-                throw;
             }
         }
     }
