@@ -229,10 +229,10 @@ public class DragonPreview : ServiceBaseMonoBehaviour, IDragonPreview
     private void SetQuadType(QuadType _type)
     {
         var pair = Pair<QuadType, Material>.Find(this.mQuadTypeMaterialPairs, _type);
-        // With no matching pair the quad is left unchanged. Otherwise the quad is disabled as its
+        // With no matching pair the quad is left unchanged. Otherwise the quad is enabled as its
         // material is swapped.
         if (pair == null) { return; }
-        this.mQuad.enabled = false;
+        this.mQuad.enabled = true;
         this.mQuad.material = pair.Data;
     }
 
