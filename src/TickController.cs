@@ -65,8 +65,9 @@ public class TickController : ServiceBase, ITickController
     {
         foreach (ITimeRanged ranged in timeRanged)
         {
-            _timeRangedDispatcher.Cancel(ranged);
+            // NotifyStateChanged schedules again, so the cancel comes after it.
             NotifyStateChanged(ranged);
+            _timeRangedDispatcher.Cancel(ranged);
         }
     }
 
