@@ -293,11 +293,12 @@ public class MapObjectView : ObjectView, IGameCameraMover
 
 		if (!rotating)
 		{
-			// Runs one step immediately, then subscribes; the rotating flag stops a second
-			// subscription when RotateTo is called mid-turn.
-			Update();
+			// Subscribes, then runs one step immediately, so a step that finishes the turn
+			// unsubscribes; the rotating flag stops a second subscription when RotateTo is called
+			// mid-turn.
 			UpdateEventProvider.Add(Update);
 			rotating = true;
+			Update();
 		}
 	}
 

@@ -270,13 +270,14 @@ public class MapObjectView<T> : ObjectView<T>, IMapObjectView, IGameCameraMover
 		
 		mRotation = rotation;
 
-		// Update is called once at once so the turn starts this frame. It is registered only once,
-		// and later RotateTo calls just move the target.
+		// Update is called once at once so the turn starts this frame, after it is registered, so a
+		// call that finishes the turn unregisters it. It is registered only once, and later RotateTo
+		// calls just move the target.
 		if (!rotating)
 		{
-			Update();
 			UpdateEventProvider.Add(Update);
 			rotating = true;
+			Update();
 		}
 	}
 
