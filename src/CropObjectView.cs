@@ -49,13 +49,13 @@ public class CropObjectView : ObjectView<CropObjectModel>
 		if (prefab == null)
 			throw new ArgumentNullException("prefab");
 
-		// A new prefab clears the farm link so that SetFarm rebuilds the crops instead of
+		// Each new root clears the farm link so that SetFarm rebuilds the crops in it instead of
 		// returning early.
 		if (_cropPrefab != prefab)
 		{
 			_cropPrefab = (GameObject)prefab;
-			_farmView = null;
 		}
+		_farmView = null;
 
 		// Only an empty root is returned; the crop meshes are added under it in RecreateCrops.
 		var cropObject = new GameObject("Crop");
