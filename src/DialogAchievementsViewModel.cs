@@ -106,12 +106,12 @@ public class DialogAchievementsViewModel : ViewModelBase
 	}
 
 	/// <summary>
-	/// Only a step reset to 0, such as a new month, rebuilds the list; other step changes are
-	/// handled by OnRewardsConditionChanged.
+	/// A step reset to 0, such as a new month, or a step past the built items rebuilds the list;
+	/// other step changes are handled by OnRewardsConditionChanged.
 	/// </summary>
 	private void OnChangeCurrentStep()
 	{
-		if (_monthDailyRewardModel.CurrentStep > 0)
+		if (_monthDailyRewardModel.CurrentStep > 0 && _monthDailyRewardModel.CurrentStep < _rewardsViewModels.Count)
 		{
 			return;
 		}

@@ -319,6 +319,10 @@ public class SharedLogicTests
 		container.Use<IGameDataLoader>().StatusChanged += statuses.Add;
 		object response = haxe.Json.parse("{}");
 		haxe.root.Reflect.setField(response, "gamedata", haxe.Json.parse(File.ReadAllText(Path.Combine(GameRun.Root, "Assets/Server/gamedata.json"))));
+		// This month's daily rewards (from 1 December), taken up to the 26th; the next is due today.
+		string dailyReward = "{\"type\":\"SimpleResource\",\"def_name\":\"game_balance\",\"def_type\":\"SimpleResource\",\"count\":100}";
+		haxe.root.Reflect.setField(haxe.root.Reflect.field(haxe.root.Reflect.field(response, "gamedata"), "player"), "month_daily_reward", haxe.Json.parse(
+			"{\"init_time\":1764547200000,\"last_reward_day\":12,\"current_step\":25,\"rewards\":[" + string.Join(",", Enumerable.Repeat(dailyReward, 31)) + "]}"));
 		container.Use<ITimeProvider>().SyncTime(_env.Now);
 		loader.GetEnvironment().SyncTime(_env.Now);
 		((SharedController)controller).UnconditionalDataSetToState(new HaxeFactory().CreateValue(response));
@@ -336,6 +340,15 @@ public class SharedLogicTests
 		Assert.True(controller.OnAction("send_gift", new Dictionary<string, object> { { "user_id", new Guilds.Models.UserId("friend_1") },
 			{ "gift_id", "gift_gold" }, { "for_real", false }, { "for_wish", false } }));
 		Assert.StartsWith("Batch 2/", statuses[statuses.Count - 1]);
+		// The achievements dialog's rewards tab is open while the 26th reward is taken: the list grows to the next day's cell.
+		var dialog = container.Use<IViewModelFactory>().CreateViewModel<DialogAchievementsViewModel>();
+		dialog.CreateDailyRewards();
+		Assert.Equal(26, dialog.Rewards.Count);
+		clock.SyncTime(controller.LastCommandTime);
+		Assert.True(controller.OnAction("GetMonthDailyRewardCommand", new Dictionary<string, object>()));
+		Assert.Equal(26, data.PlayerModel.MonthDailyRewardModel.CurrentStep);
+		Assert.Equal(27, dialog.Rewards.Count);
+		Assert.Same(dialog.Rewards[26], dialog.CurrentRewardViewModel);
 	}
 
 	[Fact]
