@@ -271,6 +271,17 @@ public class SharedLogicTests
 	}
 
 	[Fact]
+	public void AFinishedLeagueStageIsSharedOnceEvenWithNoSharingSettings()
+	{
+		// The defs hold no sharing settings for the league: the post is made all the same, without a reward.
+		string share = "{\"stream_type\":\"complete_league\",\"action_id\":\"1\",\"network_id\":1,\"target_id\":\"me\",\"user_hybrid_id\":\"me\"}";
+		Ok("share", share);
+		Ok("share", share);
+		Assert.Single(_env.Services, "sharing");
+		Assert.Equal(1, Number("options.sharing.complete_league.1"));
+	}
+
+	[Fact]
 	public void CheatsGiveResourcesLevelsAndItemsInDevelopmentOnly()
 	{
 		Ok("cheat_give_resource", "{\"name\":\"food\",\"amount\":100," + Home + "}");

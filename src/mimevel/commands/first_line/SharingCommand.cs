@@ -186,9 +186,9 @@ namespace mimevel.commands.first_line{
 				settings = global::haxe.root.CopyObject.copyObject<object>(global::haxe.lang.Runtime.callField(global::haxe.root.globals.context.defs, "searchProperty", 1512786909, new global::haxe.root.Array<object>(new object[]{new global::haxe.root.Array<object>(new object[]{((string) (((string) ("quests") ))), ((string) (quest_id)), ((string) (((string) ("sharing") )))})})));
 			}
 			
-			double expire_hours = global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(settings, "expire_hours", 102443823, true));
-			object resources = global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(settings, "rewards", 733865508, true), "resources", 967890917, true);
-			int click_limit = global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(settings, "click_limit", 1800751300, true));
+			double expire_hours = global::haxe.lang.Runtime.toDouble(global::haxe.lang.Runtime.getField(settings, "expire_hours", 102443823, false));
+			object resources = global::haxe.lang.Runtime.getField(global::haxe.lang.Runtime.getField(settings, "rewards", 733865508, false), "resources", 967890917, false);
+			int click_limit = global::haxe.lang.Runtime.toInt(global::haxe.lang.Runtime.getField(settings, "click_limit", 1800751300, false));
 			// expire_hours is converted to milliseconds and added to time. With time 1000 and
 			// expire_hours 2, expire_date is 1000 + 2*3600000 = 7201000.
 			double expire_date = global::haxe.lang.Runtime.getField_f(args, "time", 1291635725, true) + (expire_hours * 60 * 60 * 1000);
