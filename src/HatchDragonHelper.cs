@@ -44,9 +44,11 @@ public class HatchDragonHelper
 		}
 		else if (mStorage.Definition.Upgradable)
 		{
+			mSavedAction = new TryHatchDragonAction(_action);
+			mFailAction = new TryHatchDragonAction(_failAction);
 			var dialog = GuiManager.I.ShowScreen<ScreenDragonStorageMediator>(false);
 			dialog.Init(mStorageView);
-			dialog.TryUpgrade();
+			dialog.TryUpgrade(HatchResultPostActionHandler);
 		}
 		else
 		{

@@ -41,9 +41,9 @@ public class ScreenDragonStorageMediator : ScreenMapObjectMediator
 		UpdateElements();
     }
 
-	public void TryUpgrade ()
+	public void TryUpgrade (Action<bool> resultHandler)
 	{
-		OnUpgradeClick();
+		MarketController.I.InitUpgrade( mMapObjectModel, () => { OnUpgradeConfirm(); resultHandler( true ); }, null, () => resultHandler( false ) );
 	}
 	#endregion
     
