@@ -348,14 +348,13 @@ namespace Assets.Scripts.GameData.ViewModels
 
         protected override void OnDispose()
         {
-            // The data center may already be gone at teardown, so the unsubscribe is skipped then.
+            // The data center may already be gone at teardown, so the unsubscribes are skipped then.
             var playerModel = Use<IDataCenter>();
             if (playerModel != null)
             {
                 playerModel.PlayerModel.OnValueChanged -= PlayerModelOnOnValueChanged;
+                leagueModel.StageChanged -= StartLeagueChandedAnimation;
             }
-
-            leagueModel.StageChanged -= StartLeagueChandedAnimation;
 
             base.OnDispose();
         }
