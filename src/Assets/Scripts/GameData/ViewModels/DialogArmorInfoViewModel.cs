@@ -326,10 +326,11 @@ namespace Assets.Scripts.GameData.ViewModels
         }
 
         /// <summary>
-        /// This constructor leaves _sharedLogicQuery unassigned before it is used.
+        /// Takes the shared logic query from the published instance.
         /// </summary>
         public ExpData(ArmorModel model)
         {
+            _sharedLogicQuery = SharedLogicQuery.Instance;
             CurrentExp = model.Experience;
             NextExp = _sharedLogicQuery.Armors.CalculateRequiredXP(model.Level, model.Definition.Rarity);
             Level = model.Level;
