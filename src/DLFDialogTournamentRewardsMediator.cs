@@ -101,8 +101,15 @@ public class DLFDialogTournamentRewardsMediator : ViewBase, IBackButtonHandler
                 }
             }
 
-            // Dequeue throws if every id was skipped and the queue is empty.
-            ShowNextReward();
+            // When every id was skipped there is nothing to show, so the dialog closes.
+            if (mRewardsToCollect.Count > 0)
+            {
+                ShowNextReward();
+            }
+            else
+            {
+                Close();
+            }
         }
         else
         {
