@@ -324,13 +324,16 @@ public class DLFDialogTournamentRewardsMediator : ViewBase, IBackButtonHandler
 
     private void TakeClick()
     {
-        if (mCurCollectedReward != null)
+        // The skipped-tournament dialog has no current reward: with no essences to store it just
+        // closes.
+        if (mCurCollectedReward == null)
         {
-            DLFSharedLogicCommands.CollectTournamentRewards(mCurCollectedReward.Id);
+            Close();
+            return;
         }
 
-        // mCurCollectedReward is used here without a null check, so this path needs a current
-        // reward.
+        DLFSharedLogicCommands.CollectTournamentRewards(mCurCollectedReward.Id);
+
         foreach (var pair in mCurCollectedReward.RewardValue.RewardsList.Resources)
         {
             var resource = Locator.Def.Resources[pair.Key];
