@@ -602,6 +602,7 @@ public class SharedController : ServiceBase, ISharedController, IUnusedServicesP
             // When the server reports errors, the handler stops here without applying any state.
             if (task.HasErrors(ref errorCode, ref errorMessage, false))
             {
+                _initTask = null;
                 return;
             }
             Use<DevelopmentLogger>().Log("Init received");
